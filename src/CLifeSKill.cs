@@ -1,0 +1,9 @@
+/// <summary>
+/// A life skill with no behaviour beyond CBaseSkill.
+/// </summary>
+public class CLifeSkill : CBaseSkill
+{
+    public CLifeSkill()
+    {
+    }
+}

@@ -1,0 +1,15 @@
+enum EPassportType
+{
+	//push
+	PASSPORT_NULL = 0,
+	/// <summary>
+	/// Values run 1 to 6 after PASSPORT_NULL; PASSPORT_MAX is 7.
+	/// </summary>
+	PASSPORT_JALTEVO,
+	PASSPORT_TGBUS,
+	PASSPORT_KUNLUN,
+	PASSPORT_APPSTORE,
+	PASSPORT_91,
+	PASSPORT_QQ,
+	PASSPORT_MAX,
+};

@@ -1,0 +1,8 @@
+public enum EServantDayState
+{
+	EServantDayState_ZhuZhan = 1 << 0,
+    /// <summary>
+    /// A bound for a bit flag enum; 1 &lt;&lt; 30 still fits in a signed int.
+    /// </summary>
+    ESaveAttrState_Max = 1 << 30
+};

@@ -1,0 +1,9 @@
+public enum GK_InviteRecipientResponse
+{
+	Accepted,
+	Declined,
+	Failed,
+	Incompatible,
+	UnableToConnect,
+	NoAnswer
+}

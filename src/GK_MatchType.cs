@@ -1,0 +1,5 @@
+public enum GK_MatchType
+{
+	TurnBased,
+	RealTime
+}

@@ -1,0 +1,6 @@
+public enum GK_PlayerConnectionState
+{
+	Unknown,
+	Connected,
+	Disconnected
+}

@@ -1,0 +1,7 @@
+public enum GK_TurnBasedMatchStatus
+{
+	Unknown,
+	Open,
+	Ended,
+	Matching
+}

@@ -1,0 +1,9 @@
+public enum GK_TurnBasedParticipantStatus
+{
+	Unknown,
+	Invited,
+	Declined,
+	Matching,
+	Active,
+	Done
+}

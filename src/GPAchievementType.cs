@@ -1,0 +1,4 @@
+public enum GPAchievementType {
+	TYPE_STANDARD,
+    TYPE_INCREMENTAL
+};

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class stWebFig {
+    public string strUrl = string.Empty;   //url
+    public string szName = string.Empty;   //名字
+}

@@ -532,6 +532,14 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		return m_name;
 	}
 
+	public string Name
+	{
+		get
+		{
+			return m_name;
+		}
+	}
+
 	public string QualityName
 	{
 		get

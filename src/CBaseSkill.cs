@@ -291,6 +291,18 @@ public class CBaseSkill: IcSlotObject
 		return szRet;
     }
 
+    public string Name{
+		get {
+			return GetName();
+		}
+	}
+
+    public string QualityName{
+		get {
+			return string.Format("[00ffff]{0}[-]", GetName());
+		}
+	}
+
     public string IconSprite{
 		get {
 			return string.Empty;

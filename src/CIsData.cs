@@ -73,6 +73,7 @@ public class CIsData
 
     //获取属性
     public int GetAttr(int idx) { return m_attr[idx]; }
+    public int GetAttr(EItemAttr idx) { return m_attr[(int)idx]; }
     public void SetAttr(int idx, int value) { m_attr[idx] = value; }
     public void AddAttr(int idx, int add) { m_attr[idx] += add; }
 

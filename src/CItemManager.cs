@@ -7,6 +7,7 @@ public class CItemManager
 {
     public const float DropItem_ProtectedTime = 31f;
     public const float DropItem_ExistTime = 59f;
+    public const int S_SHILIAN_MENG_DAY_PER_NUM = 1;   // fixed daily count of the trials other than zhan xi and gong xi
 
     public stQiRiHuoYueAward m_qiriHuoYueAward;
 

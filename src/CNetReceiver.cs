@@ -41,13 +41,16 @@ class CNetReceiver
                     CGameWorld.GetApp().GMPower = pPacket.ReadSByte();
                 }
 
-                // The role id arrives as a 4-byte int and is widened to long. A value of 0 or less
-                // means the account has no role yet, so the client goes to role creation.
-                long nRoleId = pPacket.ReadInt();
+                // The reply ends with the account's role list, whose first slot starts with its
+                // role id as a 4-byte int. A value of 0 or less means the account has no role yet,
+                // so the client goes to role creation.
+                CGameWorld.GetGameHandler().ReadAllRoleInfo(pPacket);
+                List<IcLoginRoleInfo> roleList = new List<IcLoginRoleInfo>();
+                CGameWorld.GetGameHandler().GetLoginRoleInfo(roleList);
+                long nRoleId = roleList[0].m_iDataId;
                 if (nRoleId > 0)
                 {
-                    // Index 0 selects the first role in the local list. That list must already be
-                    // filled before this reply is handled.
+                    // Index 0 selects the first role in the list just read.
                     CGameWorld.GetGameHandler().SelectRole(0);
                 }
                 else

@@ -5,6 +5,8 @@
 /// </summary>
 public enum EIsType
 {
+    // 不限类型，用作查找的缺省值
+    EIS_Null = -1,
     EIS_Error = 0,
     /// <summary>
     /// Implicitly 1, so the weapon band is only 0 and 1 before armor jumps to 32.
@@ -219,4 +221,10 @@ public enum EIsType
     EIS_ZHANSHOU_ATTR, // 斗神徽 战兽属性
 
     EIS_Role_Quality, // 斗神徽 玩家品质
+
+    // 装备与道具的分界：小于药品的都是装备
+    EIS_Drug = EIS_Potion,
+    EIS_YaoPin = EIS_Potion,
+    EIS_Shop = EIS_Potion,
+    EIS_ZuoJi = EIS_Huiji, // 最后一种装备
 }

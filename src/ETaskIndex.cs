@@ -8,5 +8,5 @@ public enum ETaskIndex
     TaskDaily,              // 每日    1
 	TaskTuanZhan,           // 团战    2
 	GuildTuanZhan,			//公会团战 3
-	MaxTaskIndex,           // max 
+	TaskIndexMax,           // max 
 };

@@ -94,4 +94,6 @@ public enum EWaitType
 	EWaitTypeHeCheng,			// 伙伴合成
 
     EWaitTypeGemBuy,           // 月卡处于购买中
+
+    WAIT_NOTHING = EWaitTypeNone, // no wait, the default of CNet.SendNew
 };

@@ -163,7 +163,7 @@ public class IcActivityHeroUI : MonoBehaviour
                 {
                     Title = Language.Get("TextShiSiLianMeng");
                     Condition =Language.Get("Condition_WuXing");
-					LeftNum = string.Format(Language.Get("FormatDaySurplus"), IcItemManager.S_SHILIAN_MENG_DAY_PER_NUM);
+					LeftNum = string.Format(Language.Get("FormatDaySurplus"), CItemManager.S_SHILIAN_MENG_DAY_PER_NUM);
                     break;
                 }
         }

@@ -353,7 +353,7 @@ public class IcActivityPanelManager : MonoBehaviour
 				return;
 			}
 			
-			IcTask fumotask = CGameWorld.GetTaskManager().m_nowTasks[(int)ETaskType.ETask_activity];
+			IcTask fumotask = CGameWorld.GetTaskManager().m_nowTasks[(int)ETaskType.ETT_FuMo];
 			// If an activity task is already held, it is either awarded (when finished) or
 			// re-added, and the panel opens only if the task manager accepts. If no task is held,
 			// the daily count must be above zero.
@@ -1161,7 +1161,7 @@ public class IcActivityPanelManager : MonoBehaviour
 	/// </summary>
 	public void AddRoleToFightList(IcRole pRole,ESelectMecenaryType iType)
 	{
-		if(iType == ESelectMecenaryType.Type_Yuanzheng)
+		if(iType == ESelectMecenaryType.Type_YuanZheng)
 		{
 			if(null != m_yuanZhengUI)
 			{

@@ -1,4 +1,3 @@
-using ICSNetLib;
 using UnityEngine;
 
 

@@ -659,7 +659,7 @@ public class IcArenaDataManage
             return;
 
         //判断是否拥有一张的碎片
-        if(pItem.m_eType == EIsType.EIS_ITEM_DEBRIS && pItem.m_eQLvl >= IsQLvl.QLvl_Orange && CGameWorld.GetDebrisManage().GetDebrisCount(pItem.m_iItemID)<1)
+        if(pItem.m_eType == EIsType.EIS_ITEM_DEBRIS && pItem.m_eQLvl >= EIsQuality.EIS_Orange && CGameWorld.GetDebrisManage().GetDebrisCount(pItem.m_iItemID)<1)
         {
             IcMessageQueue.PushMessage(String.Format(Language.Get("FormatLueDuo"), pItem.QualityName));
             return;

@@ -375,13 +375,13 @@ public class IcEffectManager
     }
 
     //------特效跟随一个物体------------------------
-    public long AddEffectFollow(int effectId, GameObject target, IcRole owner)
+    public long AddEffectFollow(int effectId, GameObject target, IcRole owner = null)
     {
         // Passes 0 so the duration comes from the table, or lasts until removed.
         return AddEffectFollow(effectId, target, owner, 0, true);
     }
 
-    public long AddEffectFollow(int effectId, GameObject target, IcRole owner, float duration, bool bRotate, bool singleton = false, float playSpeed = 1f)
+    public long AddEffectFollow(int effectId, GameObject target, IcRole owner, float duration, bool bRotate = true, bool singleton = false, float playSpeed = 1f)
     {
         // With singleton set, owner must be non-null. If owner already has an effect of this type,
         // nothing is created and 0 is returned.
@@ -524,7 +524,7 @@ public class IcEffectManager
     /// 在角色脚下添加一个平面特效
     /// </summary>
     /// <param name="target">跟随碰撞目标</param>
-    public long AddEffectQuad(int effectId, GameObject target, float rotateSpeed, float width, float height)
+    public long AddEffectQuad(int effectId, GameObject target, float rotateSpeed = 0f, float width = 1f, float height = 1f)
     {
         IcEffectParam param = GetEffectParam(effectId);
         if (param == null)

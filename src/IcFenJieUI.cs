@@ -369,7 +369,7 @@ public class IcFenJieUI : MonoBehaviour
         CNet net = CGameWorld.GetApp().MapNet;
         if (net != null)
         {
-            CNetCmd.CG_CmdPacket packet = net.BeginWrite();
+            CG_CmdPacket packet = net.BeginWrite();
             if (packet != null)
             {
                 packet.WriteShort((short)ENetCmd.NetCmd_RoleOperate);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CEngine;
 
 /// <summary>
 /// Lists the companions as a vertical column of slots and moves one shared marker sprite onto the

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CEngine;
 
 public class IcFightSkillHp : MonoBehaviour
 {

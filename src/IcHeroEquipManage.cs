@@ -1071,7 +1071,7 @@ public class IcHeroEquipManage : IcFightServantUI
 							else
 								itemIds[i] = string.Empty;
 						}
-						int metier = CGameWorld.MainRole().GetAttr(EItemAttr.EIA_Job);
+						int metier = CGameWorld.MainRole().GetAttr((int)EItemAttr.EIA_Job);
 						if ((metier - 1) >= 0 && (metier - 1) < itemIds.Length)
 						{
 							int itemid = int.Parse(itemIds[metier - 1]);
@@ -1375,7 +1375,7 @@ public class IcHeroEquipManage : IcFightServantUI
 	{
 		// Shows used / capacity, where capacity is the extra slots stored in EIA_Props001 plus the
 		// base maxCount.
-		BackCapacity = string.Format("{0}/{1}", CGameWorld.MainRole().GetBackPack().GetItemCount(), CGameWorld.MainRole().GetSaveAttr(EItemAttr.EIA_Props001) + CGameWorld.MainRole().GetBackPack().maxCount);
+		BackCapacity = string.Format("{0}/{1}", CGameWorld.MainRole().GetBackPack().GetItemCount(), CGameWorld.MainRole().GetSaveAttr((int)EItemAttr.EIA_Props001) + CGameWorld.MainRole().GetBackPack().maxCount);
 	}
 	private string RoleFight//战力
 	{

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using JetBrains;
-using CLDefine;
 
 /// <summary>
 /// 材料不足时提示界面

@@ -158,7 +158,7 @@ public class IcNewTransferUI : MonoBehaviour
 		// shown.
 		if(CGameWorld.MainRole().GetBackPack().Count(20019) < (iNum *iMatReq))
 		{
-			EquipDescInfo cDesc = CGameWorld.GetItemManager().GetMaterialDefault(20019);
+			stMaterialDefault cDesc = CGameWorld.GetItemManager().GetMaterialDefault(20019);
             if (cDesc.m_iId > 0)
             {
                 if (m_materialDefaultParent != null && m_materialDefaultPrefab != null)
@@ -488,7 +488,7 @@ public class IcNewTransferUI : MonoBehaviour
 		else if(eMsg == EToClientMsg.Msg_Err_Item)
         {
             int iItemId = 20019;
-            EquipDescInfo cDesc = CGameWorld.GetItemManager().GetMaterialDefault(iItemId);
+            stMaterialDefault cDesc = CGameWorld.GetItemManager().GetMaterialDefault(iItemId);
             if (cDesc.m_iId > 0)
             {
                 if (m_materialDefaultParent != null && m_materialDefaultPrefab != null)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MessagePacket;
 
 //--------------------------------------
 // Desc: 邀请升级ui物品

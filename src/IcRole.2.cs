@@ -4,12 +4,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using FarseerPhysics;
-using qc;
-using FarseerPhysics.Common;
-using FarseerPhysics.Factories;
-using FarseerPhysics.Collision.Shapes;
-using FarseerPhysics.Dynamics;
 
 public partial class IcRole : CBaseCreature
 {

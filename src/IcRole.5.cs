@@ -1043,7 +1043,7 @@ public partial class IcRole : CBaseCreature
 				eAnimatorState actionState = cBaseSkill.GetActionState();
 				// Return codes: 0 for an extension skill, 1 if not found, 2 if the state change is
 				// refused, -1 by default.
-				if (TryChangeState(actionState, true) == eAnimatorState.TRAN)
+				if (TryChangeState(actionState, true) == 1)
 				{
 					if (cBaseSkill.IsExtSkill())
 					{

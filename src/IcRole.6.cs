@@ -1,10 +1,8 @@
 #region Using directives
-using SimpleJSON;
 using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using IcsGlobal;
 #endregion
 
 //IcRole : 培养RPG角色

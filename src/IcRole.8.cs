@@ -106,5 +106,4 @@ public partial class IcRole : CBaseCreature
         m_iLiveTime = Time.time + liveTime;
     }
 
-    public delegate void OnLoaded(IcRole role);
 }

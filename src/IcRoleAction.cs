@@ -188,7 +188,7 @@ public class IcRoleAction : MonoBehaviour
         motion.a = factor;
         motion.autoDestory = false;
         motion.destination = end;
-        motion.constraint = eMotionConstraint.ConstraintTime;
+        motion.constraint = IcMotion.eMotionConstraint.ConstraintTime;
         motion.time = duration;
         
         yield return new WaitForSeconds(duration);

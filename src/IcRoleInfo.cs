@@ -1255,6 +1255,14 @@ public class IcRoleInfo : IcSlotObject
 		return result;
 	}
 
+	public string Name
+	{
+		get
+		{
+			return this.m_name;
+		}
+	}
+
 	public string QualityName
 	{
 		get

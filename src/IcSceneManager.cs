@@ -1763,6 +1763,31 @@ public partial class IcSceneManager : MonoBehaviour
         return true;
     }
 
+    // Reads "x|y" or "x|y|z" (',' or ';' also separate); a missing z is 0.
+    private static bool ParseCoordinate(string str, out Vector3 pos)
+    {
+        pos = Vector3.zero;
+        if (string.IsNullOrEmpty(str))
+        {
+            return false;
+        }
+        string[] parts = str.Split(new char[] { '|', ',', ';' }, StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length < 2 || parts.Length > 3)
+        {
+            return false;
+        }
+        float[] values = new float[3];
+        for (int i = 0; i < parts.Length; i++)
+        {
+            if (!float.TryParse(parts[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out values[i]))
+            {
+                return false;
+            }
+        }
+        pos = new Vector3(values[0], values[1], values[2]);
+        return true;
+    }
+
 
     //----------------------------------------------
     //【FindCourage】

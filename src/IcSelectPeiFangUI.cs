@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using JetBrains;
-using CLDefine;
 
 
 /// <summary>

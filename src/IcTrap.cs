@@ -137,7 +137,7 @@ public class IcTrap : IcRole
         if (!IsGoalArbitrationReady())
             return;
 
-        if (GetTrapActivateType() == ETrapActivateType.ETAP_IF_DETECT_ENEMIES) 
+        if (GetTrapActivateType() == eTrapActivateType.sightRange) 
         {
             bool bAnyRoleVisible = false;
 
@@ -246,7 +246,7 @@ public class IcTrap : IcRole
 
     bool ChangeToAtk(float duration)
     {
-        if (TryChangeState(eAnimatorState.atk0, false) == eStateStatus.State_EnterSlot)
+        if ((eStateStatus)TryChangeState(eAnimatorState.atk0, false) == eStateStatus.State_EnterSlot)
         {
             float timeSpan = duration;
             ChangeState(eAnimatorState.atk0);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using RootMotion.FinalIK;
 using PathologicalGames;
 
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text;
-using DataManage;
 using UnityEngine;
 
 //VIP权限展示

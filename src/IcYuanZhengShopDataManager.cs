@@ -27,7 +27,7 @@ public class IcYuanZhengShopDataManager
             m_oAllYuanZhengShopData.Add(tempData);
         }
         m_leftTime = iRestTimeS;
-        HeiShiData rHeiShiData = CGameWorld.GetItemManager().GetHeiShi(iHeiShiId);
+        stHeiShiConfig rHeiShiData = CGameWorld.GetItemManager().GetHeiShi(iHeiShiId);
         // A countdown equal to the full refresh time of this shop entry is stored as zero left.
         if (rHeiShiData.m_iRefreshTime == iRestTimeS)
         {

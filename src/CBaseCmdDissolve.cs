@@ -1,0 +1,19 @@
+/// <summary>
+/// Base command ids and login error codes of the rename request.
+/// </summary>
+public class CBaseCmdDissolve
+{
+    public enum Enum_Macro_Base_Cmd
+    {
+        enumBASE_CMD_MODIFY_INFO = CmdDefine.c2r_even,  // + CmdDefine.CSL_EVENT_MODIFYNAME
+    }
+
+    /// <summary>
+    /// Shown as the "LoginInError_{n}" texts.
+    /// </summary>
+    public enum Enum_LoginErrorCode
+    {
+        enumRetCode_UserNameInValile,
+        enumErrorCode_ServerError,
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Config sub-commands written as a byte.
+/// </summary>
+public enum EConfigCmd
+{
+	EConfigCmd_LookPlayer = 0,
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// Daily charge award slots.
+/// </summary>
+public enum EDailyChargeAward
+{
+	EDailyChargeAward_0 = 0,
+	EDailyChargeAward_1,
+	EDailyChargeAward_2,
+	EDailyChargeAward_3,
+	EDailyChargeAward_4,
+	EDailyChargeAward_5,
+	EDailyChargeAward_Max,
+}

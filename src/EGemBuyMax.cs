@@ -1,0 +1,7 @@
+/// <summary>
+/// Gem purchase counters.
+/// </summary>
+public enum EGemBuyMax
+{
+	EGemBuyMax_Num = 5,
+}

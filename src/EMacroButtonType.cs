@@ -1,0 +1,7 @@
+/// <summary>
+/// Sub-commands of EMessage.
+/// </summary>
+public enum EMacroButtonType
+{
+	MBT_TiaoZhanReq = 0,
+}

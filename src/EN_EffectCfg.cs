@@ -1,0 +1,11 @@
+/// <summary>
+/// Effect ids of the effect table (otherdata/attrres/effect) that the code names.
+/// </summary>
+public class EN_EffectCfg
+{
+    public enum IncName
+    {
+        GUIDE_TO_PATH = 60,         // 寻路指引箭头
+        TEAM_GUIDE_TRAIL = 61,      // 队友方向指引
+    }
+}

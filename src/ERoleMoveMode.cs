@@ -1,0 +1,8 @@
+/// <summary>
+/// How a role moves.
+/// </summary>
+public enum ERoleMoveMode
+{
+	EMT_WALK = 0,
+	EMT_JUMP = 1,
+}

@@ -1,0 +1,27 @@
+/// <summary>
+/// Saved player values; ESaveType_ names the SAVE_ATTR_ index of CRoleDefine.
+/// </summary>
+public enum ESaveAttrType
+{
+	ESAT_MONEY = 0,
+	ESaveType_TongBan = 0,
+	ESaveType_Power = 1,
+	ESAT_SKILLPOINT = 2,
+	ESaveType_JunxianSkill = 13,
+	ESaveType_LvlAward = 5,
+	ESaveType_DayAward = 6,
+	ESaveType_SignNum = 7,
+	ESaveType_UseCount = 8,
+	ESaveType_HuoDong = 9,
+	ESaveType_HuoDongMonthCard = 10,
+	ESaveType_QiYuan = 12,
+	ESaveType_Exploit = 14,
+	ESaveType_RongZlian = 15,
+	ESaveType_Naili = 17,
+	ESaveType_RoleState = 21,
+	ESaveType_YuanZheng = 24,
+	ESaveType_YuanZhengHelp = 25,
+	ESaveType_VIPAward = 28,
+	ESaveType_GemBuyNum = 42,
+	ESaveType_Max = 48,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Skills a servant has.
+/// </summary>
+public enum EServantSkill
+{
+	ESS_COUNT = 4,
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Difficulties of a hero trial, one a label.
+/// </summary>
+public enum EShiLianDongKouDiff
+{
+	ESLDKD_PuTong = 0,
+	ESLDKD_DiYu,
+	ESLDKD_LianYu,
+	ESLDKD_FourthDifficulty,
+	ESLDKD_Max,
+}

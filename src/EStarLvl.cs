@@ -1,0 +1,7 @@
+/// <summary>
+/// Star sprites of a hero.
+/// </summary>
+public enum EStarLvl
+{
+	Max = 5,
+}

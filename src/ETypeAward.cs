@@ -1,0 +1,8 @@
+/// <summary>
+/// Award kinds.
+/// </summary>
+public enum ETypeAward
+{
+	ETypeAward_Item = 0,
+	ETypeAward_JiangHun = 1,
+}

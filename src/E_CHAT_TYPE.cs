@@ -1,0 +1,7 @@
+/// <summary>
+/// Chat channels.
+/// </summary>
+public enum E_CHAT_TYPE
+{
+	E_WORLD = 0,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Game-to-client messages written as a short.
+/// </summary>
+public enum G2C_MSG
+{
+	G2C_MSG_PLAYER_ACTION = 1,
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Gestures delivered to the main role.
+/// </summary>
+public enum GestureType
+{
+	Tap_Ground = 0,
+	Tap_Role,
+	DBTap_Ground,
+	Swipe,
+	LongPress_ShowHint,
+	LongPress_ReleaseSkill,
+}

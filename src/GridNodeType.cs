@@ -1,0 +1,8 @@
+/// <summary>
+/// Kinds of node in the grid graph.
+/// </summary>
+public enum GridNodeType
+{
+	Walkable = 0,
+	Rocks = 1,
+}

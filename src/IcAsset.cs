@@ -1,0 +1,14 @@
+/// <summary>
+/// 已加载的资源
+/// </summary>
+public class IcAsset
+{
+	public string relativePath;
+	public UnityEngine.Object asset;
+
+	public IcAsset(string path, UnityEngine.Object obj)
+	{
+		relativePath = path;
+		asset = obj;
+	}
+}

@@ -1,0 +1,46 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// 日志：所有游戏日志经由此处写到 Debug
+/// </summary>
+public class IcLog
+{
+	public static void Log(object message)
+	{
+		Debug.Log(message);
+	}
+
+	public static void LogWarning(object message)
+	{
+		Debug.LogWarning(message);
+	}
+
+	public static void LogError(object message)
+	{
+		Debug.LogError(message);
+	}
+
+	public static void LogException(Exception e)
+	{
+		Debug.LogException(e);
+	}
+
+	//开发期日志
+	public static void LogDevelop(object message)
+	{
+		Debug.Log(message);
+	}
+
+	//运行记录（更新、网络等流程）
+	public static void AddLogText(string text)
+	{
+		Debug.Log(text);
+	}
+
+	//提示信息
+	public static void PushMessage(string text)
+	{
+		Debug.Log(text);
+	}
+}

@@ -1,0 +1,22 @@
+/// <summary>
+/// A skill's attributes that shape its shown effect and the reaction of the struck (columns of the skill's level table, below eBufferAttr.EBUFFERATTRMAX).
+/// </summary>
+public enum eEffectData
+{
+	SATTR_SHAKE = 8,
+	SATTR_FLY_ID,
+	SATTR_FLY_SPEED,
+	SATTR_FLY_ANGLE,
+	SATTR_EMISSION_COUNT,
+	SATTR_EMISSION_INTERVAL,
+	SATTR_EMISSION_MAX_DISTANCE,
+	SATTR_EFFECT_HIT,
+	SATTR_MADE_CONTROL,
+	SATTR_MADE_FALL,
+	SATTR_ATTACKED_FALL,
+	SATTR_ATTACKED_BEATEN,
+	SATTR_BEATEN_MADE_DISTANCE,
+	SATTR_BEATEN_MADE_SUCCESS,
+	SATTR_BEATEN_DISTANCE,
+	SATTR_BEATEN_SUCCESS,
+}

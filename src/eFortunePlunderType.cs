@@ -1,0 +1,9 @@
+/// <summary>
+/// Fortune plunder results.
+/// </summary>
+public enum eFortunePlunderType
+{
+	eFPT_Cheap = 0,
+	eFPT_Normal,
+	eFPT_Victory,
+}

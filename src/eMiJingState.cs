@@ -1,0 +1,7 @@
+/// <summary>
+/// Events of the secret realm.
+/// </summary>
+public enum eMiJingState
+{
+	ELastFightAll = 0,
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// Phases of a role's fighting AI.
+/// </summary>
+public enum eRoleFightAIPhase
+{
+	idle = 0,
+	findTarget,
+	findingTarget,
+	reachTarget,
+	chasingTarget,
+	selectSkill,
+	useSkill,
+	usingSkill,
+	runToWavePosition,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Skill categories.
+/// </summary>
+public enum eSkillCategroy
+{
+	Ordinary = 0,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Joystick modes of a skill.
+/// </summary>
+public enum eSkillJoystickType
+{
+	SJT_NONE = 0,
+	SJT_ONE,
+	SJT_MORE,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Where a skill comes from.
+/// </summary>
+public enum eSkillSource
+{
+	ESkillSource_None = 0,
+	ESkillSource_JunXian = 1,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Pages of the achievement list; MaxChengJiuPage lists every page.
+/// </summary>
+public enum emChengJiuPage
+{
+    MaxChengJiuPage,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Commands that the gem panel sends.
+/// </summary>
+public enum enCmd
+{
+    CMD_ROLE = CmdDefine.c2r_lifeskill,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// One wave of a challenge map: its clusters of monsters.
+/// </summary>
+public class stMonsterWave
+{
+    public stMonsterCluster[] clusters;
+}

@@ -1,0 +1,127 @@
+// Stand-in game server (not the real one): the accounts and roles it keeps, in memory only.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public class Role
+    {
+        /// <summary>
+        /// Player role types start at 1001 (IcGameHandler.m_showSkillRoleType); the client picks
+        /// one by its index 0..9.
+        /// </summary>
+        public const short PlayerTypeBase = 1001;
+        /// <summary>
+        /// Map 101, the main city, where a new role starts.
+        /// </summary>
+        public const short StartMap = 101;
+
+        public int m_dataId;
+        public string m_name;
+        public short m_typeId;
+        public short m_level = 1;
+        public int m_hp = 100;
+        public short m_mapId = StartMap;
+        public short m_x;
+        public short m_z;
+        public Account m_owner;
+    }
+
+    public class Account
+    {
+        public const int MaxRoles = 3;
+
+        public string m_name;
+        public string m_password;
+        /// <summary>
+        /// Handed out with each login; the map login must bring it back.
+        /// </summary>
+        public int m_token;
+        public Role[] m_roles = new Role[MaxRoles];
+    }
+
+    /// <summary>
+    /// The first login makes the account; a later one must bring the same password.
+    /// </summary>
+    public class Accounts
+    {
+        private readonly object m_lock = new object();
+        private readonly Dictionary<string, Account> m_accounts = new Dictionary<string, Account>();
+        private readonly Dictionary<int, Role> m_roles = new Dictionary<int, Role>();
+        private int m_lastDataId;
+
+        /// <summary>
+        /// The account, or null when the password does not match.
+        /// </summary>
+        public Account Login(string name, string password)
+        {
+            lock (m_lock)
+            {
+                Account account;
+                if (!m_accounts.TryGetValue(name, out account))
+                {
+                    account = new Account { m_name = name, m_password = password };
+                    m_accounts.Add(name, account);
+                }
+                else if (account.m_password != password)
+                {
+                    return null;
+                }
+                account.m_token = Random.Shared.Next(1, int.MaxValue);
+                return account;
+            }
+        }
+
+        /// <summary>
+        /// Puts a new role into the account's first free slot; returns the slot or an error code.
+        /// </summary>
+        public eStaticL2CLoginserver CreateRole(Account account, string name, sbyte typeIndex, out int slot)
+        {
+            slot = -1;
+            if (string.IsNullOrEmpty(name))
+            {
+                return eStaticL2CLoginserver.eError_CreateRole_NO_NAME;
+            }
+            if (typeIndex < 0 || typeIndex > 9)
+            {
+                return eStaticL2CLoginserver.eError_CreateRole_ProhibitForProfession;
+            }
+            lock (m_lock)
+            {
+                foreach (Role role in m_roles.Values)
+                {
+                    if (role.m_name == name)
+                    {
+                        return eStaticL2CLoginserver.eError_CreateRole_NAME_REPEAT;
+                    }
+                }
+                slot = Array.IndexOf(account.m_roles, null);
+                if (slot < 0)
+                {
+                    return eStaticL2CLoginserver.eError_PlayerRoleIdError;
+                }
+                Role created = new Role { m_dataId = ++m_lastDataId, m_name = name, m_owner = account };
+                created.m_typeId = (short)(Role.PlayerTypeBase + typeIndex);
+                account.m_roles[slot] = created;
+                m_roles.Add(created.m_dataId, created);
+                return eStaticL2CLoginserver.eL2C_RetCreateRole;
+            }
+        }
+
+        /// <summary>
+        /// The role that a map login names, if the account and the login's token match.
+        /// </summary>
+        public Role FindRole(int dataId, string accountName, int token)
+        {
+            lock (m_lock)
+            {
+                Role role;
+                if (!m_roles.TryGetValue(dataId, out role) || role.m_owner.m_name != accountName || role.m_owner.m_token != token)
+                {
+                    return null;
+                }
+                return role;
+            }
+        }
+    }
+}

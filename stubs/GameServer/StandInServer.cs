@@ -1,0 +1,125 @@
+// Stand-in game server (not the real one): its listeners on 127.0.0.1 and the server list.
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+
+namespace GameServer
+{
+    /// <summary>
+    /// Listens on 127.0.0.1: the server list over HTTP (serverlist.txt under the game config's URL
+    /// head), the login server and the map server, one thread per connection.
+    /// </summary>
+    public class StandInServer : IDisposable
+    {
+        private readonly Accounts m_accounts = new Accounts();
+        private readonly TcpListener m_login;
+        private readonly TcpListener m_map;
+        private readonly HttpListener m_http = new HttpListener();
+        private readonly LoginService m_loginService;
+        private readonly MapService m_mapService;
+
+        public int HttpPort { get; private set; }
+
+        /// <summary>
+        /// A TCP port of 0 takes a free one; LoginPort and MapPort tell which.
+        /// </summary>
+        public StandInServer(int httpPort, int loginPort, int mapPort)
+        {
+            // CG_CmdPacket's server encoding is GBK (code page 936).
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+            HttpPort = httpPort;
+            m_login = new TcpListener(IPAddress.Loopback, loginPort);
+            m_map = new TcpListener(IPAddress.Loopback, mapPort);
+            m_loginService = new LoginService(m_accounts, () => MapPort);
+            m_mapService = new MapService(m_accounts);
+        }
+
+        public int LoginPort { get { return ((IPEndPoint)m_login.LocalEndpoint).Port; } }
+        public int MapPort { get { return ((IPEndPoint)m_map.LocalEndpoint).Port; } }
+
+        public void Start()
+        {
+            m_login.Start();
+            m_map.Start();
+            m_http.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", HttpPort));
+            m_http.Start();
+            StartThread(() => Accept(m_login, m_loginService.OnCommand));
+            StartThread(() => Accept(m_map, m_mapService.OnCommand));
+            StartThread(ServeHttp);
+        }
+
+        public void Dispose()
+        {
+            m_login.Stop();
+            m_map.Stop();
+            m_http.Close();
+        }
+
+        private static void StartThread(ThreadStart run)
+        {
+            new Thread(run) { IsBackground = true }.Start();
+        }
+
+        private static void Accept(TcpListener listener, Action<Session, short, CG_CmdPacket> onCommand)
+        {
+            try
+            {
+                while (true)
+                {
+                    Session session = new Session(listener.AcceptSocket());
+                    StartThread(() => session.Run(onCommand));
+                }
+            }
+            catch (SocketException)
+            {
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+        }
+
+        private void ServeHttp()
+        {
+            try
+            {
+                while (true)
+                {
+                    HttpListenerContext context = m_http.GetContext();
+                    byte[] body = null;
+                    if (context.Request.Url.AbsolutePath.EndsWith("/serverlist.txt"))
+                    {
+                        body = Encoding.UTF8.GetBytes(ServerList(context.Request.LocalEndPoint.Address.ToString()));
+                    }
+                    else
+                    {
+                        context.Response.StatusCode = 404;
+                    }
+                    if (body != null)
+                    {
+                        context.Response.ContentType = "text/plain; charset=utf-8";
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                    }
+                    context.Response.Close();
+                }
+            }
+            catch (HttpListenerException)
+            {
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+        }
+
+        /// <summary>
+        /// The list that AccountManager reads: this one login server, at the address it was asked on.
+        /// </summary>
+        private string ServerList(string ip)
+        {
+            var servers = new[] { new { Id = 1, servername = "Stand-in server", serverIp = ip, serverPort = LoginPort, flag = 0 } };
+            return JsonSerializer.Serialize(servers);
+        }
+    }
+}

@@ -1,0 +1,125 @@
+// Stand-in for the Unity engine: Resources.Load reads text assets from the Resources/ folder next to the program;
+// any other asset is a blank placeholder of the requested type with that name. AssetBundles hold placeholders too.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		byte[] m_bytes;
+		public TextAsset() { m_bytes = new byte[0]; }
+		internal TextAsset(string name, byte[] bytes) { this.name = name; m_bytes = bytes; }
+		public byte[] bytes { get { return m_bytes; } }
+		public string text
+		{
+			get
+			{
+				int skip = m_bytes.Length >= 3 && m_bytes[0] == 0xEF && m_bytes[1] == 0xBB && m_bytes[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
+			}
+		}
+		public override string ToString() { return text; }
+	}
+
+	public sealed class ResourceRequest : AsyncOperation
+	{
+		internal Object m_asset;
+		public Object asset { get { return m_asset; } }
+	}
+
+	public static class Resources
+	{
+		static readonly string[] s_textExtensions = { ".txt", ".bytes", ".csv", ".xml", ".json", ".lua", ".html", ".htm", ".yaml" };
+		static Dictionary<string, Object> s_placeholders = new Dictionary<string, Object>();
+
+		static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+
+		static string FindTextFile(string path)
+		{
+			string basePath = Path.Combine(Root, path.Replace('\\', '/'));
+			foreach (string ext in s_textExtensions)
+				if (File.Exists(basePath + ext)) return basePath + ext;
+			string dir = Path.GetDirectoryName(basePath);
+			if (Directory.Exists(dir))
+				foreach (string f in Directory.GetFiles(dir))
+					if (string.Equals(Path.GetFileNameWithoutExtension(f), Path.GetFileName(basePath), StringComparison.OrdinalIgnoreCase)
+						&& Array.IndexOf(s_textExtensions, Path.GetExtension(f).ToLowerInvariant()) >= 0) return f;
+			return null;
+		}
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (string.IsNullOrEmpty(path)) return null;
+			Type type = systemTypeInstance ?? typeof(Object);
+			if (type.IsAssignableFrom(typeof(TextAsset)))
+			{
+				string file = FindTextFile(path);
+				if (file != null) return new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
+				if (type == typeof(TextAsset)) return null;
+			}
+			return Placeholder(path, type);
+		}
+
+		// A blank asset of the requested type, the same one for each path and type, as Unity returns the same asset.
+		internal static Object Placeholder(string path, Type type)
+		{
+			string key = type.FullName + ":" + path;
+			Object o;
+			if (s_placeholders.TryGetValue(key, out o) && o) return o;
+			string name = Path.GetFileName(path.Replace('\\', '/'));
+			if (type == typeof(Object) || type == typeof(GameObject)) o = new GameObject(name, true);
+			else if (typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject go = new GameObject(name, true);
+				o = type == typeof(Transform) ? go.transform : go.AddComponent(type);
+			}
+			else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D(2, 2);
+			else if (type == typeof(Material)) o = new Material((Shader)null);
+			else if (type.IsAbstract) return null;
+			else
+			{
+				try { o = (Object)Activator.CreateInstance(type, true); }
+				catch (MissingMethodException) { o = (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type); }
+			}
+			o.name = name;
+			s_placeholders[key] = o;
+			return o;
+		}
+
+		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { m_asset = Load(path, type) }; }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+		public static void UnloadAsset(Object asset) { }
+	}
+
+	public sealed class AssetBundleCreateRequest : AsyncOperation
+	{
+		internal AssetBundle m_bundle;
+		public AssetBundle assetBundle { get { return m_bundle; } }
+	}
+
+	public sealed class AssetBundleRequest : AsyncOperation
+	{
+		internal Object m_asset;
+		public Object asset { get { return m_asset; } }
+	}
+
+	// A bundle's contents are the art of a Unity build: each asset asked of it is a blank placeholder.
+	public sealed class AssetBundle : Object
+	{
+		public Object mainAsset { get { return Load(name); } }
+		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return binary == null || binary.Length == 0 ? null : new AssetBundle { name = "bundle" }; }
+		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return new AssetBundleCreateRequest { m_bundle = CreateFromMemoryImmediate(binary) }; }
+		public static AssetBundle CreateFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileNameWithoutExtension(path) } : null; }
+		public bool Contains(string name) { return !m_destroyed; }
+		public Object Load(string name) { return Load(name, typeof(Object)); }
+		public Object Load(string name, Type type) { return m_destroyed ? null : Resources.Placeholder(this.name + "/" + name, type); }
+		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { m_asset = Load(name, type) }; }
+		public void Unload(bool unloadAllLoadedObjects) { m_destroyed = true; }
+	}
+}

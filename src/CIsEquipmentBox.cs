@@ -728,7 +728,7 @@ public class CIsEquipmentBox : CIsContainer
             if (Head > 0)
             {
                 obj = new CIsObject();
-                if (obj.ReadDataInfo(pPacket, (int)Head))
+                if (obj.ReadDataInfo(pPacket, Head))
                 {
                     m_PetItem[i] = obj;
                 }

@@ -2870,7 +2870,7 @@ public class CItemManager
 
     public static void AppendStringBuilder(StringBuilder sb, int iType, int iNum)
     {
-        if (iType == (int)EAwardType.eAward_Nothing || iNum < 1)
+        if (iType == (int)EAwardType.eAward_None || iNum < 1)
         {
             return;
         }
@@ -3171,7 +3171,7 @@ public class CItemManager
                 {
                     return false;
                 }
-                if (info.m_iAwardType[j] == (int)EAwardType.eAward_YaJin && info.m_iAwardValue[j] != 0)
+                if (info.m_iAwardType[j] == (int)EAwardType.eAward_Hero && info.m_iAwardValue[j] != 0)
                 {
                     if (!CGameWorld.GetRoleManager().FindCreatureTP(info.m_iAwardValue[j]))
                     {
@@ -3282,7 +3282,7 @@ public class CItemManager
                     return false;
                 }
 
-                if (info.m_iAwardType[j] == (int)EAwardType.eAward_YaJin && info.m_iAwardValue[j] != 0)
+                if (info.m_iAwardType[j] == (int)EAwardType.eAward_Hero && info.m_iAwardValue[j] != 0)
                 {
                     if (!CGameWorld.GetRoleManager().FindCreatureTP(info.m_iAwardValue[j]))
                     {
@@ -3721,7 +3721,7 @@ public class CItemManager
                     return false;
                 }
 
-                if (info.m_iItemType[j] == (int)EAwardType.eAward_YaJin && info.m_iItemValue[j] != 0 && 
+                if (info.m_iItemType[j] == (int)EAwardType.eAward_Hero && info.m_iItemValue[j] != 0 && 
                     !CGameWorld.GetRoleManager().FindCreatureTP(info.m_iItemValue[j]))
                 {
                     IcLog.LogError(string.Format("can't find jiang = {0}", -info.m_iItemValue[j]));
@@ -4131,7 +4131,7 @@ public class CItemManager
             }
 
             List<int> rideInfo = new List<int>();
-            for (int j = 0; j < (int)EPetEggIndex.Pet_Egg_Max; j++)
+            for (int j = 0; j < (int)EPetEggIndex.ePetEggIndexMax; j++)
             {
                 if (!csv.TextGetInt(out itemId, IcCSVFile.NEXTWORD))
                 {
@@ -4145,7 +4145,7 @@ public class CItemManager
                 rideInfo.Add(itemId);
             }
 
-            if (rideInfo.Count < (int)EPetEggIndex.Pet_Egg_Max)
+            if (rideInfo.Count < (int)EPetEggIndex.ePetEggIndexMax)
             {
                 return false;
             }
@@ -4159,7 +4159,7 @@ public class CItemManager
 
     public CIsItem FindRideIdByEgg(int iRoleId,EPetEggIndex iIndex)
     {
-        if ((int)iIndex < 0 || (int)iIndex >= (int)EPetEggIndex.Pet_Egg_Max)
+        if ((int)iIndex < 0 || (int)iIndex >= (int)EPetEggIndex.ePetEggIndexMax)
         {
             return null;
         }
@@ -5259,7 +5259,7 @@ public class CItemManager
     public stGemBuyInfo FindGemBuyInfo(EGemBuyType iType)
     {
         // Only types below BueType_MaxGold index the three stored rows.
-        if ((int)iType<0||(int)iType>=(int)EGemBuyType.BueType_MaxGold)
+        if ((int)iType<0||(int)iType>=(int)EGemBuyType.Max)
         {
             return null;
         }

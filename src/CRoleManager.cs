@@ -778,7 +778,7 @@ public class CRoleManager
             points.Add(rt);
             points.Add(rb);
             points.Add(lb);
-            IcDebugGizmos.DrawLines(points, IcColorDB.purple);
+            IcDebugGizmos.DrawLines(points, IcColorDB.purple, 1);
         }
 
         // roleList

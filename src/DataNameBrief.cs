@@ -222,7 +222,9 @@ public enum EAwardType
 	eAward_GongXian,
 	eAward_Mail,
 	eAward_Courage,
-	eAward_Max
+	eAward_Max,
+	// Item ids of an award list start here; smaller ids are award types.
+	EAT_Item = eAward_Max
 }
 
 public enum EBeatenModel
@@ -340,7 +342,8 @@ public enum EEquipPart
 	EEP_Wing,
 	EEP_SZ_Armor,
 	EEP_Ride,
-	EEP_Max
+	EEP_Max,
+	EEQUIPPART_COUNT = EEP_Max
 }
 
 public enum EFunctionGuideType
@@ -416,7 +419,8 @@ public enum EGemBuyType
 	Gold,
 	Tili,
 	Naili,
-	Max
+	Max,
+	EGemBuy_Max = Max
 }
 
 public enum EGoType
@@ -551,6 +555,7 @@ public enum EHeroHuoYueType
 public enum EHuoDongStateType
 {
 	EHuoDongState_7_LiBao_JiHuo = 1,
+	EHuoDongState_Min = EHuoDongState_7_LiBao_JiHuo,
 	EHuoDongState_7_LiBao_0_Can = 2,
 	EHuoDongState_7_LiBao_0 = 4,
 	EHuoDongState_7_LiBao_1 = 8,

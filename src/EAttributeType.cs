@@ -17,5 +17,5 @@ public enum EAttributeType
 	EATTR_HOLE_COUNT = 27,
 	EATTR_CURE_EFFECT_ID = 17,
 	EATTR_TWU = 4,
-	EAttributeType_IsStickyHit = 10,
+	EAttributeType_IsStickyHit = 0x1000,
 }

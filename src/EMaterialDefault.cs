@@ -118,4 +118,13 @@ public enum EMaterialDefault
 	EMD_ArenaTowerZhuShou = 102,                   // 竞技场爬塔中装备召唤
 	EMD_ArenaTower = 103,							// 组合新->竞技场 竞技场
 	EMD_SystemReName = 104,							// 随机选名 玩家未起名时
+
+	// 充值项类型(stVipChargeData.m_iType)，与上面的值重合
+	EMD_GrowthPlan = 5,								// 成长计划
+	EMD_YueKaPackage = 9,							// 月卡礼包
+
+	// The hero trials' daily counters (CRoleDefine.EVEN_*, read with ERoleLimitType.ERLT_HeroShiLian);
+	// they overlap the values above too.
+	EMD_HeroZhanXi = CRoleDefine.EVEN_WUGONG_MIANYI,
+	EMD_HeroGongXi = CRoleDefine.EVEN_MOFA_MIANYI,
 }

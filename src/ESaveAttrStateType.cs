@@ -35,5 +35,6 @@ public enum ESaveAttrStateType
     /// <summary>
     /// Bit 20 is the highest used; every value fits in a 32-bit int.
     /// </summary>
-    ESaveAttrState_RandTenItem = 1 << 20      // 物品随机10次的表
+    ESaveAttrState_RandTenItem = 1 << 20,      // 物品随机10次的表
+    ESaveAttrState_Min = ESaveAttrState_VipJiang
 };

@@ -4,5 +4,8 @@ public enum EServantDayState
     /// <summary>
     /// A bound for a bit flag enum; 1 &lt;&lt; 30 still fits in a signed int.
     /// </summary>
-    ESaveAttrState_Max = 1 << 30
+    ESaveAttrState_Max = 1 << 30,
+	// The first and last day-state flags, the range that IsDayState and SetDayState accept.
+	StateDelayMapSynchronize = EServantDayState_ZhuZhan,
+	StateServantSkillInteractive = ESaveAttrState_Max
 };

@@ -4,6 +4,10 @@ public enum EToClientMsg
     /// 0 to 2 are general results; 3 and up are specific failure reasons.
     /// </summary>
     Msg_Succes = 0,    // 成功回调
+    eCC_ErrorNone = Msg_Succes,
+    Msg_OK = Msg_Succes,
+    Msg_Succeed = Msg_Succes,
+    ETCM_NO_ERROR = Msg_Succes,
     Msg_None = 1,      // 无回调
     Msg_Fail = 2,      // 失败回调
 

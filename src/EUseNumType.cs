@@ -8,4 +8,6 @@ public enum EUseNumType
 	/// Equals the count, 4.
 	/// </summary>
 	Max,
+	EUseNum_ShiLian = RestartShiLian,
+	EUseNumMax = Max,
 }

@@ -714,9 +714,9 @@ public class IcActivityPanelManager : MonoBehaviour
 			return;
 		}
 		CBigBossBaseInfo pInfo = IcCommonUIManager.Instance.worldBoss;
-		if(pInfo == null || pInfo.m_iId != (int)EBigBossType.ETBBT_ShouHuNvShen)
+		if(pInfo == null || pInfo.m_iId != (int)EBigBossType.NvShen)
 		{
-			CGameWorld.GetTeamManager().SendAddBigBoss((int)EBigBossType.ETBBT_ShouHuNvShen,0);
+			CGameWorld.GetTeamManager().SendAddBigBoss((int)EBigBossType.NvShen,0);
 			return;
 		}
 		ShowNvShenPanel(pInfo);
@@ -1205,7 +1205,7 @@ public class IcActivityPanelManager : MonoBehaviour
 		// The first byte is a status code. When it is not Msg_True, the remaining bytes are not
 		// read.
 		EToClientMsg eType = (EToClientMsg)pPacket.ReadSByte();
-		if(eType != EToClientMsg.Msg_True)
+		if(eType != EToClientMsg.Msg_Succes)
         {
             Language.ShowToClientMsg(eType);
             return;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ICSNetLib;
 
 /// <summary>
 ///  功能描述:世界boss

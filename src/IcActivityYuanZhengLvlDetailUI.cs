@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ICSNetLib;
 
 /// <summary>
 /// 元征等级-挑战详情

@@ -248,7 +248,7 @@ public class IcAdvanceItem : MonoBehaviour
     public void ReturnAdvance(CG_CmdPacket pPacket)
     {
         EToClientMsg error = (EToClientMsg)pPacket.ReadSByte();
-        if (error != EToClientMsg.Msg_Err_Success)
+        if (error != EToClientMsg.Msg_OK)
         {
             Language.ShowToClientMsg(error);
             return;

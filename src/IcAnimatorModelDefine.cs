@@ -241,7 +241,7 @@ public class IcAnimatorInfo
 {
     public Dictionary<string, IcAnimatorModelInfo> animators = null;
 
-    public IcAnimatorModelInfo GetAnimatorModelInfo(string modelName, bool bCreate)
+    public IcAnimatorModelInfo GetAnimatorModelInfo(string modelName, bool bCreate = false)
     {
         if (null == this.animators)
         {

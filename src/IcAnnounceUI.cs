@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TableConvert;
 
 public class IcAnnounceUI : MonoBehaviour
 {

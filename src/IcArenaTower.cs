@@ -388,7 +388,7 @@ public class IcArenaTower : MonoBehaviour
 	{
 		CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeArena);
 		EToClientMsg code = (EToClientMsg)pPacket.ReadSByte();
-		if(code != EToClientMsg.Msg_Suc)
+		if(code != EToClientMsg.Msg_Succes)
 		{
 			Language.ShowToClientMsg(code);
 			return;

@@ -513,7 +513,7 @@ public class IcAttributeJinjieUI : MonoBehaviour
 		// Fields are read in order: result byte, hero data id, new quality byte, unlocked skill
 		// short; the order must match the packet.
 		EToClientMsg result = (EToClientMsg)pPacket.ReadSByte();
-		if (result == EToClientMsg.Msg_NoErr) 
+		if (result == EToClientMsg.Msg_OK) 
 		{
 			//进阶数据相应
 			int iServantDataId = pPacket.ReadInt();

@@ -1,10 +1,3 @@
-using Message.Define;
-using Message.Gate.Protocol.GateC;
-using Message.Indep;
-using Message.Public;
-using GAME;
-using MapObject;
-using MathLib;
 using ProtoBuf;
 using ProtoBuf.Meta;
 using System;
@@ -133,7 +126,7 @@ public class IcChallengeDataMange
     {
         // The result byte comes first; on failure nothing else is read from the packet.
         EToClientMsg eResult = (EToClientMsg)pPacket.ReadSByte();
-        if (eResult != EToClientMsg.CLIENT_MSG_SUCCEED)
+        if (eResult != EToClientMsg.Msg_Succes)
         {
             Language.ShowToClientMsg(eResult);
             return;
@@ -180,7 +173,7 @@ public class IcChallengeDataMange
     public void ReadExitPiPei(CG_CmdPacket pPacket)
     {
         EToClientMsg eResult = (EToClientMsg)pPacket.ReadSByte();
-        if (eResult != EToClientMsg.CLIENT_MSG_SUCCEED)
+        if (eResult != EToClientMsg.Msg_Succes)
         {
             return;
         }
@@ -191,7 +184,7 @@ public class IcChallengeDataMange
     public void ReadSelectEnd(CG_CmdPacket pPacket)
     {
         EToClientMsg eResult = (EToClientMsg)pPacket.ReadSByte();
-        if (eResult != EToClientMsg.CLIENT_MSG_SUCCEED)
+        if (eResult != EToClientMsg.Msg_Succes)
         {
             Language.ShowToClientMsg(eResult);
             return;

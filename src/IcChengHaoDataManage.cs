@@ -1,8 +1,3 @@
-using Message.Define;
-using Message.Gate.Protocol.GateC;
-using Message.Indep;
-using Message.Public;
-using GAME;
 using ProtoBuf;
 using ProtoBuf.Meta;
 using System.Collections.Generic;

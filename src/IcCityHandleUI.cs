@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using BaseDataMgr;
 
 /// <summary>
 /// Every field starts at initValue, -1 by default; with -1 a field reads as not yet filled in.

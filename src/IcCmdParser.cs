@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using IcUnity.UI;
 
 /// <summary>
 /// Scene singleton that runs one command's statements in order as a coroutine and supports pause,

@@ -258,7 +258,7 @@ public class IcCombatSettlementCardUI : MonoBehaviour
     /// A value of zero or less clears the cost and hides the gem prompt, so a click sends the
     /// request with no confirm box.
     /// </summary>
-    public void SetBuyInfo(int iNum)
+    public void SetBuyInfo(int iNum = 0)
     {
         m_iNeedGem = iNum;
         if (iNum > 0)

@@ -182,8 +182,8 @@ public class IcFuseUI : MonoBehaviour
 		
 		// An equipped wing is sent as the negated companion data id, a bag wing as its positive
 		// object id; ReturnFuse decodes the same sign rule.
-		int nMain = ( objMain == pObj ) ? -pPet.m_iDataId : objMain.m_oId;
-		int nTarget = ( objFuse == pObj ) ? -pPet.m_iDataId : objFuse.m_oId;
+		int nMain = ( objMain == pObj ) ? -pPet.m_iDataId : (int)objMain.m_oId;
+		int nTarget = ( objFuse == pObj ) ? -pPet.m_iDataId : (int)objFuse.m_oId;
 		
 		// A negative target means the companion's equipped wing is consumed, so a different
 		// confirmation text is shown.

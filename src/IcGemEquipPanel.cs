@@ -78,7 +78,7 @@ public class IcGemEquipPanel : MonoBehaviour {
 
   private void updateTitle() {
     // Arm, amulet, wing and ride take attack gems; every other part takes defence gems.
-    if(equipgemInfo.equipPart == EEquipPart.EEP_Arm
+    if(equipgemInfo.equipPart == EEquipPart.EEP_Weapon
 	    || equipgemInfo.equipPart == EEquipPart.EEP_Amulets
 	    || equipgemInfo.equipPart == EEquipPart.EEP_Wing
 		|| equipgemInfo.equipPart == EEquipPart.EEP_Ride) {

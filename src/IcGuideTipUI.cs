@@ -1,5 +1,4 @@
 using UnityEngine;
-using Protocol;
 
 // 引导信息提示UI
 public class IcGuideTipUI : MonoBehaviour 

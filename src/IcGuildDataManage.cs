@@ -1269,7 +1269,7 @@ public class IcGuildDataManage
             return;
         }
         EToClientMsg iResult = (EToClientMsg)pPacket.ReadSByte();
-        if (iResult != EToClientMsg.Msg_Success)
+        if (iResult != EToClientMsg.Msg_Succes)
         {
             Language.ShowToClientMsg(iResult);
             return;
@@ -1348,7 +1348,7 @@ public class IcGuildDataManage
             return;
         }
         EToClientMsg iResult = (EToClientMsg)pPacket.ReadSByte();
-        if (iResult != EToClientMsg.Msg_Success)
+        if (iResult != EToClientMsg.Msg_Succes)
         {
             Language.ShowToClientMsg(iResult);
             return;
@@ -1405,7 +1405,7 @@ public class IcGuildDataManage
             return;
         }
         EToClientMsg iResult = (EToClientMsg)pPacket.ReadSByte();
-        if (iResult != EToClientMsg.Msg_Success)
+        if (iResult != EToClientMsg.Msg_Succes)
         {
             Language.ShowToClientMsg(iResult);
             return;
@@ -1523,7 +1523,7 @@ public class IcGuildDataManage
             return;
         }
         EToClientMsg iResult = (EToClientMsg)pPacket.ReadSByte();
-        if (iResult != EToClientMsg.Msg_Success)
+        if (iResult != EToClientMsg.Msg_Succes)
         {
             Language.ShowToClientMsg(iResult);
             return;
@@ -1993,7 +1993,7 @@ public class IcGuildDataManage
     public void ReadGuildFight(CG_CmdPacket pPacket)
     {
         EToClientMsg iResult = (EToClientMsg)pPacket.ReadSByte();
-        if (iResult == EToClientMsg.Msg_Success)
+        if (iResult == EToClientMsg.Msg_Succes)
         {
             sbyte eType = pPacket.ReadSByte();
             sbyte iServantCount = pPacket.ReadSByte();

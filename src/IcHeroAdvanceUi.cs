@@ -515,7 +515,7 @@ public class IcHeroAdvanceUi : MonoBehaviour
         // new tier as a signed byte. An id mismatch returns early and leaves the rest of the
         // packet unread.
         EToClientMsg result = (EToClientMsg)pPacket.ReadSByte();
-        if (result == EToClientMsg.OK)
+        if (result == EToClientMsg.Msg_Succes)
         {
             int ret = pPacket.ReadInt();
             if (ret != m_pNowRole.m_iDataId)

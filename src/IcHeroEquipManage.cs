@@ -791,7 +791,7 @@ public class IcHeroEquipManage : IcFightServantUI
 			}
 			if (Compare(oItems[0], m_NowRole.GetEquipBox().FindPetItemByPort((EEquipPart)i)) < 0)
 			{
-				if(i!=(int)EEquipPart.EEP_HuFu
+				if(i!=(int)EEquipPart.EEP_Amulets
 					||m_NowRole.GetEquipBox().FindPetItemByPort((EEquipPart)i) == null)//防止身倷胡袍报错
 				oChoseItems.Add(oItems[0]);
 			}
@@ -832,7 +832,7 @@ public class IcHeroEquipManage : IcFightServantUI
 	{
 		// Returns null for a part outside EEP_None..EEP_Max, so callers must check for null as
 		// well as for an empty list.
-		if (list == null || iPart < EEquipPart.EEP_None || iPart >= EEquipPart.EEP_Max)
+		if (list == null || iPart < EEquipPart.EEP_NULL || iPart >= EEquipPart.EEP_Max)
 		{
 			return null;
 		}
@@ -1353,7 +1353,7 @@ public class IcHeroEquipManage : IcFightServantUI
 	public bool IsEquipIn(CIsObject pItem)
 	{
 		EEquipPart iPart = m_NowRole.GetItemUsePort(pItem);
-		if (iPart >= EEquipPart.EEP_None)
+		if (iPart >= EEquipPart.EEP_NULL)
 		{
 			return false;
 		}
@@ -1642,7 +1642,7 @@ public class IcHeroEquipManage : IcFightServantUI
 		}
 		else
 		{
-			int roleMetier = m_NowRole.GetAttr(EItemAttr.EIA_Job);
+			int roleMetier = m_NowRole.GetAttr((int)EItemAttr.EIA_Job);
 			int xMetier = objX.m_pItem.m_iMetier;
 			int yMetier = objY.m_pItem.m_iMetier;
 			if (xMetier == roleMetier)
@@ -1835,7 +1835,7 @@ public class IcHeroEquipManage : IcFightServantUI
 				index++;
 				if (index >= 36)
 					isInEquipAllSlot = false;
-				if (rolecurGem.state == RoleGemSlotInfo.SLOT_STATE.IS_ACTIVITED)
+				if (rolecurGem.state == GemSlotState.GemSlotState_Open)
 				{
 					// 说明开启但是没有镶嵌宝石
 					recGem = getMaxLevelGem(m_NowRole, rolecurGem);

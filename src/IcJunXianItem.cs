@@ -1,6 +1,4 @@
 using UnityEngine;
-using JetBrains;
-using CLDefine;
 
 /// <summary>
 /// 军衔项脚本

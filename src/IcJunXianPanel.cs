@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using JetBrains;
-using CLDefine;
 
 /// <summary>
 /// 军衔界面脚本

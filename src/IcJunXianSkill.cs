@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using JetBrains;
-using CLDefine;
 
 /// <summary>
 /// 军衔技能脚本

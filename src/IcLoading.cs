@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataManage;
 
 /// <summary>
 /// 场景等待界面

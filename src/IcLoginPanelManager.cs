@@ -2,10 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Games.GlobalDefine;
 
-using Games.PackData;
-using Games.Network;
  
 
 /// <summary>

@@ -222,9 +222,9 @@ public class IcLookPanel : IcFightServantUI
         {
             RoleFight = m_NowRole.LookFightingCapacity.ToString();
             // Attack is shown as half the stored value, e.g. a stored 840 shows 420.
-            RoleAtt = (m_NowRole.GetAttr(ECreatureAttr.ECA_Att) / 2).ToString();
-            RoleDef = m_NowRole.GetAttr(ECreatureAttr.ECA_Def).ToString();
-            RoleHp = m_NowRole.GetAttr(ECreatureAttr.ECA_HP).ToString();
+            RoleAtt = (m_NowRole.GetAttr(eCreatureAttr.ECA_Att) / 2).ToString();
+            RoleDef = m_NowRole.GetAttr(eCreatureAttr.ECA_Def).ToString();
+            RoleHp = m_NowRole.GetAttr(eCreatureAttr.ECA_HP).ToString();
         }
     }
 

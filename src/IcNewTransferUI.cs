@@ -426,7 +426,7 @@ public class IcNewTransferUI : MonoBehaviour
 		}
 
 		EToClientMsg eMsg = (EToClientMsg)pPacket.ReadSByte();
-		if(eMsg == EToClientMsg.Msg_Err_SUCCESS)
+		if(eMsg == EToClientMsg.Msg_OK)
 		{
 			int iAddNum = pPacket.ReadSByte();
 			short mingkeNum = pPacket.ReadShort();
@@ -531,7 +531,7 @@ public class IcNewTransferUI : MonoBehaviour
 				m_effect.transform.localPosition = new Vector3(83,100,-100);
 				StartCoroutine(DestoryCor());
 			}
-			 IcCommonUIManager.Instance.PlaySound(IcAudioData.Query("qiang03"));
+			 IcCommonUIManager.Instance.PlaySound(IcAudioData.Query("qiang03"), 1f, false);
 		}
 	}
 	

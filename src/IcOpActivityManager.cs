@@ -125,12 +125,6 @@ public class IcOpActivityManager : MonoBehaviour
     [SerializeField]
     private GameObject m_colExchangePrefab;
 
-    public enum EActivityUIType
-    {
-        EOpenHeroPage = 0,  //打开英雄界面
-        EOpenChongZhi,      //打开充值界面
-    }
-
     private static Dictionary<EActivityUIType, int> m_ActivityUI = new Dictionary<EActivityUIType, int>();
 
     [SerializeField]

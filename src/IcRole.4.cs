@@ -1270,7 +1270,7 @@ public partial class IcRole  : CBaseCreature
 
     }
 
-    public bool RunTo(Vector3 worldPos, bool bSendToServer, bool straight)
+    public bool RunTo(Vector3 worldPos, bool bSendToServer = true, bool straight = false)
     {
         if (!IsExist())
         {

@@ -353,7 +353,7 @@ public partial class IcRole : CBaseCreature
 		IcEffectManager effectManager = CGameWorld.GetEffectManager();
 		if (effectManager != null && shadowRoot != null)
 		{
-			m_shadowEffectId = effectManager.AddEffectDecal(48, shadowRoot.gameObject);
+			m_shadowEffectId = effectManager.AddEffectDecal(48, shadowRoot.gameObject, false, 0f);
 			m_shadow = CGameWorld.GetEffectManager().GetEffect(m_shadowEffectId) as IcEffectDecal;
 			if (!(m_shadow != null))
 			{

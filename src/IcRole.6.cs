@@ -964,7 +964,7 @@ public partial class IcRole : CBaseCreature {
     /// </summary>
     /// <param name="eState"></param>
     /// <param name="param"></param>
-    public void ChangeStateForce(eAnimatorState eState, IcStateParam param) {
+    public void ChangeStateForce(eAnimatorState eState, IcStateParam param = null) {
         if(m_pStateMachine != null) {
             m_pStateMachine.ChangeState(eState, param, true);
         }
@@ -1016,7 +1016,7 @@ public partial class IcRole : CBaseCreature {
     /// Keeps retrying every frame until the change succeeds; a new call replaces the previous
     /// pending one, and the loop never ends if the transition never opens.
     /// </summary>
-    public void ChangeStateAsync(eAnimatorState eState, IcStateParam param) {
+    public void ChangeStateAsync(eAnimatorState eState, IcStateParam param = null) {
         if(m_changeStateHandler != null) {
             m_changeStateHandler.Stop();
         }

@@ -607,7 +607,7 @@ public partial class IcRole : CBaseCreature
     /// <summary>
     /// 获取角色背后指定半径的一个位置
     /// </summary>
-    public Vector3 CalcSummonPosition(float radius)
+    public Vector3 CalcSummonPosition(float radius = 2.0f)
     {
         // The offset is along the role's right vector.
         Vector3 right = GetRight();
@@ -616,7 +616,7 @@ public partial class IcRole : CBaseCreature
         return targetPosition;
     }
 
-    public Vector3 CalcRandomPositionNearby(bool bUseInitPosition)
+    public Vector3 CalcRandomPositionNearby(bool bUseInitPosition = false)
     {
         // The offset is a random point within radius 2 shifted by +1.5 on x and z. Its components
         // therefore range from -0.5 to 3.5, always biased toward +x/+z.
@@ -1120,13 +1120,13 @@ public partial class IcRole : CBaseCreature
         // deferred to the load callback.
         if (IsExist())
         {
-            UseSkillImmediate(m_pImpactSkill, aimTarget: this);
+            UseSkillImmediate(m_pImpactSkill, this);
         }
         else
         {
             OnLoaded _onRoleLoaded = delegate(IcRole r)
             {
-                UseSkillImmediate(m_pImpactSkill, aimTarget: r);
+                UseSkillImmediate(m_pImpactSkill, r);
             };
             OnRoleLoaded += _onRoleLoaded;
         }

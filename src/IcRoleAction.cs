@@ -45,7 +45,7 @@ public class IcRoleAction : MonoBehaviour
 
     /// <summary>位移动画
     /// </summary>
-    public void Translate(Vector3 begin, Vector3 end, float duration, OnActionEnd callback, object param)
+    public void Translate(Vector3 begin, Vector3 end, float duration, OnActionEnd callback = null, object param = null)
     {
         // Snaps to the start point at once so the first frame before the coroutine runs is already
         // in place.

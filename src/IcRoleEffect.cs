@@ -468,7 +468,7 @@ public class IcRoleEffect : MonoBehaviour
     /// <summary>渐变alpha, mtl要求: lambert, unlit-transparent, lambert-trans, unlit-trans
     /// </summary>
     /// <param name="from">起始alpha, 小于0时取目标mtl中alpha</param>
-    public void Fade(float from, float to, float time, bool dynamicRenderer, bool restore)
+    public void Fade(float from, float to, float time, bool dynamicRenderer = false, bool restore = false)
     {
         // Unlike SetAlpha, this does not stop earlier fades, so overlapping fades can fight over
         // the same materials.
@@ -612,7 +612,7 @@ public class IcRoleEffect : MonoBehaviour
 
     /// <summary>变换角色的模型的比例
     /// </summary>
-    public void ChangeScale(float scale, float time)
+    public void ChangeScale(float scale, float time = 0f)
     {
         StopCoroutine("DoChangeScale");
 

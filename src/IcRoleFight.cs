@@ -366,7 +366,7 @@ public class IcRoleFight
       for (int i = 0; i < fightServantCount; ++i)
       {
         IcRole fightServant = CGameWorld.MainRole().GetFightServant(i);
-        if (fightServant != null && fightServant.GetFightPosition() == IcRole.EFightPosition.FP_Front && m_owner.IsInsideSightFOVRange(fightServant.GetPosition(), fightServant.GetBRadius()) && fightServant.CanAttackBy(m_owner))
+        if (fightServant != null && fightServant.GetFightPosition() == eFightPosition.Tank && m_owner.IsInsideSightFOVRange(fightServant.GetPosition(), fightServant.GetBRadius()) && fightServant.CanAttackBy(m_owner))
         {
           bool suitable = false;
           if (m_owner.GetMoveModel() == EMoveModel.EMoveModel_Unable && m_owner.IsInAttackRange(fightServant, null))

@@ -554,7 +554,7 @@ public class IcShopPanelManager : MonoBehaviour
                 if (m_pNowData.m_iItemId > 0)
                 {
                     // For EA_HERO, m_iNum holds the creature template id to look up, not a count.
-                    if (m_pNowData.m_iItemId != (int)EAwardType.EA_HERO)
+                    if (m_pNowData.m_iItemId != (int)EAwardType.eAward_Hero)
                     {
                         m_nowBuyItem.SetAwardSlot((EAwardType)(m_pNowData.m_iItemId), m_pNowData.m_iNum, false);
                         szName = IcSlot.GetAwardName((EAwardType)m_pNowData.m_iItemId);
@@ -582,7 +582,7 @@ public class IcShopPanelManager : MonoBehaviour
                 }
                 // The hero case is excluded because its m_iNum is a template id and must not be
                 // shown as a count.
-                if (m_pNowData.m_iItemId != (int)EAwardType.EA_HERO)
+                if (m_pNowData.m_iItemId != (int)EAwardType.eAward_Hero)
                 {
                     m_nowBuyItem.Num = m_pNowData.m_iNum;
                 }

@@ -162,7 +162,7 @@ public class IcSlot : MonoBehaviour{
 
     public void SetRoleIconGry(bool bGry)
     {
-        IcCommonUIManager uiDataManager = CGameWorld.GetUIDataManager();
+        IcUIDataManager uiDataManager = CGameWorld.GetUIDataManager();
         uiDataManager.SetSpritesAtlas(m_slotIcon.gameObject, bGry);
     }
     public string staticLable
@@ -369,7 +369,7 @@ public class IcSlot : MonoBehaviour{
         ClearInfo();
         // Values above 17, the null award and negative counts are rejected. A negative type is
         // handled next as an item reference.
-        if ((int)iType > 17 || iType == EAwardType.eAward_Null || num < 0)
+        if ((int)iType > 17 || iType == EAwardType.eAward_None || num < 0)
         {
             return false;
         }

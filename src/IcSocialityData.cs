@@ -610,7 +610,7 @@ public class IcSocialityData
 		{
 			// A non-null error code means failure and no further fields follow.
 			EToClientMsg toClientMsg = (EToClientMsg)pPacket.ReadSByte();
-			if (toClientMsg != EToClientMsg.MSG_NUll)
+			if (toClientMsg != EToClientMsg.Msg_Succes)
 			{
 				Language.ShowToClientMsg(toClientMsg, new object[0]);
 			}
@@ -640,7 +640,7 @@ public class IcSocialityData
 		case 44:
 		{
 			EToClientMsg toClientMsg2 = (EToClientMsg)pPacket.ReadSByte();
-			if (toClientMsg2 != EToClientMsg.MSG_NUll)
+			if (toClientMsg2 != EToClientMsg.Msg_Succes)
 			{
 				Language.ShowToClientMsg(toClientMsg2, new object[0]);
 			}
@@ -717,7 +717,7 @@ public class IcSocialityData
 			// Closes the wait started by SendAddZhuZhanFriend whether the call succeeded or not.
 			CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeZhuZhan);
 			EToClientMsg toClientMsg3 = (EToClientMsg)pPacket.ReadSByte();
-			if (toClientMsg3 != EToClientMsg.MSG_NUll)
+			if (toClientMsg3 != EToClientMsg.Msg_Succes)
 			{
 				Language.ShowToClientMsg(toClientMsg3, new object[0]);
 			}

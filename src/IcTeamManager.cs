@@ -154,7 +154,7 @@ public class IcTeamManager
 		if (pPacket == null || m_pNowFightBaoMing != null)
 			return;
         EToClientMsg type = (EToClientMsg)pPacket.ReadSByte();
-        if (type == EToClientMsg.Msg_Null)
+        if (type == EToClientMsg.Msg_Succes)
         {
             int iBossId = (int)pPacket.ReadShort();
             CBigBossBaseInfo pInfo = CGameWorld.GetSceneManager().FindBigBoss(iBossId);
@@ -450,7 +450,7 @@ public class IcTeamManager
         m_pNowFightBaoMing = null;
         CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeCreateFriendFight);
         EToClientMsg type = (EToClientMsg)pPacket.ReadSByte();
-        if (type == EToClientMsg.Msg_Null)
+        if (type == EToClientMsg.Msg_Succes)
         {
             int iBossId = (int)pPacket.ReadShort();
             CBigBossBaseInfo pInfo = CGameWorld.GetSceneManager().FindBigBoss(iBossId);
@@ -508,7 +508,7 @@ public class IcTeamManager
     public void ReadInviteMsg(CG_CmdPacket pPacket)
     {
         EToClientMsg type = (EToClientMsg)pPacket.ReadSByte();
-        if (type != EToClientMsg.Msg_Null)
+        if (type != EToClientMsg.Msg_Succes)
         {
             Language.ShowToClientMsg(type);
             return;
@@ -581,7 +581,7 @@ public class IcTeamManager
         if (pPacket == null || m_pNowFightBaoMing != null)
             return;
         EToClientMsg type = (EToClientMsg)pPacket.ReadSByte();
-        if (type == EToClientMsg.Msg_Null)
+        if (type == EToClientMsg.Msg_Succes)
         {
             int iBossId = (int)pPacket.ReadShort();
             CBigBossBaseInfo pInfo = CGameWorld.GetSceneManager().FindBigBoss(iBossId);

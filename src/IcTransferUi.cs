@@ -137,7 +137,7 @@ public class IcTransferUi : MonoBehaviour
     public void MingKeReturn(CG_CmdPacket pPacket,IcMakeItemInfo itemInfo)
     {
         EToClientMsg btRst = (EToClientMsg)pPacket.ReadSByte();
-        if (btRst == EToClientMsg.Msg_Ok)
+        if (btRst == EToClientMsg.Msg_OK)
         {
             int btType = pPacket.ReadSByte();
             short iModify = pPacket.ReadShort();

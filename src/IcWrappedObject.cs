@@ -30,6 +30,8 @@ public class IcWrappedObject : IcSlotObject {
         }
         } }
 
+    public string Name { get { return (mInnerObject != null) ? mInnerObject.Name : string.Empty; } }
+    public string QualityName { get { return (mInnerObject != null) ? mInnerObject.QualityName : string.Empty; } }
     public string IconSprite { get { return (mInnerObject != null) ? mInnerObject.IconSprite : string.Empty; } }
     public string Text { get { return (mInnerObject != null) ? mInnerObject.Text : string.Empty; } }
 }

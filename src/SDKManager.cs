@@ -4,12 +4,6 @@ using OnePF;
 using System.Security.Cryptography;
 using System.Text;
 
-public enum ESDKType
-{
-	ESDK_def = 0,
-	ESDK_1 = 101
-}
-
 public class SDKManager : MonoBehaviour
 {
 	private const int MAX_SDK_NUM = 201;

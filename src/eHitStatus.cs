@@ -1,9 +1,9 @@
 /// <summary>
-/// Local states a hit can put a role in.
+/// Bits of a creature's state mask (IsStateAttr) that keep it from being struck: hidden (the same
+/// bit as eCharacterState.CHARACTERSTATE_HIDE) and in the air.
 /// </summary>
-public enum eHitStatus
+public static class eHitStatus
 {
-	LS_STATUS_NONE = 0,
-	LS_STATUS_HIDE,
-	LS_STATUS_JUMP,
+	public const long LS_STATUS_HIDE = 0x80;
+	public const long LS_STATUS_JUMP = 0x2000;
 }

@@ -1,5 +1,3 @@
-using Message.Gate.Protocol.GateC;
-using GAME;
 using ProtoBuf;
 using ProtoBuf.Meta;
 

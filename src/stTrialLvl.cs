@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A floor of the trial: its number, the role level it needs, the recommended power, and its
+/// A floor of the trial: its number, the role level it needs, the recommended power, its picture, and its
 /// awards as (key, value) pairs: gold, then experience, then items (a negative key is an item
 /// id with its sign turned).
 /// </summary>
@@ -10,6 +10,7 @@ public struct stTrialLvl
     public int level;
     public int minLvl;
     public int recommand;
+    public int picId;
     public KeyValuePair<int, int>[] m_award;
 
     /// <summary>

@@ -127,12 +127,18 @@ namespace GameServer
             }
         }
 
-        // IcLoginRoleInfo.ReadInfo
+        // IcLoginRoleInfo.ReadInfo: type, name, level, then 7 looks (short, effect byte) and 2
+        // partners (type short, level byte), which a stand-in role has none of.
         private static void WriteRoleInfo(CG_CmdPacket packet, Role role)
         {
             packet.WriteShort(role.m_typeId);
             packet.WriteString(role.m_name);
             packet.WriteShort(role.m_level);
+            for (int i = 0; i < 7 + 2; i++)
+            {
+                packet.WriteShort(0);
+                packet.WriteByte((sbyte)0);
+            }
         }
     }
 }

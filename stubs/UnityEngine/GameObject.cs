@@ -10,6 +10,7 @@ namespace UnityEngine
 		internal List<Component> m_components = new List<Component>();
 		internal bool m_activeSelf = true;
 		internal bool m_isAsset;
+		internal bool m_placeholder;
 		internal bool m_dontDestroy;
 		Transform m_transform;
 		public string tag = "Untagged";
@@ -236,8 +237,9 @@ namespace UnityEngine
 		}
 	}
 
-	// The blank child objects that stand in for a missing prefab's objects: each null serialized field of a
-	// Component or GameObject type gets a child named after the field (holding that component).
+	// The blank child objects that stand in for a missing prefab's objects: where a component is added to a
+	// placeholder (a blank asset of Resources, or a copy of one), each null serialized field of a Component or
+	// GameObject type gets a child named after the field (holding that component).
 	static class BlankFields
 	{
 		const int MaxDepth = 3;
@@ -245,7 +247,7 @@ namespace UnityEngine
 
 		internal static void Fill(Component c)
 		{
-			if (!(c is MonoBehaviour) || s_depth >= MaxDepth) return;
+			if (!(c is MonoBehaviour) || !c.gameObject.m_placeholder || s_depth >= MaxDepth) return;
 			s_depth++;
 			try
 			{
@@ -258,6 +260,7 @@ namespace UnityEngine
 						Type concrete = Concrete(ft);
 						if (concrete == null) continue;
 						GameObject child = new GameObject(f.Name);
+						child.m_placeholder = true;
 						child.transform.SetParentRaw(c.transform);
 						f.SetValue(c, concrete == typeof(GameObject) ? (object)child : concrete == typeof(Transform) ? child.transform : child.AddComponent(concrete));
 					}

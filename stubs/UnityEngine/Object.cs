@@ -195,6 +195,7 @@ namespace UnityEngine
 		{
 			GameObject dst = new GameObject(src.name);
 			dst.m_activeSelf = src.m_activeSelf;
+			dst.m_placeholder = src.m_placeholder;
 			dst.tag = src.tag; dst.layer = src.layer; dst.isStatic = src.isStatic;
 			map[src] = dst;
 			Transform st = src.transform, dt = dst.transform;

@@ -72,10 +72,10 @@ namespace UnityEngine
 			Object o;
 			if (s_placeholders.TryGetValue(key, out o) && o) return o;
 			string name = Path.GetFileName(path.Replace('\\', '/'));
-			if (type == typeof(Object) || type == typeof(GameObject)) o = new GameObject(name, true);
+			if (type == typeof(Object) || type == typeof(GameObject)) o = new GameObject(name, true) { m_placeholder = true };
 			else if (typeof(Component).IsAssignableFrom(type))
 			{
-				GameObject go = new GameObject(name, true);
+				GameObject go = new GameObject(name, true) { m_placeholder = true };
 				o = type == typeof(Transform) ? go.transform : go.AddComponent(type);
 			}
 			else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D(2, 2);

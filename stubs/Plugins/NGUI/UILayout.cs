@@ -245,6 +245,12 @@ public class SpringPanel : MonoBehaviour
 	float m_elapsed;
 	Vector3 m_from;
 
+	// Until it is given a target, the panel stays where it is.
+	void Awake()
+	{
+		target = transform.localPosition;
+	}
+
 	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
 	{
 		SpringPanel sp = go.GetComponent<SpringPanel>();

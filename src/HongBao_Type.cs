@@ -1,0 +1,8 @@
+/// <summary>
+/// 红包类型
+/// </summary>
+public enum HongBao_Type
+{
+	HB_None = 0,
+	HB_Diamond,         // 钻石红包
+}

@@ -1,0 +1,45 @@
+using System.IO;
+using System.Text;
+
+/// <summary>
+/// 日志转储：按行写入文本文件
+/// </summary>
+public class IcLogDump
+{
+	string m_strFile;
+	StringBuilder m_oText = new StringBuilder();
+
+	IcLogDump(string file)
+	{
+		m_strFile = file;
+	}
+
+	public static IcLogDump Create(string file)
+	{
+		return new IcLogDump(file);
+	}
+
+	public void AppendLine(string line)
+	{
+		m_oText.AppendLine(line);
+	}
+
+	public void AppendLines(int count)
+	{
+		for (int i = 0; i < count; ++i)
+		{
+			m_oText.AppendLine();
+		}
+	}
+
+	public void Flush()
+	{
+		string dir = Path.GetDirectoryName(m_strFile);
+		if (!string.IsNullOrEmpty(dir))
+		{
+			Directory.CreateDirectory(dir);
+		}
+		File.AppendAllText(m_strFile, m_oText.ToString());
+		m_oText.Length = 0;
+	}
+}

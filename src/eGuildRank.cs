@@ -1,0 +1,8 @@
+/// <summary>
+/// 公会职位
+/// </summary>
+public enum eGuildRank
+{
+	GUILD_MEMBER = 0,   // 成员
+	GUILD_GROUPER,      // 会长
+}

@@ -1,6 +1,6 @@
 /// <summary>
-/// One game server of the server list (serverlist.txt, a JSON list read by LitJson), with the
-/// account that logs into it.
+/// One game server of the server list (a line of serverlist.txt, read by AccountManager), with
+/// the account that logs into it.
 /// </summary>
 public class AccountData
 {

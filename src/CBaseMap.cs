@@ -2117,7 +2117,7 @@ public class CBaseMap
 		}
 	}
 	
-	public void HideLevel(bool hide)
+	public void HideLevel(bool hide = true)
 	{
 		if (m_trialLevel != null)
 		{

@@ -297,7 +297,7 @@ public class CIsEquipmentBox : CIsContainer
     }
 
     // 取下宠物装备 = 返回宠物装备
-    public CIsObject GetPetItem(EEquipPart ipart, bool bTry, int iDeleteStrength = 0)
+    public CIsObject GetPetItem(EEquipPart ipart, bool bTry = false, int iDeleteStrength = 0)
     {
         // Returns the removed item, or null if the part is invalid, the slot is empty, the bag is
         // full or appending fails.

@@ -2570,7 +2570,7 @@ public class CRoleManager
     {
     }
 
-    public IcRole CreateServant(int iRoleType, long iRoleId, int iDataId)
+    public IcRole CreateServant(int iRoleType, long iRoleId, int iDataId = 0)
     {
         //通过角色类型，角色Id，是否为主角色，是否为游魂，是否添加到管理器变量创建角色。
         IcRole role = CreateRole(iRoleType, iRoleId, false, true);

@@ -224,7 +224,8 @@ public enum EAwardType
 	eAward_Courage,
 	eAward_Max,
 	// Item ids of an award list start here; smaller ids are award types.
-	EAT_Item = eAward_Max
+	EAT_Item = eAward_Max,
+	eAward_Item = EAT_Item
 }
 
 public enum EBeatenModel

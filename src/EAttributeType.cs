@@ -16,6 +16,6 @@ public enum EAttributeType
 	EATTR_UPGRADE_LEVEL = 43,
 	EATTR_HOLE_COUNT = 27,
 	EATTR_CURE_EFFECT_ID = 17,
-	EATTR_TWU = 4,
+	EATTR_TWU = 0,
 	EAttributeType_IsStickyHit = 0x1000,
 }

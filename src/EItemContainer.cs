@@ -32,4 +32,8 @@ public enum EItemContainer
     ITEM_GUILDSTORAGE = 13,         //弓殿贡献市场容器
     ITEM_PETEQUIP = 14,				// 宠物装备
     ITEM_PETEQUIPOTHER = 15,		//宠物装备对比
+
+    // 服务器消息里的容器名
+    EIC_DEBRIS = ITEM_DEBRIS,
+    EIC_GEMS = ITEM_GEMS,
 }

@@ -127,4 +127,6 @@ public enum EMaterialDefault
 	// they overlap the values above too.
 	EMD_HeroZhanXi = CRoleDefine.EVEN_WUGONG_MIANYI,
 	EMD_HeroGongXi = CRoleDefine.EVEN_MOFA_MIANYI,
+	// The team battle (tuan zhan) of the guild's city siege, whose start time the city watches.
+	EMD_TuanZhan = CMapDefine.TUANZHAN_ACRIVITY_DUOCHENG,
 }

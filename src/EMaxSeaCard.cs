@@ -1,7 +1,7 @@
 /// <summary>
-/// Card slots of the sea of courage.
+/// Cards of the sea of courage (CRoleDefine.MAX_COURATE_SEA_CARD).
 /// </summary>
 public enum EMaxSeaCard
 {
-	EMaxSeaCard_Num = 3,
+	EMaxSeaCard_Num = CRoleDefine.MAX_COURATE_SEA_CARD,
 }

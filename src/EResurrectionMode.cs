@@ -1,8 +1,8 @@
 /// <summary>
-/// How a dead role comes back.
+/// How a dead role comes back (the RESURRECT_ values of CRoleDefine).
 /// </summary>
 public enum EResurrectionMode
 {
-	EResurrectionMode_Local = 0,
-	EResurrectionMode_BackToCity = 1,
+	EResurrectionMode_BackToCity = CRoleDefine.RESURRECT_BACK_TO_CITY,
+	EResurrectionMode_Local = CRoleDefine.RESURRECT_AT_PLACE,
 }

@@ -3,8 +3,8 @@
 /// </summary>
 public enum ERoleBornType
 {
-	EBT_NORMAL = 0,
-	EBT_FROM_GROUND = 2,
-	EBT_CLIMB = 3,
-	EBT_DOOR = 4,
+	EBT_NORMAL = CRoleDefine.ROLE_BORN_NONE,
+	EBT_DOOR = CRoleDefine.ROLE_BORN_ALPHA,
+	EBT_FROM_GROUND = CRoleDefine.ROLE_BORN_DRILL,
+	EBT_CLIMB = CRoleDefine.ROLE_BORN_CLIMB,
 }

@@ -1,9 +1,17 @@
 enum EServantFightState
 {
     /// <summary>
-    /// None is 0 by default, so all three values are distinct.
+    /// The state's number names its text (Text_FightState{n}): Mecenary is 4.
     /// </summary>
-    None,
-    Zhen = 1,
-    Mecenary = 2,
+	None,
+	InExpedition,
+	InGuildChallenge,
+	Zhen,
+	Mecenary,
+	MecenaryDel,
+	OtherGuild,
+	Expeditioned,
+	Wounded,
+	Transfer,
+	Max,
 }

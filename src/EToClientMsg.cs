@@ -131,8 +131,10 @@ public enum EToClientMsg
 
 	Msg_Err_Quality = 89, // 远征品质资格低
 
+	Msg_ItemUSe_HeChengDaShi = 90, // 使用合成大师道具
+
     /// <summary>
-    /// Implicitly 90, one past the last error; it is a bound, not a reply.
+    /// Implicitly 91, one past the last error; it is a bound, not a reply.
     /// </summary>
     Msg_Err_Max
 }

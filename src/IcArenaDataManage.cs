@@ -924,7 +924,7 @@ public class IcArenaDataManage
 
             //关闭所有窗口
             IcCommonUIManager.Instance.gotoTarget = EMaterialDefault.EMD_LueDuoAward_OK;
-            IcCommonUIManager.Instance.SetWindow(IcCommonUIManager.Instance.GetMapType());
+            IcCommonUIManager.Instance.SetWindow(IcCommonUIManager.Instance.GetMapType(), false);
             IcCommonUIManager.Instance.ShowWindow("fightSuccessPanel", EWindowOpenType.EWT_None, false);
         }
         else
@@ -1008,7 +1008,7 @@ public class IcArenaDataManage
         {
             //关闭所有窗口
             IcCommonUIManager.Instance.gotoTarget = EMaterialDefault.EMD_MiJingAward;
-            IcCommonUIManager.Instance.SetWindow(IcCommonUIManager.Instance.GetMapType());
+            IcCommonUIManager.Instance.SetWindow(IcCommonUIManager.Instance.GetMapType(), false);
             IcCommonUIManager.Instance.ShowWindow("fightSuccessPanel", EWindowOpenType.EWT_None, false);
         }
         else if (null != IcCommonUIManager.Instance.WorldMapUIManage)
@@ -1052,7 +1052,7 @@ public class IcArenaDataManage
 
         //关闭所有窗口
         IcCommonUIManager.Instance.gotoTarget = EMaterialDefault.EMD_ShiLianAward;
-        IcCommonUIManager.Instance.SetWindow(IcCommonUIManager.Instance.GetMapType());
+        IcCommonUIManager.Instance.SetWindow(IcCommonUIManager.Instance.GetMapType(), false);
         IcCommonUIManager.Instance.ShowWindow("fightSuccessPanel", EWindowOpenType.EWT_None, false);
 
         return true;

@@ -318,7 +318,7 @@ public class IcBillboard : MonoBehaviour
 	/// <param name='repeatCount'>
 	/// Repeat count.
 	/// </param>
-	public static void PushMessage(string text, Priority prior, int repeatCount)
+	public static void PushMessage(string text, Priority prior, int repeatCount = 1)
 	{
 		if(mInstance!=null)
 		{

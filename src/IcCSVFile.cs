@@ -38,6 +38,7 @@ public class IcCSVFile
 		{
 			return;
 		}
+		text = text.TrimStart('\uFEFF');
 		char sep = text.IndexOf('\t') >= 0 ? '\t' : ',';
 		string[] lines = text.Replace("\r\n", "\n").Replace('\r', '\n').Split('\n');
 		for (int i = 0; i < lines.Length; ++i)

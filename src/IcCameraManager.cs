@@ -251,6 +251,10 @@ public class IcCameraManager : MonoBehaviour
         // The default shake pushes 0.6 units along the view direction for 0.3 seconds.
         ShakeCamera( Forward() * 0.6f, 0.3f );
     }
+    public void ShakeCamera(Vector3 amount)
+    {
+        ShakeCamera(amount, 0.3f);
+    }
     public void ShakeCamera(Vector3 amount, float time)
     {
         ShakeCamera(amount, time, null);

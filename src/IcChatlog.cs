@@ -256,7 +256,7 @@ public class IcChatlog : MonoBehaviour
 	/// </summary>
 	private float GetSpacingSizeY()
 	{
-		if(userName == null ||logText == null || this.dividingLine == null)
+		if(this.userName == null ||logText == null || this.dividingLine == null)
 			return 0;
 		Vector3 userName = this.userName.transform.localPosition;
 		Vector3 text = this.logText.transform.localPosition;
@@ -301,7 +301,7 @@ public class IcChatlog : MonoBehaviour
 	/// </summary>
 	private void ProcessNameIndex(int index,ENameType type)
 	{
-		if(type == ENameType.ENT_Unknown)
+		if(type == ENameType.ENT_None)
 		{
 			return;
 		}

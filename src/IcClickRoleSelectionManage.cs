@@ -104,7 +104,7 @@ public class IcClickRoleSelectionManage : MonoBehaviour
             var sendPacket = net.BeginWrite();
             if (null != sendPacket)
             {
-                sendPacket.WriteShort((ushort)E2SCommand.CMD_Find);
+                sendPacket.WriteShort((short)E2SCommand.CMD_Find);
                 sendPacket.WriteByte((sbyte)EFindMsgType.EFD_CheakEquip);
                 sendPacket.WriteInt(Role.m_iDataId);
                 net.Send(sendPacket);

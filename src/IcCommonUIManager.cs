@@ -1253,7 +1253,7 @@ else
 
 	#region  UI音效
     // 增加了按钮的点击音效    
-	public void PlaySingleSound(string fileName, float volume, bool loop, eAudioType audioType = eAudioType.SoundUI)
+	public void PlaySingleSound(string fileName, float volume = 1f, bool loop = false, eAudioType audioType = eAudioType.SoundUI)
 	{
 		// One shared source is used for these sounds. A new sound stops the previous one, so only
 		// one of them plays at a time.
@@ -1280,7 +1280,7 @@ else
 		}
 	}
 
-    public IcAudioSource PlaySound(string fileName, float volume, bool loop, eAudioType audioType = eAudioType.SoundUI)
+    public IcAudioSource PlaySound(string fileName, float volume = 1f, bool loop = false, eAudioType audioType = eAudioType.SoundUI)
     {
         IcAudioSource ias = null;
         // UI sounds and music use the audio system's own players. Effects are attached to its UI

@@ -327,6 +327,11 @@ public class IcEffectManager
         return AddEffectPosition(effectId, position, 0, Quaternion.identity);
     }
 
+    public long AddEffectPosition(int effectId, Vector3 position, float duration)
+    {
+        return AddEffectPosition(effectId, position, duration, Quaternion.identity);
+    }
+
     //------在指定位置添加一个效果----------------
     public long AddEffectPosition(int effectId, Vector3 position, float duration, Quaternion rotation, float playSpeed = 1f)
     {

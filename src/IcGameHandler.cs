@@ -1004,7 +1004,7 @@ public class IcGameHandler : MonoBehaviour
         }
         return true;
     }
-    public void SendChat(sbyte channel, string msg, string targetName)
+    public void SendChat(sbyte channel, string msg, string targetName = "")
     {
         // Slash text goes out on the system channel without the VIP suffix. All other text gets
         // "|Y" or "|N", following the VipVisible preference, which defaults to 1.

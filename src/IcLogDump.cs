@@ -8,6 +8,7 @@ public class IcLogDump
 {
 	string m_strFile;
 	StringBuilder m_oText = new StringBuilder();
+	bool m_bClosed = false;
 
 	IcLogDump(string file)
 	{
@@ -21,6 +22,10 @@ public class IcLogDump
 
 	public void AppendLine(string line)
 	{
+		if (m_bClosed)
+		{
+			return;
+		}
 		m_oText.AppendLine(line);
 	}
 
@@ -32,7 +37,8 @@ public class IcLogDump
 		}
 	}
 
-	public void Flush()
+	//写入文件；bClose 为真时之后不再追加
+	public void Flush(bool bClose)
 	{
 		string dir = Path.GetDirectoryName(m_strFile);
 		if (!string.IsNullOrEmpty(dir))
@@ -41,5 +47,6 @@ public class IcLogDump
 		}
 		File.AppendAllText(m_strFile, m_oText.ToString());
 		m_oText.Length = 0;
+		m_bClosed = bClose;
 	}
 }

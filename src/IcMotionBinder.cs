@@ -46,7 +46,7 @@ public class IcMotionBinder : MonoBehaviour
         StartCoroutine(Spiral(objectTrans, target, center, startDir, verticalSpeed, angle, a, b, time, autoDestroy, callback));
     }
 
-    public void BindEmit(Transform objectTrans, Vector3 startPt, Vector3 targetPt, float height, float rotateAngle, float time, bool autoDestroy, OnMotionEnded callback)
+    public void BindEmit(Transform objectTrans, Vector3 startPt, Vector3 targetPt, float height, float rotateAngle, float time, bool autoDestroy, OnMotionEnded callback = null)
     {
         StartCoroutine(Emit(objectTrans, startPt, targetPt, height, rotateAngle, time, autoDestroy, callback));
     }

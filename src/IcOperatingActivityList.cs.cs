@@ -704,4 +704,5 @@ public static class IcOpActivityData
     }
     public static int onlineGiftGetTime = 0;
     public static int onlineGiftIndex = 0;
+    public const int maxGiftNum = 3;   // award slots of an activity's gift (stOnlineGift.iAwardId and the like)
 }

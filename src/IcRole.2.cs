@@ -1207,14 +1207,14 @@ public partial class IcRole : CBaseCreature
 
     private bool JudgeStrengthCondition(CIsObject cObj)
     {
-        int lvl = cObj.QueryData().GetAttr((int)EAttributeType.EATTR_LEVEL);
+        int lvl = cObj.QueryData().GetAttr((int)ERoleAttr.ERA_StrengthPoint);
         int maxLvl = CGameWorld.GetStrengthMaxlvl();
         if (lvl >= maxLvl)
         {
             return false;
         }
         int itemid = 0, num = 0;
-        int needmoney = CGameWorld.GetItemManager().GetStrengthNeed(cObj, ref itemid, ref num);
+        int needmoney = CGameWorld.GetItemManager().GetStrengthNeed(cObj, ref itemid, ref num, 1);
         if (needmoney > 0)
         {
             if (needmoney > CGameWorld.MainRole().GetSaveAttr((int)EAttributeType.EATTR_TWU))

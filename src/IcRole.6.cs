@@ -68,7 +68,7 @@ public partial class IcRole : CBaseCreature {
                     temp.GetEndDo() == 2) {
                     float angle = temp.GetAttackAngle(IsControlledByAI());
                     List<IcRole> targetList = CGameWorld.GetRoleManager().GetTargetsInRange(GetPosition(),
-                        temp.GetAttackRange(), angle, GetForward(), temp.GetValidAttr(15), (int)temp.GetEffectType(),
+                        temp.GetAttackRange(), angle, GetForward(), temp.GetValidAttr(15), temp.GetEffectType(),
                         this);
                     if(targetList != null && targetList.Count > 0) {
                         targetRole = targetList[0];
@@ -428,7 +428,7 @@ public partial class IcRole : CBaseCreature {
             if(skill.GetEffectObject() == eEffectObject.EFFECT_CENTER) {
                 float angle = skill.GetAttackAngle(IsControlledByAI());
                 List<IcRole> targetList = CGameWorld.GetRoleManager().GetTargetsInRange(position,
-                    skill.GetAttackRange(), angle, GetForward(), skill.GetValidAttr(15), (int)skill.GetEffectType(),
+                    skill.GetAttackRange(), angle, GetForward(), skill.GetValidAttr(15), skill.GetEffectType(),
                     this);
                 skill.CacheTargets(targetList);
             } else {

@@ -1520,7 +1520,7 @@ public class IcTaskManager
     /// Handles the server's reward notice. The first short in the packet must be read, even though
     /// its value is not used, so that the packet stays aligned for whoever reads after this.
     /// </summary>
-    public bool OnTaskAward(short iTaskId, CG_CmdPacket pPacket)
+    public bool OnTaskAward(int iTaskId, CG_CmdPacket pPacket)
     {
         if (pPacket == null || !IsValidTask(iTaskId))
         {
@@ -1732,7 +1732,7 @@ public class IcTaskManager
         }
     }
 
-    public bool GoToNpc(IcTask task, bool start)
+    public bool GoToNpc(IcTask task, bool start = false)
     {
         NpcPosInfoData gcObj = CGameWorld.GetRoleManager().GetTaskNpcPos();
         if (gcObj !=  null && task !=  null)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CG.Client;
 
 /// <summary>
 /// World map screen: it opens the requested land on entry, shows the team hint, and routes

@@ -11,6 +11,7 @@ public class IcWrappedObject : IcSlotObject {
     {
         Count = 0,
         CountDown = 1,
+        BubbleCount = 2,
     }
 
     public ExtraKey Key { get; set; }

@@ -163,19 +163,3 @@ public class IcZhenPanel : MonoBehaviour
 
     #endregion
 }
-
-
-public enum EServantFightState
-{
-	None,
-	InExpedition,
-	InGuildChallenge,
-	Zhen,
-	Mecenary,
-	MecenaryDel,
-	OtherGuild,
-	Expeditioned,
-	Wounded,
-	Transfer,
-	Max,
-}

@@ -1,10 +1,10 @@
 /// <summary>
-/// "Other event" values of a skill that change how its effect is shown; the clone is eOSC.OSC_CLONE_ROLE.
+/// "Other event" codes of a skill that change how its effect is shown (CSkillDefine.SKILL_OTHER_EVEN_*).
 /// </summary>
 public enum SkillOtherEffectType
 {
-	ESOET_CLONE = 6,
-	ESOET_FIGHT_EFFECTED = 15,
-	ESOET_THRUST = 16,
-	ESOET_SUMMON = 17,
+	ESOET_FIGHT_EFFECTED = 9,
+	ESOET_CLONE = CSkillDefine.SKILL_OTHER_EVEN_CLONE,
+	ESOET_SUMMON = CSkillDefine.SKILL_OTHER_EVEN_ANIMAL,
+	ESOET_THRUST = CSkillDefine.SKILL_OTHER_EVEN_LINK,
 }

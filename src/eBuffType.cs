@@ -1,7 +1,7 @@
 /// <summary>
-/// "Other event" value of a buff that revives its target; it follows those of eOtherEven.
+/// "Other event" code of a buff that revives its target (CSkillDefine.SKILL_OTHER_EVEN_REVIVE).
 /// </summary>
 public enum eBuffType
 {
-	eBuffType_Revival = 14,
+	eBuffType_Revival = CSkillDefine.SKILL_OTHER_EVEN_REVIVE,
 }

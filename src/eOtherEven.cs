@@ -1,9 +1,9 @@
 /// <summary>
-/// "Other event" values of a buff, tested by IsOtherEven; they follow those of eOSC.
+/// "Other event" codes of a buff, tested by IsOtherEven (CSkillDefine.SKILL_OTHER_EVEN_*).
 /// </summary>
 public enum eOtherEven
 {
-	EOE_ADD_BUF_ALWAYS = 11,
-	EOE_HATCHOVER = 12,
-	EOE_MOVING_END = 13,
+	EOE_ADD_BUF_ALWAYS = 7,
+	EOE_MOVING_END = 8,
+	EOE_HATCHOVER = CSkillDefine.SKILL_OTHER_EVEN_HATCH,
 }

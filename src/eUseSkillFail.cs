@@ -1,8 +1,8 @@
 /// <summary>
-/// Why casting a skill failed; 0 is success.
+/// Results of applying a buff besides the hit result: a missing target (CSkillDefine.UseKill_TargetNotFound), and the immune hit after which its effects are not applied (CmdDefine.HIT_IMMUNE).
 /// </summary>
 public enum eUseSkillFail
 {
-	USF_IGNORE_NOCAUSE = 0,
-	USF_TARGET_UNAVAILABLE = 1,
+	USF_TARGET_UNAVAILABLE = CSkillDefine.UseKill_TargetNotFound,
+	USF_IGNORE_NOCAUSE = CmdDefine.HIT_IMMUNE,
 }

@@ -1,5 +1,6 @@
 /// <summary>
-/// Pages of the achievement list; MaxChengJiuPage lists every page.
+/// Pages of the achievement list (the page column of the chengjiu table); the welfare panel lists
+/// MaxChengJiuPage.
 /// </summary>
 public enum emChengJiuPage
 {

@@ -3,14 +3,13 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Text.Json;
 using System.Threading;
 
 namespace GameServer
 {
     /// <summary>
-    /// Listens on 127.0.0.1: the server list over HTTP (serverlist.txt under the game config's URL
-    /// head), the login server and the map server, one thread per connection.
+    /// Listens on 127.0.0.1: the server list and the update list over HTTP (under the game
+    /// config's URL head), the login server and the map server, one thread per connection.
     /// </summary>
     public class StandInServer : IDisposable
     {
@@ -88,10 +87,16 @@ namespace GameServer
                 while (true)
                 {
                     HttpListenerContext context = m_http.GetContext();
-                    byte[] body = null;
-                    if (context.Request.Url.AbsolutePath.EndsWith("/serverlist.txt"))
+                    string path = context.Request.Url.AbsolutePath;
+                    string body = null;
+                    if (path == "/serverlist.txt")
                     {
-                        body = Encoding.UTF8.GetBytes(ServerList(context.Request.LocalEndPoint.Address.ToString()));
+                        body = ServerList(context.Request.LocalEndPoint.Address.ToString());
+                    }
+                    else if (path.EndsWith("/update.txt") || path.EndsWith("/updateSS.txt"))
+                    {
+                        // IcUpdateAssistant's update list: this server has no update packages.
+                        body = string.Empty;
                     }
                     else
                     {
@@ -99,8 +104,9 @@ namespace GameServer
                     }
                     if (body != null)
                     {
+                        byte[] bytes = Encoding.UTF8.GetBytes(body);
                         context.Response.ContentType = "text/plain; charset=utf-8";
-                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                     }
                     context.Response.Close();
                 }
@@ -114,12 +120,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The list that AccountManager reads: this one login server, at the address it was asked on.
+        /// The table that AccountManager and IcUpdateAssistant read: the head line (yinku, cells
+        /// per line, server lines, inner copy 0), then this one login server, at the address it
+        /// was asked on.
         /// </summary>
         private string ServerList(string ip)
         {
-            var servers = new[] { new { Id = 1, servername = "Stand-in server", serverIp = ip, serverPort = LoginPort, flag = 0 } };
-            return JsonSerializer.Serialize(servers);
+            return string.Format("yinku,5,1,0\n1,Stand-in server,{0},{1},0\n", ip, LoginPort);
         }
     }
 }

@@ -67,6 +67,11 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			if (type == typeof(Transform)) return m_transform;
+			if (type == null || type.IsAbstract || !typeof(Component).IsAssignableFrom(type))
+			{
+				Debug.LogError("AddComponent asking for invalid type " + type);
+				return null;
+			}
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type r in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
 					if (r != null && GetComponent(r) == null) AddComponent(r);

@@ -37,17 +37,30 @@ namespace UnityEngine
 
 		static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
+		// The file of a text asset: path without extension, matched without regard to case as Unity does.
 		static string FindTextFile(string path)
 		{
-			string basePath = Path.Combine(Root, path.Replace('\\', '/'));
-			foreach (string ext in s_textExtensions)
-				if (File.Exists(basePath + ext)) return basePath + ext;
-			string dir = Path.GetDirectoryName(basePath);
-			if (Directory.Exists(dir))
-				foreach (string f in Directory.GetFiles(dir))
-					if (string.Equals(Path.GetFileNameWithoutExtension(f), Path.GetFileName(basePath), StringComparison.OrdinalIgnoreCase)
-						&& Array.IndexOf(s_textExtensions, Path.GetExtension(f).ToLowerInvariant()) >= 0) return f;
-			return null;
+			string dir = Root;
+			string[] parts = path.Replace('\\', '/').Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+			for (int i = 0; i < parts.Length; i++)
+			{
+				if (!Directory.Exists(dir)) return null;
+				string found = null;
+				if (i < parts.Length - 1)
+				{
+					foreach (string d in Directory.GetDirectories(dir))
+						if (string.Equals(Path.GetFileName(d), parts[i], StringComparison.OrdinalIgnoreCase)) { found = d; break; }
+				}
+				else
+				{
+					foreach (string f in Directory.GetFiles(dir))
+						if (string.Equals(Path.GetFileNameWithoutExtension(f), parts[i], StringComparison.OrdinalIgnoreCase)
+							&& Array.IndexOf(s_textExtensions, Path.GetExtension(f).ToLowerInvariant()) >= 0) { found = f; break; }
+				}
+				if (found == null) return null;
+				dir = found;
+			}
+			return parts.Length > 0 ? dir : null;
 		}
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }

@@ -1,0 +1,31 @@
+/// <summary>
+/// Attribute ids (CRoleDefine.ATTR_*) under the names of the hero panels and IcRole.
+/// </summary>
+public enum EAttribute
+{
+	EATTR_SEX = 0,
+	EATTR_MAX_HP = CRoleDefine.ATTR_MAX_HP,
+	EA_DEF_DEC = CRoleDefine.ATTR_RECOVERY,
+	EA_DEF_DEC_MAG = CRoleDefine.ATTR_MAGIC_RECOVERY,
+	EA_DEF_FIRE = CRoleDefine.ATTR_FIRE_FASTNESS,
+	EA_DEF_ICE = CRoleDefine.ATTR_ICE_FASTNESS,
+	EA_DEF_DU = CRoleDefine.ATTR_DU_FASTNESS,
+	EA_DEF_LEI = CRoleDefine.ATTR_LEI_FASTNESS,
+	EA_ATTACK_FIRE = CRoleDefine.ATTR_FIRE_GONG,
+	EA_ATTACK_ICE = CRoleDefine.ATTR_ICE_GONG,
+	EA_ATTACK_DU = CRoleDefine.ATTR_DU_GONG,
+	EA_ATTACK_LEI = CRoleDefine.ATTR_LEI_GONG,
+	EATTR_HP = CRoleDefine.ATTR_HP,
+	EA_LEVEL = CRoleDefine.ATTR_LEVEL_BASE,
+	EATTR_PHYLE = CRoleDefine.ATTR_PHYLE_BASE,
+	EA_METIER = CRoleDefine.ATTR_METIER_BASE,
+	EATTR_TP = CRoleDefine.ATTR_METIER_BASE,
+	EA_ELEMENTAL = CRoleDefine.ATTR_ATTACK_ELEMENT,
+	EA_BLOCK = CRoleDefine.ATTR_GEDANG_RATE,
+	EATTR_ATTACK_DISTANCE = CRoleDefine.ATTR_ATTACK_RANGE,
+	EA_SRAM = CRoleDefine.ATTR_START_LVL,
+	EA_SLEVEL = CRoleDefine.ATTR_START_LVL,
+	EA_FAVOR = CRoleDefine.ATTR_FAVOR_LVL,
+	EA_FAVOR_EXP = CRoleDefine.ATTR_FAVOR_EXP,
+	eAttr_Now_Stamina = CRoleDefine.SAVE_ATTR_NAILI,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Attribute ids (CRoleDefine.ATTR_*) by number.
+/// </summary>
+public enum EFighterAttrValue
+{
+	EFighterAttrValue_22 = CRoleDefine.ATTR_LEVEL_BASE,
+	EFighterAttrValue_26 = CRoleDefine.ATTR_METIER_BASE,
+	EFighterAttrValue_43 = CRoleDefine.ATTR_START_LVL,
+}

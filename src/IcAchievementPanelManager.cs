@@ -1,0 +1,46 @@
+using UnityEngine;
+
+/// <summary>
+/// 成就界面（achievementpanel）：列出成就与进度
+/// </summary>
+public class IcAchievementPanelManager : MonoBehaviour
+{
+	[SerializeField]
+	UILabel m_list;
+
+	void Awake()
+	{
+		IcCommonUIManager.Instance.AchievementPanelManage = this;
+	}
+
+	void Start()
+	{
+		TriggerFromServer();
+	}
+
+	void OnDestroy()
+	{
+		if (IcCommonUIManager.Instance != null && IcCommonUIManager.Instance.AchievementPanelManage == this)
+		{
+			IcCommonUIManager.Instance.AchievementPanelManage = null;
+		}
+	}
+
+	//服务器更新后刷新
+	public void TriggerFromServer()
+	{
+		if (m_list == null)
+		{
+			return;
+		}
+		System.Text.StringBuilder sb = new System.Text.StringBuilder();
+		for (int page = 0; page < (int)emChengJiuPage.MaxChengJiuPage; ++page)
+		{
+			foreach (ChengJiuInfo info in CGameWorld.GetChengJiuData().GetChengJiuList((emChengJiuPage)page))
+			{
+				sb.AppendLine(string.Format("{0} {1}/{2}", info.m_szName, info.m_iNowNum, info.m_iNeedNum));
+			}
+		}
+		m_list.text = sb.ToString();
+	}
+}

@@ -1,0 +1,97 @@
+using UnityEngine;
+
+/// <summary>
+/// 人物属性界面（attributepanel）：主角信息、进阶、升星、注魂结果
+/// </summary>
+public class IcAttributePanelManage : MonoBehaviour
+{
+	[SerializeField]
+	UILabel m_name;
+	[SerializeField]
+	UILabel m_level;
+	[SerializeField]
+	UILabel m_skillTip;
+
+	void Awake()
+	{
+		IcCommonUIManager.Instance.AttributePanelManage = this;
+	}
+
+	void Start()
+	{
+		RefreshPlayerInfo();
+	}
+
+	void OnDestroy()
+	{
+		if (IcCommonUIManager.Instance != null && IcCommonUIManager.Instance.AttributePanelManage == this)
+		{
+			IcCommonUIManager.Instance.AttributePanelManage = null;
+		}
+	}
+
+	public void RefreshPlayerInfo()
+	{
+		IcPlayer role = CGameWorld.MainRole();
+		if (role == null)
+		{
+			return;
+		}
+		if (m_name != null) m_name.text = role.GetName();
+		if (m_level != null) m_level.text = string.Format("Lv.{0}", role.GetLevel());
+	}
+
+	public void BeginWait()
+	{
+		CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeHero);
+	}
+
+	public void CloseWait()
+	{
+		CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeHero);
+	}
+
+	//结果：结果码，成功时随后是伙伴编号
+	void ReadResult(CG_CmdPacket pPacket)
+	{
+		CloseWait();
+		EToClientMsg msg = (EToClientMsg)pPacket.ReadSByte();
+		if (msg != EToClientMsg.Msg_OK)
+		{
+			Language.ShowToClientMsg(msg);
+			return;
+		}
+		pPacket.ReadInt();
+		RefreshPlayerInfo();
+	}
+
+	public void JinjieReturn(CG_CmdPacket pPacket)
+	{
+		ReadResult(pPacket);
+	}
+
+	public void AddStarReturn(CG_CmdPacket pPacket)
+	{
+		ReadResult(pPacket);
+	}
+
+	public void ZhuHunReturn(bool bSucceed)
+	{
+		CloseWait();
+		IcMessageQueue.PushMessage(Language.Get(bSucceed ? "ZhuHunSucceed" : "ZhuHunFail"));
+		RefreshPlayerInfo();
+	}
+
+	public void SetSkillDetail(bool isPress, CBaseSkill skill)
+	{
+		if (m_skillTip == null)
+		{
+			return;
+		}
+		m_skillTip.gameObject.SetActive(isPress && skill != null);
+		if (isPress && skill != null)
+		{
+			m_skillTip.text = skill.GetName();
+		}
+	}
+}

@@ -1,0 +1,131 @@
+using UnityEngine;
+
+/// <summary>
+/// 聊天界面（citychat）：选频道、输入发送、显示聊天记录
+/// </summary>
+public class IcChatUIManager : MonoBehaviour
+{
+	[SerializeField]
+	UIInput m_input;
+	[SerializeField]
+	GameObject m_sendButton;
+	[SerializeField]
+	GameObject m_worldButton;
+	[SerializeField]
+	GameObject m_guildButton;
+	[SerializeField]
+	GameObject m_teamButton;
+	[SerializeField]
+	GameObject m_whisperButton;
+	[SerializeField]
+	UILabel m_logText;
+	[SerializeField]
+	IcShowChatOperateUI m_operateUI;
+
+	public GameObject faceButton;                   //表情按钮
+	public int CurrentChannel = (int)EMChatChannel.C_Channel_World;
+	public string targetName = string.Empty;        //私聊对象
+
+	//语音播放前音乐、音效是否开着
+	public bool isMusic
+	{
+		get { return IcAudioSystem.Instance == null || !IcAudioSystem.Instance.GetMute(eAudioType.Music); }
+	}
+
+	public bool isSoundEffect
+	{
+		get { return IcAudioSystem.Instance == null || !IcAudioSystem.Instance.GetMute(eAudioType.SoundEffect); }
+	}
+
+	void Awake()
+	{
+		IcCommonUIManager.Instance.ChatUIManage = this;
+		Bind(m_sendButton, go => Send());
+		Bind(m_worldButton, go => CurrentChannel = (int)EMChatChannel.C_Channel_World);
+		Bind(m_guildButton, go => CurrentChannel = (int)EMChatChannel.C_Channel_Guild);
+		Bind(m_teamButton, go => CurrentChannel = (int)EMChatChannel.C_Channel_Team);
+		Bind(m_whisperButton, go => ButtonWhispleEvent());
+		if (m_operateUI != null)
+		{
+			m_operateUI.gameObject.SetActive(false);
+		}
+	}
+
+	void Start()
+	{
+		ShowLog();
+	}
+
+	void OnDestroy()
+	{
+		if (IcCommonUIManager.Instance != null && IcCommonUIManager.Instance.ChatUIManage == this)
+		{
+			IcCommonUIManager.Instance.ChatUIManage = null;
+		}
+	}
+
+	static void Bind(GameObject go, UIEventListener.VoidDelegate onClick)
+	{
+		if (go != null)
+		{
+			UIEventListener.Get(go).onClick = onClick;
+		}
+	}
+
+	void Update()
+	{
+		IcChatUIData data = CGameWorld.GetUIManager().GetChatUIData();
+		if (data.IsFinishSend)
+		{
+			ShowLog();
+		}
+	}
+
+	void ShowLog()
+	{
+		if (m_logText == null)
+		{
+			return;
+		}
+		System.Text.StringBuilder sb = new System.Text.StringBuilder();
+		foreach (LogData log in CGameWorld.GetUIManager().GetChatUIData().GetChatList())
+		{
+			sb.AppendLine(string.Format("{0}: {1}", log.m_sender, log.m_msg));
+		}
+		m_logText.text = sb.ToString();
+	}
+
+	void Send()
+	{
+		if (m_input == null)
+		{
+			return;
+		}
+		string msg = m_input.text;
+		if (CGameWorld.GetGameHandler().CheckChat((sbyte)CurrentChannel, msg, targetName, out msg))
+		{
+			CGameWorld.GetGameHandler().SendChat((sbyte)CurrentChannel, msg, targetName);
+		}
+		m_input.text = string.Empty;
+	}
+
+	//切到私聊（对象为 targetName）
+	public void ButtonWhispleEvent()
+	{
+		CurrentChannel = (int)EMChatChannel.C_Channel_Whisper;
+		if (m_input != null)
+		{
+			m_input.defaultText = targetName;
+		}
+	}
+
+	//点聊天中的人名：显示操作菜单
+	public void ShowChatOperate(int iDataId, string strName)
+	{
+		if (m_operateUI != null)
+		{
+			m_operateUI.gameObject.SetActive(true);
+			m_operateUI.SetInfo(this, iDataId, strName);
+		}
+	}
+}

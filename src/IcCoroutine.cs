@@ -1,0 +1,53 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// 协程句柄：在 CGameWorld 的协程管理器上运行，可随时 Stop
+/// </summary>
+public class IcCoroutine
+{
+	IEnumerator m_routine;
+	Coroutine m_coroutine;
+	bool m_bRunning = false;
+
+	public bool running
+	{
+		get { return m_bRunning; }
+	}
+
+	public IcCoroutine(IEnumerator routine, bool autoStart = true)
+	{
+		m_routine = routine;
+		if (autoStart)
+		{
+			Start();
+		}
+	}
+
+	public void Start()
+	{
+		MonoBehaviour host = CGameWorld.GetCoroutineManager();
+		if (m_bRunning || host == null || m_routine == null)
+		{
+			return;
+		}
+		m_bRunning = true;
+		m_coroutine = host.StartCoroutine(Wrap());
+	}
+
+	IEnumerator Wrap()
+	{
+		yield return m_routine;
+		m_bRunning = false;
+	}
+
+	public void Stop()
+	{
+		MonoBehaviour host = CGameWorld.GetCoroutineManager();
+		if (m_bRunning && host != null && m_coroutine != null)
+		{
+			host.StopCoroutine(m_coroutine);
+		}
+		m_bRunning = false;
+	}
+}

@@ -1,0 +1,60 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// 单项奖励飘出提示：在界面根下显示获得的奖励，淡入、停留、上移、淡出后销毁
+/// </summary>
+public class IcGetSingerAward : MonoBehaviour
+{
+	[SerializeField]
+	UILabel m_text;
+
+	public static IcGetSingerAward CreateInstance()
+	{
+		IcUIManager ui = CGameWorld.GetUIManager();
+		if (ui == null)
+		{
+			return null;
+		}
+		GameObject go = new GameObject("getsingeraward");
+		CUtil.AddChild(ui.transform, go.transform, false);
+		return go.AddComponent<IcGetSingerAward>();
+	}
+
+	//awardType 为 EAwardType；物品时 value 为负的物品编号
+	public void SetAward(int index, int value, int num)
+	{
+		string name;
+		if (value < 0)
+		{
+			CIsItem item = CGameWorld.GetItemManager().Search(-value);
+			name = item != null ? item.QualityName : (-value).ToString();
+		}
+		else
+		{
+			name = Language.Get(string.Format("AwardType_{0}", value));
+		}
+		if (m_text != null)
+		{
+			m_text.text = string.Format("{0} X{1}", name, num);
+		}
+	}
+
+	public void PlayAnimation(float fadeIn, float stay, float move, float fadeOut, bool autoDestroy = true)
+	{
+		StartCoroutine(Play(fadeIn + stay + move + fadeOut, autoDestroy));
+	}
+
+	IEnumerator Play(float time, bool autoDestroy)
+	{
+		yield return new WaitForSeconds(time);
+		if (autoDestroy)
+		{
+			Destroy(gameObject);
+		}
+		else
+		{
+			gameObject.SetActive(false);
+		}
+	}
+}

@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The members (cheng yuan) part of the guild panel: a row a member, and the part that changes a
+/// member's office (zhi wei).
+/// </summary>
+public class IcGuildChengYuanUI : MonoBehaviour
+{
+    [SerializeField]
+    private GameObject m_memberParent;
+
+    [SerializeField]
+    private GameObject m_memberPrefab;
+
+    [SerializeField]
+    private UIGrid m_grid;
+
+    [SerializeField]
+    private GameObject m_operatePart;
+
+    void Start()
+    {
+        OperatePartEnable = false;
+        // The list is asked for once; UpdateAllMemberList shows it when it comes.
+        if (CGameWorld.GetGuildDataManage().GetGuildMemberList().Count == 0)
+        {
+            CGameWorld.GetGuildDataManage().LookAllMember();
+        }
+        else
+        {
+            UpdateAllMemberList();
+        }
+    }
+
+    public bool OperatePartEnable
+    {
+        set
+        {
+            if (m_operatePart != null)
+            {
+                m_operatePart.SetActive(value);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Rebuilds the rows: level, name, office and power of each member.
+    /// </summary>
+    public void UpdateAllMemberList()
+    {
+        if (m_memberParent == null || m_memberPrefab == null)
+        {
+            return;
+        }
+        CUtil.DeleteAllChildren(m_memberParent);
+        List<stGuildMemberData> list = CGameWorld.GetGuildDataManage().GetGuildMemberList();
+        for (int i = 0; i < list.Count; ++i)
+        {
+            stGuildMemberData pData = list[i];
+            GameObject item = CUtil.AddChild(m_memberParent, m_memberPrefab);
+            UILabel label = item.GetComponentInChildren<UILabel>();
+            if (label != null)
+            {
+                stGuildPowerData pPower = CGameWorld.GetGuildDataManage().GetGuildPowerData(pData.m_iZhiWei);
+                label.text = string.Format("Lv.{0} {1} {2} {3}", pData.m_iLevel, pData.m_iName,
+                    pPower != null ? pPower.m_strName : string.Empty, pData.m_iZhanLi);
+            }
+        }
+        if (m_grid != null)
+        {
+            m_grid.Reposition();
+        }
+    }
+}

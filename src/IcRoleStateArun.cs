@@ -1,0 +1,10 @@
+/// <summary>
+/// Running.
+/// </summary>
+public class IcRoleStateArun : IcRoleState
+{
+	public IcRoleStateArun(IcRole owner)
+		: base(owner, eAnimatorState.arun)
+	{
+	}
+}

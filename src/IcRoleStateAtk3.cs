@@ -1,0 +1,18 @@
+/// <summary>
+/// Normal attack 3: each OnHit event of the animation strikes with the skill handed in.
+/// </summary>
+public class IcRoleStateAtk3 : IcRoleState
+{
+	public IcRoleStateAtk3(IcRole owner)
+		: base(owner, eAnimatorState.atk3)
+	{
+	}
+
+	protected override void OnHit(IcAnimatorTimerEvent e)
+	{
+		if (m_param != null && m_param.mSkill != null)
+		{
+			m_owner.Hit(m_param.mSkill, e.hitIndex);
+		}
+	}
+}

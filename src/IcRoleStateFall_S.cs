@@ -1,0 +1,10 @@
+/// <summary>
+/// Knocked down: the start of the fall.
+/// </summary>
+public class IcRoleStateFall_S : IcRoleState
+{
+	public IcRoleStateFall_S(IcRole owner)
+		: base(owner, eAnimatorState.fall_s)
+	{
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Parrying a blow.
+/// </summary>
+public class IcRoleStateParry : IcRoleState
+{
+	public IcRoleStateParry(IcRole owner)
+		: base(owner, eAnimatorState.parry)
+	{
+	}
+}

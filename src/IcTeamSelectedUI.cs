@@ -1,0 +1,66 @@
+using UnityEngine;
+
+/// <summary>
+/// 编队界面：大Boss组队的成员与开打倒计时
+/// </summary>
+public class IcTeamSelectedUI : MonoBehaviour
+{
+	[SerializeField]
+	UILabel m_bossName;
+	[SerializeField]
+	UILabel m_members;
+	[SerializeField]
+	UILabel m_coolDown;
+
+	CBigBossBaseInfo m_pBossInfo;
+	bool m_bQuick;
+
+	void Awake()
+	{
+		IcCommonUIManager.Instance.TeamSelectedUIManage = this;
+	}
+
+	void OnDestroy()
+	{
+		if (IcCommonUIManager.Instance != null && IcCommonUIManager.Instance.TeamSelectedUIManage == this)
+		{
+			IcCommonUIManager.Instance.TeamSelectedUIManage = null;
+		}
+	}
+
+	public void InitDate(bool bQuick, CBigBossBaseInfo pInfo, bool bActivity)
+	{
+		m_bQuick = bQuick;
+		m_pBossInfo = pInfo;
+		if (m_bossName != null && pInfo != null)
+		{
+			m_bossName.text = pInfo.m_name;
+		}
+		UpdateTeamPlayer();
+	}
+
+	public void UpdateTeamPlayer()
+	{
+		if (m_members == null)
+		{
+			return;
+		}
+		System.Text.StringBuilder sb = new System.Text.StringBuilder();
+		foreach (CBigBossPlayer player in CGameWorld.GetUIDataManager().m_teamRole)
+		{
+			if (player != null)
+			{
+				sb.AppendLine(player.m_szName);
+			}
+		}
+		m_members.text = sb.ToString();
+	}
+
+	public void UpdateCoolDown(int iSecond)
+	{
+		if (m_coolDown != null)
+		{
+			m_coolDown.text = CUtil.GetFromTimeNum(iSecond, false);
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The items that an expedition (yuan zheng) level gives.
+/// </summary>
+public class stGetYuanZhengAwardData
+{
+    public List<stItemInfo> m_iItems = new List<stItemInfo>();
+
+    public void ReceInfo(CG_CmdPacket pPacket)
+    {
+        m_iItems.Clear();
+        int iCount = pPacket.ReadSByte();
+        for (int i = 0; i < iCount; i++)
+        {
+            int iItemId = pPacket.ReadShort();
+            int iItemNum = pPacket.ReadShort();
+            m_iItems.Add(new stItemInfo(iItemId, iItemNum));
+        }
+    }
+}

@@ -1,0 +1,151 @@
+// The start, standing in for the engine player: makes the first scene's root object with CGameWorld, runs frames
+// at a fixed step through the engine stand-in, and reads typed lines that stand in for the touch screen:
+//   click PATH            NGUI's OnClick on the object at PATH (also reaches UIEventListener.onClick)
+//   type PATH TEXT        sets the text of the UIInput at PATH
+//   send PATH METHOD [S]  SendMessage(METHOD [, S]) to the object at PATH
+//   print                 the active objects, with their labels' texts
+//   frames N              runs N frames
+//   quit
+// PATH is a hierarchy path such as "GameWorld/UI Root/loginAccountInput/m_okButton". What the game logs goes to
+// standard output. After each command a few frames run, so its effects show.
+using System;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+static class Program
+{
+	const float Step = 0.05f;           // seconds of game time per frame, also waited in real time
+	const int FramesAfterCommand = 10;
+
+	static void Main(string[] args)
+	{
+		Console.OutputEncoding = Encoding.UTF8;
+		GameObject root = new GameObject("GameWorld");
+		root.AddComponent<CGameWorld>();
+		Frames(FramesAfterCommand);
+
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0)
+			{
+				continue;
+			}
+			string[] words = line.Split(new char[] { ' ' }, 2);
+			string rest = words.Length > 1 ? words[1] : string.Empty;
+			switch (words[0])
+			{
+				case "quit":
+					return;
+				case "frames":
+					int n;
+					Frames(int.TryParse(rest, out n) ? n : 1);
+					continue;
+				case "print":
+					Print();
+					continue;
+				case "click":
+					{
+						GameObject go = Find(rest);
+						if (go != null) UICamera.Notify(go, "OnClick", null);
+					}
+					break;
+				case "type":
+					{
+						int cut = SplitPath(rest);
+						GameObject go = Find(rest.Substring(0, cut));
+						UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+						if (input != null) input.text = cut < rest.Length ? rest.Substring(cut + 1) : string.Empty;
+						else if (go != null) Console.WriteLine("no UIInput at " + go.name);
+					}
+					break;
+				case "send":
+					{
+						int cut = SplitPath(rest);
+						GameObject go = Find(rest.Substring(0, cut));
+						string[] call = cut < rest.Length ? rest.Substring(cut + 1).Split(new char[] { ' ' }, 2) : new string[0];
+						if (go != null && call.Length > 0)
+						{
+							if (call.Length > 1) go.SendMessage(call[0], call[1], SendMessageOptions.DontRequireReceiver);
+							else go.SendMessage(call[0], SendMessageOptions.DontRequireReceiver);
+						}
+					}
+					break;
+				default:
+					Console.WriteLine("commands: click PATH | type PATH TEXT | send PATH METHOD [ARG] | print | frames N | quit");
+					continue;
+			}
+			Frames(FramesAfterCommand);
+		}
+	}
+
+	static void Frames(int n)
+	{
+		for (int i = 0; i < n; ++i)
+		{
+			EngineLoop.Frame(Step);
+			Thread.Sleep((int)(Step * 1000));
+		}
+	}
+
+	// A path may hold spaces ("UI Root"): it is the longest prefix, cut at a space, that names an active object.
+	static int SplitPath(string s)
+	{
+		for (int i = s.LastIndexOf(' '); i > 0; i = s.LastIndexOf(' ', i - 1))
+		{
+			if (GameObject.Find(s.Substring(0, i)) != null)
+			{
+				return i;
+			}
+		}
+		return s.Length;
+	}
+
+	static GameObject Find(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		if (go == null)
+		{
+			Console.WriteLine("not found: " + path);
+		}
+		return go;
+	}
+
+	static void Print()
+	{
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+		{
+			if (t.parent == null)
+			{
+				Print(t, 0);
+			}
+		}
+	}
+
+	static void Print(Transform t, int depth)
+	{
+		if (!t.gameObject.activeSelf)
+		{
+			return;
+		}
+		StringBuilder sb = new StringBuilder();
+		sb.Append(' ', depth * 2).Append(t.name);
+		UILabel label = t.GetComponent<UILabel>();
+		if (label != null && !string.IsNullOrEmpty(label.text))
+		{
+			sb.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+		}
+		UIInput input = t.GetComponent<UIInput>();
+		if (input != null)
+		{
+			sb.Append(" [input \"").Append(input.text).Append("\"]");
+		}
+		Console.WriteLine(sb.ToString());
+		for (int i = 0; i < t.childCount; ++i)
+		{
+			Print(t.GetChild(i), depth + 1);
+		}
+	}
+}

@@ -50,6 +50,29 @@ public class IcRoleState
 		m_enterTime = Time.time;
 		m_events = m_owner.GetAnimatorTimerEventList(m_eState);
 		m_owner.ChangeAnimatorState(m_eState);
+		StartMotion();
+	}
+
+	/// <summary>
+	/// The motion handed in with the state: a move to the target position (an attack placed by the
+	/// server), or a knock-back that happens at mBeatBackRate percent. It takes the state's move
+	/// time span.
+	/// </summary>
+	protected void StartMotion()
+	{
+		if (m_param == null || m_owner.m_roleAction == null)
+		{
+			return;
+		}
+		bool bMove = m_param.mMoveToTarget;
+		if (!bMove && m_param.mMotionDistance > 0.0f)
+		{
+			bMove = Random.Range(0, 100) < m_param.mBeatBackRate;
+		}
+		if (bMove)
+		{
+			m_owner.m_roleAction.Translate(m_owner.GetPosition(), m_param.mTargetPosition, m_owner.GetMoveTimeSpan(m_eState));
+		}
 	}
 
 	public virtual void Execute()

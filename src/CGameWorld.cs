@@ -309,6 +309,8 @@ public class CGameWorld : MonoBehaviour
 		managers.AddComponent<PlatformScript>();
 
 		Spawn("scene/loginshow", "LoginShow", transform).AddComponent<IcLoginShow>();
+		Spawn("scene/worldmap", "WorldMap", transform).AddComponent<IcWorldMap>();
+		Spawn("scene/arenatower", "ArenaTower", transform).AddComponent<IcArenaTower>();
 
 		GameObject uiRoot = Spawn("ui/uiroot", "UI Root", transform);
 		uiRoot.AddComponent<UIRoot>();
@@ -365,6 +367,7 @@ public class CGameWorld : MonoBehaviour
 		ok &= Step(() => m_chengHaoManage.Load(), "ChengHaoManage");
 		ok &= Step(() => m_guideManager.Load(), "GuideManager");
 		ok &= Step(() => m_sceneManager.Init(), "SceneManager");
+		ok &= Step(() => IcWorldMap.instance.InitAll(), "WorldMap");
 		ok &= Step(() => m_gameHandler.Init(), "GameHandler");
 		ok &= Step(() => IcCmdDatabase.instance.Load(CommandTable), "CmdDatabase");
 		ok &= Step(() => { m_uiDataManager.InitMapAccount(); return true; }, "UIDataManager");
@@ -427,6 +430,7 @@ public class CGameWorld : MonoBehaviour
 		m_effectManager.Update();
 		m_resourceManager.Update();
 		m_autoSystem.Update();
+		IcNavigationSystem.Update();
 		CBaseMap map = GetMap();
 		if (map != null)
 		{

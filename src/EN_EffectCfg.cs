@@ -5,7 +5,7 @@ public class EN_EffectCfg
 {
     public enum IncName
     {
-        GUIDE_TO_PATH = 60,         // 寻路指引箭头
-        TEAM_GUIDE_TRAIL = 61,      // 队友方向指引
+        GUIDE_TO_PATH = 70,         // 寻路指引箭头
+        TEAM_GUIDE_TRAIL = 71,      // 队友方向指引
     }
 }

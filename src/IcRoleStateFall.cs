@@ -1,6 +1,6 @@
 /// <summary>
-/// Lying knocked down. A role struck again while down (mLoopFall) lies on for another turn of the
-/// clip, knocked back again, before it goes on to the end of the fall.
+/// Lying knocked down. A role struck again while down (mLoopFall) rolls on: it is knocked back
+/// again and lies for another turn of the clip.
 /// </summary>
 public class IcRoleStateFall : IcRoleState
 {
@@ -9,14 +9,16 @@ public class IcRoleStateFall : IcRoleState
 	{
 	}
 
-	protected override void OnExit()
+	public override void Execute()
 	{
 		if (m_param != null && m_param.mLoopFall)
 		{
 			m_param.mLoopFall = false;
+			m_eventIndex = 0;
+			m_loopCount = 0;
+			m_enterTime = UnityEngine.Time.time;
 			StartMotion();
-			return;
 		}
-		base.OnExit();
+		base.Execute();
 	}
 }

@@ -15,5 +15,5 @@ public enum eVarPlayer
 	eVar_DailyAccumGem,
 	eVar_GrowthPlanIndex,
 	eVar_MonthVIP,
-	eVP_MaxLen,
+	eVP_MaxLen = CRoleDefine.CONST_MAX_PLAYER_VAR_COUNT,
 }

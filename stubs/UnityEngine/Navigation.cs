@@ -86,7 +86,7 @@ namespace UnityEngine
 				Vector3 pos = a.transform.position, to = a.m_destination - pos;
 				float d = to.magnitude;
 				if (d <= Math.Max(a.stoppingDistance, 1e-4f)) { a.velocity = Vector3.zero; if (d < 1e-4f) a.m_hasPath = false; continue; }
-				Vector3 next = Vector3.MoveTowards(pos, a.m_destination, a.speed * dt);
+				Vector3 next = d <= a.speed * dt ? a.m_destination : pos + to / d * (a.speed * dt);
 				a.velocity = dt > 0 ? (next - pos) / dt : Vector3.zero;
 				if (a.updatePosition) a.transform.position = next;
 				if (a.updateRotation && new Vector3(to.x, 0, to.z).sqrMagnitude > 1e-8f) a.transform.rotation = Quaternion.LookRotation(new Vector3(to.x, 0, to.z));

@@ -105,7 +105,10 @@ namespace UnityEngine
 				foreach (Component c in go.m_components)
 					if (!c.m_destroyed && type.IsInstanceOfType(c)) r.Add(c);
 			}
-			return r.ToArray();
+			// An array of the requested type, so that callers may cast it to T[] as Unity allows.
+			Object[] typed = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), r.Count);
+			r.CopyTo(typed);
+			return typed;
 		}
 	}
 

@@ -7,27 +7,21 @@ namespace UnityEngine
 {
 	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
 	public enum LightmapsMode { NonDirectional = 0, CombinedDirectional = 1, SeparateDirectional = 2, Single = 0, Dual = 1, Directional = 2 }
-	public enum LightType { Spot, Directional, Point, Area }
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
 	public enum TextureWrapMode { Repeat, Clamp }
 
 	public class Shader : Object
 	{
 		public static Shader Find(string name) { return new Shader { name = name }; }
-		public static int PropertyToID(string name) { return name.GetHashCode(); }
 	}
 
 	public class Material : Object
 	{
 		Dictionary<string, object> m_props = new Dictionary<string, object>();
 		public Shader shader;
-		public int renderQueue = -1;
 		public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
 		public Material(Material source) { shader = source.shader; name = source.name; m_props = new Dictionary<string, object>(source.m_props); }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { m_props["_MainTex"] = value; } }
 		public Vector2 mainTextureOffset { get { return Get("_MainTex_ST", Vector2.zero); } set { m_props["_MainTex_ST"] = value; } }
 		public Vector2 mainTextureScale { get { return Get("_MainTex_Scale", Vector2.one); } set { m_props["_MainTex_Scale"] = value; } }
 		T Get<T>(string n, T d) { object v; return m_props.TryGetValue(n, out v) && v is T ? (T)v : d; }
@@ -37,12 +31,7 @@ namespace UnityEngine
 		public void SetFloat(string n, float v) { m_props[n] = v; }
 		public float GetFloat(string n) { return Get(n, 0f); }
 		public void SetInt(string n, int v) { m_props[n] = (float)v; }
-		public void SetTexture(string n, Texture t) { m_props[n] = t; }
 		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
-		public void SetVector(string n, Vector4 v) { m_props[n] = v; }
-		public Vector4 GetVector(string n) { return Get(n, Vector4.zero); }
-		public void SetTextureOffset(string n, Vector2 v) { m_props[n + "_ST"] = v; }
-		public void SetTextureScale(string n, Vector2 v) { m_props[n + "_Scale"] = v; }
 		public void CopyPropertiesFromMaterial(Material m) { m_props = new Dictionary<string, object>(m.m_props); }
 	}
 
@@ -50,27 +39,14 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode;
 		public TextureWrapMode wrapMode;
 	}
 
 	public class Texture2D : Texture
 	{
-		Color[] m_pixels;
-		public TextureFormat format { get; private set; }
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
-		{
-			this.width = width; this.height = height; this.format = format;
-			m_pixels = new Color[Math.Max(0, width * height)];
-		}
-		public Color GetPixel(int x, int y) { return x >= 0 && y >= 0 && x < width && y < height ? m_pixels[y * width + x] : Color.clear; }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = c; }
-		public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
-		public void SetPixels(Color[] c) { Array.Copy(c, m_pixels, Math.Min(c.Length, m_pixels.Length)); }
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public void Apply() { }
 		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-		public byte[] EncodeToPNG() { return new byte[0]; }
 	}
 
 	public class Mesh : Object
@@ -83,14 +59,6 @@ namespace UnityEngine
 		public Bounds bounds;
 		public int vertexCount { get { return vertices.Length; } }
 		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
-		public void RecalculateBounds()
-		{
-			if (vertices.Length == 0) { bounds = new Bounds(); return; }
-			Bounds b = new Bounds(vertices[0], Vector3.zero);
-			foreach (Vector3 v in vertices) b.Encapsulate(v);
-			bounds = b;
-		}
-		public void RecalculateNormals() { normals = new Vector3[vertices.Length]; }
 	}
 
 	public class MeshFilter : Component
@@ -103,9 +71,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool castShadows, receiveShadows;
-		public int lightmapIndex = -1;
-		public Vector4 lightmapScaleOffset;
-		public int sortingOrder;
 		Material[] m_materials = new Material[] { null };
 		bool m_instanced;
 		public Material sharedMaterial { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; m_instanced = false; } }
@@ -134,8 +99,6 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh;
 		public Transform[] bones = new Transform[0];
-		public Transform rootBone;
-		public bool updateWhenOffscreen;
 	}
 	public class LineRenderer : Renderer
 	{
@@ -144,18 +107,15 @@ namespace UnityEngine
 		public void SetVertexCount(int count) { Array.Resize(ref m_points, count); }
 		public void SetPosition(int index, Vector3 p) { if (index >= 0 && index < m_points.Length) m_points[index] = p; }
 		public void SetWidth(float start, float end) { }
-		public void SetColors(Color start, Color end) { }
 	}
-	public class TrailRenderer : Renderer { public float time = 5f, startWidth = 1f, endWidth; }
+	public class TrailRenderer : Renderer { }
 
 	public class Camera : Behaviour
 	{
 		static List<Camera> s_all = new List<Camera>();
 		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth, aspect = 16f / 9f;
 		public bool orthographic;
-		public int cullingMask = -1;
 		public Color backgroundColor;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public Camera() { s_all.Add(this); }
 		// The enabled camera tagged MainCamera.
@@ -169,7 +129,6 @@ namespace UnityEngine
 			}
 		}
 		public static Camera current { get { return main; } }
-		public static Camera[] allCameras { get { s_all.RemoveAll(c => c.m_destroyed); return s_all.FindAll(c => c.isActiveAndEnabled).ToArray(); } }
 		public float pixelWidth { get { return Screen.width * rect.width; } }
 		public float pixelHeight { get { return Screen.height * rect.height; } }
 		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, pixelWidth, pixelHeight); } }
@@ -181,20 +140,12 @@ namespace UnityEngine
 			Vector2 n = Project(v);
 			return new Vector3((n.x + 1) * 0.5f * pixelWidth, (n.y + 1) * 0.5f * pixelHeight, v.z);
 		}
-		public Vector3 WorldToViewportPoint(Vector3 p)
-		{
-			Vector3 v = transform.InverseTransformPoint(p);
-			Vector2 n = Project(v);
-			return new Vector3((n.x + 1) * 0.5f, (n.y + 1) * 0.5f, v.z);
-		}
 		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z)); }
 		public Vector3 ViewportToWorldPoint(Vector3 vp)
 		{
-			float h = orthographic ? orthographicSize : vp.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float h = orthographic ? orthographicSize : vp.z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return transform.TransformPoint(new Vector3((vp.x * 2 - 1) * h * aspect, (vp.y * 2 - 1) * h, vp.z));
 		}
-		public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
-		public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
 		public Ray ScreenPointToRay(Vector3 s)
 		{
 			Vector3 far = ScreenToWorldPoint(new Vector3(s.x, s.y, 1f));
@@ -203,37 +154,20 @@ namespace UnityEngine
 		}
 		Vector2 Project(Vector3 v)
 		{
-			float h = orthographic ? orthographicSize : Math.Abs(v.z) * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float h = orthographic ? orthographicSize : Math.Abs(v.z) * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			if (h == 0) return Vector2.zero;
 			return new Vector2(v.x / (h * aspect), v.y / h);
 		}
 		public void Render() { }
 	}
 
-	// Emits nothing: keeps its settings and whether it plays.
+	// Emits nothing: keeps its settings.
 	public class ParticleSystem : Component
 	{
-		bool m_playing;
 		public Color startColor = Color.white;
-		public float startSize = 1f, startSpeed = 5f, startLifetime = 5f, duration = 5f, playbackSpeed = 1f, emissionRate = 10f;
-		public bool loop = true, playOnAwake = true, enableEmission = true;
-		public bool isPlaying { get { return m_playing; } }
-		public bool isStopped { get { return !m_playing; } }
-		public void Play() { m_playing = true; }
-		public void Play(bool withChildren) { m_playing = true; }
-		public void Stop() { m_playing = false; }
-		public void Stop(bool withChildren) { m_playing = false; }
-		public void Pause() { m_playing = false; }
-		public void Clear() { }
-		public void Simulate(float t) { }
 	}
 
-	public class Light : Behaviour
-	{
-		public LightType type = LightType.Point;
-		public Color color = Color.white;
-		public float intensity = 1f, range = 10f, spotAngle = 30f;
-	}
+	public class Light : Behaviour { }
 
 	public static class RenderSettings
 	{
@@ -241,7 +175,6 @@ namespace UnityEngine
 		public static FogMode fogMode = FogMode.ExponentialSquared;
 		public static Color fogColor, ambientLight;
 		public static float fogDensity, fogStartDistance, fogEndDistance = 300f, haloStrength, flareStrength;
-		public static Material skybox;
 	}
 
 	public sealed class LightmapData
@@ -258,19 +191,14 @@ namespace UnityEngine
 	public static class Gizmos
 	{
 		public static Color color;
-		public static Matrix4x4 matrix = Matrix4x4.identity;
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
-		public static void DrawRay(Ray r) { }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 
 	public static class StaticBatchingUtility
 	{
 		public static void Combine(GameObject staticBatchRoot) { }
-		public static void Combine(GameObject[] gos, GameObject staticBatchRoot) { }
 	}
 }

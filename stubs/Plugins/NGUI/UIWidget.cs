@@ -1,6 +1,7 @@
 // Stand-in for NGUI's widgets (UIWidget, UILabel, UISprite, UITexture) and their atlas and font: nothing
 // is drawn; each widget keeps its text, colour, sprite, depth and size (NGUI's size is the transform's
-// scale; relativeSize is the content's size in those units).
+// scale; relativeSize is the content's size in those units). The art is missing: a label's font and a
+// sprite's atlas are blank placeholders, shared, as a prefab's widget would carry them.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -56,7 +57,7 @@ public class UILabel : UIWidget
 	public enum Effect { None, Shadow, Outline }
 
 	public string text = "";
-	public UIFont font;
+	public UIFont font = UIFont.Blank;
 	public Effect effectStyle;
 	public Color effectColor = Color.black;
 	public int lineWidth;
@@ -104,7 +105,7 @@ public class UISprite : UIWidget
 {
 	public enum Type { Simple, Sliced, Tiled, Filled }
 
-	public UIAtlas atlas;
+	public UIAtlas atlas = UIAtlas.Blank;
 	public string spriteName;
 	public Type type;
 	public float fillAmount = 1f;
@@ -151,6 +152,12 @@ public class UIAtlas : MonoBehaviour
 	public Material spriteMaterial;
 	public List<Sprite> spriteList = new List<Sprite>();
 	Dictionary<string, Sprite> m_blanks = new Dictionary<string, Sprite>();
+	static UIAtlas s_blank;
+
+	internal static UIAtlas Blank
+	{
+		get { return s_blank != null ? s_blank : (s_blank = BlankAsset.Make<UIAtlas>("blank atlas")); }
+	}
 
 	// The atlas's art is missing: an unknown name gets a blank sprite of that name.
 	public Sprite GetSprite(string name)
@@ -177,4 +184,29 @@ public class UIFont : MonoBehaviour
 	public Font dynamicFont;
 	public bool premultipliedAlpha;
 	public Material material;
+	static UIFont s_blank;
+
+	internal static UIFont Blank
+	{
+		get
+		{
+			if (s_blank == null)
+			{
+				s_blank = BlankAsset.Make<UIFont>("blank font");
+				s_blank.dynamicFont = new Font();
+			}
+			return s_blank;
+		}
+	}
+}
+
+static class BlankAsset
+{
+	// A blank asset object, kept across level loads as an asset would be.
+	internal static T Make<T>(string name) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		Object.DontDestroyOnLoad(go);
+		return go.AddComponent<T>();
+	}
 }

@@ -25,11 +25,7 @@ public class IcCombatSettlementUI : MonoBehaviour
     [SerializeField]
     private UnityEngine.GameObject m_goBack;
     public string COMBAT_WIN = "combat_icon_win";
-    /// <summary>
-    /// The lose sprite name is the same as the win sprite name, so CalResult shows one icon for
-    /// both outcomes unless this is set in the Inspector.
-    /// </summary>
-    public string COMBaT_LOSE = "combat_icon_win";
+    public string COMBaT_LOSE = "combat_icon_lose";
     public string SCORE_MAKE = "combat_icon_win_star";
     public string SCORE_LOSE = "combat_icon_lose_star";
     [SerializeField]

@@ -194,7 +194,7 @@ public class IcDailyChargeAwardItem
             {
                 sprite.cachedTransform.localPosition = pos;
                 sprite.enabled = true;
-                int numvar = (2 * accum % ( num * 10)) / num;
+                int numvar = (accum % ( num * 10)) / num;
                 sprite.spriteName = string.Format("vip_{0}", numvar);
                 pos.x += 15f;
             }

@@ -267,9 +267,8 @@ public class IcDemoPanel : MonoBehaviour {
         {
             m_rightDialogIcon.pivot = UIWidget.Pivot.Bottom;
             Vector3 tScale = m_rightDialogIcon.cachedTransform.localScale;
-            // Each call flips the sign of x again, so two right-side lines in a row mirror the
-            // icon back to its first facing.
-            m_rightDialogIcon.cachedTransform.localScale = new Vector3(-tScale.x, tScale.y, tScale.z);
+            // Mirrored to negative x, so repeated right-side lines keep the same facing.
+            m_rightDialogIcon.cachedTransform.localScale = new Vector3(-Mathf.Abs(tScale.x), tScale.y, tScale.z);
         }
 
         if (m_lefDialogText != null)

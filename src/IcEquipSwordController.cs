@@ -290,12 +290,10 @@ public class IcEquipSwordController : MonoBehaviour
                         sword.AddTempEffect((int)args[1]);
                         Transform trans = sword.cachedTransform;
                         // Sword i chases target i. Once the swords outnumber the targets, a random
-                        // target is picked instead. Random.Range(int, int) excludes its upper
-                        // bound, so the last target is never chosen here, and with a single target
-                        // n is always 0.
+                        // target is picked instead.
                         int n = i;
                         if (target.Length - 1 < i)
-                            n = Random.Range(0, target.Length - 1);
+                            n = Random.Range(0, target.Length);
 
                         // Unparenting keeps the sword from following the owner's movement while it
                         // flies.
@@ -382,7 +380,7 @@ public class IcEquipSwordController : MonoBehaviour
                         Transform trans = sword.cachedTransform;
                         int n = i;
                         if (target.Length - 1 < i)
-                            n = Random.Range(0, target.Length - 1);
+                            n = Random.Range(0, target.Length);
 
                         trans.parent = null;
                         if (i == mSwords.Length - 1)
@@ -592,7 +590,7 @@ public class IcEquipSwordController : MonoBehaviour
                 // ResetSwords callback.
                 int n = i;
                 if (target.Length - 1 < i)
-                    n = Random.Range(0, target.Length - 1);
+                    n = Random.Range(0, target.Length);
                 IcMotionBinder.OnMotionEnded callback = null;
                 if (i == mSwords.Length - 1)
                     callback = ResetSwords;
@@ -683,7 +681,7 @@ public class IcEquipSwordController : MonoBehaviour
             {
                 int n = i;
                 if (target.Length - 1 < i)
-                    n = Random.Range(0, target.Length - 1);
+                    n = Random.Range(0, target.Length);
                 IcMotionBinder.OnMotionEnded callback = null;
                 if (i == mSwords.Length - 1)
                     callback = ResetSwords;

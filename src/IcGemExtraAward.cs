@@ -23,13 +23,12 @@ public class IcGemExtraAward : MonoBehaviour {
     if (attrlbl != null) {
       string attrStr = string.Empty;
       int line = 0;
-      // Two entries per line: the counter alternates comma and newline and also advances on
-      // skipped zero values, so a zero shifts the pairing.
+      // Two shown entries per line: the counter alternates comma and newline.
       foreach (int attrkey in info.addAttr.Keys) {
         if (info.addAttr[attrkey] > 0) {
           attrStr += CRoleDefine.GetRoleAttrString(attrkey) + " +" + info.addAttr[attrkey] + (line % 2 == 0 ? "," : "\n");
+          line++;
         }
-        line++;
       }
       attrlbl.text = attrStr;
       if (!isReached) {

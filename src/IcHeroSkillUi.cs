@@ -317,9 +317,7 @@ public class IcHeroSkillUi : MonoBehaviour
 
             if (bPassive)
             {
-                // This writes the first block's cooling label with no moveDown offset, unlike the
-                // cooling time set in the else branch.
-                m_LableSkillInfo[CONST_SKILL_COOLING].text = Language.Get("TextPassiveSkill");
+                m_LableSkillInfo[moveDown * MAX_CURRENT_SKILL + CONST_SKILL_COOLING].text = Language.Get("TextPassiveSkill");
             }
             else
             {

@@ -79,14 +79,15 @@ public class IcMessageQueue : MonoBehaviour
 		// defaults.
 		float time = delayTime + alphaTime;
 		
-		for(LinkedListNode<IcMessageQueueNode> linknode = mMessageQueueNode.First; null != linknode; linknode = linknode.Next)
+		for(LinkedListNode<IcMessageQueueNode> linknode = mMessageQueueNode.First, next; null != linknode; linknode = next)
 		{
+			next = linknode.Next;
 			IcMessageQueueNode node = linknode.Value;
 			node.lifeTime += Time.deltaTime;
 			if(node.lifeTime >= time)
 			{
-				// CollectNode removes the current entry from the list, but Remove leaves
-				// linknode.Next readable, so the loop still continues to the next node.
+				// CollectNode removes the current entry from the list, which clears linknode.Next,
+				// so the next node was taken before.
 				CollectNode(node);
 			}
 			else

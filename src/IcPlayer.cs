@@ -1140,7 +1140,7 @@ public class IcPlayer : IcRole
         {
             // Any servant outside the formation and not linked as a help servant can be broken
             // down.
-            if (!IsZhenServant((CBaseCreature)data.Value) && !IsHasHelpServant(data.Value.GetTypeId()))
+            if (!IsZhenServant((CBaseCreature)data.Value) && !IsHasHelpServant(data.Value.m_iDataId))
             {
                 return true;
             }

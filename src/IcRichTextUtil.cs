@@ -457,7 +457,7 @@ public static class IcRichTextUtil
 		if (IcColorDB.isValidColor(linkColor))
 		{
 			StringBuilder stringBuilder = new StringBuilder();
-			stringBuilder.AppendFormat("#c{0}{1}/c", linkColor.ToString("D2"), text);
+			stringBuilder.AppendFormat("#u{0}{1}/u", linkColor.ToString("D2"), text);
 			return stringBuilder.ToString();
 		}
 		return null;

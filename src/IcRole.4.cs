@@ -226,12 +226,12 @@ public partial class IcRole  : CBaseCreature
 								targets = skill.GetCachedTargets();
 							}
 
-                            float speed = pathSkill.GetAttr((int)eEffectData.SATTR_FLY_SPEED);
+                            float attackScope = pathSkill.GetAttr((int)ESkillAttr.ESATTR_SECTOR_ANGLE);
                             float flyTimeRatio = CalcSwordFlyTime(pathSkill, targets);
 							
 							// The effect id is packed into the float array next to the fly-time
-							// ratio, the speed and the range.
-							pathSkill.mEffectId = LaunchSwordAttack(skill.GetEffectObjectClient(),targets,new float[]{flyTimeRatio,effectId,speed,pathSkill.GetDamageRange()});
+							// ratio, the sector angle and the range, in LaunchSwordAttack's order.
+							pathSkill.mEffectId = LaunchSwordAttack(skill.GetEffectObjectClient(),targets,new float[]{flyTimeRatio,effectId,attackScope,pathSkill.GetDamageRange()});
 
                             if (m_pSkillpack != null)
                             {

@@ -972,7 +972,7 @@ public class IcRoleFight
 				}
 			}
 		}
-		else if( m_iNowRunPathIndex == m_path.nodes.Count )
+		else if( m_iNowRunPathIndex == m_path.nodes.Count - 1 )
 		{
 			if( !m_owner.TargetReached(m_nowPathPosition) )
 			{

@@ -1538,11 +1538,10 @@ public class IcTaskManager
 
         CGameWorld.GetUIManager().GetNpcTaskManage().UpdateTaskFinishState(iTaskId);
 
-        // InitDailyTask is an iterator, and it is called here without StartCoroutine, so none of
-        // its body runs.
+        // InitDailyTask is an iterator, so it is run through the coroutine manager.
         if (iTaskId >= 512)
         {
-            InitDailyTask();
+            CGameWorld.GetCoroutineManager().StartCoroutine(InitDailyTask());
         }
 
         //奖池 begin

@@ -1542,11 +1542,11 @@ CGameWorld.MainRole().GetPlayerDownTime(EPlayerTime.EPlayerTime_Rand_Item) < 1)
         CallBackDelegate del = null;
         if (m_callBacks.TryGetValue(type, out del))
         {
-            if (mArgs == null || mArgs.Length == 0)
+            if (del.mArgs == null || del.mArgs.Length == 0)
             {
-                mArgs = args;
+                del.mArgs = args;
             }
-            del.mCallback(mArgs);
+            del.mCallback(del.mArgs);
             del.mCallback = null;
             m_callBacks.Remove(type);
         }

@@ -651,13 +651,12 @@ public class stGetAward
         for (int i = 0; i < defxCount; ++i)
         {
             EAwardType key = (EAwardType)pPacket.ReadSByte();
-            // A type of 0 is skipped before its int is read, so that entry's value stays in the
-            // packet and the next key is read from those bytes.
+            // A type of 0 is skipped after its int is read, so the next key stays aligned.
+            int value = pPacket.ReadInt();
             if ((int)key == 0)
             {
                 continue;
             }
-            int value = pPacket.ReadInt();
             m_oValues.Add(key, value);
         }
 

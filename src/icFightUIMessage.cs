@@ -724,14 +724,14 @@ public class IcFightUIMessage : MonoBehaviour
     }
 
     /// <summary>
-    /// The highlight moves to the slot of the previous m_selectIndex, and only then is the index
-    /// reset to 0. All six alive flags are reset, so the next death is noticed again.
+    /// The highlight moves to slot 0, the index the selection is reset to. All six alive flags are
+    /// reset, so the next death is noticed again.
     /// </summary>
     void OnEnable()
     {
         if (m_fightServantObj[0] != null)
         {
-            ClickHeroForSwitch(m_fightServantObj[m_selectIndex].gameObject);
+            ClickHeroForSwitch(m_fightServantObj[0].gameObject);
         }
         m_selectIndex = 0;
         for (int i = 0; i < MAX_ROLE_OBJ_NUM; i++)

@@ -89,7 +89,7 @@ namespace GameServer
                     HttpListenerContext context = m_http.GetContext();
                     string path = context.Request.Url.AbsolutePath;
                     string body = null;
-                    if (path == "/serverlist.txt")
+                    if (path.EndsWith("/serverlist.txt"))
                     {
                         body = ServerList(context.Request.LocalEndPoint.Address.ToString());
                     }

@@ -3,14 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
-
 	public class AudioClip : Object
 	{
 		public float length { get; internal set; }
-		public int samples { get { return (int)(length * frequency); } }
-		public int channels { get { return 1; } }
-		public int frequency { get { return 44100; } }
 	}
 
 	public class AudioSource : Behaviour
@@ -19,11 +14,9 @@ namespace UnityEngine
 		float m_start;
 		int m_startFrame;
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, minDistance = 1f, maxDistance = 500f, panStereo, spatialBlend, priority = 128;
-		public bool loop, mute, playOnAwake = true, ignoreListenerVolume, ignoreListenerPause, bypassEffects;
-		public AudioRolloffMode rolloffMode;
-		public float time { get { return m_playing ? Time.time - m_start : 0f; } set { m_start = Time.time - value; } }
-		// A clip that does not loop plays for its length (at least the frame it started in).
+		public float volume = 1f, minDistance = 1f, maxDistance = 500f;
+		public bool loop, mute, playOnAwake = true;
+		// A clip that does not loop plays for its length (at least through the frame it started in).
 		public bool isPlaying
 		{
 			get
@@ -35,19 +28,7 @@ namespace UnityEngine
 			}
 		}
 		public void Play() { m_playing = true; m_start = Time.time; m_startFrame = Time.frameCount; }
-		public void Play(ulong delay) { Play(); }
-		public void PlayDelayed(float delay) { Play(); }
 		public void Stop() { m_playing = false; }
 		public void Pause() { m_playing = false; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { }
-	}
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
 	}
 }

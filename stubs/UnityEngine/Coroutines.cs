@@ -20,8 +20,6 @@ namespace UnityEngine
 	{
 		public virtual bool isDone { get { return true; } }
 		public virtual float progress { get { return isDone ? 1f : 0f; } }
-		public int priority;
-		public bool allowSceneActivation = true;
 	}
 
 	public sealed class Coroutine : YieldInstruction

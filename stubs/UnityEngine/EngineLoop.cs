@@ -11,18 +11,12 @@ namespace UnityEngine
 	public static class Time
 	{
 		static Stopwatch s_clock = Stopwatch.StartNew();
-		internal static float s_time, s_deltaTime, s_unscaledDeltaTime, s_levelLoadTime, s_unscaledTime;
+		internal static float s_time, s_deltaTime;
 		internal static int s_frameCount;
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
-		public static float maximumDeltaTime = 0.3333333f;
 		public static float time { get { return s_time; } }
 		public static float deltaTime { get { return s_deltaTime; } }
-		public static float smoothDeltaTime { get { return s_deltaTime; } }
-		public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
-		public static float unscaledTime { get { return s_unscaledTime; } }
-		public static float fixedTime { get { return s_time; } }
-		public static float timeSinceLevelLoad { get { return s_time - s_levelLoadTime; } }
+		public static float timeSinceLevelLoad { get { return s_time; } }
 		public static int frameCount { get { return s_frameCount; } }
 		public static float realtimeSinceStartup { get { return (float)s_clock.Elapsed.TotalSeconds; } }
 	}
@@ -43,8 +37,6 @@ namespace UnityEngine
 		/// <summary>One frame at a fixed step of deltaTime seconds.</summary>
 		public static void Frame(float deltaTime)
 		{
-			Time.s_unscaledDeltaTime = deltaTime;
-			Time.s_unscaledTime += deltaTime;
 			Time.s_deltaTime = deltaTime * Time.timeScale;
 			Time.s_time += Time.s_deltaTime;
 			Time.s_frameCount++;
@@ -71,7 +63,7 @@ namespace UnityEngine
 				}
 		}
 
-		/// <summary>Destroys every object and clears time, pending calls and PlayerPrefs' cache (for tests).</summary>
+		/// <summary>Destroys every object and clears time, coroutines and pending calls (for tests).</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in s_objects.ToArray())
@@ -82,7 +74,7 @@ namespace UnityEngine
 			Coroutines.Clear();
 			Invokes.Clear();
 			NavMeshAgent.Clear();
-			Time.s_time = Time.s_deltaTime = Time.s_unscaledDeltaTime = Time.s_unscaledTime = Time.s_levelLoadTime = 0;
+			Time.s_time = Time.s_deltaTime = 0;
 			Time.s_frameCount = 0;
 			Time.timeScale = 1f;
 		}

@@ -15,7 +15,6 @@ namespace UnityEngine
 		Transform m_transform;
 		public string tag = "Untagged";
 		public int layer;
-		public bool isStatic;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
@@ -53,11 +52,6 @@ namespace UnityEngine
 			bool was = activeInHierarchy;
 			m_activeSelf = value;
 			if (was != activeInHierarchy) EngineLoop.Activate(this, !was);
-		}
-		public void SetActiveRecursively(bool value)
-		{
-			foreach (Transform t in m_transform.m_children.ToArray()) t.gameObject.SetActiveRecursively(value);
-			SetActive(value);
 		}
 		public bool CompareTag(string t) { return tag == t; }
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -149,15 +143,6 @@ namespace UnityEngine
 			r.AddRange(GetComponents(type));
 			foreach (Transform t in m_transform.m_children) t.m_gameObject.Collect(type, includeInactive, r);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-			{
-				Component c = t.m_gameObject.GetComponent(typeof(T));
-				if (c != null) return (T)(object)c;
-			}
-			return default(T);
-		}
 		static T[] Cast<T>(Component[] a)
 		{
 			T[] r = new T[a.Length];
@@ -216,19 +201,6 @@ namespace UnityEngine
 			foreach (GameObject go in EngineLoop.SceneObjects())
 				if (go.name == name && go.activeInHierarchy) return go;
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] a = FindGameObjectsWithTag(tag);
-			return a.Length > 0 ? a[0] : null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> r = new List<GameObject>();
-			foreach (GameObject go in EngineLoop.SceneObjects())
-				if (go.tag == tag && go.activeInHierarchy) r.Add(go);
-			return r.ToArray();
 		}
 		public static GameObject CreatePrimitive(PrimitiveType type)
 		{

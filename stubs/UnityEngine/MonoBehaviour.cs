@@ -10,7 +10,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool m_awoken, m_started;
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -21,7 +20,6 @@ namespace UnityEngine
 			IEnumerator e = m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value }) as IEnumerator;
 			return e == null ? null : Coroutines.Start(this, e, methodName);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine, null, null); }
 		public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, null, null, routine); }
 		public void StopCoroutine(string methodName) { Coroutines.Stop(this, null, methodName, null); }
@@ -39,12 +37,12 @@ namespace UnityEngine
 
 	static class Messages
 	{
-		static Dictionary<string, MethodInfo> s_cache = new Dictionary<string, MethodInfo>();
+		static Dictionary<(Type, string, int), MethodInfo> s_cache = new Dictionary<(Type, string, int), MethodInfo>();
 
 		// A method by name declared in the type or its bases (stopping at the engine's own classes), with argCount parameters.
 		internal static MethodInfo Find(Type type, string name, int argCount)
 		{
-			string key = type.FullName + "|" + type.Assembly.GetName().Name + "|" + name + "|" + argCount;
+			var key = (type, name, argCount);
 			MethodInfo found;
 			lock (s_cache)
 				if (s_cache.TryGetValue(key, out found)) return found;

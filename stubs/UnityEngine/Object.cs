@@ -51,7 +51,6 @@ namespace UnityEngine
 		static Object() { CodePages.Register(); }
 
 		public virtual string name { get { return m_name; } set { m_name = value; } }
-		public int GetInstanceID() { return m_id; }
 		public override int GetHashCode() { return m_id; }
 		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && m_destroyed); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -134,7 +133,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public Component[] GetComponentsInChildren(Type t) { return m_gameObject.GetComponentsInChildren(t); }
 		public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return m_gameObject.GetComponentsInChildren(t, includeInactive); }
-		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
 
 		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
@@ -199,7 +197,7 @@ namespace UnityEngine
 			GameObject dst = new GameObject(src.name);
 			dst.m_activeSelf = src.m_activeSelf;
 			dst.m_placeholder = src.m_placeholder;
-			dst.tag = src.tag; dst.layer = src.layer; dst.isStatic = src.isStatic;
+			dst.tag = src.tag; dst.layer = src.layer;
 			map[src] = dst;
 			Transform st = src.transform, dt = dst.transform;
 			dt.m_localPosition = st.m_localPosition; dt.m_localRotation = st.m_localRotation; dt.m_localScale = st.m_localScale;

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
 	public enum LightmapsMode { NonDirectional = 0, CombinedDirectional = 1, SeparateDirectional = 2, Single = 0, Dual = 1, Directional = 2 }
-	public enum TextureWrapMode { Repeat, Clamp }
 
 	public class Shader : Object
 	{
@@ -39,7 +38,6 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public TextureWrapMode wrapMode;
 	}
 
 	public class Texture2D : Texture

@@ -10,7 +10,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		byte[] m_bytes;
-		public TextAsset() { m_bytes = new byte[0]; }
 		internal TextAsset(string name, byte[] bytes) { this.name = name; m_bytes = bytes; }
 		public byte[] bytes { get { return m_bytes; } }
 		public string text
@@ -104,10 +103,8 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
 		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { m_asset = Load(path, type) }; }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-		public static void UnloadAsset(Object asset) { }
 	}
 
 	public sealed class AssetBundleCreateRequest : AsyncOperation
@@ -128,7 +125,6 @@ namespace UnityEngine
 		public Object mainAsset { get { return Load(name); } }
 		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return binary == null || binary.Length == 0 ? null : new AssetBundle { name = "bundle" }; }
 		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return new AssetBundleCreateRequest { m_bundle = CreateFromMemoryImmediate(binary) }; }
-		public static AssetBundle CreateFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileNameWithoutExtension(path) } : null; }
 		public bool Contains(string name) { return !m_destroyed; }
 		public Object Load(string name) { return Load(name, typeof(Object)); }
 		public Object Load(string name, Type type) { return m_destroyed ? null : Resources.Placeholder(this.name + "/" + name, type); }

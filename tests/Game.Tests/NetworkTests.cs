@@ -1,6 +1,16 @@
+extern alias server;
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
+using UnityEngine;
 using Xunit;
+
+// CGameWorld is one per process (CGameWorld.GetApp): tests that make one must not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class NetworkTests
 {
@@ -34,5 +44,65 @@ public class NetworkTests
         Assert.Equal("勇者abc", read.ReadString());
         Assert.Equal("user", read.ReadRawString());
         Assert.Equal(-7, read.ReadInt());
+    }
+
+    [Fact]
+    public void LoginThroughCLoginNetEndsWithTheRoleListAndTheRoleInItsMap()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(FreePort(), FreePort(), FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+            world.UserName = "tester";
+            world.UserPwd = "PASSWORD";
+            world.ServerIp = "127.0.0.1";
+            Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
+
+            // A new account: the login answer carries an empty role list.
+            List<IcLoginRoleInfo> roles = new List<IcLoginRoleInfo>();
+            Pump(world, () => world.MapNet.NewPwd != 0);
+            Assert.False(CGameWorld.GetGameHandler().GetLoginRoleInfo(roles));
+            Assert.Equal(EGameStatusType.EGameStatusCreateRole, world.NextGameStatus);
+
+            CGameWorld.GetGameHandler().CreateRole("Hero01", 0, 0);
+            Pump(world, () => CGameWorld.GetGameHandler().GetLoginRoleInfo(roles));
+            Assert.Equal("Hero01", roles[0].m_strName);
+
+            // The created role is selected: the login server hands the client to the map server.
+            Pump(world, () => CGameWorld.MainRole().m_iDataId == roles[0].m_iDataId);
+            Assert.Equal("Hero01", CGameWorld.MainRole().GetName());
+            Assert.Equal(101, CGameWorld.MainRole().m_iMapId);
+        }
+    }
+
+    static void Pump(CGameWorld world, Func<bool> done)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!done())
+        {
+            Assert.True(watch.ElapsedMilliseconds < 5000, "no answer from the stand-in server");
+            world.LoginNet.Process();
+            world.MapNet.Process();
+            Thread.Sleep(5);
+        }
+    }
+
+    // A free port below 32768: the hand-over sends the map port as a short.
+    static int FreePort()
+    {
+        while (true)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, System.Random.Shared.Next(20000, 32768));
+            try
+            {
+                listener.Start();
+                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                return port;
+            }
+            catch (SocketException)
+            {
+            }
+        }
     }
 }

@@ -519,11 +519,11 @@ public class IcChallengeDataMange
         // Equal power counts as a loss for this client.
         if (m_pMyServant[m_iNowFightIndex].GetZhanLi() > m_pTarServant[m_iNowFightIndex].GetZhanLi())
         {
-            OnBattleRoleDead(m_pMyServant[m_iNowFightIndex].m_iDataId);
+            OnBattleRoleDead(m_pTarServant[m_iNowFightIndex].m_iDataId);
         }
         else
         {
-            OnBattleRoleDead(m_pTarServant[m_iNowFightIndex].m_iDataId);
+            OnBattleRoleDead(m_pMyServant[m_iNowFightIndex].m_iDataId);
         }
     }
 

@@ -612,7 +612,7 @@ public class IcCityUIManager : MonoBehaviour
 		m_refreshRoleInfoTime = new IcRegulator(0.5f);
 		// Replacing the cache resets all remembered values, so the next refresh writes every field
 		// again.
-		m_info = new CityUIRoleInfo();
+		m_info = new CityUIRoleInfo(-1);
 	}
 
 	/// <summary>

@@ -1287,7 +1287,7 @@ public class IcGuildDataManage
             // The new entry goes in just after the last listed mercenary of the same owner, so one
             // owner's mercenaries stay next to each other. When no match is found, it is appended
             // at the end.
-            for (int i = m_oAllMecenary.Count - 1; i > 0; --i)
+            for (int i = m_oAllMecenary.Count - 1; i >= 0; --i)
             {
                 if (m_oAllMecenary[i] != null && m_oAllMecenary[i].m_iRoleDataId == mecenary.m_iRoleDataId)
                 {

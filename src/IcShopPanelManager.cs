@@ -932,7 +932,7 @@ public class IcShopPanelManager : MonoBehaviour
 
         // Levels below 15 show progress toward the next level's money requirement. From 15 upward
         // the bar is shown full.
-        if(tgtLvl < 15)
+        if(tgtLvl <= 15)
         {
             stVipLevel powerData = CGameWorld.GetItemManager().GetVipPower(tgtLvl);
             if (powerData == null)

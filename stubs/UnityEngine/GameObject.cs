@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal bool m_activeSelf = true;
 		internal bool m_isAsset;
 		internal bool m_placeholder;
-		internal bool m_dontDestroy;
 		Transform m_transform;
 		public string tag = "Untagged";
 		public int layer;

@@ -43,7 +43,8 @@ namespace UnityEngine
 	public class Object
 	{
 		static int s_nextId;
-		int m_id = System.Threading.Interlocked.Increment(ref s_nextId);
+		internal int m_id = NextId();
+		internal static int NextId() { return System.Threading.Interlocked.Increment(ref s_nextId); }
 		string m_name = "";
 		internal bool m_destroyed;
 		public HideFlags hideFlags;
@@ -69,21 +70,18 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineLoop.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineLoop.DestroyNow(obj); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
-		public static void DontDestroyOnLoad(Object obj)
-		{
-			GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
-			if (go != null) go.transform.root.gameObject.m_dontDestroy = true;
-		}
+		// One scene is loaded and never unloaded, so every object already outlives it.
+		public static void DontDestroyOnLoad(Object obj) { }
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
+		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			Object o = Cloner.Clone(original, null);
+			Object o = Cloner.Clone(original);
 			Transform t = o is GameObject ? ((GameObject)o).transform : o is Component ? ((Component)o).transform : null;
 			if (t != null) { t.position = position; t.rotation = rotation; }
 			return o;
 		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 
 		public static Object FindObjectOfType(Type type) { Object[] a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -169,13 +167,14 @@ namespace UnityEngine
 	// Instantiate: a deep copy of the hierarchy, serialized fields copied, references inside it re-pointed to the copies.
 	static class Cloner
 	{
-		internal static Object Clone(Object original, Transform parent)
+		internal static Object Clone(Object original)
 		{
 			if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcGo = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
 			if (srcGo == null)
 			{
 				Object copy = (Object)MemberwiseCopy(original);
+				copy.m_id = Object.NextId();
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
@@ -184,7 +183,6 @@ namespace UnityEngine
 			root.name = srcGo.name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> kv in map)
 				if (kv.Key is Component && !(kv.Key is Transform)) CopyFields(kv.Key, kv.Value, map);
-			if (parent != null) root.transform.SetParent(parent, false);
 			EngineLoop.Activate(root, true);
 			return map[original];
 		}
@@ -266,7 +264,7 @@ namespace UnityEngine
 				foreach (DictionaryEntry e in (IDictionary)v) r[e.Key] = Remap(e.Value, map, engine, depth + 1);
 				return r;
 			}
-			if (!engine && t.IsSerializable && !(v is Delegate))
+			if (!engine && t.IsDefined(typeof(SerializableAttribute), false) && !(v is Delegate))
 			{
 				object r = MemberwiseCopy(v);
 				for (Type b = t; b != null && b != typeof(object); b = b.BaseType)

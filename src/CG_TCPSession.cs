@@ -111,13 +111,16 @@ public class CG_TCPSession
             return false;
         }
 
+        // Connecting before the connect starts: its callback may set the next state at once.
+        ENetState state = m_state;
+        m_state = ENetState.NET_STATE_CONNECTING;
+        m_connTime = System.DateTime.Now;
         if (m_socket.BeginConnect(strRemote, port, ConnectCallback))
         {
-            m_state = ENetState.NET_STATE_CONNECTING;
-            m_connTime = System.DateTime.Now;
             return true;
         }
 
+        m_state = state;
         return false;
     }
 

@@ -199,22 +199,6 @@ public static class CItemDefine
     //奖励数值的格式串，{0}是数量
     public static string GetAwardTypeString(EAwardType type)
     {
-        string name = string.Empty;
-        switch (type)
-        {
-            case EAwardType.eAward_Money:
-                name = Language.Get("Gold");
-                break;
-            case EAwardType.eAward_Exp:
-                name = Language.Get("Exp");
-                break;
-            case EAwardType.eAward_YuanBao:
-                name = Language.Get("VIP_MONEY");
-                break;
-            case EAwardType.eAward_TiLi:
-                name = Language.Get("TILI");
-                break;
-        }
-        return name + "{0}";
+        return IcSlot.GetAwardName(type) + "{0}";
     }
 }

@@ -614,15 +614,13 @@ public class CRoleManager
                                     if (eSkillType == eSkillEffectType.None)
                                     {
                                         sqrDistance = CUtil.ConvertAndClamp01(sqrDistance, 0, distance2roleRim);
-                                        // This overwrites the angle parameter itself, so later
-                                        // targets in the same loop see the normalised value
-                                        // instead of the original cone angle, and the halfAngle
-                                        // computed before the loop is not updated.
-                                        angle = CUtil.ConvertAndClamp01(angle, 0, halfAngle);
+                                        // The target's angle off forward, normalised against
+                                        // half the cone angle.
+                                        myTargetAngle = CUtil.ConvertAndClamp01(myTargetAngle, 0, halfAngle);
                                         // Attack priority mixes 80% normalised squared distance
                                         // with 20% of the normalised angle value; lower sorts
                                         // first.
-                                        sqrDistance = sqrDistance * 0.80f + angle * 0.2f;
+                                        sqrDistance = sqrDistance * 0.80f + myTargetAngle * 0.2f;
                                         AddToRoleCacheSorted(sqrDistance, target);
                                     }
                                     else

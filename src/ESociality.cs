@@ -1,8 +1,7 @@
 /// <summary>
-/// Relation states of a friend entry.
+/// Relation states of a friend entry: the state bits of IcFriendData (bit 2 marks a blacklisted entry).
 /// </summary>
 public enum ESociality
 {
-	EsoicalityFriend = 0,
-	EsoicalityBlack = 1,
+	EsoicalityBlack = 2,
 }

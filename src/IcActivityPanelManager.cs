@@ -675,8 +675,8 @@ public class IcActivityPanelManager : MonoBehaviour
 	}
 	/// <summary>
 	/// Times are packed as hour*100+minute on the server clock, so 13:05 is 1305. Both ends are
-	/// inclusive, so a 1400 end still matches for all of 14:00. On a miss, leftTime is in seconds
-	/// and is 0 when the call returns true.
+	/// inclusive, so a 1400 end still matches for all of 14:00. On a miss, leftTime is the seconds
+	/// until the next start (tomorrow's once the window has passed), and 0 when the call returns true.
 	/// </summary>
 	static bool IsInLimitTime(int startTime,int endTime,out int leftTime)
 	{
@@ -698,7 +698,7 @@ public class IcActivityPanelManager : MonoBehaviour
 		}
 		else if(value > endTime)
 		{
-			leftTime =  ((endTime+2400)/100 - (value)/100)*3600 + ((endTime+2400)%100 - value%100)*60;
+			leftTime =  ((startTime+2400)/100 - (value)/100)*3600 + ((startTime+2400)%100 - value%100)*60;
 		}
 		return false;
 	}

@@ -56,11 +56,6 @@ public class IcAudioSource : MonoBehaviour
 		set { m_fPoolVolume = value; audio.volume = m_fVolume * m_fPoolVolume; }
 	}
 
-	public bool isPlaying
-	{
-		get { return audio.isPlaying; }
-	}
-
 	public void Play()
 	{
 		audio.Play();

@@ -10,11 +10,6 @@ public class IcCoroutine
 	Coroutine m_coroutine;
 	bool m_bRunning = false;
 
-	public bool running
-	{
-		get { return m_bRunning; }
-	}
-
 	public IcCoroutine(IEnumerator routine, bool autoStart = true)
 	{
 		m_routine = routine;

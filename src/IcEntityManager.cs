@@ -14,11 +14,4 @@ public class IcEntityManager
 			m_oEntity[role.m_iId] = role;
 		}
 	}
-
-	public IcRole FindEntity(long id)
-	{
-		IcRole role;
-		m_oEntity.TryGetValue(id, out role);
-		return role;
-	}
 }

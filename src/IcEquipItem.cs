@@ -187,6 +187,13 @@ public class IcEquipItem : MonoBehaviour
                 {
                     ItemFightSympleEnable = true;
                     ItemFightSympleColor = Color.green;
+                    // Rows are reused by the scroll view, so the arrow is set upright here and flipped
+                    // down below, never toggled from what the row showed last.
+                    if (m_itemFightSymple != null)
+                    {
+                        Vector3 vec = m_itemFightSymple.cachedTransform.localScale;
+                        m_itemFightSymple.cachedTransform.localScale = new Vector3(vec.x, Mathf.Abs(vec.y), vec.z);
+                    }
                     ItemFightNum = IcColorDB.GetColorFormatStr(Color.white, pObj.GetChengZhang().ToString("F2"));
                 }
                 else if (diff == 0)
@@ -201,7 +208,7 @@ public class IcEquipItem : MonoBehaviour
                     if (m_itemFightSymple != null)
                     {
                         Vector3 vec = m_itemFightSymple.cachedTransform.localScale;
-                        m_itemFightSymple.cachedTransform.localScale = new Vector3(vec.x, -vec.y, vec.z);
+                        m_itemFightSymple.cachedTransform.localScale = new Vector3(vec.x, -Mathf.Abs(vec.y), vec.z);
                     }
                     ItemFightNum = IcColorDB.GetColorFormatStr(Color.white, pObj.GetChengZhang().ToString("F2"));
                 }

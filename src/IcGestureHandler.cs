@@ -8,16 +8,6 @@ public class IcGestureHandler
 	Camera m_rayCamera;
 	int m_rayMask = ~0;
 
-	public Camera rayCamera
-	{
-		get { return m_rayCamera != null ? m_rayCamera : CGameWorld.GetCameraManager().mainCamera; }
-	}
-
-	public int rayMask
-	{
-		get { return m_rayMask; }
-	}
-
 	public void ConfigRayCaster(Camera camera, int mask)
 	{
 		m_rayCamera = camera;

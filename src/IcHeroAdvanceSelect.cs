@@ -37,7 +37,7 @@ public class IcHeroAdvanceSelect : MonoBehaviour {
 		IcCommonUIManager.Instance.OnObjSel += OnSelectedServant;
 	}
 
-	void Destory(){
+	void OnDestroy(){
 		IcCommonUIManager.Instance.OnObjSel -= OnSelectedServant;
 	}
 

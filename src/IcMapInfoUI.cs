@@ -53,11 +53,6 @@ public class IcMapInfoUI : MonoBehaviour
     }
 
     #region 公共功能方法
-    public int MapId
-    {
-        get { return m_mapId; }
-    }
-
     /// <summary>
     /// Opens the panel on a stage.
     /// </summary>

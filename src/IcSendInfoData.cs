@@ -8,12 +8,6 @@ public class IcSendInfoData
 	List<object> m_oData = new List<object>();
 	string m_strText = string.Empty;
 
-	public void SetData(string text, List<object> data)
-	{
-		m_strText = text;
-		m_oData = data ?? new List<object>();
-	}
-
 	public bool HaveData()
 	{
 		return m_oData.Count > 0;

@@ -26,11 +26,6 @@ public class IcStateMachine<T>
 		return m_pPreviousState;
 	}
 
-	public IcRoleState GlobalState()
-	{
-		return m_pGlobalState;
-	}
-
 	public void SetGlobalState(IcRoleState state)
 	{
 		m_pGlobalState = state;
@@ -76,11 +71,6 @@ public class IcStateMachine<T>
 		m_pCurrentState.SetParam(param);
 		m_pCurrentState.Enter();
 		return true;
-	}
-
-	public bool RevertToPreviousState()
-	{
-		return ChangeState(m_pPreviousState, null, true);
 	}
 
 	/// <summary>

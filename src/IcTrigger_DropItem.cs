@@ -29,11 +29,6 @@ public class IcTrigger_DropItem : IcTrigger
         mObject.transform.position = startPt;
     }
 
-    public Vector3 position
-    {
-        get { return mObject != null ? mObject.transform.position : mTarget; }
-    }
-
     public override bool Update(List<IcRole> roles)
     {
         if (mTime < FLY_TIME)

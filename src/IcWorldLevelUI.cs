@@ -29,11 +29,6 @@ public class IcWorldLevelUI : MonoBehaviour
     #endregion
 
     #region Get/Set方法
-    public int MapId
-    {
-        get { return m_mapId; }
-    }
-
     public bool SelLeftBgEnable
     {
         set

@@ -3,7 +3,6 @@
 /// </summary>
 public class stYuanZhengMonster
 {
-    public int m_iId;
     public int m_iMapId;
     public stMonsterWave m_Monster;
 }

@@ -1,7 +1,8 @@
 // Stand-in for NGUI's widgets (UIWidget, UILabel, UISprite, UITexture) and their atlas and font: nothing
 // is drawn; each widget keeps its text, colour, sprite, depth and size (NGUI's size is the transform's
 // scale; relativeSize is the content's size in those units). The art is missing: a label's font and a
-// sprite's atlas are blank placeholders, shared, as a prefab's widget would carry them.
+// sprite's atlas are blank placeholders, shared, as a prefab's widget would carry them; an atlas has a blank
+// material.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -149,7 +150,7 @@ public class UIAtlas : MonoBehaviour
 		public Rect inner = new Rect(0f, 0f, 1f, 1f);
 	}
 
-	public Material spriteMaterial;
+	public Material spriteMaterial = new Material(Shader.Find("Unlit/Transparent Colored"));
 	public List<Sprite> spriteList = new List<Sprite>();
 	Dictionary<string, Sprite> m_blanks = new Dictionary<string, Sprite>();
 	static UIAtlas s_blank;

@@ -241,6 +241,7 @@ public class CGameWorld : MonoBehaviour
 			return;
 		}
 		m_fightRole = role;
+		role.Enable();
 		if (bChangeActiveSkillMode)
 		{
 			role.SortActiveSkill();

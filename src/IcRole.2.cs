@@ -1112,9 +1112,7 @@ public partial class IcRole : CBaseCreature
             }
             else
             {
-                ++index;
-
-                int skillTypeId = m_unOpenSkills[index];
+                int skillTypeId = m_unOpenSkills[index++];
                 CBaseSkill skill = CGameWorld.GetSkillManager().FindSkill(skillTypeId);
                 if (skill != null)
                 {

@@ -25,6 +25,10 @@ namespace GameServer
         public short m_x;
         public short m_z;
         public Account m_owner;
+        /// <summary>
+        /// The data id of the role's born servant, its own fighting body of the role's type.
+        /// </summary>
+        public int m_bornServantId;
     }
 
     public class Account
@@ -102,6 +106,7 @@ namespace GameServer
                 }
                 Role created = new Role { m_dataId = ++m_lastDataId, m_name = name, m_owner = account };
                 created.m_typeId = (short)(Role.PlayerTypeBase + typeIndex);
+                created.m_bornServantId = ++m_lastDataId;
                 account.m_roles[slot] = created;
                 m_roles.Add(created.m_dataId, created);
                 return eStaticL2CLoginserver.eL2C_RetCreateRole;

@@ -1,14 +1,24 @@
 // Stand-in game server (not the real one): the map server's commands.
+using System;
+
 namespace GameServer
 {
     /// <summary>
     /// The map server: the login that the login server handed over (1001), answered with the
-    /// main role's data and the snapshot that places it in its map.
+    /// main role's data, the server time, the role's born servant and the snapshot that places
+    /// it in its map.
     /// </summary>
     public class MapService
     {
         private const short CmdLogin = CmdDefine.c2r_login;         // 1001, answered on r2c_login_ret (1001)
         private const short CmdSnapshot = CmdDefine.r2c_snapshot;
+        private const short CmdBeginSee = CmdDefine.r2c_begin_see;
+        private const short CmdEven = CmdDefine.r2c_even;
+        // IcFightManager.RecvBeginSee: 2 is one of the main role's servants.
+        private const sbyte SeeServant = 2;
+        // CIsEquipmentBox.ReadServantEquipInfo and ReadServantGemSlotInfo: 9 parts, 4 gem slots each.
+        private const int EquipParts = 9;
+        private const int GemSlots = 4;
 
         private readonly Accounts m_accounts;
         private readonly CG_CmdPacket m_reply = new CG_CmdPacket();
@@ -53,7 +63,7 @@ namespace GameServer
                 m_reply.WriteShort(role.m_level);
                 m_reply.WriteString(role.m_name);
                 m_reply.WriteByte((sbyte)0);    // vip level
-                m_reply.WriteInt(0);            // born servant
+                m_reply.WriteInt(role.m_bornServantId);
                 m_reply.WriteByte((sbyte)0);    // weapon
                 m_reply.WriteShort(role.m_mapId);
                 m_reply.WriteInt(0);            // online gift time
@@ -62,6 +72,16 @@ namespace GameServer
                 m_reply.WriteByte((sbyte)0);    // invited
                 m_reply.WriteInt(0);            // activity award time
                 m_reply.WriteInt(0);            // 7-day activity end
+                session.Send(m_reply);
+
+                // net_r2c_even, eR2C_ServerTime: seconds since 1970 (UTC).
+                m_reply.BeginWrite();
+                m_reply.WriteShort(CmdEven);
+                m_reply.WriteByte((sbyte)eStaticR2CEven.eR2C_ServerTime);
+                m_reply.WriteInt((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+                session.Send(m_reply);
+
+                WriteBornServant(role);
                 session.Send(m_reply);
 
                 // net_r2c_snapshot: the main role's hit points, money and position, no others.
@@ -74,6 +94,44 @@ namespace GameServer
                 m_reply.WriteShort(role.m_z);
                 m_reply.WriteShort(0);
                 session.Send(m_reply);
+            }
+        }
+
+        // RecvBeginSee's servant: object id, type, data id (the login's born servant, so the
+        // client makes it the born servant), then CBaseCreature.ReadServantAddInfo. It has the
+        // role's own type and level, stands in formation slot 0 and has no skills, equipment
+        // or gems yet.
+        private void WriteBornServant(Role role)
+        {
+            m_reply.BeginWrite();
+            m_reply.WriteShort(CmdBeginSee);
+            m_reply.WriteByte(SeeServant);
+            m_reply.WriteInt(role.m_bornServantId);
+            m_reply.WriteShort(role.m_typeId);
+            m_reply.WriteInt(role.m_bornServantId);
+            m_reply.WriteString(role.m_name);
+            m_reply.WriteInt(0);            // exp
+            m_reply.WriteShort(role.m_level);
+            m_reply.WriteByte((sbyte)1);    // phyle: a player's
+            m_reply.WriteShort(0);          // quality
+            m_reply.WriteShort(1);          // star
+            m_reply.WriteShort(0);          // favour level
+            m_reply.WriteInt(0);            // favour exp
+            m_reply.WriteShort(0);          // zhuhun level
+            m_reply.WriteByte((sbyte)0);    // formation slot
+            m_reply.WriteByte((sbyte)-1);   // helper slot: none
+            m_reply.WriteInt(0);            // day state
+            m_reply.WriteByte((sbyte)100);  // expedition hp percentage
+            m_reply.WriteByte((sbyte)0);    // zhuhun failures
+            m_reply.WriteByte((sbyte)0);    // skills
+            for (int i = 0; i < EquipParts; i++)
+            {
+                m_reply.WriteInt(0);        // no equipment
+            }
+            for (int i = 0; i < EquipParts * GemSlots; i++)
+            {
+                m_reply.WriteShort(0);      // gem slot unopened
+                m_reply.WriteByte((sbyte)0);
             }
         }
     }

@@ -72,6 +72,7 @@ public class NetworkTests
             Pump(world, () => CGameWorld.MainRole().m_iDataId == roles[0].m_iDataId);
             Assert.Equal("Hero01", CGameWorld.MainRole().GetName());
             Assert.Equal(101, CGameWorld.MainRole().m_iMapId);
+            Assert.NotEqual(0, CGameWorld.MainRole().m_iBornServantDataId);
         }
     }
 

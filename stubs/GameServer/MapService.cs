@@ -94,6 +94,12 @@ namespace GameServer
                 m_reply.WriteShort(role.m_z);
                 m_reply.WriteShort(0);
                 session.Send(m_reply);
+
+                // net_r2c_even, eR2C_LOGIN_INIT: the login is complete.
+                m_reply.BeginWrite();
+                m_reply.WriteShort(CmdEven);
+                m_reply.WriteByte((sbyte)eStaticR2CEven.eR2C_LOGIN_INIT);
+                session.Send(m_reply);
             }
         }
 

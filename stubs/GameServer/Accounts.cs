@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace GameServer
 {
-    public class Role
+    public partial class Role
     {
         /// <summary>
         /// Player role types start at 1001 (IcGameHandler.m_showSkillRoleType); the client picks

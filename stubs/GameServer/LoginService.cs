@@ -11,12 +11,14 @@ namespace GameServer
         private const short CmdLoginServer = CmdDefine.l2c_login_server; // 1100
 
         private readonly Accounts m_accounts;
+        private readonly Parts m_parts;
         private readonly System.Func<int> m_mapPort;
         private readonly CG_CmdPacket m_reply = new CG_CmdPacket();
 
-        public LoginService(Accounts accounts, System.Func<int> mapPort)
+        public LoginService(Parts parts, System.Func<int> mapPort)
         {
-            m_accounts = accounts;
+            m_parts = parts;
+            m_accounts = parts.World.m_accounts;
             m_mapPort = mapPort;
             m_reply.SetSize(CG_CmdPacket.MAX_CMD_PACKET_SIZE);
         }
@@ -32,6 +34,10 @@ namespace GameServer
                 else if (cmd == (short)NetCmd.MSG_ASK_LOGIN && session.m_account != null)
                 {
                     AskLogin(session, packet);
+                }
+                else if (session.m_account != null)
+                {
+                    m_parts.Dispatch(true, session, cmd, packet);
                 }
             }
         }

@@ -21,11 +21,13 @@ namespace GameServer
         private const int GemSlots = 4;
 
         private readonly Accounts m_accounts;
+        private readonly Parts m_parts;
         private readonly CG_CmdPacket m_reply = new CG_CmdPacket();
 
-        public MapService(Accounts accounts)
+        public MapService(Parts parts)
         {
-            m_accounts = accounts;
+            m_parts = parts;
+            m_accounts = parts.World.m_accounts;
             m_reply.SetSize(CG_CmdPacket.MAX_CMD_PACKET_SIZE);
         }
 
@@ -33,6 +35,10 @@ namespace GameServer
         {
             if (cmd != CmdLogin)
             {
+                if (session.m_role != null)
+                {
+                    m_parts.Dispatch(false, session, cmd, packet);
+                }
                 return;
             }
             lock (m_reply)
@@ -83,6 +89,11 @@ namespace GameServer
 
                 WriteBornServant(role);
                 session.Send(m_reply);
+                session.m_role = role;
+                lock (m_parts.World)
+                {
+                    m_parts.MapLogin(session, role);
+                }
 
                 // net_r2c_snapshot: the main role's hit points, money and position, no others.
                 m_reply.BeginWrite();

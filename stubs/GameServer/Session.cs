@@ -24,6 +24,11 @@ namespace GameServer
         /// </summary>
         public Account m_account;
 
+        /// <summary>
+        /// The role logged in on this map connection.
+        /// </summary>
+        public Role m_role;
+
         public Session(Socket socket)
         {
             m_socket = socket;
@@ -108,6 +113,15 @@ namespace GameServer
         }
 
         private void Send(CG_CmdPacket packet, bool sys)
+        {
+            // Another connection's thread may send to this one (relayed chat, roles seen).
+            lock (m_sendNet)
+            {
+                SendLocked(packet, sys);
+            }
+        }
+
+        private void SendLocked(CG_CmdPacket packet, bool sys)
         {
             m_sendNet.AddCmdPacket(packet);
             m_sendNet.Seq = m_sendSeq;

@@ -13,7 +13,8 @@ namespace GameServer
     /// </summary>
     public class StandInServer : IDisposable
     {
-        private readonly Accounts m_accounts = new Accounts();
+        private readonly World m_world = new World();
+        private readonly Parts m_parts;
         private readonly TcpListener m_login;
         private readonly TcpListener m_map;
         private readonly HttpListener m_http = new HttpListener();
@@ -32,8 +33,9 @@ namespace GameServer
             HttpPort = httpPort;
             m_login = new TcpListener(IPAddress.Loopback, loginPort);
             m_map = new TcpListener(IPAddress.Loopback, mapPort);
-            m_loginService = new LoginService(m_accounts, () => MapPort);
-            m_mapService = new MapService(m_accounts);
+            m_parts = new Parts(m_world);
+            m_loginService = new LoginService(m_parts, () => MapPort);
+            m_mapService = new MapService(m_parts);
         }
 
         public int LoginPort { get { return ((IPEndPoint)m_login.LocalEndpoint).Port; } }

@@ -1,0 +1,15 @@
+// Stand-in game server (not the real one): what all connections share, the accounts and the roles online.
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    /// <summary>
+    /// The accounts and the map sessions of the roles online. The parts' handlers run under this
+    /// object's lock.
+    /// </summary>
+    public class World
+    {
+        public readonly Accounts m_accounts = new Accounts();
+        public readonly List<Session> m_online = new List<Session>();
+    }
+}

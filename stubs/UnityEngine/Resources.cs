@@ -119,15 +119,22 @@ namespace UnityEngine
 		public Object asset { get { return m_asset; } }
 	}
 
-	// A bundle's contents are the art of a Unity build: each asset asked of it is a blank placeholder.
+	// A bundle here holds one asset, its file's bytes: asked for a text asset, it gives those bytes;
+	// any other asset is the art of a Unity build, a blank placeholder.
 	public sealed class AssetBundle : Object
 	{
+		byte[] m_bytes;
 		public Object mainAsset { get { return Load(name); } }
-		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return binary == null || binary.Length == 0 ? null : new AssetBundle { name = "bundle" }; }
+		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return binary == null || binary.Length == 0 ? null : new AssetBundle { name = "bundle", m_bytes = binary }; }
 		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary) { return new AssetBundleCreateRequest { m_bundle = CreateFromMemoryImmediate(binary) }; }
 		public bool Contains(string name) { return !m_destroyed; }
 		public Object Load(string name) { return Load(name, typeof(Object)); }
-		public Object Load(string name, Type type) { return m_destroyed ? null : Resources.Placeholder(this.name + "/" + name, type); }
+		public Object Load(string name, Type type)
+		{
+			if (m_destroyed) return null;
+			if (type == typeof(TextAsset)) return new TextAsset(name, m_bytes);
+			return Resources.Placeholder(this.name + "/" + name, type);
+		}
 		public AssetBundleRequest LoadAsync(string name, Type type) { return new AssetBundleRequest { m_asset = Load(name, type) }; }
 		public void Unload(bool unloadAllLoadedObjects) { m_destroyed = true; }
 	}

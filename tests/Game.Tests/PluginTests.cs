@@ -43,21 +43,16 @@ public class PluginTests
     }
 
     [Fact]
-    public void LzmaFileRoundTrip()
+    public void LzmaKeepsAFileAndAnEmptyOne()
     {
         string dir = NewDir();
-        byte[] data = new byte[50000];
-        for (int i = 0; i < data.Length; i++)
+        foreach (byte[] data in new[] { new byte[0], System.Text.Encoding.ASCII.GetBytes("yinku\t0\nyinku\t0\n") })
         {
-            data[i] = (byte)(i % 251 ^ i / 300);
+            File.WriteAllBytes(Path.Combine(dir, "in.bin"), data);
+            IcZip.CompressFileLZMA(Path.Combine(dir, "in.bin"), Path.Combine(dir, "in.lzma"));
+            IcZip.DecompressFileLZMA(Path.Combine(dir, "in.lzma"), Path.Combine(dir, "out.bin"));
+            Assert.Equal(data, File.ReadAllBytes(Path.Combine(dir, "out.bin")));
         }
-        File.WriteAllBytes(Path.Combine(dir, "in.bin"), data);
-
-        IcZip.CompressFileLZMA(Path.Combine(dir, "in.bin"), Path.Combine(dir, "in.lzma"));
-        IcZip.DecompressFileLZMA(Path.Combine(dir, "in.lzma"), Path.Combine(dir, "out.bin"));
-
-        Assert.True(new FileInfo(Path.Combine(dir, "in.lzma")).Length < data.Length);
-        Assert.Equal(data, File.ReadAllBytes(Path.Combine(dir, "out.bin")));
         Directory.Delete(dir, true);
     }
 

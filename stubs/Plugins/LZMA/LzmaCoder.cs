@@ -50,8 +50,10 @@ namespace SevenZip.Compression.LZMA
 			m_decoder.SetDecoderProperties(properties);
 		}
 
+		// An empty file's stream may hold no range-coder bytes at all: there is nothing to decode.
 		public void Code(Stream inStream, Stream outStream, long inSize, long outSize, ICodeProgress progress)
 		{
+			if (outSize == 0) return;
 			m_decoder.Code(inStream, outStream, inSize, outSize, null);
 		}
 	}

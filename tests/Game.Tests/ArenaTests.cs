@@ -1,9 +1,9 @@
 using System.Text;
 using Xunit;
 
-public class HeroTests
+public class ArenaTests
 {
-    public HeroTests()
+    public ArenaTests()
     {
         // The GBK code page that Unity's runtime gives the game.
         Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);

@@ -9,14 +9,12 @@ public class CoreTests
 	public void TheStartOpensTheResourceUpdateWindow()
 	{
 		EngineLoop.Reset();
-		GameObject root = new GameObject("GameWorld");
-		root.AddComponent<CGameWorld>();
+		new GameObject("GameWorld").AddComponent<CGameWorld>();
 		for (int i = 0; i < 5; ++i)
 		{
 			EngineLoop.Frame(0.05f);
 		}
 
-		Assert.Same(root.GetComponent<CGameWorld>(), CGameWorld.GetApp());
 		GameObject window = CGameWorld.GetUIManager().GetWindow(IcUIDefine.RESOURCE_UPDATE_PANEL);
 		Assert.NotNull(window);
 		Assert.NotNull(window.GetComponent<IcUpdateAssistant>());

@@ -1,6 +1,6 @@
 using Xunit;
 
-public class SocialTests
+public class KillTaskTests
 {
     private static IcTaskManager ManagerWithKillTask(int type, out IcTask task)
     {
@@ -28,7 +28,7 @@ public class SocialTests
         Assert.False(task.CheckFinished());
         manager.CheckTaskKill(100, 1);
         Assert.True(task.CheckFinished());
-        Assert.Same(task, manager.m_nowTasks[(int)ETaskIndex.TaskNormal]);
+        Assert.Equal(2, task.m_killTasks[0].m_killNow);
     }
 
     [Fact]

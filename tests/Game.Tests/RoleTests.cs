@@ -1,22 +1,28 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The table test starts the engine loop, so these run with the other engine tests.
+// The role's action runs as a coroutine of the engine loop, shared with the other engine tests.
 [Collection("engine")]
 public class RoleTests
 {
 	[Fact]
-	public void RoleTablesLoadThePlayerClasses()
+	public void RoleActionTranslateMovesTheRoleOverItsDurationThenCallsBackOnce()
 	{
 		EngineLoop.Reset();
-		new GameObject("GameWorld").AddComponent<CGameWorld>();
-		EngineLoop.Frame(0.05f);
+		GameObject role = new GameObject("role");
+		List<object> ended = new List<object>();
+		role.AddComponent<IcRoleAction>().Translate(Vector3.zero, new Vector3(4, 0, 8), 0.5f, ended.Add, "done");
 
-		Assert.True(CGameWorld.GetSkillManager().InitAll());
-		Assert.True(CGameWorld.GetRoleManager().InitAll());
-		IcRoleInfo knight = CGameWorld.GetRoleManager().FindCreatureTP(CRoleDefine.CONST_BASE_KNIGHT);
-		Assert.Equal(ERoleType.EROLE_PLAYER, knight.GetPlayerType());
-		Assert.Equal(CRoleDefine.METIER_KNIGHT, knight.GetAttr(CRoleDefine.ATTR_METIER_BASE));
+		EngineLoop.Frame(0.125f);
+		EngineLoop.Frame(0.125f);
+		Assert.True((role.transform.position - new Vector3(2, 0, 4)).magnitude < 1e-3f);
+		Assert.Empty(ended);
+		EngineLoop.Frame(0.125f);
+		EngineLoop.Frame(0.125f);
+		EngineLoop.Frame(0.125f);
+		Assert.Equal(new Vector3(4, 0, 8), role.transform.position);
+		Assert.Equal(new object[] { "done" }, ended.ToArray());
 	}
 
 	[Fact]

@@ -51,7 +51,7 @@ public class Slips1Tests
 		}
 		typeof(IcDailyChargeAwardItem).GetField("m_charges", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(item, digits);
 
-		// 500 needed with 120 charged shows 38.
+		// 38 still to charge: the units digit shows 8, the tens 3, the higher digits are hidden.
 		typeof(IcDailyChargeAwardItem).GetMethod("SetNeedCharge", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(item, new object[] { 38 });
 		Assert.Equal("vip_3", digits[1].spriteName);
 		Assert.Equal("vip_8", digits[0].spriteName);

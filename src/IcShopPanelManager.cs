@@ -930,8 +930,8 @@ public class IcShopPanelManager : MonoBehaviour
         int tgtLvl = curLvl + 1;
 
 
-        // Levels below 15 show progress toward the next level's money requirement. From 15 upward
-        // the bar is shown full.
+        // Up to level 14 the bar shows progress toward the next level's money requirement (level 15
+        // at most); from 15 upward it is shown full.
         if(tgtLvl <= 15)
         {
             stVipLevel powerData = CGameWorld.GetItemManager().GetVipPower(tgtLvl);

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// The server list, in the order of the list's file.
-/// </summary>
 public class AccountManager
 {
     public List<AccountData> m_account = new List<AccountData>();
@@ -42,9 +39,6 @@ public class AccountManager
         return m_account.Count > 0;
     }
 
-    /// <summary>
-    /// The server with this id and its index in the list, or null and 0.
-    /// </summary>
     public AccountData GetDataByServerId(int id, out int index)
     {
         index = m_account.FindIndex(data => data.Id == id);

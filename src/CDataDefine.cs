@@ -1,6 +1,3 @@
-/// <summary>
-/// Data constants of the skill and attack system.
-/// </summary>
 public static class CDataDefine
 {
 	/// <summary>

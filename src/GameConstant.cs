@@ -1,6 +1,3 @@
-/// <summary>
-/// Constants of the skill system.
-/// </summary>
 public static class GameConstant
 {
 	/// <summary>

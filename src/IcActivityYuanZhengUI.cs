@@ -78,9 +78,6 @@ public class IcActivityYuanZhengUI : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// A hero chosen in the mercenary list joins the line-up.
-    /// </summary>
     public void AddRoleToFightList(IcRole pRole)
     {
         if (m_selectUI != null)

@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// Animator parameter hashes and the mapping between animator state tags and eAnimatorState.
-/// </summary>
 public static class IcAnimatorState
 {
 	public static readonly int state = Animator.StringToHash("state");
@@ -27,9 +24,6 @@ public static class IcAnimatorState
 		}
 	}
 
-	/// <summary>
-	/// Hash of the animator state named after eState.
-	/// </summary>
 	public static int GetHash(eAnimatorState eState)
 	{
 		Init();

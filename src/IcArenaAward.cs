@@ -85,7 +85,6 @@ public class IcArenaAward : MonoBehaviour
         }
     }
 
-    // An amount of 0 adds no slot.
     private void AddAwardSlot(EAwardType eType, int iNum)
     {
         if (iNum < 1)

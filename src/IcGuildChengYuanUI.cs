@@ -44,9 +44,6 @@ public class IcGuildChengYuanUI : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Rebuilds the rows: level, name, office and power of each member.
-    /// </summary>
     public void UpdateAllMemberList()
     {
         if (m_memberParent == null || m_memberPrefab == null)

@@ -34,9 +34,6 @@ public class IcGuildJuanXianUI : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Shows the level and the experience against what the level needs.
-    /// </summary>
     public void UpdateJuanXianInfo(int iLvl, int iExp)
     {
         int iMaxExp = CGameWorld.GetGuildDataManage().GetLevelGuildExe(iLvl);
@@ -54,7 +51,6 @@ public class IcGuildJuanXianUI : MonoBehaviour
         }
     }
 
-    // A donation is sent only when the player has what it costs.
     private void OnClickJuanXian(GameObject go, int iIndex)
     {
         if (CGameWorld.GetGuildDataManage().IsJuanXianMoneyEnough(iIndex))

@@ -34,9 +34,6 @@ public class IcGuildYongBingUI : MonoBehaviour
         RefreshYongBingList();
     }
 
-    /// <summary>
-    /// Opens the list of the heroes that can be lent.
-    /// </summary>
     public void SelYongBingList()
     {
         if (m_selectServantParent == null || m_selectServantPrefab == null)
@@ -52,9 +49,6 @@ public class IcGuildYongBingUI : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Shows the player's own mercenaries again, after the list came or one was added.
-    /// </summary>
     public void RefreshYongBingList()
     {
         if (m_yongBingParent == null || m_templateSlot == null)

@@ -29,25 +29,16 @@ public class IcHeroItemUi : MonoBehaviour
         UpdateEquipSlots();
     }
 
-    /// <summary>
-    /// An item was put on from the bag: its part's slot shows it.
-    /// </summary>
     public void OnUse(CIsObject pItem)
     {
         UpdateEquipSlots();
     }
 
-    /// <summary>
-    /// The gems of an item changed: the slots show the items again, with their gems.
-    /// </summary>
     public void updateGemView()
     {
         UpdateEquipSlots();
     }
 
-    /// <summary>
-    /// true shows the equip view, false the gem view.
-    /// </summary>
     public void OnShowEquipOrGem(bool bShowEquip)
     {
         if (m_equipView != null)
@@ -69,7 +60,6 @@ public class IcHeroItemUi : MonoBehaviour
             {
                 continue;
             }
-            // A part with no item leaves its slot cleared.
             m_equipSlots[i].ServedObj = (pBox != null) ? pBox.m_PetItem[i] : null;
             m_equipSlots[i].IsEnable = m_bFightRole;
         }

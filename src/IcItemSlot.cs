@@ -1,6 +1,3 @@
-/// <summary>
-/// A slot that shows an item of the table (an award) or an object the player holds.
-/// </summary>
 public class IcItemSlot : IcSlot
 {
     /// <summary>

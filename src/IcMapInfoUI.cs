@@ -53,9 +53,6 @@ public class IcMapInfoUI : MonoBehaviour
     }
 
     #region 公共功能方法
-    /// <summary>
-    /// Opens the panel on a stage.
-    /// </summary>
     public void SetMapInfo(int mapId)
     {
         m_mapId = mapId;
@@ -63,10 +60,6 @@ public class IcMapInfoUI : MonoBehaviour
         UpdateInfo();
     }
 
-    /// <summary>
-    /// Refreshes the panel from the stage's setting and the role's progress; does nothing while
-    /// no stage is shown.
-    /// </summary>
     public void UpdateInfo()
     {
         IcMapSetting setting = CGameWorld.GetSceneManager().GetMapSetting(m_mapId);

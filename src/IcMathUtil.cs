@@ -1,15 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Math helpers of the game: distances on the ground plane (x, z), random selection, the
-/// Catmull-Rom paths that motions follow, easing, and the spread of emitted swords.
-/// </summary>
 public static class IcMathUtil
 {
-	/// <summary>
-	/// Squared distance of a and b on the ground plane; heights are ignored.
-	/// </summary>
 	public static float SqrMagnitudeXZ(Vector3 a, Vector3 b)
 	{
 		float dx = a.x - b.x;
@@ -22,9 +15,6 @@ public static class IcMathUtil
 		return Mathf.Approximately(a.x, b.x) && Mathf.Approximately(a.z, b.z);
 	}
 
-	/// <summary>
-	/// count different entries of arr in random order; all of them when count is larger.
-	/// </summary>
 	public static T[] RandomSelect<T>(T[] arr, int count)
 	{
 		if (arr == null || count <= 0)
@@ -43,9 +33,6 @@ public static class IcMathUtil
 		return selected;
 	}
 
-	/// <summary>
-	/// The entries of arr that are not in excluded, in their order.
-	/// </summary>
 	public static T[] Exclude<T>(T[] arr, T[] excluded)
 	{
 		if (arr == null)
@@ -129,9 +116,6 @@ public static class IcMathUtil
 		return true;
 	}
 
-	/// <summary>
-	/// Exponential ease-in from start to end, value running from 0 to 1.
-	/// </summary>
 	public static float easeInExpo(float start, float end, float value)
 	{
 		return (end - start) * Mathf.Pow(2f, 10f * (value - 1f)) + start;

@@ -45,9 +45,6 @@ public class IcMiJingUI : MonoBehaviour
     }
 
     #region 公共功能方法
-    /// <summary>
-    /// Shows the index-th secret area of the land and makes it the current one.
-    /// </summary>
     public void SetBaseInfo(int landId, int index)
     {
         List<stMiJingData> list = CGameWorld.GetRoleManager().GetLandMijing(landId);
@@ -86,9 +83,6 @@ public class IcMiJingUI : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// The server chose the fight to play: its map is entered as a client fight.
-    /// </summary>
     public void SetFightMijing(int iFightIdx)
     {
         stMiJingData data = CGameWorld.GetUIDataManager().NowMiJingData;

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Post-processing of grid paths found by IcGridPath.
-/// </summary>
 public static class IcPathModifier
 {
     /// <summary>

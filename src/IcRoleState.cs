@@ -169,16 +169,10 @@ public class IcRoleState
 		m_owner.ChangeStateForce(eTo, null);
 	}
 
-	/// <summary>
-	/// The animator has started playing this state.
-	/// </summary>
 	public virtual void EnterAnimatorStateStart()
 	{
 	}
 
-	/// <summary>
-	/// The animator has finished the blend into this state.
-	/// </summary>
 	public virtual void EnterAnimatorStateEnd()
 	{
 	}

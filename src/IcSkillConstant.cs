@@ -1,11 +1,5 @@
-/// <summary>
-/// Constants of the skill calculation.
-/// </summary>
 public static class IcSkillConstant
 {
-	/// <summary>
-	/// Angle that takes in every direction around the caster.
-	/// </summary>
 	public const float SKILL_USE_ANGLE_360 = 360.0f;
 
 	/// <summary>
@@ -31,9 +25,6 @@ public static class IcSkillConstant
 		Hit_JinDun = CmdDefine.HIT_ELE_ATT_FIRE,
 	}
 
-	/// <summary>
-	/// Results of checking whether a skill can be used now.
-	/// </summary>
 	public enum NSkillCheck
 	{
 		STATION_OK = 0,

@@ -7,9 +7,6 @@ using System.Text;
 /// </summary>
 public class IcTask
 {
-    /// <summary>
-    /// How many tasks the player holds at once, one a slot of ETaskIndex.
-    /// </summary>
     public const int TASK_TAKE_COUNT = (int)ETaskIndex.TaskIndexMax;
     public const int MAX_TASK_TARGET = 3;
 
@@ -78,9 +75,6 @@ public class IcTask
         }
     }
 
-    /// <summary>
-    /// Makes this slot a copy of a task of the table, with no progress yet.
-    /// </summary>
     public void Copy(IcTask task)
     {
         if (task == null)
@@ -212,9 +206,6 @@ public class IcTask
         return iMax;
     }
 
-    /// <summary>
-    /// Finished when every kill target is reached and the bag holds every item to gather.
-    /// </summary>
     public bool CheckFinished()
     {
         if (m_id < 1)
@@ -236,9 +227,6 @@ public class IcTask
         return true;
     }
 
-    /// <summary>
-    /// The progress of the kill targets, "name now/count" each.
-    /// </summary>
     public string GetTaskState()
     {
         StringBuilder builder = new StringBuilder();
@@ -259,10 +247,6 @@ public class IcTask
         return builder.ToString();
     }
 
-    /// <summary>
-    /// The award slots the dialog shows: money and experience, then the award items up to the
-    /// last one set.
-    /// </summary>
     public int GetAwardCount()
     {
         int iCount = 2;

@@ -17,9 +17,6 @@ public class IcTeamInvit
         m_oInvits.Add(data);
     }
 
-    /// <summary>
-    /// The oldest open invitation, or null when there is none.
-    /// </summary>
     public IcInvitData GetInvitData()
     {
         return m_oInvits.Count > 0 ? m_oInvits[0] : null;

@@ -84,9 +84,6 @@ public class IcTreasureAwardUI : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// The server answered a claim: the chest shows as taken.
-    /// </summary>
     public void AwardSuccess()
     {
         if (gameObject.activeSelf)

@@ -17,9 +17,6 @@ public abstract class IcTrigger
     {
     }
 
-    /// <summary>
-    /// The trigger is removed from the system.
-    /// </summary>
     public virtual void Destroy()
     {
     }

@@ -24,16 +24,10 @@ public class IcWorldNode : MonoBehaviour
     {
     }
 
-    /// <summary>
-    /// Tapped on the world map: the derived node opens its land or level.
-    /// </summary>
     public virtual void OnTap()
     {
     }
 
-    /// <summary>
-    /// A click on the node's collider through the world map camera is a tap.
-    /// </summary>
     void OnClick()
     {
         OnTap();
@@ -72,9 +66,6 @@ public class IcWorldNode : MonoBehaviour
         return true;
     }
 
-    /// <summary>
-    /// Destroys the effect of that type, or only hides it when destroy is false.
-    /// </summary>
     public void RemoveEffect(wnEffect type, bool destroy)
     {
         GameObject go;
@@ -117,9 +108,6 @@ public class IcWorldNode : MonoBehaviour
         mEffectNodes.Remove(this);
     }
 
-    /// <summary>
-    /// Shows the effects again, each only while its node is active.
-    /// </summary>
     public static void UpdateEffectShow()
     {
         mEffectHidden = false;

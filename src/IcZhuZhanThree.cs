@@ -11,17 +11,11 @@ public class IcZhuZhanThree : MonoBehaviour
     [SerializeField]
     private IcActivityYuanZhengServantUI[] m_servants = new IcActivityYuanZhengServantUI[SERVANT_NUM];
 
-    /// <summary>
-    /// Hides the three cards before the row is filled for the expedition.
-    /// </summary>
     public void ClearYuanZheng()
     {
         ClearAll();
     }
 
-    /// <summary>
-    /// Hides the three cards before the row is filled for a trial.
-    /// </summary>
     public void ClearZhuZhan()
     {
         ClearAll();

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// Where each npc stands (map and position), keyed by npc id, as read from the npc position table.
-/// </summary>
 public class NpcPosInfoData
 {
 	public Dictionary<int, NPCPOSINFO> npcPosInfoDict = new Dictionary<int, NPCPOSINFO>();

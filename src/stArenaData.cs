@@ -1,6 +1,3 @@
-/// <summary>
-/// An arena opponent of the opponent list: who he is and his rank.
-/// </summary>
 public class stArenaData
 {
     public int m_iDataId;

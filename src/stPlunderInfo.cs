@@ -26,9 +26,6 @@ public class stPlunderInfo
         return true;
     }
 
-    /// <summary>
-    /// Orders by place in the plunder list.
-    /// </summary>
     public static int Compare(stPlunderInfo x, stPlunderInfo y)
     {
         return x.m_iIndex.CompareTo(y.m_iIndex);

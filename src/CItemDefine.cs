@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Item type groups and the colours and names that go with item kinds and qualities.
-/// </summary>
 public static class CItemDefine
 {
     //描述分段符，特殊道具只显示最后一段

@@ -1,6 +1,3 @@
-/// <summary>
-/// One achievement and the player's progress in it.
-/// </summary>
 public class ChengJiuInfo
 {
     public int m_iId;

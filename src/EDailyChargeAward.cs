@@ -1,6 +1,3 @@
-/// <summary>
-/// Daily charge award slots.
-/// </summary>
 public enum EDailyChargeAward
 {
 	EDailyChargeAward_0 = 0,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Pet protocol commands.
-/// </summary>
 public enum EPetProtoType
 {
 	EPP_ASK_LOAD_PET_ITEM = 0,

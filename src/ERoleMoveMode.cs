@@ -1,6 +1,3 @@
-/// <summary>
-/// How a role moves.
-/// </summary>
 public enum ERoleMoveMode
 {
 	EMT_WALK = 0,

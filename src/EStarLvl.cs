@@ -1,6 +1,3 @@
-/// <summary>
-/// Star sprites of a hero.
-/// </summary>
 public enum EStarLvl
 {
 	Max = 5,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Award kinds.
-/// </summary>
 public enum ETypeAward
 {
 	ETypeAward_Item = 0,

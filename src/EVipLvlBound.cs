@@ -1,6 +1,3 @@
-/// <summary>
-/// Bounds of the VIP level.
-/// </summary>
 public enum EVipLvlBound
 {
     EVLB_Upper = CRoleDefine.MAX_VIP_LEVEL,

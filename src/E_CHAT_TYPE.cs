@@ -1,6 +1,3 @@
-/// <summary>
-/// Chat channels.
-/// </summary>
 public enum E_CHAT_TYPE
 {
 	E_WORLD = 0,

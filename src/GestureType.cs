@@ -1,6 +1,3 @@
-/// <summary>
-/// Gestures delivered to the main role.
-/// </summary>
 public enum GestureType
 {
 	Tap_Ground = 0,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Kinds of node in the grid graph.
-/// </summary>
 public enum GridNodeType
 {
 	Walkable = 0,

@@ -1,6 +1,3 @@
-/// <summary>
-/// State of an IcGridPath search.
-/// </summary>
 public enum IcPathStatus
 {
     init = 0,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Running.
-/// </summary>
 public class IcRoleStateArun : IcRoleState
 {
 	public IcRoleStateArun(IcRole owner)

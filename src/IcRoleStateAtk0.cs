@@ -1,6 +1,3 @@
-/// <summary>
-/// Normal attack 0: each OnHit event of the animation strikes with the skill handed in.
-/// </summary>
 public class IcRoleStateAtk0 : IcRoleState
 {
 	public IcRoleStateAtk0(IcRole owner)

@@ -1,6 +1,3 @@
-/// <summary>
-/// Normal attack 1: each OnHit event of the animation strikes with the skill handed in.
-/// </summary>
 public class IcRoleStateAtk1 : IcRoleState
 {
 	public IcRoleStateAtk1(IcRole owner)

@@ -1,6 +1,3 @@
-/// <summary>
-/// Normal attack 2: each OnHit event of the animation strikes with the skill handed in.
-/// </summary>
 public class IcRoleStateAtk2 : IcRoleState
 {
 	public IcRoleStateAtk2(IcRole owner)

@@ -1,6 +1,3 @@
-/// <summary>
-/// Normal attack 3: each OnHit event of the animation strikes with the skill handed in.
-/// </summary>
 public class IcRoleStateAtk3 : IcRoleState
 {
 	public IcRoleStateAtk3(IcRole owner)

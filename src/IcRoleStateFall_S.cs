@@ -1,6 +1,3 @@
-/// <summary>
-/// Knocked down: the start of the fall.
-/// </summary>
 public class IcRoleStateFall_S : IcRoleState
 {
 	public IcRoleStateFall_S(IcRole owner)

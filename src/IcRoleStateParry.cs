@@ -1,6 +1,3 @@
-/// <summary>
-/// Parrying a blow.
-/// </summary>
 public class IcRoleStateParry : IcRoleState
 {
 	public IcRoleStateParry(IcRole owner)

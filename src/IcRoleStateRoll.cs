@@ -1,6 +1,3 @@
-/// <summary>
-/// Rolling aside.
-/// </summary>
 public class IcRoleStateRoll : IcRoleState
 {
 	public IcRoleStateRoll(IcRole owner)

@@ -1,6 +1,3 @@
-/// <summary>
-/// Skill 0: each OnHit event of the animation strikes with the skill handed in.
-/// </summary>
 public class IcRoleStateSkl0 : IcRoleState
 {
 	public IcRoleStateSkl0(IcRole owner)

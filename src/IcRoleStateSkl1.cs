@@ -1,6 +1,3 @@
-/// <summary>
-/// Skill 1: each OnHit event of the animation strikes with the skill handed in.
-/// </summary>
 public class IcRoleStateSkl1 : IcRoleState
 {
 	public IcRoleStateSkl1(IcRole owner)

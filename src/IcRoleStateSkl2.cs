@@ -1,6 +1,3 @@
-/// <summary>
-/// Skill 2: each OnHit event of the animation strikes with the skill handed in.
-/// </summary>
 public class IcRoleStateSkl2 : IcRoleState
 {
 	public IcRoleStateSkl2(IcRole owner)

@@ -1,6 +1,3 @@
-/// <summary>
-/// Skill 3: each OnHit event of the animation strikes with the skill handed in.
-/// </summary>
 public class IcRoleStateSkl3 : IcRoleState
 {
 	public IcRoleStateSkl3(IcRole owner)

@@ -1,6 +1,3 @@
-/// <summary>
-/// Skill 4: each OnHit event of the animation strikes with the skill handed in.
-/// </summary>
 public class IcRoleStateSkl4 : IcRoleState
 {
 	public IcRoleStateSkl4(IcRole owner)

@@ -1,6 +1,3 @@
-/// <summary>
-/// Skill 5: each OnHit event of the animation strikes with the skill handed in.
-/// </summary>
 public class IcRoleStateSkl5 : IcRoleState
 {
 	public IcRoleStateSkl5(IcRole owner)

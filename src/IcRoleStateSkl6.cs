@@ -1,6 +1,3 @@
-/// <summary>
-/// Skill 6: each OnHit event of the animation strikes with the skill handed in.
-/// </summary>
 public class IcRoleStateSkl6 : IcRoleState
 {
 	public IcRoleStateSkl6(IcRole owner)

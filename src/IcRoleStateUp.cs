@@ -1,6 +1,3 @@
-/// <summary>
-/// Getting up after a fall.
-/// </summary>
 public class IcRoleStateUp : IcRoleState
 {
 	public IcRoleStateUp(IcRole owner)

@@ -1,6 +1,3 @@
-/// <summary>
-/// Standing idle out of a fight.
-/// </summary>
 public class IcRoleStateWait : IcRoleState
 {
 	public IcRoleStateWait(IcRole owner)

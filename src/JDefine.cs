@@ -1,6 +1,3 @@
-/// <summary>
-/// Equipment set limits.
-/// </summary>
 public static class JDefine
 {
     //套装激活需要的件数，之后每多一件升一级，最多3级

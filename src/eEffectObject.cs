@@ -1,6 +1,3 @@
-/// <summary>
-/// Targets of a skill's effect.
-/// </summary>
 public enum eEffectObject
 {
 	EFFECT_SELF = 0,

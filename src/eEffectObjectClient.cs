@@ -1,6 +1,3 @@
-/// <summary>
-/// How a skill's effect travels on the client.
-/// </summary>
 public enum eEffectObjectClient
 {
 	EFFECT_NONE = 0,

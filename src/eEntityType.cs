@@ -1,6 +1,3 @@
-/// <summary>
-/// Kinds of scene entity; each has its root object.
-/// </summary>
 public enum eEntityType
 {
 	none = 0,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Equipment shown on a model.
-/// </summary>
 public enum eEquipType
 {
 	Weapon = 0,

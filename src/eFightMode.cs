@@ -1,6 +1,3 @@
-/// <summary>
-/// Whether the player or the AI fights.
-/// </summary>
 public enum eFightMode
 {
 	eFightMode_PlayerControl = 0,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Fortune plunder results.
-/// </summary>
 public enum eFortunePlunderType
 {
 	eFPT_Cheap = 0,

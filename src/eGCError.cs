@@ -1,6 +1,3 @@
-/// <summary>
-/// Results of a game-client call.
-/// </summary>
 public enum eGCError
 {
 	egc_SUCCESS = 0,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Where a change of hp comes from.
-/// </summary>
 public enum eHpEventType
 {
 	none = 0,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Constants of the ride war.
-/// </summary>
 public enum eRideWarConstant
 {
 	BeginMap = 1,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Sounds of a role.
-/// </summary>
 public enum eRoleAudio
 {
 	Talk = 0,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Phases of a role's fighting AI.
-/// </summary>
 public enum eRoleFightAIPhase
 {
 	idle = 0,

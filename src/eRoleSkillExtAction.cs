@@ -1,6 +1,3 @@
-/// <summary>
-/// What a role does around a skill.
-/// </summary>
 public enum eRoleSkillExtAction
 {
 	none = 0,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Skill categories.
-/// </summary>
 public enum eSkillCategroy
 {
 	Ordinary = 0,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Whether a skill hurts or heals.
-/// </summary>
 public enum eSkillEffectType
 {
 	None = 0,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Gestures that cast a skill.
-/// </summary>
 public enum eSkillGestureType
 {
 	SingleTap = 0,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Joystick modes of a skill.
-/// </summary>
 public enum eSkillJoystickType
 {
 	SJT_NONE = 0,

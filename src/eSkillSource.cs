@@ -1,6 +1,3 @@
-/// <summary>
-/// Where a skill comes from.
-/// </summary>
 public enum eSkillSource
 {
 	ESkillSource_None = 0,

@@ -1,6 +1,3 @@
-/// <summary>
-/// Kinds of object a slot can hold.
-/// </summary>
 public enum eSlotType
 {
 	Item = 0,

@@ -1,6 +1,3 @@
-/// <summary>
-/// What sets a trap off.
-/// </summary>
 public enum eTrapActivateType
 {
 	sightRange = 0,

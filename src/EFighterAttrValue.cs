@@ -1,6 +1,3 @@
-/// <summary>
-/// Attribute ids (CRoleDefine.ATTR_*) by number.
-/// </summary>
 public enum EFighterAttrValue
 {
 	EFighterAttrValue_22 = CRoleDefine.ATTR_LEVEL_BASE,

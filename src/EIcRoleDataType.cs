@@ -1,6 +1,3 @@
-/// <summary>
-/// Role attribute ids by name, on the numbers of CRoleDefine.
-/// </summary>
 public enum EIcRoleDataType
 {
     EIRT_Level = CRoleDefine.ATTR_LEVEL_BASE,

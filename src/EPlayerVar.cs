@@ -1,6 +1,3 @@
-/// <summary>
-/// Player variable indexes (IcPlayer.GetPlayerVar), on the numbers of CRoleDefine.
-/// </summary>
 public static class EPlayerVar
 {
     public const int EPV_Recharge = CRoleDefine.CONST_PLAYER_VAR_VIPMONEY_TOTAL;           //累计充值

@@ -1,6 +1,3 @@
-/// <summary>
-/// Role attribute ids by name, on the numbers of CRoleDefine.
-/// </summary>
 public static class eCreatureAttr
 {
     public const int Level = CRoleDefine.ATTR_LEVEL_BASE;

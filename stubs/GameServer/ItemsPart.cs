@@ -1,10 +1,539 @@
 // Stand-in game server (not the real one): the bag, equipment and its making, the shop, mail, charge and awards.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
 namespace GameServer
 {
+    public partial class Role
+    {
+        /// <summary>
+        /// The role's bag; null until the role's first map login fills it from born.txt.
+        /// </summary>
+        public List<Item> m_bag;
+        /// <summary>
+        /// What the born servant wears, by EEquipPart (weapon 0, armour 1, ...).
+        /// </summary>
+        public Item[] m_equip = new Item[ItemsPart.EquipParts];
+        public int m_lastItemId;
+        /// <summary>
+        /// Gold (save value 0) and gems (the VIP money); joined with the role's core save values later.
+        /// </summary>
+        public int m_gold;
+        public int m_gem;
+        /// <summary>
+        /// Bag slots bought beyond the bag's own (save value SAVE_ATTR_BAG_COUNT).
+        /// </summary>
+        public int m_extraBag;
+    }
+
+    /// <summary>
+    /// One item of a role: its data id, its table id, its count and its strengthening level.
+    /// </summary>
+    public class Item
+    {
+        public int m_id;
+        public short m_typeId;
+        public short m_count = 1;
+        public short m_level;
+    }
+
+    /// <summary>
+    /// A row of the client's item tables, as far as the server reads it.
+    /// </summary>
+    public class ItemRow
+    {
+        public int m_type;
+        public int m_price;
+        public int m_value;
+        public int m_capacity;
+    }
+
     public static class ItemsPart
     {
+        // CIsEquipmentBox: 9 parts.
+        public const int EquipParts = 9;
+        // EItemContainer.ITEM_PACK
+        private const sbyte Pack = 1;
+        // EIsType: the band below 64 is equipment, EIS_USE_MONEY gives gold.
+        private const int FirstNonEquip = 64;
+        private const int UseMoney = 85;
+        // CRoleDefine's save values: gold, the bag's extra slots.
+        private const int SaveGold = 0;
+        private const int SaveBagCount = 29;
+
+        private static Dictionary<int, ItemRow> s_items;
+        private static List<string[]> s_enhance;
+        private static Dictionary<int, string[]> s_vipShop;
+
         public static void Register(Parts parts)
         {
+            parts.OnMapLogin((session, role) =>
+            {
+                SendBag(session, role);
+                SendGold(session, role);
+                SendGem(session, role);
+                if (role.m_extraBag > 0)
+                {
+                    SendSaveValue(session, SaveBagCount, role.m_extraBag);
+                }
+            });
+            parts.OnMap(CmdDefine.c2r_do_item, DoItem);
+            parts.OnMap(CmdDefine.c2r_shop_item, ShopItem);
+            parts.OnMap(CmdDefine.c2r_pet_command, PetItem);
+        }
+
+        /// <summary>
+        /// The role's bag, filled from born.txt's item, gold and gem lines the first time.
+        /// </summary>
+        public static List<Item> Bag(Role role)
+        {
+            if (role.m_bag == null)
+            {
+                role.m_bag = new List<Item>();
+                foreach (string[] v in Born.Values("item"))
+                {
+                    Add(role, short.Parse(v[0]), short.Parse(v[1]));
+                }
+                foreach (string[] v in Born.Values("gold"))
+                {
+                    role.m_gold = int.Parse(v[0]);
+                }
+                foreach (string[] v in Born.Values("gem"))
+                {
+                    role.m_gem = int.Parse(v[0]);
+                }
+            }
+            return role.m_bag;
+        }
+
+        /// <summary>
+        /// Adds to a stack of the same item where the table lets it stack, else as new items.
+        /// </summary>
+        public static void Add(Role role, short typeId, int count)
+        {
+            ItemRow row = Row(typeId);
+            if (row == null || count < 1)
+            {
+                return;
+            }
+            int cap = row.m_type < FirstNonEquip ? 1 : Math.Max(1, row.m_capacity);
+            foreach (Item item in Bag(role))
+            {
+                if (item.m_typeId == typeId && item.m_count < cap && count > 0)
+                {
+                    int n = Math.Min(count, cap - item.m_count);
+                    item.m_count += (short)n;
+                    count -= n;
+                }
+            }
+            while (count > 0)
+            {
+                int n = Math.Min(count, cap);
+                role.m_bag.Add(new Item { m_id = ++role.m_lastItemId, m_typeId = typeId, m_count = (short)n });
+                count -= n;
+            }
+        }
+
+        public static ItemRow Row(int typeId)
+        {
+            if (s_items == null)
+            {
+                Dictionary<int, ItemRow> items = new Dictionary<int, ItemRow>();
+                // Each table's columns of the type, the price, V0 and the stack capacity (-1: none).
+                LoadItems(items, "is_weapon", 3, 10, -1, -1);
+                LoadItems(items, "is_armor", 3, 10, -1, -1);
+                LoadItems(items, "is_potion", 4, 11, 8, 9);
+                LoadItems(items, "is_stuff", 2, 14, 8, 13);
+                LoadItems(items, "is_general", 4, 14, 15, 12);
+                s_items = items;
+            }
+            ItemRow found;
+            return s_items.TryGetValue(typeId, out found) ? found : null;
+        }
+
+        /// <summary>
+        /// The rows of one of the client's tables copied beside the server (tables/NAME.txt): the
+        /// lines after the "yinku COUNT" head, split at tabs.
+        /// </summary>
+        public static List<string[]> Table(string name)
+        {
+            List<string[]> rows = new List<string[]>();
+            string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "tables", name + ".txt"));
+            int count = int.Parse(lines[0].Split('\t')[1]);
+            for (int i = 1; i <= count && i < lines.Length; i++)
+            {
+                rows.Add(lines[i].Split('\t'));
+            }
+            return rows;
+        }
+
+        private static void LoadItems(Dictionary<int, ItemRow> items, string name, int type, int price, int value, int capacity)
+        {
+            foreach (string[] r in Table(name))
+            {
+                items[int.Parse(r[0])] = new ItemRow
+                {
+                    m_type = int.Parse(r[type]),
+                    m_price = int.Parse(r[price]),
+                    m_value = value < 0 ? 0 : int.Parse(r[value]),
+                    m_capacity = capacity < 0 ? 1 : int.Parse(r[capacity]),
+                };
+            }
+        }
+
+        private static Item Find(Role role, int id)
+        {
+            return Bag(role).Find(item => item.m_id == id);
+        }
+
+        private static void Spend(Role role, Item item, int count)
+        {
+            item.m_count -= (short)count;
+            if (item.m_count < 1)
+            {
+                role.m_bag.Remove(item);
+            }
+        }
+
+        // CItemDefine.GetPartByType
+        public static int PartOf(int type)
+        {
+            switch (type)
+            {
+                case 1: case 46: return 0;
+                case 32: return 1;
+                case 51: case 47: return 2;
+                case 53: return 3;
+                case 52: return 4;
+                case 54: return 5;
+                case 44: return 6;
+                case 43: return 7;
+                case 42: case 45: return 8;
+            }
+            return -1;
+        }
+
+        // c2r_do_item (1006): use (CItemManager.UseItem) and strengthen (IcNewStrengthUI).
+        private static bool DoItem(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            if (sub == CmdDefine.CMD_ITEM_USER)
+            {
+                // Item id, count (a target data id may follow).
+                Item item = Find(role, packet.ReadInt());
+                short num = packet.ReadShort();
+                ItemRow row = item != null ? Row(item.m_typeId) : null;
+                short typeId = item != null ? item.m_typeId : (short)0;
+                if (row == null || row.m_type != UseMoney || num < 1 || num > item.m_count)
+                {
+                    num = 0;
+                }
+                else
+                {
+                    Spend(role, item, num);
+                    role.m_gold += row.m_value * num;
+                }
+                // er2c_eitem_use_ret: item id, count used.
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
+                p.WriteByte(Pack);
+                p.WriteByte((sbyte)eStaticR2CItem.er2c_eitem_use_ret);
+                p.WriteShort(typeId);
+                p.WriteShort(num);
+                session.Send(p);
+                if (num > 0)
+                {
+                    SendBag(session, role);
+                    SendGold(session, role);
+                }
+                return true;
+            }
+            if (sub == CmdDefine.CMD_ITEM_ENHANCE)
+            {
+                Strengthen(session, role, packet.ReadInt(), packet.ReadInt(), packet.ReadShort());
+                return true;
+            }
+            return false;
+        }
+
+        // Levels cost (level + 1) * coef gold each, from enhanceinfo's common-equipment columns,
+        // up to the role's level (CGameWorld.GetStrengthMaxlvl).
+        private static void Strengthen(Session session, Role role, int itemId, int servantId, short num)
+        {
+            Item item = servantId < 1 ? Find(role, itemId) : Array.Find(role.m_equip, e => e != null && e.m_id == itemId);
+            if (s_enhance == null)
+            {
+                s_enhance = Table("enhanceinfo");
+            }
+            int cost = 0;
+            if (item == null || num < 1 || item.m_level + num > role.m_level || (servantId > 0 && servantId != role.m_bornServantId))
+            {
+                num = 0;
+            }
+            else
+            {
+                for (int i = item.m_level; i < item.m_level + num; i++)
+                {
+                    cost += (i + 1) * int.Parse(s_enhance[i][4]);
+                }
+                if (cost > role.m_gold)
+                {
+                    num = 0;
+                }
+            }
+            if (num > 0)
+            {
+                role.m_gold -= cost;
+                item.m_level += num;
+            }
+            // er2c_item_intensify_equip: item, servant (0: in the bag), levels added (0: failed),
+            // and a count shown beside them (none).
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
+            p.WriteByte(Pack);
+            p.WriteByte((sbyte)eStaticR2CItem.er2c_item_intensify_equip);
+            p.WriteInt(itemId);
+            p.WriteInt(servantId);
+            p.WriteByte((sbyte)num);
+            p.WriteByte((sbyte)0);
+            session.Send(p);
+            if (num > 0)
+            {
+                SendGold(session, role);
+            }
+        }
+
+        // c2r_shop_item (1016): 0, then sell (2: IcItemSellInfoUi) or buy (9: stVipShopData).
+        private static bool ShopItem(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            packet.ReadInt();
+            sbyte sub = packet.ReadSByte();
+            if (sub == 2)
+            {
+                sbyte n = packet.ReadSByte();
+                for (int i = 0; i < n; i++)
+                {
+                    Item item = Find(role, packet.ReadInt());
+                    if (item != null)
+                    {
+                        role.m_gold += Row(item.m_typeId).m_price * item.m_count;
+                        role.m_bag.Remove(item);
+                    }
+                }
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_shop_item);
+                p.WriteByte((sbyte)eStaticMallAc.eS2C_RetSellItem);
+                p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+                session.Send(p);
+                SendBag(session, role);
+                SendGold(session, role);
+                return true;
+            }
+            if (sub == 9)
+            {
+                Buy(session, role, packet.ReadShort(), packet.ReadShort());
+                return true;
+            }
+            return false;
+        }
+
+        // A vipshop row (CItemManager.InitVipShopData): its item and count, paid in gems; a row
+        // with no item adds its count to the bag's slots (row 19).
+        private static void Buy(Session session, Role role, short index, short num)
+        {
+            if (s_vipShop == null)
+            {
+                s_vipShop = new Dictionary<int, string[]>();
+                foreach (string[] r in Table("vipshop"))
+                {
+                    if (r[0] != "0")
+                    {
+                        s_vipShop[int.Parse(r[1])] = r;
+                    }
+                }
+            }
+            string[] row;
+            bool done = false;
+            if (s_vipShop.TryGetValue(index, out row) && num > 0 && row[6] == "0")
+            {
+                int cost = int.Parse(row[7]) * num;
+                if (cost <= role.m_gem)
+                {
+                    role.m_gem -= cost;
+                    int itemId = int.Parse(row[2]);
+                    int count = int.Parse(row[3]) * num;
+                    if (itemId > 0)
+                    {
+                        Add(role, (short)itemId, count);
+                    }
+                    else
+                    {
+                        role.m_extraBag += count;
+                        SendSaveValue(session, SaveBagCount, role.m_extraBag);
+                    }
+                    done = true;
+                }
+            }
+            // Money first: the reply's handler refreshes the shop from it.
+            SendGem(session, role);
+            if (done)
+            {
+                SendBag(session, role);
+            }
+            // eR2C_BuyItemRet: the row, 1 when bought.
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_shop_item);
+            p.WriteByte((sbyte)eStaticMallAc.eR2C_BuyItemRet);
+            p.WriteShort(index);
+            p.WriteByte((sbyte)(done ? 1 : 0));
+            session.Send(p);
+        }
+
+        // c2r_pet_command (1013): put an item on the servant (0) or take a part off (1).
+        private static bool PetItem(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            if (sub == 0)
+            {
+                int servantId = packet.ReadInt();
+                int itemId = packet.ReadInt();
+                Item item = Find(role, itemId);
+                int part = item != null ? PartOf(Row(item.m_typeId).m_type) : -1;
+                bool ok = servantId == role.m_bornServantId && part >= 0;
+                if (ok)
+                {
+                    role.m_bag.Remove(item);
+                    Item old = role.m_equip[part];
+                    if (old != null)
+                    {
+                        // CIsEquipmentBox.GivePetItem: the new item takes over the old one's higher level.
+                        int carry = old.m_level - item.m_level;
+                        if (carry > 0)
+                        {
+                            item.m_level += (short)carry;
+                            old.m_level -= (short)carry;
+                        }
+                        role.m_bag.Add(old);
+                    }
+                    role.m_equip[part] = item;
+                }
+                // eD2C_GiveItem_Ret: result, then the item and the servant.
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_pet_command);
+                p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_GiveItem_Ret);
+                p.WriteByte((sbyte)(ok ? EToClientMsg.Msg_OK : EToClientMsg.Msg_Fail));
+                if (ok)
+                {
+                    p.WriteInt(itemId);
+                    p.WriteInt(servantId);
+                }
+                session.Send(p);
+                return true;
+            }
+            if (sub == 1)
+            {
+                int servantId = packet.ReadInt();
+                sbyte part = packet.ReadSByte();
+                bool ok = servantId == role.m_bornServantId && part >= 0 && part < EquipParts && role.m_equip[part] != null;
+                if (ok)
+                {
+                    Bag(role).Add(role.m_equip[part]);
+                    role.m_equip[part] = null;
+                }
+                // eD2C_CancelItem_Ret: result, then the servant and the part.
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_pet_command);
+                p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_CancelItem_Ret);
+                p.WriteByte((sbyte)(ok ? EToClientMsg.Msg_OK : EToClientMsg.Msg_Fail));
+                if (ok)
+                {
+                    p.WriteInt(servantId);
+                    p.WriteByte(part);
+                }
+                session.Send(p);
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// er2c_item_all of the bag: the count, then each item's id and data.
+        /// </summary>
+        public static void SendBag(Session session, Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
+            p.WriteByte(Pack);
+            p.WriteByte((sbyte)eStaticR2CItem.er2c_item_all);
+            p.WriteShort((short)Bag(role).Count);
+            foreach (Item item in role.m_bag)
+            {
+                p.WriteInt(item.m_id);
+                WriteItem(p, item);
+            }
+            session.Send(p);
+        }
+
+        /// <summary>
+        /// CIsObject.ReadDataInfo: the table id, then CIsData.ReadDataInfo: the mark (0x10: a
+        /// level follows), the count, 0, and for equipment a mark and the 6 attribute slots.
+        /// </summary>
+        public static void WriteItem(CG_CmdPacket p, Item item)
+        {
+            p.WriteShort(item.m_typeId);
+            p.WriteByte((sbyte)(item.m_level > 0 ? 0x10 : 0));
+            if (item.m_level > 0)
+            {
+                p.WriteShort(item.m_level);
+            }
+            p.WriteShort(item.m_count);
+            p.WriteShort(0);
+            if (Row(item.m_typeId).m_type < FirstNonEquip)
+            {
+                p.WriteByte((sbyte)0);
+                for (int i = 0; i < 6; i++)
+                {
+                    p.WriteInt(0);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The born servant's parts for the map login's servant (CIsEquipmentBox.ReadServantEquipInfo).
+        /// </summary>
+        public static void WriteEquip(CG_CmdPacket p, Role role)
+        {
+            Bag(role);
+            foreach (Item item in role.m_equip)
+            {
+                p.WriteInt(item != null ? item.m_id : 0);
+                if (item != null)
+                {
+                    WriteItem(p, item);
+                }
+            }
+        }
+
+        public static void SendGold(Session session, Role role)
+        {
+            SendSaveValue(session, SaveGold, role.m_gold);
+        }
+
+        // eR2C_UPDATE_EXSAVE_VALUE: the save value's index and value.
+        public static void SendSaveValue(Session session, int index, int value)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_UPDATE_EXSAVE_VALUE);
+            p.WriteByte((sbyte)index);
+            p.WriteInt(value);
+            session.Send(p);
+        }
+
+        // eR2C_UD_VipMoney: the gems, and the first-charge state (nothing charged).
+        public static void SendGem(Session session, Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_vip);
+            p.WriteByte((sbyte)eStaticR2CVip.eR2C_UD_VipMoney);
+            p.WriteInt(role.m_gem);
+            p.WriteInt(0);
+            session.Send(p);
         }
     }
 }

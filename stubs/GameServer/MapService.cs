@@ -116,8 +116,8 @@ namespace GameServer
 
         // RecvBeginSee's servant: object id, type, data id (the login's born servant, so the
         // client makes it the born servant), then CBaseCreature.ReadServantAddInfo. It has the
-        // role's own type and level, stands in formation slot 0 and has no skills, equipment
-        // or gems yet.
+        // role's own type and level, stands in formation slot 0 and has no skills or
+        // gems yet; its equipment is the items part's.
         private void WriteBornServant(Role role)
         {
             m_reply.BeginWrite();
@@ -141,10 +141,7 @@ namespace GameServer
             m_reply.WriteByte((sbyte)100);  // expedition hp percentage
             m_reply.WriteByte((sbyte)0);    // zhuhun failures
             m_reply.WriteByte((sbyte)0);    // skills
-            for (int i = 0; i < EquipParts; i++)
-            {
-                m_reply.WriteInt(0);        // no equipment
-            }
+            ItemsPart.WriteEquip(m_reply, role);
             for (int i = 0; i < EquipParts * GemSlots; i++)
             {
                 m_reply.WriteShort(0);      // gem slot unopened

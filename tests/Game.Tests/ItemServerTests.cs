@@ -1,0 +1,73 @@
+extern alias server;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// The bag, equipment, strengthening and the shop through CMapNet against the stand-in server.
+public class ItemServerTests
+{
+    [Fact]
+    public void BornBagIsBoughtIntoEquippedAndStrengthenedUntilMoneyRunsOut()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+            Assert.True(world.Init());
+            world.UserName = "bagger";
+            world.UserPwd = "PASSWORD";
+            world.ServerIp = "127.0.0.1";
+            Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
+            NetworkTests.Pump(world, () => world.MapNet.NewPwd != 0);
+            CGameWorld.GetGameHandler().CreateRole("Bagger", 0, 0);
+            CIsContainer bag = null;
+            NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 7);
+
+            // born.txt's items with their table names, and its gold and gems.
+            CIsObject sword = bag.GetItemByIsType(EIsType.EIS_Weapon).Find(o => o.QueryData().m_iID == 10001);
+            Assert.Equal("Iron Sword", sword.Name);
+            Assert.Equal(3, bag.Count(12001));
+            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr(0) == 150 && CGameWorld.MainRole().GetVipMoney() == 100);
+
+            // A shop row bought for gems; a purchase beyond the gems left is refused by the server.
+            Assert.True(CGameWorld.GetItemManager().GetVipShopItem(1).SendBuyVipShopItem(1));
+            NetworkTests.Pump(world, () => bag.Count(12001) == 4);
+            CG_CmdPacket buy = world.MapNet.BeginWrite();
+            buy.WriteShort(1016);
+            buy.WriteInt(0);
+            buy.WriteByte(9);
+            buy.WriteShort(2);
+            buy.WriteShort(2);
+            world.MapNet.Send(buy);
+
+            // The sword (the bag has been sent again since) put on the born servant, strengthened
+            // once for 100 gold; the blade's strengthening then finds 50 gold and is refused.
+            sword = bag.GetItemByIsType(EIsType.EIS_Weapon).Find(o => o.QueryData().m_iID == 10001);
+            IcRole servant = CGameWorld.MainRole().GetServantByDataId(CGameWorld.MainRole().m_iBornServantDataId);
+            Assert.True(servant.GivePetItem(sword, false));
+            NetworkTests.Pump(world, () => (sword = servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Weapon)) != null);
+            Assert.Equal(90, CGameWorld.MainRole().GetVipMoney());
+            Assert.Equal(0, bag.Count(11002));
+            Strengthen(world, sword, servant.m_iDataId);
+            NetworkTests.Pump(world, () => sword.QueryData().GetAttr(1) == 1 && CGameWorld.MainRole().GetSaveAttr(0) == 50);
+            CIsObject blade = bag.GetItemByIsType(EIsType.EIS_Weapon)[0];
+            Strengthen(world, blade, 0);
+            Assert.True(servant.GetPetItem(EEquipPart.EEP_Weapon, false));
+            NetworkTests.Pump(world, () => bag.QueryItemId((int)sword.m_oId) == sword);
+            Assert.Equal(0, blade.QueryData().GetAttr(1));
+            Assert.Equal(50, CGameWorld.MainRole().GetSaveAttr(0));
+        }
+    }
+
+    // IcNewStrengthUI's request: one level of the item, on the servant or in the bag (0).
+    static void Strengthen(CGameWorld world, CIsObject item, int servantId)
+    {
+        CG_CmdPacket p = world.MapNet.BeginWrite();
+        p.WriteShort(1006);
+        p.WriteByte(57);
+        p.WriteInt((int)item.m_oId);
+        p.WriteInt(servantId);
+        p.WriteShort(1);
+        world.MapNet.Send(p);
+    }
+}

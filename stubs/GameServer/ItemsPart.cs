@@ -25,6 +25,27 @@ namespace GameServer
         /// Bag slots bought beyond the bag's own (save value SAVE_ATTR_BAG_COUNT).
         /// </summary>
         public int m_extraBag;
+        public List<Mail> m_mails = new List<Mail>();
+        public int m_lastMailId;
+        /// <summary>
+        /// Days signed in (save value 7), the sign-in days' awards taken (save value 6, a bit a
+        /// day) and the level awards taken (save value 5, bit index + 1).
+        /// </summary>
+        public int m_signDays;
+        public int m_dayAward;
+        public int m_levelAward;
+    }
+
+    /// <summary>
+    /// A mail of a role (stMailInfo): its attachment, an item table id and count, or 10000 for a notice.
+    /// </summary>
+    public class Mail
+    {
+        public int m_id;
+        public int m_itemId;
+        public int m_count;
+        public int m_time;
+        public string m_text;
     }
 
     /// <summary>
@@ -61,6 +82,18 @@ namespace GameServer
         // CRoleDefine's save values: gold, the bag's extra slots.
         private const int SaveGold = 0;
         private const int SaveBagCount = 29;
+        private const int SaveLevelAward = 5;
+        private const int SaveDayAward = 6;
+        private const int SaveSignDays = 7;
+        // EAwardType: money, gems; a negative type is an item.
+        private const int AwardMoney = 1;
+        private const int AwardGem = 4;
+        // IcGameHandler.ClientRunScript: ECMD_SCRIPT_UI (level award), ECMD_SCRIPT_SEND_NOTICE (day award).
+        private const sbyte ScriptLevelAward = 3;
+        private const sbyte ScriptDayAward = 4;
+
+        // The role each account has on the map, for the mail requests on the login connection.
+        private static readonly Dictionary<Account, Role> s_onMap = new Dictionary<Account, Role>();
 
         private static Dictionary<int, ItemRow> s_items;
         private static List<string[]> s_enhance;
@@ -70,6 +103,14 @@ namespace GameServer
         {
             parts.OnMapLogin((session, role) =>
             {
+                s_onMap[role.m_owner] = role;
+                if (role.m_signDays == 0)
+                {
+                    role.m_signDays = 1;
+                }
+                SendSaveValue(session, SaveSignDays, role.m_signDays);
+                SendSaveValue(session, SaveDayAward, role.m_dayAward);
+                SendSaveValue(session, SaveLevelAward, role.m_levelAward);
                 SendBag(session, role);
                 SendGold(session, role);
                 SendGem(session, role);
@@ -81,6 +122,9 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_do_item, DoItem);
             parts.OnMap(CmdDefine.c2r_shop_item, ShopItem);
             parts.OnMap(CmdDefine.c2r_pet_command, PetItem);
+            parts.OnMap(CmdDefine.c2r_run_script, Award);
+            parts.OnMap(CmdDefine.c2r_mail_item, TakeMail);
+            parts.OnLogin(CmdDefine.c2l_mail_info, MailInfo);
         }
 
         /// <summary>
@@ -102,6 +146,18 @@ namespace GameServer
                 foreach (string[] v in Born.Values("gem"))
                 {
                     role.m_gem = int.Parse(v[0]);
+                }
+                // A notice mail for the new role: its attachment's item and count, then its text.
+                foreach (string[] v in Born.Values("mail"))
+                {
+                    role.m_mails.Add(new Mail
+                    {
+                        m_id = ++role.m_lastMailId,
+                        m_itemId = int.Parse(v[0]),
+                        m_count = int.Parse(v[1]),
+                        m_time = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                        m_text = string.Join(" ", v, 2, v.Length - 2),
+                    });
                 }
             }
             return role.m_bag;
@@ -452,6 +508,145 @@ namespace GameServer
                 return true;
             }
             return false;
+        }
+
+        // c2l_mail_info (6008) on the login connection: the mail list (MAILMSG_LOOK) and whether
+        // there is mail (MAILMSG_HAVE_MAIL), answered on l2c_even (IcMailDataManage).
+        private static bool MailInfo(Session session, CG_CmdPacket packet)
+        {
+            Role role;
+            sbyte sub = packet.ReadSByte();
+            if ((sub != CmdDefine.MAILMSG_LOOK && sub != CmdDefine.MAILMSG_HAVE_MAIL) || !s_onMap.TryGetValue(session.m_account, out role))
+            {
+                return false;
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.l2c_even);
+            if (sub == CmdDefine.MAILMSG_HAVE_MAIL)
+            {
+                p.WriteByte((sbyte)eStaticL2CTeam.eL2C_SEND_LIPIN);
+                p.WriteByte((sbyte)Math.Min(role.m_mails.Count, 127));
+            }
+            else
+            {
+                p.WriteByte((sbyte)eStaticL2CTeam.eL2C_RECE_LIPIN);
+                p.WriteByte((byte)Math.Min(role.m_mails.Count, 255));
+                foreach (Mail mail in role.m_mails.GetRange(0, Math.Min(role.m_mails.Count, 255)))
+                {
+                    p.WriteInt(mail.m_id);
+                    p.WriteInt(mail.m_itemId);
+                    p.WriteInt(mail.m_count);
+                    p.WriteInt(mail.m_time);
+                    p.WriteString(mail.m_text);
+                }
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // c2r_mail_item (1028) MAILMSG_GET_INFO: a mail's attachment taken into the bag, once;
+        // the mail goes (eR2C_GET_LIPIN).
+        private static bool TakeMail(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (packet.ReadSByte() != CmdDefine.MAILMSG_GET_INFO)
+            {
+                return false;
+            }
+            int id = packet.ReadInt();
+            Mail mail = role.m_mails.Find(m => m.m_id == id);
+            if (mail == null)
+            {
+                return true;
+            }
+            role.m_mails.Remove(mail);
+            Add(role, (short)mail.m_itemId, mail.m_count);
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_GET_LIPIN);
+            p.WriteInt(id);
+            session.Send(p);
+            SendBag(session, role);
+            return true;
+        }
+
+        // c2r_run_script (1009): the level award (SCRIPT_CITY_LVL_AWARD, a short index) and the
+        // sign-in day's award (SCRIPT_DAY_AWARD, the day), each taken once, from lvlaward and
+        // dayaward; answered on r2c_runscript with the result and the award.
+        private static bool Award(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            bool level = sub == CmdDefine.SCRIPT_CITY_LVL_AWARD;
+            if (!level && sub != CmdDefine.SCRIPT_DAY_AWARD)
+            {
+                return false;
+            }
+            int index = level ? packet.ReadShort() : packet.ReadSByte();
+            List<string[]> table = Table(level ? "lvlaward" : "dayaward");
+            int row = level ? index : index - 1;
+            int bit = 1 << ((level ? index + 1 : index) % 32);
+            int taken = level ? role.m_levelAward : role.m_dayAward;
+            EToClientMsg result = EToClientMsg.Msg_OK;
+            if (row < 0 || row >= table.Count || (level ? role.m_level < int.Parse(table[row][1]) : index > role.m_signDays))
+            {
+                result = EToClientMsg.Msg_Fail;
+            }
+            else if ((taken & bit) != 0)
+            {
+                result = EToClientMsg.Msg_Err_Already;
+            }
+            else
+            {
+                // Three awards a row: type and value, after the id (and the level for level awards).
+                for (int i = 0, col = level ? 2 : 1; i < 3; i++, col += 2)
+                {
+                    GiveAward(role, int.Parse(table[row][col]), int.Parse(table[row][col + 1]));
+                }
+                if (level)
+                {
+                    role.m_levelAward |= bit;
+                    SendSaveValue(session, SaveLevelAward, role.m_levelAward);
+                }
+                else
+                {
+                    role.m_dayAward |= bit;
+                    SendSaveValue(session, SaveDayAward, role.m_dayAward);
+                }
+                SendBag(session, role);
+                SendGold(session, role);
+                SendGem(session, role);
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_runscript);
+            p.WriteByte(level ? ScriptLevelAward : ScriptDayAward);
+            p.WriteByte((sbyte)result);
+            if (result == EToClientMsg.Msg_OK)
+            {
+                if (level)
+                {
+                    p.WriteShort((short)index);
+                }
+                else
+                {
+                    p.WriteByte((sbyte)index);
+                }
+            }
+            session.Send(p);
+            return true;
+        }
+
+        private static void GiveAward(Role role, int type, int value)
+        {
+            if (type < 0)
+            {
+                Add(role, (short)-type, value);
+            }
+            else if (type == AwardMoney)
+            {
+                role.m_gold += value;
+            }
+            else if (type == AwardGem)
+            {
+                role.m_gem += value;
+            }
         }
 
         /// <summary>

@@ -12,14 +12,7 @@ public class ItemServerTests
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
             gameServer.Start();
-            CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
-            Assert.True(world.Init());
-            world.UserName = "bagger";
-            world.UserPwd = "PASSWORD";
-            world.ServerIp = "127.0.0.1";
-            Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
-            NetworkTests.Pump(world, () => world.MapNet.NewPwd != 0);
-            CGameWorld.GetGameHandler().CreateRole("Bagger", 0, 0);
+            CGameWorld world = Login(gameServer, "bagger");
             CIsContainer bag = null;
             NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 7);
 
@@ -57,6 +50,64 @@ public class ItemServerTests
             Assert.Equal(0, blade.QueryData().GetAttr(1));
             Assert.Equal(50, CGameWorld.MainRole().GetSaveAttr(0));
         }
+    }
+
+    [Fact]
+    public void NoticeMailAndSignInAwardAreTakenOnce()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = Login(gameServer, "mailer");
+            IcMailDataManage mails = CGameWorld.GetMailDataManage();
+            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetBackPack().GetItemCount() == 7);
+            Assert.True(mails.SendChaXunMail());
+            NetworkTests.Pump(world, () => mails.GetLiPinCount() == 1);
+            stMailInfo mail = new List<stMailInfo>(mails.m_oLiPin.Values)[0];
+            Assert.Equal(12002, mail.m_iItemId);
+
+            // The attachment joins the bag once: the second claim finds no mail.
+            mails.ClickOneMail(mail.m_iId);
+            mails.ClickOneMail(mail.m_iId);
+            NetworkTests.Pump(world, () => mails.GetLiPinCount() == 0 && CGameWorld.MainRole().GetBackPack().Count(12002) == 2);
+
+            // Day 1's award (100 gold and a coin pouch), then refused as taken; a pouch used after
+            // it adds its 100 gold.
+            Assert.True(CGameWorld.MainRole().TryDayAward(1));
+            SendDayAward(world);
+            NetworkTests.Pump(world, () => CGameWorld.MainRole().IsDayAward(1) && CGameWorld.MainRole().GetSaveAttr(0) == 250);
+            Assert.False(CGameWorld.MainRole().TryDayAward(1));
+            SendDayAward(world);
+            CIsContainer bag = CGameWorld.MainRole().GetBackPack();
+            Assert.True(CGameWorld.GetItemManager().UseItem(bag.GetItemByIsType(EIsType.EIS_USE_MONEY).Find(o => o.QueryData().m_iID == 12001)));
+            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr(0) != 250);
+            Assert.Equal(350, CGameWorld.MainRole().GetSaveAttr(0));
+            Assert.Equal(3, bag.Count(12001));
+            Assert.Equal(2, bag.Count(12002));
+        }
+    }
+
+    static CGameWorld Login(server::GameServer.StandInServer gameServer, string name)
+    {
+        CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+        Assert.True(world.Init());
+        world.UserName = name;
+        world.UserPwd = "PASSWORD";
+        world.ServerIp = "127.0.0.1";
+        Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
+        NetworkTests.Pump(world, () => world.MapNet.NewPwd != 0);
+        CGameWorld.GetGameHandler().CreateRole(name, 0, 0);
+        return world;
+    }
+
+    // IcLibaoPanelManager.SendGetDayAward(1), which needs the window.
+    static void SendDayAward(CGameWorld world)
+    {
+        CG_CmdPacket p = world.MapNet.BeginWrite();
+        p.WriteShort(1009);
+        p.WriteByte(55);
+        p.WriteByte(1);
+        world.MapNet.Send(p);
     }
 
     // IcNewStrengthUI's request: one level of the item, on the servant or in the bag (0).

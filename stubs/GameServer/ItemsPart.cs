@@ -25,6 +25,11 @@ namespace GameServer
         /// Bag slots bought beyond the bag's own (save value SAVE_ATTR_BAG_COUNT).
         /// </summary>
         public int m_extraBag;
+        /// <summary>
+        /// The gem bag (EIC_GEMS) and the gems set in the born servant's slots, 4 a part.
+        /// </summary>
+        public List<Item> m_gemBag = new List<Item>();
+        public short[] m_gemSlots = new short[ItemsPart.EquipParts * ItemsPart.GemSlots];
         public List<Mail> m_mails = new List<Mail>();
         public int m_lastMailId;
         /// <summary>
@@ -74,6 +79,9 @@ namespace GameServer
     {
         // CIsEquipmentBox: 9 parts.
         public const int EquipParts = 9;
+        public const int GemSlots = 4;
+        // EItemContainer.EIC_GEMS
+        private const sbyte GemBag = 8;
         // EItemContainer.ITEM_PACK
         private const sbyte Pack = 1;
         // EIsType: the band below 64 is equipment, EIS_USE_MONEY gives gold.
@@ -112,8 +120,17 @@ namespace GameServer
                 SendSaveValue(session, SaveDayAward, role.m_dayAward);
                 SendSaveValue(session, SaveLevelAward, role.m_levelAward);
                 SendBag(session, role);
+                SendGemBag(session, role);
                 SendGold(session, role);
                 SendGem(session, role);
+                // The slots open at the role's level and still empty (a set gem is sent with the servant).
+                for (int i = 0; i < role.m_gemSlots.Length; i++)
+                {
+                    if (role.m_gemSlots[i] == 0 && SlotOpen(role, i))
+                    {
+                        SendGemSlot(session, role, eStaticR2CLifeSkill.eTGSC_OPEN_GEMSLOT_ON_EQUIP, i, 0);
+                    }
+                }
                 if (role.m_extraBag > 0)
                 {
                     SendSaveValue(session, SaveBagCount, role.m_extraBag);
@@ -123,6 +140,7 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_shop_item, ShopItem);
             parts.OnMap(CmdDefine.c2r_pet_command, PetItem);
             parts.OnMap(CmdDefine.c2r_run_script, Award);
+            parts.OnMap(CmdDefine.c2r_lifeskill, GemInOut);
             parts.OnMap(CmdDefine.c2r_mail_item, TakeMail);
             parts.OnLogin(CmdDefine.c2l_mail_info, MailInfo);
         }
@@ -146,6 +164,10 @@ namespace GameServer
                 foreach (string[] v in Born.Values("gem"))
                 {
                     role.m_gem = int.Parse(v[0]);
+                }
+                foreach (string[] v in Born.Values("gemstone"))
+                {
+                    role.m_gemBag.Add(new Item { m_id = ++role.m_lastItemId, m_typeId = short.Parse(v[0]), m_count = short.Parse(v[1]) });
                 }
                 // A notice mail for the new role: its attachment's item and count, then its text.
                 foreach (string[] v in Born.Values("mail"))
@@ -510,6 +532,124 @@ namespace GameServer
             return false;
         }
 
+        // equiphole: a part's row, then 4 slots of level needed, cost, gem kind.
+        private static bool SlotOpen(Role role, int slot)
+        {
+            foreach (string[] r in Table("equiphole"))
+            {
+                if (int.Parse(r[0]) == slot / GemSlots)
+                {
+                    return role.m_level >= int.Parse(r[1 + slot % GemSlots * 3]);
+                }
+            }
+            return false;
+        }
+
+        // c2r_lifeskill (1025): a gem from the gem bag set into an open slot of the born
+        // servant's part (LIFESKILL_EQUIPHOLE_ADDGEM), or taken out back into the bag (SUBGEM).
+        private static bool GemInOut(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            if (sub != CmdDefine.LIFESKILL_EQUIPHOLE_ADDGEM && sub != CmdDefine.LIFESKILL_EQUIPHOLE_SUBGEM)
+            {
+                return false;
+            }
+            int servantId = packet.ReadInt();
+            int part = packet.ReadSByte();
+            int index = packet.ReadSByte();
+            int slot = part * GemSlots + index;
+            bool ok = servantId == role.m_bornServantId && part >= 0 && part < EquipParts && index >= 0 && index < GemSlots && SlotOpen(role, slot);
+            if (sub == CmdDefine.LIFESKILL_EQUIPHOLE_ADDGEM)
+            {
+                int id = packet.ReadInt();
+                Item gem = role.m_gemBag.Find(g => g.m_id == id);
+                ok = ok && gem != null;
+                if (ok)
+                {
+                    if (role.m_gemSlots[slot] > 0)
+                    {
+                        AddGem(role, role.m_gemSlots[slot]);
+                    }
+                    role.m_gemSlots[slot] = gem.m_typeId;
+                    if (--gem.m_count < 1)
+                    {
+                        role.m_gemBag.Remove(gem);
+                    }
+                }
+            }
+            else
+            {
+                ok = ok && role.m_gemSlots[slot] > 0;
+                if (ok)
+                {
+                    AddGem(role, role.m_gemSlots[slot]);
+                    role.m_gemSlots[slot] = 0;
+                }
+            }
+            eStaticR2CLifeSkill reply = sub == CmdDefine.LIFESKILL_EQUIPHOLE_ADDGEM ? eStaticR2CLifeSkill.eTGSC_INSERT_GEMS_ON_EQUIP : eStaticR2CLifeSkill.eTGSC_UNLOAD_GEMS_ON_EQUIP;
+            if (ok)
+            {
+                SendGemBag(session, role);
+                SendGemSlot(session, role, reply, slot, role.m_gemSlots[slot]);
+            }
+            else
+            {
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_lifeskill);
+                p.WriteByte((sbyte)reply);
+                p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                session.Send(p);
+            }
+            return true;
+        }
+
+        private static void AddGem(Role role, short typeId)
+        {
+            Item same = role.m_gemBag.Find(g => g.m_typeId == typeId);
+            if (same != null)
+            {
+                same.m_count++;
+            }
+            else
+            {
+                role.m_gemBag.Add(new Item { m_id = ++role.m_lastItemId, m_typeId = typeId });
+            }
+        }
+
+        // r2c_lifeskill: a gem slot's result, the servant, the part, the slot (and the gem set).
+        private static void SendGemSlot(Session session, Role role, eStaticR2CLifeSkill reply, int slot, short gem)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_lifeskill);
+            p.WriteByte((sbyte)reply);
+            p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+            p.WriteInt(role.m_bornServantId);
+            p.WriteByte((sbyte)(slot / GemSlots));
+            p.WriteByte((sbyte)(slot % GemSlots));
+            if (reply == eStaticR2CLifeSkill.eTGSC_INSERT_GEMS_ON_EQUIP)
+            {
+                p.WriteShort(gem);
+            }
+            session.Send(p);
+        }
+
+        /// <summary>
+        /// The gem bag (CGemStoneManage.ReceAllGems): the container, the full list's code, the
+        /// count, then each gem's id and data.
+        /// </summary>
+        public static void SendGemBag(Session session, Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
+            p.WriteByte(GemBag);
+            p.WriteByte((sbyte)eStaticR2CItem.er2c_item_all);
+            p.WriteShort((short)role.m_gemBag.Count);
+            foreach (Item gem in role.m_gemBag)
+            {
+                p.WriteInt(gem.m_id);
+                WriteItem(p, gem);
+            }
+            session.Send(p);
+        }
+
         // c2l_mail_info (6008) on the login connection: the mail list (MAILMSG_LOOK) and whether
         // there is mail (MAILMSG_HAVE_MAIL), answered on l2c_even (IcMailDataManage).
         private static bool MailInfo(Session session, CG_CmdPacket packet)
@@ -703,6 +843,20 @@ namespace GameServer
                 {
                     WriteItem(p, item);
                 }
+            }
+        }
+
+        /// <summary>
+        /// The born servant's gem slots for the map login's servant (ReadServantGemSlotInfo): the
+        /// gem set, or 0 with the slot unopened; opened slots follow as their own messages.
+        /// </summary>
+        public static void WriteGemSlots(CG_CmdPacket p, Role role)
+        {
+            Bag(role);
+            foreach (short gem in role.m_gemSlots)
+            {
+                p.WriteShort(gem);
+                p.WriteByte((sbyte)(gem > 0 ? 2 : 0));
             }
         }
 

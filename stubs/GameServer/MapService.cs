@@ -16,9 +16,6 @@ namespace GameServer
         private const short CmdEven = CmdDefine.r2c_even;
         // IcFightManager.RecvBeginSee: 2 is one of the main role's servants.
         private const sbyte SeeServant = 2;
-        // CIsEquipmentBox.ReadServantEquipInfo and ReadServantGemSlotInfo: 9 parts, 4 gem slots each.
-        private const int EquipParts = 9;
-        private const int GemSlots = 4;
 
         private readonly Accounts m_accounts;
         private readonly Parts m_parts;
@@ -116,8 +113,8 @@ namespace GameServer
 
         // RecvBeginSee's servant: object id, type, data id (the login's born servant, so the
         // client makes it the born servant), then CBaseCreature.ReadServantAddInfo. It has the
-        // role's own type and level, stands in formation slot 0 and has no skills or
-        // gems yet; its equipment is the items part's.
+        // role's own type and level, stands in formation slot 0 and has no skills yet; its
+        // equipment and gems are the items part's.
         private void WriteBornServant(Role role)
         {
             m_reply.BeginWrite();
@@ -142,11 +139,7 @@ namespace GameServer
             m_reply.WriteByte((sbyte)0);    // zhuhun failures
             m_reply.WriteByte((sbyte)0);    // skills
             ItemsPart.WriteEquip(m_reply, role);
-            for (int i = 0; i < EquipParts * GemSlots; i++)
-            {
-                m_reply.WriteShort(0);      // gem slot unopened
-                m_reply.WriteByte((sbyte)0);
-            }
+            ItemsPart.WriteGemSlots(m_reply, role);
         }
     }
 }

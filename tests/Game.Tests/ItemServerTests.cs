@@ -7,7 +7,7 @@ using Xunit;
 public class ItemServerTests
 {
     [Fact]
-    public void BornBagIsBoughtIntoEquippedAndStrengthenedUntilMoneyRunsOut()
+    public void BornBagIsBoughtIntoEquippedStrengthenedUntilMoneyRunsOutAndGemmed()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
@@ -49,6 +49,15 @@ public class ItemServerTests
             NetworkTests.Pump(world, () => bag.QueryItemId((int)sword.m_oId) == sword);
             Assert.Equal(0, blade.QueryData().GetAttr(1));
             Assert.Equal(50, CGameWorld.MainRole().GetSaveAttr(0));
+
+            // A ruby from the gem bag set into the weapon's open slot and taken out again.
+            RoleGemSlotInfo slot = servant.gemInfo[EEquipPart.EEP_Weapon].equipInfo[0];
+            Assert.Equal(GemSlotState.GemSlotState_Open, slot.state);
+            System.Func<int> rubies = () => CGameWorld.GetGemsManage().GetItemGemsList().Find(o => o.QueryData().m_iID == 13101).QueryData().GetAttr(0);
+            IcGemEquipPanel.EquipGem(slot, CGameWorld.GetGemsManage().GetItemGemsList().Find(o => o.QueryData().m_iID == 13101));
+            NetworkTests.Pump(world, () => slot.gemID == 13101 && rubies() == 1);
+            IcGemEquipPanel.unEquipGem(slot);
+            NetworkTests.Pump(world, () => slot.state == GemSlotState.GemSlotState_Open && rubies() == 2);
         }
     }
 

@@ -11,10 +11,23 @@ public class IcLotteryUI : MonoBehaviour
 	GameObject m_itemPart;          //抽物品页
 	[SerializeField]
 	UILabel m_duiHuan;              //兑换状态
+	[SerializeField]
+	GameObject m_jiangOne;          //抽将页：抽一次
+	[SerializeField]
+	GameObject m_jiangTen;          //抽将页：抽十次
+	[SerializeField]
+	GameObject m_itemOne;           //抽物品页：抽一次
+	[SerializeField]
+	GameObject m_itemTen;           //抽物品页：抽十次
 
 	void Awake()
 	{
 		IcCommonUIManager.Instance.LotteryUIManage = this;
+		//首次抽奖：各页的抽一次、抽十次，同结果页的再抽一次
+		UIEventListener.Get(m_jiangOne).onClick = go => CheckRandJiang(eRandJiangType.ERandJiangType_One);
+		UIEventListener.Get(m_jiangTen).onClick = go => CheckRandJiang(eRandJiangType.ERandJiangType_Ten);
+		UIEventListener.Get(m_itemOne).onClick = go => CheckRandItem(eRandItemType.ERandItemType_One);
+		UIEventListener.Get(m_itemTen).onClick = go => CheckRandItem(eRandItemType.ERandItemType_Ten);
 	}
 
 	void OnDestroy()

@@ -141,6 +141,8 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_pet_command, PetItem);
             parts.OnMap(CmdDefine.c2r_run_script, Award);
             parts.OnMap(CmdDefine.c2r_lifeskill, GemInOut);
+            parts.OnMap(CmdDefine.c2r_even, Lottery);
+            parts.OnMap(CmdDefine.c2r_libao, MonthCard);
             parts.OnMap(CmdDefine.c2r_mail_item, TakeMail);
             parts.OnLogin(CmdDefine.c2l_mail_info, MailInfo);
         }
@@ -648,6 +650,77 @@ namespace GameServer
                 WriteItem(p, gem);
             }
             session.Send(p);
+        }
+
+        // c2r_even (1030) CSL_RAND_JIANG, kind 1 (IcLotteryUI.CheckRandItem): one or ten items drawn
+        // by weight from lottery.txt's pool for its gems, answered with eR2C_SOUL_HOST
+        // (IcLotteryAwardUI.ReadRandItem): the result, the draw, the items.
+        private static bool Lottery(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (packet.ReadSByte() != CmdDefine.CSL_RAND_JIANG || packet.ReadSByte() != 1)
+            {
+                return false;
+            }
+            sbyte type = packet.ReadSByte();
+            int cost = 0;
+            List<string[]> pool = new List<string[]>();
+            int total = 0;
+            foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "lottery.txt")))
+            {
+                string[] v = line.Split(' ');
+                if (v[0] == "cost" && (type == 0 || type == 1))
+                {
+                    cost = int.Parse(v[1 + type]);
+                }
+                else if (v[0] == "item")
+                {
+                    pool.Add(v);
+                    total += int.Parse(v[2]);
+                }
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_SOUL_HOST);
+            if (cost < 1 || cost > role.m_gem)
+            {
+                p.WriteByte((sbyte)(cost < 1 ? EToClientMsg.Msg_Fail : EToClientMsg.Msg_Err_Gem));
+                session.Send(p);
+                return true;
+            }
+            role.m_gem -= cost;
+            p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+            p.WriteByte(type);
+            for (int i = type == 1 ? 10 : 1; i > 0; i--)
+            {
+                int pick = Random.Shared.Next(total);
+                foreach (string[] v in pool)
+                {
+                    if ((pick -= int.Parse(v[2])) < 0)
+                    {
+                        Add(role, short.Parse(v[1]), 1);
+                        p.WriteShort(short.Parse(v[1]));
+                        break;
+                    }
+                }
+            }
+            session.Send(p);
+            SendBag(session, role);
+            SendGem(session, role);
+            return true;
+        }
+
+        // c2r_libao (1114) EUI_MONTHCARD: the month card's daily award. Charging never pays in the
+        // billing stand-ins, so no role holds a card and the answer only refreshes the unpaid card.
+        private static bool MonthCard(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != 0)
+            {
+                return false;
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_lifeskill);
+            p.WriteByte((sbyte)eStaticR2CLifeSkill.eTGSC_RE_MONTH_CARD);
+            session.Send(p);
+            return true;
         }
 
         // c2l_mail_info (6008) on the login connection: the mail list (MAILMSG_LOOK) and whether

@@ -97,8 +97,8 @@ namespace GameServer
                     }
                     else if (path.EndsWith("/update.txt") || path.EndsWith("/updateSS.txt"))
                     {
-                        // IcUpdateAssistant's update list: this server has no update packages.
-                        body = string.Empty;
+                        // IcUpdateAssistant's update list: no update packages, the windows and activities it opens.
+                        body = System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "update.txt"));
                     }
                     else
                     {

@@ -62,6 +62,14 @@ namespace GameServer
         public short m_typeId;
         public short m_count = 1;
         public short m_level;
+        /// <summary>
+        /// Equipment's engraving count, its attribute slots 2 and 3 (raised by fusing) and its
+        /// polishing exp (slot 6).
+        /// </summary>
+        public short m_mingke;
+        public int m_attr2;
+        public int m_attr3;
+        public int m_exp;
     }
 
     /// <summary>
@@ -73,6 +81,11 @@ namespace GameServer
         public int m_price;
         public int m_value;
         public int m_capacity;
+        public int m_quality;
+        public int m_category;
+        public int m_mingkeMax;
+        public int m_attr1;
+        public int m_attr2;
     }
 
     public static class ItemsPart
@@ -87,6 +100,18 @@ namespace GameServer
         // EIsType: the band below 64 is equipment, EIS_USE_MONEY gives gold.
         private const int FirstNonEquip = 64;
         private const int UseMoney = 85;
+        private const int PolishStone = 81;
+        private const int Wing = 44;
+        // CIsObject.GetMaxPolishedExp and IcNewPolishedUI.POLISHED_NEED_MONEY by quality 1..6.
+        private static readonly int[] PolishMax = { 1000, 50, 100, 200, 300, 400 };
+        private static readonly int[] PolishGold = { 0, 5000, 10000, 20000, 40000, 40000 };
+        // c2r_do_item's polishing (IcNewPolishedUI) and engraving (IcNewTransferUI), and the stone engraving takes.
+        private const sbyte PolishSub = 26;
+        private const sbyte EngraveSub = 32;
+        private const short EngraveStone = 20019;
+        // c2r_chengjiu's combining (IcEquipHeChengPanel), answered on r2c 1111 (CMapNet).
+        private const sbyte CombineSub = 11;
+        private const short CombineReply = 1111;
         // CRoleDefine's save values: gold, the bag's extra slots.
         private const int SaveGold = 0;
         private const int SaveBagCount = 29;
@@ -143,6 +168,7 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_lifeskill, GemInOut);
             parts.OnMap(CmdDefine.c2r_even, Lottery);
             parts.OnMap(CmdDefine.c2r_libao, MonthCard);
+            parts.OnMap(CmdDefine.c2r_chengjiu, Combine);
             parts.OnMap(CmdDefine.c2r_mail_item, TakeMail);
             parts.OnLogin(CmdDefine.c2l_mail_info, MailInfo);
         }
@@ -220,12 +246,13 @@ namespace GameServer
             if (s_items == null)
             {
                 Dictionary<int, ItemRow> items = new Dictionary<int, ItemRow>();
-                // Each table's columns of the type, the price, V0 and the stack capacity (-1: none).
-                LoadItems(items, "is_weapon", 3, 10, -1, -1);
-                LoadItems(items, "is_armor", 3, 10, -1, -1);
-                LoadItems(items, "is_potion", 4, 11, 8, 9);
-                LoadItems(items, "is_stuff", 2, 14, 8, 13);
-                LoadItems(items, "is_general", 4, 14, 15, 12);
+                // Each table's columns of the type, the price, V0, the stack capacity and the quality
+                // (-1: none); equipment's engraving maximum follows.
+                LoadItems(items, "is_weapon", 3, 10, -1, -1, 4, 29);
+                LoadItems(items, "is_armor", 3, 10, -1, -1, 4, 28);
+                LoadItems(items, "is_potion", 4, 11, 8, 9, 5, -1);
+                LoadItems(items, "is_stuff", 2, 14, 8, 13, 5, -1);
+                LoadItems(items, "is_general", 4, 14, 15, 12, 5, -1);
                 s_items = items;
             }
             ItemRow found;
@@ -248,17 +275,27 @@ namespace GameServer
             return rows;
         }
 
-        private static void LoadItems(Dictionary<int, ItemRow> items, string name, int type, int price, int value, int capacity)
+        private static void LoadItems(Dictionary<int, ItemRow> items, string name, int type, int price, int value, int capacity, int quality, int mingke)
         {
             foreach (string[] r in Table(name))
             {
-                items[int.Parse(r[0])] = new ItemRow
+                ItemRow row = new ItemRow
                 {
                     m_type = int.Parse(r[type]),
                     m_price = int.Parse(r[price]),
                     m_value = value < 0 ? 0 : int.Parse(r[value]),
                     m_capacity = capacity < 0 ? 1 : int.Parse(r[capacity]),
+                    m_quality = int.Parse(r[quality]),
                 };
+                if (mingke > 0)
+                {
+                    // Equipment: its two attribute values and its grade (the last column).
+                    row.m_mingkeMax = Math.Abs(int.Parse(r[mingke]));
+                    row.m_attr1 = int.Parse(r[14]);
+                    row.m_attr2 = int.Parse(r[15]);
+                    row.m_category = int.Parse(r[r.Length - 1]);
+                }
+                items[int.Parse(r[0])] = row;
             }
         }
 
@@ -334,7 +371,220 @@ namespace GameServer
                 Strengthen(session, role, packet.ReadInt(), packet.ReadInt(), packet.ReadShort());
                 return true;
             }
+            if (sub == PolishSub)
+            {
+                Polish(session, role, packet);
+                return true;
+            }
+            if (sub == EngraveSub)
+            {
+                Engrave(session, role, packet.ReadInt(), packet.ReadInt(), packet.ReadSByte());
+                return true;
+            }
+            if (sub == CmdDefine.CMD_ITEM_FUSE)
+            {
+                Fuse(session, role, packet.ReadInt(), packet.ReadInt());
+                return true;
+            }
             return false;
+        }
+
+        // An item of the bag, or one the born servant wears (servant id 0: the bag).
+        private static Item FindAny(Role role, int id, int servantId)
+        {
+            if (servantId > 0)
+            {
+                return servantId == role.m_bornServantId ? Array.Find(role.m_equip, e => e != null && e.m_id == id) : null;
+            }
+            return Find(role, id);
+        }
+
+        // IcNewPolishedUI: the item, its servant, the gold the client counted, then the materials
+        // (id, count). Each material gives its polishing exp (CIsObject.GetPolishedExp); each time
+        // the exp fills the quality's bar (GetMaxPolishedExp) costs POLISHED_NEED_MONEY gold.
+        // Answered with er2c_item_update_polished: result, servant, item, attributes changed (none:
+        // the stand-in's equipment has no extra attributes), the exp.
+        private static void Polish(Session session, Role role, CG_CmdPacket packet)
+        {
+            int id = packet.ReadInt();
+            int servantId = packet.ReadInt();
+            packet.ReadInt();
+            Item item = FindAny(role, id, servantId);
+            int n = packet.ReadSByte();
+            List<KeyValuePair<Item, int>> materials = new List<KeyValuePair<Item, int>>();
+            int exp = 0;
+            for (int i = 0; i < n; i++)
+            {
+                Item material = Find(role, packet.ReadInt());
+                int count = packet.ReadShort();
+                if (material == null || material == item || count < 1 || count > material.m_count)
+                {
+                    item = null;
+                    continue;
+                }
+                ItemRow row = Row(material.m_typeId);
+                exp += (row.m_type == PolishStone ? row.m_value : row.m_quality >= 4 ? row.m_quality * 5 - 5 : 6 + row.m_quality * 2) * count;
+                materials.Add(new KeyValuePair<Item, int>(material, count));
+            }
+            EToClientMsg result = EToClientMsg.Msg_OK;
+            int cost = 0;
+            if (item == null || exp < 1 || Row(item.m_typeId).m_type >= FirstNonEquip)
+            {
+                result = EToClientMsg.Msg_Fail;
+            }
+            else
+            {
+                int quality = Math.Max(1, Math.Min(6, Row(item.m_typeId).m_quality));
+                int max = PolishMax[quality - 1];
+                cost = PolishGold[quality - 1] * ((item.m_exp % max + exp) / max);
+                if (cost > role.m_gold)
+                {
+                    result = EToClientMsg.Msg_Err_Gold;
+                }
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
+            p.WriteByte(Pack);
+            p.WriteByte((sbyte)eStaticR2CItem.er2c_item_update_polished);
+            p.WriteByte((sbyte)result);
+            if (result == EToClientMsg.Msg_OK)
+            {
+                role.m_gold -= cost;
+                item.m_exp += exp;
+                foreach (KeyValuePair<Item, int> m in materials)
+                {
+                    Spend(role, m.Key, m.Value);
+                }
+                p.WriteInt(servantId);
+                p.WriteInt(id);
+                p.WriteByte((sbyte)0);
+                p.WriteInt(item.m_exp);
+            }
+            session.Send(p);
+            if (result == EToClientMsg.Msg_OK)
+            {
+                SendBag(session, role);
+                SendGold(session, role);
+            }
+        }
+
+        // IcNewTransferUI: the item, its servant, the count of engraving stones (item 20019) to
+        // use, each adding one engraving up to the table's maximum. Answered with
+        // er2c_item_update_mingke_ret: result, the count added, the engravings now.
+        private static void Engrave(Session session, Role role, int id, int servantId, sbyte num)
+        {
+            Item item = FindAny(role, id, servantId);
+            Item stones = Bag(role).Find(s => s.m_typeId == EngraveStone);
+            int room = item != null ? Row(item.m_typeId).m_mingkeMax - item.m_mingke : 0;
+            int add = Math.Min(num, room);
+            bool ok = add > 0 && stones != null && stones.m_count >= add;
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
+            p.WriteByte(Pack);
+            p.WriteByte((sbyte)eStaticR2CItem.er2c_item_update_mingke_ret);
+            p.WriteByte((sbyte)(ok ? EToClientMsg.Msg_OK : room < 1 ? EToClientMsg.Msg_Err_MaxLvl : EToClientMsg.Msg_Err_Item));
+            if (ok)
+            {
+                Spend(role, stones, add);
+                item.m_mingke += (short)add;
+                p.WriteByte((sbyte)add);
+                p.WriteShort(item.m_mingke);
+            }
+            session.Send(p);
+            if (ok)
+            {
+                SendBag(session, role);
+            }
+        }
+
+        // IcFuseUI: two wings, the main one (in the bag, or worn) takes in the other's attribute
+        // values (the table's and those fused into it) and the other is spent. Answered with
+        // eR2C_UseMakeItem_Ret: result, the main wing (minus the servant id when worn), its data.
+        private static void Fuse(Session session, Role role, int mainId, int otherId)
+        {
+            Item main = Find(role, mainId) ?? Array.Find(role.m_equip, e => e != null && e.m_id == mainId);
+            Item other = Find(role, otherId);
+            bool ok = main != null && other != null && main != other && Row(main.m_typeId).m_type == Wing && Row(other.m_typeId).m_type == Wing;
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_do_item);
+            p.WriteByte((sbyte)eStaticDoitem.eR2C_UseMakeItem_Ret);
+            p.WriteByte((sbyte)(ok ? EToClientMsg.Msg_OK : EToClientMsg.Msg_Fail));
+            if (ok)
+            {
+                ItemRow row = Row(other.m_typeId);
+                main.m_attr2 += row.m_attr1 + other.m_attr2;
+                main.m_attr3 += row.m_attr2 + other.m_attr3;
+                role.m_bag.Remove(other);
+                p.WriteInt(Find(role, mainId) != null ? mainId : -role.m_bornServantId);
+                WriteItem(p, main);
+            }
+            session.Send(p);
+            if (ok)
+            {
+                SendBag(session, role);
+            }
+        }
+
+        // IcEquipHeChengPanel (c2r_chengjiu 1109, 11): five equipments of one grade and a recipe
+        // (0: none). With hecheng_probability's chance for the next grade, one equipment of that
+        // grade is made; the five are spent either way. Answered with eR2C_EquipHeChengRet:
+        // result, the item made (0: failed), strengthening carried (none).
+        private static bool Combine(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (packet.ReadSByte() != CombineSub)
+            {
+                return false;
+            }
+            List<Item> items = new List<Item>();
+            for (int i = 0; i < 5; i++)
+            {
+                Item item = Find(role, packet.ReadInt());
+                if (item != null && !items.Contains(item))
+                {
+                    items.Add(item);
+                }
+            }
+            packet.ReadInt();
+            int grade = items.Count > 0 ? Row(items[0].m_typeId).m_category : 0;
+            bool ok = items.Count == 5 && grade > 0 && items.TrueForAll(i => Row(i.m_typeId).m_type < FirstNonEquip && Row(i.m_typeId).m_category == grade);
+            short made = 0;
+            if (ok)
+            {
+                int chance = 0;
+                foreach (string[] r in Table("hecheng_probability"))
+                {
+                    if (int.Parse(r[0]) == grade + 1)
+                    {
+                        chance = int.Parse(r[1]);
+                    }
+                }
+                List<int> next = new List<int>();
+                foreach (KeyValuePair<int, ItemRow> row in s_items)
+                {
+                    if (row.Value.m_type < FirstNonEquip && row.Value.m_category == grade + 1)
+                    {
+                        next.Add(row.Key);
+                    }
+                }
+                foreach (Item item in items)
+                {
+                    role.m_bag.Remove(item);
+                }
+                if (next.Count > 0 && Random.Shared.Next(100) < chance)
+                {
+                    made = (short)next[Random.Shared.Next(next.Count)];
+                    Add(role, made, 1);
+                }
+            }
+            CG_CmdPacket p = Parts.NewPacket(CombineReply);
+            p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_EquipHeChengRet);
+            p.WriteByte((sbyte)(ok ? EToClientMsg.Msg_OK : EToClientMsg.Msg_Fail));
+            if (ok)
+            {
+                SendBag(session, role);
+                p.WriteShort(made);
+                p.WriteShort(0);
+            }
+            session.Send(p);
+            return true;
         }
 
         // Levels cost (level + 1) * coef gold each, from enhanceinfo's common-equipment columns,
@@ -895,10 +1145,16 @@ namespace GameServer
             p.WriteShort(0);
             if (Row(item.m_typeId).m_type < FirstNonEquip)
             {
-                p.WriteByte((sbyte)0);
-                for (int i = 0; i < 6; i++)
+                // CIsData's equipment mark: 0x02, an engraving count follows; then slots 2 to 7.
+                p.WriteByte((sbyte)(item.m_mingke > 0 ? 0x02 : 0));
+                if (item.m_mingke > 0)
                 {
-                    p.WriteInt(0);
+                    p.WriteShort(item.m_mingke);
+                }
+                int[] slots = { item.m_attr2, item.m_attr3, 0, 0, item.m_exp, 0 };
+                foreach (int value in slots)
+                {
+                    p.WriteInt(value);
                 }
             }
         }

@@ -14,7 +14,7 @@ public class ItemServerTests
             gameServer.Start();
             CGameWorld world = Login(gameServer, "bagger");
             CIsContainer bag = null;
-            NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 7);
+            NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 11);
 
             // born.txt's items with their table names, and its gold and gems.
             CIsObject sword = bag.GetItemByIsType(EIsType.EIS_Weapon).Find(o => o.QueryData().m_iID == 10001);
@@ -40,7 +40,7 @@ public class ItemServerTests
             Assert.True(servant.GivePetItem(sword, false));
             NetworkTests.Pump(world, () => (sword = servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Weapon)) != null);
             Assert.Equal(90, CGameWorld.MainRole().GetVipMoney());
-            Assert.Equal(0, bag.Count(11002));
+            Assert.Equal(1, bag.Count(11002));
             Strengthen(world, sword, servant.m_iDataId);
             NetworkTests.Pump(world, () => sword.QueryData().GetAttr(1) == 1 && CGameWorld.MainRole().GetSaveAttr(0) == 50);
             CIsObject blade = bag.GetItemByIsType(EIsType.EIS_Weapon)[0];
@@ -69,7 +69,7 @@ public class ItemServerTests
             gameServer.Start();
             CGameWorld world = Login(gameServer, "mailer");
             IcMailDataManage mails = CGameWorld.GetMailDataManage();
-            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetBackPack().GetItemCount() == 7);
+            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetBackPack().GetItemCount() == 11);
             Assert.True(mails.SendChaXunMail());
             NetworkTests.Pump(world, () => mails.GetLiPinCount() == 1);
             stMailInfo mail = new List<stMailInfo>(mails.m_oLiPin.Values)[0];

@@ -39,6 +39,12 @@ namespace GameServer
         public int m_signDays;
         public int m_dayAward;
         public int m_levelAward;
+        /// <summary>
+        /// The online gifts: the next one's index and the time its wait began (the first map
+        /// login, then each gift taken).
+        /// </summary>
+        public int m_giftIndex;
+        public int m_giftTime;
     }
 
     /// <summary>
@@ -112,6 +118,8 @@ namespace GameServer
         // c2r_chengjiu's combining (IcEquipHeChengPanel), answered on r2c 1111 (CMapNet).
         private const sbyte CombineSub = 11;
         private const short CombineReply = 1111;
+        // c2r_even's online gift claim (IcOnlineGiftItem).
+        private const sbyte OnlineGiftSub = -61;
         // CRoleDefine's save values: gold, the bag's extra slots.
         private const int SaveGold = 0;
         private const int SaveBagCount = 29;
@@ -167,6 +175,7 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_run_script, Award);
             parts.OnMap(CmdDefine.c2r_lifeskill, GemInOut);
             parts.OnMap(CmdDefine.c2r_even, Lottery);
+            parts.OnMap(CmdDefine.c2r_even, OnlineGift);
             parts.OnMap(CmdDefine.c2r_libao, MonthCard);
             parts.OnMap(CmdDefine.c2r_chengjiu, Combine);
             parts.OnMap(CmdDefine.c2r_mail_item, TakeMail);
@@ -956,6 +965,55 @@ namespace GameServer
             session.Send(p);
             SendBag(session, role);
             SendGem(session, role);
+            return true;
+        }
+
+        // The map login's online gift fields (IcPlayer.ReadMainRoleInitInfo): the time the next
+        // gift's wait began, its index.
+        public static void WriteOnlineGift(CG_CmdPacket p, Role role)
+        {
+            if (role.m_giftTime == 0)
+            {
+                role.m_giftTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            }
+            p.WriteInt(role.m_giftTime);
+            p.WriteByte((sbyte)role.m_giftIndex);
+        }
+
+        // c2r_even (1030) -61 (IcOnlineGiftItem): the next online gift of onlinelibao, once its
+        // seconds online have passed. Answered with eR2C_ONLINEGIFT: 1, the new wait's start and
+        // the next index; 0 when not due.
+        private static bool OnlineGift(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (packet.ReadSByte() != OnlineGiftSub)
+            {
+                return false;
+            }
+            List<string[]> gifts = Table("onlinelibao");
+            int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            bool due = role.m_giftIndex < gifts.Count && now - role.m_giftTime >= int.Parse(gifts[role.m_giftIndex][6]);
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_ONLINEGIFT);
+            p.WriteByte((sbyte)(due ? 1 : 0));
+            if (due)
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    GiveAward(role, int.Parse(gifts[role.m_giftIndex][i * 2]), int.Parse(gifts[role.m_giftIndex][i * 2 + 1]));
+                }
+                role.m_giftIndex++;
+                role.m_giftTime = now;
+                p.WriteInt(now);
+                p.WriteByte((sbyte)role.m_giftIndex);
+            }
+            session.Send(p);
+            if (due)
+            {
+                SendBag(session, role);
+                SendGold(session, role);
+                SendGem(session, role);
+            }
             return true;
         }
 

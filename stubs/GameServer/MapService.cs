@@ -69,8 +69,7 @@ namespace GameServer
                 m_reply.WriteInt(role.m_bornServantId);
                 m_reply.WriteByte((sbyte)0);    // weapon
                 m_reply.WriteShort(role.m_mapId);
-                m_reply.WriteInt(0);            // online gift time
-                m_reply.WriteByte((sbyte)0);    // online gift index
+                ItemsPart.WriteOnlineGift(m_reply, role);
                 m_reply.WriteString(string.Empty);  // promotion id
                 m_reply.WriteByte((sbyte)0);    // invited
                 m_reply.WriteInt(0);            // activity award time

@@ -1,10 +1,1275 @@
 // Stand-in game server (not the real one): the bag, equipment and its making, the shop, mail, charge and awards.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
 namespace GameServer
 {
+    public partial class Role
+    {
+        /// <summary>
+        /// The role's bag; null until the role's first map login fills it from born.txt.
+        /// </summary>
+        public List<Item> m_bag;
+        /// <summary>
+        /// What the born servant wears, by EEquipPart (weapon 0, armour 1, ...).
+        /// </summary>
+        public Item[] m_equip = new Item[ItemsPart.EquipParts];
+        public int m_lastItemId;
+        /// <summary>
+        /// Gold (save value 0) and gems (the VIP money); joined with the role's core save values later.
+        /// </summary>
+        public int m_gold;
+        public int m_gem;
+        /// <summary>
+        /// Bag slots bought beyond the bag's own (save value SAVE_ATTR_BAG_COUNT).
+        /// </summary>
+        public int m_extraBag;
+        /// <summary>
+        /// The gem bag (EIC_GEMS) and the gems set in the born servant's slots, 4 a part.
+        /// </summary>
+        public List<Item> m_gemBag = new List<Item>();
+        public short[] m_gemSlots = new short[ItemsPart.EquipParts * ItemsPart.GemSlots];
+        public List<Mail> m_mails = new List<Mail>();
+        public int m_lastMailId;
+        /// <summary>
+        /// Days signed in (save value 7), the sign-in days' awards taken (save value 6, a bit a
+        /// day) and the level awards taken (save value 5, bit index + 1).
+        /// </summary>
+        public int m_signDays;
+        public int m_dayAward;
+        public int m_levelAward;
+        /// <summary>
+        /// The online gifts: the next one's index and the time its wait began (the first map
+        /// login, then each gift taken).
+        /// </summary>
+        public int m_giftIndex;
+        public int m_giftTime;
+    }
+
+    /// <summary>
+    /// A mail of a role (stMailInfo): its attachment, an item table id and count, or 10000 for a notice.
+    /// </summary>
+    public class Mail
+    {
+        public int m_id;
+        public int m_itemId;
+        public int m_count;
+        public int m_time;
+        public string m_text;
+    }
+
+    /// <summary>
+    /// One item of a role: its data id, its table id, its count and its strengthening level.
+    /// </summary>
+    public class Item
+    {
+        public int m_id;
+        public short m_typeId;
+        public short m_count = 1;
+        public short m_level;
+        /// <summary>
+        /// Equipment's engraving count, its attribute slots 2 and 3 (raised by fusing) and its
+        /// polishing exp (slot 6).
+        /// </summary>
+        public short m_mingke;
+        public int m_attr2;
+        public int m_attr3;
+        public int m_exp;
+    }
+
+    /// <summary>
+    /// A row of the client's item tables, as far as the server reads it.
+    /// </summary>
+    public class ItemRow
+    {
+        public int m_type;
+        public int m_price;
+        public int m_value;
+        public int m_capacity;
+        public int m_quality;
+        public int m_category;
+        public int m_mingkeMax;
+        public int m_attr1;
+        public int m_attr2;
+    }
+
     public static class ItemsPart
     {
+        // CIsEquipmentBox: 9 parts.
+        public const int EquipParts = 9;
+        public const int GemSlots = 4;
+        // EItemContainer.EIC_GEMS
+        private const sbyte GemBag = 8;
+        // EItemContainer.ITEM_PACK
+        private const sbyte Pack = 1;
+        // EIsType: the band below 64 is equipment, EIS_USE_MONEY gives gold.
+        private const int FirstNonEquip = 64;
+        private const int UseMoney = 85;
+        private const int PolishStone = 81;
+        private const int Wing = 44;
+        // CIsObject.GetMaxPolishedExp and IcNewPolishedUI.POLISHED_NEED_MONEY by quality 1..6.
+        private static readonly int[] PolishMax = { 1000, 50, 100, 200, 300, 400 };
+        private static readonly int[] PolishGold = { 0, 5000, 10000, 20000, 40000, 40000 };
+        // c2r_do_item's polishing (IcNewPolishedUI) and engraving (IcNewTransferUI), and the stone engraving takes.
+        private const sbyte PolishSub = 26;
+        private const sbyte EngraveSub = 32;
+        private const short EngraveStone = 20019;
+        // c2r_chengjiu's combining (IcEquipHeChengPanel), answered on r2c 1111 (CMapNet).
+        private const sbyte CombineSub = 11;
+        private const short CombineReply = 1111;
+        // c2r_even's online gift claim (IcOnlineGiftItem).
+        private const sbyte OnlineGiftSub = -61;
+        // CRoleDefine's save values: gold, the bag's extra slots.
+        private const int SaveGold = 0;
+        private const int SaveBagCount = 29;
+        private const int SaveLevelAward = 5;
+        private const int SaveDayAward = 6;
+        private const int SaveSignDays = 7;
+        // EAwardType: money, gems; a negative type is an item.
+        private const int AwardMoney = 1;
+        private const int AwardGem = 4;
+        // IcGameHandler.ClientRunScript: ECMD_SCRIPT_UI (level award), ECMD_SCRIPT_SEND_NOTICE (day award).
+        private const sbyte ScriptLevelAward = 3;
+        private const sbyte ScriptDayAward = 4;
+
+        // The role each account has on the map, for the mail requests on the login connection.
+        private static readonly Dictionary<Account, Role> s_onMap = new Dictionary<Account, Role>();
+
+        private static Dictionary<int, ItemRow> s_items;
+        private static List<string[]> s_enhance;
+        private static Dictionary<int, string[]> s_vipShop;
+
         public static void Register(Parts parts)
         {
+            parts.OnMapLogin((session, role) =>
+            {
+                s_onMap[role.m_owner] = role;
+                if (role.m_signDays == 0)
+                {
+                    role.m_signDays = 1;
+                }
+                SendSaveValue(session, SaveSignDays, role.m_signDays);
+                SendSaveValue(session, SaveDayAward, role.m_dayAward);
+                SendSaveValue(session, SaveLevelAward, role.m_levelAward);
+                SendBag(session, role);
+                SendGemBag(session, role);
+                SendGold(session, role);
+                SendGem(session, role);
+                // The slots open at the role's level and still empty (a set gem is sent with the servant).
+                for (int i = 0; i < role.m_gemSlots.Length; i++)
+                {
+                    if (role.m_gemSlots[i] == 0 && SlotOpen(role, i))
+                    {
+                        SendGemSlot(session, role, eStaticR2CLifeSkill.eTGSC_OPEN_GEMSLOT_ON_EQUIP, i, 0);
+                    }
+                }
+                if (role.m_extraBag > 0)
+                {
+                    SendSaveValue(session, SaveBagCount, role.m_extraBag);
+                }
+            });
+            parts.OnMap(CmdDefine.c2r_do_item, DoItem);
+            parts.OnMap(CmdDefine.c2r_shop_item, ShopItem);
+            parts.OnMap(CmdDefine.c2r_pet_command, PetItem);
+            parts.OnMap(CmdDefine.c2r_run_script, Award);
+            parts.OnMap(CmdDefine.c2r_lifeskill, GemInOut);
+            parts.OnMap(CmdDefine.c2r_even, Lottery);
+            parts.OnMap(CmdDefine.c2r_even, OnlineGift);
+            parts.OnMap(CmdDefine.c2r_libao, MonthCard);
+            parts.OnMap(CmdDefine.c2r_chengjiu, Combine);
+            parts.OnMap(CmdDefine.c2r_mail_item, TakeMail);
+            parts.OnLogin(CmdDefine.c2l_mail_info, MailInfo);
+        }
+
+        /// <summary>
+        /// The role's bag, filled from born.txt's item, gold and gem lines the first time.
+        /// </summary>
+        public static List<Item> Bag(Role role)
+        {
+            if (role.m_bag == null)
+            {
+                role.m_bag = new List<Item>();
+                foreach (string[] v in Born.Values("item"))
+                {
+                    Add(role, short.Parse(v[0]), short.Parse(v[1]));
+                }
+                foreach (string[] v in Born.Values("gold"))
+                {
+                    role.m_gold = int.Parse(v[0]);
+                }
+                foreach (string[] v in Born.Values("gem"))
+                {
+                    role.m_gem = int.Parse(v[0]);
+                }
+                foreach (string[] v in Born.Values("gemstone"))
+                {
+                    role.m_gemBag.Add(new Item { m_id = ++role.m_lastItemId, m_typeId = short.Parse(v[0]), m_count = short.Parse(v[1]) });
+                }
+                // A notice mail for the new role: its attachment's item and count, then its text.
+                foreach (string[] v in Born.Values("mail"))
+                {
+                    role.m_mails.Add(new Mail
+                    {
+                        m_id = ++role.m_lastMailId,
+                        m_itemId = int.Parse(v[0]),
+                        m_count = int.Parse(v[1]),
+                        m_time = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                        m_text = string.Join(" ", v, 2, v.Length - 2),
+                    });
+                }
+            }
+            return role.m_bag;
+        }
+
+        /// <summary>
+        /// Adds to a stack of the same item where the table lets it stack, else as new items.
+        /// </summary>
+        public static void Add(Role role, short typeId, int count)
+        {
+            ItemRow row = Row(typeId);
+            if (row == null || count < 1)
+            {
+                return;
+            }
+            int cap = row.m_type < FirstNonEquip ? 1 : Math.Max(1, row.m_capacity);
+            foreach (Item item in Bag(role))
+            {
+                if (item.m_typeId == typeId && item.m_count < cap && count > 0)
+                {
+                    int n = Math.Min(count, cap - item.m_count);
+                    item.m_count += (short)n;
+                    count -= n;
+                }
+            }
+            while (count > 0)
+            {
+                int n = Math.Min(count, cap);
+                role.m_bag.Add(new Item { m_id = ++role.m_lastItemId, m_typeId = typeId, m_count = (short)n });
+                count -= n;
+            }
+        }
+
+        public static ItemRow Row(int typeId)
+        {
+            if (s_items == null)
+            {
+                Dictionary<int, ItemRow> items = new Dictionary<int, ItemRow>();
+                // Each table's columns of the type, the price, V0, the stack capacity and the quality
+                // (-1: none); equipment's engraving maximum follows.
+                LoadItems(items, "is_weapon", 3, 10, -1, -1, 4, 29);
+                LoadItems(items, "is_armor", 3, 10, -1, -1, 4, 28);
+                LoadItems(items, "is_potion", 4, 11, 8, 9, 5, -1);
+                LoadItems(items, "is_stuff", 2, 14, 8, 13, 5, -1);
+                LoadItems(items, "is_general", 4, 14, 15, 12, 5, -1);
+                s_items = items;
+            }
+            ItemRow found;
+            return s_items.TryGetValue(typeId, out found) ? found : null;
+        }
+
+        /// <summary>
+        /// The rows of one of the client's tables copied beside the server (tables/NAME.txt): the
+        /// lines after the "yinku COUNT" head, split at tabs.
+        /// </summary>
+        public static List<string[]> Table(string name)
+        {
+            List<string[]> rows = new List<string[]>();
+            string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "tables", name + ".txt"));
+            int count = int.Parse(lines[0].Split('\t')[1]);
+            for (int i = 1; i <= count && i < lines.Length; i++)
+            {
+                rows.Add(lines[i].Split('\t'));
+            }
+            return rows;
+        }
+
+        private static void LoadItems(Dictionary<int, ItemRow> items, string name, int type, int price, int value, int capacity, int quality, int mingke)
+        {
+            foreach (string[] r in Table(name))
+            {
+                ItemRow row = new ItemRow
+                {
+                    m_type = int.Parse(r[type]),
+                    m_price = int.Parse(r[price]),
+                    m_value = value < 0 ? 0 : int.Parse(r[value]),
+                    m_capacity = capacity < 0 ? 1 : int.Parse(r[capacity]),
+                    m_quality = int.Parse(r[quality]),
+                };
+                if (mingke > 0)
+                {
+                    // Equipment: its two attribute values and its grade (the last column).
+                    row.m_mingkeMax = Math.Abs(int.Parse(r[mingke]));
+                    row.m_attr1 = int.Parse(r[14]);
+                    row.m_attr2 = int.Parse(r[15]);
+                    row.m_category = int.Parse(r[r.Length - 1]);
+                }
+                items[int.Parse(r[0])] = row;
+            }
+        }
+
+        private static Item Find(Role role, int id)
+        {
+            return Bag(role).Find(item => item.m_id == id);
+        }
+
+        private static void Spend(Role role, Item item, int count)
+        {
+            item.m_count -= (short)count;
+            if (item.m_count < 1)
+            {
+                role.m_bag.Remove(item);
+            }
+        }
+
+        // CItemDefine.GetPartByType
+        public static int PartOf(int type)
+        {
+            switch (type)
+            {
+                case 1: case 46: return 0;
+                case 32: return 1;
+                case 51: case 47: return 2;
+                case 53: return 3;
+                case 52: return 4;
+                case 54: return 5;
+                case 44: return 6;
+                case 43: return 7;
+                case 42: case 45: return 8;
+            }
+            return -1;
+        }
+
+        // c2r_do_item (1006): use (CItemManager.UseItem) and strengthen (IcNewStrengthUI).
+        private static bool DoItem(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            if (sub == CmdDefine.CMD_ITEM_USER)
+            {
+                // Item id, count (a target data id may follow).
+                Item item = Find(role, packet.ReadInt());
+                short num = packet.ReadShort();
+                ItemRow row = item != null ? Row(item.m_typeId) : null;
+                short typeId = item != null ? item.m_typeId : (short)0;
+                if (row == null || row.m_type != UseMoney || num < 1 || num > item.m_count)
+                {
+                    num = 0;
+                }
+                else
+                {
+                    Spend(role, item, num);
+                    role.m_gold += row.m_value * num;
+                }
+                // er2c_eitem_use_ret: item id, count used.
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
+                p.WriteByte(Pack);
+                p.WriteByte((sbyte)eStaticR2CItem.er2c_eitem_use_ret);
+                p.WriteShort(typeId);
+                p.WriteShort(num);
+                session.Send(p);
+                if (num > 0)
+                {
+                    SendBag(session, role);
+                    SendGold(session, role);
+                }
+                return true;
+            }
+            if (sub == CmdDefine.CMD_ITEM_ENHANCE)
+            {
+                Strengthen(session, role, packet.ReadInt(), packet.ReadInt(), packet.ReadShort());
+                return true;
+            }
+            if (sub == PolishSub)
+            {
+                Polish(session, role, packet);
+                return true;
+            }
+            if (sub == EngraveSub)
+            {
+                Engrave(session, role, packet.ReadInt(), packet.ReadInt(), packet.ReadSByte());
+                return true;
+            }
+            if (sub == CmdDefine.CMD_ITEM_FUSE)
+            {
+                Fuse(session, role, packet.ReadInt(), packet.ReadInt());
+                return true;
+            }
+            return false;
+        }
+
+        // An item of the bag, or one the born servant wears (servant id 0: the bag).
+        private static Item FindAny(Role role, int id, int servantId)
+        {
+            if (servantId > 0)
+            {
+                return servantId == role.m_bornServantId ? Array.Find(role.m_equip, e => e != null && e.m_id == id) : null;
+            }
+            return Find(role, id);
+        }
+
+        // IcNewPolishedUI: the item, its servant, the gold the client counted, then the materials
+        // (id, count). Each material gives its polishing exp (CIsObject.GetPolishedExp); each time
+        // the exp fills the quality's bar (GetMaxPolishedExp) costs POLISHED_NEED_MONEY gold.
+        // Answered with er2c_item_update_polished: result, servant, item, attributes changed (none:
+        // the stand-in's equipment has no extra attributes), the exp.
+        private static void Polish(Session session, Role role, CG_CmdPacket packet)
+        {
+            int id = packet.ReadInt();
+            int servantId = packet.ReadInt();
+            packet.ReadInt();
+            Item item = FindAny(role, id, servantId);
+            int n = packet.ReadSByte();
+            List<KeyValuePair<Item, int>> materials = new List<KeyValuePair<Item, int>>();
+            int exp = 0;
+            for (int i = 0; i < n; i++)
+            {
+                Item material = Find(role, packet.ReadInt());
+                int count = packet.ReadShort();
+                if (material == null || material == item || count < 1 || count > material.m_count)
+                {
+                    item = null;
+                    continue;
+                }
+                ItemRow row = Row(material.m_typeId);
+                exp += (row.m_type == PolishStone ? row.m_value : row.m_quality >= 4 ? row.m_quality * 5 - 5 : 6 + row.m_quality * 2) * count;
+                materials.Add(new KeyValuePair<Item, int>(material, count));
+            }
+            EToClientMsg result = EToClientMsg.Msg_OK;
+            int cost = 0;
+            if (item == null || exp < 1 || Row(item.m_typeId).m_type >= FirstNonEquip)
+            {
+                result = EToClientMsg.Msg_Fail;
+            }
+            else
+            {
+                int quality = Math.Max(1, Math.Min(6, Row(item.m_typeId).m_quality));
+                int max = PolishMax[quality - 1];
+                cost = PolishGold[quality - 1] * ((item.m_exp % max + exp) / max);
+                if (cost > role.m_gold)
+                {
+                    result = EToClientMsg.Msg_Err_Gold;
+                }
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
+            p.WriteByte(Pack);
+            p.WriteByte((sbyte)eStaticR2CItem.er2c_item_update_polished);
+            p.WriteByte((sbyte)result);
+            if (result == EToClientMsg.Msg_OK)
+            {
+                role.m_gold -= cost;
+                item.m_exp += exp;
+                foreach (KeyValuePair<Item, int> m in materials)
+                {
+                    Spend(role, m.Key, m.Value);
+                }
+                p.WriteInt(servantId);
+                p.WriteInt(id);
+                p.WriteByte((sbyte)0);
+                p.WriteInt(item.m_exp);
+            }
+            session.Send(p);
+            if (result == EToClientMsg.Msg_OK)
+            {
+                SendBag(session, role);
+                SendGold(session, role);
+            }
+        }
+
+        // IcNewTransferUI: the item, its servant, the count of engraving stones (item 20019) to
+        // use, each adding one engraving up to the table's maximum. Answered with
+        // er2c_item_update_mingke_ret: result, the count added, the engravings now.
+        private static void Engrave(Session session, Role role, int id, int servantId, sbyte num)
+        {
+            Item item = FindAny(role, id, servantId);
+            Item stones = Bag(role).Find(s => s.m_typeId == EngraveStone);
+            int room = item != null ? Row(item.m_typeId).m_mingkeMax - item.m_mingke : 0;
+            int add = Math.Min(num, room);
+            bool ok = add > 0 && stones != null && stones.m_count >= add;
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
+            p.WriteByte(Pack);
+            p.WriteByte((sbyte)eStaticR2CItem.er2c_item_update_mingke_ret);
+            p.WriteByte((sbyte)(ok ? EToClientMsg.Msg_OK : room < 1 ? EToClientMsg.Msg_Err_MaxLvl : EToClientMsg.Msg_Err_Item));
+            if (ok)
+            {
+                Spend(role, stones, add);
+                item.m_mingke += (short)add;
+                p.WriteByte((sbyte)add);
+                p.WriteShort(item.m_mingke);
+            }
+            session.Send(p);
+            if (ok)
+            {
+                SendBag(session, role);
+            }
+        }
+
+        // IcFuseUI: two wings, the main one (in the bag, or worn) takes in the other's attribute
+        // values (the table's and those fused into it) and the other is spent. Answered with
+        // eR2C_UseMakeItem_Ret: result, the main wing (minus the servant id when worn), its data.
+        private static void Fuse(Session session, Role role, int mainId, int otherId)
+        {
+            Item main = Find(role, mainId) ?? Array.Find(role.m_equip, e => e != null && e.m_id == mainId);
+            Item other = Find(role, otherId);
+            bool ok = main != null && other != null && main != other && Row(main.m_typeId).m_type == Wing && Row(other.m_typeId).m_type == Wing;
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_do_item);
+            p.WriteByte((sbyte)eStaticDoitem.eR2C_UseMakeItem_Ret);
+            p.WriteByte((sbyte)(ok ? EToClientMsg.Msg_OK : EToClientMsg.Msg_Fail));
+            if (ok)
+            {
+                ItemRow row = Row(other.m_typeId);
+                main.m_attr2 += row.m_attr1 + other.m_attr2;
+                main.m_attr3 += row.m_attr2 + other.m_attr3;
+                role.m_bag.Remove(other);
+                p.WriteInt(Find(role, mainId) != null ? mainId : -role.m_bornServantId);
+                WriteItem(p, main);
+            }
+            session.Send(p);
+            if (ok)
+            {
+                SendBag(session, role);
+            }
+        }
+
+        // IcEquipHeChengPanel (c2r_chengjiu 1109, 11): five equipments of one grade and a recipe
+        // (0: none). With hecheng_probability's chance for the next grade, one equipment of that
+        // grade is made; the five are spent either way. Answered with eR2C_EquipHeChengRet:
+        // result, the item made (0: failed), strengthening carried (none).
+        private static bool Combine(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (packet.ReadSByte() != CombineSub)
+            {
+                return false;
+            }
+            List<Item> items = new List<Item>();
+            for (int i = 0; i < 5; i++)
+            {
+                Item item = Find(role, packet.ReadInt());
+                if (item != null && !items.Contains(item))
+                {
+                    items.Add(item);
+                }
+            }
+            packet.ReadInt();
+            int grade = items.Count > 0 ? Row(items[0].m_typeId).m_category : 0;
+            bool ok = items.Count == 5 && grade > 0 && items.TrueForAll(i => Row(i.m_typeId).m_type < FirstNonEquip && Row(i.m_typeId).m_category == grade);
+            short made = 0;
+            if (ok)
+            {
+                int chance = 0;
+                foreach (string[] r in Table("hecheng_probability"))
+                {
+                    if (int.Parse(r[0]) == grade + 1)
+                    {
+                        chance = int.Parse(r[1]);
+                    }
+                }
+                List<int> next = new List<int>();
+                foreach (KeyValuePair<int, ItemRow> row in s_items)
+                {
+                    if (row.Value.m_type < FirstNonEquip && row.Value.m_category == grade + 1)
+                    {
+                        next.Add(row.Key);
+                    }
+                }
+                foreach (Item item in items)
+                {
+                    role.m_bag.Remove(item);
+                }
+                if (next.Count > 0 && Random.Shared.Next(100) < chance)
+                {
+                    made = (short)next[Random.Shared.Next(next.Count)];
+                    Add(role, made, 1);
+                }
+            }
+            CG_CmdPacket p = Parts.NewPacket(CombineReply);
+            p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_EquipHeChengRet);
+            p.WriteByte((sbyte)(ok ? EToClientMsg.Msg_OK : EToClientMsg.Msg_Fail));
+            if (ok)
+            {
+                SendBag(session, role);
+                p.WriteShort(made);
+                p.WriteShort(0);
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // Levels cost (level + 1) * coef gold each, from enhanceinfo's common-equipment columns,
+        // up to the role's level (CGameWorld.GetStrengthMaxlvl).
+        private static void Strengthen(Session session, Role role, int itemId, int servantId, short num)
+        {
+            Item item = servantId < 1 ? Find(role, itemId) : Array.Find(role.m_equip, e => e != null && e.m_id == itemId);
+            if (s_enhance == null)
+            {
+                s_enhance = Table("enhanceinfo");
+            }
+            int cost = 0;
+            if (item == null || num < 1 || item.m_level + num > role.m_level || (servantId > 0 && servantId != role.m_bornServantId))
+            {
+                num = 0;
+            }
+            else
+            {
+                for (int i = item.m_level; i < item.m_level + num; i++)
+                {
+                    cost += (i + 1) * int.Parse(s_enhance[i][4]);
+                }
+                if (cost > role.m_gold)
+                {
+                    num = 0;
+                }
+            }
+            if (num > 0)
+            {
+                role.m_gold -= cost;
+                item.m_level += num;
+            }
+            // er2c_item_intensify_equip: item, servant (0: in the bag), levels added (0: failed),
+            // and a count shown beside them (none).
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
+            p.WriteByte(Pack);
+            p.WriteByte((sbyte)eStaticR2CItem.er2c_item_intensify_equip);
+            p.WriteInt(itemId);
+            p.WriteInt(servantId);
+            p.WriteByte((sbyte)num);
+            p.WriteByte((sbyte)0);
+            session.Send(p);
+            if (num > 0)
+            {
+                SendGold(session, role);
+            }
+        }
+
+        // c2r_shop_item (1016): 0, then sell (2: IcItemSellInfoUi) or buy (9: stVipShopData).
+        private static bool ShopItem(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            packet.ReadInt();
+            sbyte sub = packet.ReadSByte();
+            if (sub == 2)
+            {
+                sbyte n = packet.ReadSByte();
+                for (int i = 0; i < n; i++)
+                {
+                    Item item = Find(role, packet.ReadInt());
+                    if (item != null)
+                    {
+                        role.m_gold += Row(item.m_typeId).m_price * item.m_count;
+                        role.m_bag.Remove(item);
+                    }
+                }
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_shop_item);
+                p.WriteByte((sbyte)eStaticMallAc.eS2C_RetSellItem);
+                p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+                session.Send(p);
+                SendBag(session, role);
+                SendGold(session, role);
+                return true;
+            }
+            if (sub == 9)
+            {
+                Buy(session, role, packet.ReadShort(), packet.ReadShort());
+                return true;
+            }
+            return false;
+        }
+
+        // A vipshop row (CItemManager.InitVipShopData): its item and count, paid in gems; a row
+        // with no item adds its count to the bag's slots (row 19).
+        private static void Buy(Session session, Role role, short index, short num)
+        {
+            if (s_vipShop == null)
+            {
+                s_vipShop = new Dictionary<int, string[]>();
+                foreach (string[] r in Table("vipshop"))
+                {
+                    if (r[0] != "0")
+                    {
+                        s_vipShop[int.Parse(r[1])] = r;
+                    }
+                }
+            }
+            string[] row;
+            bool done = false;
+            if (s_vipShop.TryGetValue(index, out row) && num > 0 && row[6] == "0")
+            {
+                int cost = int.Parse(row[7]) * num;
+                if (cost <= role.m_gem)
+                {
+                    role.m_gem -= cost;
+                    int itemId = int.Parse(row[2]);
+                    int count = int.Parse(row[3]) * num;
+                    if (itemId > 0)
+                    {
+                        Add(role, (short)itemId, count);
+                    }
+                    else
+                    {
+                        role.m_extraBag += count;
+                        SendSaveValue(session, SaveBagCount, role.m_extraBag);
+                    }
+                    done = true;
+                }
+            }
+            // Money first: the reply's handler refreshes the shop from it.
+            SendGem(session, role);
+            if (done)
+            {
+                SendBag(session, role);
+            }
+            // eR2C_BuyItemRet: the row, 1 when bought.
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_shop_item);
+            p.WriteByte((sbyte)eStaticMallAc.eR2C_BuyItemRet);
+            p.WriteShort(index);
+            p.WriteByte((sbyte)(done ? 1 : 0));
+            session.Send(p);
+        }
+
+        // c2r_pet_command (1013): put an item on the servant (0) or take a part off (1).
+        private static bool PetItem(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            if (sub == 0)
+            {
+                int servantId = packet.ReadInt();
+                int itemId = packet.ReadInt();
+                Item item = Find(role, itemId);
+                int part = item != null ? PartOf(Row(item.m_typeId).m_type) : -1;
+                bool ok = servantId == role.m_bornServantId && part >= 0;
+                if (ok)
+                {
+                    role.m_bag.Remove(item);
+                    Item old = role.m_equip[part];
+                    if (old != null)
+                    {
+                        // CIsEquipmentBox.GivePetItem: the new item takes over the old one's higher level.
+                        int carry = old.m_level - item.m_level;
+                        if (carry > 0)
+                        {
+                            item.m_level += (short)carry;
+                            old.m_level -= (short)carry;
+                        }
+                        role.m_bag.Add(old);
+                    }
+                    role.m_equip[part] = item;
+                }
+                // eD2C_GiveItem_Ret: result, then the item and the servant.
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_pet_command);
+                p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_GiveItem_Ret);
+                p.WriteByte((sbyte)(ok ? EToClientMsg.Msg_OK : EToClientMsg.Msg_Fail));
+                if (ok)
+                {
+                    p.WriteInt(itemId);
+                    p.WriteInt(servantId);
+                }
+                session.Send(p);
+                return true;
+            }
+            if (sub == 1)
+            {
+                int servantId = packet.ReadInt();
+                sbyte part = packet.ReadSByte();
+                bool ok = servantId == role.m_bornServantId && part >= 0 && part < EquipParts && role.m_equip[part] != null;
+                if (ok)
+                {
+                    Bag(role).Add(role.m_equip[part]);
+                    role.m_equip[part] = null;
+                }
+                // eD2C_CancelItem_Ret: result, then the servant and the part.
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_pet_command);
+                p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_CancelItem_Ret);
+                p.WriteByte((sbyte)(ok ? EToClientMsg.Msg_OK : EToClientMsg.Msg_Fail));
+                if (ok)
+                {
+                    p.WriteInt(servantId);
+                    p.WriteByte(part);
+                }
+                session.Send(p);
+                return true;
+            }
+            return false;
+        }
+
+        // equiphole: a part's row, then 4 slots of level needed, cost, gem kind.
+        private static bool SlotOpen(Role role, int slot)
+        {
+            foreach (string[] r in Table("equiphole"))
+            {
+                if (int.Parse(r[0]) == slot / GemSlots)
+                {
+                    return role.m_level >= int.Parse(r[1 + slot % GemSlots * 3]);
+                }
+            }
+            return false;
+        }
+
+        // c2r_lifeskill (1025): a gem from the gem bag set into an open slot of the born
+        // servant's part (LIFESKILL_EQUIPHOLE_ADDGEM), or taken out back into the bag (SUBGEM).
+        private static bool GemInOut(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            if (sub != CmdDefine.LIFESKILL_EQUIPHOLE_ADDGEM && sub != CmdDefine.LIFESKILL_EQUIPHOLE_SUBGEM)
+            {
+                return false;
+            }
+            int servantId = packet.ReadInt();
+            int part = packet.ReadSByte();
+            int index = packet.ReadSByte();
+            int slot = part * GemSlots + index;
+            bool ok = servantId == role.m_bornServantId && part >= 0 && part < EquipParts && index >= 0 && index < GemSlots && SlotOpen(role, slot);
+            if (sub == CmdDefine.LIFESKILL_EQUIPHOLE_ADDGEM)
+            {
+                int id = packet.ReadInt();
+                Item gem = role.m_gemBag.Find(g => g.m_id == id);
+                ok = ok && gem != null;
+                if (ok)
+                {
+                    if (role.m_gemSlots[slot] > 0)
+                    {
+                        AddGem(role, role.m_gemSlots[slot]);
+                    }
+                    role.m_gemSlots[slot] = gem.m_typeId;
+                    if (--gem.m_count < 1)
+                    {
+                        role.m_gemBag.Remove(gem);
+                    }
+                }
+            }
+            else
+            {
+                ok = ok && role.m_gemSlots[slot] > 0;
+                if (ok)
+                {
+                    AddGem(role, role.m_gemSlots[slot]);
+                    role.m_gemSlots[slot] = 0;
+                }
+            }
+            eStaticR2CLifeSkill reply = sub == CmdDefine.LIFESKILL_EQUIPHOLE_ADDGEM ? eStaticR2CLifeSkill.eTGSC_INSERT_GEMS_ON_EQUIP : eStaticR2CLifeSkill.eTGSC_UNLOAD_GEMS_ON_EQUIP;
+            if (ok)
+            {
+                SendGemBag(session, role);
+                SendGemSlot(session, role, reply, slot, role.m_gemSlots[slot]);
+            }
+            else
+            {
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_lifeskill);
+                p.WriteByte((sbyte)reply);
+                p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                session.Send(p);
+            }
+            return true;
+        }
+
+        private static void AddGem(Role role, short typeId)
+        {
+            Item same = role.m_gemBag.Find(g => g.m_typeId == typeId);
+            if (same != null)
+            {
+                same.m_count++;
+            }
+            else
+            {
+                role.m_gemBag.Add(new Item { m_id = ++role.m_lastItemId, m_typeId = typeId });
+            }
+        }
+
+        // r2c_lifeskill: a gem slot's result, the servant, the part, the slot (and the gem set).
+        private static void SendGemSlot(Session session, Role role, eStaticR2CLifeSkill reply, int slot, short gem)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_lifeskill);
+            p.WriteByte((sbyte)reply);
+            p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+            p.WriteInt(role.m_bornServantId);
+            p.WriteByte((sbyte)(slot / GemSlots));
+            p.WriteByte((sbyte)(slot % GemSlots));
+            if (reply == eStaticR2CLifeSkill.eTGSC_INSERT_GEMS_ON_EQUIP)
+            {
+                p.WriteShort(gem);
+            }
+            session.Send(p);
+        }
+
+        /// <summary>
+        /// The gem bag (CGemStoneManage.ReceAllGems): the container, the full list's code, the
+        /// count, then each gem's id and data.
+        /// </summary>
+        public static void SendGemBag(Session session, Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
+            p.WriteByte(GemBag);
+            p.WriteByte((sbyte)eStaticR2CItem.er2c_item_all);
+            p.WriteShort((short)role.m_gemBag.Count);
+            foreach (Item gem in role.m_gemBag)
+            {
+                p.WriteInt(gem.m_id);
+                WriteItem(p, gem);
+            }
+            session.Send(p);
+        }
+
+        // c2r_even (1030) CSL_RAND_JIANG, kind 1 (IcLotteryUI.CheckRandItem): one or ten items drawn
+        // by weight from lottery.txt's pool for its gems, answered with eR2C_SOUL_HOST
+        // (IcLotteryAwardUI.ReadRandItem): the result, the draw, the items.
+        private static bool Lottery(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (packet.ReadSByte() != CmdDefine.CSL_RAND_JIANG || packet.ReadSByte() != 1)
+            {
+                return false;
+            }
+            sbyte type = packet.ReadSByte();
+            int cost = 0;
+            List<string[]> pool = new List<string[]>();
+            int total = 0;
+            foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "lottery.txt")))
+            {
+                string[] v = line.Split(' ');
+                if (v[0] == "cost" && (type == 0 || type == 1))
+                {
+                    cost = int.Parse(v[1 + type]);
+                }
+                else if (v[0] == "item")
+                {
+                    pool.Add(v);
+                    total += int.Parse(v[2]);
+                }
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_SOUL_HOST);
+            if (cost < 1 || cost > role.m_gem)
+            {
+                p.WriteByte((sbyte)(cost < 1 ? EToClientMsg.Msg_Fail : EToClientMsg.Msg_Err_Gem));
+                session.Send(p);
+                return true;
+            }
+            role.m_gem -= cost;
+            p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+            p.WriteByte(type);
+            for (int i = type == 1 ? 10 : 1; i > 0; i--)
+            {
+                int pick = Random.Shared.Next(total);
+                foreach (string[] v in pool)
+                {
+                    if ((pick -= int.Parse(v[2])) < 0)
+                    {
+                        Add(role, short.Parse(v[1]), 1);
+                        p.WriteShort(short.Parse(v[1]));
+                        break;
+                    }
+                }
+            }
+            session.Send(p);
+            SendBag(session, role);
+            SendGem(session, role);
+            return true;
+        }
+
+        // The map login's online gift fields (IcPlayer.ReadMainRoleInitInfo): the time the next
+        // gift's wait began, its index.
+        public static void WriteOnlineGift(CG_CmdPacket p, Role role)
+        {
+            if (role.m_giftTime == 0)
+            {
+                role.m_giftTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            }
+            p.WriteInt(role.m_giftTime);
+            p.WriteByte((sbyte)role.m_giftIndex);
+        }
+
+        // c2r_even (1030) -61 (IcOnlineGiftItem): the next online gift of onlinelibao, once its
+        // seconds online have passed. Answered with eR2C_ONLINEGIFT: 1, the new wait's start and
+        // the next index; 0 when not due.
+        private static bool OnlineGift(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (packet.ReadSByte() != OnlineGiftSub)
+            {
+                return false;
+            }
+            List<string[]> gifts = Table("onlinelibao");
+            int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            bool due = role.m_giftIndex < gifts.Count && now - role.m_giftTime >= int.Parse(gifts[role.m_giftIndex][6]);
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_ONLINEGIFT);
+            p.WriteByte((sbyte)(due ? 1 : 0));
+            if (due)
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    GiveAward(role, int.Parse(gifts[role.m_giftIndex][i * 2]), int.Parse(gifts[role.m_giftIndex][i * 2 + 1]));
+                }
+                role.m_giftIndex++;
+                role.m_giftTime = now;
+                p.WriteInt(now);
+                p.WriteByte((sbyte)role.m_giftIndex);
+            }
+            session.Send(p);
+            if (due)
+            {
+                SendBag(session, role);
+                SendGold(session, role);
+                SendGem(session, role);
+            }
+            return true;
+        }
+
+        // c2r_libao (1114) EUI_MONTHCARD: the month card's daily award. Charging never pays in the
+        // billing stand-ins, so no role holds a card and the answer only refreshes the unpaid card.
+        private static bool MonthCard(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != 0)
+            {
+                return false;
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_lifeskill);
+            p.WriteByte((sbyte)eStaticR2CLifeSkill.eTGSC_RE_MONTH_CARD);
+            session.Send(p);
+            return true;
+        }
+
+        // c2l_mail_info (6008) on the login connection: the mail list (MAILMSG_LOOK) and whether
+        // there is mail (MAILMSG_HAVE_MAIL), answered on l2c_even (IcMailDataManage).
+        private static bool MailInfo(Session session, CG_CmdPacket packet)
+        {
+            Role role;
+            sbyte sub = packet.ReadSByte();
+            if ((sub != CmdDefine.MAILMSG_LOOK && sub != CmdDefine.MAILMSG_HAVE_MAIL) || !s_onMap.TryGetValue(session.m_account, out role))
+            {
+                return false;
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.l2c_even);
+            if (sub == CmdDefine.MAILMSG_HAVE_MAIL)
+            {
+                p.WriteByte((sbyte)eStaticL2CTeam.eL2C_SEND_LIPIN);
+                p.WriteByte((sbyte)Math.Min(role.m_mails.Count, 127));
+            }
+            else
+            {
+                p.WriteByte((sbyte)eStaticL2CTeam.eL2C_RECE_LIPIN);
+                p.WriteByte((byte)Math.Min(role.m_mails.Count, 255));
+                foreach (Mail mail in role.m_mails.GetRange(0, Math.Min(role.m_mails.Count, 255)))
+                {
+                    p.WriteInt(mail.m_id);
+                    p.WriteInt(mail.m_itemId);
+                    p.WriteInt(mail.m_count);
+                    p.WriteInt(mail.m_time);
+                    p.WriteString(mail.m_text);
+                }
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // c2r_mail_item (1028) MAILMSG_GET_INFO: a mail's attachment taken into the bag, once;
+        // the mail goes (eR2C_GET_LIPIN).
+        private static bool TakeMail(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (packet.ReadSByte() != CmdDefine.MAILMSG_GET_INFO)
+            {
+                return false;
+            }
+            int id = packet.ReadInt();
+            Mail mail = role.m_mails.Find(m => m.m_id == id);
+            if (mail == null)
+            {
+                return true;
+            }
+            role.m_mails.Remove(mail);
+            Add(role, (short)mail.m_itemId, mail.m_count);
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_GET_LIPIN);
+            p.WriteInt(id);
+            session.Send(p);
+            SendBag(session, role);
+            return true;
+        }
+
+        // c2r_run_script (1009): the level award (SCRIPT_CITY_LVL_AWARD, a short index) and the
+        // sign-in day's award (SCRIPT_DAY_AWARD, the day), each taken once, from lvlaward and
+        // dayaward; answered on r2c_runscript with the result and the award.
+        private static bool Award(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            bool level = sub == CmdDefine.SCRIPT_CITY_LVL_AWARD;
+            if (!level && sub != CmdDefine.SCRIPT_DAY_AWARD)
+            {
+                return false;
+            }
+            int index = level ? packet.ReadShort() : packet.ReadSByte();
+            List<string[]> table = Table(level ? "lvlaward" : "dayaward");
+            int row = level ? index : index - 1;
+            int bit = 1 << ((level ? index + 1 : index) % 32);
+            int taken = level ? role.m_levelAward : role.m_dayAward;
+            EToClientMsg result = EToClientMsg.Msg_OK;
+            if (row < 0 || row >= table.Count || (level ? role.m_level < int.Parse(table[row][1]) : index > role.m_signDays))
+            {
+                result = EToClientMsg.Msg_Fail;
+            }
+            else if ((taken & bit) != 0)
+            {
+                result = EToClientMsg.Msg_Err_Already;
+            }
+            else
+            {
+                // Three awards a row: type and value, after the id (and the level for level awards).
+                for (int i = 0, col = level ? 2 : 1; i < 3; i++, col += 2)
+                {
+                    GiveAward(role, int.Parse(table[row][col]), int.Parse(table[row][col + 1]));
+                }
+                if (level)
+                {
+                    role.m_levelAward |= bit;
+                    SendSaveValue(session, SaveLevelAward, role.m_levelAward);
+                }
+                else
+                {
+                    role.m_dayAward |= bit;
+                    SendSaveValue(session, SaveDayAward, role.m_dayAward);
+                }
+                SendBag(session, role);
+                SendGold(session, role);
+                SendGem(session, role);
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_runscript);
+            p.WriteByte(level ? ScriptLevelAward : ScriptDayAward);
+            p.WriteByte((sbyte)result);
+            if (result == EToClientMsg.Msg_OK)
+            {
+                if (level)
+                {
+                    p.WriteShort((short)index);
+                }
+                else
+                {
+                    p.WriteByte((sbyte)index);
+                }
+            }
+            session.Send(p);
+            return true;
+        }
+
+        private static void GiveAward(Role role, int type, int value)
+        {
+            if (type < 0)
+            {
+                Add(role, (short)-type, value);
+            }
+            else if (type == AwardMoney)
+            {
+                role.m_gold += value;
+            }
+            else if (type == AwardGem)
+            {
+                role.m_gem += value;
+            }
+        }
+
+        /// <summary>
+        /// er2c_item_all of the bag: the count, then each item's id and data.
+        /// </summary>
+        public static void SendBag(Session session, Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
+            p.WriteByte(Pack);
+            p.WriteByte((sbyte)eStaticR2CItem.er2c_item_all);
+            p.WriteShort((short)Bag(role).Count);
+            foreach (Item item in role.m_bag)
+            {
+                p.WriteInt(item.m_id);
+                WriteItem(p, item);
+            }
+            session.Send(p);
+        }
+
+        /// <summary>
+        /// CIsObject.ReadDataInfo: the table id, then CIsData.ReadDataInfo: the mark (0x10: a
+        /// level follows), the count, 0, and for equipment a mark and the 6 attribute slots.
+        /// </summary>
+        public static void WriteItem(CG_CmdPacket p, Item item)
+        {
+            p.WriteShort(item.m_typeId);
+            p.WriteByte((sbyte)(item.m_level > 0 ? 0x10 : 0));
+            if (item.m_level > 0)
+            {
+                p.WriteShort(item.m_level);
+            }
+            p.WriteShort(item.m_count);
+            p.WriteShort(0);
+            if (Row(item.m_typeId).m_type < FirstNonEquip)
+            {
+                // CIsData's equipment mark: 0x02, an engraving count follows; then slots 2 to 7.
+                p.WriteByte((sbyte)(item.m_mingke > 0 ? 0x02 : 0));
+                if (item.m_mingke > 0)
+                {
+                    p.WriteShort(item.m_mingke);
+                }
+                int[] slots = { item.m_attr2, item.m_attr3, 0, 0, item.m_exp, 0 };
+                foreach (int value in slots)
+                {
+                    p.WriteInt(value);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The born servant's parts for the map login's servant (CIsEquipmentBox.ReadServantEquipInfo).
+        /// </summary>
+        public static void WriteEquip(CG_CmdPacket p, Role role)
+        {
+            Bag(role);
+            foreach (Item item in role.m_equip)
+            {
+                p.WriteInt(item != null ? item.m_id : 0);
+                if (item != null)
+                {
+                    WriteItem(p, item);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The born servant's gem slots for the map login's servant (ReadServantGemSlotInfo): the
+        /// gem set, or 0 with the slot unopened; opened slots follow as their own messages.
+        /// </summary>
+        public static void WriteGemSlots(CG_CmdPacket p, Role role)
+        {
+            Bag(role);
+            foreach (short gem in role.m_gemSlots)
+            {
+                p.WriteShort(gem);
+                p.WriteByte((sbyte)(gem > 0 ? 2 : 0));
+            }
+        }
+
+        public static void SendGold(Session session, Role role)
+        {
+            SendSaveValue(session, SaveGold, role.m_gold);
+        }
+
+        // eR2C_UPDATE_EXSAVE_VALUE: the save value's index and value.
+        public static void SendSaveValue(Session session, int index, int value)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_UPDATE_EXSAVE_VALUE);
+            p.WriteByte((sbyte)index);
+            p.WriteInt(value);
+            session.Send(p);
+        }
+
+        // eR2C_UD_VipMoney: the gems, and the first-charge state (nothing charged).
+        public static void SendGem(Session session, Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_vip);
+            p.WriteByte((sbyte)eStaticR2CVip.eR2C_UD_VipMoney);
+            p.WriteInt(role.m_gem);
+            p.WriteInt(0);
+            session.Send(p);
         }
     }
 }

@@ -16,9 +16,6 @@ namespace GameServer
         private const short CmdEven = CmdDefine.r2c_even;
         // IcFightManager.RecvBeginSee: 2 is one of the main role's servants.
         private const sbyte SeeServant = 2;
-        // CIsEquipmentBox.ReadServantEquipInfo and ReadServantGemSlotInfo: 9 parts, 4 gem slots each.
-        private const int EquipParts = 9;
-        private const int GemSlots = 4;
 
         private readonly Accounts m_accounts;
         private readonly Parts m_parts;
@@ -72,8 +69,7 @@ namespace GameServer
                 m_reply.WriteInt(role.m_bornServantId);
                 m_reply.WriteByte((sbyte)0);    // weapon
                 m_reply.WriteShort(role.m_mapId);
-                m_reply.WriteInt(0);            // online gift time
-                m_reply.WriteByte((sbyte)0);    // online gift index
+                ItemsPart.WriteOnlineGift(m_reply, role);
                 m_reply.WriteString(string.Empty);  // promotion id
                 m_reply.WriteByte((sbyte)0);    // invited
                 m_reply.WriteInt(0);            // activity award time
@@ -116,8 +112,8 @@ namespace GameServer
 
         // RecvBeginSee's servant: object id, type, data id (the login's born servant, so the
         // client makes it the born servant), then CBaseCreature.ReadServantAddInfo. It has the
-        // role's own type and level, stands in formation slot 0 and has no skills, equipment
-        // or gems yet.
+        // role's own type and level, stands in formation slot 0 and has no skills yet; its
+        // equipment and gems are the items part's.
         private void WriteBornServant(Role role)
         {
             m_reply.BeginWrite();
@@ -141,15 +137,8 @@ namespace GameServer
             m_reply.WriteByte((sbyte)100);  // expedition hp percentage
             m_reply.WriteByte((sbyte)0);    // zhuhun failures
             m_reply.WriteByte((sbyte)0);    // skills
-            for (int i = 0; i < EquipParts; i++)
-            {
-                m_reply.WriteInt(0);        // no equipment
-            }
-            for (int i = 0; i < EquipParts * GemSlots; i++)
-            {
-                m_reply.WriteShort(0);      // gem slot unopened
-                m_reply.WriteByte((sbyte)0);
-            }
+            ItemsPart.WriteEquip(m_reply, role);
+            ItemsPart.WriteGemSlots(m_reply, role);
         }
     }
 }

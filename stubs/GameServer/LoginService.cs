@@ -64,6 +64,7 @@ namespace GameServer
                 return;
             }
             session.m_account = account;
+            SocialPart.LoggedIn(m_parts.World, session);
             m_reply.WriteByte((sbyte)eStaticR2CLogin.eLOGIN_OK);
             m_reply.WriteInt(account.m_token);
             m_reply.WriteByte((sbyte)0);    // mark

@@ -1,0 +1,121 @@
+extern alias server;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Two players on one stand-in server: A is the game itself (CGameWorld), B raw packets through
+// the client's own session and packet classes.
+public class SocialServerTests : IDisposable
+{
+    readonly server::GameServer.StandInServer m_server = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort());
+    CGameWorld m_world;
+    Raw m_bLogin;
+    Raw m_bMap;
+    int m_bId;
+
+    class Raw : CG_TCPSession
+    {
+        public readonly List<CG_CmdPacket> m_got = new List<CG_CmdPacket>();
+
+        protected override void OnReceive(CG_CmdPacket packet)
+        {
+            byte[] data = new byte[packet.m_nLen - packet.m_nReadOffset];
+            Array.Copy(packet.GetData(), packet.m_nReadOffset, data, 0, data.Length);
+            CG_CmdPacket copy = new CG_CmdPacket();
+            copy.BeginRead(data, data.Length);
+            m_got.Add(copy);
+        }
+
+        public void Send(params object[] fields)
+        {
+            CG_CmdPacket p = new CG_CmdPacket();
+            p.BeginWrite();
+            foreach (object f in fields)
+            {
+                if (f is short s) p.WriteShort(s);
+                else if (f is sbyte b) p.WriteByte(b);
+                else if (f is int i) p.WriteInt(i);
+                else p.WriteString((string)f);
+            }
+            SendPacket(p);
+        }
+    }
+
+    public void Dispose()
+    {
+        m_server.Dispose();
+    }
+
+    // The next packet of the command that B gets, its read position after the command id.
+    CG_CmdPacket Get(Raw raw, short cmd, Func<CG_CmdPacket, bool> also = null)
+    {
+        CG_CmdPacket found = null;
+        NetworkTests.Pump(m_world, () =>
+        {
+            raw.Process();
+            found = raw.m_got.Find(p => { p.m_nReadOffset = 0; return p.ReadShort() == cmd && (also == null || also(p)); });
+            raw.m_got.Remove(found);
+            return found != null;
+        });
+        return found;
+    }
+
+    void Start()
+    {
+        m_server.Start();
+        m_world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+        m_world.UserName = "alice";
+        m_world.UserPwd = "PASSWORD";
+        m_world.ServerIp = "127.0.0.1";
+        Assert.True(m_world.ConnectLoginServer("127.0.0.1", m_server.LoginPort));
+        NetworkTests.Pump(m_world, () => m_world.MapNet.NewPwd != 0);
+        CGameWorld.GetGameHandler().CreateRole("Alice01", 0, 0);
+        NetworkTests.Pump(m_world, () => CGameWorld.MainRole().GetName() == "Alice01");
+
+        m_bLogin = new Raw();
+        m_bLogin.Connect("127.0.0.1", m_server.LoginPort);
+        NetworkTests.Pump(m_world, () => { m_bLogin.Process(); return m_bLogin.GetState() == ENetState.NET_STATE_CONNECTED; });
+        m_bLogin.Send((short)1001, "bob", "pw", (sbyte)0, (sbyte)0);
+        CG_CmdPacket login = Get(m_bLogin, 1001);
+        login.ReadSByte();
+        int token = login.ReadInt();
+        m_bLogin.Send((short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.REG_USER, (sbyte)0, "Bob01", (sbyte)1, (sbyte)0, (sbyte)0);
+        Get(m_bLogin, 1100);
+        m_bLogin.Send((short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.CHECK_SELECT_USER, (sbyte)0);
+        CG_CmdPacket hand = Get(m_bLogin, 1001);
+        hand.ReadSByte();
+        hand.ReadString();
+        short mapPort = hand.ReadShort();
+        m_bId = hand.ReadInt();
+        m_bMap = new Raw();
+        m_bMap.Connect("127.0.0.1", mapPort);
+        NetworkTests.Pump(m_world, () => { m_bMap.Process(); return m_bMap.GetState() == ENetState.NET_STATE_CONNECTED; });
+        m_bMap.Send((short)1001, m_bId, "bob", token, 0, "Bob01");
+        Get(m_bMap, CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_LOGIN_INIT);
+    }
+
+    [Fact]
+    public void FriendAddedOnBothSidesAndChatRelayedByChannel()
+    {
+        Start();
+        IcSocialityData friends = CGameWorld.GetSocialityData();
+        // A asks for a name nobody has: B gets nothing. Then for B, who agrees.
+        friends.SendQingQiuAdd("Nobody01", string.Empty);
+        friends.SendQingQiuAdd("Bob01", string.Empty);
+        CG_CmdPacket asked = Get(m_bLogin, 1104, p => p.ReadSByte() == 5);
+        int aId = asked.ReadInt();
+        Assert.Equal("Alice01", asked.ReadString());
+        m_bLogin.Send((short)1090, (sbyte)7, aId);
+        CG_CmdPacket added = Get(m_bLogin, 1104, p => p.ReadSByte() == 7);
+        Assert.Equal(aId, added.ReadInt());
+        NetworkTests.Pump(m_world, () => friends.FindFriendByName("Bob01") != null);
+
+        // B's world line reaches A's chat; A's whisper reaches B.
+        m_bMap.Send((short)999, (sbyte)EMChatChannel.C_Channel_World, "hello all", (sbyte)0, string.Empty);
+        NetworkTests.Pump(m_world, () => CGameWorld.GetUIManager().GetChatUIData().GetChatList().Exists(l => l.m_sender == "Bob01" && l.m_msg == "hello all"));
+        CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_Whisper, "psst", "Bob01");
+        CG_CmdPacket whisper = Get(m_bLogin, 999, p => p.ReadSByte() == (sbyte)EMChatChannel.C_Channel_Whisper);
+        Assert.Equal("Alice01", whisper.ReadString());
+    }
+}

@@ -7,6 +7,42 @@ namespace GameServer
     public partial class Role
     {
         public readonly List<Role> m_friends = new List<Role>();
+        public Guild m_guild;
+        public sbyte m_guildRank;
+        /// <summary>
+        /// The role's contribution to its guild.
+        /// </summary>
+        public int m_guildContribution;
+    }
+
+    /// <summary>
+    /// A guild: its name, motto, notice (its post), flag, level and experience, members and the
+    /// roles that asked to join.
+    /// </summary>
+    public class Guild
+    {
+        /// <summary>
+        /// The ranks of power.txt's rows: a member is 0, the leader 3.
+        /// </summary>
+        public const sbyte Member = 0;
+        public const sbyte Leader = 3;
+
+        public int m_id;
+        public string m_name;
+        public string m_motto;
+        public string m_notice = string.Empty;
+        public sbyte m_flag;
+        public int m_level = 1;
+        public int m_exp;
+        public Role m_leader;
+        public readonly List<Role> m_members = new List<Role>();
+        public readonly List<Role> m_applicants = new List<Role>();
+
+        // IcGuildDataManage.GetMAXMemberCount: 21 at level 1, one more a level up to 20, two after.
+        public int MaxMembers
+        {
+            get { return m_level <= 20 ? 20 + m_level : 40 + (m_level - 21) * 2; }
+        }
     }
 
     /// <summary>
@@ -19,12 +55,17 @@ namespace GameServer
         private const short CmdFriendRet = 1104;    // net_l2c_friend_command
         private const short CmdChat = CmdDefine.c2r_chat;
         private const short Online = 1;
+        private const short CmdGuild = (short)ClientMsgType.Cmd_Guild;          // 1091, answered on 1103
+        private const short CmdGuildCreate = (short)ClientMsgType.Cmd_GuildCreate;
+        private const short CmdGuildRet = 1103;     // net_l2c_guild_command, and net_r2c_guild_command on the map connection
 
         private static readonly Dictionary<World, SocialPart> s_parts = new Dictionary<World, SocialPart>();
 
         private readonly Dictionary<Account, Session> m_logins = new Dictionary<Account, Session>();
         private readonly Dictionary<Account, Role> m_playing = new Dictionary<Account, Role>();
         private readonly List<Role> m_roles = new List<Role>();
+        private readonly Dictionary<Role, Session> m_maps = new Dictionary<Role, Session>();
+        private readonly List<Guild> m_guilds = new List<Guild>();
 
         public static void Register(Parts parts)
         {
@@ -36,6 +77,8 @@ namespace GameServer
             parts.OnMapLogin(social.MapLogin);
             parts.OnLogin(CmdFriend, social.Friend);
             parts.OnMap(CmdChat, social.Chat);
+            parts.OnLogin(CmdGuild, social.GuildRequest);
+            parts.OnMap(CmdGuildCreate, social.GuildCreate);
         }
 
         /// <summary>
@@ -52,6 +95,7 @@ namespace GameServer
         private void MapLogin(Session session, Role role)
         {
             m_playing[role.m_owner] = role;
+            m_maps[role] = session;
             if (!m_roles.Contains(role))
             {
                 m_roles.Add(role);
@@ -67,6 +111,10 @@ namespace GameServer
                 WriteFriend(p, friend);
             }
             Push(role, p);
+            if (role.m_guild != null)
+            {
+                SendGuildId(role);
+            }
         }
 
         // 1090: the sub-code, then its fields (IcSocialityData, IcSocialityPanelManage).
@@ -240,6 +288,328 @@ namespace GameServer
             return true;
         }
 
+        // 1091 on the login connection (IcGuildDataManage): the sub-code, then its fields.
+        private bool GuildRequest(Session session, CG_CmdPacket packet)
+        {
+            Role me = Playing(session);
+            if (me == null)
+            {
+                return false;
+            }
+            Guild guild = me.m_guild;
+            ClientGuildCmdType sub = (ClientGuildCmdType)packet.ReadSByte();
+            switch (sub)
+            {
+                case ClientGuildCmdType.GuildCmdType_DetermineNameReq:
+                    {
+                        packet.ReadInt();
+                        string name = packet.ReadString();
+                        if (guild != null)
+                        {
+                            session.Send(GuildPacket(eStaticL2CGuild.eR2C_ALREADY_HAS_GUILD));
+                            return true;
+                        }
+                        // eL2C_CreateGuildRet: 0 when the name is taken.
+                        CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_CreateGuildRet);
+                        p.WriteByte((sbyte)(string.IsNullOrEmpty(name) || FindGuild(name) != null ? 0 : 1));
+                        session.Send(p);
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_SearchGuild:
+                    {
+                        int begin = packet.ReadShort();
+                        int count = packet.ReadSByte();
+                        string key = packet.ReadString();
+                        List<Guild> found = m_guilds.FindAll(g => string.IsNullOrEmpty(key) || g.m_name.Contains(key));
+                        found = found.GetRange(Math.Min(begin, found.Count), Math.Max(0, Math.Min(count, found.Count - begin)));
+                        // ReadAllGuildList: the count, then each guild (stGuildData.ReadInfo).
+                        CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_SearchResultRet);
+                        p.WriteShort((short)found.Count);
+                        foreach (Guild g in found)
+                        {
+                            p.WriteInt(g.m_id);
+                            p.WriteString(g.m_name);
+                            p.WriteByte((byte)g.m_level);
+                            p.WriteShort((short)g.m_members.Count);
+                            p.WriteShort((short)g.MaxMembers);
+                            p.WriteString(g.m_leader.m_name);
+                            p.WriteString(g.m_motto);
+                            p.WriteByte(g.m_flag);
+                            p.WriteByte((sbyte)(g.m_applicants.Contains(me) ? 1 : 0));
+                        }
+                        session.Send(p);
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_AddMe_Request:
+                    {
+                        Guild asked = m_guilds.Find(g => g.m_id == packet.ReadInt());
+                        if (guild != null)
+                        {
+                            session.Send(GuildPacket(eStaticL2CGuild.eR2C_ALREADY_HAS_GUILD));
+                        }
+                        else if (asked == null || asked.m_members.Count >= asked.MaxMembers)
+                        {
+                            session.Send(GuildPacket(eStaticL2CGuild.eR2C_NOTICE_NEW_REQUIST_FAIL));
+                        }
+                        else if (!asked.m_applicants.Contains(me))
+                        {
+                            asked.m_applicants.Add(me);
+                            Push(asked.m_leader, GuildPacket(eStaticL2CGuild.eR2C_NOTICE_NEW_REQUIST));
+                        }
+                    }
+                    return true;
+            }
+            if (guild == null)
+            {
+                return false;
+            }
+            switch (sub)
+            {
+                case ClientGuildCmdType.GuildCmdType_Request_MyGuildInfo:
+                    {
+                        // stMyGuildData.ReadInfo.
+                        CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_MyGuildRet);
+                        p.WriteInt(guild.m_level);
+                        p.WriteInt(0);                  // score
+                        p.WriteInt(guild.m_exp);
+                        p.WriteInt(0);
+                        p.WriteShort((short)guild.m_members.Count);
+                        p.WriteString(guild.m_motto);
+                        p.WriteString(guild.m_notice);
+                        p.WriteString(guild.m_leader.m_name);
+                        p.WriteShort((short)guild.MaxMembers);
+                        p.WriteShort((short)(m_guilds.IndexOf(guild) + 1));
+                        int all = 0;
+                        guild.m_members.ForEach(r => all += r.m_guildContribution);
+                        p.WriteInt(all);
+                        p.WriteByte(me.m_guildRank);
+                        p.WriteInt(0);                  // worship money
+                        session.Send(p);
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_Request_MemberList:
+                    {
+                        sbyte type = packet.ReadSByte();
+                        int count = packet.ReadShort();
+                        int start = packet.ReadShort();
+                        // ReadAllGuildMemberList: type, page, pages, worship money, then each member
+                        // (stGuildMemberData.ReadInfo), ended by a type of -1.
+                        CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_RetMemberList);
+                        p.WriteByte(type);
+                        p.WriteByte((sbyte)0);
+                        p.WriteShort(1);
+                        p.WriteInt(0);
+                        for (int i = start; i < guild.m_members.Count && i < start + count; i++)
+                        {
+                            Role member = guild.m_members[i];
+                            p.WriteShort(0);
+                            p.WriteInt(member.m_dataId);
+                            p.WriteByte((sbyte)(IsOnline(member) ? Online : 0));
+                            p.WriteShort(member.m_level);
+                            p.WriteString(member.m_name);
+                            p.WriteByte(member.m_guildRank);
+                            if (member.m_guildRank > 0)
+                            {
+                                p.WriteString(guild.m_name);
+                                p.WriteInt(guild.m_members.Count);
+                            }
+                            p.WriteInt(member.m_guildContribution);
+                            p.WriteInt(0);
+                        }
+                        p.WriteShort(-1);
+                        session.Send(p);
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_ApplyList:
+                    {
+                        int start = packet.ReadShort();
+                        int count = packet.ReadShort();
+                        // ReadRequistList: each applicant (stGuildRequestData), ended by an id of 0.
+                        CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_RequestListRet);
+                        for (int i = start; i < guild.m_applicants.Count && i < start + count; i++)
+                        {
+                            Role applicant = guild.m_applicants[i];
+                            p.WriteInt(applicant.m_dataId);
+                            p.WriteShort(applicant.m_typeId);
+                            p.WriteShort(applicant.m_level);
+                            p.WriteString(applicant.m_name);
+                        }
+                        p.WriteInt(0);
+                        session.Send(p);
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_AddMe_ALLOW:
+                case ClientGuildCmdType.GuildCmdType_AddMe_Refuse:
+                    {
+                        Role applicant = FindRole(packet.ReadInt());
+                        if (me.m_guildRank != Guild.Leader || applicant == null || !guild.m_applicants.Remove(applicant))
+                        {
+                            return true;
+                        }
+                        bool allow = sub == ClientGuildCmdType.GuildCmdType_AddMe_ALLOW;
+                        if (allow && (applicant.m_guild != null || guild.m_members.Count >= guild.MaxMembers))
+                        {
+                            session.Send(GuildPacket(eStaticL2CGuild.eR2C_NOTICE_NEW_REQUIST_FAIL));
+                            return true;
+                        }
+                        CG_CmdPacket p = GuildPacket(allow ? eStaticL2CGuild.eL2C_AddRet : eStaticL2CGuild.eL2C_JujueRet);
+                        p.WriteInt(applicant.m_dataId);
+                        session.Send(p);
+                        if (allow)
+                        {
+                            Join(guild, applicant, Guild.Member);
+                        }
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_Quit_Guild:
+                case ClientGuildCmdType.GuildCmdType_Kick:
+                    {
+                        Role gone = sub == ClientGuildCmdType.GuildCmdType_Kick ? FindRole(packet.ReadInt()) : me;
+                        if (gone == null || gone.m_guild != guild || (gone != me && me.m_guildRank != Guild.Leader)
+                            || (gone == guild.m_leader && guild.m_members.Count > 1))
+                        {
+                            return true;
+                        }
+                        // eL2C_KickBack to the one who left, eL2C_ForceOutRet to all when kicked.
+                        CG_CmdPacket p = GuildPacket(gone == me ? eStaticL2CGuild.eL2C_KickBack : eStaticL2CGuild.eL2C_ForceOutRet);
+                        p.WriteInt(gone.m_dataId);
+                        if (gone != me)
+                        {
+                            p.WriteString(gone.m_name);
+                            guild.m_members.ForEach(r => Push(r, p));
+                        }
+                        else
+                        {
+                            session.Send(p);
+                        }
+                        guild.m_members.Remove(gone);
+                        gone.m_guild = null;
+                        gone.m_guildRank = Guild.Member;
+                        SendGuildId(gone);
+                        if (guild.m_members.Count == 0)
+                        {
+                            m_guilds.Remove(guild);
+                        }
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_ChangeGong:
+                case ClientGuildCmdType.GuildCmdType_Change_Guild_Xuanyan:
+                    {
+                        string text = packet.ReadString();
+                        bool notice = sub == ClientGuildCmdType.GuildCmdType_ChangeGong;
+                        CG_CmdPacket p = GuildPacket(notice ? eStaticL2CGuild.eL2C_UpdateGonggao : eStaticL2CGuild.eL2C_XuanyanRet);
+                        if (me.m_guildRank != Guild.Leader)
+                        {
+                            if (!notice)
+                            {
+                                p.WriteByte((sbyte)0);
+                                session.Send(p);
+                            }
+                            return true;
+                        }
+                        if (notice)
+                        {
+                            guild.m_notice = text;
+                            p.WriteInt(me.m_dataId);
+                            p.WriteString(text);
+                            guild.m_members.ForEach(r => Push(r, p));
+                        }
+                        else
+                        {
+                            guild.m_motto = text;
+                            p.WriteByte((sbyte)1);
+                            session.Send(p);
+                        }
+                    }
+                    return true;
+            }
+            return false;
+        }
+
+        // 1127 on the map connection, IcGuildDataManage.CreateGuild: name, motto, flag.
+        private bool GuildCreate(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)ClientGuildCreateCmdType.GuildCreateCmdType_Req)
+            {
+                return false;
+            }
+            Role me = session.m_role;
+            string name = packet.ReadString();
+            string motto = packet.ReadString();
+            sbyte flag = packet.ReadSByte();
+            if (me.m_guild != null)
+            {
+                Push(me, GuildPacket(eStaticL2CGuild.eR2C_ALREADY_HAS_GUILD));
+                return true;
+            }
+            if (string.IsNullOrEmpty(name) || FindGuild(name) != null)
+            {
+                CG_CmdPacket refused = GuildPacket(eStaticL2CGuild.eL2C_CreateGuildRet);
+                refused.WriteByte((sbyte)0);
+                Push(me, refused);
+                return true;
+            }
+            Guild guild = new Guild { m_id = m_guilds.Count == 0 ? 1 : m_guilds[m_guilds.Count - 1].m_id + 1, m_name = name, m_motto = motto, m_flag = flag, m_leader = me };
+            m_guilds.Add(guild);
+            Join(guild, me, Guild.Leader);
+            // eL2C_GuildListRet ends the creation's wait and opens myguildpanel.
+            Push(me, GuildPacket(eStaticL2CGuild.eL2C_GuildListRet));
+            return true;
+        }
+
+        private void Join(Guild guild, Role role, sbyte rank)
+        {
+            foreach (Guild other in m_guilds)
+            {
+                other.m_applicants.Remove(role);
+            }
+            guild.m_members.Add(role);
+            role.m_guild = guild;
+            role.m_guildRank = rank;
+            role.m_guildContribution = 0;
+            SendGuildId(role);
+            // eL2C_TeshuTongZhi: the guild, the one who joined.
+            CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_TeshuTongZhi);
+            p.WriteString(guild.m_name);
+            p.WriteInt(role.m_dataId);
+            p.WriteString(role.m_name);
+            guild.m_members.ForEach(r => Push(r, p));
+        }
+
+        // eR2C_UpdateGuildId on the map connection: the role, its guild and rank, and above the
+        // lowest rank the guild's name and flag.
+        private void SendGuildId(Role role)
+        {
+            Session map;
+            if (!m_maps.TryGetValue(role, out map))
+            {
+                return;
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdGuildRet);
+            p.WriteByte((sbyte)eStaticR2CGuild.eR2C_UpdateGuildId);
+            p.WriteInt(role.m_dataId);
+            p.WriteInt(role.m_guild != null ? role.m_guild.m_id : 0);
+            p.WriteByte(role.m_guildRank);
+            if (role.m_guildRank > 0)
+            {
+                p.WriteString(role.m_guild.m_name);
+                p.WriteByte(role.m_guild.m_flag);
+            }
+            Send(map, p);
+        }
+
+        private static CG_CmdPacket GuildPacket(eStaticL2CGuild sub)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdGuildRet);
+            p.WriteByte((sbyte)sub);
+            return p;
+        }
+
+        private Guild FindGuild(string name)
+        {
+            return m_guilds.Find(g => g.m_name == name);
+        }
+
         // IcFriendData.ReadCmd: id, type, line, level, power, name, guild name, state.
         private void WriteFriend(CG_CmdPacket p, Role role)
         {
@@ -249,7 +619,7 @@ namespace GameServer
             p.WriteShort(role.m_level);
             p.WriteInt(0);
             p.WriteString(role.m_name);
-            p.WriteString(string.Empty);
+            p.WriteString(role.m_guild != null ? role.m_guild.m_name : string.Empty);
             p.WriteShort(0);
         }
 
@@ -297,13 +667,22 @@ namespace GameServer
             {
                 return;
             }
+            if (!Send(login, p))
+            {
+                m_logins.Remove(role.m_owner);
+            }
+        }
+
+        private static bool Send(Session session, CG_CmdPacket p)
+        {
             try
             {
-                login.Send(p);
+                session.Send(p);
+                return true;
             }
             catch (Exception e) when (e is System.Net.Sockets.SocketException || e is ObjectDisposedException)
             {
-                m_logins.Remove(role.m_owner);
+                return false;
             }
         }
     }

@@ -118,4 +118,31 @@ public class SocialServerTests : IDisposable
         CG_CmdPacket whisper = Get(m_bLogin, 999, p => p.ReadSByte() == (sbyte)EMChatChannel.C_Channel_Whisper);
         Assert.Equal("Alice01", whisper.ReadString());
     }
+
+    [Fact]
+    public void GuildCreatedRefusesItsNameAndTakesAMemberTheLeaderAllows()
+    {
+        Start();
+        // A: the name checked, then created from the info kept for it.
+        stGuildCreateInfo info = stGuildCreateInfo.Default;
+        info.strName = "Knights";
+        CGameWorld.GetUIDataManager().GuildCreateInfo = info;
+        IcGuildDataManage guilds = CGameWorld.GetGuildDataManage();
+        Assert.True(guilds.Load());
+        guilds.CheckGuildName(CGameWorld.MainRole().m_iDataId, "Knights");
+        NetworkTests.Pump(m_world, () => CGameWorld.MainRole().m_iGuildId > 0);
+
+        m_bLogin.Send((short)1091, (sbyte)ClientGuildCmdType.GuildCmdType_DetermineNameReq, m_bId, "Knights");
+        Assert.Equal(0, Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_CreateGuildRet).ReadSByte());
+
+        // B asks to join; A allows from the request list.
+        m_bLogin.Send((short)1091, (sbyte)ClientGuildCmdType.GuildCmdType_AddMe_Request, CGameWorld.MainRole().m_iGuildId);
+        NetworkTests.Pump(m_world, () => CGameWorld.GetUIDataManager().IsHasGuildRequestMsg);
+        guilds.LookRequestList();
+        NetworkTests.Pump(m_world, () => guilds.GetGuildRequestList().Count == 1);
+        guilds.RequestAllowAddGuild(guilds.GetGuildRequestList()[0]);
+        Get(m_bMap, 1103, p => p.ReadSByte() == (sbyte)eStaticR2CGuild.eR2C_UpdateGuildId);
+        guilds.LookAllMember();
+        NetworkTests.Pump(m_world, () => guilds.GetGuildMemberList().Count == 2);
+    }
 }

@@ -13,6 +13,22 @@ namespace GameServer
         /// The role's contribution to its guild.
         /// </summary>
         public int m_guildContribution;
+        public Team m_team;
+    }
+
+    /// <summary>
+    /// A friend team for a boss (IcTeamManager's CBigBossFriend): three slots, the maker in the first.
+    /// </summary>
+    public class Team
+    {
+        public int m_id;
+        public short m_bossId;
+        public readonly Role[] m_slots = new Role[3];
+
+        public IEnumerable<Role> Members
+        {
+            get { return Array.FindAll(m_slots, r => r != null); }
+        }
     }
 
     /// <summary>
@@ -57,6 +73,14 @@ namespace GameServer
         private const short Online = 1;
         private const short CmdGuild = (short)ClientMsgType.Cmd_Guild;          // 1091, answered on 1103
         private const short CmdGuildCreate = (short)ClientMsgType.Cmd_GuildCreate;
+        private const short CmdEven = 2004;         // net_l2c_even
+        private const short CmdLook = 1030;         // IcSocialityPanelManage.ClickInfoLook, sub 90
+        private const sbyte LookSub = 90;
+        private const int EquipParts = 9;           // EEquipPart.EEP_Max
+        // IcRankingPanelManage's kinds.
+        private const int RankLevel = 0;
+        private const int RankPvp = 2;
+        private const int RankShown = 10;
         private const short CmdGuildRet = 1103;     // net_l2c_guild_command, and net_r2c_guild_command on the map connection
 
         private static readonly Dictionary<World, SocialPart> s_parts = new Dictionary<World, SocialPart>();
@@ -66,6 +90,7 @@ namespace GameServer
         private readonly List<Role> m_roles = new List<Role>();
         private readonly Dictionary<Role, Session> m_maps = new Dictionary<Role, Session>();
         private readonly List<Guild> m_guilds = new List<Guild>();
+        private int m_lastTeamId;
 
         public static void Register(Parts parts)
         {
@@ -76,6 +101,10 @@ namespace GameServer
             }
             parts.OnMapLogin(social.MapLogin);
             parts.OnLogin(CmdFriend, social.Friend);
+            parts.OnLogin(CmdFriend, social.TeamRequest);
+            parts.OnMap(CmdFriend, social.TeamInvite);
+            parts.OnLogin(CmdDefine.c2l_rank, social.Rank);
+            parts.OnMap(CmdLook, social.Look);
             parts.OnMap(CmdChat, social.Chat);
             parts.OnLogin(CmdGuild, social.GuildRequest);
             parts.OnMap(CmdGuildCreate, social.GuildCreate);
@@ -257,6 +286,20 @@ namespace GameServer
                 case EMChatChannel.C_Channel_World:
                     to.AddRange(m_roles);
                     break;
+                case EMChatChannel.C_Channel_Team:
+                    if (me.m_team == null)
+                    {
+                        return true;
+                    }
+                    to.AddRange(me.m_team.Members);
+                    break;
+                case EMChatChannel.C_Channel_Guild:
+                    if (me.m_guild == null)
+                    {
+                        return true;
+                    }
+                    to.AddRange(me.m_guild.m_members);
+                    break;
                 case EMChatChannel.C_Channel_Whisper:
                     {
                         Role whispered = FindRole(target);
@@ -285,6 +328,250 @@ namespace GameServer
             {
                 Push(role, p);
             }
+            return true;
+        }
+
+        // 1090 on the login connection, IcTeamManager's friend team: made for a boss, an invite
+        // agreed or refused, left.
+        private bool TeamRequest(Session session, CG_CmdPacket packet)
+        {
+            Role me = Playing(session);
+            if (me == null)
+            {
+                return false;
+            }
+            switch ((EToServerMsg)packet.ReadSByte())
+            {
+                case EToServerMsg.EToServerMsg_CreateFriendBigBoss:
+                    {
+                        short bossId = packet.ReadShort();
+                        // CreateBigBossFriend: the result, the boss, the team, its maker.
+                        CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eL2C_CREATE_BIGBOSS_FRIEND);
+                        if (me.m_team != null)
+                        {
+                            p.WriteByte((sbyte)EToClientMsg.Msg_Err_IsBaoMing);
+                            session.Send(p);
+                            return true;
+                        }
+                        Team team = new Team { m_id = ++m_lastTeamId, m_bossId = bossId };
+                        team.m_slots[0] = me;
+                        me.m_team = team;
+                        p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                        p.WriteShort(bossId);
+                        p.WriteInt(team.m_id);
+                        WriteTeamPlayer(p, me);
+                        session.Send(p);
+                    }
+                    return true;
+                case EToServerMsg.EToServerMsg_AgreeAddFriendToBigBoss:
+                    {
+                        Role friend = FindRole(packet.ReadInt());
+                        int teamId = packet.ReadInt();
+                        Team team = friend != null ? friend.m_team : null;
+                        int slot = team != null && team.m_id == teamId ? Array.IndexOf(team.m_slots, null) : -1;
+                        // ReadAllFriendBigBoss: the result, the boss, the joiner, the maker, the three slots.
+                        CG_CmdPacket p = Sub(59);
+                        if (me.m_team != null || slot < 0)
+                        {
+                            p.WriteByte((sbyte)(me.m_team != null ? EToClientMsg.Msg_Err_IsBaoMing : EToClientMsg.Msg_Err_NoObject));
+                            session.Send(p);
+                            return true;
+                        }
+                        CG_CmdPacket added = EvenPacket(eStaticL2CTeam.eL2C_P_BIGBOSS_ADD_RET);
+                        added.WriteByte((sbyte)slot);
+                        WriteTeamPlayer(added, me);
+                        foreach (Role member in team.Members)
+                        {
+                            Push(member, added);
+                        }
+                        team.m_slots[slot] = me;
+                        me.m_team = team;
+                        p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                        p.WriteShort(team.m_bossId);
+                        p.WriteInt(me.m_dataId);
+                        p.WriteInt(team.m_slots[0].m_dataId);
+                        foreach (Role member in team.m_slots)
+                        {
+                            if (member == null)
+                            {
+                                p.WriteInt(0);
+                                continue;
+                            }
+                            WriteTeamPlayer(p, member);
+                        }
+                        session.Send(p);
+                    }
+                    return true;
+                case EToServerMsg.EToServerMsg_RefuseAddFriendToBigBoss:
+                    {
+                        int teamId = packet.ReadInt();
+                        Role maker = m_roles.Find(r => r.m_team != null && r.m_team.m_id == teamId && r.m_team.m_slots[0] == r);
+                        if (maker != null)
+                        {
+                            CG_CmdPacket p = Sub(60);
+                            p.WriteInt(me.m_dataId);
+                            Push(maker, p);
+                        }
+                    }
+                    return true;
+                case EToServerMsg.EToServerMsg_RemoveBigBoss:
+                    {
+                        Team team = me.m_team;
+                        if (team == null)
+                        {
+                            return true;
+                        }
+                        // ReadPlayerRemoveForBigBoss: 0, the one who left, to all in the team.
+                        CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eL2C_P_BIGBOSS_REMOVE_RET);
+                        p.WriteByte((sbyte)0);
+                        p.WriteInt(me.m_dataId);
+                        foreach (Role member in team.Members)
+                        {
+                            Push(member, p);
+                        }
+                        team.m_slots[Array.IndexOf(team.m_slots, me)] = null;
+                        me.m_team = null;
+                    }
+                    return true;
+            }
+            return false;
+        }
+
+        // 1090 on the map connection, SendInviteFriendAddBigBoss: the friend, the team, the boss.
+        // The friend gets ReadInviteMsg (1104 sub 58) when the asker's team is that team.
+        private bool TeamInvite(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)EToServerMsg.EToServerMsg_AddFriendToBigBoss)
+            {
+                return false;
+            }
+            Role me = session.m_role;
+            Role friend = FindRole(packet.ReadInt());
+            int teamId = packet.ReadInt();
+            short bossId = packet.ReadShort();
+            CG_CmdPacket p = Sub(58);
+            if (friend == null || !me.m_friends.Contains(friend) || me.m_team == null || me.m_team.m_id != teamId)
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_NoFriend);
+                Push(me, p);
+                return true;
+            }
+            if (!IsOnline(friend))
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_FriendOffLine);
+                Push(me, p);
+                return true;
+            }
+            p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+            p.WriteInt(me.m_dataId);
+            p.WriteInt(teamId);
+            p.WriteShort(bossId);
+            Push(friend, p);
+            return true;
+        }
+
+        // CBigBossPlayer.ReadBigBossPlayer: id, type, level, power, name.
+        private static void WriteTeamPlayer(CG_CmdPacket p, Role role)
+        {
+            p.WriteInt(role.m_dataId);
+            p.WriteShort(role.m_typeId);
+            p.WriteShort(role.m_level);
+            p.WriteInt(0);
+            p.WriteString(role.m_name);
+        }
+
+        private static CG_CmdPacket EvenPacket(eStaticL2CTeam sub)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdEven);
+            p.WriteByte((sbyte)sub);
+            return p;
+        }
+
+        // 1104 on the login connection, CGameWorld.LookPaiHang: the kind. eRetPaiHang: the kind, my
+        // place, then the roles in the kind's order (level ranks by level; the other kinds rank by
+        // values a stand-in role does not gain, so they keep the roles' order).
+        private bool Rank(Session session, CG_CmdPacket packet)
+        {
+            Role me = Playing(session);
+            if (me == null)
+            {
+                return false;
+            }
+            sbyte kind = packet.ReadSByte();
+            List<Role> ranked = new List<Role>(m_roles);
+            if (kind == RankLevel)
+            {
+                // A stable sort: of two roles of one level, the earlier keeps its place.
+                ranked = new List<Role>(System.Linq.Enumerable.OrderByDescending(ranked, r => r.m_level));
+            }
+            CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eRetPaiHang);
+            p.WriteByte(kind);
+            p.WriteInt(ranked.IndexOf(me) + 1);
+            int count = Math.Min(ranked.Count, RankShown);
+            p.WriteShort((short)count);
+            for (int i = 0; i < count; i++)
+            {
+                Role role = ranked[i];
+                string guild = role.m_guild != null ? role.m_guild.m_name : string.Empty;
+                if (kind == RankPvp)
+                {
+                    // CRankData.ReadPvpInfo: type, name, level, power, wins, guild.
+                    p.WriteShort(role.m_typeId);
+                    p.WriteString(role.m_name);
+                    p.WriteShort(role.m_level);
+                    p.WriteInt(0);
+                    p.WriteInt(0);
+                    p.WriteString(guild);
+                    continue;
+                }
+                // CRankData.ReadInfo: type, level, exp, power, trial, temple, name, guild.
+                p.WriteShort(role.m_typeId);
+                p.WriteShort(role.m_level);
+                p.WriteInt(0);
+                p.WriteInt(0);
+                p.WriteInt(0);
+                p.WriteInt(0);
+                p.WriteString(role.m_name);
+                p.WriteString(guild);
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // 1030 sub 90 on the map connection: the role looked at. eR2C_LOOK_PlAYER on the map
+        // connection (IcLookPlayerData.LoadData): its id, then three bodies, of which a stand-in
+        // role has its own (CBaseCreature.ReadLookItem: name, level, hit points, defence, attack,
+        // quality, star, power, and nine empty equipment parts).
+        private bool Look(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != LookSub)
+            {
+                return false;
+            }
+            Role looked = FindRole(packet.ReadInt());
+            if (looked == null)
+            {
+                return true;
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_LOOK_PlAYER);
+            p.WriteInt(looked.m_dataId);
+            p.WriteShort(looked.m_typeId);
+            p.WriteString(looked.m_name);
+            p.WriteByte((sbyte)looked.m_level);
+            p.WriteInt(looked.m_hp);
+            p.WriteInt(0);
+            p.WriteInt(0);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)1);
+            p.WriteInt(0);
+            for (int i = 0; i < EquipParts; i++)
+            {
+                p.WriteShort(0);
+            }
+            p.WriteShort(0);
+            p.WriteShort(0);
+            session.Send(p);
             return true;
         }
 

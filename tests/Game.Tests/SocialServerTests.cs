@@ -145,4 +145,24 @@ public class SocialServerTests : IDisposable
         guilds.LookAllMember();
         NetworkTests.Pump(m_world, () => guilds.GetGuildMemberList().Count == 2);
     }
+
+    [Fact]
+    public void RankingListsBothRolesAndLookSendsTheLookedAtRole()
+    {
+        Start();
+        m_bLogin.Send(CmdDefine.c2l_rank, (sbyte)IcRankingPanelManage.PAIHANG_LVL);
+        CG_CmdPacket rank = Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eRetPaiHang);
+        rank.ReadSByte();
+        Assert.Equal(2, rank.ReadInt());
+        Assert.Equal(2, rank.ReadShort());
+        List<CRankData> ranked = new List<CRankData> { new CRankData(), new CRankData() };
+        ranked.ForEach(r => r.ReadInfo(rank));
+        Assert.Equal(new[] { "Alice01", "Bob01" }, ranked.ConvertAll(r => r.m_szName));
+
+        m_bMap.Send((short)1030, (sbyte)90, CGameWorld.MainRole().m_iDataId);
+        CG_CmdPacket look = Get(m_bMap, CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_LOOK_PlAYER);
+        Assert.Equal(CGameWorld.MainRole().m_iDataId, look.ReadInt());
+        Assert.Equal(CGameWorld.MainRole().GetTypeId(), look.ReadShort());
+        Assert.Equal("Alice01", look.ReadString());
+    }
 }

@@ -308,6 +308,7 @@ public class CGameWorld : MonoBehaviour
 		managers.AddComponent<IcAudioSystem>();
 		managers.AddComponent<IcCmdParser>();
 		managers.AddComponent<PlatformScript>();
+		managers.AddComponent<YunvaIM.YvImDelegate>();
 
 		Spawn("scene/loginshow", "LoginShow", transform).AddComponent<IcLoginShow>();
 		Spawn("scene/worldmap", "WorldMap", transform).AddComponent<IcWorldMap>();

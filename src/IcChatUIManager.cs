@@ -6,7 +6,7 @@ using UnityEngine;
 public class IcChatUIManager : MonoBehaviour
 {
 	[SerializeField]
-	UIInput m_input;
+	IcInput m_input;                                //IcInsertFaceSymbol 往这里插入表情
 	[SerializeField]
 	GameObject m_sendButton;
 	[SerializeField]
@@ -21,6 +21,8 @@ public class IcChatUIManager : MonoBehaviour
 	UILabel m_logText;
 	[SerializeField]
 	IcShowChatOperateUI m_operateUI;
+	[SerializeField]
+	RecordButton m_recordButton;                    //语音按钮
 
 	public GameObject faceButton;                   //表情按钮
 	public int CurrentChannel = (int)EMChatChannel.C_Channel_World;
@@ -53,6 +55,8 @@ public class IcChatUIManager : MonoBehaviour
 
 	void Start()
 	{
+		//语音SDK：只初始化一次，之后登录语音服务
+		YunvaIM.YvImDelegate.Get().Init(YunvaIM.YunvaAppState.appState);
 		ShowLog();
 	}
 
@@ -74,6 +78,13 @@ public class IcChatUIManager : MonoBehaviour
 
 	void Update()
 	{
+		//好友界面的私聊：窗口打开后才设置 gotoTarget 与 PrivateRoleName
+		if (IcCommonUIManager.Instance.gotoTarget == EMaterialDefault.EMD_ChatPrivate)
+		{
+			IcCommonUIManager.Instance.gotoTarget = EMaterialDefault.EMD_None;
+			targetName = CGameWorld.GetUIDataManager().PrivateRoleName;
+			ButtonWhispleEvent();
+		}
 		IcChatUIData data = CGameWorld.GetUIManager().GetChatUIData();
 		if (data.IsFinishSend)
 		{

@@ -123,7 +123,9 @@ public class IcUIManager : MonoBehaviour
 		{
 			m_oWindows.Remove(go);
 			go.SetActive(false);
-			Destroy(go);
+			// At once: ShowWindow removes and adds a window twice, and the removed copy's OnDestroy
+			// must not clear what the new copy registered in its Awake.
+			DestroyImmediate(go);
 		}
 	}
 

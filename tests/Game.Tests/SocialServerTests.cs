@@ -165,4 +165,23 @@ public class SocialServerTests : IDisposable
         Assert.Equal(CGameWorld.MainRole().GetTypeId(), look.ReadShort());
         Assert.Equal("Alice01", look.ReadString());
     }
+
+    [Fact]
+    public void ChatOpenedFromTheFriendPanelWhispersToTheFriend()
+    {
+        m_world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+        EngineLoop.Frame(0.05f);
+        IcCommonUIManager ui = IcCommonUIManager.Instance;
+        // A window opened stays registered for the server's replies.
+        ui.ShowWindow("socialitypanel", EWindowOpenType.EWT_None);
+        EngineLoop.Frame(0.05f);
+        Assert.NotNull(ui.SocialityPanelManage);
+        // As the friend panel's whisper: the chat shown, then its target set.
+        ui.ShowWindow("citychat", EWindowOpenType.EWT_None, false);
+        ui.gotoTarget = EMaterialDefault.EMD_ChatPrivate;
+        CGameWorld.GetUIDataManager().PrivateRoleName = "Bob01";
+        EngineLoop.Frame(0.05f);
+        Assert.Equal("Bob01", ui.ChatUIManage.targetName);
+        Assert.Equal((int)EMChatChannel.C_Channel_Whisper, ui.ChatUIManage.CurrentChannel);
+    }
 }

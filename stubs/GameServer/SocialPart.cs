@@ -7,6 +7,11 @@ namespace GameServer
     public partial class Role
     {
         public readonly List<Role> m_friends = new List<Role>();
+        /// <summary>
+        /// Friend notices (ReceFriendData's DoMsg) kept while the role is away, each a packet's
+        /// type and fields.
+        /// </summary>
+        public readonly List<CG_CmdPacket> m_friendMsgs = new List<CG_CmdPacket>();
         public Guild m_guild;
         public sbyte m_guildRank;
         /// <summary>
@@ -140,6 +145,30 @@ namespace GameServer
                 WriteFriend(p, friend);
             }
             Push(role, p);
+            // ReceFriendData case 6: the notices kept while away, each after its type.
+            if (role.m_friendMsgs.Count > 0)
+            {
+                CG_CmdPacket kept = Sub(6);
+                kept.WriteShort((short)role.m_friendMsgs.Count);
+                foreach (CG_CmdPacket msg in role.m_friendMsgs)
+                {
+                    kept.WriteByte((sbyte)msg.GetData()[2]);
+                    for (int i = 3; i < msg.m_nLen; i++)
+                    {
+                        kept.WriteByte(msg.GetData()[i]);
+                    }
+                }
+                role.m_friendMsgs.Clear();
+                Push(role, kept);
+            }
+            // FriendUpLine (case 1): the friends online see the role come online.
+            CG_CmdPacket line = Sub(1);
+            line.WriteInt(role.m_dataId);
+            line.WriteByte((sbyte)Online);
+            foreach (Role friend in role.m_friends)
+            {
+                Push(friend, line);
+            }
             if (role.m_guild != null)
             {
                 SendGuildId(role);
@@ -208,13 +237,12 @@ namespace GameServer
                             return true;
                         }
                         // DoMsg(5): the asker's id and name, the message, the time.
-                        CG_CmdPacket p = Parts.NewPacket(CmdFriendRet);
-                        p.WriteByte(sub);
+                        CG_CmdPacket p = Sub(sub);
                         p.WriteInt(me.m_dataId);
                         p.WriteString(me.m_name);
                         p.WriteString(info);
                         p.WriteInt(Now());
-                        Push(target, p);
+                        Notice(target, p);
                     }
                     return true;
                 case 7:     // the request agreed: both lists change
@@ -244,6 +272,22 @@ namespace GameServer
                         p = Sub(7);
                         WriteFriend(p, me);
                         Push(asker, p);
+                    }
+                    return true;
+                case 4:     // a message to a friend, DoMsg(4): the sender (named by the friend list), the text, the time
+                    {
+                        Role friend = FindRole(packet.ReadInt());
+                        string text = packet.ReadString();
+                        if (friend == null || !me.m_friends.Contains(friend))
+                        {
+                            session.Send(Sub(27));
+                            return true;
+                        }
+                        CG_CmdPacket p = Sub(sub);
+                        p.WriteInt(me.m_dataId);
+                        p.WriteString(text);
+                        p.WriteInt(Now());
+                        Notice(friend, p);
                     }
                     return true;
                 case 11:    // deleted on both sides
@@ -958,6 +1002,19 @@ namespace GameServer
             {
                 m_logins.Remove(role.m_owner);
             }
+        }
+
+        // A friend notice: sent now, or kept until the role comes online.
+        private void Notice(Role role, CG_CmdPacket p)
+        {
+            if (IsOnline(role))
+            {
+                Push(role, p);
+                return;
+            }
+            CG_CmdPacket kept = new CG_CmdPacket();
+            kept.CopyData(p.GetData(), p.m_nLen);
+            role.m_friendMsgs.Add(kept);
         }
 
         private static bool Send(Session session, CG_CmdPacket p)

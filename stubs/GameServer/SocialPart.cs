@@ -990,26 +990,28 @@ namespace GameServer
 
         /// <summary>
         /// Sends to the role's login connection while it plays the role; a closed one is forgotten.
+        /// False when the role did not get it.
         /// </summary>
-        private void Push(Role role, CG_CmdPacket p)
+        private bool Push(Role role, CG_CmdPacket p)
         {
             Session login;
             if (!IsOnline(role) || !m_logins.TryGetValue(role.m_owner, out login))
             {
-                return;
+                return false;
             }
             if (!Send(login, p))
             {
                 m_logins.Remove(role.m_owner);
+                return false;
             }
+            return true;
         }
 
         // A friend notice: sent now, or kept until the role comes online.
         private void Notice(Role role, CG_CmdPacket p)
         {
-            if (IsOnline(role))
+            if (Push(role, p))
             {
-                Push(role, p);
                 return;
             }
             CG_CmdPacket kept = new CG_CmdPacket();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -23,6 +24,13 @@ public class IcChatUIManager : MonoBehaviour
 	IcShowChatOperateUI m_operateUI;
 	[SerializeField]
 	RecordButton m_recordButton;                    //语音按钮
+	[SerializeField]
+	GameObject m_logList;                           //聊天记录行的父节点
+	[SerializeField]
+	IcChatlog m_logItem;                            //聊天记录行模板
+
+	List<GameObject> m_logRows = new List<GameObject>();
+	int m_shownLogId = -1;                          //已显示的最新记录
 
 	public GameObject faceButton;                   //表情按钮
 	public int CurrentChannel = (int)EMChatChannel.C_Channel_World;
@@ -55,6 +63,10 @@ public class IcChatUIManager : MonoBehaviour
 
 	void Start()
 	{
+		if (m_logItem != null)
+		{
+			m_logItem.gameObject.SetActive(false);
+		}
 		//语音SDK：只初始化一次，之后登录语音服务
 		YunvaIM.YvImDelegate.Get().Init(YunvaIM.YunvaAppState.appState);
 		ShowLog();
@@ -94,6 +106,7 @@ public class IcChatUIManager : MonoBehaviour
 
 	void ShowLog()
 	{
+		ShowLogRows();
 		if (m_logText == null)
 		{
 			return;
@@ -104,6 +117,34 @@ public class IcChatUIManager : MonoBehaviour
 			sb.AppendLine(string.Format("{0}: {1}", log.m_sender, log.m_msg));
 		}
 		m_logText.text = sb.ToString();
+	}
+
+	//每条记录一行（IcChatlog），自上而下排列
+	void ShowLogRows()
+	{
+		List<LogData> logs = CGameWorld.GetUIManager().GetChatUIData().GetChatList();
+		int lastId = logs.Count > 0 ? logs[logs.Count - 1].m_id : 0;
+		if (m_logList == null || m_logItem == null || lastId == m_shownLogId)
+		{
+			return;
+		}
+		m_shownLogId = lastId;
+		foreach (GameObject row in m_logRows)
+		{
+			CUtil.Destroy(row);
+		}
+		m_logRows.Clear();
+		float y = 0;
+		foreach (LogData log in logs)
+		{
+			GameObject go = CUtil.AddChild(m_logList, m_logItem.gameObject);
+			go.SetActive(true);
+			go.transform.localPosition = new Vector3(0, y, 0);
+			IcChatlog row = go.GetComponent<IcChatlog>();
+			row.SetRichtextContent(log, (sbyte)log.m_type);
+			y -= row.GetChatLogSize();
+			m_logRows.Add(go);
+		}
 	}
 
 	void Send()

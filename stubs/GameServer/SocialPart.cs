@@ -1,10 +1,1035 @@
 // Stand-in game server (not the real one): friends, chat, guild, team, ranking and looking at a player, on the login connection.
+using System;
+using System.Collections.Generic;
+
 namespace GameServer
 {
-    public static class SocialPart
+    public partial class Role
     {
+        public readonly List<Role> m_friends = new List<Role>();
+        /// <summary>
+        /// Friend notices (ReceFriendData's DoMsg) kept while the role is away, each a packet's
+        /// type and fields.
+        /// </summary>
+        public readonly List<CG_CmdPacket> m_friendMsgs = new List<CG_CmdPacket>();
+        public Guild m_guild;
+        public sbyte m_guildRank;
+        /// <summary>
+        /// The role's contribution to its guild.
+        /// </summary>
+        public int m_guildContribution;
+        public Team m_team;
+    }
+
+    /// <summary>
+    /// A friend team for a boss (IcTeamManager's CBigBossFriend): three slots, the maker in the first.
+    /// </summary>
+    public class Team
+    {
+        public int m_id;
+        public short m_bossId;
+        public readonly Role[] m_slots = new Role[3];
+
+        public IEnumerable<Role> Members
+        {
+            get { return Array.FindAll(m_slots, r => r != null); }
+        }
+    }
+
+    /// <summary>
+    /// A guild: its name, motto, notice (its post), flag, level and experience, members and the
+    /// roles that asked to join.
+    /// </summary>
+    public class Guild
+    {
+        /// <summary>
+        /// The ranks of power.txt's rows: a member is 0, the leader 3.
+        /// </summary>
+        public const sbyte Member = 0;
+        public const sbyte Leader = 3;
+
+        public int m_id;
+        public string m_name;
+        public string m_motto;
+        public string m_notice = string.Empty;
+        public sbyte m_flag;
+        public int m_level = 1;
+        public int m_exp;
+        public Role m_leader;
+        public readonly List<Role> m_members = new List<Role>();
+        public readonly List<Role> m_applicants = new List<Role>();
+
+        // IcGuildDataManage.GetMAXMemberCount: 21 at level 1, one more a level up to 20, two after.
+        public int MaxMembers
+        {
+            get { return m_level <= 20 ? 20 + m_level : 40 + (m_level - 21) * 2; }
+        }
+    }
+
+    /// <summary>
+    /// The social state of one server: the login connection of each account, the role that each
+    /// account plays, and the roles that entered a map, by which requests find a role by name or id.
+    /// </summary>
+    public class SocialPart
+    {
+        private const short CmdFriend = 1090;       // IcSocialityData's requests
+        private const short CmdFriendRet = 1104;    // net_l2c_friend_command
+        private const short CmdChat = CmdDefine.c2r_chat;
+        private const short Online = 1;
+        private const short CmdGuild = (short)ClientMsgType.Cmd_Guild;          // 1091, answered on 1103
+        private const short CmdGuildCreate = (short)ClientMsgType.Cmd_GuildCreate;
+        private const short CmdEven = 2004;         // net_l2c_even
+        private const short CmdLook = 1030;         // IcSocialityPanelManage.ClickInfoLook, sub 90
+        private const sbyte LookSub = 90;
+        private const int EquipParts = 9;           // EEquipPart.EEP_Max
+        // IcRankingPanelManage's kinds.
+        private const int RankLevel = 0;
+        private const int RankPvp = 2;
+        private const int RankShown = 10;
+        private const short CmdGuildRet = 1103;     // net_l2c_guild_command, and net_r2c_guild_command on the map connection
+
+        private static readonly Dictionary<World, SocialPart> s_parts = new Dictionary<World, SocialPart>();
+
+        private readonly Dictionary<Account, Session> m_logins = new Dictionary<Account, Session>();
+        private readonly Dictionary<Account, Role> m_playing = new Dictionary<Account, Role>();
+        private readonly List<Role> m_roles = new List<Role>();
+        private readonly Dictionary<Role, Session> m_maps = new Dictionary<Role, Session>();
+        private readonly List<Guild> m_guilds = new List<Guild>();
+        private int m_lastTeamId;
+
         public static void Register(Parts parts)
         {
+            SocialPart social = new SocialPart();
+            lock (s_parts)
+            {
+                s_parts[parts.World] = social;
+            }
+            parts.OnMapLogin(social.MapLogin);
+            parts.OnLogin(CmdFriend, social.Friend);
+            parts.OnLogin(CmdFriend, social.TeamRequest);
+            parts.OnMap(CmdFriend, social.TeamInvite);
+            parts.OnLogin(CmdDefine.c2l_rank, social.Rank);
+            parts.OnMap(CmdLook, social.Look);
+            parts.OnMap(CmdChat, social.Chat);
+            parts.OnLogin(CmdGuild, social.GuildRequest);
+            parts.OnMap(CmdGuildCreate, social.GuildCreate);
+        }
+
+        /// <summary>
+        /// The account's login connection, where the social replies and pushes go.
+        /// </summary>
+        public static void LoggedIn(World world, Session session)
+        {
+            lock (world)
+            {
+                s_parts[world].m_logins[session.m_account] = session;
+            }
+        }
+
+        private void MapLogin(Session session, Role role)
+        {
+            m_playing[role.m_owner] = role;
+            m_maps[role] = session;
+            if (!m_roles.Contains(role))
+            {
+                m_roles.Add(role);
+            }
+            // The friend list, ReceFriendData case 2: stamina given and taken today, then the friends.
+            CG_CmdPacket p = Parts.NewPacket(CmdFriendRet);
+            p.WriteByte((sbyte)2);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)role.m_friends.Count);
+            foreach (Role friend in role.m_friends)
+            {
+                WriteFriend(p, friend);
+            }
+            Push(role, p);
+            // ReceFriendData case 6: the notices kept while away, each after its type.
+            if (role.m_friendMsgs.Count > 0)
+            {
+                CG_CmdPacket kept = Sub(6);
+                kept.WriteShort((short)role.m_friendMsgs.Count);
+                foreach (CG_CmdPacket msg in role.m_friendMsgs)
+                {
+                    kept.WriteByte((sbyte)msg.GetData()[2]);
+                    for (int i = 3; i < msg.m_nLen; i++)
+                    {
+                        kept.WriteByte(msg.GetData()[i]);
+                    }
+                }
+                role.m_friendMsgs.Clear();
+                Push(role, kept);
+            }
+            // FriendUpLine (case 1): the friends online see the role come online.
+            CG_CmdPacket line = Sub(1);
+            line.WriteInt(role.m_dataId);
+            line.WriteByte((sbyte)Online);
+            foreach (Role friend in role.m_friends)
+            {
+                Push(friend, line);
+            }
+            if (role.m_guild != null)
+            {
+                SendGuildId(role);
+            }
+        }
+
+        // 1090: the sub-code, then its fields (IcSocialityData, IcSocialityPanelManage).
+        private bool Friend(Session session, CG_CmdPacket packet)
+        {
+            Role me = Playing(session);
+            if (me == null)
+            {
+                return false;
+            }
+            sbyte sub = packet.ReadSByte();
+            switch (sub)
+            {
+                case 63:    // search by name: the role found, or an id of 0 and "no such player"
+                    {
+                        Role found = FindRole(packet.ReadString());
+                        CG_CmdPacket p = Parts.NewPacket(CmdFriendRet);
+                        p.WriteByte(sub);
+                        if (found != null)
+                        {
+                            WriteFriend(p, found);
+                        }
+                        else
+                        {
+                            p.WriteInt(0);
+                        }
+                        session.Send(p);
+                        if (found == null)
+                        {
+                            session.Send(Sub(13));
+                        }
+                    }
+                    return true;
+                case 62:    // recommended: the other roles that are not friends yet, ended by an id of 0
+                    {
+                        CG_CmdPacket p = Parts.NewPacket(CmdFriendRet);
+                        p.WriteByte(sub);
+                        int count = 0;
+                        foreach (Role role in m_roles)
+                        {
+                            if (role != me && !me.m_friends.Contains(role) && count++ < 50)
+                            {
+                                WriteFriend(p, role);
+                            }
+                        }
+                        p.WriteInt(0);
+                        session.Send(p);
+                    }
+                    return true;
+                case 5:     // a friend request, by id, or by name after the message
+                    {
+                        int id = packet.ReadInt();
+                        string info = packet.ReadString();
+                        Role target = id > 0 ? FindRole(id) : FindRole(packet.ReadString());
+                        if (target == null || target == me)
+                        {
+                            session.Send(Sub(56));
+                            return true;
+                        }
+                        if (me.m_friends.Contains(target))
+                        {
+                            return true;
+                        }
+                        // DoMsg(5): the asker's id and name, the message, the time.
+                        CG_CmdPacket p = Sub(sub);
+                        p.WriteInt(me.m_dataId);
+                        p.WriteString(me.m_name);
+                        p.WriteString(info);
+                        p.WriteInt(Now());
+                        Notice(target, p);
+                    }
+                    return true;
+                case 7:     // the request agreed: both lists change
+                case 8:     // refused: the asker is told
+                    {
+                        Role asker = FindRole(packet.ReadInt());
+                        if (asker == null)
+                        {
+                            session.Send(Sub(56));
+                            return true;
+                        }
+                        if (sub == 8)
+                        {
+                            CG_CmdPacket refused = Sub(8);
+                            refused.WriteString(me.m_name);
+                            Push(asker, refused);
+                            return true;
+                        }
+                        if (!me.m_friends.Contains(asker))
+                        {
+                            me.m_friends.Add(asker);
+                            asker.m_friends.Add(me);
+                        }
+                        CG_CmdPacket p = Sub(7);
+                        WriteFriend(p, asker);
+                        session.Send(p);
+                        p = Sub(7);
+                        WriteFriend(p, me);
+                        Push(asker, p);
+                    }
+                    return true;
+                case 4:     // a message to a friend, DoMsg(4): the sender (named by the friend list), the text, the time
+                    {
+                        Role friend = FindRole(packet.ReadInt());
+                        string text = packet.ReadString();
+                        if (friend == null || !me.m_friends.Contains(friend))
+                        {
+                            session.Send(Sub(27));
+                            return true;
+                        }
+                        CG_CmdPacket p = Sub(sub);
+                        p.WriteInt(me.m_dataId);
+                        p.WriteString(text);
+                        p.WriteInt(Now());
+                        Notice(friend, p);
+                    }
+                    return true;
+                case 11:    // deleted on both sides
+                    {
+                        Role friend = FindRole(packet.ReadInt());
+                        if (friend == null || !me.m_friends.Remove(friend))
+                        {
+                            session.Send(Sub(27));
+                            return true;
+                        }
+                        friend.m_friends.Remove(me);
+                        CG_CmdPacket p = Sub(11);
+                        p.WriteInt(friend.m_dataId);
+                        session.Send(p);
+                        p = Sub(11);
+                        p.WriteInt(me.m_dataId);
+                        Push(friend, p);
+                    }
+                    return true;
+            }
+            return false;
+        }
+
+        // 999 on the map connection (IcChatUIData): channel, text, the linked items, the whisper's
+        // target. Relayed as 999 on the login connection to the roles the channel reaches.
+        private bool Chat(Session session, CG_CmdPacket packet)
+        {
+            Role me = session.m_role;
+            sbyte channel = packet.ReadSByte();
+            string msg = packet.ReadString();
+            sbyte items = packet.ReadSByte();
+            for (int i = 0; i < items; i++)
+            {
+                packet.ReadLong64();
+            }
+            string target = packet.ReadString();
+            List<Role> to = new List<Role>();
+            switch ((EMChatChannel)channel)
+            {
+                case EMChatChannel.C_Channel_World:
+                    to.AddRange(m_roles);
+                    break;
+                case EMChatChannel.C_Channel_Team:
+                    if (me.m_team == null)
+                    {
+                        return true;
+                    }
+                    to.AddRange(me.m_team.Members);
+                    break;
+                case EMChatChannel.C_Channel_Guild:
+                    if (me.m_guild == null)
+                    {
+                        return true;
+                    }
+                    to.AddRange(me.m_guild.m_members);
+                    break;
+                case EMChatChannel.C_Channel_Whisper:
+                    {
+                        Role whispered = FindRole(target);
+                        if (whispered == null || !IsOnline(whispered))
+                        {
+                            CG_CmdPacket none = Sub(13);
+                            Push(me, none);
+                            return true;
+                        }
+                        to.Add(me);
+                        to.Add(whispered);
+                    }
+                    break;
+                default:
+                    return false;
+            }
+            // SetChatInfo: channel, sender, target, vip level, time, text.
+            CG_CmdPacket p = Parts.NewPacket(CmdChat);
+            p.WriteByte(channel);
+            p.WriteString(me.m_name);
+            p.WriteString(target);
+            p.WriteByte((sbyte)0);
+            p.WriteInt(Now());
+            p.WriteString(msg);
+            foreach (Role role in to)
+            {
+                Push(role, p);
+            }
+            return true;
+        }
+
+        // 1090 on the login connection, IcTeamManager's friend team: made for a boss, an invite
+        // agreed or refused, left.
+        private bool TeamRequest(Session session, CG_CmdPacket packet)
+        {
+            Role me = Playing(session);
+            if (me == null)
+            {
+                return false;
+            }
+            switch ((EToServerMsg)packet.ReadSByte())
+            {
+                case EToServerMsg.EToServerMsg_CreateFriendBigBoss:
+                    {
+                        short bossId = packet.ReadShort();
+                        // CreateBigBossFriend: the result, the boss, the team, its maker.
+                        CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eL2C_CREATE_BIGBOSS_FRIEND);
+                        if (me.m_team != null)
+                        {
+                            p.WriteByte((sbyte)EToClientMsg.Msg_Err_IsBaoMing);
+                            session.Send(p);
+                            return true;
+                        }
+                        Team team = new Team { m_id = ++m_lastTeamId, m_bossId = bossId };
+                        team.m_slots[0] = me;
+                        me.m_team = team;
+                        p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                        p.WriteShort(bossId);
+                        p.WriteInt(team.m_id);
+                        WriteTeamPlayer(p, me);
+                        session.Send(p);
+                    }
+                    return true;
+                case EToServerMsg.EToServerMsg_AgreeAddFriendToBigBoss:
+                    {
+                        Role friend = FindRole(packet.ReadInt());
+                        int teamId = packet.ReadInt();
+                        Team team = friend != null ? friend.m_team : null;
+                        int slot = team != null && team.m_id == teamId ? Array.IndexOf(team.m_slots, null) : -1;
+                        // ReadAllFriendBigBoss: the result, the boss, the joiner, the maker, the three slots.
+                        CG_CmdPacket p = Sub(59);
+                        if (me.m_team != null || slot < 0)
+                        {
+                            p.WriteByte((sbyte)(me.m_team != null ? EToClientMsg.Msg_Err_IsBaoMing : EToClientMsg.Msg_Err_NoObject));
+                            session.Send(p);
+                            return true;
+                        }
+                        CG_CmdPacket added = EvenPacket(eStaticL2CTeam.eL2C_P_BIGBOSS_ADD_RET);
+                        added.WriteByte((sbyte)slot);
+                        WriteTeamPlayer(added, me);
+                        foreach (Role member in team.Members)
+                        {
+                            Push(member, added);
+                        }
+                        team.m_slots[slot] = me;
+                        me.m_team = team;
+                        p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                        p.WriteShort(team.m_bossId);
+                        p.WriteInt(me.m_dataId);
+                        p.WriteInt(team.m_slots[0].m_dataId);
+                        foreach (Role member in team.m_slots)
+                        {
+                            if (member == null)
+                            {
+                                p.WriteInt(0);
+                                continue;
+                            }
+                            WriteTeamPlayer(p, member);
+                        }
+                        session.Send(p);
+                    }
+                    return true;
+                case EToServerMsg.EToServerMsg_RefuseAddFriendToBigBoss:
+                    {
+                        int teamId = packet.ReadInt();
+                        Role maker = m_roles.Find(r => r.m_team != null && r.m_team.m_id == teamId && r.m_team.m_slots[0] == r);
+                        if (maker != null)
+                        {
+                            CG_CmdPacket p = Sub(60);
+                            p.WriteInt(me.m_dataId);
+                            Push(maker, p);
+                        }
+                    }
+                    return true;
+                case EToServerMsg.EToServerMsg_RemoveBigBoss:
+                    {
+                        Team team = me.m_team;
+                        if (team == null)
+                        {
+                            return true;
+                        }
+                        // ReadPlayerRemoveForBigBoss: 0, the one who left, to all in the team.
+                        CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eL2C_P_BIGBOSS_REMOVE_RET);
+                        p.WriteByte((sbyte)0);
+                        p.WriteInt(me.m_dataId);
+                        foreach (Role member in team.Members)
+                        {
+                            Push(member, p);
+                        }
+                        team.m_slots[Array.IndexOf(team.m_slots, me)] = null;
+                        me.m_team = null;
+                    }
+                    return true;
+            }
+            return false;
+        }
+
+        // 1090 on the map connection, SendInviteFriendAddBigBoss: the friend, the team, the boss.
+        // The friend gets ReadInviteMsg (1104 sub 58) when the asker's team is that team.
+        private bool TeamInvite(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)EToServerMsg.EToServerMsg_AddFriendToBigBoss)
+            {
+                return false;
+            }
+            Role me = session.m_role;
+            Role friend = FindRole(packet.ReadInt());
+            int teamId = packet.ReadInt();
+            short bossId = packet.ReadShort();
+            CG_CmdPacket p = Sub(58);
+            if (friend == null || !me.m_friends.Contains(friend) || me.m_team == null || me.m_team.m_id != teamId)
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_NoFriend);
+                Push(me, p);
+                return true;
+            }
+            if (!IsOnline(friend))
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_FriendOffLine);
+                Push(me, p);
+                return true;
+            }
+            p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+            p.WriteInt(me.m_dataId);
+            p.WriteInt(teamId);
+            p.WriteShort(bossId);
+            Push(friend, p);
+            return true;
+        }
+
+        // CBigBossPlayer.ReadBigBossPlayer: id, type, level, power, name.
+        private static void WriteTeamPlayer(CG_CmdPacket p, Role role)
+        {
+            p.WriteInt(role.m_dataId);
+            p.WriteShort(role.m_typeId);
+            p.WriteShort(role.m_level);
+            p.WriteInt(0);
+            p.WriteString(role.m_name);
+        }
+
+        private static CG_CmdPacket EvenPacket(eStaticL2CTeam sub)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdEven);
+            p.WriteByte((sbyte)sub);
+            return p;
+        }
+
+        // 1104 on the login connection, CGameWorld.LookPaiHang: the kind. eRetPaiHang: the kind, my
+        // place, then the roles in the kind's order (level ranks by level; the other kinds rank by
+        // values a stand-in role does not gain, so they keep the roles' order).
+        private bool Rank(Session session, CG_CmdPacket packet)
+        {
+            Role me = Playing(session);
+            if (me == null)
+            {
+                return false;
+            }
+            sbyte kind = packet.ReadSByte();
+            List<Role> ranked = new List<Role>(m_roles);
+            if (kind == RankLevel)
+            {
+                // A stable sort: of two roles of one level, the earlier keeps its place.
+                ranked = new List<Role>(System.Linq.Enumerable.OrderByDescending(ranked, r => r.m_level));
+            }
+            CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eRetPaiHang);
+            p.WriteByte(kind);
+            p.WriteInt(ranked.IndexOf(me) + 1);
+            int count = Math.Min(ranked.Count, RankShown);
+            p.WriteShort((short)count);
+            for (int i = 0; i < count; i++)
+            {
+                Role role = ranked[i];
+                string guild = role.m_guild != null ? role.m_guild.m_name : string.Empty;
+                if (kind == RankPvp)
+                {
+                    // CRankData.ReadPvpInfo: type, name, level, power, wins, guild.
+                    p.WriteShort(role.m_typeId);
+                    p.WriteString(role.m_name);
+                    p.WriteShort(role.m_level);
+                    p.WriteInt(0);
+                    p.WriteInt(0);
+                    p.WriteString(guild);
+                    continue;
+                }
+                // CRankData.ReadInfo: type, level, exp, power, trial, temple, name, guild.
+                p.WriteShort(role.m_typeId);
+                p.WriteShort(role.m_level);
+                p.WriteInt(0);
+                p.WriteInt(0);
+                p.WriteInt(0);
+                p.WriteInt(0);
+                p.WriteString(role.m_name);
+                p.WriteString(guild);
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // 1030 sub 90 on the map connection: the role looked at. eR2C_LOOK_PlAYER on the map
+        // connection (IcLookPlayerData.LoadData): its id, then three bodies, of which a stand-in
+        // role has its own (CBaseCreature.ReadLookItem: name, level, hit points, defence, attack,
+        // quality, star, power, and nine empty equipment parts).
+        private bool Look(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != LookSub)
+            {
+                return false;
+            }
+            Role looked = FindRole(packet.ReadInt());
+            if (looked == null)
+            {
+                return true;
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_LOOK_PlAYER);
+            p.WriteInt(looked.m_dataId);
+            p.WriteShort(looked.m_typeId);
+            p.WriteString(looked.m_name);
+            p.WriteByte((sbyte)looked.m_level);
+            p.WriteInt(looked.m_hp);
+            p.WriteInt(0);
+            p.WriteInt(0);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)1);
+            p.WriteInt(0);
+            for (int i = 0; i < EquipParts; i++)
+            {
+                p.WriteShort(0);
+            }
+            p.WriteShort(0);
+            p.WriteShort(0);
+            session.Send(p);
+            return true;
+        }
+
+        // 1091 on the login connection (IcGuildDataManage): the sub-code, then its fields.
+        private bool GuildRequest(Session session, CG_CmdPacket packet)
+        {
+            Role me = Playing(session);
+            if (me == null)
+            {
+                return false;
+            }
+            Guild guild = me.m_guild;
+            ClientGuildCmdType sub = (ClientGuildCmdType)packet.ReadSByte();
+            switch (sub)
+            {
+                case ClientGuildCmdType.GuildCmdType_DetermineNameReq:
+                    {
+                        packet.ReadInt();
+                        string name = packet.ReadString();
+                        if (guild != null)
+                        {
+                            session.Send(GuildPacket(eStaticL2CGuild.eR2C_ALREADY_HAS_GUILD));
+                            return true;
+                        }
+                        // eL2C_CreateGuildRet: 0 when the name is taken.
+                        CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_CreateGuildRet);
+                        p.WriteByte((sbyte)(string.IsNullOrEmpty(name) || FindGuild(name) != null ? 0 : 1));
+                        session.Send(p);
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_SearchGuild:
+                    {
+                        int begin = packet.ReadShort();
+                        int count = packet.ReadSByte();
+                        string key = packet.ReadString();
+                        List<Guild> found = m_guilds.FindAll(g => string.IsNullOrEmpty(key) || g.m_name.Contains(key));
+                        found = found.GetRange(Math.Min(begin, found.Count), Math.Max(0, Math.Min(count, found.Count - begin)));
+                        // ReadAllGuildList: the count, then each guild (stGuildData.ReadInfo).
+                        CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_SearchResultRet);
+                        p.WriteShort((short)found.Count);
+                        foreach (Guild g in found)
+                        {
+                            p.WriteInt(g.m_id);
+                            p.WriteString(g.m_name);
+                            p.WriteByte((byte)g.m_level);
+                            p.WriteShort((short)g.m_members.Count);
+                            p.WriteShort((short)g.MaxMembers);
+                            p.WriteString(g.m_leader.m_name);
+                            p.WriteString(g.m_motto);
+                            p.WriteByte(g.m_flag);
+                            p.WriteByte((sbyte)(g.m_applicants.Contains(me) ? 1 : 0));
+                        }
+                        session.Send(p);
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_AddMe_Request:
+                    {
+                        Guild asked = m_guilds.Find(g => g.m_id == packet.ReadInt());
+                        if (guild != null)
+                        {
+                            session.Send(GuildPacket(eStaticL2CGuild.eR2C_ALREADY_HAS_GUILD));
+                        }
+                        else if (asked == null || asked.m_members.Count >= asked.MaxMembers)
+                        {
+                            session.Send(GuildPacket(eStaticL2CGuild.eR2C_NOTICE_NEW_REQUIST_FAIL));
+                        }
+                        else if (!asked.m_applicants.Contains(me))
+                        {
+                            asked.m_applicants.Add(me);
+                            Push(asked.m_leader, GuildPacket(eStaticL2CGuild.eR2C_NOTICE_NEW_REQUIST));
+                        }
+                    }
+                    return true;
+            }
+            if (guild == null)
+            {
+                return false;
+            }
+            switch (sub)
+            {
+                case ClientGuildCmdType.GuildCmdType_Request_MyGuildInfo:
+                    {
+                        // stMyGuildData.ReadInfo.
+                        CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_MyGuildRet);
+                        p.WriteInt(guild.m_level);
+                        p.WriteInt(0);                  // score
+                        p.WriteInt(guild.m_exp);
+                        p.WriteInt(0);
+                        p.WriteShort((short)guild.m_members.Count);
+                        p.WriteString(guild.m_motto);
+                        p.WriteString(guild.m_notice);
+                        p.WriteString(guild.m_leader.m_name);
+                        p.WriteShort((short)guild.MaxMembers);
+                        p.WriteShort((short)(m_guilds.IndexOf(guild) + 1));
+                        int all = 0;
+                        guild.m_members.ForEach(r => all += r.m_guildContribution);
+                        p.WriteInt(all);
+                        p.WriteByte(me.m_guildRank);
+                        p.WriteInt(0);                  // worship money
+                        session.Send(p);
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_Request_MemberList:
+                    {
+                        sbyte type = packet.ReadSByte();
+                        int count = packet.ReadShort();
+                        int start = packet.ReadShort();
+                        // ReadAllGuildMemberList: type, page, pages, worship money, then each member
+                        // (stGuildMemberData.ReadInfo), ended by a type of -1.
+                        CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_RetMemberList);
+                        p.WriteByte(type);
+                        p.WriteByte((sbyte)0);
+                        p.WriteShort(1);
+                        p.WriteInt(0);
+                        for (int i = start; i < guild.m_members.Count && i < start + count; i++)
+                        {
+                            Role member = guild.m_members[i];
+                            p.WriteShort(0);
+                            p.WriteInt(member.m_dataId);
+                            p.WriteByte((sbyte)(IsOnline(member) ? Online : 0));
+                            p.WriteShort(member.m_level);
+                            p.WriteString(member.m_name);
+                            p.WriteByte(member.m_guildRank);
+                            if (member.m_guildRank > 0)
+                            {
+                                p.WriteString(guild.m_name);
+                                p.WriteInt(guild.m_members.Count);
+                            }
+                            p.WriteInt(member.m_guildContribution);
+                            p.WriteInt(0);
+                        }
+                        p.WriteShort(-1);
+                        session.Send(p);
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_ApplyList:
+                    {
+                        int start = packet.ReadShort();
+                        int count = packet.ReadShort();
+                        // ReadRequistList: each applicant (stGuildRequestData), ended by an id of 0.
+                        CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_RequestListRet);
+                        for (int i = start; i < guild.m_applicants.Count && i < start + count; i++)
+                        {
+                            Role applicant = guild.m_applicants[i];
+                            p.WriteInt(applicant.m_dataId);
+                            p.WriteShort(applicant.m_typeId);
+                            p.WriteShort(applicant.m_level);
+                            p.WriteString(applicant.m_name);
+                        }
+                        p.WriteInt(0);
+                        session.Send(p);
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_AddMe_ALLOW:
+                case ClientGuildCmdType.GuildCmdType_AddMe_Refuse:
+                    {
+                        Role applicant = FindRole(packet.ReadInt());
+                        if (me.m_guildRank != Guild.Leader || applicant == null || !guild.m_applicants.Remove(applicant))
+                        {
+                            return true;
+                        }
+                        bool allow = sub == ClientGuildCmdType.GuildCmdType_AddMe_ALLOW;
+                        if (allow && (applicant.m_guild != null || guild.m_members.Count >= guild.MaxMembers))
+                        {
+                            session.Send(GuildPacket(eStaticL2CGuild.eR2C_NOTICE_NEW_REQUIST_FAIL));
+                            return true;
+                        }
+                        CG_CmdPacket p = GuildPacket(allow ? eStaticL2CGuild.eL2C_AddRet : eStaticL2CGuild.eL2C_JujueRet);
+                        p.WriteInt(applicant.m_dataId);
+                        session.Send(p);
+                        if (allow)
+                        {
+                            Join(guild, applicant, Guild.Member);
+                        }
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_Quit_Guild:
+                case ClientGuildCmdType.GuildCmdType_Kick:
+                    {
+                        Role gone = sub == ClientGuildCmdType.GuildCmdType_Kick ? FindRole(packet.ReadInt()) : me;
+                        if (gone == null || gone.m_guild != guild || (gone != me && me.m_guildRank != Guild.Leader)
+                            || (gone == guild.m_leader && guild.m_members.Count > 1))
+                        {
+                            return true;
+                        }
+                        // eL2C_KickBack to the one who left, eL2C_ForceOutRet to all when kicked.
+                        CG_CmdPacket p = GuildPacket(gone == me ? eStaticL2CGuild.eL2C_KickBack : eStaticL2CGuild.eL2C_ForceOutRet);
+                        p.WriteInt(gone.m_dataId);
+                        if (gone != me)
+                        {
+                            p.WriteString(gone.m_name);
+                            guild.m_members.ForEach(r => Push(r, p));
+                        }
+                        else
+                        {
+                            session.Send(p);
+                        }
+                        guild.m_members.Remove(gone);
+                        gone.m_guild = null;
+                        gone.m_guildRank = Guild.Member;
+                        SendGuildId(gone);
+                        if (guild.m_members.Count == 0)
+                        {
+                            m_guilds.Remove(guild);
+                        }
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_ChangeGong:
+                case ClientGuildCmdType.GuildCmdType_Change_Guild_Xuanyan:
+                    {
+                        string text = packet.ReadString();
+                        bool notice = sub == ClientGuildCmdType.GuildCmdType_ChangeGong;
+                        CG_CmdPacket p = GuildPacket(notice ? eStaticL2CGuild.eL2C_UpdateGonggao : eStaticL2CGuild.eL2C_XuanyanRet);
+                        if (me.m_guildRank != Guild.Leader)
+                        {
+                            if (!notice)
+                            {
+                                p.WriteByte((sbyte)0);
+                                session.Send(p);
+                            }
+                            return true;
+                        }
+                        if (notice)
+                        {
+                            guild.m_notice = text;
+                            p.WriteInt(me.m_dataId);
+                            p.WriteString(text);
+                            guild.m_members.ForEach(r => Push(r, p));
+                        }
+                        else
+                        {
+                            guild.m_motto = text;
+                            p.WriteByte((sbyte)1);
+                            session.Send(p);
+                        }
+                    }
+                    return true;
+            }
+            return false;
+        }
+
+        // 1127 on the map connection, IcGuildDataManage.CreateGuild: name, motto, flag.
+        private bool GuildCreate(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)ClientGuildCreateCmdType.GuildCreateCmdType_Req)
+            {
+                return false;
+            }
+            Role me = session.m_role;
+            string name = packet.ReadString();
+            string motto = packet.ReadString();
+            sbyte flag = packet.ReadSByte();
+            if (me.m_guild != null)
+            {
+                Push(me, GuildPacket(eStaticL2CGuild.eR2C_ALREADY_HAS_GUILD));
+                return true;
+            }
+            if (string.IsNullOrEmpty(name) || FindGuild(name) != null)
+            {
+                CG_CmdPacket refused = GuildPacket(eStaticL2CGuild.eL2C_CreateGuildRet);
+                refused.WriteByte((sbyte)0);
+                Push(me, refused);
+                return true;
+            }
+            Guild guild = new Guild { m_id = m_guilds.Count == 0 ? 1 : m_guilds[m_guilds.Count - 1].m_id + 1, m_name = name, m_motto = motto, m_flag = flag, m_leader = me };
+            m_guilds.Add(guild);
+            Join(guild, me, Guild.Leader);
+            // eL2C_GuildListRet ends the creation's wait and opens myguildpanel.
+            Push(me, GuildPacket(eStaticL2CGuild.eL2C_GuildListRet));
+            return true;
+        }
+
+        private void Join(Guild guild, Role role, sbyte rank)
+        {
+            foreach (Guild other in m_guilds)
+            {
+                other.m_applicants.Remove(role);
+            }
+            guild.m_members.Add(role);
+            role.m_guild = guild;
+            role.m_guildRank = rank;
+            role.m_guildContribution = 0;
+            SendGuildId(role);
+            // eL2C_TeshuTongZhi: the guild, the one who joined.
+            CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_TeshuTongZhi);
+            p.WriteString(guild.m_name);
+            p.WriteInt(role.m_dataId);
+            p.WriteString(role.m_name);
+            guild.m_members.ForEach(r => Push(r, p));
+        }
+
+        // eR2C_UpdateGuildId on the map connection: the role, its guild and rank, and above the
+        // lowest rank the guild's name and flag.
+        private void SendGuildId(Role role)
+        {
+            Session map;
+            if (!m_maps.TryGetValue(role, out map))
+            {
+                return;
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdGuildRet);
+            p.WriteByte((sbyte)eStaticR2CGuild.eR2C_UpdateGuildId);
+            p.WriteInt(role.m_dataId);
+            p.WriteInt(role.m_guild != null ? role.m_guild.m_id : 0);
+            p.WriteByte(role.m_guildRank);
+            if (role.m_guildRank > 0)
+            {
+                p.WriteString(role.m_guild.m_name);
+                p.WriteByte(role.m_guild.m_flag);
+            }
+            Send(map, p);
+        }
+
+        private static CG_CmdPacket GuildPacket(eStaticL2CGuild sub)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdGuildRet);
+            p.WriteByte((sbyte)sub);
+            return p;
+        }
+
+        private Guild FindGuild(string name)
+        {
+            return m_guilds.Find(g => g.m_name == name);
+        }
+
+        // IcFriendData.ReadCmd: id, type, line, level, power, name, guild name, state.
+        private void WriteFriend(CG_CmdPacket p, Role role)
+        {
+            p.WriteInt(role.m_dataId);
+            p.WriteShort(role.m_typeId);
+            p.WriteByte((sbyte)(IsOnline(role) ? Online : 0));
+            p.WriteShort(role.m_level);
+            p.WriteInt(0);
+            p.WriteString(role.m_name);
+            p.WriteString(role.m_guild != null ? role.m_guild.m_name : string.Empty);
+            p.WriteShort(0);
+        }
+
+        private static CG_CmdPacket Sub(sbyte sub)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdFriendRet);
+            p.WriteByte(sub);
+            return p;
+        }
+
+        private static int Now()
+        {
+            return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
+        private Role Playing(Session login)
+        {
+            Role role;
+            return login.m_account != null && m_playing.TryGetValue(login.m_account, out role) ? role : null;
+        }
+
+        private Role FindRole(string name)
+        {
+            return m_roles.Find(r => r.m_name == name);
+        }
+
+        private Role FindRole(int dataId)
+        {
+            return m_roles.Find(r => r.m_dataId == dataId);
+        }
+
+        private bool IsOnline(Role role)
+        {
+            Role playing;
+            return m_logins.ContainsKey(role.m_owner) && m_playing.TryGetValue(role.m_owner, out playing) && playing == role;
+        }
+
+        /// <summary>
+        /// Sends to the role's login connection while it plays the role; a closed one is forgotten.
+        /// False when the role did not get it.
+        /// </summary>
+        private bool Push(Role role, CG_CmdPacket p)
+        {
+            Session login;
+            if (!IsOnline(role) || !m_logins.TryGetValue(role.m_owner, out login))
+            {
+                return false;
+            }
+            if (!Send(login, p))
+            {
+                m_logins.Remove(role.m_owner);
+                return false;
+            }
+            return true;
+        }
+
+        // A friend notice: sent now, or kept until the role comes online.
+        private void Notice(Role role, CG_CmdPacket p)
+        {
+            if (Push(role, p))
+            {
+                return;
+            }
+            CG_CmdPacket kept = new CG_CmdPacket();
+            kept.CopyData(p.GetData(), p.m_nLen);
+            role.m_friendMsgs.Add(kept);
+        }
+
+        private static bool Send(Session session, CG_CmdPacket p)
+        {
+            try
+            {
+                session.Send(p);
+                return true;
+            }
+            catch (Exception e) when (e is System.Net.Sockets.SocketException || e is ObjectDisposedException)
+            {
+                return false;
+            }
         }
     }
 }

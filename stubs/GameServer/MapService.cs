@@ -68,16 +68,17 @@ namespace GameServer
                 m_reply.WriteShort(role.m_z);
                 m_reply.WriteShort(role.m_level);
                 m_reply.WriteString(role.m_name);
-                m_reply.WriteByte((sbyte)0);    // vip level
+                m_reply.WriteByte(role.m_vipLevel);
                 m_reply.WriteInt(role.m_bornServantId);
                 m_reply.WriteByte((sbyte)0);    // weapon
                 m_reply.WriteShort(role.m_mapId);
-                m_reply.WriteInt(0);            // online gift time
-                m_reply.WriteByte((sbyte)0);    // online gift index
+                role.m_onlineSince = RolesPart.Now();
+                m_reply.WriteInt(role.m_onlineSince);   // online gift time
+                m_reply.WriteByte(role.m_onlineGift);
                 m_reply.WriteString(string.Empty);  // promotion id
                 m_reply.WriteByte((sbyte)0);    // invited
                 m_reply.WriteInt(0);            // activity award time
-                m_reply.WriteInt(0);            // 7-day activity end
+                m_reply.WriteInt(RolesPart.SevenDayEnd(role));
                 session.Send(m_reply);
 
                 // net_r2c_even, eR2C_ServerTime: seconds since 1970 (UTC).
@@ -100,7 +101,7 @@ namespace GameServer
                 m_reply.WriteShort(CmdSnapshot);
                 m_reply.WriteInt(role.m_dataId);
                 m_reply.WriteInt(role.m_hp);
-                m_reply.WriteInt(0);
+                m_reply.WriteInt(role.m_gems);
                 m_reply.WriteShort(role.m_x);
                 m_reply.WriteShort(role.m_z);
                 m_reply.WriteShort(0);

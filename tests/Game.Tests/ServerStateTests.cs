@@ -1,0 +1,35 @@
+extern alias server;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class ServerStateTests
+{
+    [Fact]
+    public void MapLoginOfANewRoleGivesTheClientItsBornStaminaAndMoney()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+            world.UserName = "state";
+            world.UserPwd = "PASSWORD";
+            world.ServerIp = "127.0.0.1";
+            Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
+            NetworkTests.Pump(world, () => world.MapNet.NewPwd != 0);
+            CGameWorld.GetGameHandler().CreateRole("State01", 0, 0);
+            List<IcLoginRoleInfo> roles = new List<IcLoginRoleInfo>();
+            NetworkTests.Pump(world, () => CGameWorld.GetGameHandler().GetLoginRoleInfo(roles));
+
+            // born.txt's stamina, copper, gems and daily counters, read through the map login.
+            int[] born = server::GameServer.RolesPart.BornSave();
+            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetVipMoney() != 0);
+            IcPlayer role = CGameWorld.MainRole();
+            Assert.NotEqual(0, born[(int)ESaveAttrType.ESaveType_TongBan] * born[ERoleAttr.ERA_TILI]);
+            Assert.Equal(born[ERoleAttr.ERA_TILI], role.GetSaveAttr(ERoleAttr.ERA_TILI));
+            Assert.Equal(born[(int)ESaveAttrType.ESaveType_TongBan], role.GetSaveAttr((int)ESaveAttrType.ESaveType_TongBan));
+            Assert.Equal(server::GameServer.RolesPart.BornInt("gems"), role.GetVipMoney());
+            Assert.Equal(born[9] / 1000000 % 10, role.GetDoEven(9, 6));
+        }
+    }
+}

@@ -22,8 +22,12 @@ namespace GameServer
         public short m_level = 1;
         public int m_hp = 100;
         public short m_mapId = StartMap;
-        public short m_x;
-        public short m_z;
+        /// <summary>
+        /// Where the role stands, in server units: at first its map's born point, then where it
+        /// last went.
+        /// </summary>
+        public short m_x = RolesPart.BornPoint(StartMap)[0];
+        public short m_z = RolesPart.BornPoint(StartMap)[1];
         public Account m_owner;
         /// <summary>
         /// The data id of the role's born servant, its own fighting body of the role's type.

@@ -96,16 +96,7 @@ namespace GameServer
                     m_parts.MapLogin(session, role);
                 }
 
-                // net_r2c_snapshot: the main role's hit points, money and position, no others.
-                m_reply.BeginWrite();
-                m_reply.WriteShort(CmdSnapshot);
-                m_reply.WriteInt(role.m_dataId);
-                m_reply.WriteInt(role.m_hp);
-                m_reply.WriteInt(role.m_gems);
-                m_reply.WriteShort(role.m_x);
-                m_reply.WriteShort(role.m_z);
-                m_reply.WriteShort(0);
-                session.Send(m_reply);
+                session.Send(Snapshot(role, 0));
 
                 // net_r2c_even, eR2C_LOGIN_INIT: the login is complete.
                 m_reply.BeginWrite();
@@ -113,6 +104,22 @@ namespace GameServer
                 m_reply.WriteByte((sbyte)eStaticR2CEven.eR2C_LOGIN_INIT);
                 session.Send(m_reply);
             }
+        }
+
+        /// <summary>
+        /// net_r2c_snapshot: the viewer's own role (hit points, money and position), then the
+        /// count of the other roles that the caller writes after it.
+        /// </summary>
+        public static CG_CmdPacket Snapshot(Role viewer, short others)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdSnapshot);
+            p.WriteInt(viewer.m_dataId);
+            p.WriteInt(viewer.m_hp);
+            p.WriteInt(viewer.m_gems);
+            p.WriteShort(viewer.m_x);
+            p.WriteShort(viewer.m_z);
+            p.WriteShort(others);
+            return p;
         }
 
         // RecvBeginSee's servant: object id, type, data id (the login's born servant, so the

@@ -1,6 +1,8 @@
 // Stand-in game server (not the real one): the roles' own state beyond the login: save values, money, position, seeing each other.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 namespace GameServer
 {
@@ -43,12 +45,17 @@ namespace GameServer
         private const short CmdAttr = CmdDefine.r2c_update_attr;
         private const short CmdEven = CmdDefine.r2c_even;
         private const short CmdVip = CmdDefine.r2c_vip;
+        // IcRole.SendServerMoveTo: the move request, x and z in server units.
+        private const short CmdMove = (short)CS_Command.CMD_CS_VISIT;
         // The 7-day activity runs for the first 7 days of the role.
         private const int SevenDays = 7 * 24 * 3600;
+
+        private static Dictionary<int, short[]> s_bornPoints;
 
         public static void Register(Parts parts)
         {
             parts.OnMapLogin(SendState);
+            parts.OnMap(CmdMove, (session, packet) => Move(parts.World, session, packet));
         }
 
         public static int Now()
@@ -79,6 +86,38 @@ namespace GameServer
                 }
             }
             return save;
+        }
+
+        /// <summary>
+        /// The born point of the map in server units (half a world unit), from the client's
+        /// mapPoint table: the point with id 0, bornpoint0.
+        /// </summary>
+        public static short[] BornPoint(short mapId)
+        {
+            if (s_bornPoints == null)
+            {
+                Dictionary<int, short[]> points = new Dictionary<int, short[]>();
+                using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "mapPoint.txt"))))
+                {
+                    foreach (JsonElement entry in doc.RootElement.GetProperty("vector").EnumerateArray())
+                    {
+                        foreach (JsonProperty map in entry.GetProperty("point").EnumerateObject())
+                        {
+                            foreach (JsonElement point in map.Value.EnumerateArray())
+                            {
+                                if (point.GetProperty("pointId").GetInt32() == 0)
+                                {
+                                    JsonElement v = point.GetProperty("pointV3");
+                                    points[int.Parse(map.Name)] = new short[] { (short)(v.GetProperty("x").GetDouble() * 2), (short)(v.GetProperty("z").GetDouble() * 2) };
+                                }
+                            }
+                        }
+                    }
+                }
+                s_bornPoints = points;
+            }
+            short[] found;
+            return s_bornPoints.TryGetValue(mapId, out found) ? found : new short[2];
         }
 
         // The role's state, each through the client's own handler: the save values, the level's
@@ -138,6 +177,36 @@ namespace GameServer
             p.WriteInt(role.m_gems);
             p.WriteInt(0);
             session.Send(p);
+        }
+
+        // The role goes where it asked; the others in its map see the move.
+        private static bool Move(World world, Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            short x = packet.ReadShort();
+            short z = packet.ReadShort();
+            short fromX = role.m_x;
+            short fromZ = role.m_z;
+            role.m_x = x;
+            role.m_z = z;
+            foreach (Session other in world.m_online)
+            {
+                if (other != session && other.m_role.m_mapId == role.m_mapId)
+                {
+                    // net_r2c_snapshot: the viewer's own role, then the mover (IcRole.ReadSnapShot:
+                    // hit points, no optional fields, where it stands and where it goes).
+                    CG_CmdPacket p = MapService.Snapshot(other.m_role, 1);
+                    p.WriteInt(role.m_dataId);
+                    p.WriteInt(role.m_hp);
+                    p.WriteByte((sbyte)0);
+                    p.WriteShort(fromX);
+                    p.WriteShort(fromZ);
+                    p.WriteShort(x);
+                    p.WriteShort(z);
+                    other.Send(p);
+                }
+            }
+            return true;
         }
     }
 }

@@ -6,7 +6,7 @@ using Xunit;
 public class ServerStateTests
 {
     [Fact]
-    public void MapLoginOfANewRoleGivesTheClientItsBornStaminaAndMoney()
+    public void MapLoginOfANewRoleGivesTheClientItsBornStaminaMoneyAndPlace()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
@@ -21,10 +21,13 @@ public class ServerStateTests
             List<IcLoginRoleInfo> roles = new List<IcLoginRoleInfo>();
             NetworkTests.Pump(world, () => CGameWorld.GetGameHandler().GetLoginRoleInfo(roles));
 
-            // born.txt's stamina, copper, gems and daily counters, read through the map login.
+            // born.txt's stamina, copper, gems and daily counters, and the map's born point, read
+            // through the map login.
             int[] born = server::GameServer.RolesPart.BornSave();
-            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetVipMoney() != 0);
-            IcPlayer role = CGameWorld.MainRole();
+            short[] point = server::GameServer.RolesPart.BornPoint(101);
+            IcPlayer role = null;
+            NetworkTests.Pump(world, () => (role = CGameWorld.MainRole()).GetVipMoney() != 0 && role.m_serverPositionX != 0);
+            Assert.Equal(point[1], role.m_serverPositionZ);
             Assert.NotEqual(0, born[(int)ESaveAttrType.ESaveType_TongBan] * born[ERoleAttr.ERA_TILI]);
             Assert.Equal(born[ERoleAttr.ERA_TILI], role.GetSaveAttr(ERoleAttr.ERA_TILI));
             Assert.Equal(born[(int)ESaveAttrType.ESaveType_TongBan], role.GetSaveAttr((int)ESaveAttrType.ESaveType_TongBan));

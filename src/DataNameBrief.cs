@@ -344,7 +344,10 @@ public enum EEquipPart
 	EEP_SZ_Armor,
 	EEP_Ride,
 	EEP_Max,
-	EEQUIPPART_COUNT = EEP_Max
+	/// <summary>
+	/// The looks that IcRole.ReadShow reads, one per slot of the show table (eEquipType).
+	/// </summary>
+	EEQUIPPART_COUNT = (int)eEquipType.Total
 }
 
 public enum EFunctionGuideType

@@ -103,6 +103,10 @@ namespace GameServer
                 m_reply.WriteShort(CmdEven);
                 m_reply.WriteByte((sbyte)eStaticR2CEven.eR2C_LOGIN_INIT);
                 session.Send(m_reply);
+                lock (m_parts.World)
+                {
+                    RolesPart.Enter(m_parts.World, session);
+                }
             }
         }
 
@@ -120,6 +124,17 @@ namespace GameServer
             p.WriteShort(viewer.m_z);
             p.WriteShort(others);
             return p;
+        }
+
+        /// <summary>
+        /// The map connection ended: the role leaves its map.
+        /// </summary>
+        public void OnClose(Session session)
+        {
+            lock (m_parts.World)
+            {
+                RolesPart.Leave(m_parts.World, session);
+            }
         }
 
         // RecvBeginSee's servant: object id, type, data id (the login's born servant, so the

@@ -45,6 +45,10 @@ namespace GameServer
         private const short CmdAttr = CmdDefine.r2c_update_attr;
         private const short CmdEven = CmdDefine.r2c_even;
         private const short CmdVip = CmdDefine.r2c_vip;
+        private const short CmdBeginSee = CmdDefine.r2c_begin_see;
+        private const short CmdEndSee = CmdDefine.r2c_end_see;
+        // EEquipPart.EEQUIPPART_COUNT (eEquipType.Total): the looks that IcRole.ReadShow reads.
+        private const int ShowParts = 7;
         // IcRole.SendServerMoveTo: the move request, x and z in server units.
         private const short CmdMove = (short)CS_Command.CMD_CS_VISIT;
         // The 7-day activity runs for the first 7 days of the role.
@@ -177,6 +181,76 @@ namespace GameServer
             p.WriteInt(role.m_gems);
             p.WriteInt(0);
             session.Send(p);
+        }
+
+        /// <summary>
+        /// The role enters its map: it and the roles online there see each other.
+        /// </summary>
+        public static void Enter(World world, Session session)
+        {
+            foreach (Session other in world.m_online)
+            {
+                if (other.m_role.m_mapId == session.m_role.m_mapId)
+                {
+                    other.Send(BeginSee(session.m_role));
+                    session.Send(BeginSee(other.m_role));
+                }
+            }
+            world.m_online.Add(session);
+        }
+
+        /// <summary>
+        /// The connection ended: the others in the map see the role go (RecvEndSee, 1: a role).
+        /// </summary>
+        public static void Leave(World world, Session session)
+        {
+           
+            if (!world.m_online.Remove(session))
+            {
+                return;
+            }
+            foreach (Session other in world.m_online)
+            {
+                if (other.m_role.m_mapId == session.m_role.m_mapId)
+                {
+                    CG_CmdPacket p = Parts.NewPacket(CmdEndSee);
+                    p.WriteByte((sbyte)1);
+                    p.WriteInt(session.m_role.m_dataId);
+                    other.Send(p);
+                }
+            }
+        }
+
+        // RecvBeginSee, 1: a role, its type, CBaseCreature.ReadSeeInfo (where it stands, phyle,
+        // most hit points, no optional fields, states or buffs), then IcRole.ReadPlayerSeeInfo:
+        // its metier (the type's index from 1: warrior 1, archer 2, mage 3), sex, name, no
+        // equipment shown and no title.
+        private static CG_CmdPacket BeginSee(Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdBeginSee);
+            p.WriteByte((sbyte)1);
+            p.WriteInt(role.m_dataId);
+            p.WriteShort(role.m_typeId);
+            p.WriteShort(role.m_x);
+            p.WriteShort(role.m_z);
+            p.WriteByte((sbyte)1);
+            p.WriteInt(role.m_hp);
+            p.WriteByte((sbyte)0);
+            p.WriteInt(0);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)1);
+            p.WriteInt(role.m_dataId);
+            p.WriteShort((short)(role.m_typeId - Role.PlayerTypeBase + 1));
+            p.WriteByte((sbyte)0);
+            p.WriteString(role.m_name);
+            for (int i = 0; i < ShowParts; i++)
+            {
+                p.WriteShort(0);
+                p.WriteByte((sbyte)0);
+            }
+            p.WriteByte((sbyte)0);
+            return p;
         }
 
         // The role goes where it asked; the others in its map see the move.

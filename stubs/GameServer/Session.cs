@@ -117,7 +117,14 @@ namespace GameServer
             // Another connection's thread may send to this one (relayed chat, roles seen).
             lock (m_sendNet)
             {
-                SendLocked(packet, sys);
+                try
+                {
+                    SendLocked(packet, sys);
+                }
+                catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
+                {
+                    // A connection that has just ended: its own thread sees it and ends it.
+                }
             }
         }
 

@@ -47,8 +47,8 @@ namespace GameServer
             m_map.Start();
             m_http.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", HttpPort));
             m_http.Start();
-            StartThread(() => Accept(m_login, m_loginService.OnCommand));
-            StartThread(() => Accept(m_map, m_mapService.OnCommand));
+            StartThread(() => Accept(m_login, m_loginService.OnCommand, null));
+            StartThread(() => Accept(m_map, m_mapService.OnCommand, m_mapService.OnClose));
             StartThread(ServeHttp);
         }
 
@@ -64,14 +64,18 @@ namespace GameServer
             new Thread(run) { IsBackground = true }.Start();
         }
 
-        private static void Accept(TcpListener listener, Action<Session, short, CG_CmdPacket> onCommand)
+        private static void Accept(TcpListener listener, Action<Session, short, CG_CmdPacket> onCommand, Action<Session> onClose)
         {
             try
             {
                 while (true)
                 {
                     Session session = new Session(listener.AcceptSocket());
-                    StartThread(() => session.Run(onCommand));
+                    StartThread(() =>
+                    {
+                        session.Run(onCommand);
+                        onClose?.Invoke(session);
+                    });
                 }
             }
             catch (SocketException)

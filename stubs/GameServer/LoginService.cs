@@ -67,7 +67,7 @@ namespace GameServer
             m_reply.WriteByte((sbyte)eStaticR2CLogin.eLOGIN_OK);
             m_reply.WriteInt(account.m_token);
             m_reply.WriteByte((sbyte)0);    // mark
-            m_reply.WriteByte((sbyte)0);    // GM power
+            m_reply.WriteByte((sbyte)(m_parts.World.m_gmAccounts.Contains(account.m_name) ? 1 : 0));    // GM power
             // The role list, IcGameHandler.ReadAllRoleInfo: each slot's data id, and the role's
             // info where the slot holds one.
             foreach (Role role in account.m_roles)

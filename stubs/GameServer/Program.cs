@@ -7,17 +7,22 @@ namespace GameServer
     public static class Program
     {
         /// <summary>
-        /// GameServer [httpPort loginPort mapPort], by default 7000 7001 7002 as in the client's
-        /// settings (Resources/), and runs until Ctrl+C.
+        /// GameServer [httpPort loginPort mapPort] [gmAccount ...], by default 7000 7001 7002 as in
+        /// the client's settings (Resources/), and runs until Ctrl+C. The accounts named after
+        /// the ports log in with GM power.
         /// </summary>
         public static int Main(string[] args)
         {
             int[] ports = { 7000, 7001, 7002 };
-            for (int i = 0; i < args.Length && i < ports.Length; i++)
+            int n = 0;
+            int port;
+            while (n < args.Length && n < ports.Length && int.TryParse(args[n], out port))
             {
-                ports[i] = int.Parse(args[i]);
+                ports[n++] = port;
             }
-            using (StandInServer server = new StandInServer(ports[0], ports[1], ports[2]))
+            string[] gmAccounts = new string[args.Length - n];
+            Array.Copy(args, n, gmAccounts, 0, gmAccounts.Length);
+            using (StandInServer server = new StandInServer(ports[0], ports[1], ports[2], gmAccounts))
             {
                 server.Start();
                 Console.WriteLine("Stand-in game server: http://127.0.0.1:{0}/serverlist.txt, login 127.0.0.1:{1}, map 127.0.0.1:{2}",

@@ -24,10 +24,12 @@ namespace GameServer
         public int HttpPort { get; private set; }
 
         /// <summary>
-        /// A TCP port of 0 takes a free one; LoginPort and MapPort tell which.
+        /// A TCP port of 0 takes a free one; LoginPort and MapPort tell which. The GM accounts log
+        /// in with GM power.
         /// </summary>
-        public StandInServer(int httpPort, int loginPort, int mapPort)
+        public StandInServer(int httpPort, int loginPort, int mapPort, params string[] gmAccounts)
         {
+            m_world.m_gmAccounts.UnionWith(gmAccounts);
             // CG_CmdPacket's server encoding is GBK (code page 936).
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             HttpPort = httpPort;

@@ -11,5 +11,9 @@ namespace GameServer
     {
         public readonly Accounts m_accounts = new Accounts();
         public readonly List<Session> m_online = new List<Session>();
+        /// <summary>
+        /// The accounts that log in with GM power, named on the server's command line.
+        /// </summary>
+        public readonly HashSet<string> m_gmAccounts = new HashSet<string>();
     }
 }

@@ -6,9 +6,9 @@ using Xunit;
 public class ServerStateTests
 {
     [Fact]
-    public void MapLoginOfANewRoleGivesTheClientItsBornStaminaMoneyAndPlace()
+    public void MapLoginOfAGmAccountsNewRoleGivesTheClientItsBornStaminaMoneyAndPlace()
     {
-        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "state"))
         {
             gameServer.Start();
             CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
@@ -17,6 +17,8 @@ public class ServerStateTests
             world.ServerIp = "127.0.0.1";
             Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
             NetworkTests.Pump(world, () => world.MapNet.NewPwd != 0);
+            // An account named on the server's command line logs in with GM power.
+            Assert.Equal(1, world.GMPower);
             CGameWorld.GetGameHandler().CreateRole("State01", 0, 0);
             List<IcLoginRoleInfo> roles = new List<IcLoginRoleInfo>();
             NetworkTests.Pump(world, () => CGameWorld.GetGameHandler().GetLoginRoleInfo(roles));

@@ -53,8 +53,8 @@ public class IcAnnounceUI : MonoBehaviour
         {
             return;
         }
-        string strUrl = string.Format("http://notice.example:81/activity/portal/notice_menu.aspx?/fgame=fmzlm_yinni&typeid=0",
-            m_pCurConfig.m_strUrlArea, m_pCurConfig.m_iNoticeId);
+        string strUrl = string.Format(m_pCurConfig.m_strUrlHead, string.Format("activity/portal/notice_menu.aspx?/fgame=fmzlm_yinni&typeid=0",
+            m_pCurConfig.m_strUrlArea, m_pCurConfig.m_iNoticeId));
         StartCoroutine(WWWWebFig(strUrl));
     }
 

@@ -679,7 +679,7 @@ public class IcLoginPanelManager : MonoBehaviour
 
         string requestStr = string.Format("?fgame={0}&username={1}&jhcode={2}&dotype={3}",
         regionUrl, username, activationCode, type);
-        string url = "http://interface.example/mobile/userjh.aspx" + requestStr;
+        string url = string.Format(config.m_strUrlHead, "mobile/userjh.aspx") + requestStr;
 
         string str = HttpUtils.RequestGet(url, null, null);
 

@@ -79,7 +79,7 @@ public class IcRedEnvelopePanelManage : MonoBehaviour
 
     private bool m_bYao = true;            //摇红包动摇
 
-    private string url = "http://interface.example/Mobile/GetCdkeyList.aspx?";
+    private string url = "Mobile/GetCdkeyList.aspx?";
 
     void Start()
     {
@@ -525,7 +525,7 @@ public class IcRedEnvelopePanelManage : MonoBehaviour
         string strSpan = "fgame={0}&areaid={1}&username={2}";
         strSpan = string.Format(strSpan, config.m_strUrlArea, CGameWorld.GetApp().ServerId, CGameWorld.GetApp().UserName);
 
-        string strClueURL = string.Format("{0}{1}", url, strSpan);
+        string strClueURL = string.Format(config.m_strUrlHead, url + strSpan);
         StartCoroutine(WWWAwardCdKey(strClueURL));
     }
 

@@ -19,7 +19,7 @@ public class IcSystemConfigUI : MonoBehaviour
     }
 
     // 礼包兑换Url
-    private const string URL_LPREQUEST = "http://interface.example/PayInterface/NewUserInterface/00000000-0000-0000-0000-000000000000.aspx?";
+    private const string URL_LPREQUEST = "PayInterface/NewUserInterface/00000000-0000-0000-0000-000000000000.aspx?";
 
     // 声音checkbox
     [SerializeField]
@@ -594,7 +594,7 @@ public class IcSystemConfigUI : MonoBehaviour
         string sign = "businessId={0}&username={1}&areaid={2}&newcardid={3}&time={4}&sign={5}";
         sign = string.Format(sign, businessid, username, iServiceID, strGiftKey, time, urlRequest);
 
-        string url = string.Format("{0}{1}", URL_LPREQUEST, sign);
+        string url = string.Format(pCfg.m_strUrlHead, URL_LPREQUEST + sign);
         StartCoroutine(WWWGiftKey(url));
     }
 

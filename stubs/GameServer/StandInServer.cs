@@ -8,8 +8,9 @@ using System.Threading;
 namespace GameServer
 {
     /// <summary>
-    /// Listens on 127.0.0.1: the server list and the update list over HTTP (under the game
-    /// config's URL head), the login server and the map server, one thread per connection.
+    /// Listens on 127.0.0.1: the server list, the update list and the operator's web pages
+    /// (notices, gift codes, activation) over HTTP (under the game config's URL head), the login
+    /// server and the map server, one thread per connection.
     /// </summary>
     public class StandInServer : IDisposable
     {
@@ -105,6 +106,32 @@ namespace GameServer
                     {
                         // IcUpdateAssistant's update list: this server has no update packages.
                         body = string.Empty;
+                    }
+                    else if (path.EndsWith("/notice_menu.aspx"))
+                    {
+                        // IcAnnounceUI's notice list (yinku, count, then url and name a line):
+                        // this server's one notice page.
+                        body = string.Format("yinku,1\nhttp://{0}/notice.html,Notice\n", context.Request.Url.Authority);
+                    }
+                    else if (path.EndsWith("/notice.html"))
+                    {
+                        body = "<html><body>Stand-in game server: no news.</body></html>";
+                    }
+                    else if (path.EndsWith("/GetCdkeyList.aspx"))
+                    {
+                        // IcRedEnvelopePanelManage's list of the codes the account got: none, as
+                        // no code is ever given here.
+                        body = "[]";
+                    }
+                    else if (path.EndsWith("/userjh.aspx"))
+                    {
+                        // IcLoginPanelManager's account activation: -22, the code is wrong.
+                        body = "-22";
+                    }
+                    else if (path.Contains("/NewUserInterface/"))
+                    {
+                        // IcSystemConfigUI's gift code: refused (1 would be taken).
+                        body = "0";
                     }
                     else
                     {

@@ -17,11 +17,6 @@ namespace GameServer
         public Item[] m_equip = new Item[ItemsPart.EquipParts];
         public int m_lastItemId;
         /// <summary>
-        /// Gold (save value 0) and gems (the VIP money); joined with the role's core save values later.
-        /// </summary>
-        public int m_gold;
-        public int m_gem;
-        /// <summary>
         /// Bag slots bought beyond the bag's own (save value SAVE_ATTR_BAG_COUNT).
         /// </summary>
         public int m_extraBag;
@@ -194,14 +189,6 @@ namespace GameServer
                 {
                     Add(role, short.Parse(v[0]), short.Parse(v[1]));
                 }
-                foreach (string[] v in Born.Values("gold"))
-                {
-                    role.m_gold = int.Parse(v[0]);
-                }
-                foreach (string[] v in Born.Values("gem"))
-                {
-                    role.m_gem = int.Parse(v[0]);
-                }
                 foreach (string[] v in Born.Values("gemstone"))
                 {
                     role.m_gemBag.Add(new Item { m_id = ++role.m_lastItemId, m_typeId = short.Parse(v[0]), m_count = short.Parse(v[1]) });
@@ -359,7 +346,7 @@ namespace GameServer
                 else
                 {
                     Spend(role, item, num);
-                    role.m_gold += row.m_value * num;
+                    role.m_save[SaveGold] += row.m_value * num;
                 }
                 // er2c_eitem_use_ret: item id, count used.
                 CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
@@ -446,7 +433,7 @@ namespace GameServer
                 int quality = Math.Max(1, Math.Min(6, Row(item.m_typeId).m_quality));
                 int max = PolishMax[quality - 1];
                 cost = PolishGold[quality - 1] * ((item.m_exp % max + exp) / max);
-                if (cost > role.m_gold)
+                if (cost > role.m_save[SaveGold])
                 {
                     result = EToClientMsg.Msg_Err_Gold;
                 }
@@ -457,7 +444,7 @@ namespace GameServer
             p.WriteByte((sbyte)result);
             if (result == EToClientMsg.Msg_OK)
             {
-                role.m_gold -= cost;
+                role.m_save[SaveGold] -= cost;
                 item.m_exp += exp;
                 foreach (KeyValuePair<Item, int> m in materials)
                 {
@@ -616,14 +603,14 @@ namespace GameServer
                 {
                     cost += (i + 1) * int.Parse(s_enhance[i][4]);
                 }
-                if (cost > role.m_gold)
+                if (cost > role.m_save[SaveGold])
                 {
                     num = 0;
                 }
             }
             if (num > 0)
             {
-                role.m_gold -= cost;
+                role.m_save[SaveGold] -= cost;
                 item.m_level += num;
             }
             // er2c_item_intensify_equip: item, servant (0: in the bag), levels added (0: failed),
@@ -656,7 +643,7 @@ namespace GameServer
                     Item item = Find(role, packet.ReadInt());
                     if (item != null)
                     {
-                        role.m_gold += Row(item.m_typeId).m_price * item.m_count;
+                        role.m_save[SaveGold] += Row(item.m_typeId).m_price * item.m_count;
                         role.m_bag.Remove(item);
                     }
                 }
@@ -696,9 +683,9 @@ namespace GameServer
             if (s_vipShop.TryGetValue(index, out row) && num > 0 && row[6] == "0")
             {
                 int cost = int.Parse(row[7]) * num;
-                if (cost <= role.m_gem)
+                if (cost <= role.m_gems)
                 {
-                    role.m_gem -= cost;
+                    role.m_gems -= cost;
                     int itemId = int.Parse(row[2]);
                     int count = int.Parse(row[3]) * num;
                     if (itemId > 0)
@@ -940,13 +927,13 @@ namespace GameServer
             }
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
             p.WriteByte((sbyte)eStaticR2CEven.eR2C_SOUL_HOST);
-            if (cost < 1 || cost > role.m_gem)
+            if (cost < 1 || cost > role.m_gems)
             {
                 p.WriteByte((sbyte)(cost < 1 ? EToClientMsg.Msg_Fail : EToClientMsg.Msg_Err_Gem));
                 session.Send(p);
                 return true;
             }
-            role.m_gem -= cost;
+            role.m_gems -= cost;
             p.WriteByte((sbyte)EToClientMsg.Msg_OK);
             p.WriteByte(type);
             for (int i = type == 1 ? 10 : 1; i > 0; i--)
@@ -1162,11 +1149,11 @@ namespace GameServer
             }
             else if (type == AwardMoney)
             {
-                role.m_gold += value;
+                role.m_save[SaveGold] += value;
             }
             else if (type == AwardGem)
             {
-                role.m_gem += value;
+                role.m_gems += value;
             }
         }
 
@@ -1249,7 +1236,7 @@ namespace GameServer
 
         public static void SendGold(Session session, Role role)
         {
-            SendSaveValue(session, SaveGold, role.m_gold);
+            SendSaveValue(session, SaveGold, role.m_save[SaveGold]);
         }
 
         // eR2C_UPDATE_EXSAVE_VALUE: the save value's index and value.
@@ -1267,7 +1254,7 @@ namespace GameServer
         {
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_vip);
             p.WriteByte((sbyte)eStaticR2CVip.eR2C_UD_VipMoney);
-            p.WriteInt(role.m_gem);
+            p.WriteInt(role.m_gems);
             p.WriteInt(0);
             session.Send(p);
         }

@@ -65,7 +65,7 @@ namespace GameServer
                 m_reply.WriteShort(role.m_z);
                 m_reply.WriteShort(role.m_level);
                 m_reply.WriteString(role.m_name);
-                m_reply.WriteByte((sbyte)0);    // vip level
+                m_reply.WriteByte(role.m_vipLevel);
                 m_reply.WriteInt(role.m_bornServantId);
                 m_reply.WriteByte((sbyte)0);    // weapon
                 m_reply.WriteShort(role.m_mapId);
@@ -73,7 +73,7 @@ namespace GameServer
                 m_reply.WriteString(string.Empty);  // promotion id
                 m_reply.WriteByte((sbyte)0);    // invited
                 m_reply.WriteInt(0);            // activity award time
-                m_reply.WriteInt(0);            // 7-day activity end
+                m_reply.WriteInt(RolesPart.SevenDayEnd(role));
                 session.Send(m_reply);
 
                 // net_r2c_even, eR2C_ServerTime: seconds since 1970 (UTC).
@@ -91,22 +91,44 @@ namespace GameServer
                     m_parts.MapLogin(session, role);
                 }
 
-                // net_r2c_snapshot: the main role's hit points, money and position, no others.
-                m_reply.BeginWrite();
-                m_reply.WriteShort(CmdSnapshot);
-                m_reply.WriteInt(role.m_dataId);
-                m_reply.WriteInt(role.m_hp);
-                m_reply.WriteInt(0);
-                m_reply.WriteShort(role.m_x);
-                m_reply.WriteShort(role.m_z);
-                m_reply.WriteShort(0);
-                session.Send(m_reply);
+                session.Send(Snapshot(role, 0));
 
                 // net_r2c_even, eR2C_LOGIN_INIT: the login is complete.
                 m_reply.BeginWrite();
                 m_reply.WriteShort(CmdEven);
                 m_reply.WriteByte((sbyte)eStaticR2CEven.eR2C_LOGIN_INIT);
                 session.Send(m_reply);
+                lock (m_parts.World)
+                {
+                    RolesPart.Enter(m_parts.World, session);
+                }
+            }
+        }
+
+        /// <summary>
+        /// net_r2c_snapshot: the viewer's own role (hit points, money and position), then the
+        /// count of the other roles that the caller writes after it.
+        /// </summary>
+        public static CG_CmdPacket Snapshot(Role viewer, short others)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdSnapshot);
+            p.WriteInt(viewer.m_dataId);
+            p.WriteInt(viewer.m_hp);
+            p.WriteInt(viewer.m_gems);
+            p.WriteShort(viewer.m_x);
+            p.WriteShort(viewer.m_z);
+            p.WriteShort(others);
+            return p;
+        }
+
+        /// <summary>
+        /// The map connection ended: the role leaves its map.
+        /// </summary>
+        public void OnClose(Session session)
+        {
+            lock (m_parts.World)
+            {
+                RolesPart.Leave(m_parts.World, session);
             }
         }
 

@@ -1,10 +1,280 @@
 // Stand-in game server (not the real one): the roles' own state beyond the login: save values, money, position, seeing each other.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
 namespace GameServer
 {
+    public partial class Role
+    {
+        // ESaveAttrType.ESaveType_Max, eVarPlayer.eVP_MaxLen and EPlayerTime.EPlayerTime_Max: the
+        // counts that IcPlayer reads in one message.
+        public const int SaveCount = 48;
+        public const int VarCount = 48;
+        public const int DownTimeCount = 8;
+
+        public int m_exp;
+        /// <summary>
+        /// Gems, the money that IcPlayer keeps as its VIP money.
+        /// </summary>
+        public int m_gems = RolesPart.BornInt("gems");
+        public sbyte m_vipLevel;
+        /// <summary>
+        /// The save values by their ESaveAttrType index: copper 0, stamina 1, honour 15, endurance
+        /// 17, war exploit 23, and the daily counters (8, 9, 35, one digit each).
+        /// </summary>
+        public readonly int[] m_save = RolesPart.BornSave();
+        public readonly int[] m_vars = new int[VarCount];
+        public readonly int[] m_downTimes = new int[DownTimeCount];
+        /// <summary>
+        /// The day that the daily counters were last given, and when the role was made.
+        /// </summary>
+        public DateTime m_day = DateTime.Today;
+        public readonly int m_bornTime = RolesPart.Now();
+    }
+
     public static class RolesPart
     {
+        private const short CmdAttr = CmdDefine.r2c_update_attr;
+        private const short CmdEven = CmdDefine.r2c_even;
+        private const short CmdVip = CmdDefine.r2c_vip;
+        private const short CmdBeginSee = CmdDefine.r2c_begin_see;
+        private const short CmdEndSee = CmdDefine.r2c_end_see;
+        // EEquipPart.EEQUIPPART_COUNT (eEquipType.Total): the looks that IcRole.ReadShow reads.
+        private const int ShowParts = 7;
+        // IcRole.SendServerMoveTo: the move request, x and z in server units.
+        private const short CmdMove = (short)CS_Command.CMD_CS_VISIT;
+        // The 7-day activity runs for the first 7 days of the role.
+        private const int SevenDays = 7 * 24 * 3600;
+
+        private static Dictionary<int, short[]> s_bornPoints;
+
         public static void Register(Parts parts)
         {
+            parts.OnMapLogin(SendState);
+            parts.OnMap(CmdMove, (session, packet) => Move(parts.World, session, packet));
+        }
+
+        public static int Now()
+        {
+            return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
+        public static int SevenDayEnd(Role role)
+        {
+            return role.m_bornTime + SevenDays;
+        }
+
+        public static int BornInt(string key)
+        {
+            List<string[]> values = Born.Values(key);
+            return values.Count > 0 ? int.Parse(values[0][0]) : 0;
+        }
+
+        // born.txt's "save INDEX VALUE" and "day INDEX VALUE" (the daily counters) lines.
+        public static int[] BornSave()
+        {
+            int[] save = new int[Role.SaveCount];
+            foreach (string key in new string[] { "save", "day" })
+            {
+                foreach (string[] line in Born.Values(key))
+                {
+                    save[int.Parse(line[0])] = int.Parse(line[1]);
+                }
+            }
+            return save;
+        }
+
+        /// <summary>
+        /// The born point of the map in server units (half a world unit), from the client's
+        /// mapPoint table: the point with id 0, bornpoint0.
+        /// </summary>
+        public static short[] BornPoint(short mapId)
+        {
+            if (s_bornPoints == null)
+            {
+                Dictionary<int, short[]> points = new Dictionary<int, short[]>();
+                using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "mapPoint.txt"))))
+                {
+                    foreach (JsonElement entry in doc.RootElement.GetProperty("vector").EnumerateArray())
+                    {
+                        foreach (JsonProperty map in entry.GetProperty("point").EnumerateObject())
+                        {
+                            foreach (JsonElement point in map.Value.EnumerateArray())
+                            {
+                                if (point.GetProperty("pointId").GetInt32() == 0)
+                                {
+                                    JsonElement v = point.GetProperty("pointV3");
+                                    points[int.Parse(map.Name)] = new short[] { (short)(v.GetProperty("x").GetDouble() * 2), (short)(v.GetProperty("z").GetDouble() * 2) };
+                                }
+                            }
+                        }
+                    }
+                }
+                s_bornPoints = points;
+            }
+            short[] found;
+            return s_bornPoints.TryGetValue(mapId, out found) ? found : new short[2];
+        }
+
+        // The role's state, each through the client's own handler: the save values, the level's
+        // attributes, the player variables, the timers and the gems.
+        private static void SendState(Session session, Role role)
+        {
+            if (role.m_day != DateTime.Today)
+            {
+                foreach (string[] line in Born.Values("day"))
+                {
+                    role.m_save[int.Parse(line[0])] = int.Parse(line[1]);
+                }
+                role.m_day = DateTime.Today;
+            }
+
+            // net_r2c_update_attr, eS2CSA_UpdateExAttr: the save values.
+            CG_CmdPacket p = Parts.NewPacket(CmdAttr);
+            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UpdateExAttr);
+            foreach (int value in role.m_save)
+            {
+                p.WriteInt(value);
+            }
+            session.Send(p);
+
+            // eS2CSA_UpdarteLevel: hit points, level, exp, phyle (a player's) and title.
+            p = Parts.NewPacket(CmdAttr);
+            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UpdarteLevel);
+            p.WriteInt(role.m_hp);
+            p.WriteShort(role.m_level);
+            p.WriteInt(role.m_exp);
+            p.WriteByte((sbyte)1);
+            p.WriteShort(0);
+            session.Send(p);
+
+            // net_r2c_even, eR2C_SAVE_VALUE: the player variables.
+            p = Parts.NewPacket(CmdEven);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_SAVE_VALUE);
+            foreach (int value in role.m_vars)
+            {
+                p.WriteInt(value);
+            }
+            session.Send(p);
+
+            // eR2C_UPDATE_DOWNTIME_VALUE with index -1: every timer.
+            p = Parts.NewPacket(CmdEven);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_UPDATE_DOWNTIME_VALUE);
+            p.WriteByte((sbyte)-1);
+            foreach (int value in role.m_downTimes)
+            {
+                p.WriteInt(value);
+            }
+            session.Send(p);
+
+            // net_r2c_vip, eR2C_UD_VipMoney: the gems, and the first-charge state.
+            p = Parts.NewPacket(CmdVip);
+            p.WriteByte((sbyte)eStaticR2CVip.eR2C_UD_VipMoney);
+            p.WriteInt(role.m_gems);
+            p.WriteInt(0);
+            session.Send(p);
+        }
+
+        /// <summary>
+        /// The role enters its map: it and the roles online there see each other.
+        /// </summary>
+        public static void Enter(World world, Session session)
+        {
+            foreach (Session other in world.m_online)
+            {
+                if (other.m_role.m_mapId == session.m_role.m_mapId)
+                {
+                    other.Send(BeginSee(session.m_role));
+                    session.Send(BeginSee(other.m_role));
+                }
+            }
+            world.m_online.Add(session);
+        }
+
+        /// <summary>
+        /// The connection ended: the others in the map see the role go (RecvEndSee, 1: a role).
+        /// </summary>
+        public static void Leave(World world, Session session)
+        {
+           
+            if (!world.m_online.Remove(session))
+            {
+                return;
+            }
+            foreach (Session other in world.m_online)
+            {
+                if (other.m_role.m_mapId == session.m_role.m_mapId)
+                {
+                    CG_CmdPacket p = Parts.NewPacket(CmdEndSee);
+                    p.WriteByte((sbyte)1);
+                    p.WriteInt(session.m_role.m_dataId);
+                    other.Send(p);
+                }
+            }
+        }
+
+        // RecvBeginSee, 1: a role, its type, CBaseCreature.ReadSeeInfo (where it stands, phyle,
+        // most hit points, no optional fields, states or buffs), then IcRole.ReadPlayerSeeInfo:
+        // its metier (the type's index from 1: warrior 1, archer 2, mage 3), sex, name, no
+        // equipment shown and no title.
+        private static CG_CmdPacket BeginSee(Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdBeginSee);
+            p.WriteByte((sbyte)1);
+            p.WriteInt(role.m_dataId);
+            p.WriteShort(role.m_typeId);
+            p.WriteShort(role.m_x);
+            p.WriteShort(role.m_z);
+            p.WriteByte((sbyte)1);
+            p.WriteInt(role.m_hp);
+            p.WriteByte((sbyte)0);
+            p.WriteInt(0);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)1);
+            p.WriteInt(role.m_dataId);
+            p.WriteShort((short)(role.m_typeId - Role.PlayerTypeBase + 1));
+            p.WriteByte((sbyte)0);
+            p.WriteString(role.m_name);
+            for (int i = 0; i < ShowParts; i++)
+            {
+                p.WriteShort(0);
+                p.WriteByte((sbyte)0);
+            }
+            p.WriteByte((sbyte)0);
+            return p;
+        }
+
+        // The role goes where it asked; the others in its map see the move.
+        private static bool Move(World world, Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            short x = packet.ReadShort();
+            short z = packet.ReadShort();
+            short fromX = role.m_x;
+            short fromZ = role.m_z;
+            role.m_x = x;
+            role.m_z = z;
+            foreach (Session other in world.m_online)
+            {
+                if (other != session && other.m_role.m_mapId == role.m_mapId)
+                {
+                    // net_r2c_snapshot: the viewer's own role, then the mover (IcRole.ReadSnapShot:
+                    // hit points, no optional fields, where it stands and where it goes).
+                    CG_CmdPacket p = MapService.Snapshot(other.m_role, 1);
+                    p.WriteInt(role.m_dataId);
+                    p.WriteInt(role.m_hp);
+                    p.WriteByte((sbyte)0);
+                    p.WriteShort(fromX);
+                    p.WriteShort(fromZ);
+                    p.WriteShort(x);
+                    p.WriteShort(z);
+                    other.Send(p);
+                }
+            }
+            return true;
         }
     }
 }

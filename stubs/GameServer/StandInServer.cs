@@ -8,8 +8,9 @@ using System.Threading;
 namespace GameServer
 {
     /// <summary>
-    /// Listens on 127.0.0.1: the server list and the update list over HTTP (under the game
-    /// config's URL head), the login server and the map server, one thread per connection.
+    /// Listens on 127.0.0.1: the server list, the update list and the operator's web pages
+    /// (notices, gift codes, activation) over HTTP (under the game config's URL head), the login
+    /// server and the map server, one thread per connection.
     /// </summary>
     public class StandInServer : IDisposable
     {
@@ -24,10 +25,12 @@ namespace GameServer
         public int HttpPort { get; private set; }
 
         /// <summary>
-        /// A TCP port of 0 takes a free one; LoginPort and MapPort tell which.
+        /// A TCP port of 0 takes a free one; LoginPort and MapPort tell which. The GM accounts log
+        /// in with GM power.
         /// </summary>
-        public StandInServer(int httpPort, int loginPort, int mapPort)
+        public StandInServer(int httpPort, int loginPort, int mapPort, params string[] gmAccounts)
         {
+            m_world.m_gmAccounts.UnionWith(gmAccounts);
             // CG_CmdPacket's server encoding is GBK (code page 936).
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             HttpPort = httpPort;
@@ -47,8 +50,8 @@ namespace GameServer
             m_map.Start();
             m_http.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", HttpPort));
             m_http.Start();
-            StartThread(() => Accept(m_login, m_loginService.OnCommand));
-            StartThread(() => Accept(m_map, m_mapService.OnCommand));
+            StartThread(() => Accept(m_login, m_loginService.OnCommand, null));
+            StartThread(() => Accept(m_map, m_mapService.OnCommand, m_mapService.OnClose));
             StartThread(ServeHttp);
         }
 
@@ -64,14 +67,18 @@ namespace GameServer
             new Thread(run) { IsBackground = true }.Start();
         }
 
-        private static void Accept(TcpListener listener, Action<Session, short, CG_CmdPacket> onCommand)
+        private static void Accept(TcpListener listener, Action<Session, short, CG_CmdPacket> onCommand, Action<Session> onClose)
         {
             try
             {
                 while (true)
                 {
                     Session session = new Session(listener.AcceptSocket());
-                    StartThread(() => session.Run(onCommand));
+                    StartThread(() =>
+                    {
+                        session.Run(onCommand);
+                        onClose?.Invoke(session);
+                    });
                 }
             }
             catch (SocketException)
@@ -99,6 +106,32 @@ namespace GameServer
                     {
                         // IcUpdateAssistant's update list: no update packages, the windows and activities it opens.
                         body = System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "update.txt"));
+                    }
+                    else if (path.EndsWith("/notice_menu.aspx"))
+                    {
+                        // IcAnnounceUI's notice list (yinku, count, then url and name a line):
+                        // this server's one notice page.
+                        body = string.Format("yinku,1\nhttp://{0}/notice.html,Notice\n", context.Request.Url.Authority);
+                    }
+                    else if (path.EndsWith("/notice.html"))
+                    {
+                        body = "<html><body>Stand-in game server: no news.</body></html>";
+                    }
+                    else if (path.EndsWith("/GetCdkeyList.aspx"))
+                    {
+                        // IcRedEnvelopePanelManage's list of the codes the account got: none, as
+                        // no code is ever given here.
+                        body = "[]";
+                    }
+                    else if (path.EndsWith("/userjh.aspx"))
+                    {
+                        // IcLoginPanelManager's account activation: -22, the code is wrong.
+                        body = "-22";
+                    }
+                    else if (path.Contains("/NewUserInterface/"))
+                    {
+                        // IcSystemConfigUI's gift code: refused (1 would be taken).
+                        body = "0";
                     }
                     else
                     {

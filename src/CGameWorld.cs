@@ -4,9 +4,6 @@ using UnityEngine;
 
 /// <summary>
 /// 游戏世界：首个场景根节点上的组件。持有各管理器、登录与地图两条连接和游戏状态。
-/// Awake creates every manager once (plain classes with new, components on the root), Start opens
-/// the resource update window, whose end calls Init to load the tables and go to account input.
-/// Update pumps both connections and lets the scene manager move between game statuses.
 /// </summary>
 public class CGameWorld : MonoBehaviour
 {

@@ -3,9 +3,6 @@ using System.Text;
 using UnityEngine;
 using PathologicalGames;
 
-/// <summary>
-/// 通用工具：节点增删、层、时间、字符串
-/// </summary>
 public class CUtil
 {
 	//层号（0-31）

@@ -1,6 +1,3 @@
-/// <summary>
-/// 特殊地图编号
-/// </summary>
 public enum EMapSpecialID
 {
 	EMap_New_Battle_1 = CMapDefine.MAP_GUIDE_ID,    // 新手战斗地图

@@ -1,6 +1,3 @@
-/// <summary>
-/// 充值结果
-/// </summary>
 public enum EPayResult
 {
 	EPAY_DONE = 0,      // 成功

@@ -1,6 +1,3 @@
-/// <summary>
-/// 新手引导所处状态
-/// </summary>
 public enum Guide_State
 {
 	EGS_None = 0,       // 无引导

@@ -1,6 +1,3 @@
-/// <summary>
-/// 红包类型
-/// </summary>
 public enum HongBao_Type
 {
 	HB_None = 0,

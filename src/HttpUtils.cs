@@ -1,9 +1,6 @@
 using System.Net.Http;
 using System.Text;
 
-/// <summary>
-/// 同步 HTTP 请求
-/// </summary>
 public class HttpUtils
 {
 	static readonly HttpClient m_client = new HttpClient();

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// One row of the achievement list: name, progress, award and the button that claims it.
-/// </summary>
 public class IcAchievementItemUI : MonoBehaviour
 {
     [SerializeField] private UILabel m_name = null;

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// 远征商店界面：列出商品（每项一个 IcActivityYZShopItemUI），选中商品后显示其信息
-/// </summary>
 public class IcActivityYuanZhengShopUI : MonoBehaviour
 {
 	[SerializeField]

@@ -62,9 +62,6 @@ public class IcActivityYuanZhengUI : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// The server took the expedition's start: the line-up panel opens.
-    /// </summary>
     public void ShowYuanZhengSelect()
     {
         if (m_lvlDetail != null)

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// A skill-choice button of the fight: keeps the animation state it stands for and, when clicked,
-/// sends functionName to target with the button's object.
-/// </summary>
 public class IcAnimationStateOption : MonoBehaviour
 {
 	public GameObject target;

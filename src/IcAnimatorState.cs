@@ -30,9 +30,6 @@ public static class IcAnimatorState
 		return s_stateToHash[eState];
 	}
 
-	/// <summary>
-	/// The state whose tag has this hash; none for a tag that names no state.
-	/// </summary>
 	public static int GetState(int tagHash)
 	{
 		Init();

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// A row of the arena's rank awards: the ranks it is for and what it gives, money, arena money,
-/// vip money and up to two items.
-/// </summary>
 public class IcArenaAward : MonoBehaviour
 {
     [SerializeField]
@@ -17,9 +13,6 @@ public class IcArenaAward : MonoBehaviour
 
     private string m_strRank = string.Empty;
 
-    /// <summary>
-    /// The ranks of the award: one number, or both bounds of a span.
-    /// </summary>
     public string StringRank
     {
         get

@@ -1,6 +1,3 @@
-/// <summary>
-/// 已加载的资源
-/// </summary>
 public class IcAsset
 {
 	public string relativePath;

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// 音源：包一个 AudioSource，由音频池统一控制静音与音量
-/// </summary>
 public class IcAudioSource : MonoBehaviour
 {
 	AudioSource m_audio;

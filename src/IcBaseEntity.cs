@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Base of the game's logical entities: holds the entity's scene data (IcEntityData) and receives
-/// messages.
-/// </summary>
 public class IcBaseEntity
 {
 	protected IcEntityData m_extraData = null;

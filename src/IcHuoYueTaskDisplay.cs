@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// One row of the daily activity list: the task, how often it was done and the points it gives.
-/// </summary>
 public class IcHuoYueTaskDisplay : MonoBehaviour
 {
     [SerializeField] private UILabel m_name = null;

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// The popup of one daily activity chest: the points it needs and the button that claims it.
-/// </summary>
 public class IcHuoYueTreasureAward : MonoBehaviour
 {
     [SerializeField] private UILabel m_needFen = null;

@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// 日志：所有游戏日志经由此处写到 Debug
-/// </summary>
 public class IcLog
 {
 	public static void Log(object message)

@@ -1,9 +1,6 @@
 using System.IO;
 using System.Text;
 
-/// <summary>
-/// 日志转储：按行写入文本文件
-/// </summary>
 public class IcLogDump
 {
 	string m_strFile;

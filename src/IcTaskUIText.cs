@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// 主城任务栏的一项：显示任务名
-/// </summary>
 public class IcTaskUIText : MonoBehaviour
 {
 	public IcTask m_oTask;

@@ -1,6 +1,3 @@
-/// <summary>
-/// 公会职位
-/// </summary>
 public enum eGuildRank
 {
 	GUILD_MEMBER = 0,   // 成员

@@ -41,9 +41,8 @@ class CNetReceiver
                     CGameWorld.GetApp().GMPower = pPacket.ReadSByte();
                 }
 
-                // The reply ends with the account's role list, whose first slot starts with its
-                // role id as a 4-byte int. A value of 0 or less means the account has no role yet,
-                // so the client goes to role creation.
+                // The reply ends with the role list. A first role id of 0 or less means the account
+                // has no role yet, so the client goes to role creation.
                 CGameWorld.GetGameHandler().ReadAllRoleInfo(pPacket);
                 List<IcLoginRoleInfo> roleList = new List<IcLoginRoleInfo>();
                 CGameWorld.GetGameHandler().GetLoginRoleInfo(roleList);

@@ -123,8 +123,7 @@ public enum EMaterialDefault
 	EMD_GrowthPlan = 5,								// 成长计划
 	EMD_YueKaPackage = 9,							// 月卡礼包
 
-	// The hero trials' daily counters (CRoleDefine.EVEN_*, read with ERoleLimitType.ERLT_HeroShiLian);
-	// they overlap the values above too.
+	// The hero trials' daily counters (CRoleDefine.EVEN_*), overlapping the values above too.
 	EMD_HeroZhanXi = CRoleDefine.EVEN_WUGONG_MIANYI,
 	EMD_HeroGongXi = CRoleDefine.EVEN_MOFA_MIANYI,
 	// The team battle (tuan zhan) of the guild's city siege, whose start time the city watches.

@@ -21,7 +21,7 @@ public enum ERoleType
     /// </summary>
     EROLE_MAX,                             // 13  最大
 
-	// The monster kinds, EROLE_MONSTER to EROLE_MONSTER_UNDERLING: [EROLE_MON_GREEN, EROLE_MON_8).
+	// The monster kinds: [EROLE_MON_GREEN, EROLE_MON_8).
 	EROLE_MON_GREEN = EROLE_MONSTER,
 	EROLE_MON_8 = EROLE_MONSTER_UNDERLING + 1,
 }

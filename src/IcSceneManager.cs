@@ -1763,7 +1763,6 @@ public partial class IcSceneManager : MonoBehaviour
         return true;
     }
 
-    // Reads "x|y" or "x|y|z" (',' or ';' also separate); a missing z is 0.
     private static bool ParseCoordinate(string str, out Vector3 pos)
     {
         pos = Vector3.zero;

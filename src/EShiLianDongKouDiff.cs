@@ -1,6 +1,3 @@
-/// <summary>
-/// Difficulties of a hero trial, one a label.
-/// </summary>
 public enum EShiLianDongKouDiff
 {
 	ESLDKD_PuTong = 0,

@@ -2,9 +2,6 @@ using UnityEngine;
 
 namespace IcUnity.Audio
 {
-	/// <summary>
-	/// 播放声音：在挂点（或位置）下新建音源播放，不循环的播完即销毁
-	/// </summary>
 	public static class IcAudioPlayer
 	{
 		public static IcAudioSource Play(AudioClip clip, Transform parent, float volume, bool loop)

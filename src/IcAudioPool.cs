@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// 音频池：一类音源的集合，开关、静音、音量作用于整类
-/// </summary>
 public class IcAudioPool
 {
 	List<IcAudioSource> m_oSources = new List<IcAudioSource>();

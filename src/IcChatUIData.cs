@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// 聊天数据：收到的聊天记录（综合与公会两个列表），以及各频道发送的封包内容
-/// </summary>
 public class IcChatUIData
 {
 	public const int MAX_LOG = IcUIDefine.RETAIN_CHATLOG_NUM;

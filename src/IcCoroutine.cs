@@ -1,9 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// 协程句柄：在 CGameWorld 的协程管理器上运行，可随时 Stop
-/// </summary>
 public class IcCoroutine
 {
 	IEnumerator m_routine;

@@ -1,11 +1,6 @@
 using System.Text;
 using UnityEngine;
 
-/// <summary>
-/// The info popup of an equipment item or of its debris: name, kind, level, the two role
-/// attributes, strength level, extra attributes, set, price and description. A debris shows the
-/// equipment it makes. The buy button is shown only for a VIP shop row.
-/// </summary>
 public class IcEquipItemInfoUi : MonoBehaviour
 {
     [SerializeField] private GameObject m_closeButton = null;

@@ -1,9 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// 单项奖励飘出提示：在界面根下显示获得的奖励，淡入、停留、上移、淡出后销毁
-/// </summary>
 public class IcGetSingerAward : MonoBehaviour
 {
 	[SerializeField]

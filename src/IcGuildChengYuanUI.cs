@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// The members (cheng yuan) part of the guild panel: a row a member, and the part that changes a
-/// member's office (zhi wei).
-/// </summary>
 public class IcGuildChengYuanUI : MonoBehaviour
 {
     [SerializeField]

@@ -1,10 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Info panel of one world-map stage: name, description, recommended power, stamina cost, runs
-/// left today, stars won and the three star goals, with a fight button (enters the stage's map)
-/// and a sweep button (opens the sweep dialog for it).
-/// </summary>
 public class IcMapInfoUI : MonoBehaviour
 {
     #region 成员变量

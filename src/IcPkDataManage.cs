@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// 跨国、跨服排行数据：请求与读取
-/// </summary>
 public class IcPkDataManage
 {
 	public List<stPkData> m_oPkData = new List<stPkData>();

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// 编队界面：大Boss组队的成员与开打倒计时
-/// </summary>
 public class IcTeamSelectedUI : MonoBehaviour
 {
 	[SerializeField]

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// A row of three hero cards of the expedition (yuan zheng) and trial line-up panel; the panel
-/// fills the rows three heroes a row.
-/// </summary>
 public class IcZhuZhanThree : MonoBehaviour
 {
     public const int SERVANT_NUM = 3;

@@ -1,6 +1,3 @@
-/// <summary>
-/// 新手引导图标位置变化
-/// </summary>
 public struct StNewGuideChange
 {
 	public bool bChangePos;

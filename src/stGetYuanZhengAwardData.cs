@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// The items that an expedition (yuan zheng) level gives.
-/// </summary>
 public class stGetYuanZhengAwardData
 {
     public List<stItemInfo> m_iItems = new List<stItemInfo>();

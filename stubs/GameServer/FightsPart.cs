@@ -1,10 +1,330 @@
 // Stand-in game server (not the real one): dungeons: entering, fighting, the end, sweeping, revival.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
 namespace GameServer
 {
+    public partial class Role
+    {
+        /// <summary>
+        /// Stamina, save value 1 (stPtyBaseInfo.RA_Tili), and copper, save value 0.
+        /// </summary>
+        public int m_stamina = FightsPart.BornInt("stamina");
+        public int m_copper;
+        public int m_fightExp;
+        /// <summary>
+        /// The best stars of each cleared stage by map id, and how often it was won.
+        /// </summary>
+        public readonly Dictionary<short, sbyte> m_stars = new Dictionary<short, sbyte>();
+        public readonly Dictionary<short, sbyte> m_wins = new Dictionary<short, sbyte>();
+        /// <summary>
+        /// The dungeon the role fights in (0: none) and the monsters it killed there.
+        /// </summary>
+        public short m_fightMap;
+        public int m_kills;
+    }
+
     public static class FightsPart
     {
+        private const short CmdDungeon = CmdDefine.c2r_dungeon;     // 1112, answered on r2c_dungeon (1115)
+        private const short CmdReplyDungeon = CmdDefine.r2c_dungeon;
+        private const short CmdScene = CmdDefine.r2c_change_scene;  // 1038
+        private const short CmdRelive = CmdDefine.c2r_relive;       // 1019, answered on r2c_relive (1028)
+        private const short CmdReplyRelive = CmdDefine.r2c_relive;
+        private const short CmdAttr = CmdDefine.r2c_update_attr;
+        private const short CmdNew2Even = CmdDefine.l2c_new_2_even;
+        // IcSceneManager.ChangeToMapServer and SendDungeonLeave, IcWorldMap.SendSaoDangDungeon.
+        private const sbyte Enter = 2;
+        private const sbyte Leave = 4;
+        private const sbyte Sweep = 7;
+        private const int MaxStars = 3;
+        // ESaveAttrType.ESaveType_Max (eOA_Max): the save values in one message; copper 0, stamina 1.
+        private const int SaveCount = 48;
+        // RecvFightBaseInfo reads three servant slots, each its six attribute pairs.
+        private const int FightSlots = 3;
+
+        /// <summary>
+        /// A stage of the client's map table (mapList.txt): its type, stamina cost and award.
+        /// </summary>
+        private class Stage
+        {
+            public int m_type;
+            public int m_cost;
+            public int m_exp;
+            public int m_money;
+        }
+
+        private static Dictionary<short, Stage> s_stages;
+
         public static void Register(Parts parts)
         {
+            parts.OnMap(CmdDungeon, OnDungeon);
+            parts.OnMap(CmdRelive, OnRelive);
+            parts.OnLogin((short)ClientMsgType.Cmd_GuildFight, OnCityInfo);
+            parts.OnMapLogin(SendState);
+        }
+
+        public static int BornInt(string key)
+        {
+            List<string[]> values = Born.Values(key);
+            return values.Count > 0 ? int.Parse(values[0][0]) : 0;
+        }
+
+        /// <summary>
+        /// born.txt's "skills TYPE ID ..." line: the skills a born servant of the type knows.
+        /// </summary>
+        public static List<short> BornSkills(short typeId)
+        {
+            List<short> skills = new List<short>();
+            foreach (string[] line in Born.Values("skills"))
+            {
+                if (short.Parse(line[0]) == typeId)
+                {
+                    for (int i = 1; i < line.Length; i++)
+                    {
+                        skills.Add(short.Parse(line[i]));
+                    }
+                }
+            }
+            return skills;
+        }
+
+        // The client's own map table as IcSceneManager.InitMapList reads it: id, name, type, ...,
+        // exhaustion (the 11th column), ..., award exp and money (the 14th and 15th).
+        private static Stage FindStage(short mapId)
+        {
+            if (s_stages == null)
+            {
+                Dictionary<short, Stage> stages = new Dictionary<short, Stage>();
+                string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "mapList.txt"));
+                for (int i = 1; i < lines.Length; i++)
+                {
+                    string[] f = lines[i].Split('\t');
+                    if (f.Length > 15)
+                    {
+                        stages[short.Parse(f[0])] = new Stage { m_type = int.Parse(f[2]), m_cost = int.Parse(f[10]), m_exp = int.Parse(f[13]), m_money = int.Parse(f[14]) };
+                    }
+                }
+                s_stages = stages;
+            }
+            Stage stage;
+            s_stages.TryGetValue(mapId, out stage);
+            return stage != null && stage.m_type == (int)eMapType.eMapType_dungeon ? stage : null;
+        }
+
+        private static bool OnDungeon(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte code = packet.ReadSByte();
+            if (code == (sbyte)C2SFightOrder.C2S_DUNGEON_CLEAR_MONSTER && packet.m_nReadOffset < packet.m_nLen)
+            {
+                // IcGameHandler.SendDungeonKillMonsterDirectly: map, stars, monster type, place.
+                short mapId = packet.ReadShort();
+                sbyte stars = packet.ReadSByte();
+                if (mapId == role.m_fightMap)
+                {
+                    role.m_kills++;
+                    // The last monster's report carries the stars of the client's star events.
+                    if (stars > 0)
+                    {
+                        Clear(session, role, Math.Min(stars, (sbyte)MaxStars));
+                    }
+                }
+                return true;
+            }
+            if (code == Enter)
+            {
+                short mapId = packet.ReadShort();
+                Stage stage = FindStage(mapId);
+                if (stage == null || role.m_stamina < stage.m_cost)
+                {
+                    CG_CmdPacket fail = Parts.NewPacket(CmdReplyDungeon);
+                    fail.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_EnterFail);
+                    fail.WriteByte((sbyte)(stage == null ? EToClientMsg.Msg_Fail : EToClientMsg.Msg_Err_TiLi));
+                    session.Send(fail);
+                    return true;
+                }
+                role.m_stamina -= stage.m_cost;
+                role.m_fightMap = mapId;
+                role.m_kills = 0;
+                SendSave(session, role);
+                // E_Dungeon_Enter: the map, then the fight base info of the fighting servants:
+                // the born servant, whose values the client already holds from its table.
+                CG_CmdPacket p = Parts.NewPacket(CmdReplyDungeon);
+                p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_Enter);
+                p.WriteShort(mapId);
+                for (int i = 0; i < FightSlots; i++)
+                {
+                    p.WriteInt(0);
+                }
+                session.Send(p);
+                return true;
+            }
+            if (code == Leave)
+            {
+                role.m_fightMap = 0;
+                // E_GotoWildMap: back to the role's city at its place.
+                CG_CmdPacket p = Parts.NewPacket(CmdScene);
+                p.WriteByte((sbyte)eStaticR2CChangeScene.E_GotoWildMap);
+                p.WriteShort(role.m_mapId);
+                p.WriteShort(role.m_x);
+                p.WriteShort(role.m_z);
+                session.Send(p);
+                return true;
+            }
+            if (code == Sweep)
+            {
+                OnSweep(session, role, packet.ReadShort(), packet.ReadSByte());
+                return true;
+            }
+            return false;
+        }
+
+        // The stage is won: its stars kept (the best), its win counted, its award given, then
+        // E_Dungeon_Close with the stars, which opens the client's settlement.
+        private static void Clear(Session session, Role role, sbyte stars)
+        {
+            short mapId = role.m_fightMap;
+            Stage stage = FindStage(mapId);
+            sbyte best;
+            role.m_stars.TryGetValue(mapId, out best);
+            role.m_stars[mapId] = Math.Max(best, stars);
+            sbyte wins;
+            role.m_wins.TryGetValue(mapId, out wins);
+            role.m_wins[mapId] = ++wins;
+            role.m_copper += stage.m_money;
+            role.m_fightExp += stage.m_exp;
+            role.m_fightMap = 0;
+
+            // eS2CSA_RE_BIRTH_STAR: one stage's stars and wins.
+            CG_CmdPacket p = Parts.NewPacket(CmdAttr);
+            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_RE_BIRTH_STAR);
+            p.WriteShort(mapId);
+            p.WriteByte(role.m_stars[mapId]);
+            p.WriteByte(wins);
+            session.Send(p);
+            SendSave(session, role);
+
+            p = Parts.NewPacket(CmdReplyDungeon);
+            p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_Close);
+            p.WriteShort(mapId);
+            p.WriteByte(stars);
+            session.Send(p);
+        }
+
+        // A won stage (one star at least) fought again at once: its cost in stamina and its
+        // award for each time, refused when the stamina does not reach all of them.
+        private static void OnSweep(Session session, Role role, short mapId, sbyte count)
+        {
+            Stage stage = FindStage(mapId);
+            sbyte stars;
+            EToClientMsg result = EToClientMsg.Msg_Succeed;
+            if (stage == null || count < 1 || !role.m_stars.TryGetValue(mapId, out stars) || stars < 1)
+            {
+                result = EToClientMsg.Msg_Err_MapStar;
+            }
+            else if (role.m_stamina < stage.m_cost * count)
+            {
+                result = EToClientMsg.Msg_Err_TiLi;
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdReplyDungeon);
+            p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_Update_WorldMap);
+            p.WriteByte((sbyte)result);
+            if (result != EToClientMsg.Msg_Succeed)
+            {
+                session.Send(p);
+                return;
+            }
+            role.m_stamina -= stage.m_cost * count;
+            // IcMapSaoDangJieSuanUI.SetSaoDangInfo: each sweep's exp, money and items (none).
+            p.WriteByte(count);
+            for (int i = 0; i < count; i++)
+            {
+                role.m_fightExp += stage.m_exp;
+                role.m_copper += stage.m_money;
+                p.WriteInt(stage.m_exp);
+                p.WriteInt(stage.m_money);
+                p.WriteByte((sbyte)0);
+            }
+            SendSave(session, role);
+            session.Send(p);
+        }
+
+        // IcServant.OnResurrect: flag 1 revives the role where it fell (RecvRelive 1), 0 in the
+        // city (RecvRelive 2).
+        private static bool OnRelive(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte flag = packet.ReadSByte();
+            CG_CmdPacket p = Parts.NewPacket(CmdReplyRelive);
+            p.WriteByte((sbyte)(flag == 1 ? 1 : 2));
+            p.WriteInt(role.m_dataId);
+            if (flag == 1)
+            {
+                p.WriteInt(role.m_mapId);
+                p.WriteShort(role.m_x);
+                p.WriteShort(role.m_z);
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // The world map asks who holds the guild city (IcGuildDataManage.LookXinYangCityInfo):
+        // no guild holds or attacks it.
+        private static bool OnCityInfo(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)ClientGuildFightCmdType.GuildFightCmdType_ShowMain)
+            {
+                return false;
+            }
+            // stGuildXinYangCityInfo.ReadInfo.
+            CG_CmdPacket p = Parts.NewPacket(CmdNew2Even);
+            p.WriteByte((sbyte)eStaticL2CNew2Even.eL2C_ALL_GUILD_DUOCHENG_INFO);
+            for (int side = 0; side < 2; side++)
+            {
+                p.WriteInt(0);
+                p.WriteString(string.Empty);
+            }
+            p.WriteInt(0);
+            p.WriteInt(0);
+            for (int side = 0; side < 2; side++)
+            {
+                p.WriteByte((sbyte)0);
+                p.WriteInt(0);
+                p.WriteByte((sbyte)0);
+            }
+            p.WriteByte((sbyte)0);
+            session.Send(p);
+            return true;
+        }
+
+        // At the map login: the save values with the stamina, and every stage's stars.
+        private static void SendState(Session session, Role role)
+        {
+            SendSave(session, role);
+            CG_CmdPacket p = Parts.NewPacket(CmdAttr);
+            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UPDATE_STAR_NUM);
+            p.WriteShort((short)role.m_stars.Count);
+            foreach (KeyValuePair<short, sbyte> stars in role.m_stars)
+            {
+                p.WriteShort(stars.Key);
+                p.WriteByte(stars.Value);
+                p.WriteByte(role.m_wins[stars.Key]);
+            }
+            session.Send(p);
+        }
+
+        // eS2CSA_UpdateExAttr: the save values, copper and stamina among them.
+        private static void SendSave(Session session, Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdAttr);
+            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UpdateExAttr);
+            for (int i = 0; i < SaveCount; i++)
+            {
+                p.WriteInt(i == 0 ? role.m_copper : i == 1 ? role.m_stamina : 0);
+            }
+            session.Send(p);
         }
     }
 }

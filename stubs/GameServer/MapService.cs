@@ -1,5 +1,6 @@
 // Stand-in game server (not the real one): the map server's commands.
 using System;
+using System.Collections.Generic;
 
 namespace GameServer
 {
@@ -116,8 +117,8 @@ namespace GameServer
 
         // RecvBeginSee's servant: object id, type, data id (the login's born servant, so the
         // client makes it the born servant), then CBaseCreature.ReadServantAddInfo. It has the
-        // role's own type and level, stands in formation slot 0 and has no skills, equipment
-        // or gems yet.
+        // role's own type and level, stands in formation slot 0, knows its type's born skills
+        // and has no equipment or gems yet.
         private void WriteBornServant(Role role)
         {
             m_reply.BeginWrite();
@@ -140,7 +141,13 @@ namespace GameServer
             m_reply.WriteInt(0);            // day state
             m_reply.WriteByte((sbyte)100);  // expedition hp percentage
             m_reply.WriteByte((sbyte)0);    // zhuhun failures
-            m_reply.WriteByte((sbyte)0);    // skills
+            List<short> skills = FightsPart.BornSkills(role.m_typeId);
+            m_reply.WriteByte((sbyte)skills.Count);     // skills: id, level 1
+            foreach (short skill in skills)
+            {
+                m_reply.WriteShort(skill);
+                m_reply.WriteByte((sbyte)1);
+            }
             for (int i = 0; i < EquipParts; i++)
             {
                 m_reply.WriteInt(0);        // no equipment

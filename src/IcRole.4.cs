@@ -854,6 +854,8 @@ public partial class IcRole  : CBaseCreature
                 bool bWaitServerMsg = CGameWorld.IsGameOnline() && CGameWorld.GetMap() != null && !CGameWorld.GetMap().IsClientDungeonMap();
                 if (!bWaitServerMsg)
                 {
+                    // Played here, the hit kills unless a script below takes it.
+                    bWaitServerMsg = true;
                     for (int i = 0; i < 2; i++)
                     {
                         if (!m_bNewScriptValid[i] && GetNewEvenNum(i + (int)eNewEvent.HpLower3) > 0)

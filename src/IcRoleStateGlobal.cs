@@ -1,5 +1,6 @@
 /// <summary>
-/// The role's global state: it runs beside every state and is never entered by a change.
+/// The role's global state: it runs beside every state and is never entered by a change. Each
+/// frame it shows the hits taken since the last one (their damage numbers and hit points).
 /// </summary>
 public class IcRoleStateGlobal : IcRoleState
 {
@@ -10,5 +11,6 @@ public class IcRoleStateGlobal : IcRoleState
 
 	public override void Execute()
 	{
+		m_owner.ShowDamage();
 	}
 }

@@ -17,6 +17,9 @@ public class FightTests
         {
             CGameWorld world = EnterStage(gameServer, "fighter");
             IcPlayer main = CGameWorld.MainRole();
+            // The world map's look at the guild city is answered on the login connection.
+            CGameWorld.GetGuildDataManage().LookXinYangCityInfo();
+            Pump(world, () => CGameWorld.GetGuildDataManage().XinYangCityInfo != null);
             // The stage's stamina is taken on entering, and the born servant fights with its class skills.
             Assert.Equal(94, main.GetSaveAttr(1));
             Assert.NotNull(CGameWorld.FightRole().FindSkill(1101));
@@ -28,6 +31,8 @@ public class FightTests
             Assert.False(map.IsHaveMonsterAlive());
             Assert.Equal(map.GetFinishedStarEventNum(), main.GetGuanStar(1011));
             Assert.Equal(100, main.GetSaveAttr(0));
+            // The settlement opens with them.
+            Pump(world, () => IcCommonUIManager.Instance.CombatSettlementManage != null);
 
             // Leaving goes back to the city.
             CGameWorld.GetSceneManager().ReturnToCity();

@@ -41,7 +41,8 @@ namespace GameServer
         private const int MaxStars = 3;
         // ESaveAttrType.ESaveType_Max (eOA_Max): the save values in one message; copper 0, stamina 1.
         private const int SaveCount = 48;
-        // RecvFightBaseInfo reads three servant slots, each its six attribute pairs.
+        // IcSceneManager.ReadFightBaseInfo reads three servant slots, each its data id (0: none)
+        // and then its six attribute pairs.
         private const int FightSlots = 3;
 
         /// <summary>
@@ -149,8 +150,8 @@ namespace GameServer
                 role.m_fightMap = mapId;
                 role.m_kills = 0;
                 SendSave(session, role);
-                // E_Dungeon_Enter: the map, then the fight base info of the fighting servants:
-                // the born servant, whose values the client already holds from its table.
+                // E_Dungeon_Enter: the map, then the fight base info of the servant slots; none
+                // carries values of its own, so the fighters keep those of the client's tables.
                 CG_CmdPacket p = Parts.NewPacket(CmdReplyDungeon);
                 p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_Enter);
                 p.WriteShort(mapId);

@@ -4,4 +4,13 @@ public class IcRoleStateArun : IcRoleState
 		: base(owner, eAnimatorState.arun)
 	{
 	}
+
+	public override void Execute()
+	{
+		base.Execute();
+		if (IsCurrent() && m_owner.TargetReached())
+		{
+			m_owner.ChangeStateForce(eAnimatorState.await, null);
+		}
+	}
 }

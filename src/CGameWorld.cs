@@ -308,6 +308,7 @@ public class CGameWorld : MonoBehaviour
 		managers.AddComponent<IcAudioSystem>();
 		managers.AddComponent<IcCmdParser>();
 		managers.AddComponent<PlatformScript>();
+		m_sceneManager.m_hudRoot.gameObject.AddComponent<IcHudRoot>();
 
 		Spawn("scene/loginshow", "LoginShow", transform).AddComponent<IcLoginShow>();
 		Spawn("scene/worldmap", "WorldMap", transform).AddComponent<IcWorldMap>();
@@ -436,6 +437,17 @@ public class CGameWorld : MonoBehaviour
 		if (map != null)
 		{
 			map.Update();
+		}
+	}
+
+	//帧末：相机跟随，Hud 朝向相机
+	void LateUpdate()
+	{
+		m_cameraManager.OnLateUpdate();
+		IcHudRoot hudRoot = IcHudRoot.GetInstance();
+		if (hudRoot != null)
+		{
+			hudRoot.OnLateUpdate();
 		}
 	}
 

@@ -316,7 +316,7 @@ public class CGameWorld : MonoBehaviour
 
 		GameObject uiRoot = Spawn("ui/uiroot", "UI Root", transform);
 		uiRoot.AddComponent<UIRoot>();
-		uiRoot.AddComponent<IcCommonUIManager>();
+		uiRoot.AddComponent<IcCommonUIManager>().enabled = false;   //表格加载后才开始每帧检查
 		m_uiManager = uiRoot.AddComponent<IcUIManager>();
 		Spawn("ui/joystick", "joystick", uiRoot.transform).AddComponent<IcJoystick>();
 		Spawn("ui/newguide", "newguide", uiRoot.transform).AddComponent<IcNewGuideManagerUI>();
@@ -375,6 +375,7 @@ public class CGameWorld : MonoBehaviour
 		ok &= Step(() => { m_uiDataManager.InitMapAccount(); return true; }, "UIDataManager");
 		ok &= Step(() => { IcLuaEngine.InitLuaEngine(); return true; }, "LuaEngine");
 
+		IcCommonUIManager.Instance.enabled = true;
 		NextGameStatus = EGameStatusType.EGameStatusAccountInput;
 		return ok;
 	}

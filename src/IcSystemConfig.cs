@@ -63,6 +63,7 @@ public class IcSystemConfig
 	static void ApplyQuality()
 	{
 		shadowSystem.easyShadowEnabled = Quality > 1;
+		QualitySettings.SetQualityLevel(Quality);
 	}
 
 	public static void SavePlayerPref()

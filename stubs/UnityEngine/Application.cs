@@ -116,7 +116,9 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		public static int GetQualityLevel() { return 2; }
+		static int s_level = 2;
+		public static int GetQualityLevel() { return s_level; }
+		public static void SetQualityLevel(int index) { s_level = index; }
 	}
 
 	public static class Handheld

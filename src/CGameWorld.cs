@@ -254,6 +254,7 @@ public class CGameWorld : MonoBehaviour
 	{
 		m_app = this;
 		DontDestroyOnLoad(gameObject);
+		gameObject.AddComponent<IcStickBinder>();   //外部摇杆按名字发给根物体的方向与技能消息，战斗界面交给它技能按钮
 
 		m_gameConfig.Load();
 		IcSurroundProcessor.Initialize();

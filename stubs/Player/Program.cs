@@ -3,7 +3,9 @@
 //   click PATH            NGUI's OnClick on the object at PATH (also reaches UIEventListener.onClick)
 //   type PATH TEXT        sets the text of the UIInput at PATH
 //   send PATH METHOD [S]  SendMessage(METHOD [, S]) to the object at PATH
-//   print                 the active objects, with their labels' texts
+//   drag PATH X Y         NGUI's press on the object at PATH, a drag by (X, Y) pixels, the release after the frames
+//   tap X Y               a finger's tap at the screen point (X, Y) pixels, through the touch plug-in
+//   print                 the active objects, with their labels' texts and the positions of those off the origin
 //   frames N              runs N frames
 //   quit
 // PATH is a hierarchy path such as "GameWorld/UI Root/loginAccountInput/m_okButton". What the game logs goes to
@@ -73,12 +75,45 @@ static class Program
 						}
 					}
 					break;
+				case "drag":
+					{
+						string[] xy = rest.Split(' ');
+						Vector2 delta = Vector2.zero;
+						GameObject go = xy.Length > 2 && Point(xy[xy.Length - 2], xy[xy.Length - 1], out delta) ? Find(rest.Substring(0, rest.Length - xy[xy.Length - 1].Length - xy[xy.Length - 2].Length - 2)) : null;
+						if (go != null)
+						{
+							UICamera.Notify(go, "OnPress", true);
+							UICamera.Notify(go, "OnDrag", delta);
+							Frames(FramesAfterCommand);
+							UICamera.Notify(go, "OnPress", false);
+						}
+					}
+					break;
+				case "tap":
+					{
+						string[] xy = rest.Split(' ');
+						Vector2 p;
+						if (xy.Length == 2 && Point(xy[0], xy[1], out p))
+						{
+							Input.mousePosition = p;
+							FingerGestures.Touch(0, p);
+						}
+					}
+					break;
 				default:
-					Console.WriteLine("commands: click PATH | type PATH TEXT | send PATH METHOD [ARG] | print | frames N | quit");
+					Console.WriteLine("commands: click PATH | type PATH TEXT | send PATH METHOD [ARG] | drag PATH X Y | tap X Y | print | frames N | quit");
 					continue;
 			}
 			Frames(FramesAfterCommand);
 		}
+	}
+
+	static bool Point(string x, string y, out Vector2 p)
+	{
+		float fx, fy;
+		bool ok = float.TryParse(x, out fx) & float.TryParse(y, out fy);
+		p = new Vector2(fx, fy);
+		return ok;
 	}
 
 	static void Frames(int n)
@@ -132,6 +167,10 @@ static class Program
 		}
 		StringBuilder sb = new StringBuilder();
 		sb.Append(' ', depth * 2).Append(t.name);
+		if (t.position != Vector3.zero && t.GetComponent<UIWidget>() == null)
+		{
+			sb.Append(" @").Append(t.position.ToString());
+		}
 		UILabel label = t.GetComponent<UILabel>();
 		if (label != null && !string.IsNullOrEmpty(label.text))
 		{

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: physics as plain holders of their state. Nothing is simulated: a ray or a cast
-// hits nothing, a character controller moves as it is told.
+// hits the world boxes of the enabled colliders on the layers asked, a character controller moves as it is told.
 using System;
 
 namespace UnityEngine
@@ -80,10 +80,47 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, float maxDistance, int layerMask) { return false; }
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-		public static bool SphereCast(Ray ray, float radius, float maxDistance, int layerMask) { return false; }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Cast(new Ray(origin, direction), 0f, out hitInfo, maxDistance, layerMask); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Cast(ray, 0f, out hitInfo, maxDistance, layerMask); }
+		public static bool Raycast(Ray ray, float maxDistance, int layerMask) { RaycastHit hit; return Cast(ray, 0f, out hit, maxDistance, layerMask); }
+		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Cast(ray, radius, out hitInfo, maxDistance, layerMask); }
+		public static bool SphereCast(Ray ray, float radius, float maxDistance, int layerMask) { RaycastHit hit; return Cast(ray, radius, out hit, maxDistance, layerMask); }
+
+		// The nearest entry of the ray into a collider's box widened by radius, within maxDistance. A ray that starts
+		// inside a box does not hit it, as in Unity.
+		static bool Cast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			hitInfo.distance = maxDistance;
+			Vector3 o = ray.origin, d = ray.direction;
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			{
+				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				Bounds b = c.bounds;
+				b.Expand(radius * 2f);
+				float near = float.NegativeInfinity, far = float.PositiveInfinity;
+				int axis = -1;
+				for (int i = 0; i < 3; i++)
+				{
+					if (Math.Abs(d[i]) < 1e-7f)
+					{
+						if (o[i] < b.min[i] || o[i] > b.max[i]) far = -1f;
+						continue;
+					}
+					float t1 = (b.min[i] - o[i]) / d[i], t2 = (b.max[i] - o[i]) / d[i];
+					if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+					if (t1 > near) { near = t1; axis = i; }
+					far = Math.Min(far, t2);
+				}
+				if (axis < 0 || near < 0f || near > far || near > hitInfo.distance || hitInfo.collider != null && near == hitInfo.distance) continue;
+				Vector3 normal = Vector3.zero;
+				normal[axis] = d[axis] > 0 ? -1f : 1f;
+				hitInfo.collider = c;
+				hitInfo.distance = near;
+				hitInfo.point = o + d * near;
+				hitInfo.normal = normal;
+			}
+			return hitInfo.collider != null;
+		}
 	}
 }

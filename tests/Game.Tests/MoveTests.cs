@@ -1,0 +1,103 @@
+extern alias server;
+using System;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+public class MoveTests
+{
+	// A new role made on the stand-in server, in the city: the tables loaded, frames run until its map is in.
+	internal static CGameWorld EnterCity(server::GameServer.StandInServer gameServer, string name)
+	{
+		EngineLoop.Reset();
+		CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+		EngineLoop.Frame(0.05f);
+		IcCommonUIManager.Instance.DeleteWindow(IcUIDefine.RESOURCE_UPDATE_PANEL);
+		world.init = world.Init();
+		world.UserName = name;
+		world.UserPwd = "PASSWORD";
+		world.ServerIp = "127.0.0.1";
+		CGameWorld.SetGameOnline();
+		Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
+		Frames(() => world.MapNet.NewPwd != 0);
+		CGameWorld.GetGameHandler().CreateRole(name, 0, 0);
+		Frames(() => CGameWorld.GetMap() != null && CGameWorld.GetMap().IsLoaded() && CGameWorld.FightRole().IsExist());
+		// The role comes out of its entering state.
+		for (int i = 0; i < 40; i++) EngineLoop.Frame(0.05f);
+		return world;
+	}
+
+	internal static void Frames(Func<bool> done)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!done())
+		{
+			Assert.True(watch.ElapsedMilliseconds < 10000, "not done in time");
+			EngineLoop.Frame(0.05f);
+			System.Threading.Thread.Sleep(2);
+		}
+	}
+
+	// A tap at the screen point of a ground point, through the touch plug-in; the frames until the role stands there.
+	static void TapAndWalk(Vector3 target, Func<bool> onTheWay)
+	{
+		Vector3 screen = CGameWorld.GetCameraManager().mainCamera.WorldToScreenPoint(target);
+		FingerGestures.Touch(0, new Vector2(screen.x, screen.y));
+		IcRole role = CGameWorld.FightRole();
+		Frames(() => onTheWay() && (role.GetPosition() - target).magnitude < 0.3f);
+	}
+
+	[Fact]
+	public void TapOnTheGroundWalksTheRoleThere()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(FreePort(), FreePort(), FreePort()))
+		{
+			gameServer.Start();
+			EnterCity(gameServer, "mover1");
+			TapAndWalk(CGameWorld.FightRole().GetPosition() + new Vector3(4f, 0f, 3f), () => true);
+		}
+	}
+
+	[Fact]
+	public void TapBehindABlockWalksAroundIt()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(FreePort(), FreePort(), FreePort()))
+		{
+			gameServer.Start();
+			EnterCity(gameServer, "mover2");
+			IcRole role = CGameWorld.FightRole();
+			IcGridGraph grid = CGameWorld.GetMap().GetGridGraph();
+			int x, z;
+			CGameWorld.GetSceneManager().GetServerPosition(role.GetPosition(), out x, out z);
+			// A wall of tiles four tiles to the right, from row 0 to six tiles above the role.
+			for (int row = 0; row <= z + 6; row++)
+			{
+				grid.GetBlockData()[grid.TileNum(x + 4, row)] = 1;
+			}
+			// The straight line is blocked: the role goes up to the wall's end (row z + 6, 3 units up) and around it.
+			bool aroundTheEnd = false;
+			Vector3 start = role.GetPosition();
+			TapAndWalk(start + new Vector3(4f, 0f, 0f), () => aroundTheEnd |= role.GetPosition().z > start.z + 2.5f);
+		}
+	}
+
+	// A free port below 32768: the hand-over sends the map port as a short.
+	internal static int FreePort()
+	{
+		while (true)
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, System.Random.Shared.Next(20000, 32768));
+			try
+			{
+				listener.Start();
+				listener.Stop();
+				return ((IPEndPoint)listener.LocalEndpoint).Port;
+			}
+			catch (SocketException)
+			{
+			}
+		}
+	}
+}

@@ -529,6 +529,7 @@ public class IcGameHandler : MonoBehaviour
         }
         // The connections are kept here, so the player can pick another role on the same account.
         ClearAll(false);
+        CGameWorld.GetApp().NextGameStatus = EGameStatusType.EGameStatusSelectRole;
     }
 
     //本方法对connectLoginSever和connectMapSever中的各种属性及内容进行了清除

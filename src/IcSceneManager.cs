@@ -169,6 +169,14 @@ public partial class IcSceneManager : MonoBehaviour
 
             IcJoystick.instance.enable = false;                                             //设置摇杆不可用，否则当从战斗界面转到登录界面时摇杆控件仍显示
         }
+        if (nextStatus == EGameStatusType.EGameStatusSelectRole)                //选择角色界面
+        {
+            CGameWorld.GetUIManager().ChangeToSelectRole();
+            IcLoginShow.instance.Open();
+            IcAudioSystem.Instance.PlayBGMusic(IcAudioSystem.Instance.m_loginClip);
+
+            IcJoystick.instance.enable = false;
+        }
         if (nextStatus == EGameStatusType.EGameStatusCreateRole)
         {
            // The create-role path checks instance for null, but the login path above does not.

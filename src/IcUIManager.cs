@@ -232,6 +232,12 @@ public class IcUIManager : MonoBehaviour
 		AddWindow(IcUIDefine.m_loginAccountInput, EWindowOpenType.EWT_None);
 	}
 
+	public void ChangeToSelectRole()
+	{
+		RemoveAllWindow();
+		AddWindow(IcUIDefine.SELECT_ACCOUNT_PANEL, EWindowOpenType.EWT_None);
+	}
+
 	public void ChangeToCreateRole()
 	{
 		RemoveAllWindow();

@@ -128,5 +128,23 @@ namespace GameServer
                 return role;
             }
         }
+
+        /// <summary>
+        /// Empties the account's slot; false when it holds no role.
+        /// </summary>
+        public bool DeleteRole(Account account, int slot)
+        {
+            lock (m_lock)
+            {
+                Role role = slot < Account.MaxRoles ? account.m_roles[slot] : null;
+                if (role == null)
+                {
+                    return false;
+                }
+                account.m_roles[slot] = null;
+                m_roles.Remove(role.m_dataId);
+                return true;
+            }
+        }
     }
 }

@@ -21,6 +21,20 @@ namespace GameServer
             m_accounts = parts.World.m_accounts;
             m_mapPort = mapPort;
             m_reply.SetSize(CG_CmdPacket.MAX_CMD_PACKET_SIZE);
+            parts.OnMap((short)NetCmd.MSG_REQ_CLIENT_ORDER, LeaveMap);
+        }
+
+        // IcGameHandler.LoginSelectAgain on the map connection: the role leaves its map, the account stays on the
+        // login connection to choose a role again.
+        private bool LeaveMap(Session session, CG_CmdPacket packet)
+        {
+            if ((C2SOrder)packet.ReadSByte() != C2SOrder.CMD_C2S_LOGIN_SELECT)
+            {
+                return false;
+            }
+            m_parts.World.m_online.Remove(session);
+            session.m_role = null;
+            return true;
         }
 
         public void OnCommand(Session session, short cmd, CG_CmdPacket packet)
@@ -123,6 +137,24 @@ namespace GameServer
                             m_reply.WriteString(session.LocalIp);
                             m_reply.WriteShort((short)m_mapPort());
                             m_reply.WriteInt(role.m_dataId);
+                        }
+                        session.Send(m_reply);
+                    }
+                    break;
+                case C2RLoginAccount.DELETE_USER:
+                    {
+                        // IcGameHandler.DeletePlayerRole reads the emptied slot.
+                        byte slot = packet.ReadByte();
+                        m_reply.BeginWrite();
+                        m_reply.WriteShort(CmdLoginServer);
+                        if (m_accounts.DeleteRole(account, slot))
+                        {
+                            m_reply.WriteByte((sbyte)eStaticL2CLoginserver.eL2C_RetDeleteRole);
+                            m_reply.WriteByte(slot);
+                        }
+                        else
+                        {
+                            m_reply.WriteByte((sbyte)eStaticL2CLoginserver.eError_PlayerRoleIdError);
                         }
                         session.Send(m_reply);
                     }

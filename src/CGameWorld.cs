@@ -416,6 +416,7 @@ public class CGameWorld : MonoBehaviour
 	public void ClearData()
 	{
 		m_oWaits.Clear();
+		m_bReconnect = false;   //地图已清除：再次登录地图按首次进入
 		m_iCreateId = 0;
 		CurrentHero = null;
 		m_ListclickSkill.Clear();

@@ -490,7 +490,7 @@ public class IcGameHandler : MonoBehaviour
                 {
                     if (CGameWorld.GetApp().IsWaitUIOpen() == false)
                     {
-                        CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeAgainLogin, null);
+                        CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeAgainLogin, ConnectLoginAgain);
                     }
                 }
             }

@@ -80,6 +80,15 @@ namespace GameServer
                 m_reply.WriteInt(0);            // 7-day activity end
                 session.Send(m_reply);
 
+                // eLogin_ReplaceServant: the role's map, no dungeon to leave. A later map login of the client's
+                // session (a reconnection) keeps the map it holds and the servants that come next.
+                m_reply.BeginWrite();
+                m_reply.WriteShort(CmdLogin);
+                m_reply.WriteByte((sbyte)eStaticR2CLogin.eLogin_ReplaceServant);
+                m_reply.WriteShort(role.m_mapId);
+                m_reply.WriteShort(0);
+                session.Send(m_reply);
+
                 // net_r2c_even, eR2C_ServerTime: seconds since 1970 (UTC).
                 m_reply.BeginWrite();
                 m_reply.WriteShort(CmdEven);

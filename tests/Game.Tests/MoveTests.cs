@@ -83,6 +83,29 @@ public class MoveTests
 		}
 	}
 
+	[Fact]
+	public void DroppedConnectionsAreMadeAgainAfterTheWait()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(FreePort(), FreePort(), FreePort()))
+		{
+			gameServer.Start();
+			CGameWorld world = EnterCity(gameServer, "mover3");
+			CBaseMap map = CGameWorld.GetMap();
+			IcRole fighter = CGameWorld.FightRole();
+			world.LoginNet.OnClose(false);
+			world.MapNet.OnClose(false);
+			EngineLoop.Frame(0.05f);
+			Assert.True(world.IsWaitUIOpen());
+
+			// The wait ends after its time-out and logs in again, then into the map again: the wait closes, the
+			// city and the fight role are kept.
+			Frames(() => !world.LoginNet.m_bDisconnectLogin && !world.MapNet.m_bDisconnectLogin && !world.IsWaitUIOpen());
+			Frames(() => CGameWorld.FightRole().IsExist());
+			Assert.Same(map, CGameWorld.GetMap());
+			Assert.Same(fighter, CGameWorld.FightRole());
+		}
+	}
+
 	// A free port below 32768: the hand-over sends the map port as a short.
 	internal static int FreePort()
 	{

@@ -77,9 +77,9 @@ static class Program
 					break;
 				case "drag":
 					{
-						string[] xy = rest.Split(' ');
+						int y = rest.LastIndexOf(' '), x = y > 0 ? rest.LastIndexOf(' ', y - 1) : -1;
 						Vector2 delta = Vector2.zero;
-						GameObject go = xy.Length > 2 && Point(xy[xy.Length - 2], xy[xy.Length - 1], out delta) ? Find(rest.Substring(0, rest.Length - xy[xy.Length - 1].Length - xy[xy.Length - 2].Length - 2)) : null;
+						GameObject go = x > 0 && Point(rest.Substring(x + 1, y - x - 1), rest.Substring(y + 1), out delta) ? Find(rest.Substring(0, x)) : null;
 						if (go != null)
 						{
 							UICamera.Notify(go, "OnPress", true);

@@ -251,6 +251,7 @@ public class CGameWorld : MonoBehaviour
 	{
 		m_app = this;
 		DontDestroyOnLoad(gameObject);
+		gameObject.AddComponent<IcStickBinder>();   //外部摇杆按名字发给根物体的方向与技能消息，战斗界面交给它技能按钮
 
 		m_gameConfig.Load();
 		IcSurroundProcessor.Initialize();
@@ -306,6 +307,7 @@ public class CGameWorld : MonoBehaviour
 		managers.AddComponent<IcCmdParser>();
 		managers.AddComponent<PlatformScript>();
 		managers.AddComponent<YunvaIM.YvImDelegate>();
+		m_sceneManager.m_hudRoot.gameObject.AddComponent<IcHudRoot>();
 
 		Spawn("scene/loginshow", "LoginShow", transform).AddComponent<IcLoginShow>();
 		Spawn("scene/worldmap", "WorldMap", transform).AddComponent<IcWorldMap>();
@@ -313,7 +315,7 @@ public class CGameWorld : MonoBehaviour
 
 		GameObject uiRoot = Spawn("ui/uiroot", "UI Root", transform);
 		uiRoot.AddComponent<UIRoot>();
-		uiRoot.AddComponent<IcCommonUIManager>();
+		uiRoot.AddComponent<IcCommonUIManager>().enabled = false;   //表格加载后才开始每帧检查
 		m_uiManager = uiRoot.AddComponent<IcUIManager>();
 		Spawn("ui/joystick", "joystick", uiRoot.transform).AddComponent<IcJoystick>();
 		Spawn("ui/newguide", "newguide", uiRoot.transform).AddComponent<IcNewGuideManagerUI>();
@@ -372,6 +374,7 @@ public class CGameWorld : MonoBehaviour
 		ok &= Step(() => { m_uiDataManager.InitMapAccount(); return true; }, "UIDataManager");
 		ok &= Step(() => { IcLuaEngine.InitLuaEngine(); return true; }, "LuaEngine");
 
+		IcCommonUIManager.Instance.enabled = true;
 		NextGameStatus = EGameStatusType.EGameStatusAccountInput;
 		return ok;
 	}
@@ -411,6 +414,7 @@ public class CGameWorld : MonoBehaviour
 	public void ClearData()
 	{
 		m_oWaits.Clear();
+		m_bReconnect = false;   //地图已清除：再次登录地图按首次进入
 		m_iCreateId = 0;
 		CurrentHero = null;
 		m_ListclickSkill.Clear();
@@ -434,6 +438,17 @@ public class CGameWorld : MonoBehaviour
 		if (map != null)
 		{
 			map.Update();
+		}
+	}
+
+	//帧末：相机跟随，Hud 朝向相机
+	void LateUpdate()
+	{
+		m_cameraManager.OnLateUpdate();
+		IcHudRoot hudRoot = IcHudRoot.GetInstance();
+		if (hudRoot != null)
+		{
+			hudRoot.OnLateUpdate();
 		}
 	}
 

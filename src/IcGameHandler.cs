@@ -490,7 +490,7 @@ public class IcGameHandler : MonoBehaviour
                 {
                     if (CGameWorld.GetApp().IsWaitUIOpen() == false)
                     {
-                        CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeAgainLogin, null);
+                        CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeAgainLogin, ConnectLoginAgain);
                     }
                 }
             }
@@ -529,6 +529,7 @@ public class IcGameHandler : MonoBehaviour
         }
         // The connections are kept here, so the player can pick another role on the same account.
         ClearAll(false);
+        CGameWorld.GetApp().NextGameStatus = EGameStatusType.EGameStatusSelectRole;
     }
 
     //本方法对connectLoginSever和connectMapSever中的各种属性及内容进行了清除

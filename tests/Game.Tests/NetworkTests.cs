@@ -88,12 +88,20 @@ public class NetworkTests
         }
     }
 
-    // A free port below 32768: the hand-over sends the map port as a short.
+    // A free port below 32768: the hand-over sends the map port as a short. None is given twice,
+    // as a closed HTTP listener may still hold its port.
+    static readonly HashSet<int> s_givenPorts = new HashSet<int>();
+
     internal static int FreePort()
     {
         while (true)
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, System.Random.Shared.Next(20000, 32768));
+            int tried = System.Random.Shared.Next(20000, 32768);
+            if (!s_givenPorts.Add(tried))
+            {
+                continue;
+            }
+            TcpListener listener = new TcpListener(IPAddress.Loopback, tried);
             try
             {
                 listener.Start();

@@ -139,6 +139,8 @@ public class IcRecruitItemUI : MonoBehaviour
         }
 
         SetRoleStar();
+        m_isCanRecruit = CGameWorld.GetRoleManager().IsCanRecruit(creature);
+        Effect = m_isCanRecruit;
         UpdateUI();
     }
 

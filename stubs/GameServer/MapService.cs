@@ -135,7 +135,7 @@ namespace GameServer
             m_reply.WriteShort(0);          // favour level
             m_reply.WriteInt(0);            // favour exp
             m_reply.WriteShort(0);          // zhuhun level
-            m_reply.WriteByte((sbyte)0);    // formation slot
+            m_reply.WriteByte(HeroesPart.ZhenSlot(role, role.m_bornServantId));    // formation slot
             m_reply.WriteByte((sbyte)-1);   // helper slot: none
             m_reply.WriteInt(0);            // day state
             m_reply.WriteByte((sbyte)100);  // expedition hp percentage

@@ -13,6 +13,7 @@ public class RoleTests
 		EngineLoop.Frame(0.05f);
 
 		Assert.True(CGameWorld.GetSkillManager().InitAll());
+		Assert.True(CGameWorld.GetItemManager().InitAll());
 		Assert.True(CGameWorld.GetRoleManager().InitAll());
 		IcRoleInfo knight = CGameWorld.GetRoleManager().FindCreatureTP(CRoleDefine.CONST_BASE_KNIGHT);
 		Assert.Equal(ERoleType.EROLE_PLAYER, knight.GetPlayerType());

@@ -21,6 +21,7 @@ public class Slips1Tests
 		EngineLoop.Reset();
 		new GameObject("GameWorld").AddComponent<CGameWorld>();
 		EngineLoop.Frame(0.05f);
+		Assert.True(CGameWorld.GetItemManager().InitAll());
 		Assert.True(CGameWorld.GetRoleManager().InitAll());
 		CGameWorld.GetApp().InitMainRole(1);
 		MethodInfo timeOut = typeof(IcChallengeDataMange).GetMethod("TimeOutByFighting", BindingFlags.Instance | BindingFlags.NonPublic);

@@ -1,0 +1,52 @@
+extern alias server;
+using UnityEngine;
+using Xunit;
+
+// Recruiting, the formation and the arena through CMapNet and CLoginNet against the stand-in server.
+public class HeroServerTests
+{
+    static CGameWorld Enter(server::GameServer.StandInServer gameServer, string name)
+    {
+        CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+        Assert.True(world.Init());
+        world.UserName = name;
+        world.UserPwd = "PASSWORD";
+        world.ServerIp = "127.0.0.1";
+        Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
+        NetworkTests.Pump(world, () => world.MapNet.NewPwd != 0);
+        CGameWorld.GetGameHandler().CreateRole(name, 0, 0);
+        NetworkTests.Pump(world, () => CGameWorld.MainRole().GetServantByDataId(CGameWorld.MainRole().m_iBornServantDataId) != null);
+        return world;
+    }
+
+    [Fact]
+    public void ServantRecruitedWithItsDebrisPutIntoTheFormationAndTakenOut()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = Enter(gameServer, "Recruiter");
+            IcPlayer main = CGameWorld.MainRole();
+            CRoleManager roles = CGameWorld.GetRoleManager();
+            IcRoleInfo guardian = roles.FindCreatureTP(3001);
+            NetworkTests.Pump(world, () => CGameWorld.GetDebrisManage().GetDebrisCount(15001) == 30);
+            Assert.Equal(3, roles.GetAllServantTP().Count);
+            // 20 of the archer's 30 debris: it cannot be recruited.
+            Assert.True(roles.IsCanRecruit(guardian));
+            Assert.False(roles.IsCanRecruit(roles.FindCreatureTP(3002)));
+
+            roles.SendAddServant(3001);
+            NetworkTests.Pump(world, () => main.FindServantByTypeId(3001) != null);
+            Assert.Equal(0, CGameWorld.GetDebrisManage().GetDebrisCount(15001));
+            Assert.False(roles.IsCanRecruit(guardian));
+
+            // The born servant stands in slot 0; the recruit goes to the first free slot, out again.
+            IcRole recruit = main.FindServantByTypeId(3001);
+            Assert.Same(main.GetServantByDataId(main.m_iBornServantDataId), main.GetZhenServant(0));
+            Assert.True(main.AddZhenServant(recruit, -1));
+            NetworkTests.Pump(world, () => main.GetZhenServant(1) == recruit);
+            Assert.True(main.SendRemoveZhenServant(1));
+            NetworkTests.Pump(world, () => main.GetZhenServant(1) == null);
+        }
+    }
+}

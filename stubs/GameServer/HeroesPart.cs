@@ -31,6 +31,10 @@ namespace GameServer
         /// the born servant stands in slot 0.
         /// </summary>
         public int[] m_zhen;
+        /// <summary>
+        /// The born servant's quality and star (MapService writes the rest of it).
+        /// </summary>
+        public Servant m_born;
         public int m_heroGold;
     }
 
@@ -38,8 +42,10 @@ namespace GameServer
     {
         private const short CmdPet = CmdDefine.c2r_pet_command;      // 1013
         private const short CmdPetRet = CmdDefine.r2c_pet_command;   // 1006
-        // CRoleManager.SendAddServant: 1013 sub 32, the servant's type.
+        // CRoleManager.SendAddServant: 1013 sub 32, the servant's type; SendHeroLvlQuality: sub 36,
+        // the servant's id.
         private const sbyte SubRecruit = 32;
+        private const sbyte SubAdvance = 36;
         // CRoleDefine.MAX_ZHEN_SERVANT.
         private const int ZhenSlots = 3;
         // IcRoleInfo.g_zhaoStarNum[1]: the debris a servant needs, all of start star 1 (roleinfo.txt).
@@ -57,6 +63,7 @@ namespace GameServer
         {
             parts.OnMap(CmdPet, Recruit);
             parts.OnMap(CmdPet, Formation);
+            parts.OnMap(CmdPet, Advance);
             parts.OnMapLogin(SendServants);
         }
 
@@ -76,6 +83,38 @@ namespace GameServer
         public static sbyte ZhenSlot(Role role, int servantId)
         {
             return (sbyte)Array.IndexOf(Zhen(role), servantId);
+        }
+
+        public static Servant BornServant(Role role)
+        {
+            if (role.m_born == null)
+            {
+                role.m_born = new Servant { m_id = role.m_bornServantId, m_type = role.m_typeId, m_star = 1 };
+            }
+            return role.m_born;
+        }
+
+        private static Servant FindServant(Role role, int id)
+        {
+            return id == role.m_bornServantId ? BornServant(role) : role.m_servants.Find(s => s.m_id == id);
+        }
+
+        /// <summary>
+        /// The rows of one of the client's tables that the server reads (linked into its folder),
+        /// after the count line, split at tabs.
+        /// </summary>
+        public static List<string[]> Table(string name)
+        {
+            List<string[]> rows = new List<string[]>();
+            string[] lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "tables", name));
+            for (int i = 1; i < lines.Length; i++)
+            {
+                if (lines[i].Trim().Length > 0)
+                {
+                    rows.Add(lines[i].Split('\t'));
+                }
+            }
+            return rows;
         }
 
         private static Dictionary<short, short> Debris(Role role)
@@ -122,10 +161,11 @@ namespace GameServer
             p.WriteInt(servant.m_id);
             p.WriteShort(servant.m_type);
             p.WriteInt(servant.m_id);
-            p.WriteString(string.Empty);
+            bool born = servant == role.m_born;
+            p.WriteString(born ? role.m_name : string.Empty);
             p.WriteInt(0);                  // exp
-            p.WriteShort(servant.m_level);
-            p.WriteByte((sbyte)2);          // phyle: a servant's
+            p.WriteShort(born ? role.m_level : servant.m_level);
+            p.WriteByte((sbyte)(born ? 1 : 2)); // phyle: a player's or a servant's
             p.WriteShort(servant.m_quality);
             p.WriteShort(servant.m_star);
             p.WriteShort(0);                // favour level
@@ -176,6 +216,42 @@ namespace GameServer
 
             Servant servant = new Servant { m_id = ++s_lastServantId, m_type = type };
             role.m_servants.Add(servant);
+            session.Send(ServantPacket(role, servant));
+            return true;
+        }
+
+        // 1013 sub 36: the servant's quality goes up one for rolequality.txt's money of its
+        // quality, refused with Msg_Err_Gold without it. eD2C_Jinjie_Ret carries the result, the
+        // id and the new quality (IcHeroAdvanceUi.AdvanceReturn); the servant is seen again with it.
+        private static bool Advance(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != SubAdvance)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            Servant servant = FindServant(role, packet.ReadInt());
+            if (servant == null)
+            {
+                return true;
+            }
+            Debris(role);
+            List<string[]> rows = Table("rolequality.txt");
+            int cost = servant.m_quality + 1 < rows.Count ? int.Parse(rows[servant.m_quality][6]) : int.MaxValue;
+            CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
+            p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_Jinjie_Ret);
+            if (role.m_heroGold < cost)
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_Gold);
+                session.Send(p);
+                return true;
+            }
+            role.m_heroGold -= cost;
+            servant.m_quality++;
+            p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+            p.WriteInt(servant.m_id);
+            p.WriteByte((sbyte)servant.m_quality);
+            session.Send(p);
             session.Send(ServantPacket(role, servant));
             return true;
         }

@@ -130,8 +130,8 @@ namespace GameServer
             m_reply.WriteInt(0);            // exp
             m_reply.WriteShort(role.m_level);
             m_reply.WriteByte((sbyte)1);    // phyle: a player's
-            m_reply.WriteShort(0);          // quality
-            m_reply.WriteShort(1);          // star
+            m_reply.WriteShort(HeroesPart.BornServant(role).m_quality);
+            m_reply.WriteShort(HeroesPart.BornServant(role).m_star);
             m_reply.WriteShort(0);          // favour level
             m_reply.WriteInt(0);            // favour exp
             m_reply.WriteShort(0);          // zhuhun level

@@ -45,8 +45,16 @@ public class HeroServerTests
             Assert.Same(main.GetServantByDataId(main.m_iBornServantDataId), main.GetZhenServant(0));
             Assert.True(main.AddZhenServant(recruit, -1));
             NetworkTests.Pump(world, () => main.GetZhenServant(1) == recruit);
+
+            // Advanced for 100 of born.txt's 150 gold (rolequality.txt); the next, for 200, is
+            // refused, so the recruit's removal comes back with the quality unchanged. The servant
+            // is seen again with its new quality, a new object in its slot.
+            roles.SendHeroLvlQuality(recruit);
+            NetworkTests.Pump(world, () => main.FindServantByTypeId(3001).GetAttr(42) == 1);
+            roles.SendHeroLvlQuality(main.FindServantByTypeId(3001));
             Assert.True(main.SendRemoveZhenServant(1));
             NetworkTests.Pump(world, () => main.GetZhenServant(1) == null);
+            Assert.Equal(1, main.FindServantByTypeId(3001).GetAttr(42));
         }
     }
 }

@@ -36,10 +36,45 @@ namespace GameServer
         /// </summary>
         public Servant m_born;
         public int m_heroGold;
+        /// <summary>
+        /// The arena: the opponent asked for last (the fight's other side), and the records,
+        /// newest first.
+        /// </summary>
+        public Role m_arenaFoe;
+        public readonly List<ArenaRecord> m_arenaRecords = new List<ArenaRecord>();
+    }
+
+    /// <summary>
+    /// One arena fight as stJiLuData reads it: won, the rank's change, the other side, when.
+    /// </summary>
+    public class ArenaRecord
+    {
+        public bool m_win;
+        public int m_change;
+        public string m_name;
+        public short m_type;
+        public short m_level;
+        public int m_time;
     }
 
     public static class HeroesPart
     {
+        private const short CmdArena = CmdDefine.c2r_challenge;     // 1113 on the login connection (ENetCmd.NETCMD_TODB)
+        private const short CmdLoginEven = CmdDefine.l2c_even;      // 2004
+        // IcArenaDataManage: the opponents shown, the records kept.
+        private const int ArenaShown = 4;
+        private const int ArenaRecords = 10;
+        // ReadFightInfo: 10 is the two sides' powers left as they are.
+        private const sbyte PowerEven = 10;
+        /// <summary>
+        /// One server's arena: the ranking, in the order the roles entered it (their first map
+        /// login), rank 1 first; each account's role in the game, for its login connection.
+        /// </summary>
+        private class ArenaState
+        {
+            public readonly List<Role> m_arena = new List<Role>();
+            public readonly Dictionary<Account, Role> m_playing = new Dictionary<Account, Role>();
+        }
         private const short CmdPet = CmdDefine.c2r_pet_command;      // 1013
         private const short CmdPetRet = CmdDefine.r2c_pet_command;   // 1006
         // CRoleManager.SendAddServant: 1013 sub 32, the servant's type; SendHeroLvlQuality: sub 36,
@@ -65,6 +100,9 @@ namespace GameServer
             parts.OnMap(CmdPet, Formation);
             parts.OnMap(CmdPet, Advance);
             parts.OnMapLogin(SendServants);
+            ArenaState arena = new ArenaState();
+            parts.OnMapLogin((session, role) => EnterArena(arena, role));
+            parts.OnLogin(CmdArena, (session, packet) => Arena(arena, session, packet));
         }
 
         public static int[] Zhen(Role role)
@@ -303,6 +341,215 @@ namespace GameServer
             }
             session.Send(p);
             return true;
+        }
+    
+        private static void EnterArena(ArenaState arena, Role role)
+        {
+            arena.m_playing[role.m_owner] = role;
+            List<Role> ranking = arena.m_arena;
+            if (!ranking.Contains(role))
+            {
+                ranking.Add(role);
+            }
+        }
+
+        private static int Rank(List<Role> ranking, Role role)
+        {
+            return ranking.IndexOf(role) + 1;
+        }
+
+        /// <summary>
+        /// The fight power: each formation servant's level, quality and star.
+        /// </summary>
+        public static int Power(Role role)
+        {
+            int power = 0;
+            foreach (int id in Zhen(role))
+            {
+                Servant servant = id == 0 ? null : FindServant(role, id);
+                if (servant != null)
+                {
+                    power += ((id == role.m_bornServantId ? role.m_level : servant.m_level) + servant.m_quality + servant.m_star) * 100;
+                }
+            }
+            return power;
+        }
+
+        // 1113 on the login connection, ETodbSubCmd: 0 the opponents, 1 an opponent's fight data,
+        // 2 the fight's end, 5 the records; answered on l2c_even.
+        private static bool Arena(ArenaState arena, Session session, CG_CmdPacket packet)
+        {
+            Role role;
+            if (session.m_account == null || !arena.m_playing.TryGetValue(session.m_account, out role))
+            {
+                return false;
+            }
+            List<Role> ranking = arena.m_arena;
+            sbyte sub = packet.ReadSByte();
+            if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_PVP_PLAYER)
+            {
+                session.Send(ArenaList(ranking, role));
+            }
+            else if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_PVP_PLAYER_INFO)
+            {
+                int foeId = packet.ReadInt();
+                int rank = packet.ReadInt();
+                Role foe = ranking.Find(r => r.m_dataId == foeId);
+                CG_CmdPacket p;
+                if (foe == null || foe == role || Rank(ranking, foe) != rank)
+                {
+                    // The rank moved since the list was sent: the client asks for it again.
+                    p = Parts.NewPacket(CmdLoginEven);
+                    p.WriteByte((sbyte)eStaticL2CTeam.eR2C_PvpBreakIn_ErrorRet);
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Err_PvpRankChange);
+                    session.Send(p);
+                    return true;
+                }
+                role.m_arenaFoe = foe;
+                session.Send(FightInfo(foe));
+            }
+            else if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_EXIT_FIGHT)
+            {
+                int foeId = packet.ReadInt();
+                packet.ReadInt();
+                bool win = packet.ReadSByte() != 0;
+                Role foe = role.m_arenaFoe;
+                if (foe == null || foe.m_dataId != foeId)
+                {
+                    return true;
+                }
+                role.m_arenaFoe = null;
+                // A win over a better ranked role takes its place; the loser goes to the winner's.
+                int mine = ranking.IndexOf(role);
+                int theirs = ranking.IndexOf(foe);
+                int change = 0;
+                if (win && theirs < mine)
+                {
+                    ranking[mine] = foe;
+                    ranking[theirs] = role;
+                    change = mine - theirs;
+                }
+                session.Send(RecordPacket(eStaticL2CTeam.eR2C_PvpChengDan_Info_Ret, AddRecord(role, foe, win, change)));
+                AddRecord(foe, role, !win, -change);
+                session.Send(ArenaList(ranking, role));
+            }
+            else if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_ALL_JILU)
+            {
+                CG_CmdPacket p = RecordPacket(eStaticL2CTeam.eR2C_All_PvpChengDan_Info_Ret, null);
+                p.WriteByte((sbyte)role.m_arenaRecords.Count);
+                foreach (ArenaRecord record in role.m_arenaRecords)
+                {
+                    WriteRecord(p, record);
+                }
+                session.Send(p);
+            }
+            else
+            {
+                return false;
+            }
+            return true;
+        }
+
+        // eR2C_QUERY_PLAYER_INFO_RET: the role's rank, then the nearest ranks above it (below it
+        // when too few), each as stArenaData reads it, a 0 id ending a short list.
+        private static CG_CmdPacket ArenaList(List<Role> ranking, Role role)
+        {
+            int mine = ranking.IndexOf(role);
+            List<Role> shown = new List<Role>();
+            for (int i = mine - 1; i >= 0 && shown.Count < ArenaShown; i--)
+            {
+                shown.Insert(0, ranking[i]);
+            }
+            for (int i = mine + 1; i < ranking.Count && shown.Count < ArenaShown; i++)
+            {
+                shown.Add(ranking[i]);
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdLoginEven);
+            p.WriteByte((sbyte)eStaticL2CTeam.eR2C_QUERY_PLAYER_INFO_RET);
+            p.WriteInt(mine + 1);
+            foreach (Role other in shown)
+            {
+                p.WriteInt(other.m_dataId);
+                p.WriteString(other.m_name);
+                p.WriteShort(other.m_typeId);
+                p.WriteShort(other.m_level);
+                p.WriteInt(Power(other));
+                p.WriteInt(Rank(ranking, other));
+            }
+            if (shown.Count < ArenaShown)
+            {
+                p.WriteInt(0);
+            }
+            return p;
+        }
+
+        // eL2C_Check_Jifen_Ret: Msg_None (the data follows), the powers even, then the
+        // opponent's formation slots, each a servant type (0 empty) and IcRole.ReadDbFightInfo's
+        // name, level, four more values, skills and equipment (none).
+        private static CG_CmdPacket FightInfo(Role foe)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdLoginEven);
+            p.WriteByte((sbyte)eStaticL2CTeam.eL2C_Check_Jifen_Ret);
+            p.WriteByte((sbyte)EToClientMsg.Msg_None);
+            p.WriteByte(PowerEven);
+            int[] zhen = Zhen(foe);
+            p.WriteByte((sbyte)zhen.Length);
+            foreach (int id in zhen)
+            {
+                Servant servant = id == 0 ? null : FindServant(foe, id);
+                if (servant == null)
+                {
+                    p.WriteShort(0);
+                    continue;
+                }
+                bool born = id == foe.m_bornServantId;
+                p.WriteShort(servant.m_type);
+                p.WriteString(born ? foe.m_name : string.Empty);
+                p.WriteByte((sbyte)(born ? foe.m_level : servant.m_level));
+                for (int i = 0; i < 4; i++)
+                {
+                    p.WriteByte((sbyte)0);
+                }
+                p.WriteByte((sbyte)0);      // skills
+                p.WriteShort(0);            // equipment
+            }
+            return p;
+        }
+
+        private static ArenaRecord AddRecord(Role role, Role other, bool win, int change)
+        {
+            ArenaRecord record = new ArenaRecord
+            {
+                m_win = win, m_change = change, m_name = other.m_name, m_type = other.m_typeId,
+                m_level = other.m_level, m_time = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+            };
+            role.m_arenaRecords.Insert(0, record);
+            if (role.m_arenaRecords.Count > ArenaRecords)
+            {
+                role.m_arenaRecords.RemoveAt(ArenaRecords);
+            }
+            return record;
+        }
+
+        private static CG_CmdPacket RecordPacket(eStaticL2CTeam sub, ArenaRecord record)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdLoginEven);
+            p.WriteByte((sbyte)sub);
+            if (record != null)
+            {
+                WriteRecord(p, record);
+            }
+            return p;
+        }
+
+        private static void WriteRecord(CG_CmdPacket p, ArenaRecord record)
+        {
+            p.WriteByte((sbyte)(record.m_win ? 1 : 0));
+            p.WriteInt(record.m_change);
+            p.WriteString(record.m_name);
+            p.WriteShort(record.m_type);
+            p.WriteShort(record.m_level);
+            p.WriteInt(record.m_time);
         }
     }
 }

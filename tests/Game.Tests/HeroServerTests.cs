@@ -57,4 +57,33 @@ public class HeroServerTests
             Assert.Equal(1, main.FindServantByTypeId(3001).GetAttr(42));
         }
     }
+
+    [Fact]
+    public void ArenaListsTheOtherAccountsRoleAndAWinTakesItsRankWithARecord()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            Enter(gameServer, "Rival");
+            CGameWorld world = Enter(gameServer, "Challenger");
+            IcArenaDataManage arena = CGameWorld.GetArenaDataManage();
+            Assert.True(arena.SendUpdateCanPvpPlayer());
+            NetworkTests.Pump(world, () => arena.m_iMyRank == 2);
+            stArenaData rival = arena.m_pLookInfo[0];
+            Assert.Equal("Rival", rival.m_szName);
+            Assert.Equal(1, rival.m_iRank);
+            Assert.Null(arena.m_pLookInfo[1]);
+
+            // The rival's formation comes as the fight's other side; the client's win takes rank 1.
+            arena.SendFightPlayerByRank(rival);
+            NetworkTests.Pump(world, () => arena.m_pTarServant[0] != null);
+            Assert.Equal("Rival", arena.m_pTarServant[0].GetName());
+            arena.SendResetPvpRank(true);
+            NetworkTests.Pump(world, () => arena.m_iMyRank == 1);
+            Assert.True(arena.m_pAllJiLu[0].m_bWin);
+            Assert.Equal("Rival", arena.m_pAllJiLu[0].m_szName);
+            Assert.Equal(1, arena.m_pAllJiLu[0].m_iChangeNum);
+            Assert.Equal(2, arena.m_pLookInfo[0].m_iRank);
+        }
+    }
 }

@@ -42,6 +42,11 @@ namespace GameServer
         /// </summary>
         public Role m_arenaFoe;
         public readonly List<ArenaRecord> m_arenaRecords = new List<ArenaRecord>();
+        /// <summary>
+        /// The tower: the floor the role stands on (1 first) and the day it was last started.
+        /// </summary>
+        public int m_towerFloor = 1;
+        public DateTime m_towerDay;
     }
 
     /// <summary>
@@ -61,6 +66,12 @@ namespace GameServer
     {
         private const short CmdArena = CmdDefine.c2r_challenge;     // 1113 on the login connection (ENetCmd.NETCMD_TODB)
         private const short CmdLoginEven = CmdDefine.l2c_even;      // 2004
+        private const short CmdTower = (short)EClientMapCmd.EMC_ArenaTower;  // 1120, answered on 977
+        private const short CmdNew2Even = CmdDefine.l2c_new_2_even;
+        // IcArenaTower: the floors, the servants a side brings, the guards shown.
+        private const int TowerFloors = 50;
+        private const int TowerSlots = 10;
+        private const int TowerShown = 3;
         // IcArenaDataManage: the opponents shown, the records kept.
         private const int ArenaShown = 4;
         private const int ArenaRecords = 10;
@@ -74,6 +85,7 @@ namespace GameServer
         {
             public readonly List<Role> m_arena = new List<Role>();
             public readonly Dictionary<Account, Role> m_playing = new Dictionary<Account, Role>();
+            public readonly Dictionary<Account, Session> m_logins = new Dictionary<Account, Session>();
         }
         private const short CmdPet = CmdDefine.c2r_pet_command;      // 1013
         private const short CmdPetRet = CmdDefine.r2c_pet_command;   // 1006
@@ -103,6 +115,8 @@ namespace GameServer
             ArenaState arena = new ArenaState();
             parts.OnMapLogin((session, role) => EnterArena(arena, role));
             parts.OnLogin(CmdArena, (session, packet) => Arena(arena, session, packet));
+            parts.OnLogin(CmdTower, (session, packet) => Tower(arena, session, packet));
+            parts.OnMap(CmdTower, (session, packet) => TowerFightEnd(arena, session, packet));
         }
 
         public static int[] Zhen(Role role)
@@ -550,6 +564,137 @@ namespace GameServer
             p.WriteShort(record.m_type);
             p.WriteShort(record.m_level);
             p.WriteInt(record.m_time);
+        }
+    
+        // The guard of a tower floor: the servant kinds in turn, of the floor's level.
+        private static short TowerGuard(int floor)
+        {
+            return (short)(3001 + (floor - 1) % 3);
+        }
+
+        private static void WriteTowerGuard(CG_CmdPacket p, int floor)
+        {
+            p.WriteShort(TowerGuard(floor));
+            p.WriteString(string.Format("Guard {0}", floor));
+            p.WriteByte((sbyte)floor);
+            for (int i = 0; i < 4; i++)
+            {
+                p.WriteByte((sbyte)0);
+            }
+            p.WriteByte((sbyte)0);          // skills
+            p.WriteShort(0);                // equipment
+        }
+
+        // 1120 on the login connection, EArenaTower: 0 the tower's state, 1 the day's start with
+        // the chosen servants, 2 a floor's challenge; answered on l2c_new_2_even.
+        private static bool Tower(ArenaState arena, Session session, CG_CmdPacket packet)
+        {
+            Role role;
+            if (session.m_account == null || !arena.m_playing.TryGetValue(session.m_account, out role))
+            {
+                return false;
+            }
+            arena.m_logins[session.m_account] = session;
+            sbyte sub = packet.ReadSByte();
+            CG_CmdPacket p = Parts.NewPacket(CmdNew2Even);
+            if (sub == (sbyte)EArenaTower.ECS_ArenaTower_Open)
+            {
+                // OpenArenaTowerRet: 0 asks for the day's start first; else the floor (one above,
+                // the client counts it down) and the guards of the floors ahead.
+                bool started = role.m_towerDay == DateTime.Today;
+                p.WriteByte((sbyte)eStaticL2CNew2Even.eR2C_PassTower_Base_Info);
+                p.WriteByte((sbyte)(started ? 1 : 0));
+                p.WriteByte((sbyte)(started ? role.m_towerFloor + 1 : role.m_towerFloor));
+                if (started)
+                {
+                    int count = Math.Min(TowerShown, TowerFloors - role.m_towerFloor + 1);
+                    p.WriteByte((sbyte)count);
+                    for (int i = 0; i < count; i++)
+                    {
+                        WriteTowerGuard(p, role.m_towerFloor + i);
+                    }
+                }
+            }
+            else if (sub == (sbyte)EArenaTower.ECS_ArenaTower_ZhuShou)
+            {
+                role.m_towerDay = DateTime.Today;
+                p.WriteByte((sbyte)eStaticL2CNew2Even.eR2C_PassTower_Support_Ret);
+                p.WriteByte((sbyte)role.m_towerFloor);
+            }
+            else if (sub == (sbyte)EArenaTower.ECS_ArenaTower_Challenge)
+            {
+                // ChallengeArenaTowerRet: the role's floor only, its guard in the first slot.
+                int floor = packet.ReadSByte();
+                p.WriteByte((sbyte)eStaticL2CNew2Even.eR2C_PassTower_BoShi_Ret);
+                if (floor != role.m_towerFloor || role.m_towerDay != DateTime.Today || floor > TowerFloors)
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                    session.Send(p);
+                    return true;
+                }
+                p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                p.WriteByte((sbyte)floor);
+                WriteTowerGuard(p, floor);
+                for (int i = 1; i < TowerSlots; i++)
+                {
+                    p.WriteShort(0);
+                }
+            }
+            else
+            {
+                return false;
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // 1120 sub 3 on the map connection, the client's result of its floor's fight: a win
+        // climbs a floor; the outcome goes on the login connection (eR2C_PassTower_Action_Result),
+        // a win's award from pvpTowerAward.txt on the map's (eR2C_NOTICE_TOWER_TILE).
+        private static bool TowerFightEnd(ArenaState arena, Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)EArenaTower.ECS_ArenaTower_FightWin)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            bool win = packet.ReadSByte() != 0;
+            int floor = packet.ReadSByte();
+            Session login;
+            if (floor != role.m_towerFloor || !arena.m_logins.TryGetValue(role.m_owner, out login))
+            {
+                return true;
+            }
+            if (win)
+            {
+                CG_CmdPacket award = Parts.NewPacket(CmdDefine.r2c_new_2_even);
+                award.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_NOTICE_TOWER_TILE);
+                string[] row = Table("pvpTowerAward.txt").Find(r => int.Parse(r[0]) <= floor && int.Parse(r[1]) >= floor);
+                award.WriteByte((sbyte)(row == null ? 0 : 1));
+                if (row != null)
+                {
+                    role.m_heroGold += int.Parse(row[2]);
+                    award.WriteInt(int.Parse(row[2]));
+                    award.WriteInt(int.Parse(row[3]));
+                    for (int i = 0; i < 4; i++)
+                    {
+                        short item = short.Parse(row[4 + i * 2]);
+                        award.WriteShort(item);
+                        if (item > 0)
+                        {
+                            award.WriteInt(int.Parse(row[5 + i * 2]));
+                        }
+                    }
+                }
+                session.Send(award);
+                role.m_towerFloor = Math.Min(floor + 1, TowerFloors + 1);
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdNew2Even);
+            p.WriteByte((sbyte)eStaticL2CNew2Even.eR2C_PassTower_Action_Result);
+            p.WriteByte((sbyte)(win ? 1 : 0));
+            p.WriteByte((sbyte)role.m_towerFloor);
+            login.Send(p);
+            return true;
         }
     }
 }

@@ -1,4 +1,5 @@
 extern alias server;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -84,6 +85,30 @@ public class HeroServerTests
             Assert.Equal("Rival", arena.m_pAllJiLu[0].m_szName);
             Assert.Equal(1, arena.m_pAllJiLu[0].m_iChangeNum);
             Assert.Equal(2, arena.m_pLookInfo[0].m_iRank);
+        }
+    }
+
+    [Fact]
+    public void TowerStartedForTheDayThenAFloorWonClimbsWithItsAward()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = Enter(gameServer, "Climber");
+            IcArenaTower tower = IcArenaTower.Instance;
+            List<int> team = new List<int> { CGameWorld.MainRole().m_iBornServantDataId };
+            // Not started today: the floor is given with no guards, until the day's start.
+            tower.OpenArenaTower();
+            NetworkTests.Pump(world, () => tower.m_iNowCeng == 1);
+            tower.SendZhuShouArenaTower(team);
+            tower.OpenArenaTower();
+            NetworkTests.Pump(world, () => tower.GetNowChallengeRole() != null);
+            Assert.Equal(1, tower.m_iNowCeng);
+            Assert.Equal(3001, tower.GetNowChallengeRole().GetTypeId());
+
+            tower.SendArenaTowerFightEnd(true);
+            NetworkTests.Pump(world, () => tower.m_iNowCeng == 2 && tower.m_pAwardList.Count == 2);
+            Assert.Equal(100, tower.m_pAwardList[0].m_iItemNum);
         }
     }
 }

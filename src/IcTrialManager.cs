@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// 试炼（锦标赛楼层）与远征数据。楼层表 otherdata/config/trial：一行为 层、需要等级、推荐战力、奖励数、各奖励(键,值)；
-/// 远征奖励表 otherdata/config/yuanzheng_award：一行为 关、需要等级、奖励数、5组(类型,值)。
+/// 试炼（锦标赛楼层）与远征数据。楼层表 otherdata/config/trial：一行为 层、需要等级、推荐战力、奖励数、各奖励(键,值)、
+/// 地图、该层的一波怪；远征奖励表 otherdata/config/yuanzheng_award：一行为 关、需要等级、奖励数、5组(类型,值)、地图、该关的一波怪。
+/// 一波怪：团数，每团 x、y、z、怪物种数、各(角色类型,数量)。一张试炼地图的各波按表中的行序。
 /// 扫荡结果的文字与奖励由服务器消息填入。
 /// </summary>
 public class IcTrialManager
@@ -46,10 +47,58 @@ public class IcTrialManager
 				}
 				lvl.m_award[j] = new KeyValuePair<int, int>(key, value);
 			}
+			int mapId;
+			stMonsterWave wave;
+			if (!csv.TextGetInt(out mapId) || !ReadWave(csv, out wave))
+			{
+				return;
+			}
+			stMapMonster monsters;
+			if (!m_oMapMonster.TryGetValue(mapId, out monsters))
+			{
+				monsters = new stMapMonster { m_monterWaves = new stMonsterWave[0] };
+				m_oMapMonster[mapId] = monsters;
+			}
+			List<stMonsterWave> waves = new List<stMonsterWave>(monsters.m_monterWaves);
+			waves.Add(wave);
+			monsters.m_monterWaves = waves.ToArray();
 			list.Add(lvl);
 			csv.NextLine();
 		}
 		m_oTrial = list.ToArray();
+	}
+
+	static bool ReadWave(IcCSVFile csv, out stMonsterWave wave)
+	{
+		wave = new stMonsterWave();
+		int clusterCount;
+		if (!csv.TextGetInt(out clusterCount))
+		{
+			return false;
+		}
+		wave.clusters = new stMonsterCluster[clusterCount];
+		for (int i = 0; i < clusterCount; ++i)
+		{
+			stMonsterCluster cluster = new stMonsterCluster();
+			float x, y, z;
+			int dataCount;
+			if (!csv.TextGetFloat(out x) || !csv.TextGetFloat(out y) || !csv.TextGetFloat(out z) || !csv.TextGetInt(out dataCount))
+			{
+				return false;
+			}
+			cluster.coordinate = new UnityEngine.Vector3(x, y, z);
+			cluster.datas = new stMonsterData[dataCount];
+			for (int j = 0; j < dataCount; ++j)
+			{
+				cluster.datas[j] = new stMonsterData();
+				if (!csv.TextGetInt(out cluster.datas[j].typeId) || !csv.TextGetInt(out cluster.datas[j].count))
+				{
+					return false;
+				}
+			}
+			wave.clusters[i] = cluster;
+		}
+		return true;
 	}
 
 	void LoadYuanZhengAward()
@@ -76,7 +125,13 @@ public class IcTrialManager
 					return;
 				}
 			}
+			stYuanZhengMonster monster = new stYuanZhengMonster();
+			if (!csv.TextGetInt(out monster.m_iMapId) || !ReadWave(csv, out monster.m_Monster))
+			{
+				return;
+			}
 			m_oYuanZhengAward[level] = award;
+			m_oYuanZhengMonster[level] = monster;
 			csv.NextLine();
 		}
 	}
@@ -118,6 +173,7 @@ public class IcTrialManager
 
 	public stYuanZhengMonster GetYuanZhengMonsters(int level)
 	{
+		GetYuanZhengAward(level);
 		stYuanZhengMonster monster;
 		m_oYuanZhengMonster.TryGetValue(level, out monster);
 		return monster;
@@ -125,6 +181,7 @@ public class IcTrialManager
 
 	public bool GetMonsters(int mapId, out stMapMonster monsters)
 	{
+		GetTrialInfo();
 		return m_oMapMonster.TryGetValue(mapId, out monsters);
 	}
 

@@ -47,6 +47,11 @@ namespace GameServer
         /// </summary>
         public int m_towerFloor = 1;
         public DateTime m_towerDay;
+        /// <summary>
+        /// The trial floors and the expedition stages passed.
+        /// </summary>
+        public int m_trialFloor;
+        public int m_expedition;
     }
 
     /// <summary>
@@ -72,6 +77,15 @@ namespace GameServer
         private const int TowerFloors = 50;
         private const int TowerSlots = 10;
         private const int TowerShown = 3;
+        // CBaseMap.ShiLianCorout, IcActivityYuanZhengLvlDetailUI and IcPlayer.SendYuanZhengEnd
+        // (EMiJingCmd_YuanZheng): a trial floor cleared, an expedition stage asked for and ended.
+        private const sbyte SubTrialFloor = 98;
+        private const sbyte SubExpedition = 103;
+        private const sbyte SubExpeditionEnd = (sbyte)EMiJingCmd.EMiJingCmd_YuanZheng;
+        // IcSceneManager.SendChangeToClientMap: 1112 sub 14, a map the client fights alone.
+        private const sbyte SubClientMap = 14;
+        // IcPlayer.m_iYuanZhengMoseHp: the hit points of four monsters in each of four clusters.
+        private const int ExpeditionMonsters = 16;
         // IcArenaDataManage: the opponents shown, the records kept.
         private const int ArenaShown = 4;
         private const int ArenaRecords = 10;
@@ -117,6 +131,8 @@ namespace GameServer
             parts.OnLogin(CmdArena, (session, packet) => Arena(arena, session, packet));
             parts.OnLogin(CmdTower, (session, packet) => Tower(arena, session, packet));
             parts.OnMap(CmdTower, (session, packet) => TowerFightEnd(arena, session, packet));
+            parts.OnMap(CmdDefine.c2r_new_2_even, Trial);
+            parts.OnMap(CmdDefine.c2r_dungeon, OpenClientMap);
         }
 
         public static int[] Zhen(Role role)
@@ -694,6 +710,131 @@ namespace GameServer
             p.WriteByte((sbyte)(win ? 1 : 0));
             p.WriteByte((sbyte)role.m_towerFloor);
             login.Send(p);
+            return true;
+        }
+    
+        // 977 on the map connection: sub 98, the trial floor the client cleared (counted from 0),
+        // answered with eR2C_GetNewTempleAward and the floor the next wave follows; sub 103, an
+        // expedition stage, answered with eR2C_SyncColorFightAttr: the formation's hit points,
+        // no helper, and the stage's monsters' (yuanzheng_award.txt, roleinfo.txt); sub 0, the
+        // stage's end, eR2C_Update_Color_Hp with 1 for a win.
+        private static bool Trial(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_new_2_even);
+            if (sub == SubTrialFloor)
+            {
+                int floor = packet.ReadShort() + 1;
+                p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_GetNewTempleAward);
+                if (floor != role.m_trialFloor + 1)
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                }
+                else
+                {
+                    role.m_trialFloor = floor;
+                    p.WriteByte((sbyte)0);
+                    p.WriteShort((short)floor);
+                }
+            }
+            else if (sub == SubExpedition)
+            {
+                int stage = packet.ReadSByte();
+                string[] row = Table("yuanzheng_award.txt").Find(r => int.Parse(r[0]) == stage);
+                p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_SyncColorFightAttr);
+                if (row == null || stage != role.m_expedition)
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                    session.Send(p);
+                    return true;
+                }
+                p.WriteByte((sbyte)0);
+                foreach (int id in Zhen(role))
+                {
+                    if (id != 0)
+                    {
+                        p.WriteInt(id);
+                        p.WriteByte((sbyte)100);
+                    }
+                }
+                p.WriteInt(0);
+                p.WriteInt(0);              // no helper
+                WriteExpeditionMonsters(p, row);
+            }
+            else if (sub == SubExpeditionEnd)
+            {
+                int stage = packet.ReadSByte();
+                bool win = packet.ReadSByte() != 0;
+                p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_Update_Color_Hp);
+                if (stage != role.m_expedition)
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                    session.Send(p);
+                    return true;
+                }
+                p.WriteByte((sbyte)0);
+                p.WriteByte((sbyte)(win ? 1 : 0));
+                if (win)
+                {
+                    role.m_expedition++;
+                    for (int i = 0; i < ExpeditionMonsters; i++)
+                    {
+                        p.WriteInt(0);
+                    }
+                }
+            }
+            else
+            {
+                return false;
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // The hit points of the stage's wave (after 5 award pairs and the map): cluster i's
+        // monsters from slot 4 * i, each its roleinfo.txt hit points.
+        private static void WriteExpeditionMonsters(CG_CmdPacket p, string[] row)
+        {
+            int[] hp = new int[ExpeditionMonsters];
+            int at = 14;
+            int clusters = int.Parse(row[at++]);
+            for (int i = 0; i < clusters; i++)
+            {
+                at += 3;
+                int kinds = int.Parse(row[at++]);
+                int slot = 4 * i;
+                for (int j = 0; j < kinds; j++)
+                {
+                    string type = row[at++];
+                    int count = int.Parse(row[at++]);
+                    string[] info = Table("roleinfo.txt").Find(r => r.Length > 12 && r[1] == type);
+                    for (int k = 0; k < count && slot < 4 * (i + 1); k++)
+                    {
+                        hp[slot++] = info == null ? 1 : int.Parse(info[12]);
+                    }
+                }
+            }
+            foreach (int value in hp)
+            {
+                p.WriteInt(value);
+            }
+        }
+
+        // 1112 sub 14: the map the client fights alone (an expedition's) is opened,
+        // E_Dungeon_Client_Open_Map with no fight data.
+        private static bool OpenClientMap(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != SubClientMap)
+            {
+                return false;
+            }
+            short map = packet.ReadShort();
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_dungeon);
+            p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_Client_Open_Map);
+            p.WriteShort(map);
+            p.WriteByte((sbyte)0);
+            session.Send(p);
             return true;
         }
     }

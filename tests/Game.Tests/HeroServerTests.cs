@@ -111,4 +111,36 @@ public class HeroServerTests
             Assert.Equal(100, tower.m_pAwardList[0].m_iItemNum);
         }
     }
+
+    [Fact]
+    public void ExpeditionStageGivesItsMonstersAndAWinOpensTheNext()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = Enter(gameServer, "Marcher");
+            IcPlayer main = CGameWorld.MainRole();
+            // Stage 0 (IcActivityYuanZhengLvlDetailUI's request): yuanzheng_award.txt's two
+            // monsters in cluster 0, none after; its map from the same row.
+            Begin(world, 0);
+            NetworkTests.Pump(world, () => main.m_iYuanZhengMoseHp[1] > 0);
+            Assert.Equal(0, main.m_iYuanZhengMoseHp[2]);
+            Assert.Equal(2201, CGameWorld.GetTrialManager().GetYuanZhengMonsters(0).m_iMapId);
+
+            main.AddYuanZhengHero(main.GetServantByDataId(main.m_iBornServantDataId));
+            main.SendYuanZhengEnd(0, true);
+            NetworkTests.Pump(world, () => main.m_iYuanZhengMoseHp[0] == 0);
+            Begin(world, 1);
+            NetworkTests.Pump(world, () => main.m_iYuanZhengMoseHp[2] > 0);
+        }
+    }
+
+    static void Begin(CGameWorld world, sbyte stage)
+    {
+        CG_CmdPacket begin = world.MapNet.BeginWrite();
+        begin.WriteShort(977);
+        begin.WriteByte(103);
+        begin.WriteByte(stage);
+        world.MapNet.Send(begin);
+    }
 }

@@ -107,6 +107,9 @@ namespace GameServer
         // the servant's id.
         private const sbyte SubRecruit = 32;
         private const sbyte SubAdvance = 36;
+        private const sbyte SubStar = 41;
+        // IcRoleInfo.g_needStarNum: the debris of a star more, by the star now.
+        private static readonly short[] StarNeeds = { 20, 60, 180, 360 };
         // CRoleDefine.MAX_ZHEN_SERVANT.
         private const int ZhenSlots = 3;
         // IcRoleInfo.g_zhaoStarNum[1]: the debris a servant needs, all of start star 1 (roleinfo.txt).
@@ -125,6 +128,7 @@ namespace GameServer
             parts.OnMap(CmdPet, Recruit);
             parts.OnMap(CmdPet, Formation);
             parts.OnMap(CmdPet, Advance);
+            parts.OnMap(CmdPet, StarUp);
             parts.OnMapLogin(SendServants);
             ArenaState arena = new ArenaState();
             parts.OnMapLogin((session, role) => EnterArena(arena, role));
@@ -257,8 +261,9 @@ namespace GameServer
             return p;
         }
 
-        // 1013 sub 32: the servant is added and its debris taken; refused (nothing sent, as the
-        // client only asks when IsCanRecruit) when the role has it already or too little debris.
+        // 1013 sub 32: the servant is added at its table's start star and its debris taken,
+        // eD2C_ZhaoHuan_Ret shows it (IcZhaoHuanPanel); refused when the role has it already or
+        // too little debris.
         private static bool Recruit(Session session, CG_CmdPacket packet)
         {
             if (packet.ReadSByte() != SubRecruit)
@@ -268,23 +273,83 @@ namespace GameServer
             Role role = session.m_role;
             short type = packet.ReadShort();
             short item;
-            short have;
-            if (!s_debrisOf.TryGetValue(type, out item) || role.m_servants.Exists(s => s.m_type == type)
-                || !Debris(role).TryGetValue(item, out have) || have < RecruitDebris)
+            short have = 0;
+            CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
+            p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_ZhaoHuan_Ret);
+            if (!s_debrisOf.TryGetValue(type, out item) || role.m_servants.Exists(s => s.m_type == type))
             {
-                return true;
+                p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
             }
-            have -= RecruitDebris;
+            else if (!Debris(role).TryGetValue(item, out have) || have < RecruitDebris)
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_NoDebris);
+            }
+            else
+            {
+                TakeDebris(session, role, item, RecruitDebris);
+                Servant servant = new Servant { m_id = ++s_lastServantId, m_type = type, m_star = 1 };
+                role.m_servants.Add(servant);
+                session.Send(ServantPacket(role, servant));
+                p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+                p.WriteInt(servant.m_id);
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // The debris taken, and its new count sent as CDebrisManage.UpdateOneDebris reads it.
+        private static void TakeDebris(Session session, Role role, short item, short count)
+        {
+            short have = (short)(role.m_debris[item] - count);
             role.m_debris[item] = have;
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_add_item);
             p.WriteByte(ContainerDebris);
             p.WriteShort(item);
             p.WriteShort(have);
             session.Send(p);
+        }
 
-            Servant servant = new Servant { m_id = ++s_lastServantId, m_type = type };
-            role.m_servants.Add(servant);
-            session.Send(ServantPacket(role, servant));
+        // 1013 sub 41 (CRoleManager.SendHeroLvlStar): a star more for IcRoleInfo.g_needStarNum's
+        // debris of the servant's kind, once its quality reaches (star + 1) * 10; answered by
+        // eD2C_AddStar_Ret and the servant seen again.
+        private static bool StarUp(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != SubStar)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            Servant servant = FindServant(role, packet.ReadInt());
+            if (servant == null)
+            {
+                return true;
+            }
+            short item;
+            short have = 0;
+            CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
+            p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_AddStar_Ret);
+            if (servant.m_star >= StarNeeds.Length)
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_FullStar);
+            }
+            else if (servant.m_quality < (servant.m_star + 1) * 10)
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_Quality);
+            }
+            else if (!s_debrisOf.TryGetValue(servant.m_type, out item) || !Debris(role).TryGetValue(item, out have)
+                || have < StarNeeds[servant.m_star])
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_NoDebris);
+            }
+            else
+            {
+                TakeDebris(session, role, item, StarNeeds[servant.m_star]);
+                servant.m_star++;
+                session.Send(ServantPacket(role, servant));
+                p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+                p.WriteInt(servant.m_id);
+            }
+            session.Send(p);
             return true;
         }
 

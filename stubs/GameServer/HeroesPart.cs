@@ -248,7 +248,22 @@ namespace GameServer
             p.WriteInt(0);                  // day state
             p.WriteByte((sbyte)100);        // expedition hp percentage
             p.WriteByte((sbyte)0);          // zhuhun failures
-            p.WriteByte((sbyte)0);          // skills
+            // Its kind's skills (roleinfo.txt's ordinary, active and passive columns) at level 1.
+            string[] info = Table("roleinfo.txt").Find(r => r.Length > 46 && r[1] == servant.m_type.ToString());
+            List<short> skills = new List<short>();
+            for (int i = 38; info != null && i <= 46; i++)
+            {
+                if (info[i] != "0")
+                {
+                    skills.Add(short.Parse(info[i]));
+                }
+            }
+            p.WriteByte((sbyte)skills.Count);
+            foreach (short skill in skills)
+            {
+                p.WriteShort(skill);
+                p.WriteByte((sbyte)1);
+            }
             for (int i = 0; i < 9; i++)
             {
                 p.WriteInt(0);              // no equipment

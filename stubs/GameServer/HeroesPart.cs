@@ -77,6 +77,11 @@ namespace GameServer
         private const int TowerFloors = 50;
         private const int TowerSlots = 10;
         private const int TowerShown = 3;
+        // IcChallengeDataMange: 1113 on the map connection, answered on r2c_challenge; each side
+        // picks CHAPTER_TEAM_NUM servants in turn, within the pick time.
+        private const short CmdChallenge = (short)c2r_challenge.CMD_MM_CHALLENGE;
+        private const int ChallengeSlots = (int)CHAPTER.CHAPTER_TEAM_NUM;
+        private const int PickSeconds = 30;
         // CBaseMap.ShiLianCorout, IcActivityYuanZhengLvlDetailUI and IcPlayer.SendYuanZhengEnd
         // (EMiJingCmd_YuanZheng): a trial floor cleared, an expedition stage asked for and ended.
         private const sbyte SubTrialFloor = 98;
@@ -100,6 +105,27 @@ namespace GameServer
             public readonly List<Role> m_arena = new List<Role>();
             public readonly Dictionary<Account, Role> m_playing = new Dictionary<Account, Role>();
             public readonly Dictionary<Account, Session> m_logins = new Dictionary<Account, Session>();
+            public readonly Dictionary<Role, Session> m_maps = new Dictionary<Role, Session>();
+            /// <summary>
+            /// The challenge: the role waiting for an opponent, each role's match and the
+            /// challengers' wins.
+            /// </summary>
+            public Role m_waiting;
+            public readonly Dictionary<Role, ChallengeMatch> m_matches = new Dictionary<Role, ChallengeMatch>();
+            public readonly Dictionary<Role, int> m_challengeWins = new Dictionary<Role, int>();
+        }
+
+        /// <summary>
+        /// One challenge between two roles: the picks of each (servant ids by slot), whose turn
+        /// it is and which slot, and each side's fights won.
+        /// </summary>
+        private class ChallengeMatch
+        {
+            public Role[] m_roles = new Role[2];
+            public int[][] m_picks = { new int[ChallengeSlots], new int[ChallengeSlots] };
+            public int m_turn;
+            public int m_slot;
+            public int[] m_won = new int[2];
         }
         private const short CmdPet = CmdDefine.c2r_pet_command;      // 1013
         private const short CmdPetRet = CmdDefine.r2c_pet_command;   // 1006
@@ -131,7 +157,8 @@ namespace GameServer
             parts.OnMap(CmdPet, StarUp);
             parts.OnMapLogin(SendServants);
             ArenaState arena = new ArenaState();
-            parts.OnMapLogin((session, role) => EnterArena(arena, role));
+            parts.OnMapLogin((session, role) => EnterArena(arena, session, role));
+            parts.OnMap(CmdChallenge, (session, packet) => Challenge(arena, session, packet));
             parts.OnLogin(CmdArena, (session, packet) => Arena(arena, session, packet));
             parts.OnLogin(CmdTower, (session, packet) => Tower(arena, session, packet));
             parts.OnMap(CmdTower, (session, packet) => TowerFightEnd(arena, session, packet));
@@ -233,6 +260,13 @@ namespace GameServer
             p.WriteInt(servant.m_id);
             p.WriteShort(servant.m_type);
             p.WriteInt(servant.m_id);
+            WriteServantInfo(p, role, servant);
+            return p;
+        }
+
+        // CBaseCreature.ReadServantAddInfo.
+        private static void WriteServantInfo(CG_CmdPacket p, Role role, Servant servant)
+        {
             bool born = servant == role.m_born;
             p.WriteString(born ? role.m_name : string.Empty);
             p.WriteInt(0);                  // exp
@@ -273,7 +307,6 @@ namespace GameServer
                 p.WriteShort(0);            // gem slot unopened
                 p.WriteByte((sbyte)0);
             }
-            return p;
         }
 
         // 1013 sub 32: the servant is added at its table's start star and its debris taken,
@@ -453,8 +486,9 @@ namespace GameServer
             return true;
         }
     
-        private static void EnterArena(ArenaState arena, Role role)
+        private static void EnterArena(ArenaState arena, Session session, Role role)
         {
+            arena.m_maps[role] = session;
             arena.m_playing[role.m_owner] = role;
             List<Role> ranking = arena.m_arena;
             if (!ranking.Contains(role))
@@ -479,10 +513,15 @@ namespace GameServer
                 Servant servant = id == 0 ? null : FindServant(role, id);
                 if (servant != null)
                 {
-                    power += ((id == role.m_bornServantId ? role.m_level : servant.m_level) + servant.m_quality + servant.m_star) * 100;
+                    power += ServantPower(role, servant);
                 }
             }
             return power;
+        }
+
+        private static int ServantPower(Role role, Servant servant)
+        {
+            return ((servant == role.m_born ? role.m_level : servant.m_level) + servant.m_quality + servant.m_star) * 100;
         }
 
         // 1113 on the login connection, ETodbSubCmd: 0 the opponents, 1 an opponent's fight data,
@@ -916,6 +955,171 @@ namespace GameServer
             p.WriteByte((sbyte)0);
             session.Send(p);
             return true;
+        }
+    
+        private static CG_CmdPacket ChallengePacket(c2r_challenge sub)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_challenge);
+            p.WriteByte((sbyte)sub);
+            return p;
+        }
+
+        private static void SendBoth(ArenaState arena, ChallengeMatch match, CG_CmdPacket p)
+        {
+            foreach (Role role in match.m_roles)
+            {
+                Session session;
+                if (arena.m_maps.TryGetValue(role, out session))
+                {
+                    session.Send(p);
+                }
+            }
+        }
+
+        // The challenge: joining waits for a second role, then both get the match
+        // (challenge_join_ok); each picks its servants in turn (challenge_select_role, shown to
+        // both by challenge_select_end), then the fights begin; each fight's result, the client's
+        // own, is answered with the next fight, the last with the wins, the time and the rank.
+        private static bool Challenge(ArenaState arena, Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            ChallengeMatch match;
+            arena.m_matches.TryGetValue(role, out match);
+            if (sub == (sbyte)c2r_challenge.challenge_join)
+            {
+                CG_CmdPacket p = ChallengePacket(c2r_challenge.challenge_join_ok);
+                p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                if (match != null || arena.m_waiting == null || arena.m_waiting == role)
+                {
+                    arena.m_waiting = match == null ? role : arena.m_waiting;
+                    p.WriteByte((sbyte)0);
+                    session.Send(p);
+                    return true;
+                }
+                match = new ChallengeMatch();
+                match.m_roles[0] = arena.m_waiting;
+                match.m_roles[1] = role;
+                arena.m_waiting = null;
+                arena.m_matches[match.m_roles[0]] = match;
+                arena.m_matches[role] = match;
+                p.WriteByte((sbyte)1);
+                p.WriteByte((sbyte)match.m_turn);
+                p.WriteInt(RolesPartNow() + PickSeconds);
+                foreach (Role player in match.m_roles)
+                {
+                    p.WriteInt(player.m_dataId);
+                    p.WriteString(player.m_name);
+                    p.WriteShort(player.m_typeId);
+                    p.WriteByte((sbyte)player.m_level);
+                    p.WriteInt(Power(player));
+                }
+                SendBoth(arena, match, p);
+            }
+            else if (sub == (sbyte)c2r_challenge.challenge_exit)
+            {
+                if (arena.m_waiting == role)
+                {
+                    arena.m_waiting = null;
+                }
+                CG_CmdPacket p = ChallengePacket(c2r_challenge.challenge_other_exit);
+                p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                if (match != null)
+                {
+                    SendBoth(arena, match, p);
+                    foreach (Role player in match.m_roles)
+                    {
+                        arena.m_matches.Remove(player);
+                    }
+                }
+                else
+                {
+                    session.Send(p);
+                }
+            }
+            else if (sub == (sbyte)c2r_challenge.challenge_select_role)
+            {
+                int id = packet.ReadInt();
+                int slot = packet.ReadSByte();
+                int side = match == null ? -1 : Array.IndexOf(match.m_roles, role);
+                Servant servant = FindServant(role, id);
+                CG_CmdPacket p = ChallengePacket(c2r_challenge.challenge_select_end);
+                if (side < 0 || side != match.m_turn || slot != match.m_slot || servant == null
+                    || Array.IndexOf(match.m_picks[side], id) >= 0)
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                    session.Send(p);
+                    return true;
+                }
+                match.m_picks[side][slot] = id;
+                // The sides pick one each per slot, the first side first.
+                match.m_turn = 1 - side;
+                if (side == 1)
+                {
+                    match.m_slot++;
+                }
+                p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                p.WriteByte((sbyte)side);
+                p.WriteByte((sbyte)slot);
+                p.WriteInt(ServantPower(role, servant));
+                p.WriteShort(servant.m_type);
+                p.WriteInt(servant.m_id);
+                WriteServantInfo(p, role, servant);
+                p.WriteByte((sbyte)match.m_turn);
+                p.WriteByte((sbyte)match.m_slot);
+                p.WriteInt(RolesPartNow() + PickSeconds);
+                SendBoth(arena, match, p);
+                if (match.m_slot == ChallengeSlots)
+                {
+                    SendBoth(arena, match, ChallengePacket(c2r_challenge.challenge_fight_begin));
+                }
+            }
+            else if (sub == (sbyte)c2r_challenge.challenge_fight_end)
+            {
+                int fight = packet.ReadSByte();
+                bool win = packet.ReadSByte() != 0;
+                int side = match == null ? -1 : Array.IndexOf(match.m_roles, role);
+                if (side < 0 || match.m_slot != ChallengeSlots || fight < 0 || fight >= ChallengeSlots)
+                {
+                    return true;
+                }
+                if (win)
+                {
+                    match.m_won[side] |= 1 << fight;
+                }
+                CG_CmdPacket p = ChallengePacket(c2r_challenge.challenge_fight_end);
+                p.WriteByte((sbyte)(fight + 1));
+                if (fight + 1 == ChallengeSlots)
+                {
+                    int wins;
+                    arena.m_challengeWins.TryGetValue(role, out wins);
+                    for (int i = 0; i < ChallengeSlots; i++)
+                    {
+                        wins += (match.m_won[side] >> i) & 1;
+                    }
+                    arena.m_challengeWins[role] = wins;
+                    int rank = 1;
+                    foreach (int other in arena.m_challengeWins.Values)
+                    {
+                        rank += other > wins ? 1 : 0;
+                    }
+                    p.WriteInt(match.m_won[side]);
+                    p.WriteInt(RolesPartNow());
+                    p.WriteInt(rank);
+                    arena.m_matches.Remove(role);
+                }
+                session.Send(p);
+            }
+            else
+            {
+                return false;
+            }
+            return true;
+        }
+
+        private static int RolesPartNow()
+        {
+            return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         }
     }
 }

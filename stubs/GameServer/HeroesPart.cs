@@ -155,6 +155,9 @@ namespace GameServer
             parts.OnMap(CmdPet, Formation);
             parts.OnMap(CmdPet, Advance);
             parts.OnMap(CmdPet, StarUp);
+            parts.OnMap(CmdPet, (session, packet) => packet.ReadSByte() == CmdDefine.SERVANT_DECOMPOSE && Decompose(session, packet));
+            parts.OnMap((short)NetCmdPackage.C2G_MERCE_OPERATE,
+                (session, packet) => packet.ReadSByte() == (sbyte)EC2G_MERCE_OPERATE.Mer_Decompose && Decompose(session, packet));
             parts.OnMapLogin(SendServants);
             ArenaState arena = new ArenaState();
             parts.OnMapLogin((session, role) => EnterArena(arena, session, role));
@@ -397,6 +400,41 @@ namespace GameServer
                 p.WriteByte((sbyte)EToClientMsg.Msg_OK);
                 p.WriteInt(servant.m_id);
             }
+            session.Send(p);
+            return true;
+        }
+
+        // 1013 sub 39 (IcFenJieUI) and 1122 sub 0 (IcHeroInfoUi): the servants named, each
+        // recruited and out of the formation, are taken from the role for roleDecompose.txt's
+        // money of their star; eD2C_RemoveServant_Ret for each, then eD2C_FenJie_Ret.
+        private static bool Decompose(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            int count = packet.ReadSByte();
+            List<string[]> rows = Table("roleDecompose.txt");
+            for (int i = 0; i < count; i++)
+            {
+                int id = packet.ReadInt();
+                Servant servant = role.m_servants.Find(s => s.m_id == id);
+                CG_CmdPacket removed = Parts.NewPacket(CmdPetRet);
+                removed.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_RemoveServant_Ret);
+                if (servant == null || ZhenSlot(role, id) >= 0)
+                {
+                    removed.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                }
+                else
+                {
+                    role.m_servants.Remove(servant);
+                    Debris(role);
+                    role.m_heroGold += int.Parse(rows[Math.Min(servant.m_star, rows.Count - 1)][1]);
+                    removed.WriteByte((sbyte)EToClientMsg.Msg_OK);
+                    removed.WriteInt(id);
+                }
+                session.Send(removed);
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
+            p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_FenJie_Ret);
+            p.WriteByte((sbyte)EToClientMsg.Msg_OK);
             session.Send(p);
             return true;
         }

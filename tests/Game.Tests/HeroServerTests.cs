@@ -21,7 +21,7 @@ public class HeroServerTests
     }
 
     [Fact]
-    public void ServantRecruitedWithItsDebrisPutIntoTheFormationAndTakenOut()
+    public void ServantRecruitedAdvancedPutIntoTheFormationTakenOutAndDecomposed()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
@@ -56,6 +56,15 @@ public class HeroServerTests
             Assert.True(main.SendRemoveZhenServant(1));
             NetworkTests.Pump(world, () => main.GetZhenServant(1) == null);
             Assert.Equal(1, main.FindServantByTypeId(3001).GetAttr(42));
+
+            // Decomposed (IcFenJieUI's request) once out of the formation.
+            CG_CmdPacket decompose = world.MapNet.BeginWrite();
+            decompose.WriteShort(1013);
+            decompose.WriteByte(CmdDefine.SERVANT_DECOMPOSE);
+            decompose.WriteByte(1);
+            decompose.WriteInt(recruit.m_iDataId);
+            world.MapNet.Send(decompose);
+            NetworkTests.Pump(world, () => main.FindServantByTypeId(3001) == null);
         }
     }
 

@@ -96,6 +96,28 @@ namespace GameServer
         private const int ArenaRecords = 10;
         // ReadFightInfo: 10 is the two sides' powers left as they are.
         private const sbyte PowerEven = 10;
+        private const short CmdPet = CmdDefine.c2r_pet_command;      // 1013
+        private const short CmdPetRet = CmdDefine.r2c_pet_command;   // 1006
+        // CRoleManager.SendAddServant: 1013 sub 32, the servant's type; SendHeroLvlQuality: sub 36,
+        // the servant's id.
+        private const sbyte SubRecruit = 32;
+        private const sbyte SubAdvance = 36;
+        private const sbyte SubStar = 41;
+        // IcRoleInfo.g_needStarNum: the debris of a star more, by the star now.
+        private static readonly short[] StarNeeds = { 20, 60, 180, 360 };
+        // CRoleDefine.MAX_ZHEN_SERVANT.
+        private const int ZhenSlots = 3;
+        // IcRoleInfo.g_zhaoStarNum[1]: the debris a servant needs, all of start star 1 (roleinfo.txt).
+        private const short RecruitDebris = 30;
+        // EItemContainer.EIC_DEBRIS.
+        private const sbyte ContainerDebris = 7;
+        // zhaomu.txt: servant type and its debris item id.
+        private static readonly Dictionary<short, short> s_debrisOf = new Dictionary<short, short>
+        {
+            { 3001, 15001 }, { 3002, 15002 }, { 3003, 15003 },
+        };
+        private static int s_lastServantId = 1000000;
+
         /// <summary>
         /// One server's arena: the ranking, in the order the roles entered it (their first map
         /// login), rank 1 first; each account's role in the game, for its login connection.
@@ -127,27 +149,6 @@ namespace GameServer
             public int m_slot;
             public int[] m_won = new int[2];
         }
-        private const short CmdPet = CmdDefine.c2r_pet_command;      // 1013
-        private const short CmdPetRet = CmdDefine.r2c_pet_command;   // 1006
-        // CRoleManager.SendAddServant: 1013 sub 32, the servant's type; SendHeroLvlQuality: sub 36,
-        // the servant's id.
-        private const sbyte SubRecruit = 32;
-        private const sbyte SubAdvance = 36;
-        private const sbyte SubStar = 41;
-        // IcRoleInfo.g_needStarNum: the debris of a star more, by the star now.
-        private static readonly short[] StarNeeds = { 20, 60, 180, 360 };
-        // CRoleDefine.MAX_ZHEN_SERVANT.
-        private const int ZhenSlots = 3;
-        // IcRoleInfo.g_zhaoStarNum[1]: the debris a servant needs, all of start star 1 (roleinfo.txt).
-        private const short RecruitDebris = 30;
-        // EItemContainer.EIC_DEBRIS.
-        private const sbyte ContainerDebris = 7;
-        // zhaomu.txt: servant type and its debris item id.
-        private static readonly Dictionary<short, short> s_debrisOf = new Dictionary<short, short>
-        {
-            { 3001, 15001 }, { 3002, 15002 }, { 3003, 15003 },
-        };
-        private static int s_lastServantId = 1000000;
 
         public static void Register(Parts parts)
         {
@@ -1043,7 +1044,7 @@ namespace GameServer
                 arena.m_matches[role] = match;
                 p.WriteByte((sbyte)1);
                 p.WriteByte((sbyte)match.m_turn);
-                p.WriteInt(RolesPartNow() + PickSeconds);
+                p.WriteInt(Now() + PickSeconds);
                 foreach (Role player in match.m_roles)
                 {
                     p.WriteInt(player.m_dataId);
@@ -1105,7 +1106,7 @@ namespace GameServer
                 WriteServantInfo(p, role, servant);
                 p.WriteByte((sbyte)match.m_turn);
                 p.WriteByte((sbyte)match.m_slot);
-                p.WriteInt(RolesPartNow() + PickSeconds);
+                p.WriteInt(Now() + PickSeconds);
                 SendBoth(arena, match, p);
                 if (match.m_slot == ChallengeSlots)
                 {
@@ -1142,7 +1143,7 @@ namespace GameServer
                         rank += other > wins ? 1 : 0;
                     }
                     p.WriteInt(match.m_won[side]);
-                    p.WriteInt(RolesPartNow());
+                    p.WriteInt(Now());
                     p.WriteInt(rank);
                     arena.m_matches.Remove(role);
                 }
@@ -1155,7 +1156,7 @@ namespace GameServer
             return true;
         }
 
-        private static int RolesPartNow()
+        private static int Now()
         {
             return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         }

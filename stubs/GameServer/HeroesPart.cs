@@ -573,6 +573,7 @@ namespace GameServer
                 return false;
             }
             List<Role> ranking = arena.m_arena;
+            arena.m_logins[session.m_account] = session;
             sbyte sub = packet.ReadSByte();
             if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_PVP_PLAYER)
             {
@@ -616,6 +617,18 @@ namespace GameServer
                     ranking[mine] = foe;
                     ranking[theirs] = role;
                     change = mine - theirs;
+                    // The role that lost its place is told (eR2C_PvpBreakIn_Ret): its rank now and
+                    // the winner.
+                    Session foeLogin;
+                    if (arena.m_logins.TryGetValue(foe.m_owner, out foeLogin))
+                    {
+                        CG_CmdPacket told = Parts.NewPacket(CmdLoginEven);
+                        told.WriteByte((sbyte)eStaticL2CTeam.eR2C_PvpBreakIn_Ret);
+                        told.WriteInt(mine + 1);
+                        told.WriteString(role.m_name);
+                        told.WriteInt(role.m_dataId);
+                        foeLogin.Send(told);
+                    }
                 }
                 session.Send(RecordPacket(eStaticL2CTeam.eR2C_PvpChengDan_Info_Ret, AddRecord(role, foe, win, change)));
                 AddRecord(foe, role, !win, -change);

@@ -1,10 +1,1177 @@
 // Stand-in game server (not the real one): the servants, the formation, the arena, the tower and the other fights between players.
+using System;
+using System.Collections.Generic;
+
 namespace GameServer
 {
+    /// <summary>
+    /// One servant of a role: its id (object and data id alike), type, level, quality and star.
+    /// </summary>
+    public class Servant
+    {
+        public int m_id;
+        public short m_type;
+        public short m_level = 1;
+        public short m_quality;
+        public short m_star;
+    }
+
+    public partial class Role
+    {
+        /// <summary>
+        /// The recruited servants (the born servant is written by MapService).
+        /// </summary>
+        public readonly List<Servant> m_servants = new List<Servant>();
+        /// <summary>
+        /// The servant debris by item id (the recruit cost), from born.txt's "debris" lines.
+        /// </summary>
+        public Dictionary<short, short> m_debris;
+        /// <summary>
+        /// The formation: the servant id in each slot, 0 for empty; null until first used, then
+        /// the born servant stands in slot 0.
+        /// </summary>
+        public int[] m_zhen;
+        /// <summary>
+        /// The born servant's quality and star (MapService writes the rest of it).
+        /// </summary>
+        public Servant m_born;
+        /// <summary>
+        /// The arena: the opponent asked for last (the fight's other side), and the records,
+        /// newest first.
+        /// </summary>
+        public Role m_arenaFoe;
+        public readonly List<ArenaRecord> m_arenaRecords = new List<ArenaRecord>();
+        /// <summary>
+        /// The tower: the floor the role stands on (1 first) and the day it was last started.
+        /// </summary>
+        public int m_towerFloor = 1;
+        public DateTime m_towerDay;
+        /// <summary>
+        /// The trial floors and the expedition stages passed.
+        /// </summary>
+        public int m_trialFloor;
+        public int m_expedition;
+    }
+
+    /// <summary>
+    /// One arena fight as stJiLuData reads it: won, the rank's change, the other side, when.
+    /// </summary>
+    public class ArenaRecord
+    {
+        public bool m_win;
+        public int m_change;
+        public string m_name;
+        public short m_type;
+        public short m_level;
+        public int m_time;
+    }
+
     public static class HeroesPart
     {
+        // ESaveAttrType: the copper (gold) that advancing takes and awards give.
+        private const int SaveGold = 0;
+        private const short CmdArena = CmdDefine.c2r_challenge;     // 1113 on the login connection (ENetCmd.NETCMD_TODB)
+        private const short CmdLoginEven = CmdDefine.l2c_even;      // 2004
+        private const short CmdTower = (short)EClientMapCmd.EMC_ArenaTower;  // 1120, answered on 977
+        private const short CmdNew2Even = CmdDefine.l2c_new_2_even;
+        // IcArenaTower: the floors, the servants a side brings, the guards shown.
+        private const int TowerFloors = 50;
+        private const int TowerSlots = 10;
+        private const int TowerShown = 3;
+        // IcChallengeDataMange: 1113 on the map connection, answered on r2c_challenge; each side
+        // picks CHAPTER_TEAM_NUM servants in turn, within the pick time.
+        private const short CmdChallenge = (short)c2r_challenge.CMD_MM_CHALLENGE;
+        private const int ChallengeSlots = (int)CHAPTER.CHAPTER_TEAM_NUM;
+        private const int PickSeconds = 30;
+        // CBaseMap.ShiLianCorout, IcActivityYuanZhengLvlDetailUI and IcPlayer.SendYuanZhengEnd
+        // (EMiJingCmd_YuanZheng): a trial floor cleared, an expedition stage asked for and ended.
+        private const sbyte SubTrialFloor = 98;
+        private const sbyte SubExpedition = 103;
+        private const sbyte SubExpeditionEnd = (sbyte)EMiJingCmd.EMiJingCmd_YuanZheng;
+        // IcSceneManager.SendChangeToClientMap: 1112 sub 14, a map the client fights alone.
+        private const sbyte SubClientMap = 14;
+        // IcPlayer.m_iYuanZhengMoseHp: the hit points of four monsters in each of four clusters.
+        private const int ExpeditionMonsters = 16;
+        // IcArenaDataManage: the opponents shown, the records kept.
+        private const int ArenaShown = 4;
+        private const int ArenaRecords = 10;
+        // ReadFightInfo: 10 is the two sides' powers left as they are.
+        private const sbyte PowerEven = 10;
+        private const short CmdPet = CmdDefine.c2r_pet_command;      // 1013
+        private const short CmdPetRet = CmdDefine.r2c_pet_command;   // 1006
+        // CRoleManager.SendAddServant: 1013 sub 32, the servant's type; SendHeroLvlQuality: sub 36,
+        // the servant's id.
+        private const sbyte SubRecruit = 32;
+        private const sbyte SubAdvance = 36;
+        private const sbyte SubStar = 41;
+        // IcRoleInfo.g_needStarNum: the debris of a star more, by the star now.
+        private static readonly short[] StarNeeds = { 20, 60, 180, 360 };
+        // CRoleDefine.MAX_ZHEN_SERVANT.
+        private const int ZhenSlots = 3;
+        // IcRoleInfo.g_zhaoStarNum[1]: the debris a servant needs, all of start star 1 (roleinfo.txt).
+        private const short RecruitDebris = 30;
+        // EItemContainer.EIC_DEBRIS.
+        private const sbyte ContainerDebris = 7;
+        // zhaomu.txt: servant type and its debris item id.
+        private static readonly Dictionary<short, short> s_debrisOf = new Dictionary<short, short>
+        {
+            { 3001, 15001 }, { 3002, 15002 }, { 3003, 15003 },
+        };
+        private static int s_lastServantId = 1000000;
+
+        /// <summary>
+        /// One server's arena: the ranking, in the order the roles entered it (their first map
+        /// login), rank 1 first; each account's role in the game, for its login connection.
+        /// </summary>
+        private class ArenaState
+        {
+            public readonly List<Role> m_arena = new List<Role>();
+            public readonly Dictionary<Account, Role> m_playing = new Dictionary<Account, Role>();
+            public readonly Dictionary<Account, Session> m_logins = new Dictionary<Account, Session>();
+            public readonly Dictionary<Role, Session> m_maps = new Dictionary<Role, Session>();
+            /// <summary>
+            /// The challenge: the role waiting for an opponent, each role's match and the
+            /// challengers' wins.
+            /// </summary>
+            public Role m_waiting;
+            public readonly Dictionary<Role, ChallengeMatch> m_matches = new Dictionary<Role, ChallengeMatch>();
+            public readonly Dictionary<Role, int> m_challengeWins = new Dictionary<Role, int>();
+        }
+
+        /// <summary>
+        /// One challenge between two roles: the picks of each (servant ids by slot), whose turn
+        /// it is and which slot, and each side's fights won.
+        /// </summary>
+        private class ChallengeMatch
+        {
+            public Role[] m_roles = new Role[2];
+            public int[][] m_picks = { new int[ChallengeSlots], new int[ChallengeSlots] };
+            public int m_turn;
+            public int m_slot;
+            public int[] m_won = new int[2];
+        }
+
         public static void Register(Parts parts)
         {
+            parts.OnMap(CmdPet, Recruit);
+            parts.OnMap(CmdPet, Formation);
+            parts.OnMap(CmdPet, Advance);
+            parts.OnMap(CmdPet, StarUp);
+            parts.OnMap(CmdPet, (session, packet) => packet.ReadSByte() == CmdDefine.SERVANT_DECOMPOSE && Decompose(session, packet));
+            parts.OnMap((short)NetCmdPackage.C2G_MERCE_OPERATE,
+                (session, packet) => packet.ReadSByte() == (sbyte)EC2G_MERCE_OPERATE.Mer_Decompose && Decompose(session, packet));
+            parts.OnMapLogin(SendServants);
+            ArenaState arena = new ArenaState();
+            parts.OnMapLogin((session, role) => EnterArena(arena, session, role));
+            parts.OnMap(CmdChallenge, (session, packet) => Challenge(arena, session, packet));
+            parts.OnLogin(CmdArena, (session, packet) => Arena(arena, session, packet));
+            parts.OnLogin(CmdTower, (session, packet) => Tower(arena, session, packet));
+            parts.OnMap(CmdTower, (session, packet) => TowerFightEnd(arena, session, packet));
+            parts.OnMap(CmdDefine.c2r_new_2_even, Trial);
+            parts.OnMap(CmdDefine.c2r_dungeon, OpenClientMap);
+        }
+
+        public static int[] Zhen(Role role)
+        {
+            if (role.m_zhen == null)
+            {
+                role.m_zhen = new int[ZhenSlots];
+                role.m_zhen[0] = role.m_bornServantId;
+            }
+            return role.m_zhen;
+        }
+
+        /// <summary>
+        /// The formation slot of the servant, -1 when it stands in none.
+        /// </summary>
+        public static sbyte ZhenSlot(Role role, int servantId)
+        {
+            return (sbyte)Array.IndexOf(Zhen(role), servantId);
+        }
+
+        public static Servant BornServant(Role role)
+        {
+            if (role.m_born == null)
+            {
+                role.m_born = new Servant { m_id = role.m_bornServantId, m_type = role.m_typeId, m_star = 1 };
+            }
+            return role.m_born;
+        }
+
+        private static Servant FindServant(Role role, int id)
+        {
+            return id == role.m_bornServantId ? BornServant(role) : role.m_servants.Find(s => s.m_id == id);
+        }
+
+        /// <summary>
+        /// The rows of one of the client's tables that the server reads (linked into its folder),
+        /// after the count line, split at tabs.
+        /// </summary>
+        public static List<string[]> Table(string name)
+        {
+            List<string[]> rows = new List<string[]>();
+            string[] lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "tables", name));
+            for (int i = 1; i < lines.Length; i++)
+            {
+                if (lines[i].Trim().Length > 0)
+                {
+                    rows.Add(lines[i].Split('\t'));
+                }
+            }
+            return rows;
+        }
+
+        private static Dictionary<short, short> Debris(Role role)
+        {
+            if (role.m_debris == null)
+            {
+                role.m_debris = new Dictionary<short, short>();
+                foreach (string[] v in Born.Values("debris"))
+                {
+                    role.m_debris[short.Parse(v[0])] = short.Parse(v[1]);
+                }
+            }
+            return role.m_debris;
+        }
+
+        // The servants and the debris, as IcFightManager.RecvBeginSee and CDebrisManage read them.
+        private static void SendServants(Session session, Role role)
+        {
+            foreach (Servant servant in role.m_servants)
+            {
+                session.Send(ServantPacket(role, servant));
+            }
+            Dictionary<short, short> debris = Debris(role);
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
+            p.WriteByte(ContainerDebris);
+            p.WriteShort((short)debris.Count);
+            foreach (KeyValuePair<short, short> d in debris)
+            {
+                p.WriteShort(d.Key);
+                p.WriteShort(d.Value);
+            }
+            session.Send(p);
+        }
+
+        // Begin-see type 2, the servant: as MapService.WriteBornServant writes the born servant.
+        private static CG_CmdPacket ServantPacket(Role role, Servant servant)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_begin_see);
+            p.WriteByte((sbyte)2);
+            p.WriteInt(servant.m_id);
+            p.WriteShort(servant.m_type);
+            p.WriteInt(servant.m_id);
+            WriteServantInfo(p, role, servant);
+            return p;
+        }
+
+        // CBaseCreature.ReadServantAddInfo.
+        private static void WriteServantInfo(CG_CmdPacket p, Role role, Servant servant)
+        {
+            bool born = servant == role.m_born;
+            p.WriteString(born ? role.m_name : string.Empty);
+            p.WriteInt(0);                  // exp
+            p.WriteShort(born ? role.m_level : servant.m_level);
+            p.WriteByte((sbyte)(born ? 1 : 2)); // phyle: a player's or a servant's
+            p.WriteShort(servant.m_quality);
+            p.WriteShort(servant.m_star);
+            p.WriteShort(0);                // favour level
+            p.WriteInt(0);                  // favour exp
+            p.WriteShort(0);                // zhuhun level
+            p.WriteByte(ZhenSlot(role, servant.m_id));
+            p.WriteByte((sbyte)-1);         // helper slot: none
+            p.WriteInt(0);                  // day state
+            p.WriteByte((sbyte)100);        // expedition hp percentage
+            p.WriteByte((sbyte)0);          // zhuhun failures
+            // Its kind's skills (roleinfo.txt's ordinary, active and passive columns) at level 1.
+            string[] info = Table("roleinfo.txt").Find(r => r.Length > 46 && r[1] == servant.m_type.ToString());
+            List<short> skills = new List<short>();
+            for (int i = 38; info != null && i <= 46; i++)
+            {
+                if (info[i] != "0")
+                {
+                    skills.Add(short.Parse(info[i]));
+                }
+            }
+            p.WriteByte((sbyte)skills.Count);
+            foreach (short skill in skills)
+            {
+                p.WriteShort(skill);
+                p.WriteByte((sbyte)1);
+            }
+            for (int i = 0; i < 9; i++)
+            {
+                p.WriteInt(0);              // no equipment
+            }
+            for (int i = 0; i < 9 * 4; i++)
+            {
+                p.WriteShort(0);            // gem slot unopened
+                p.WriteByte((sbyte)0);
+            }
+        }
+
+        // 1013 sub 32: the servant is added at its table's start star and its debris taken,
+        // eD2C_ZhaoHuan_Ret shows it (IcZhaoHuanPanel); refused when the role has it already or
+        // too little debris.
+        private static bool Recruit(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != SubRecruit)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            short type = packet.ReadShort();
+            short item;
+            short have = 0;
+            CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
+            p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_ZhaoHuan_Ret);
+            if (!s_debrisOf.TryGetValue(type, out item) || role.m_servants.Exists(s => s.m_type == type))
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+            }
+            else if (!Debris(role).TryGetValue(item, out have) || have < RecruitDebris)
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_NoDebris);
+            }
+            else
+            {
+                TakeDebris(session, role, item, RecruitDebris);
+                Servant servant = new Servant { m_id = ++s_lastServantId, m_type = type, m_star = 1 };
+                role.m_servants.Add(servant);
+                session.Send(ServantPacket(role, servant));
+                p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+                p.WriteInt(servant.m_id);
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // The debris taken, and its new count sent as CDebrisManage.UpdateOneDebris reads it.
+        private static void TakeDebris(Session session, Role role, short item, short count)
+        {
+            short have = (short)(role.m_debris[item] - count);
+            role.m_debris[item] = have;
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_add_item);
+            p.WriteByte(ContainerDebris);
+            p.WriteShort(item);
+            p.WriteShort(have);
+            session.Send(p);
+        }
+
+        // 1013 sub 41 (CRoleManager.SendHeroLvlStar): a star more for IcRoleInfo.g_needStarNum's
+        // debris of the servant's kind, once its quality reaches (star + 1) * 10; answered by
+        // eD2C_AddStar_Ret and the servant seen again.
+        private static bool StarUp(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != SubStar)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            Servant servant = FindServant(role, packet.ReadInt());
+            if (servant == null)
+            {
+                return true;
+            }
+            short item;
+            short have = 0;
+            CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
+            p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_AddStar_Ret);
+            if (servant.m_star >= StarNeeds.Length)
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_FullStar);
+            }
+            else if (servant.m_quality < (servant.m_star + 1) * 10)
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_Quality);
+            }
+            else if (!s_debrisOf.TryGetValue(servant.m_type, out item) || !Debris(role).TryGetValue(item, out have)
+                || have < StarNeeds[servant.m_star])
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_NoDebris);
+            }
+            else
+            {
+                TakeDebris(session, role, item, StarNeeds[servant.m_star]);
+                servant.m_star++;
+                session.Send(ServantPacket(role, servant));
+                p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+                p.WriteInt(servant.m_id);
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // 1013 sub 39 (IcFenJieUI) and 1122 sub 0 (IcHeroInfoUi): the servants named, each
+        // recruited and out of the formation, are taken from the role for roleDecompose.txt's
+        // money of their star; eD2C_RemoveServant_Ret for each, then eD2C_FenJie_Ret.
+        private static bool Decompose(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            int count = packet.ReadSByte();
+            List<string[]> rows = Table("roleDecompose.txt");
+            for (int i = 0; i < count; i++)
+            {
+                int id = packet.ReadInt();
+                Servant servant = role.m_servants.Find(s => s.m_id == id);
+                CG_CmdPacket removed = Parts.NewPacket(CmdPetRet);
+                removed.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_RemoveServant_Ret);
+                if (servant == null || ZhenSlot(role, id) >= 0)
+                {
+                    removed.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                }
+                else
+                {
+                    role.m_servants.Remove(servant);
+                    Debris(role);
+                    role.m_save[SaveGold] += int.Parse(rows[Math.Min(servant.m_star, rows.Count - 1)][1]);
+                    ItemsPart.SendGold(session, role);
+                    removed.WriteByte((sbyte)EToClientMsg.Msg_OK);
+                    removed.WriteInt(id);
+                }
+                session.Send(removed);
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
+            p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_FenJie_Ret);
+            p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+            session.Send(p);
+            return true;
+        }
+
+        // 1013 sub 36: the servant's quality goes up one for rolequality.txt's money of its
+        // quality, refused with Msg_Err_Gold without it. eD2C_Jinjie_Ret carries the result, the
+        // id and the new quality (IcHeroAdvanceUi.AdvanceReturn); the servant is seen again with it.
+        private static bool Advance(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != SubAdvance)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            Servant servant = FindServant(role, packet.ReadInt());
+            if (servant == null)
+            {
+                return true;
+            }
+            Debris(role);
+            List<string[]> rows = Table("rolequality.txt");
+            int cost = servant.m_quality + 1 < rows.Count ? int.Parse(rows[servant.m_quality][6]) : int.MaxValue;
+            CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
+            p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_Jinjie_Ret);
+            if (role.m_save[SaveGold] < cost)
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_Gold);
+                session.Send(p);
+                return true;
+            }
+            role.m_save[SaveGold] -= cost;
+            ItemsPart.SendGold(session, role);
+            servant.m_quality++;
+            p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+            p.WriteInt(servant.m_id);
+            p.WriteByte((sbyte)servant.m_quality);
+            session.Send(p);
+            session.Send(ServantPacket(role, servant));
+            return true;
+        }
+
+        // 1013 EPlayerCmd_ZhenServant (servant id, slot or -1 for the first free one) answered by
+        // eD2C_SetFight_Ret; EPlayerCmd_NoZhenServant (slot) by eD2C_CancelFight_Ret.
+        private static bool Formation(Session session, CG_CmdPacket packet)
+        {
+            sbyte sub = packet.ReadSByte();
+            Role role = session.m_role;
+            int[] zhen = Zhen(role);
+            CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
+            if (sub == (sbyte)EPlayerCmd.EPlayerCmd_ZhenServant)
+            {
+                int id = packet.ReadInt();
+                int slot = packet.ReadSByte();
+                if (slot < 0)
+                {
+                    slot = Array.IndexOf(zhen, 0);
+                }
+                if (slot < 0 || slot >= ZhenSlots || zhen[slot] != 0 || Array.IndexOf(zhen, id) >= 0
+                    || (id != role.m_bornServantId && !role.m_servants.Exists(s => s.m_id == id)))
+                {
+                    return true;
+                }
+                zhen[slot] = id;
+                p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_SetFight_Ret);
+                p.WriteInt(id);
+                p.WriteByte((sbyte)slot);
+            }
+            else if (sub == (sbyte)EPlayerCmd.EPlayerCmd_NoZhenServant)
+            {
+                int slot = packet.ReadSByte();
+                p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_CancelFight_Ret);
+                if (slot < 0 || slot >= ZhenSlots || zhen[slot] == 0)
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                }
+                else
+                {
+                    zhen[slot] = 0;
+                    p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+                    p.WriteByte((sbyte)slot);
+                }
+            }
+            else
+            {
+                return false;
+            }
+            session.Send(p);
+            return true;
+        }
+    
+        private static void EnterArena(ArenaState arena, Session session, Role role)
+        {
+            arena.m_maps[role] = session;
+            arena.m_playing[role.m_owner] = role;
+            List<Role> ranking = arena.m_arena;
+            if (!ranking.Contains(role))
+            {
+                ranking.Add(role);
+            }
+        }
+
+        private static int Rank(List<Role> ranking, Role role)
+        {
+            return ranking.IndexOf(role) + 1;
+        }
+
+        /// <summary>
+        /// The fight power: each formation servant's level, quality and star.
+        /// </summary>
+        public static int Power(Role role)
+        {
+            int power = 0;
+            foreach (int id in Zhen(role))
+            {
+                Servant servant = id == 0 ? null : FindServant(role, id);
+                if (servant != null)
+                {
+                    power += ServantPower(role, servant);
+                }
+            }
+            return power;
+        }
+
+        private static int ServantPower(Role role, Servant servant)
+        {
+            return ((servant == role.m_born ? role.m_level : servant.m_level) + servant.m_quality + servant.m_star) * 100;
+        }
+
+        // 1113 on the login connection, ETodbSubCmd: 0 the opponents, 1 an opponent's fight data,
+        // 2 the fight's end, 5 the records; answered on l2c_even.
+        private static bool Arena(ArenaState arena, Session session, CG_CmdPacket packet)
+        {
+            Role role;
+            if (session.m_account == null || !arena.m_playing.TryGetValue(session.m_account, out role))
+            {
+                return false;
+            }
+            List<Role> ranking = arena.m_arena;
+            arena.m_logins[session.m_account] = session;
+            sbyte sub = packet.ReadSByte();
+            if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_PVP_PLAYER)
+            {
+                session.Send(ArenaList(ranking, role));
+            }
+            else if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_PVP_PLAYER_INFO)
+            {
+                int foeId = packet.ReadInt();
+                int rank = packet.ReadInt();
+                Role foe = ranking.Find(r => r.m_dataId == foeId);
+                CG_CmdPacket p;
+                if (foe == null || foe == role || Rank(ranking, foe) != rank)
+                {
+                    // The rank moved since the list was sent: the client asks for it again.
+                    p = Parts.NewPacket(CmdLoginEven);
+                    p.WriteByte((sbyte)eStaticL2CTeam.eR2C_PvpBreakIn_ErrorRet);
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Err_PvpRankChange);
+                    session.Send(p);
+                    return true;
+                }
+                role.m_arenaFoe = foe;
+                session.Send(FightInfo(foe));
+            }
+            else if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_EXIT_FIGHT)
+            {
+                int foeId = packet.ReadInt();
+                packet.ReadInt();
+                bool win = packet.ReadSByte() != 0;
+                Role foe = role.m_arenaFoe;
+                if (foe == null || foe.m_dataId != foeId)
+                {
+                    return true;
+                }
+                role.m_arenaFoe = null;
+                // A win over a better ranked role takes its place; the loser goes to the winner's.
+                int mine = ranking.IndexOf(role);
+                int theirs = ranking.IndexOf(foe);
+                int change = 0;
+                if (win && theirs < mine)
+                {
+                    ranking[mine] = foe;
+                    ranking[theirs] = role;
+                    change = mine - theirs;
+                    // The role that lost its place is told (eR2C_PvpBreakIn_Ret): its rank now and
+                    // the winner.
+                    Session foeLogin;
+                    if (arena.m_logins.TryGetValue(foe.m_owner, out foeLogin))
+                    {
+                        CG_CmdPacket told = Parts.NewPacket(CmdLoginEven);
+                        told.WriteByte((sbyte)eStaticL2CTeam.eR2C_PvpBreakIn_Ret);
+                        told.WriteInt(mine + 1);
+                        told.WriteString(role.m_name);
+                        told.WriteInt(role.m_dataId);
+                        foeLogin.Send(told);
+                    }
+                }
+                session.Send(RecordPacket(eStaticL2CTeam.eR2C_PvpChengDan_Info_Ret, AddRecord(role, foe, win, change)));
+                AddRecord(foe, role, !win, -change);
+                session.Send(ArenaList(ranking, role));
+            }
+            else if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_ALL_JILU)
+            {
+                CG_CmdPacket p = RecordPacket(eStaticL2CTeam.eR2C_All_PvpChengDan_Info_Ret, null);
+                p.WriteByte((sbyte)role.m_arenaRecords.Count);
+                foreach (ArenaRecord record in role.m_arenaRecords)
+                {
+                    WriteRecord(p, record);
+                }
+                session.Send(p);
+            }
+            else
+            {
+                return false;
+            }
+            return true;
+        }
+
+        // eR2C_QUERY_PLAYER_INFO_RET: the role's rank, then the nearest ranks above it (below it
+        // when too few), each as stArenaData reads it, a 0 id ending a short list.
+        private static CG_CmdPacket ArenaList(List<Role> ranking, Role role)
+        {
+            int mine = ranking.IndexOf(role);
+            List<Role> shown = new List<Role>();
+            for (int i = mine - 1; i >= 0 && shown.Count < ArenaShown; i--)
+            {
+                shown.Insert(0, ranking[i]);
+            }
+            for (int i = mine + 1; i < ranking.Count && shown.Count < ArenaShown; i++)
+            {
+                shown.Add(ranking[i]);
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdLoginEven);
+            p.WriteByte((sbyte)eStaticL2CTeam.eR2C_QUERY_PLAYER_INFO_RET);
+            p.WriteInt(mine + 1);
+            foreach (Role other in shown)
+            {
+                p.WriteInt(other.m_dataId);
+                p.WriteString(other.m_name);
+                p.WriteShort(other.m_typeId);
+                p.WriteShort(other.m_level);
+                p.WriteInt(Power(other));
+                p.WriteInt(Rank(ranking, other));
+            }
+            if (shown.Count < ArenaShown)
+            {
+                p.WriteInt(0);
+            }
+            return p;
+        }
+
+        // eL2C_Check_Jifen_Ret: Msg_None (the data follows), the powers even, then the
+        // opponent's formation slots, each a servant type (0 empty) and IcRole.ReadDbFightInfo's
+        // name, level, four more values, skills and equipment (none).
+        private static CG_CmdPacket FightInfo(Role foe)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdLoginEven);
+            p.WriteByte((sbyte)eStaticL2CTeam.eL2C_Check_Jifen_Ret);
+            p.WriteByte((sbyte)EToClientMsg.Msg_None);
+            p.WriteByte(PowerEven);
+            int[] zhen = Zhen(foe);
+            p.WriteByte((sbyte)zhen.Length);
+            foreach (int id in zhen)
+            {
+                Servant servant = id == 0 ? null : FindServant(foe, id);
+                if (servant == null)
+                {
+                    p.WriteShort(0);
+                    continue;
+                }
+                bool born = id == foe.m_bornServantId;
+                p.WriteShort(servant.m_type);
+                p.WriteString(born ? foe.m_name : string.Empty);
+                p.WriteByte((sbyte)(born ? foe.m_level : servant.m_level));
+                for (int i = 0; i < 4; i++)
+                {
+                    p.WriteByte((sbyte)0);
+                }
+                p.WriteByte((sbyte)0);      // skills
+                p.WriteShort(0);            // equipment
+            }
+            return p;
+        }
+
+        private static ArenaRecord AddRecord(Role role, Role other, bool win, int change)
+        {
+            ArenaRecord record = new ArenaRecord
+            {
+                m_win = win, m_change = change, m_name = other.m_name, m_type = other.m_typeId,
+                m_level = other.m_level, m_time = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+            };
+            role.m_arenaRecords.Insert(0, record);
+            if (role.m_arenaRecords.Count > ArenaRecords)
+            {
+                role.m_arenaRecords.RemoveAt(ArenaRecords);
+            }
+            return record;
+        }
+
+        private static CG_CmdPacket RecordPacket(eStaticL2CTeam sub, ArenaRecord record)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdLoginEven);
+            p.WriteByte((sbyte)sub);
+            if (record != null)
+            {
+                WriteRecord(p, record);
+            }
+            return p;
+        }
+
+        private static void WriteRecord(CG_CmdPacket p, ArenaRecord record)
+        {
+            p.WriteByte((sbyte)(record.m_win ? 1 : 0));
+            p.WriteInt(record.m_change);
+            p.WriteString(record.m_name);
+            p.WriteShort(record.m_type);
+            p.WriteShort(record.m_level);
+            p.WriteInt(record.m_time);
+        }
+    
+        // The guard of a tower floor: the servant kinds in turn, of the floor's level.
+        private static short TowerGuard(int floor)
+        {
+            return (short)(3001 + (floor - 1) % 3);
+        }
+
+        private static void WriteTowerGuard(CG_CmdPacket p, int floor)
+        {
+            p.WriteShort(TowerGuard(floor));
+            p.WriteString(string.Format("Guard {0}", floor));
+            p.WriteByte((sbyte)floor);
+            for (int i = 0; i < 4; i++)
+            {
+                p.WriteByte((sbyte)0);
+            }
+            p.WriteByte((sbyte)0);          // skills
+            p.WriteShort(0);                // equipment
+        }
+
+        // 1120 on the login connection, EArenaTower: 0 the tower's state, 1 the day's start with
+        // the chosen servants, 2 a floor's challenge; answered on l2c_new_2_even.
+        private static bool Tower(ArenaState arena, Session session, CG_CmdPacket packet)
+        {
+            Role role;
+            if (session.m_account == null || !arena.m_playing.TryGetValue(session.m_account, out role))
+            {
+                return false;
+            }
+            arena.m_logins[session.m_account] = session;
+            sbyte sub = packet.ReadSByte();
+            CG_CmdPacket p = Parts.NewPacket(CmdNew2Even);
+            if (sub == (sbyte)EArenaTower.ECS_ArenaTower_Open)
+            {
+                // OpenArenaTowerRet: 0 asks for the day's start first; else the floor (one above,
+                // the client counts it down) and the guards of the floors ahead.
+                bool started = role.m_towerDay == DateTime.Today;
+                p.WriteByte((sbyte)eStaticL2CNew2Even.eR2C_PassTower_Base_Info);
+                p.WriteByte((sbyte)(started ? 1 : 0));
+                p.WriteByte((sbyte)(started ? role.m_towerFloor + 1 : role.m_towerFloor));
+                if (started)
+                {
+                    int count = Math.Min(TowerShown, TowerFloors - role.m_towerFloor + 1);
+                    p.WriteByte((sbyte)count);
+                    for (int i = 0; i < count; i++)
+                    {
+                        WriteTowerGuard(p, role.m_towerFloor + i);
+                    }
+                }
+            }
+            else if (sub == (sbyte)EArenaTower.ECS_ArenaTower_ZhuShou)
+            {
+                role.m_towerDay = DateTime.Today;
+                p.WriteByte((sbyte)eStaticL2CNew2Even.eR2C_PassTower_Support_Ret);
+                p.WriteByte((sbyte)role.m_towerFloor);
+            }
+            else if (sub == (sbyte)EArenaTower.ECS_ArenaTower_Challenge)
+            {
+                // ChallengeArenaTowerRet: the role's floor only, its guard in the first slot.
+                int floor = packet.ReadSByte();
+                p.WriteByte((sbyte)eStaticL2CNew2Even.eR2C_PassTower_BoShi_Ret);
+                if (floor != role.m_towerFloor || role.m_towerDay != DateTime.Today || floor > TowerFloors)
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                    session.Send(p);
+                    return true;
+                }
+                p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                p.WriteByte((sbyte)floor);
+                WriteTowerGuard(p, floor);
+                for (int i = 1; i < TowerSlots; i++)
+                {
+                    p.WriteShort(0);
+                }
+            }
+            else
+            {
+                return false;
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // 1120 sub 3 on the map connection, the client's result of its floor's fight: a win
+        // climbs a floor; the outcome goes on the login connection (eR2C_PassTower_Action_Result),
+        // a win's award from pvpTowerAward.txt on the map's (eR2C_NOTICE_TOWER_TILE).
+        private static bool TowerFightEnd(ArenaState arena, Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)EArenaTower.ECS_ArenaTower_FightWin)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            bool win = packet.ReadSByte() != 0;
+            int floor = packet.ReadSByte();
+            Session login;
+            if (floor != role.m_towerFloor || !arena.m_logins.TryGetValue(role.m_owner, out login))
+            {
+                return true;
+            }
+            if (win)
+            {
+                CG_CmdPacket award = Parts.NewPacket(CmdDefine.r2c_new_2_even);
+                award.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_NOTICE_TOWER_TILE);
+                string[] row = Table("pvpTowerAward.txt").Find(r => int.Parse(r[0]) <= floor && int.Parse(r[1]) >= floor);
+                award.WriteByte((sbyte)(row == null ? 0 : 1));
+                if (row != null)
+                {
+                    role.m_save[SaveGold] += int.Parse(row[2]);
+                    ItemsPart.SendGold(session, role);
+                    award.WriteInt(int.Parse(row[2]));
+                    award.WriteInt(int.Parse(row[3]));
+                    for (int i = 0; i < 4; i++)
+                    {
+                        short item = short.Parse(row[4 + i * 2]);
+                        award.WriteShort(item);
+                        if (item > 0)
+                        {
+                            award.WriteInt(int.Parse(row[5 + i * 2]));
+                        }
+                    }
+                }
+                session.Send(award);
+                role.m_towerFloor = Math.Min(floor + 1, TowerFloors + 1);
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdNew2Even);
+            p.WriteByte((sbyte)eStaticL2CNew2Even.eR2C_PassTower_Action_Result);
+            p.WriteByte((sbyte)(win ? 1 : 0));
+            p.WriteByte((sbyte)role.m_towerFloor);
+            login.Send(p);
+            return true;
+        }
+    
+        // 977 on the map connection: sub 98, the trial floor the client cleared (counted from 0),
+        // answered with eR2C_GetNewTempleAward and the floor the next wave follows; sub 103, an
+        // expedition stage, answered with eR2C_SyncColorFightAttr: the formation's hit points,
+        // no helper, and the stage's monsters' (yuanzheng_award.txt, roleinfo.txt); sub 0, the
+        // stage's end, eR2C_Update_Color_Hp with 1 for a win.
+        private static bool Trial(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_new_2_even);
+            if (sub == SubTrialFloor)
+            {
+                int floor = packet.ReadShort() + 1;
+                p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_GetNewTempleAward);
+                if (floor != role.m_trialFloor + 1)
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                }
+                else
+                {
+                    role.m_trialFloor = floor;
+                    p.WriteByte((sbyte)0);
+                    p.WriteShort((short)floor);
+                }
+            }
+            else if (sub == SubExpedition)
+            {
+                int stage = packet.ReadSByte();
+                string[] row = Table("yuanzheng_award.txt").Find(r => int.Parse(r[0]) == stage);
+                p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_SyncColorFightAttr);
+                if (row == null || stage != role.m_expedition)
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                    session.Send(p);
+                    return true;
+                }
+                p.WriteByte((sbyte)0);
+                foreach (int id in Zhen(role))
+                {
+                    if (id != 0)
+                    {
+                        p.WriteInt(id);
+                        p.WriteByte((sbyte)100);
+                    }
+                }
+                p.WriteInt(0);
+                p.WriteInt(0);              // no helper
+                WriteExpeditionMonsters(p, row);
+            }
+            else if (sub == SubExpeditionEnd)
+            {
+                int stage = packet.ReadSByte();
+                bool win = packet.ReadSByte() != 0;
+                p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_Update_Color_Hp);
+                if (stage != role.m_expedition)
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                    session.Send(p);
+                    return true;
+                }
+                p.WriteByte((sbyte)0);
+                p.WriteByte((sbyte)(win ? 1 : 0));
+                if (win)
+                {
+                    role.m_expedition++;
+                    for (int i = 0; i < ExpeditionMonsters; i++)
+                    {
+                        p.WriteInt(0);
+                    }
+                }
+            }
+            else
+            {
+                return false;
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // The hit points of the stage's wave (after 5 award pairs and the map): cluster i's
+        // monsters from slot 4 * i, each its roleinfo.txt hit points.
+        private static void WriteExpeditionMonsters(CG_CmdPacket p, string[] row)
+        {
+            int[] hp = new int[ExpeditionMonsters];
+            int at = 14;
+            int clusters = int.Parse(row[at++]);
+            for (int i = 0; i < clusters; i++)
+            {
+                at += 3;
+                int kinds = int.Parse(row[at++]);
+                int slot = 4 * i;
+                for (int j = 0; j < kinds; j++)
+                {
+                    string type = row[at++];
+                    int count = int.Parse(row[at++]);
+                    string[] info = Table("roleinfo.txt").Find(r => r.Length > 12 && r[1] == type);
+                    for (int k = 0; k < count && slot < 4 * (i + 1); k++)
+                    {
+                        hp[slot++] = info == null ? 1 : int.Parse(info[12]);
+                    }
+                }
+            }
+            foreach (int value in hp)
+            {
+                p.WriteInt(value);
+            }
+        }
+
+        // 1112 sub 14: the map the client fights alone (an expedition's) is opened,
+        // E_Dungeon_Client_Open_Map with no fight data.
+        private static bool OpenClientMap(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != SubClientMap)
+            {
+                return false;
+            }
+            short map = packet.ReadShort();
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_dungeon);
+            p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_Client_Open_Map);
+            p.WriteShort(map);
+            p.WriteByte((sbyte)0);
+            session.Send(p);
+            return true;
+        }
+    
+        private static CG_CmdPacket ChallengePacket(c2r_challenge sub)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_challenge);
+            p.WriteByte((sbyte)sub);
+            return p;
+        }
+
+        private static void SendBoth(ArenaState arena, ChallengeMatch match, CG_CmdPacket p)
+        {
+            foreach (Role role in match.m_roles)
+            {
+                Session session;
+                if (arena.m_maps.TryGetValue(role, out session))
+                {
+                    session.Send(p);
+                }
+            }
+        }
+
+        // The challenge: joining waits for a second role, then both get the match
+        // (challenge_join_ok); each picks its servants in turn (challenge_select_role, shown to
+        // both by challenge_select_end), then the fights begin; each fight's result, the client's
+        // own, is answered with the next fight, the last with the wins, the time and the rank.
+        private static bool Challenge(ArenaState arena, Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            ChallengeMatch match;
+            arena.m_matches.TryGetValue(role, out match);
+            if (sub == (sbyte)c2r_challenge.challenge_join)
+            {
+                CG_CmdPacket p = ChallengePacket(c2r_challenge.challenge_join_ok);
+                p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                if (match != null || arena.m_waiting == null || arena.m_waiting == role)
+                {
+                    arena.m_waiting = match == null ? role : arena.m_waiting;
+                    p.WriteByte((sbyte)0);
+                    session.Send(p);
+                    return true;
+                }
+                match = new ChallengeMatch();
+                match.m_roles[0] = arena.m_waiting;
+                match.m_roles[1] = role;
+                arena.m_waiting = null;
+                arena.m_matches[match.m_roles[0]] = match;
+                arena.m_matches[role] = match;
+                p.WriteByte((sbyte)1);
+                p.WriteByte((sbyte)match.m_turn);
+                p.WriteInt(Now() + PickSeconds);
+                foreach (Role player in match.m_roles)
+                {
+                    p.WriteInt(player.m_dataId);
+                    p.WriteString(player.m_name);
+                    p.WriteShort(player.m_typeId);
+                    p.WriteByte((sbyte)player.m_level);
+                    p.WriteInt(Power(player));
+                }
+                SendBoth(arena, match, p);
+            }
+            else if (sub == (sbyte)c2r_challenge.challenge_exit)
+            {
+                if (arena.m_waiting == role)
+                {
+                    arena.m_waiting = null;
+                }
+                CG_CmdPacket p = ChallengePacket(c2r_challenge.challenge_other_exit);
+                p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                if (match != null)
+                {
+                    SendBoth(arena, match, p);
+                    foreach (Role player in match.m_roles)
+                    {
+                        arena.m_matches.Remove(player);
+                    }
+                }
+                else
+                {
+                    session.Send(p);
+                }
+            }
+            else if (sub == (sbyte)c2r_challenge.challenge_select_role)
+            {
+                int id = packet.ReadInt();
+                int slot = packet.ReadSByte();
+                int side = match == null ? -1 : Array.IndexOf(match.m_roles, role);
+                Servant servant = FindServant(role, id);
+                CG_CmdPacket p = ChallengePacket(c2r_challenge.challenge_select_end);
+                if (side < 0 || side != match.m_turn || slot != match.m_slot || servant == null
+                    || Array.IndexOf(match.m_picks[side], id) >= 0)
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                    session.Send(p);
+                    return true;
+                }
+                match.m_picks[side][slot] = id;
+                // The sides pick one each per slot, the first side first.
+                match.m_turn = 1 - side;
+                if (side == 1)
+                {
+                    match.m_slot++;
+                }
+                p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                p.WriteByte((sbyte)side);
+                p.WriteByte((sbyte)slot);
+                p.WriteInt(ServantPower(role, servant));
+                p.WriteShort(servant.m_type);
+                p.WriteInt(servant.m_id);
+                WriteServantInfo(p, role, servant);
+                p.WriteByte((sbyte)match.m_turn);
+                p.WriteByte((sbyte)match.m_slot);
+                p.WriteInt(Now() + PickSeconds);
+                SendBoth(arena, match, p);
+                if (match.m_slot == ChallengeSlots)
+                {
+                    SendBoth(arena, match, ChallengePacket(c2r_challenge.challenge_fight_begin));
+                }
+            }
+            else if (sub == (sbyte)c2r_challenge.challenge_fight_end)
+            {
+                int fight = packet.ReadSByte();
+                bool win = packet.ReadSByte() != 0;
+                int side = match == null ? -1 : Array.IndexOf(match.m_roles, role);
+                if (side < 0 || match.m_slot != ChallengeSlots || fight < 0 || fight >= ChallengeSlots)
+                {
+                    return true;
+                }
+                if (win)
+                {
+                    match.m_won[side] |= 1 << fight;
+                }
+                CG_CmdPacket p = ChallengePacket(c2r_challenge.challenge_fight_end);
+                p.WriteByte((sbyte)(fight + 1));
+                if (fight + 1 == ChallengeSlots)
+                {
+                    int wins;
+                    arena.m_challengeWins.TryGetValue(role, out wins);
+                    for (int i = 0; i < ChallengeSlots; i++)
+                    {
+                        wins += (match.m_won[side] >> i) & 1;
+                    }
+                    arena.m_challengeWins[role] = wins;
+                    int rank = 1;
+                    foreach (int other in arena.m_challengeWins.Values)
+                    {
+                        rank += other > wins ? 1 : 0;
+                    }
+                    p.WriteInt(match.m_won[side]);
+                    p.WriteInt(Now());
+                    p.WriteInt(rank);
+                    arena.m_matches.Remove(role);
+                }
+                session.Send(p);
+            }
+            else
+            {
+                return false;
+            }
+            return true;
+        }
+
+        private static int Now()
+        {
+            return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         }
     }
 }

@@ -714,12 +714,12 @@ namespace GameServer
             session.Send(p);
         }
 
-        // c2r_pet_command (1013): put an item on the servant (0) or take a part off (1).
+        // c2r_pet_command (1013): put an item on the servant (PET_GIVE_ITEM) or take a part off (PET_GET_ITEM).
         private static bool PetItem(Session session, CG_CmdPacket packet)
         {
             Role role = session.m_role;
             sbyte sub = packet.ReadSByte();
-            if (sub == 0)
+            if (sub == CmdDefine.PET_GIVE_ITEM)
             {
                 int servantId = packet.ReadInt();
                 int itemId = packet.ReadInt();
@@ -755,7 +755,7 @@ namespace GameServer
                 session.Send(p);
                 return true;
             }
-            if (sub == 1)
+            if (sub == CmdDefine.PET_GET_ITEM)
             {
                 int servantId = packet.ReadInt();
                 sbyte part = packet.ReadSByte();

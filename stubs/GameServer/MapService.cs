@@ -158,12 +158,12 @@ namespace GameServer
             m_reply.WriteInt(0);            // exp
             m_reply.WriteShort(role.m_level);
             m_reply.WriteByte((sbyte)1);    // phyle: a player's
-            m_reply.WriteShort(0);          // quality
-            m_reply.WriteShort(1);          // star
+            m_reply.WriteShort(HeroesPart.BornServant(role).m_quality);
+            m_reply.WriteShort(HeroesPart.BornServant(role).m_star);
             m_reply.WriteShort(0);          // favour level
             m_reply.WriteInt(0);            // favour exp
             m_reply.WriteShort(0);          // zhuhun level
-            m_reply.WriteByte((sbyte)0);    // formation slot
+            m_reply.WriteByte(HeroesPart.ZhenSlot(role, role.m_bornServantId));    // formation slot
             m_reply.WriteByte((sbyte)-1);   // helper slot: none
             m_reply.WriteInt(0);            // day state
             m_reply.WriteByte((sbyte)100);  // expedition hp percentage

@@ -1,0 +1,155 @@
+extern alias server;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Recruiting, the formation and the arena through CMapNet and CLoginNet against the stand-in server.
+public class HeroServerTests
+{
+    static CGameWorld Enter(server::GameServer.StandInServer gameServer, string name)
+    {
+        CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+        Assert.True(world.Init());
+        world.UserName = name;
+        world.UserPwd = "PASSWORD";
+        world.ServerIp = "127.0.0.1";
+        Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
+        NetworkTests.Pump(world, () => world.MapNet.NewPwd != 0);
+        CGameWorld.GetGameHandler().CreateRole(name, 0, 0);
+        NetworkTests.Pump(world, () => CGameWorld.MainRole().GetServantByDataId(CGameWorld.MainRole().m_iBornServantDataId) != null);
+        return world;
+    }
+
+    [Fact]
+    public void ServantRecruitedAdvancedPutIntoTheFormationTakenOutAndDecomposed()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = Enter(gameServer, "Recruiter");
+            IcPlayer main = CGameWorld.MainRole();
+            CRoleManager roles = CGameWorld.GetRoleManager();
+            IcRoleInfo guardian = roles.FindCreatureTP(3001);
+            NetworkTests.Pump(world, () => CGameWorld.GetDebrisManage().GetDebrisCount(15001) == 30);
+            Assert.Equal(3, roles.GetAllServantTP().Count);
+            // 20 of the archer's 30 debris: it cannot be recruited.
+            Assert.True(roles.IsCanRecruit(guardian));
+            Assert.False(roles.IsCanRecruit(roles.FindCreatureTP(3002)));
+
+            roles.SendAddServant(3001);
+            NetworkTests.Pump(world, () => main.FindServantByTypeId(3001) != null);
+            Assert.Equal(0, CGameWorld.GetDebrisManage().GetDebrisCount(15001));
+            Assert.False(roles.IsCanRecruit(guardian));
+
+            // The born servant stands in slot 0; the recruit goes to the first free slot, out again.
+            IcRole recruit = main.FindServantByTypeId(3001);
+            Assert.Same(main.GetServantByDataId(main.m_iBornServantDataId), main.GetZhenServant(0));
+            Assert.True(main.AddZhenServant(recruit, -1));
+            NetworkTests.Pump(world, () => main.GetZhenServant(1) == recruit);
+
+            // Advanced for 100 of born.txt's 150 gold (rolequality.txt); the next, for 200, is
+            // refused, so the recruit's removal comes back with the quality unchanged. The servant
+            // is seen again with its new quality, a new object in its slot.
+            roles.SendHeroLvlQuality(recruit);
+            NetworkTests.Pump(world, () => main.FindServantByTypeId(3001).GetAttr(42) == 1);
+            roles.SendHeroLvlQuality(main.FindServantByTypeId(3001));
+            Assert.True(main.SendRemoveZhenServant(1));
+            NetworkTests.Pump(world, () => main.GetZhenServant(1) == null);
+            Assert.Equal(1, main.FindServantByTypeId(3001).GetAttr(42));
+
+            // Decomposed (IcFenJieUI's request) once out of the formation.
+            CG_CmdPacket decompose = world.MapNet.BeginWrite();
+            decompose.WriteShort(1013);
+            decompose.WriteByte(CmdDefine.SERVANT_DECOMPOSE);
+            decompose.WriteByte(1);
+            decompose.WriteInt(recruit.m_iDataId);
+            world.MapNet.Send(decompose);
+            NetworkTests.Pump(world, () => main.FindServantByTypeId(3001) == null);
+        }
+    }
+
+    [Fact]
+    public void ArenaListsTheOtherAccountsRoleAndAWinTakesItsRankWithARecord()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            Enter(gameServer, "Rival");
+            CGameWorld world = Enter(gameServer, "Challenger");
+            IcArenaDataManage arena = CGameWorld.GetArenaDataManage();
+            Assert.True(arena.SendUpdateCanPvpPlayer());
+            NetworkTests.Pump(world, () => arena.m_iMyRank == 2);
+            stArenaData rival = arena.m_pLookInfo[0];
+            Assert.Equal("Rival", rival.m_szName);
+            Assert.Equal(1, rival.m_iRank);
+            Assert.Null(arena.m_pLookInfo[1]);
+
+            // The rival's formation comes as the fight's other side; the client's win takes rank 1.
+            arena.SendFightPlayerByRank(rival);
+            NetworkTests.Pump(world, () => arena.m_pTarServant[0] != null);
+            Assert.Equal("Rival", arena.m_pTarServant[0].GetName());
+            arena.SendResetPvpRank(true);
+            NetworkTests.Pump(world, () => arena.m_iMyRank == 1);
+            Assert.True(arena.m_pAllJiLu[0].m_bWin);
+            Assert.Equal("Rival", arena.m_pAllJiLu[0].m_szName);
+            Assert.Equal(1, arena.m_pAllJiLu[0].m_iChangeNum);
+            Assert.Equal(2, arena.m_pLookInfo[0].m_iRank);
+        }
+    }
+
+    [Fact]
+    public void TowerStartedForTheDayThenAFloorWonClimbsWithItsAward()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = Enter(gameServer, "Climber");
+            IcArenaTower tower = IcArenaTower.Instance;
+            List<int> team = new List<int> { CGameWorld.MainRole().m_iBornServantDataId };
+            // Not started today: the floor is given with no guards, until the day's start.
+            tower.OpenArenaTower();
+            NetworkTests.Pump(world, () => tower.m_iNowCeng == 1);
+            tower.SendZhuShouArenaTower(team);
+            tower.OpenArenaTower();
+            NetworkTests.Pump(world, () => tower.GetNowChallengeRole() != null);
+            Assert.Equal(1, tower.m_iNowCeng);
+            Assert.Equal(3001, tower.GetNowChallengeRole().GetTypeId());
+
+            tower.SendArenaTowerFightEnd(true);
+            NetworkTests.Pump(world, () => tower.m_iNowCeng == 2 && tower.m_pAwardList.Count == 2);
+            Assert.Equal(100, tower.m_pAwardList[0].m_iItemNum);
+        }
+    }
+
+    [Fact]
+    public void ExpeditionStageGivesItsMonstersAndAWinOpensTheNext()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = Enter(gameServer, "Marcher");
+            IcPlayer main = CGameWorld.MainRole();
+            // Stage 0 (IcActivityYuanZhengLvlDetailUI's request): yuanzheng_award.txt's two
+            // monsters in cluster 0, none after; its map from the same row.
+            Begin(world, 0);
+            NetworkTests.Pump(world, () => main.m_iYuanZhengMoseHp[1] > 0);
+            Assert.Equal(0, main.m_iYuanZhengMoseHp[2]);
+            Assert.Equal(2201, CGameWorld.GetTrialManager().GetYuanZhengMonsters(0).m_iMapId);
+
+            main.AddYuanZhengHero(main.GetServantByDataId(main.m_iBornServantDataId));
+            main.SendYuanZhengEnd(0, true);
+            NetworkTests.Pump(world, () => main.m_iYuanZhengMoseHp[0] == 0);
+            Begin(world, 1);
+            NetworkTests.Pump(world, () => main.m_iYuanZhengMoseHp[2] > 0);
+        }
+    }
+
+    static void Begin(CGameWorld world, sbyte stage)
+    {
+        CG_CmdPacket begin = world.MapNet.BeginWrite();
+        begin.WriteShort(977);
+        begin.WriteByte(103);
+        begin.WriteByte(stage);
+        world.MapNet.Send(begin);
+    }
+}

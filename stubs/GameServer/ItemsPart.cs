@@ -115,6 +115,7 @@ namespace GameServer
         private const sbyte PolishSub = 26;
         private const sbyte EngraveSub = 32;
         private const short EngraveStone = 20019;
+        private static readonly int[] EngraveGold = { 31908, 95724, 159540, 319080, 398850, 398850 };
         // c2r_chengjiu's combining (IcEquipHeChengPanel), answered on r2c 1111 (CMapNet).
         private const sbyte CombineSub = 11;
         private const short CombineReply = 1111;
@@ -174,6 +175,7 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_pet_command, PetItem);
             parts.OnMap(CmdDefine.c2r_run_script, Award);
             parts.OnMap(CmdDefine.c2r_lifeskill, GemInOut);
+            parts.OnMap(CmdDefine.c2r_lifeskill, GemCombine);
             parts.OnMap(CmdDefine.c2r_even, Lottery);
             parts.OnMap(CmdDefine.c2r_even, OnlineGift);
             parts.OnMap(CmdDefine.c2r_libao, MonthCard);
@@ -476,8 +478,9 @@ namespace GameServer
             }
         }
 
-        // IcNewTransferUI: the item, its servant, the count of engraving stones (item 20019) to
-        // use, each adding one engraving up to the table's maximum. Answered with
+        // IcNewTransferUI: the item, its servant, the count of engravings to add up to the
+        // table's maximum, each taking engraving stones (item 20019, GetMingKeNeedNum) and gold
+        // (CONST_MINGKE_NEED_MONEY) by the item's quality. Answered with
         // er2c_item_update_mingke_ret: result, the count added, the engravings now.
         private static void Engrave(Session session, Role role, int id, int servantId, sbyte num)
         {
@@ -485,14 +488,19 @@ namespace GameServer
             Item stones = Bag(role).Find(s => s.m_typeId == EngraveStone);
             int room = item != null ? Row(item.m_typeId).m_mingkeMax - item.m_mingke : 0;
             int add = Math.Min(num, room);
-            bool ok = add > 0 && stones != null && stones.m_count >= add;
+            int quality = item != null ? Math.Max(1, Math.Min(6, Row(item.m_typeId).m_quality)) : 1;
+            int need = add * (quality < 3 ? 1 : quality == 3 ? 3 : 5);
+            int gold = add * EngraveGold[quality - 1];
+            bool ok = add > 0 && stones != null && stones.m_count >= need && gold <= role.m_gold;
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
             p.WriteByte(Pack);
             p.WriteByte((sbyte)eStaticR2CItem.er2c_item_update_mingke_ret);
-            p.WriteByte((sbyte)(ok ? EToClientMsg.Msg_OK : room < 1 ? EToClientMsg.Msg_Err_MaxLvl : EToClientMsg.Msg_Err_Item));
+            p.WriteByte((sbyte)(ok ? EToClientMsg.Msg_OK : room < 1 ? EToClientMsg.Msg_Err_MaxLvl : gold > role.m_gold ? EToClientMsg.Msg_Err_Gold : EToClientMsg.Msg_Err_Item));
             if (ok)
             {
-                Spend(role, stones, add);
+                Spend(role, stones, need);
+                role.m_gold -= gold;
+                SendGold(session, role);
                 item.m_mingke += (short)add;
                 p.WriteByte((sbyte)add);
                 p.WriteShort(item.m_mingke);
@@ -596,15 +604,18 @@ namespace GameServer
             return true;
         }
 
+        // enhanceinfo's rows, a level each: the common equipment's material id, count, purple
+        // count, then the gold coefficient.
+        private static List<string[]> Enhance()
+        {
+            return s_enhance ?? (s_enhance = Table("enhanceinfo"));
+        }
+
         // Levels cost (level + 1) * coef gold each, from enhanceinfo's common-equipment columns,
         // up to the role's level (CGameWorld.GetStrengthMaxlvl).
         private static void Strengthen(Session session, Role role, int itemId, int servantId, short num)
         {
             Item item = servantId < 1 ? Find(role, itemId) : Array.Find(role.m_equip, e => e != null && e.m_id == itemId);
-            if (s_enhance == null)
-            {
-                s_enhance = Table("enhanceinfo");
-            }
             int cost = 0;
             if (item == null || num < 1 || item.m_level + num > role.m_level || (servantId > 0 && servantId != role.m_bornServantId))
             {
@@ -614,7 +625,7 @@ namespace GameServer
             {
                 for (int i = item.m_level; i < item.m_level + num; i++)
                 {
-                    cost += (i + 1) * int.Parse(s_enhance[i][4]);
+                    cost += (i + 1) * int.Parse(Enhance()[i][4]);
                 }
                 if (cost > role.m_gold)
                 {
@@ -642,13 +653,15 @@ namespace GameServer
             }
         }
 
-        // c2r_shop_item (1016): 0, then sell (2: IcItemSellInfoUi) or buy (9: stVipShopData).
+        // c2r_shop_item (1016): 0, then sell (2) or break down (3) (IcItemSellInfoUi), or buy (9:
+        // stVipShopData). Either gives the table price and the gold its strengthening took
+        // (GetStrengthItemConsume); breaking down also gives back enhanceinfo's materials.
         private static bool ShopItem(Session session, CG_CmdPacket packet)
         {
             Role role = session.m_role;
             packet.ReadInt();
             sbyte sub = packet.ReadSByte();
-            if (sub == 2)
+            if (sub == 2 || sub == 3)
             {
                 sbyte n = packet.ReadSByte();
                 for (int i = 0; i < n; i++)
@@ -658,6 +671,15 @@ namespace GameServer
                     {
                         role.m_gold += Row(item.m_typeId).m_price * item.m_count;
                         role.m_bag.Remove(item);
+                        for (int level = 0; level < item.m_level; level++)
+                        {
+                            string[] r = Enhance()[level];
+                            role.m_gold += (level + 1) * int.Parse(r[4]);
+                            if (sub == 3)
+                            {
+                                Add(role, short.Parse(r[1]), int.Parse(Row(item.m_typeId).m_quality == 4 ? r[3] : r[2]));
+                            }
+                        }
                     }
                 }
                 CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_shop_item);
@@ -864,16 +886,57 @@ namespace GameServer
             return true;
         }
 
-        private static void AddGem(Role role, short typeId)
+        // c2r_lifeskill (1025) LIFESKILL_EQUIPHOLE_GEMLVUP (IcGemCombine): the gem and the count
+        // of batches, five gems each made into one of the next gem (the table id one more), for
+        // the gem's price in gold a batch. Answered with eTGSC_EQUIP_UPGRADE_GEMS_ON_EQUIP: result.
+        private static bool GemCombine(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (packet.ReadSByte() != CmdDefine.LIFESKILL_EQUIPHOLE_GEMLVUP)
+            {
+                return false;
+            }
+            int id = packet.ReadInt();
+            short num = packet.ReadShort();
+            Item gem = role.m_gemBag.Find(g => g.m_id == id);
+            int cost = gem != null ? Row(gem.m_typeId).m_price * num : 0;
+            EToClientMsg result = EToClientMsg.Msg_OK;
+            if (gem == null || num < 1 || gem.m_count < num * 5 || Row(gem.m_typeId + 1) == null)
+            {
+                result = EToClientMsg.Msg_Fail;
+            }
+            else if (cost > role.m_gold)
+            {
+                result = EToClientMsg.Msg_Err_Gold;
+            }
+            else
+            {
+                role.m_gold -= cost;
+                if ((gem.m_count -= (short)(num * 5)) < 1)
+                {
+                    role.m_gemBag.Remove(gem);
+                }
+                AddGem(role, (short)(gem.m_typeId + 1), num);
+                SendGemBag(session, role);
+                SendGold(session, role);
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_lifeskill);
+            p.WriteByte((sbyte)eStaticR2CLifeSkill.eTGSC_EQUIP_UPGRADE_GEMS_ON_EQUIP);
+            p.WriteByte((sbyte)result);
+            session.Send(p);
+            return true;
+        }
+
+        private static void AddGem(Role role, short typeId, int count = 1)
         {
             Item same = role.m_gemBag.Find(g => g.m_typeId == typeId);
             if (same != null)
             {
-                same.m_count++;
+                same.m_count += (short)count;
             }
             else
             {
-                role.m_gemBag.Add(new Item { m_id = ++role.m_lastItemId, m_typeId = typeId });
+                role.m_gemBag.Add(new Item { m_id = ++role.m_lastItemId, m_typeId = typeId, m_count = (short)count });
             }
         }
 

@@ -5,5 +5,7 @@ public enum EQiRiCmd
 {
 	EQiRiCmd_LiBao = 0,
 	EQiRiCmd_HuoYue,
-	EQiRiCmd_LianGouLiBao,
+	// 2 and 3, the sign-in of a day and a sign-in box, are written as numbers (IcPlayer); the
+	// replies (eStaticR2CLibao) answer each request with its own number.
+	EQiRiCmd_LianGouLiBao = 4,
 }

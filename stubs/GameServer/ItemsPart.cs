@@ -45,6 +45,18 @@ namespace GameServer
         /// </summary>
         public int m_giftIndex;
         public int m_giftTime;
+        /// <summary>
+        /// The new role's seven days: their end, the activity state (save value 9, EHuoDongStateType
+        /// bits); the gems spent today and in the seven days, and the consume awards taken
+        /// (player vars 14, 13, 5, 12); the day these daily values belong to.
+        /// </summary>
+        public int m_sevenDayEnd;
+        public int m_huoDong;
+        public int m_dayUse;
+        public int m_weekUse;
+        public int m_dayGot;
+        public int m_weekGot;
+        public int m_today;
     }
 
     /// <summary>
@@ -134,6 +146,26 @@ namespace GameServer
         private const sbyte ScriptLevelAward = 3;
         private const sbyte ScriptDayAward = 4;
 
+        // c2r_even's daily consume, growth plan and daily charge claims; the 7-day consume claim's
+        // command (IC_CMD_ID.IC_CMD_SYSTEM_0x03) and its sub-command.
+        private const sbyte DayConsumeSub = -62;
+        private const sbyte GrowthPlanSub = -63;
+        private const sbyte DayChargeSub = -65;
+        private const short SystemCmd = 3;
+        // c2r_libao's month card, after the 7-day requests 0..4 (EQiRiCmd).
+        private const sbyte MonthCardSub = 5;
+        // CRoleDefine's player vars: the consume awards taken today and in the 7 days, the gems
+        // spent in the 7 days and today; the save value of the activity state (ESaveType_HuoDong).
+        private const int VarDayGot = 5;
+        private const int VarWeekGot = 12;
+        private const int VarWeekUse = 13;
+        private const int VarDayUse = 14;
+        private const int SaveHuoDong = 9;
+        private const int Day = 24 * 3600;
+        // EHuoDongStateType's bits: the gift of day 1 active and open (1, 2), that of day 3 open
+        // (16), bought gift, signed-in and consume activity marks (128, 2048, 4096), today signed in.
+        private const int MarkSignedToday = 16777216;
+
         // The role each account has on the map, for the mail requests on the login connection.
         private static readonly Dictionary<Account, Role> s_onMap = new Dictionary<Account, Role>();
 
@@ -169,6 +201,7 @@ namespace GameServer
                 {
                     SendSaveValue(session, SaveBagCount, role.m_extraBag);
                 }
+                SendDaily(session, role);
             });
             parts.OnMap(CmdDefine.c2r_do_item, DoItem);
             parts.OnMap(CmdDefine.c2r_shop_item, ShopItem);
@@ -179,6 +212,9 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_even, Lottery);
             parts.OnMap(CmdDefine.c2r_even, OnlineGift);
             parts.OnMap(CmdDefine.c2r_libao, MonthCard);
+            parts.OnMap(CmdDefine.c2r_libao, SevenDays);
+            parts.OnMap(CmdDefine.c2r_even, (session, packet) => Claim(session, packet, false));
+            parts.OnMap(SystemCmd, (session, packet) => Claim(session, packet, true));
             parts.OnMap(CmdDefine.c2r_chengjiu, Combine);
             parts.OnMap(CmdDefine.c2r_mail_item, TakeMail);
             parts.OnLogin(CmdDefine.c2l_mail_info, MailInfo);
@@ -720,7 +756,7 @@ namespace GameServer
                 int cost = int.Parse(row[7]) * num;
                 if (cost <= role.m_gem)
                 {
-                    role.m_gem -= cost;
+                    Consume(session, role, cost);
                     int itemId = int.Parse(row[2]);
                     int count = int.Parse(row[3]) * num;
                     if (itemId > 0)
@@ -1009,7 +1045,7 @@ namespace GameServer
                 session.Send(p);
                 return true;
             }
-            role.m_gem -= cost;
+            Consume(session, role, cost);
             p.WriteByte((sbyte)EToClientMsg.Msg_OK);
             p.WriteByte(type);
             for (int i = type == 1 ? 10 : 1; i > 0; i--)
@@ -1080,11 +1116,236 @@ namespace GameServer
             return true;
         }
 
-        // c2r_libao (1114) EUI_MONTHCARD: the month card's daily award. Charging never pays in the
+        /// <summary>
+        /// The end of the new role's seven days (the map login's 7-day end time), set at its first
+        /// map login.
+        /// </summary>
+        public static int SevenDayEnd(Role role)
+        {
+            if (role.m_sevenDayEnd == 0)
+            {
+                role.m_sevenDayEnd = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 7 * Day;
+            }
+            return role.m_sevenDayEnd;
+        }
+
+        // The day of the seven (0 the first, as IcQiRiQianDao counts it); a new day clears the
+        // daily values and today's 7-day sign-in; the 7-day gift of day 1 is open from the first
+        // day (with its activation), that of day 3 from the third.
+        private static int Today(Role role)
+        {
+            int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            if (now / Day != role.m_today)
+            {
+                role.m_today = now / Day;
+                role.m_dayUse = 0;
+                role.m_dayGot = 0;
+                role.m_huoDong &= ~MarkSignedToday;
+            }
+            int day = Math.Min(7, Math.Max(1, 7 - (SevenDayEnd(role) - now) / Day)) - 1;
+            role.m_huoDong |= 1 | 2;
+            if (day >= 2)
+            {
+                role.m_huoDong |= 16;
+            }
+            return day;
+        }
+
+        // The daily and 7-day values (eR2C_UPDATE_SAVE_VALUE: the var and its value).
+        private static void SendDaily(Session session, Role role)
+        {
+            Today(role);
+            int[] vars = { VarDayGot, role.m_dayGot, VarWeekGot, role.m_weekGot, VarWeekUse, role.m_weekUse, VarDayUse, role.m_dayUse };
+            for (int i = 0; i < vars.Length; i += 2)
+            {
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+                p.WriteByte((sbyte)eStaticR2CEven.eR2C_UPDATE_SAVE_VALUE);
+                p.WriteByte((sbyte)vars[i]);
+                p.WriteInt(vars[i + 1]);
+                session.Send(p);
+            }
+            SendSaveValue(session, SaveHuoDong, role.m_huoDong);
+        }
+
+        // Gems spent count towards today's and the seven days' consume awards.
+        private static void Consume(Session session, Role role, int gems)
+        {
+            Today(role);
+            role.m_gem -= gems;
+            role.m_dayUse += gems;
+            if (DateTimeOffset.UtcNow.ToUnixTimeSeconds() < SevenDayEnd(role))
+            {
+                role.m_weekUse += gems;
+            }
+            SendDaily(session, role);
+        }
+
+        // The consume awards, each row once (a bit in the vars): today's (c2r_even -62,
+        // consumelibao) and the seven days' (IC_CMD_SYSTEM_0x03 0, consumelibao7day), for the gems
+        // spent, answered with 1 and the row or 0. The growth plan (-63) and the daily charge
+        // (-65) are bought by charging, which never pays, so they are refused.
+        private static bool Claim(Session session, CG_CmdPacket packet, bool week)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            eStaticR2CEven reply = week ? eStaticR2CEven.eR2C_7DAYCONSUMEGIFT : sub == DayConsumeSub ? eStaticR2CEven.eR2C_CONSUMEGIFT
+                : sub == GrowthPlanSub ? eStaticR2CEven.eR2C_GROWTHPLANGIFT : eStaticR2CEven.eR2C_DAILYCHARGE;
+            if (week ? sub != 0 : sub != DayConsumeSub && sub != GrowthPlanSub && sub != DayChargeSub)
+            {
+                return false;
+            }
+            int index = packet.ReadSByte();
+            Today(role);
+            List<string[]> table = Table(week ? "consumelibao7day" : "consumelibao");
+            int bit = 1 << (index & 31);
+            bool ok = (week || sub == DayConsumeSub) && index >= 0 && index < table.Count && ((week ? role.m_weekGot : role.m_dayGot) & bit) == 0
+                && (week ? role.m_weekUse : role.m_dayUse) >= int.Parse(table[index][6]);
+            if (ok)
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    GiveAward(role, int.Parse(table[index][i * 2]), int.Parse(table[index][i * 2 + 1]));
+                }
+                if (week)
+                {
+                    role.m_weekGot |= bit;
+                    role.m_huoDong |= 4096;
+                }
+                else
+                {
+                    role.m_dayGot |= bit;
+                }
+                SendBag(session, role);
+                SendGold(session, role);
+                SendGem(session, role);
+                SendDaily(session, role);
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)reply);
+            p.WriteByte((sbyte)(ok ? 1 : 0));
+            if (ok)
+            {
+                p.WriteByte((sbyte)index);
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // c2r_libao (1114), the 7-day requests (EQiRiCmd, IcPlayer), while the seven days last,
+        // answered on r2c_libao with the same sub-command (eStaticR2CLibao) and the result:
+        // 0 the gift of day 1..3 (qiri_libao: day 1 free, day 2 after it for its gems, day 3 after
+        // day 2 from the third day), then the day; 1 the active award (qiri_huoyue) once the
+        // seven activity marks are set; 2 the sign-in of today (qiri_qiandao's first row), then
+        // the day; 3 a sign-in box (its later rows) once its days are signed, then the box; 4
+        // the con_buy tiers, which have no rows.
+        private static bool SevenDays(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            if (sub < 0 || sub >= MonthCardSub)
+            {
+                return false;
+            }
+            int arg = sub == 1 ? 0 : packet.ReadSByte();
+            int today = Today(role);
+            int had = role.m_huoDong;
+            int marks = had;
+            List<int[]> awards = new List<int[]>();
+            EToClientMsg result = EToClientMsg.Msg_OK;
+            if (DateTimeOffset.UtcNow.ToUnixTimeSeconds() >= SevenDayEnd(role))
+            {
+                result = EToClientMsg.Msg_Err_IsNo7Day;
+            }
+            else if (sub == 0)
+            {
+                // Day 1..3: the mark needed before, its own mark, the mark of its time.
+                int[] before = { 0, 4, 8 };
+                int[] mark = { 4, 8, 32 };
+                int[] time = { 2, 0, 16 };
+                string[] row = arg >= 1 && arg <= 3 ? Table("qiri_libao")[arg - 1] : null;
+                int gems = row != null ? int.Parse(row[9]) : 0;
+                result = row == null ? EToClientMsg.Msg_Fail : (had & before[arg - 1]) != before[arg - 1] ? EToClientMsg.Msg_Err_ForntLiBao
+                    : (had & time[arg - 1]) != time[arg - 1] ? EToClientMsg.Msg_Err_LiBaoTime : (had & mark[arg - 1]) != 0 ? EToClientMsg.Msg_Err_IsAlreadyGet
+                    : gems > role.m_gem ? EToClientMsg.Msg_Err_Gem : EToClientMsg.Msg_OK;
+                if (result == EToClientMsg.Msg_OK)
+                {
+                    marks |= mark[arg - 1] | (arg > 1 ? 128 : 0);
+                    for (int i = 0; i < 4; i++)
+                    {
+                        awards.Add(new[] { int.Parse(row[1 + i * 2]), int.Parse(row[2 + i * 2]) });
+                    }
+                    if (gems > 0)
+                    {
+                        Consume(session, role, gems);
+                    }
+                }
+            }
+            else if (sub == 1)
+            {
+                List<string[]> t = Table("qiri_huoyue");
+                result = (had & 0x1FC0) != 0x1FC0 ? EToClientMsg.Msg_Err_NoAward : (had & 0x2000) != 0 ? EToClientMsg.Msg_Err_IsAlreadyGet : EToClientMsg.Msg_OK;
+                marks |= 0x2000;
+                for (int i = 0; i < 4; i++)
+                {
+                    awards.Add(new[] { int.Parse(t[0][i]), int.Parse(t[1][i]) });
+                }
+            }
+            else if (sub == 2)
+            {
+                string[] row = Table("qiri_qiandao")[0];
+                result = (had & MarkSignedToday) != 0 || (arg >= 0 && arg < 7 && (had & (16384 << arg)) != 0) ? EToClientMsg.Msg_Err_IsAlreadyGet
+                    : arg != today ? EToClientMsg.Msg_Fail : EToClientMsg.Msg_OK;
+                marks |= (16384 << (arg & 7)) | MarkSignedToday | 2048;
+                awards.Add(new[] { int.Parse(row[1 + (arg & 7) * 2]), int.Parse(row[2 + (arg & 7) * 2]) });
+            }
+            else if (sub == 3)
+            {
+                List<string[]> t = Table("qiri_qiandao");
+                int signed = 0;
+                for (int i = 0; i < 7; i++)
+                {
+                    signed += (had >> (14 + i)) & 1;
+                }
+                result = arg < 0 || arg > 2 ? EToClientMsg.Msg_Fail : (had & (2097152 << arg)) != 0 ? EToClientMsg.Msg_Err_IsAlreadyGet
+                    : signed < int.Parse(t[arg + 1][0]) ? EToClientMsg.Msg_Err_NoAward : EToClientMsg.Msg_OK;
+                marks |= 2097152 << (arg & 3);
+                for (int i = 0; i < 7 && result == EToClientMsg.Msg_OK; i++)
+                {
+                    awards.Add(new[] { int.Parse(t[arg + 1][1 + i * 2]), int.Parse(t[arg + 1][2 + i * 2]) });
+                }
+            }
+            else
+            {
+                result = EToClientMsg.Msg_Fail;
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_libao);
+            p.WriteByte(sub);
+            p.WriteByte((sbyte)result);
+            if (result == EToClientMsg.Msg_OK)
+            {
+                role.m_huoDong = marks;
+                foreach (int[] award in awards)
+                {
+                    GiveAward(role, award[0], award[1]);
+                }
+                SendBag(session, role);
+                SendGold(session, role);
+                SendGem(session, role);
+                SendSaveValue(session, SaveHuoDong, role.m_huoDong);
+                if (sub != 1)
+                {
+                    p.WriteByte((sbyte)arg);
+                }
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // c2r_libao (1114) EUI_MONTHCARD (after the 7-day requests): the month card's daily award. Charging never pays in the
         // billing stand-ins, so no role holds a card and the answer only refreshes the unpaid card.
         private static bool MonthCard(Session session, CG_CmdPacket packet)
         {
-            if (packet.ReadSByte() != 0)
+            if (packet.ReadSByte() != MonthCardSub)
             {
                 return false;
             }

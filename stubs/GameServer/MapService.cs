@@ -73,7 +73,7 @@ namespace GameServer
                 m_reply.WriteString(string.Empty);  // promotion id
                 m_reply.WriteByte((sbyte)0);    // invited
                 m_reply.WriteInt(0);            // activity award time
-                m_reply.WriteInt(0);            // 7-day activity end
+                m_reply.WriteInt(ItemsPart.SevenDayEnd(role));  // 7-day activity end
                 session.Send(m_reply);
 
                 // net_r2c_even, eR2C_ServerTime: seconds since 1970 (UTC).

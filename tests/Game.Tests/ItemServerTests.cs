@@ -96,6 +96,35 @@ public class ItemServerTests
         }
     }
 
+    [Fact]
+    public void ConsumeAwardIsTakenOnceForGemsSpentThenSevenDaySignIn()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = Login(gameServer, "spender");
+            IcPlayer role = null;
+            NetworkTests.Pump(world, () => (role = CGameWorld.MainRole()) != null && role.GetVipMoney() == 100 && role.GetSaveAttr(0) == 150);
+            Assert.True(role.IsNew7Day());
+
+            // 10 gems spent reach consumelibao's first row (200 gold), taken once of two claims.
+            Assert.True(CGameWorld.GetItemManager().GetVipShopItem(1).SendBuyVipShopItem(1));
+            NetworkTests.Pump(world, () => role.GetPlayerVar(EPlayerVar.EPV_DailyConsume) == 10);
+            for (int i = 0; i < 2; i++)
+            {
+                CG_CmdPacket p = world.MapNet.BeginWrite();
+                p.WriteShort(1030);
+                p.WriteByte(-62);
+                p.WriteByte(0);
+                world.MapNet.Send(p);
+            }
+            NetworkTests.Pump(world, () => role.IsPlayerVar(EPlayerVar.EPV_DailyConsume_Geted, 1));
+            Assert.True(role.SendGetQiRiQianDao(0, 0));
+            NetworkTests.Pump(world, () => role.IsHuoDongState(EHuoDongStateType.EHuoDongState_7_QianDao_Day_0));
+            Assert.Equal(450, role.GetSaveAttr(0));
+        }
+    }
+
     static CGameWorld Login(server::GameServer.StandInServer gameServer, string name)
     {
         CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();

@@ -12,7 +12,7 @@ public enum ESaveAttrType
 	ESaveType_DayAward = 6,
 	ESaveType_SignNum = 7,
 	ESaveType_UseCount = 8,
-	ESaveType_HuoDong = 9,
+	ESaveType_HuoDong = CRoleDefine.SAVE_ATTR_HUODONG_STATE,
 	ESaveType_HuoDongMonthCard = 10,
 	ESaveType_QiYuan = 12,
 	ESaveType_Exploit = CRoleDefine.SAVE_ATTR_ONEDAY_AUTHORITY,

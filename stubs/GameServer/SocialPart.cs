@@ -87,6 +87,14 @@ namespace GameServer
         private const int RankPvp = 2;
         private const int RankShown = 10;
         private const short CmdGuildRet = 1103;     // net_l2c_guild_command, and net_r2c_guild_command on the map connection
+        // Donations (IcGuildDataManage.AddGuildRes): the kind's cost as IsJuanXianMoneyEnough checks
+        // it (copper, gems, gems), the contribution that it gives (one a gem, one a thousand copper),
+        // the role's contribution (save value 26) and its daily donations (save value 9, digit 4).
+        private static readonly int[] DonateCost = { 100000, 30, 300 };
+        private const int SaveCopper = 0;
+        private const int SaveContribution = 26;
+        private const int SaveDaily = 9;
+        private const int DonateDigit = 10000;
 
         private static readonly Dictionary<World, SocialPart> s_parts = new Dictionary<World, SocialPart>();
 
@@ -113,6 +121,7 @@ namespace GameServer
             parts.OnMap(CmdChat, social.Chat);
             parts.OnLogin(CmdGuild, social.GuildRequest);
             parts.OnMap(CmdGuildCreate, social.GuildCreate);
+            parts.OnMap(CmdDefine.c2r_guild_command, social.Donate);
         }
 
         /// <summary>
@@ -885,6 +894,78 @@ namespace GameServer
             Join(guild, me, Guild.Leader);
             // eL2C_GuildListRet ends the creation's wait and opens myguildpanel.
             Push(me, GuildPacket(eStaticL2CGuild.eL2C_GuildListRet));
+            return true;
+        }
+
+        // 1092 on the map connection, AddGuildRes: the kind of donation. The money is taken from the
+        // role and its contribution added to the role and the guild; refused without the money or
+        // today's donations, the role is sent what it has.
+        private bool Donate(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)ClientGuildCmdType.GuildCmdType_JuanXian_Req)
+            {
+                return false;
+            }
+            Role me = session.m_role;
+            Guild guild = me.m_guild;
+            int kind = packet.ReadSByte();
+            if (guild == null || kind < 0 || kind >= DonateCost.Length)
+            {
+                return true;
+            }
+            if (me.m_save[SaveDaily] / DonateDigit % 10 < 1)
+            {
+                // eR2C_NOTICE_JUANXIAN_TIME, -2: today's donations are used.
+                CG_CmdPacket used = Parts.NewPacket(CmdGuildRet);
+                used.WriteByte((sbyte)eStaticR2CGuild.eR2C_NOTICE_JUANXIAN_TIME);
+                used.WriteInt(-2);
+                session.Send(used);
+                return true;
+            }
+            int cost = DonateCost[kind];
+            bool copper = kind == 0;
+            if ((copper ? me.m_save[SaveCopper] : me.m_gems) < cost)
+            {
+                if (copper)
+                {
+                    ItemsPart.SendGold(session, me);
+                }
+                else
+                {
+                    ItemsPart.SendGem(session, me);
+                }
+                return true;
+            }
+            int gained = copper ? cost / 1000 : cost;
+            if (copper)
+            {
+                me.m_save[SaveCopper] -= cost;
+                ItemsPart.SendGold(session, me);
+            }
+            else
+            {
+                me.m_gems -= cost;
+                ItemsPart.SendGem(session, me);
+            }
+            me.m_save[SaveDaily] -= DonateDigit;
+            ItemsPart.SendSaveValue(session, SaveDaily, me.m_save[SaveDaily]);
+            me.m_save[SaveContribution] += gained;
+            ItemsPart.SendSaveValue(session, SaveContribution, me.m_save[SaveContribution]);
+            me.m_guildContribution += gained;
+            // The guild's experience, a level up each time it reaches guildlevelup's row.
+            guild.m_exp += gained;
+            List<string[]> levels = ItemsPart.Table("guildlevelup");
+            while (guild.m_level < levels.Count && guild.m_exp >= int.Parse(levels[guild.m_level][1]))
+            {
+                guild.m_exp -= int.Parse(levels[guild.m_level][1]);
+                guild.m_level++;
+            }
+            // eL2C_HistoryRenew to the members: the guild's level and experience, the donation.
+            CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_HistoryRenew);
+            p.WriteByte((sbyte)guild.m_level);
+            p.WriteInt(guild.m_exp);
+            p.WriteShort((short)gained);
+            guild.m_members.ForEach(r => Push(r, p));
             return true;
         }
 

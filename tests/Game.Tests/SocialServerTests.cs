@@ -147,6 +147,26 @@ public class SocialServerTests : IDisposable
     }
 
     [Fact]
+    public void DonationRefusedWithoutTheMoneyAndTakenWithIt()
+    {
+        Start();
+        stGuildCreateInfo info = stGuildCreateInfo.Default;
+        info.strName = "Knights";
+        CGameWorld.GetUIDataManager().GuildCreateInfo = info;
+        CGameWorld.GetGuildDataManage().CheckGuildName(CGameWorld.MainRole().m_iDataId, "Knights");
+        NetworkTests.Pump(m_world, () => CGameWorld.MainRole().m_iGuildId > 0);
+        IcPlayer me = CGameWorld.MainRole();
+        int copper = me.GetSaveAttr(0);
+        int gems = me.GetVipMoney();
+        // 100000 copper asked of a new role: refused; then 30 gems, taken for 30 contribution.
+        CGameWorld.GetGuildDataManage().AddGuildRes(0);
+        CGameWorld.GetGuildDataManage().AddGuildRes(1);
+        NetworkTests.Pump(m_world, () => me.GetSaveAttr((int)EPrototypeAttribute.ePA_CorpsContribution) == 30);
+        Assert.Equal(copper, me.GetSaveAttr(0));
+        Assert.Equal(gems - 30, me.GetVipMoney());
+    }
+
+    [Fact]
     public void RankingListsBothRolesAndLookSendsTheLookedAtRole()
     {
         Start();

@@ -128,9 +128,9 @@ public class IcActivityPanelManager : MonoBehaviour
 			break;
 		case EMaterialDefault.EMD_Team:
 			OnTriggerMenuActivity(m_selButtons[ACTIVITY_JINJI_TUANZHAN],ACTIVITY_JINJI_TUANZHAN);
-			if(m_jinJiChangPrefab != null)
+			if(m_teamPrefab != null)
 			{
-				OnObjDelegate(JINGJI_ACTIVITY_NUM,m_teamPrefab);
+				OnObjDelegate(TEAM_ACTIVITY_NUM,m_teamPrefab);
 			}
 			break;
 		case EMaterialDefault.EMD_WorldBoss:

@@ -19,8 +19,6 @@ public class IcChatUIManager : MonoBehaviour
 	[SerializeField]
 	GameObject m_whisperButton;
 	[SerializeField]
-	UILabel m_logText;
-	[SerializeField]
 	IcShowChatOperateUI m_operateUI;
 	[SerializeField]
 	RecordButton m_recordButton;                    //语音按钮
@@ -104,23 +102,8 @@ public class IcChatUIManager : MonoBehaviour
 		}
 	}
 
-	void ShowLog()
-	{
-		ShowLogRows();
-		if (m_logText == null)
-		{
-			return;
-		}
-		System.Text.StringBuilder sb = new System.Text.StringBuilder();
-		foreach (LogData log in CGameWorld.GetUIManager().GetChatUIData().GetChatList())
-		{
-			sb.AppendLine(string.Format("{0}: {1}", log.m_sender, log.m_msg));
-		}
-		m_logText.text = sb.ToString();
-	}
-
 	//每条记录一行（IcChatlog），自上而下排列
-	void ShowLogRows()
+	void ShowLog()
 	{
 		List<LogData> logs = CGameWorld.GetUIManager().GetChatUIData().GetChatList();
 		int lastId = logs.Count > 0 ? logs[logs.Count - 1].m_id : 0;

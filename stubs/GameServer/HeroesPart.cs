@@ -14,6 +14,10 @@ namespace GameServer
         public short m_level = 1;
         public short m_quality;
         public short m_star;
+        /// <summary>
+        /// The skills raised above level 1, by skill id.
+        /// </summary>
+        public readonly Dictionary<short, int> m_skillLevels = new Dictionary<short, int>();
     }
 
     public partial class Role
@@ -70,6 +74,9 @@ namespace GameServer
     {
         // ESaveAttrType: the copper (gold) that advancing takes and awards give.
         private const int SaveGold = 0;
+        // ESaveAttrType 2: the skill points; IcHeroSkillUi's level cap.
+        private const int SaveSkillPoints = 2;
+        private const int MaxSkillLevel = 85;
         private const short CmdArena = CmdDefine.c2r_challenge;     // 1113 on the login connection (ENetCmd.NETCMD_TODB)
         private const short CmdLoginEven = CmdDefine.l2c_even;      // 2004
         private const short CmdTower = (short)EClientMapCmd.EMC_ArenaTower;  // 1120, answered on 977
@@ -169,6 +176,7 @@ namespace GameServer
             parts.OnMap(CmdTower, (session, packet) => TowerFightEnd(arena, session, packet));
             parts.OnMap(CmdDefine.c2r_new_2_even, Trial);
             parts.OnMap(CmdDefine.c2r_dungeon, OpenClientMap);
+            parts.OnMap((short)EGameMsg.cmd_game, SkillUp);
         }
 
         public static int[] Zhen(Role role)
@@ -283,21 +291,12 @@ namespace GameServer
             p.WriteInt(0);                  // day state
             p.WriteByte((sbyte)100);        // expedition hp percentage
             p.WriteByte((sbyte)0);          // zhuhun failures
-            // Its kind's skills (roleinfo.txt's ordinary, active and passive columns) at level 1.
-            string[] info = Table("roleinfo.txt").Find(r => r.Length > 46 && r[1] == servant.m_type.ToString());
-            List<short> skills = new List<short>();
-            for (int i = 38; info != null && i <= 46; i++)
-            {
-                if (info[i] != "0")
-                {
-                    skills.Add(short.Parse(info[i]));
-                }
-            }
+            List<short> skills = Skills(role, servant);
             p.WriteByte((sbyte)skills.Count);
             foreach (short skill in skills)
             {
                 p.WriteShort(skill);
-                p.WriteByte((sbyte)1);
+                p.WriteByte((sbyte)SkillLevel(servant, skill));
             }
             for (int i = 0; i < 9; i++)
             {
@@ -308,6 +307,91 @@ namespace GameServer
                 p.WriteShort(0);            // gem slot unopened
                 p.WriteByte((sbyte)0);
             }
+        }
+
+        // The born servant's skills (born.txt), or its kind's (roleinfo.txt's ordinary, active
+        // and passive columns).
+        private static List<short> Skills(Role role, Servant servant)
+        {
+            if (servant == role.m_born)
+            {
+                return FightsPart.BornSkills(role.m_typeId);
+            }
+            string[] info = Table("roleinfo.txt").Find(r => r.Length > 46 && r[1] == servant.m_type.ToString());
+            List<short> skills = new List<short>();
+            for (int i = 38; info != null && i <= 46; i++)
+            {
+                if (info[i] != "0")
+                {
+                    skills.Add(short.Parse(info[i]));
+                }
+            }
+            return skills;
+        }
+
+        public static int SkillLevel(Servant servant, short skill)
+        {
+            int level;
+            return servant.m_skillLevels.TryGetValue(skill, out level) ? level : 1;
+        }
+
+        // cmd_game eUpSkill (IcHeroSkillUi.LearnSkill): the servant's skill a level up, refused
+        // by the panel's rules: a skill it has, below 85, the servant's level at least the next
+        // level, level x (level + 1) x the skill's exp (skill_lvl.txt) in copper and
+        // 1 + level / 10 skill points (save value 2). Answered on eD2C_DestroyMap_User_Ret with
+        // the servant's id, the skill and its new level.
+        private static bool SkillUp(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)ECmdGame.eUpSkill)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            Servant servant = FindServant(role, packet.ReadInt());
+            short skill = packet.ReadShort();
+            CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
+            p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_DestroyMap_User_Ret);
+            string[] row = Table("skill_lvl.txt").FindLast(r => r[0] == skill.ToString());
+            if (servant == null || row == null || !Skills(role, servant).Contains(skill))
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_NoSkill);
+                session.Send(p);
+                return true;
+            }
+            int level = SkillLevel(servant, skill);
+            int cost = level * (level + 1) * int.Parse(row[4]);
+            int points = 1 + level / 10;
+            EToClientMsg code = EToClientMsg.Msg_OK;
+            if (level >= MaxSkillLevel)
+            {
+                code = EToClientMsg.Msg_Err_MaxLvl;
+            }
+            else if ((servant == role.m_born ? role.m_level : servant.m_level) < level + 1)
+            {
+                code = EToClientMsg.Msg_Err_Lvl;
+            }
+            else if (role.m_save[SaveGold] < cost)
+            {
+                code = EToClientMsg.Msg_Err_Gold;
+            }
+            else if (role.m_save[SaveSkillPoints] < points)
+            {
+                code = EToClientMsg.Msg_Err_SkillPoint;
+            }
+            p.WriteByte((sbyte)code);
+            if (code == EToClientMsg.Msg_OK)
+            {
+                role.m_save[SaveGold] -= cost;
+                role.m_save[SaveSkillPoints] -= points;
+                ItemsPart.SendGold(session, role);
+                ItemsPart.SendSaveValue(session, SaveSkillPoints, role.m_save[SaveSkillPoints]);
+                servant.m_skillLevels[skill] = level + 1;
+                p.WriteInt(servant.m_id);
+                p.WriteShort(skill);
+                p.WriteByte((sbyte)(level + 1));
+            }
+            session.Send(p);
+            return true;
         }
 
         // 1013 sub 32: the servant is added at its table's start star and its debris taken,

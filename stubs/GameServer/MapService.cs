@@ -169,11 +169,11 @@ namespace GameServer
             m_reply.WriteByte((sbyte)100);  // expedition hp percentage
             m_reply.WriteByte((sbyte)0);    // zhuhun failures
             List<short> skills = FightsPart.BornSkills(role.m_typeId);
-            m_reply.WriteByte((sbyte)skills.Count);     // skills: id, level 1
+            m_reply.WriteByte((sbyte)skills.Count);     // skills: id, level
             foreach (short skill in skills)
             {
                 m_reply.WriteShort(skill);
-                m_reply.WriteByte((sbyte)1);
+                m_reply.WriteByte((sbyte)HeroesPart.SkillLevel(HeroesPart.BornServant(role), skill));
             }
             ItemsPart.WriteEquip(m_reply, role);
             ItemsPart.WriteGemSlots(m_reply, role);

@@ -98,6 +98,29 @@ public class HeroServerTests
     }
 
     [Fact]
+    public void SkillLevelUpRefusedBelowTheNextLevelTakesNothing()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = Enter(gameServer, "Learner");
+            IcPlayer main = CGameWorld.MainRole();
+            // Level 1 is below skill 1101's next level: refused, its 100 copper kept for the
+            // advance asked after it, which sees the servant again with its skills.
+            CG_CmdPacket up = world.MapNet.BeginWrite();
+            up.WriteShort((short)EGameMsg.cmd_game);
+            up.WriteByte((sbyte)ECmdGame.eUpSkill);
+            up.WriteInt(main.m_iBornServantDataId);
+            up.WriteShort(1101);
+            world.MapNet.Send(up);
+            CGameWorld.GetRoleManager().SendHeroLvlQuality(main.GetServantByDataId(main.m_iBornServantDataId));
+            NetworkTests.Pump(world, () => main.GetServantByDataId(main.m_iBornServantDataId).GetAttr(42) == 1);
+            Assert.Equal(50, main.GetSaveAttr(0));
+            Assert.Equal(1, main.GetServantByDataId(main.m_iBornServantDataId).FindSkill(1101).m_iLevel);
+        }
+    }
+
+    [Fact]
     public void TowerStartedForTheDayThenAFloorWonClimbsWithItsAward()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))

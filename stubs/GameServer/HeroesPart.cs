@@ -51,6 +51,10 @@ namespace GameServer
         public int m_towerFloor = 1;
         public DateTime m_towerDay;
         /// <summary>
+        /// The day the arena's rank award was last taken.
+        /// </summary>
+        public DateTime m_arenaAwardDay;
+        /// <summary>
         /// The trial floors and the expedition stages passed.
         /// </summary>
         public int m_trialFloor;
@@ -76,6 +80,8 @@ namespace GameServer
         private const int SaveGold = 0;
         // ESaveAttrType 2: the skill points; IcHeroSkillUi's level cap.
         private const int SaveSkillPoints = 2;
+        // CRoleDefine.SAVE_ATTR_RONGYU: the honour that the arena's rank award gives.
+        private const int SaveHonour = 15;
         private const int MaxSkillLevel = 85;
         private const short CmdArena = CmdDefine.c2r_challenge;     // 1113 on the login connection (ENetCmd.NETCMD_TODB)
         private const short CmdLoginEven = CmdDefine.l2c_even;      // 2004
@@ -647,7 +653,7 @@ namespace GameServer
         }
 
         // 1113 on the login connection, ETodbSubCmd: 0 the opponents, 1 an opponent's fight data,
-        // 2 the fight's end, 5 the records; answered on l2c_even.
+        // 2 the fight's end, 4 the rank award, 5 the records; answered on l2c_even.
         private static bool Arena(ArenaState arena, Session session, CG_CmdPacket packet)
         {
             Role role;
@@ -716,6 +722,33 @@ namespace GameServer
                 session.Send(RecordPacket(eStaticL2CTeam.eR2C_PvpChengDan_Info_Ret, AddRecord(role, foe, win, change)));
                 AddRecord(foe, role, !win, -change);
                 session.Send(ArenaList(ranking, role));
+            }
+            else if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_PVP_GET_AWARD)
+            {
+                // Once a day, pvp_award.txt's row of the role's rank now: gems, copper, honour and
+                // items, pushed on the map connection (no reply of its own).
+                int rank = Rank(ranking, role);
+                string[] row = Table("pvp_award.txt").Find(r => int.Parse(r[0]) <= rank && int.Parse(r[1]) >= rank);
+                Session map;
+                if (row == null || role.m_arenaAwardDay == DateTime.Today || !arena.m_maps.TryGetValue(role, out map))
+                {
+                    return true;
+                }
+                role.m_arenaAwardDay = DateTime.Today;
+                role.m_gems += int.Parse(row[2]);
+                role.m_save[SaveGold] += int.Parse(row[3]);
+                role.m_save[SaveHonour] += int.Parse(row[4]);
+                for (int i = 5; i + 1 < row.Length; i += 2)
+                {
+                    if (int.Parse(row[i]) > 0 && int.Parse(row[i + 1]) > 0)
+                    {
+                        ItemsPart.Add(role, short.Parse(row[i]), int.Parse(row[i + 1]));
+                    }
+                }
+                ItemsPart.SendGem(map, role);
+                ItemsPart.SendGold(map, role);
+                ItemsPart.SendSaveValue(map, SaveHonour, role.m_save[SaveHonour]);
+                ItemsPart.SendBag(map, role);
             }
             else if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_ALL_JILU)
             {

@@ -82,6 +82,14 @@ namespace GameServer
         private const int SaveSkillPoints = 2;
         // CRoleDefine.SAVE_ATTR_RONGYU: the honour that the arena's rank award gives.
         private const int SaveHonour = 15;
+        // IcCourageSeaPanel: 977 sub 113 restarts the courage sea. CRoleDefine's save values: the
+        // stages (furthest x 1000 + now), the role's states (ESaveAttrState_CourageSea: the free
+        // restart used) and the day's use counts (a digit each, EUseNumType.RestartCourage 0).
+        private const sbyte SubCourageRestart = 113;
+        private const int SaveCourageSea = 36;
+        private const int SaveRoleState = 21;
+        private const int CourageRestarted = 1 << 18;
+        private const int SaveUseCount = 8;
         private const int MaxSkillLevel = 85;
         private const short CmdArena = CmdDefine.c2r_challenge;     // 1113 on the login connection (ENetCmd.NETCMD_TODB)
         private const short CmdLoginEven = CmdDefine.l2c_even;      // 2004
@@ -181,6 +189,7 @@ namespace GameServer
             parts.OnLogin(CmdTower, (session, packet) => Tower(arena, session, packet));
             parts.OnMap(CmdTower, (session, packet) => TowerFightEnd(arena, session, packet));
             parts.OnMap(CmdDefine.c2r_new_2_even, Trial);
+            parts.OnMap(CmdDefine.c2r_new_2_even, CourageRestart);
             parts.OnMap(CmdDefine.c2r_dungeon, OpenClientMap);
             parts.OnMap((short)EGameMsg.cmd_game, SkillUp);
         }
@@ -1001,6 +1010,58 @@ namespace GameServer
             return true;
         }
     
+        // 977 sub 113 (bought): the courage sea back to its first stage, the furthest kept. The
+        // first restart is free; then each takes gem_use.txt's gems of the day's count, within
+        // vippower.txt's restarts of the role's VIP level. Answered by eR2C_ENTER_DEEP_SEA_RET.
+        private static bool CourageRestart(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != SubCourageRestart)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            int[] save = role.m_save;
+            bool free = (save[SaveRoleState] & CourageRestarted) == 0;
+            int used = save[SaveUseCount] % 10;
+            string[] vip = Table("vippower.txt").Find(r => r[0] == role.m_vipLevel.ToString());
+            int cost = free ? 0 : int.Parse(Table("gem_use.txt")[0][2 + Math.Min(used, 9)]);
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_new_2_even);
+            p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_ENTER_DEEP_SEA_RET);
+            EToClientMsg code = EToClientMsg.Msg_OK;
+            if (save[SaveCourageSea] % 1000 < 1)
+            {
+                code = EToClientMsg.Msg_Err_NeverRestart;
+            }
+            else if (!free && (vip == null || used >= int.Parse(vip[vip.Length - 4])))
+            {
+                code = EToClientMsg.Msg_Err_DayNoNum;
+            }
+            else if (role.m_gems < cost)
+            {
+                code = EToClientMsg.Msg_Err_Gem;
+            }
+            p.WriteByte((sbyte)code);
+            if (code == EToClientMsg.Msg_OK)
+            {
+                if (free)
+                {
+                    save[SaveRoleState] |= CourageRestarted;
+                    ItemsPart.SendSaveValue(session, SaveRoleState, save[SaveRoleState]);
+                }
+                else
+                {
+                    role.m_gems -= cost;
+                    save[SaveUseCount]++;
+                    ItemsPart.SendGem(session, role);
+                    ItemsPart.SendSaveValue(session, SaveUseCount, save[SaveUseCount]);
+                }
+                save[SaveCourageSea] -= save[SaveCourageSea] % 1000;
+                ItemsPart.SendSaveValue(session, SaveCourageSea, save[SaveCourageSea]);
+            }
+            session.Send(p);
+            return true;
+        }
+
         // 977 on the map connection: sub 98, the trial floor the client cleared (counted from 0),
         // answered with eR2C_GetNewTempleAward and the floor the next wave follows; sub 103, an
         // expedition stage, answered with eR2C_SyncColorFightAttr: the formation's hit points,

@@ -90,6 +90,17 @@ namespace GameServer
         private const int SaveRoleState = 21;
         private const int CourageRestarted = 1 << 18;
         private const int SaveUseCount = 8;
+        // IcJunXianPanel: CMD_C_CHAT ESCT_UPJUNXIAN raises a rank skill. CRoleDefine's save
+        // values: the rank skills' levels (two digits a skill, from 0), the prestige that gives
+        // the rank (junxian.txt) and the war exploit they take; the skill_lvl.txt columns of the
+        // exploit, the rank and the copper (EJunXianSkillInfo).
+        private const int SaveJunXianSkills = 13;
+        private const int SavePrestige = 14;
+        private const int SaveWarExploit = 23;
+        private const int JunXianExploit = 3 + 23;
+        private const int JunXianRank = 3 + 24;
+        private const int JunXianMoney = 3 + 27;
+        private const int MaxJunXian = 16;
         private const int MaxSkillLevel = 85;
         private const short CmdArena = CmdDefine.c2r_challenge;     // 1113 on the login connection (ENetCmd.NETCMD_TODB)
         private const short CmdLoginEven = CmdDefine.l2c_even;      // 2004
@@ -192,6 +203,7 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_new_2_even, CourageRestart);
             parts.OnMap(CmdDefine.c2r_dungeon, OpenClientMap);
             parts.OnMap((short)EGameMsg.cmd_game, SkillUp);
+            parts.OnMap(CmdDefine.c2r_chat, JunXianSkillUp);
         }
 
         public static int[] Zhen(Role role)
@@ -405,6 +417,76 @@ namespace GameServer
                 p.WriteShort(skill);
                 p.WriteByte((sbyte)(level + 1));
             }
+            session.Send(p);
+            return true;
+        }
+
+        // The rank skill at the index: the skills of junxian.txt's ranks up to the role's, the
+        // highest whose prestige it has (CRoleManager.GetJunXianSkillById, GetNextJunXian); its
+        // level is raised by the panel's rules: below 85, the skill's rank + (level + 1) / 4 (at
+        // most 16), exploit x (95 + 5 x level) / 100 and copper x level. Answered on r2c_dungeon
+        // E_Dungeon_UpgradeJunXianResult with the index. A chat message (the same command and
+        // sub-code 0, the world channel) has more after the index.
+        private static bool JunXianSkillUp(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)ESubChatType.ESCT_UPJUNXIAN)
+            {
+                return false;
+            }
+            sbyte index = packet.ReadSByte();
+            if (packet.m_nReadOffset != packet.GetDataSize())
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            int[] save = role.m_save;
+            List<short> skills = new List<short>();
+            foreach (string[] rank in Table("junxian.txt"))
+            {
+                short skill = short.Parse(rank[3]);
+                if (int.Parse(rank[0]) > 0 && save[SavePrestige] >= int.Parse(rank[1]) && skill > 0 && !skills.Contains(skill))
+                {
+                    skills.Add(skill);
+                }
+            }
+            int rankNow = Math.Max(0, Table("junxian.txt").FindLastIndex(r => int.Parse(r[0]) > 0 && save[SavePrestige] >= int.Parse(r[1])));
+            int digits = (int)Math.Pow(100, Math.Max(0, (int)index));
+            int level = save[SaveJunXianSkills] / digits % 100 + 1;
+            string[] row = index >= 0 && index < skills.Count ? Table("skill_lvl.txt").FindLast(r => r[0] == skills[index].ToString()) : null;
+            EToClientMsg code = EToClientMsg.Msg_OK;
+            if (row == null)
+            {
+                code = EToClientMsg.Msg_Err_NoSkill;
+            }
+            else if (level >= MaxSkillLevel)
+            {
+                code = EToClientMsg.Msg_Err_MaxLvl;
+            }
+            else if (rankNow < Math.Min(MaxJunXian, int.Parse(row[JunXianRank]) + (level + 1) / 4))
+            {
+                code = EToClientMsg.Msg_Err_JunXianLvl;
+            }
+            else if (save[SaveWarExploit] < int.Parse(row[JunXianExploit]) * (95 + 5 * level) / 100)
+            {
+                code = EToClientMsg.Msg_Err_ZhanXun;
+            }
+            else if (save[SaveGold] < int.Parse(row[JunXianMoney]) * level)
+            {
+                code = EToClientMsg.Msg_Err_Gold;
+            }
+            if (code == EToClientMsg.Msg_OK)
+            {
+                save[SaveWarExploit] -= int.Parse(row[JunXianExploit]) * (95 + 5 * level) / 100;
+                save[SaveGold] -= int.Parse(row[JunXianMoney]) * level;
+                save[SaveJunXianSkills] += digits;
+                ItemsPart.SendGold(session, role);
+                ItemsPart.SendSaveValue(session, SaveWarExploit, save[SaveWarExploit]);
+                ItemsPart.SendSaveValue(session, SaveJunXianSkills, save[SaveJunXianSkills]);
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_dungeon);
+            p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_UpgradeJunXianResult);
+            p.WriteByte((sbyte)code);
+            p.WriteByte(index);
             session.Send(p);
             return true;
         }

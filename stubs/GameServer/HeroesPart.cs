@@ -14,6 +14,10 @@ namespace GameServer
         public short m_level = 1;
         public short m_quality;
         public short m_star;
+        /// <summary>
+        /// The skills raised above level 1, by skill id.
+        /// </summary>
+        public readonly Dictionary<short, int> m_skillLevels = new Dictionary<short, int>();
     }
 
     public partial class Role
@@ -47,6 +51,10 @@ namespace GameServer
         public int m_towerFloor = 1;
         public DateTime m_towerDay;
         /// <summary>
+        /// The day the arena's rank award was last taken.
+        /// </summary>
+        public DateTime m_arenaAwardDay;
+        /// <summary>
         /// The trial floors and the expedition stages passed.
         /// </summary>
         public int m_trialFloor;
@@ -70,6 +78,30 @@ namespace GameServer
     {
         // ESaveAttrType: the copper (gold) that advancing takes and awards give.
         private const int SaveGold = 0;
+        // ESaveAttrType 2: the skill points; IcHeroSkillUi's level cap.
+        private const int SaveSkillPoints = 2;
+        // CRoleDefine.SAVE_ATTR_RONGYU: the honour that the arena's rank award gives.
+        private const int SaveHonour = 15;
+        // IcCourageSeaPanel: 977 sub 113 restarts the courage sea. CRoleDefine's save values: the
+        // stages (furthest x 1000 + now), the role's states (ESaveAttrState_CourageSea: the free
+        // restart used) and the day's use counts (a digit each, EUseNumType.RestartCourage 0).
+        private const sbyte SubCourageRestart = 113;
+        private const int SaveCourageSea = 36;
+        private const int SaveRoleState = 21;
+        private const int CourageRestarted = 1 << 18;
+        private const int SaveUseCount = 8;
+        // IcJunXianPanel: CMD_C_CHAT ESCT_UPJUNXIAN raises a rank skill. CRoleDefine's save
+        // values: the rank skills' levels (two digits a skill, from 0), the prestige that gives
+        // the rank (junxian.txt) and the war exploit they take; the skill_lvl.txt columns of the
+        // exploit, the rank and the copper (EJunXianSkillInfo).
+        private const int SaveJunXianSkills = 13;
+        private const int SavePrestige = 14;
+        private const int SaveWarExploit = 23;
+        private const int JunXianExploit = 3 + 23;
+        private const int JunXianRank = 3 + 24;
+        private const int JunXianMoney = 3 + 27;
+        private const int MaxJunXian = 16;
+        private const int MaxSkillLevel = 85;
         private const short CmdArena = CmdDefine.c2r_challenge;     // 1113 on the login connection (ENetCmd.NETCMD_TODB)
         private const short CmdLoginEven = CmdDefine.l2c_even;      // 2004
         private const short CmdTower = (short)EClientMapCmd.EMC_ArenaTower;  // 1120, answered on 977
@@ -168,7 +200,10 @@ namespace GameServer
             parts.OnLogin(CmdTower, (session, packet) => Tower(arena, session, packet));
             parts.OnMap(CmdTower, (session, packet) => TowerFightEnd(arena, session, packet));
             parts.OnMap(CmdDefine.c2r_new_2_even, Trial);
+            parts.OnMap(CmdDefine.c2r_new_2_even, CourageRestart);
             parts.OnMap(CmdDefine.c2r_dungeon, OpenClientMap);
+            parts.OnMap((short)EGameMsg.cmd_game, SkillUp);
+            parts.OnMap(CmdDefine.c2r_chat, JunXianSkillUp);
         }
 
         public static int[] Zhen(Role role)
@@ -283,21 +318,12 @@ namespace GameServer
             p.WriteInt(0);                  // day state
             p.WriteByte((sbyte)100);        // expedition hp percentage
             p.WriteByte((sbyte)0);          // zhuhun failures
-            // Its kind's skills (roleinfo.txt's ordinary, active and passive columns) at level 1.
-            string[] info = Table("roleinfo.txt").Find(r => r.Length > 46 && r[1] == servant.m_type.ToString());
-            List<short> skills = new List<short>();
-            for (int i = 38; info != null && i <= 46; i++)
-            {
-                if (info[i] != "0")
-                {
-                    skills.Add(short.Parse(info[i]));
-                }
-            }
+            List<short> skills = Skills(role, servant);
             p.WriteByte((sbyte)skills.Count);
             foreach (short skill in skills)
             {
                 p.WriteShort(skill);
-                p.WriteByte((sbyte)1);
+                p.WriteByte((sbyte)SkillLevel(servant, skill));
             }
             for (int i = 0; i < 9; i++)
             {
@@ -308,6 +334,161 @@ namespace GameServer
                 p.WriteShort(0);            // gem slot unopened
                 p.WriteByte((sbyte)0);
             }
+        }
+
+        // The born servant's skills (born.txt), or its kind's (roleinfo.txt's ordinary, active
+        // and passive columns).
+        private static List<short> Skills(Role role, Servant servant)
+        {
+            if (servant == role.m_born)
+            {
+                return FightsPart.BornSkills(role.m_typeId);
+            }
+            string[] info = Table("roleinfo.txt").Find(r => r.Length > 46 && r[1] == servant.m_type.ToString());
+            List<short> skills = new List<short>();
+            for (int i = 38; info != null && i <= 46; i++)
+            {
+                if (info[i] != "0")
+                {
+                    skills.Add(short.Parse(info[i]));
+                }
+            }
+            return skills;
+        }
+
+        public static int SkillLevel(Servant servant, short skill)
+        {
+            int level;
+            return servant.m_skillLevels.TryGetValue(skill, out level) ? level : 1;
+        }
+
+        // cmd_game eUpSkill (IcHeroSkillUi.LearnSkill): the servant's skill a level up, refused
+        // by the panel's rules: a skill it has, below 85, the servant's level at least the next
+        // level, level x (level + 1) x the skill's exp (skill_lvl.txt) in copper and
+        // 1 + level / 10 skill points (save value 2). Answered on eD2C_DestroyMap_User_Ret with
+        // the servant's id, the skill and its new level.
+        private static bool SkillUp(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)ECmdGame.eUpSkill)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            Servant servant = FindServant(role, packet.ReadInt());
+            short skill = packet.ReadShort();
+            CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
+            p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_DestroyMap_User_Ret);
+            string[] row = Table("skill_lvl.txt").FindLast(r => r[0] == skill.ToString());
+            if (servant == null || row == null || !Skills(role, servant).Contains(skill))
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_NoSkill);
+                session.Send(p);
+                return true;
+            }
+            int level = SkillLevel(servant, skill);
+            int cost = level * (level + 1) * int.Parse(row[4]);
+            int points = 1 + level / 10;
+            EToClientMsg code = EToClientMsg.Msg_OK;
+            if (level >= MaxSkillLevel)
+            {
+                code = EToClientMsg.Msg_Err_MaxLvl;
+            }
+            else if ((servant == role.m_born ? role.m_level : servant.m_level) < level + 1)
+            {
+                code = EToClientMsg.Msg_Err_Lvl;
+            }
+            else if (role.m_save[SaveGold] < cost)
+            {
+                code = EToClientMsg.Msg_Err_Gold;
+            }
+            else if (role.m_save[SaveSkillPoints] < points)
+            {
+                code = EToClientMsg.Msg_Err_SkillPoint;
+            }
+            p.WriteByte((sbyte)code);
+            if (code == EToClientMsg.Msg_OK)
+            {
+                role.m_save[SaveGold] -= cost;
+                role.m_save[SaveSkillPoints] -= points;
+                ItemsPart.SendGold(session, role);
+                ItemsPart.SendSaveValue(session, SaveSkillPoints, role.m_save[SaveSkillPoints]);
+                servant.m_skillLevels[skill] = level + 1;
+                p.WriteInt(servant.m_id);
+                p.WriteShort(skill);
+                p.WriteByte((sbyte)(level + 1));
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // The rank skill at the index: the skills of junxian.txt's ranks up to the role's, the
+        // highest whose prestige it has (CRoleManager.GetJunXianSkillById, GetNextJunXian); its
+        // level is raised by the panel's rules: below 85, the skill's rank + (level + 1) / 4 (at
+        // most 16), exploit x (95 + 5 x level) / 100 and copper x level. Answered on r2c_dungeon
+        // E_Dungeon_UpgradeJunXianResult with the index. A chat message (the same command and
+        // sub-code 0, the world channel) has more after the index.
+        private static bool JunXianSkillUp(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)ESubChatType.ESCT_UPJUNXIAN)
+            {
+                return false;
+            }
+            sbyte index = packet.ReadSByte();
+            if (packet.m_nReadOffset != packet.GetDataSize())
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            int[] save = role.m_save;
+            List<short> skills = new List<short>();
+            foreach (string[] rank in Table("junxian.txt"))
+            {
+                short skill = short.Parse(rank[3]);
+                if (int.Parse(rank[0]) > 0 && save[SavePrestige] >= int.Parse(rank[1]) && skill > 0 && !skills.Contains(skill))
+                {
+                    skills.Add(skill);
+                }
+            }
+            int rankNow = Math.Max(0, Table("junxian.txt").FindLastIndex(r => int.Parse(r[0]) > 0 && save[SavePrestige] >= int.Parse(r[1])));
+            int digits = (int)Math.Pow(100, Math.Max(0, (int)index));
+            int level = save[SaveJunXianSkills] / digits % 100 + 1;
+            string[] row = index >= 0 && index < skills.Count ? Table("skill_lvl.txt").FindLast(r => r[0] == skills[index].ToString()) : null;
+            EToClientMsg code = EToClientMsg.Msg_OK;
+            if (row == null)
+            {
+                code = EToClientMsg.Msg_Err_NoSkill;
+            }
+            else if (level >= MaxSkillLevel)
+            {
+                code = EToClientMsg.Msg_Err_MaxLvl;
+            }
+            else if (rankNow < Math.Min(MaxJunXian, int.Parse(row[JunXianRank]) + (level + 1) / 4))
+            {
+                code = EToClientMsg.Msg_Err_JunXianLvl;
+            }
+            else if (save[SaveWarExploit] < int.Parse(row[JunXianExploit]) * (95 + 5 * level) / 100)
+            {
+                code = EToClientMsg.Msg_Err_ZhanXun;
+            }
+            else if (save[SaveGold] < int.Parse(row[JunXianMoney]) * level)
+            {
+                code = EToClientMsg.Msg_Err_Gold;
+            }
+            if (code == EToClientMsg.Msg_OK)
+            {
+                save[SaveWarExploit] -= int.Parse(row[JunXianExploit]) * (95 + 5 * level) / 100;
+                save[SaveGold] -= int.Parse(row[JunXianMoney]) * level;
+                save[SaveJunXianSkills] += digits;
+                ItemsPart.SendGold(session, role);
+                ItemsPart.SendSaveValue(session, SaveWarExploit, save[SaveWarExploit]);
+                ItemsPart.SendSaveValue(session, SaveJunXianSkills, save[SaveJunXianSkills]);
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_dungeon);
+            p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_UpgradeJunXianResult);
+            p.WriteByte((sbyte)code);
+            p.WriteByte(index);
+            session.Send(p);
+            return true;
         }
 
         // 1013 sub 32: the servant is added at its table's start star and its debris taken,
@@ -563,7 +744,7 @@ namespace GameServer
         }
 
         // 1113 on the login connection, ETodbSubCmd: 0 the opponents, 1 an opponent's fight data,
-        // 2 the fight's end, 5 the records; answered on l2c_even.
+        // 2 the fight's end, 4 the rank award, 5 the records; answered on l2c_even.
         private static bool Arena(ArenaState arena, Session session, CG_CmdPacket packet)
         {
             Role role;
@@ -632,6 +813,33 @@ namespace GameServer
                 session.Send(RecordPacket(eStaticL2CTeam.eR2C_PvpChengDan_Info_Ret, AddRecord(role, foe, win, change)));
                 AddRecord(foe, role, !win, -change);
                 session.Send(ArenaList(ranking, role));
+            }
+            else if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_PVP_GET_AWARD)
+            {
+                // Once a day, pvp_award.txt's row of the role's rank now: gems, copper, honour and
+                // items, pushed on the map connection (no reply of its own).
+                int rank = Rank(ranking, role);
+                string[] row = Table("pvp_award.txt").Find(r => int.Parse(r[0]) <= rank && int.Parse(r[1]) >= rank);
+                Session map;
+                if (row == null || role.m_arenaAwardDay == DateTime.Today || !arena.m_maps.TryGetValue(role, out map))
+                {
+                    return true;
+                }
+                role.m_arenaAwardDay = DateTime.Today;
+                role.m_gems += int.Parse(row[2]);
+                role.m_save[SaveGold] += int.Parse(row[3]);
+                role.m_save[SaveHonour] += int.Parse(row[4]);
+                for (int i = 5; i + 1 < row.Length; i += 2)
+                {
+                    if (int.Parse(row[i]) > 0 && int.Parse(row[i + 1]) > 0)
+                    {
+                        ItemsPart.Add(role, short.Parse(row[i]), int.Parse(row[i + 1]));
+                    }
+                }
+                ItemsPart.SendGem(map, role);
+                ItemsPart.SendGold(map, role);
+                ItemsPart.SendSaveValue(map, SaveHonour, role.m_save[SaveHonour]);
+                ItemsPart.SendBag(map, role);
             }
             else if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_ALL_JILU)
             {
@@ -884,6 +1092,58 @@ namespace GameServer
             return true;
         }
     
+        // 977 sub 113 (bought): the courage sea back to its first stage, the furthest kept. The
+        // first restart is free; then each takes gem_use.txt's gems of the day's count, within
+        // vippower.txt's restarts of the role's VIP level. Answered by eR2C_ENTER_DEEP_SEA_RET.
+        private static bool CourageRestart(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != SubCourageRestart)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            int[] save = role.m_save;
+            bool free = (save[SaveRoleState] & CourageRestarted) == 0;
+            int used = save[SaveUseCount] % 10;
+            string[] vip = Table("vippower.txt").Find(r => r[0] == role.m_vipLevel.ToString());
+            int cost = free ? 0 : int.Parse(Table("gem_use.txt")[0][2 + Math.Min(used, 9)]);
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_new_2_even);
+            p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_ENTER_DEEP_SEA_RET);
+            EToClientMsg code = EToClientMsg.Msg_OK;
+            if (save[SaveCourageSea] % 1000 < 1)
+            {
+                code = EToClientMsg.Msg_Err_NeverRestart;
+            }
+            else if (!free && (vip == null || used >= int.Parse(vip[vip.Length - 4])))
+            {
+                code = EToClientMsg.Msg_Err_DayNoNum;
+            }
+            else if (role.m_gems < cost)
+            {
+                code = EToClientMsg.Msg_Err_Gem;
+            }
+            p.WriteByte((sbyte)code);
+            if (code == EToClientMsg.Msg_OK)
+            {
+                if (free)
+                {
+                    save[SaveRoleState] |= CourageRestarted;
+                    ItemsPart.SendSaveValue(session, SaveRoleState, save[SaveRoleState]);
+                }
+                else
+                {
+                    role.m_gems -= cost;
+                    save[SaveUseCount]++;
+                    ItemsPart.SendGem(session, role);
+                    ItemsPart.SendSaveValue(session, SaveUseCount, save[SaveUseCount]);
+                }
+                save[SaveCourageSea] -= save[SaveCourageSea] % 1000;
+                ItemsPart.SendSaveValue(session, SaveCourageSea, save[SaveCourageSea]);
+            }
+            session.Send(p);
+            return true;
+        }
+
         // 977 on the map connection: sub 98, the trial floor the client cleared (counted from 0),
         // answered with eR2C_GetNewTempleAward and the floor the next wave follows; sub 103, an
         // expedition stage, answered with eR2C_SyncColorFightAttr: the formation's hit points,

@@ -17,6 +17,11 @@ namespace GameServer
         /// </summary>
         public short m_fightMap;
         public int m_kills;
+        /// <summary>
+        /// The exp toward the next level of each recruited servant by id (the born servant's is
+        /// m_exp).
+        /// </summary>
+        public readonly Dictionary<int, int> m_servantExp = new Dictionary<int, int>();
     }
 
     public static class FightsPart
@@ -26,6 +31,7 @@ namespace GameServer
         private const short CmdScene = CmdDefine.r2c_change_scene;  // 1038
         private const short CmdRelive = CmdDefine.c2r_relive;       // 1019, answered on r2c_relive (1028)
         private const short CmdReplyRelive = CmdDefine.r2c_relive;
+        private const short CmdLevelUp = CmdDefine.r2c_level_up;   // 1019 to the client
         private const short CmdAttr = CmdDefine.r2c_update_attr;
         private const short CmdNew2Even = CmdDefine.l2c_new_2_even;
         // IcSceneManager.ChangeToMapServer and SendDungeonLeave, IcWorldMap.SendSaoDangDungeon.
@@ -39,6 +45,8 @@ namespace GameServer
         // IcSceneManager.ReadFightBaseInfo reads three servant slots, each its data id (0: none)
         // and then its six attribute pairs.
         private const int FightSlots = 3;
+        // CBaseCreature.LevelUp stops at level 90.
+        private const int MaxLevel = 90;
 
         /// <summary>
         /// A stage of the client's map table (mapList.txt): its type, stamina cost and award.
@@ -52,6 +60,7 @@ namespace GameServer
         }
 
         private static Dictionary<short, Stage> s_stages;
+        private static List<string[]> s_levels;
 
         public static void Register(Parts parts)
         {
@@ -78,6 +87,13 @@ namespace GameServer
                 }
             }
             return skills;
+        }
+
+        public static int Exp(Role role, int servantId)
+        {
+            int exp;
+            role.m_servantExp.TryGetValue(servantId, out exp);
+            return exp;
         }
 
         // The client's own map table as IcSceneManager.InitMapList reads it: id, name, type, ...,
@@ -184,7 +200,7 @@ namespace GameServer
             role.m_wins.TryGetValue(mapId, out wins);
             role.m_wins[mapId] = ++wins;
             role.m_save[SaveCopper] += stage.m_money;
-            role.m_exp += stage.m_exp;
+            AddExp(session, role, stage.m_exp);
             role.m_fightMap = 0;
 
             // eS2CSA_RE_BIRTH_STAR: one stage's stars and wins.
@@ -227,11 +243,11 @@ namespace GameServer
                 return;
             }
             role.m_save[SaveStamina] -= stage.m_cost * count;
+            AddExp(session, role, stage.m_exp * count);
             // IcMapSaoDangJieSuanUI.SetSaoDangInfo: each sweep's exp, money and items (none).
             p.WriteByte(count);
             for (int i = 0; i < count; i++)
             {
-                role.m_exp += stage.m_exp;
                 role.m_save[SaveCopper] += stage.m_money;
                 p.WriteInt(stage.m_exp);
                 p.WriteInt(stage.m_money);
@@ -239,6 +255,57 @@ namespace GameServer
             }
             SendSave(session, role);
             session.Send(p);
+        }
+
+        // Each servant of the formation gains the exp (the settlement shows each one's), and
+        // rises a level for each need of the client's playlevelup.txt that it fills: told on
+        // net_r2c_level_up (the levels gained, which CBaseCreature.LevelUp adds and then sets the
+        // exp to 0), then eS2CSA_PetExp with the exp left; the role's own level follows its born
+        // servant's on eS2CSA_UpdarteLevel.
+        private static void AddExp(Session session, Role role, int exp)
+        {
+            if (s_levels == null)
+            {
+                s_levels = HeroesPart.Table("playlevelup.txt");
+            }
+            foreach (int id in HeroesPart.Zhen(role))
+            {
+                Servant servant = id == role.m_bornServantId ? null : role.m_servants.Find(s => s.m_id == id);
+                if (servant == null && id != role.m_bornServantId)
+                {
+                    continue;
+                }
+                int level = servant == null ? role.m_level : servant.m_level;
+                int have = (servant == null ? role.m_exp : Exp(role, id)) + exp;
+                int gained = 0;
+                while (level + gained < MaxLevel && have >= int.Parse(s_levels[level + gained - 1][1]))
+                {
+                    have -= int.Parse(s_levels[level + gained - 1][1]);
+                    gained++;
+                }
+                if (gained > 0)
+                {
+                    CG_CmdPacket up = Parts.NewPacket(CmdLevelUp);
+                    up.WriteInt(id);
+                    up.WriteByte((sbyte)gained);
+                    session.Send(up);
+                }
+                CG_CmdPacket p = Parts.NewPacket(CmdAttr);
+                p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_PetExp);
+                p.WriteInt(id);
+                p.WriteInt(have);
+                p.WriteInt(exp);
+                session.Send(p);
+                if (servant != null)
+                {
+                    servant.m_level += (short)gained;
+                    role.m_servantExp[id] = have;
+                    continue;
+                }
+                role.m_level += (short)gained;
+                role.m_exp = have;
+                RolesPart.SendLevel(session, role);
+            }
         }
 
         // IcServant.OnResurrect: flag 1 revives the role where it fell (RecvRelive 1), 0 in the

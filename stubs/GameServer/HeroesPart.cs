@@ -305,7 +305,7 @@ namespace GameServer
         {
             bool born = servant == role.m_born;
             p.WriteString(born ? role.m_name : string.Empty);
-            p.WriteInt(0);                  // exp
+            p.WriteInt(born ? role.m_exp : FightsPart.Exp(role, servant.m_id));
             p.WriteShort(born ? role.m_level : servant.m_level);
             p.WriteByte((sbyte)(born ? 1 : 2)); // phyle: a player's or a servant's
             p.WriteShort(servant.m_quality);

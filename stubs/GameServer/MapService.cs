@@ -155,7 +155,7 @@ namespace GameServer
             m_reply.WriteShort(role.m_typeId);
             m_reply.WriteInt(role.m_bornServantId);
             m_reply.WriteString(role.m_name);
-            m_reply.WriteInt(0);            // exp
+            m_reply.WriteInt(role.m_exp);
             m_reply.WriteShort(role.m_level);
             m_reply.WriteByte((sbyte)1);    // phyle: a player's
             m_reply.WriteShort(HeroesPart.BornServant(role).m_quality);

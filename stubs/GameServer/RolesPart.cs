@@ -140,15 +140,7 @@ namespace GameServer
             }
             session.Send(p);
 
-            // eS2CSA_UpdarteLevel: hit points, level, exp, phyle (a player's) and title.
-            p = Parts.NewPacket(CmdAttr);
-            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UpdarteLevel);
-            p.WriteInt(role.m_hp);
-            p.WriteShort(role.m_level);
-            p.WriteInt(role.m_exp);
-            p.WriteByte((sbyte)1);
-            p.WriteShort(0);
-            session.Send(p);
+            SendLevel(session, role);
 
             // net_r2c_even, eR2C_SAVE_VALUE: the player variables.
             p = Parts.NewPacket(CmdEven);
@@ -174,6 +166,21 @@ namespace GameServer
             p.WriteByte((sbyte)eStaticR2CVip.eR2C_UD_VipMoney);
             p.WriteInt(role.m_gems);
             p.WriteInt(0);
+            session.Send(p);
+        }
+
+        /// <summary>
+        /// eS2CSA_UpdarteLevel: hit points, level, exp, phyle (a player's) and title.
+        /// </summary>
+        public static void SendLevel(Session session, Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdAttr);
+            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UpdarteLevel);
+            p.WriteInt(role.m_hp);
+            p.WriteShort(role.m_level);
+            p.WriteInt(role.m_exp);
+            p.WriteByte((sbyte)1);
+            p.WriteShort(0);
             session.Send(p);
         }
 

@@ -32,6 +32,9 @@ public class FightTests
             Assert.False(map.IsHaveMonsterAlive());
             Assert.Equal(map.GetFinishedStarEventNum(), main.GetGuanStar(1011));
             Assert.Equal(copper + 100, main.GetSaveAttr(0));
+            // Its exp fills level 1's need (playlevelup.txt): the born servant and the role rise to level 2.
+            Assert.Equal(2, CGameWorld.FightRole().GetAttr(22));
+            Assert.Equal(2, main.GetAttr(22));
             // The settlement opens with them.
             Pump(world, () => IcCommonUIManager.Instance.CombatSettlementManage != null);
 
@@ -43,6 +46,7 @@ public class FightTests
             Sweep(world, 2);
             Pump(world, () => main.GetSaveAttr(1) == 82);
             Assert.Equal(copper + 300, main.GetSaveAttr(0));
+            Assert.Equal(3, main.GetAttr(22));
             Sweep(world, 14);
             for (int i = 0; i < 20; i++)
             {

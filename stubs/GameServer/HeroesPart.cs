@@ -307,7 +307,7 @@ namespace GameServer
             p.WriteString(born ? role.m_name : string.Empty);
             p.WriteInt(born ? role.m_exp : FightsPart.Exp(role, servant.m_id));
             p.WriteShort(born ? role.m_level : servant.m_level);
-            p.WriteByte((sbyte)(born ? 1 : 2)); // phyle: a player's or a servant's
+            p.WriteByte((sbyte)1);          // phyle: the role's side (IcRoleInfo: 1, monsters 3)
             p.WriteShort(servant.m_quality);
             p.WriteShort(servant.m_star);
             p.WriteShort(0);                // favour level

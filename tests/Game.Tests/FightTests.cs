@@ -78,6 +78,24 @@ public class FightTests
         }
     }
 
+    [Fact]
+    public void FormationServantFightsBesideTheRoleAndRisesWithTheClear()
+    {
+        using (server::GameServer.StandInServer gameServer = StartServer())
+        {
+            CGameWorld world = EnterStage(gameServer, "leader", true);
+            IcPlayer main = CGameWorld.MainRole();
+            IcRole recruit = main.FindServantByTypeId(3001);
+            // Made beside the role on its side, it fights the wave on its own.
+            Assert.Contains(recruit, main.m_fightServants);
+            Pump(world, () => CGameWorld.GetRoleManager().GetSceneRole().Exists(r => r.m_killedBy == recruit));
+            CGameWorld.FightRole().SetAutoFight(true);
+            Pump(world, () => main.GetGuanStar(1011) > 0);
+            // The settlement shows each servant's exp: the clear raises the recruit a level too.
+            Assert.Equal(2, recruit.GetAttr(22));
+        }
+    }
+
     static server::GameServer.StandInServer StartServer()
     {
         Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
@@ -86,8 +104,9 @@ public class FightTests
         return gameServer;
     }
 
-    // A new role logs in (as the login window does) and enters stage 1011 from the city.
-    static CGameWorld EnterStage(server::GameServer.StandInServer gameServer, string account)
+    // A new role logs in (as the login window does) and enters stage 1011 from the city, with
+    // the guardian recruited (born.txt's debris) into its formation when asked.
+    static CGameWorld EnterStage(server::GameServer.StandInServer gameServer, string account, bool recruit = false)
     {
         EngineLoop.Reset();
         CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
@@ -101,6 +120,13 @@ public class FightTests
         Pump(world, () => world.MapNet.NewPwd != 0);
         CGameWorld.GetGameHandler().CreateRole(account + "1", 0, 0);
         Pump(world, () => CGameWorld.GetMap() != null && CGameWorld.GetMap().m_iId == 101 && CGameWorld.MainRole().GetSaveAttr(1) > 0);
+        if (recruit)
+        {
+            CGameWorld.GetRoleManager().SendAddServant(3001);
+            Pump(world, () => CGameWorld.MainRole().FindServantByTypeId(3001) != null);
+            CGameWorld.MainRole().AddZhenServant(CGameWorld.MainRole().FindServantByTypeId(3001), -1);
+            Pump(world, () => CGameWorld.MainRole().GetZhenServant(1) != null);
+        }
         Assert.True(CGameWorld.GetSceneManager().ChangeToMapServer(1011));
         Pump(world, () => CGameWorld.GetMap().m_iId == 1011 && CGameWorld.GetMap().HasMonster());
         return world;

@@ -270,7 +270,7 @@ namespace GameServer
             }
             foreach (int id in HeroesPart.Zhen(role))
             {
-                Servant servant = id == role.m_bornServantId ? null : role.m_servants.Find(s => s.m_id == id);
+                Servant servant = role.m_servants.Find(s => s.m_id == id);
                 if (servant == null && id != role.m_bornServantId)
                 {
                     continue;

@@ -215,7 +215,8 @@ namespace UnityEngine
 
 	// The blank child objects that stand in for a missing prefab's objects: where a component is added to a
 	// placeholder (a blank asset of Resources, or a copy of one), each null serialized field of a Component or
-	// GameObject type gets a child named after the field (holding that component).
+	// GameObject type gets a child named after the field (holding that component); a view's object of that name is
+	// used where there is one (Views.cs).
 	static class BlankFields
 	{
 		const int MaxDepth = 3;
@@ -231,8 +232,10 @@ namespace UnityEngine
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
 						Type ft = f.FieldType;
-						if (!Cloner.IsSerialized(f) || (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))) continue;
+						if (!Cloner.IsSerialized(f) || Views.BindList(c, f) || (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))) continue;
 						if (!ReferenceEquals(f.GetValue(c), null)) continue;
+						GameObject named = Views.Named(c, f.Name);
+						if (named != null) { f.SetValue(c, Views.ValueOf(named, ft)); continue; }
 						Type concrete = Concrete(ft);
 						if (concrete == null) continue;
 						GameObject child = new GameObject(f.Name);
@@ -244,7 +247,7 @@ namespace UnityEngine
 			finally { s_depth--; }
 		}
 
-		static Type Concrete(Type t)
+		internal static Type Concrete(Type t)
 		{
 			if (t == typeof(Collider)) return typeof(BoxCollider);
 			if (t == typeof(Renderer)) return typeof(MeshRenderer);

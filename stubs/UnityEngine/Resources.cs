@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Resources.Load reads text assets from the Resources/ folder next to the program;
-// any other asset is a blank placeholder of the requested type with that name. AssetBundles hold placeholders too.
+// any other asset is a blank placeholder of the requested type with that name, a prefab's built from its view (Views.cs). AssetBundles hold placeholders too.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -84,11 +84,12 @@ namespace UnityEngine
 			Object o;
 			if (s_placeholders.TryGetValue(key, out o) && o) return o;
 			string name = Path.GetFileName(path.Replace('\\', '/'));
-			if (type == typeof(Object) || type == typeof(GameObject)) o = new GameObject(name, true) { m_placeholder = true };
+			string view = Views.File(path);
+			if (type == typeof(Object) || type == typeof(GameObject)) o = view != null ? Views.Build(view, name) : new GameObject(name, true) { m_placeholder = true };
 			else if (typeof(Component).IsAssignableFrom(type))
 			{
-				GameObject go = new GameObject(name, true) { m_placeholder = true };
-				o = type == typeof(Transform) ? go.transform : go.AddComponent(type);
+				GameObject go = view != null ? Views.Build(view, name) : new GameObject(name, true) { m_placeholder = true };
+				o = type == typeof(Transform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
 			}
 			else if (type == typeof(Texture2D) || type == typeof(Texture)) o = new Texture2D(2, 2);
 			else if (type == typeof(Material)) o = new Material((Shader)null);

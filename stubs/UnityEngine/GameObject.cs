@@ -224,7 +224,7 @@ namespace UnityEngine
 
 		internal static void Fill(Component c)
 		{
-			if (!(c is MonoBehaviour) || !c.gameObject.m_placeholder || s_depth >= MaxDepth) return;
+			if (!(c is MonoBehaviour) || !c.gameObject.m_placeholder || s_depth >= MaxDepth || Views.Defer(c)) return;
 			s_depth++;
 			try
 			{
@@ -236,6 +236,8 @@ namespace UnityEngine
 						if (!ReferenceEquals(f.GetValue(c), null)) continue;
 						GameObject named = Views.Named(c, f.Name);
 						if (named != null) { f.SetValue(c, Views.ValueOf(named, ft)); continue; }
+						Component owner = Views.Owner(c, ft);
+						if (owner != null) { f.SetValue(c, owner); continue; }
 						Type concrete = Concrete(ft);
 						if (concrete == null) continue;
 						GameObject child = new GameObject(f.Name);

@@ -48,8 +48,17 @@ namespace UnityEngine
 			return (int)~crc;
 		}
 		public void SetBool(int id, bool v) { m_params[id] = v; }
-		public void SetInteger(string name, int v) { m_params[StringToHash(name)] = v; }
-		public void SetInteger(int id, int v) { m_params[id] = v; }
+		// The model's controller as its view gives it: the integer parameter that drives the states, and the tag of the
+		// state that each of its values leads to.
+		internal string m_stateParameter;
+		internal string[] m_stateTags;
+		public void SetInteger(string name, int v) { SetInteger(StringToHash(name), v); }
+		public void SetInteger(int id, int v)
+		{
+			m_params[id] = v;
+			if (m_stateTags != null && id == StringToHash(m_stateParameter) && v >= 0 && v < m_stateTags.Length && m_state != StringToHash(m_stateTags[v]))
+				Play(StringToHash(m_stateTags[v]), 0, float.NegativeInfinity);
+		}
 		public bool IsParameterControlledByCurve(int id) { return false; }
 		// A normalizedTime of -Infinity keeps the state's time at its start, as Unity reads it.
 		public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }

@@ -1,10 +1,346 @@
 // Stand-in game server (not the real one): tasks, NPCs, scripts, guides, titles and achievements.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
 namespace GameServer
 {
+    public partial class Role
+    {
+        /// <summary>
+        /// The task in each slot (the client's ETaskIndex: normal, daily, team, guild), null when empty.
+        /// </summary>
+        public TaskSlot[] m_tasks = new TaskSlot[TasksPart.Slots];
+        /// <summary>
+        /// One bit a finished task, 32 ints as the client reads them (IcTaskManager.ReadTaskMask).
+        /// </summary>
+        public int[] m_taskMask = new int[32];
+        /// <summary>
+        /// The day's daily tasks, negated once taken.
+        /// </summary>
+        public short[] m_daily;
+        /// <summary>
+        /// Gold and exp that the tasks' awards add to (the items and roles parts keep the same values).
+        /// </summary>
+        public int m_gold;
+        public int m_exp;
+    }
+
+    public class TaskSlot
+    {
+        public TaskRow m_row;
+        public int m_beginTime;
+        public short[] m_kills = new short[3];
+    }
+
+    /// <summary>
+    /// A row of the client's task table (otherdata/attrres/task/taskList), the columns the server uses.
+    /// </summary>
+    public class TaskRow
+    {
+        public short m_id;
+        public int m_category;
+        public int m_level;
+        public int m_require;
+        public int[] m_killId = new int[3];
+        public int[] m_killCount = new int[3];
+        public int m_startNpc;
+        public int m_endNpc;
+        public int m_exp;
+        public int m_money;
+
+        public int Slot
+        {
+            get { return m_category == 5 ? 3 : m_category - 1; }
+        }
+    }
+
     public static class TasksPart
     {
+        public const int Slots = 4;
+        // c2r_run_script's task sub-codes (IcTaskManager): accept, hand in, cancel, new daily list.
+        private const sbyte Accept = 3;
+        private const sbyte HandIn = 4;
+        private const sbyte Cancel = 5;
+        private const sbyte NewDaily = 9;
+        private const sbyte UiDone = 14;
+        private const int DailyCount = 10;
+
+        private static Dictionary<int, TaskRow> s_rows;
+
         public static void Register(Parts parts)
         {
+            parts.OnMapLogin(SendAll);
+            parts.OnMap(CmdDefine.c2r_run_script, Task);
+            parts.OnMap(CmdDefine.c2r_dungeon, CountKill);
+        }
+
+        public static TaskRow Row(int id)
+        {
+            if (s_rows == null)
+            {
+                Dictionary<int, TaskRow> rows = new Dictionary<int, TaskRow>();
+                foreach (string[] r in Table("taskList"))
+                {
+                    TaskRow row = new TaskRow { m_id = short.Parse(r[0]), m_category = int.Parse(r[2]), m_level = int.Parse(r[4]), m_require = int.Parse(r[7]) };
+                    for (int i = 0; i < 3; i++)
+                    {
+                        row.m_killId[i] = int.Parse(r[13 + 6 * i]);
+                        row.m_killCount[i] = int.Parse(r[14 + 6 * i]);
+                    }
+                    row.m_startNpc = int.Parse(r[31]);
+                    row.m_endNpc = int.Parse(r[32]);
+                    row.m_exp = int.Parse(r[33]);
+                    row.m_money = int.Parse(r[34]);
+                    rows[row.m_id] = row;
+                }
+                s_rows = rows;
+            }
+            TaskRow found;
+            return s_rows.TryGetValue(id, out found) ? found : null;
+        }
+
+        /// <summary>
+        /// The rows of one of the client's tables copied beside the server (tables/NAME.txt).
+        /// </summary>
+        public static List<string[]> Table(string name)
+        {
+            List<string[]> rows = new List<string[]>();
+            string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "tables", name + ".txt"));
+            int count = int.Parse(lines[0].Split('\t')[1]);
+            for (int i = 1; i <= count && i < lines.Length; i++)
+            {
+                rows.Add(lines[i].Split('\t'));
+            }
+            return rows;
+        }
+
+        public static bool Finished(Role role, int id)
+        {
+            return id > 0 && id < 1024 && (role.m_taskMask[id >> 5] & (1 << (id % 32))) != 0;
+        }
+
+        private static short[] Daily(Role role)
+        {
+            if (role.m_daily == null)
+            {
+                role.m_daily = new short[DailyCount];
+                List<string[]> rows = Table("dailytask");
+                for (int i = 0; i < rows.Count && i < DailyCount; i++)
+                {
+                    role.m_daily[i] = short.Parse(rows[i][0]);
+                }
+            }
+            return role.m_daily;
+        }
+
+        // er2c_task_all: the finished mask, each slot's task with its progress, the daily list.
+        private static void SendAll(Session session, Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_task);
+            p.WriteByte((sbyte)eStaticR2CTask.er2c_task_all);
+            foreach (int bits in role.m_taskMask)
+            {
+                p.WriteInt(bits);
+            }
+            foreach (TaskSlot slot in role.m_tasks)
+            {
+                p.WriteShort(slot == null ? (short)0 : slot.m_row.m_id);
+                if (slot != null)
+                {
+                    p.WriteInt(slot.m_beginTime);
+                    foreach (short kills in slot.m_kills)
+                    {
+                        p.WriteShort(kills);
+                    }
+                }
+            }
+            WriteDaily(p, role);
+            session.Send(p);
+        }
+
+        private static void WriteDaily(CG_CmdPacket p, Role role)
+        {
+            foreach (short id in Daily(role))
+            {
+                p.WriteShort(id);
+            }
+        }
+
+        private static bool Task(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            if (role == null || (sub != Accept && sub != HandIn && sub != Cancel && sub != NewDaily && sub != UiDone))
+            {
+                return false;
+            }
+            if (sub == NewDaily)
+            {
+                // er2c_task_ret_normal_task: the day's list again, the taken ones as they are.
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_task);
+                p.WriteByte((sbyte)eStaticR2CTask.er2c_task_ret_normal_task);
+                p.WriteByte((sbyte)0);
+                WriteDaily(p, role);
+                session.Send(p);
+                return true;
+            }
+            if (sub == HandIn)
+            {
+                packet.ReadSByte();
+            }
+            if (sub == Accept || sub == HandIn)
+            {
+                packet.ReadInt();
+            }
+            TaskRow row = Row(packet.ReadShort());
+            if (row == null || row.Slot < 0 || row.Slot >= Slots)
+            {
+                return true;
+            }
+            TaskSlot slot = role.m_tasks[row.Slot];
+            bool held = slot != null && slot.m_row == row;
+            if (sub == Accept)
+            {
+                AcceptTask(session, role, row);
+            }
+            else if (sub == HandIn && held && Done(slot))
+            {
+                HandInTask(session, role, slot);
+            }
+            else if (sub == Cancel && held)
+            {
+                role.m_tasks[row.Slot] = null;
+                Reply(session, eStaticR2CTask.er2c_task_cancel, row.m_id);
+            }
+            else if (sub == UiDone && held)
+            {
+                Array.Copy(Array.ConvertAll(row.m_killCount, n => (short)n), slot.m_kills, 3);
+                SendFinished(session, row.m_id);
+            }
+            return true;
+        }
+
+        // Refused (taken, done, before its required task, above the role's level, slot full, not on
+        // the day's list): no reply, and the client's wait ends in its "accept failed" message.
+        private static void AcceptTask(Session session, Role role, TaskRow row)
+        {
+            bool daily = row.Slot == 1;
+            int listed = daily ? Array.IndexOf(Daily(role), row.m_id) : -1;
+            if (role.m_tasks[row.Slot] != null || (!daily && Finished(role, row.m_id)) || (daily && listed < 0)
+                || (row.m_require > 0 && !Finished(role, row.m_require)) || row.m_level > role.m_level)
+            {
+                return;
+            }
+            if (daily)
+            {
+                role.m_daily[listed] = (short)-row.m_id;
+            }
+            role.m_tasks[row.Slot] = new TaskSlot { m_row = row, m_beginTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
+            // er2c_task_reject is the client's "task started" (StartTask).
+            Reply(session, eStaticR2CTask.er2c_task_reject, row.m_id);
+            // The accepted step's script: otherdata/lua/client/{task id}.
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_runscript);
+            p.WriteByte((sbyte)EClientScriptCmd.ECMD_SCRIPT);
+            p.WriteShort(row.m_id);
+            p.WriteShort(0);
+            session.Send(p);
+        }
+
+        private static void HandInTask(Session session, Role role, TaskSlot slot)
+        {
+            TaskRow row = slot.m_row;
+            role.m_tasks[row.Slot] = null;
+            if (row.Slot != 1 && row.Slot != 3)
+            {
+                role.m_taskMask[row.m_id >> 5] |= 1 << (row.m_id % 32);
+            }
+            role.m_gold += row.m_money;
+            role.m_exp += row.m_exp;
+            // er2c_task_full_reference_exp: the task and the one before it.
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_task);
+            p.WriteByte((sbyte)eStaticR2CTask.er2c_task_full_reference_exp);
+            p.WriteShort(row.m_id);
+            p.WriteShort((short)row.m_require);
+            session.Send(p);
+            // The gold (save value 0) and the level's attributes with the exp.
+            p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_UPDATE_EXSAVE_VALUE);
+            p.WriteByte((sbyte)0);
+            p.WriteInt(role.m_gold);
+            session.Send(p);
+            p = Parts.NewPacket(CmdDefine.r2c_update_attr);
+            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UpdarteLevel);
+            p.WriteInt(role.m_hp);
+            p.WriteShort(role.m_level);
+            p.WriteInt(role.m_exp);
+            p.WriteByte((sbyte)1);
+            p.WriteShort(0);
+            session.Send(p);
+        }
+
+        private static bool Done(TaskSlot slot)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                if (slot.m_row.m_killId[i] > 0 && slot.m_kills[i] < slot.m_row.m_killCount[i])
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The client's report of a monster killed in its dungeon counts for the kill tasks held;
+        /// it returns false, so the fights part answers the report itself.
+        /// </summary>
+        private static bool CountKill(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (role == null || packet.ReadSByte() != (sbyte)C2SFightOrder.C2S_DUNGEON_CLEAR_MONSTER)
+            {
+                return false;
+            }
+            packet.ReadShort();
+            packet.ReadSByte();
+            short typeId = packet.ReadShort();
+            foreach (TaskSlot slot in role.m_tasks)
+            {
+                if (slot == null || Done(slot))
+                {
+                    continue;
+                }
+                int i = Array.IndexOf(slot.m_row.m_killId, (int)typeId);
+                if (i >= 0 && slot.m_kills[i] < slot.m_row.m_killCount[i])
+                {
+                    slot.m_kills[i]++;
+                    if (Done(slot))
+                    {
+                        SendFinished(session, slot.m_row.m_id);
+                    }
+                }
+            }
+            return false;
+        }
+
+        // er2c_task_finish with neither flag: the client fills the task's kill counts.
+        private static void SendFinished(Session session, short id)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_task);
+            p.WriteByte((sbyte)eStaticR2CTask.er2c_task_finish);
+            p.WriteShort(id);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)0);
+            session.Send(p);
+        }
+
+        private static void Reply(Session session, eStaticR2CTask reply, short id)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_task);
+            p.WriteByte((sbyte)reply);
+            p.WriteShort(id);
+            session.Send(p);
         }
     }
 }

@@ -76,7 +76,7 @@ public class NetworkTests
         }
     }
 
-    static void Pump(CGameWorld world, Func<bool> done)
+    internal static void Pump(CGameWorld world, Func<bool> done)
     {
         Stopwatch watch = Stopwatch.StartNew();
         while (!done())
@@ -89,7 +89,7 @@ public class NetworkTests
     }
 
     // A free port below 32768: the hand-over sends the map port as a short.
-    static int FreePort()
+    internal static int FreePort()
     {
         while (true)
         {

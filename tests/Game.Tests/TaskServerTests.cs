@@ -1,0 +1,58 @@
+extern alias server;
+using UnityEngine;
+using Xunit;
+
+// The task chain through CMapNet against the stand-in server, and a server message's Lua script.
+public class TaskServerTests
+{
+    [Fact]
+    public void TasksAreAcceptedAdvancedByKillsAndHandedInForTheirAward()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = Login(gameServer, "tasker");
+            IcTaskManager tasks = CGameWorld.GetTaskManager();
+            // The map login's task list: nothing held, the first task of the chain offered.
+            NetworkTests.Pump(world, () => tasks.m_pNowDoTask[0] != null && tasks.m_pNowDoTask[0].m_id == 1);
+
+            // The kill task waits for the first one; the first is accepted and handed in.
+            Assert.False(tasks.TryAddTask(2, 3002));
+            Accept(world, tasks, 1, 3001);
+            Assert.True(tasks.AwardTask(1, 3002));
+            NetworkTests.Pump(world, () => tasks.IsTaskHistory(1) && CGameWorld.MainRole().GetSaveAttr(0) == 100);
+
+            // The kill task, advanced by the client's kill reports from dungeon 1011.
+            Accept(world, tasks, 2, 3002);
+            Assert.False(tasks.CheckFinished(2));
+            CGameWorld.GetGameHandler().SendDungeonKillMonsterDirectly(1011, 2001, 0, 0, 0);
+            CGameWorld.GetGameHandler().SendDungeonKillMonsterDirectly(1011, 2001, 0, 0, 0);
+            NetworkTests.Pump(world, () => tasks.CheckFinished(2));
+            Assert.True(tasks.AwardTask(2, 3002));
+            NetworkTests.Pump(world, () => tasks.IsTaskHistory(2) && CGameWorld.MainRole().GetSaveAttr(0) == 300);
+            Assert.Equal(150, CGameWorld.MainRole().GetAttr(23));
+            Assert.Equal(3, tasks.m_pNowDoTask[0].m_id);
+        }
+    }
+
+    static void Accept(CGameWorld world, IcTaskManager tasks, int id, int npc)
+    {
+        // AddTask passes one click a 0.3 s interval.
+        System.Threading.Thread.Sleep(300);
+        tasks.AddTask(id, npc);
+        NetworkTests.Pump(world, () => tasks.IsNowTask(id));
+    }
+
+    static CGameWorld Login(server::GameServer.StandInServer gameServer, string name)
+    {
+        CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+        Assert.True(world.Init());
+        world.UserName = name;
+        world.UserPwd = "PASSWORD";
+        world.ServerIp = "127.0.0.1";
+        Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
+        NetworkTests.Pump(world, () => world.MapNet.NewPwd != 0);
+        CGameWorld.GetGameHandler().CreateRole(name, 0, 0);
+        return world;
+    }
+}

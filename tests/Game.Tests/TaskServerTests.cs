@@ -35,6 +35,22 @@ public class TaskServerTests
         }
     }
 
+    [Fact]
+    public void ServerRunScriptMessageRunsTheTaskStepsLuaScript()
+    {
+        CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+        Assert.True(world.Init());
+        // r2c_runscript (1039), ECMD_SCRIPT: task 2's step opens the world map.
+        CG_CmdPacket p = new CG_CmdPacket();
+        p.BeginWrite();
+        p.WriteByte((sbyte)EClientScriptCmd.ECMD_SCRIPT);
+        p.WriteShort(2);
+        p.WriteShort(0);
+        p.BeginRead(p.GetData(), p.GetDataSize());
+        CGameWorld.GetGameHandler().ClientRunScript(p);
+        Assert.True(CGameWorld.GetUIManager().IsHasWindow("worldmapui"));
+    }
+
     static void Accept(CGameWorld world, IcTaskManager tasks, int id, int npc)
     {
         // AddTask passes one click a 0.3 s interval.

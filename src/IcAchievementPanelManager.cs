@@ -34,7 +34,8 @@ public class IcAchievementPanelManager : MonoBehaviour
 			return;
 		}
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
-		for (int page = 0; page < (int)emChengJiuPage.MaxChengJiuPage; ++page)
+		// The pages up to MaxChengJiuPage, the page the libao panel lists too.
+		for (int page = 0; page <= (int)emChengJiuPage.MaxChengJiuPage; ++page)
 		{
 			foreach (ChengJiuInfo info in CGameWorld.GetChengJiuData().GetChengJiuList((emChengJiuPage)page))
 			{

@@ -24,6 +24,17 @@ namespace GameServer
         /// </summary>
         public int m_gold;
         public int m_exp;
+        /// <summary>
+        /// The new role guide's progress (save value 22, ERoleYinDao.ERY_YinDao), as the client reports it.
+        /// </summary>
+        public int m_guide;
+        public int m_tasksDone;
+        /// <summary>
+        /// The achievements whose award is taken; the titles owned, and the one in use (0 none).
+        /// </summary>
+        public HashSet<int> m_achievementsTaken = new HashSet<int>();
+        public List<short> m_titles = new List<short>();
+        public short m_title;
     }
 
     public class TaskSlot
@@ -65,6 +76,9 @@ namespace GameServer
         private const sbyte NewDaily = 9;
         private const sbyte UiDone = 14;
         private const int DailyCount = 10;
+        private const sbyte SaveGold = 0;
+        private const sbyte SaveGuide = 22;
+        private const sbyte AwardMoney = 1;
 
         private static Dictionary<int, TaskRow> s_rows;
 
@@ -73,6 +87,9 @@ namespace GameServer
             parts.OnMapLogin(SendAll);
             parts.OnMap(CmdDefine.c2r_run_script, Task);
             parts.OnMap(CmdDefine.c2r_dungeon, CountKill);
+            parts.OnMap(CmdDefine.c2r_even, Guide);
+            parts.OnMap(CmdDefine.c2r_chengjiu, TakeAchievement);
+            parts.OnLogin(CmdDefine.c2l_even, (session, packet) => Title(parts.World, session, packet));
         }
 
         public static TaskRow Row(int id)
@@ -156,6 +173,34 @@ namespace GameServer
                 }
             }
             WriteDaily(p, role);
+            session.Send(p);
+            SendSave(session, SaveGuide, role.m_guide);
+            // eR2C_AllChengJiu: each achievement's progress and whether its award is taken.
+            List<string[]> rows = Table("chengjiu");
+            p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
+            p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_AllChengJiu);
+            p.WriteShort((short)rows.Count);
+            foreach (string[] row in rows)
+            {
+                WriteAchievement(p, role, int.Parse(row[0]));
+            }
+            session.Send(p);
+        }
+
+        private static void WriteAchievement(CG_CmdPacket p, Role role, int id)
+        {
+            p.WriteInt(id);
+            p.WriteInt(role.m_tasksDone);
+            p.WriteByte((sbyte)(role.m_achievementsTaken.Contains(id) ? 1 : 0));
+        }
+
+        // eR2C_UPDATE_EXSAVE_VALUE: one save value.
+        private static void SendSave(Session session, sbyte index, int value)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_UPDATE_EXSAVE_VALUE);
+            p.WriteByte(index);
+            p.WriteInt(value);
             session.Send(p);
         }
 
@@ -263,20 +308,119 @@ namespace GameServer
             p.WriteShort(row.m_id);
             p.WriteShort((short)row.m_require);
             session.Send(p);
-            // The gold (save value 0) and the level's attributes with the exp.
-            p = Parts.NewPacket(CmdDefine.r2c_even);
-            p.WriteByte((sbyte)eStaticR2CEven.eR2C_UPDATE_EXSAVE_VALUE);
-            p.WriteByte((sbyte)0);
-            p.WriteInt(role.m_gold);
-            session.Send(p);
+            // The gold and the level's attributes with the exp.
+            SendSave(session, SaveGold, role.m_gold);
             p = Parts.NewPacket(CmdDefine.r2c_update_attr);
             p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UpdarteLevel);
             p.WriteInt(role.m_hp);
             p.WriteShort(role.m_level);
             p.WriteInt(role.m_exp);
             p.WriteByte((sbyte)1);
-            p.WriteShort(0);
+            p.WriteShort(role.m_title);
             session.Send(p);
+            // The achievements count the tasks handed in (eR2C_UpdateOneChengJiu each).
+            role.m_tasksDone++;
+            foreach (string[] achievement in Table("chengjiu"))
+            {
+                p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
+                p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_UpdateOneChengJiu);
+                WriteAchievement(p, role, int.Parse(achievement[0]));
+                session.Send(p);
+            }
+            // A title whose type column names this task is earned by its hand-in (eR2C_ADD_TITLE).
+            foreach (string[] title in Table("chenghao"))
+            {
+                short id = short.Parse(title[0]);
+                if (int.Parse(title[7]) == row.m_id && !role.m_titles.Contains(id))
+                {
+                    role.m_titles.Add(id);
+                    p = Parts.NewPacket(CmdDefine.r2c_even);
+                    p.WriteByte((sbyte)eStaticR2CEven.eR2C_ADD_TITLE);
+                    p.WriteShort(id);
+                    session.Send(p);
+                }
+            }
+        }
+
+        // CSL_EVEN_YIN_DAO: the guide the client has reached, kept as its save value.
+        private static bool Guide(Session session, CG_CmdPacket packet)
+        {
+            if (session.m_role == null || packet.ReadSByte() != CmdDefine.CSL_EVEN_YIN_DAO)
+            {
+                return false;
+            }
+            session.m_role.m_guide = packet.ReadInt();
+            SendSave(session, SaveGuide, session.m_role.m_guide);
+            return true;
+        }
+
+        // eR2C_GetChengJiuAwardRet: a finished achievement's award, taken once.
+        private static bool TakeAchievement(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (role == null || packet.ReadSByte() != (sbyte)eStaticR2CChengJiu.eR2C_GetChengJiuAwardRet)
+            {
+                return false;
+            }
+            int id = packet.ReadShort();
+            string[] row = Table("chengjiu").Find(r => int.Parse(r[0]) == id);
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
+            p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_GetChengJiuAwardRet);
+            if (row == null || role.m_tasksDone < int.Parse(row[4]) || !role.m_achievementsTaken.Add(id))
+            {
+                // Msg_Fail
+                p.WriteByte((sbyte)2);
+                session.Send(p);
+                return true;
+            }
+            p.WriteByte((sbyte)0);
+            WriteAchievement(p, role, id);
+            session.Send(p);
+            if (int.Parse(row[5]) == AwardMoney)
+            {
+                role.m_gold += int.Parse(row[6]);
+                SendSave(session, SaveGold, role.m_gold);
+            }
+            return true;
+        }
+
+        // On the login connection: the titles owned (CSL_CHENGHAO_LOOK), or one put in use
+        // (CSL_CHENGHAO_SET), which the role's map connection is told of.
+        private static bool Title(World world, Session session, CG_CmdPacket packet)
+        {
+            sbyte sub = packet.ReadSByte();
+            Session map = world.m_online.Find(s => s.m_role != null && s.m_role.m_owner == session.m_account);
+            if (map == null || (sub != CmdDefine.CSL_CHENGHAO_LOOK && sub != CmdDefine.CSL_CHENGHAO_SET))
+            {
+                return false;
+            }
+            Role role = map.m_role;
+            if (sub == CmdDefine.CSL_CHENGHAO_SET)
+            {
+                short id = packet.ReadShort();
+                if (id != 0 && !role.m_titles.Contains(id))
+                {
+                    return true;
+                }
+                role.m_title = id;
+                CG_CmdPacket change = Parts.NewPacket(CmdDefine.r2c_even);
+                change.WriteByte((sbyte)eStaticR2CEven.eR2C_TITLECHANGE);
+                change.WriteInt(role.m_dataId);
+                change.WriteShort(id);
+                change.WriteByte((sbyte)0);
+                map.Send(change);
+            }
+            // eL2C_UPDATE_TITLE_INFO: each title and whether it is in use.
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.l2c_team);
+            p.WriteByte((sbyte)eStaticL2CTeam.eL2C_UPDATE_TITLE_INFO);
+            p.WriteInt(role.m_titles.Count);
+            foreach (short id in role.m_titles)
+            {
+                p.WriteShort(id);
+                p.WriteByte((sbyte)(id == role.m_title ? 1 : 0));
+            }
+            session.Send(p);
+            return true;
         }
 
         private static bool Done(TaskSlot slot)

@@ -32,6 +32,9 @@ public class TaskServerTests
             NetworkTests.Pump(world, () => tasks.IsTaskHistory(2) && CGameWorld.MainRole().GetSaveAttr(0) == 300);
             Assert.Equal(150, CGameWorld.MainRole().GetAttr(23));
             Assert.Equal(3, tasks.m_pNowDoTask[0].m_id);
+            // The kill task's hand-in earns its title; the achievements count the two tasks.
+            NetworkTests.Pump(world, () => CGameWorld.GetChengHaoManage().IsExistChengHao(1));
+            Assert.Equal(new[] { 2, 2 }, CGameWorld.GetChengJiuData().GetChengJiuList(emChengJiuPage.MaxChengJiuPage).ConvertAll(a => a.m_iNowNum));
         }
     }
 

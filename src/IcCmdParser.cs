@@ -183,7 +183,8 @@ public class IcCmdParser : MonoBehaviour
 		}
 
 		IcStatement cur = cmd.firstStatement;
-		while(cur != null)
+		// A dialog that ends the command keeps the loop until its pause runs out.
+		while(cur != null || mPause)
 		{
 			if (mStop)
 			{
@@ -215,7 +216,7 @@ public class IcCmdParser : MonoBehaviour
 				}
 			}
 			
-			if (bNext)
+			if (bNext && cur != null)
 			{ 
 				currentStatement = cur;
 				if (cur.semantic == IcStatement.Semantic.DelayEvent)
@@ -251,7 +252,6 @@ public class IcCmdParser : MonoBehaviour
 		running = false;
 		CGameWorld.GetApp().m_updateRoleAI = globalAI;
 
-		// The map window stays hidden if a pause is still active when the command ends.
 		if (! pause)
 		{
 			IcCommonUIManager.Instance.SetWindow (IcCommonUIManager.Instance.GetMapType (), true);

@@ -54,6 +54,29 @@ public class TaskServerTests
         Assert.True(CGameWorld.GetUIManager().IsHasWindow("worldmapui"));
     }
 
+    [Fact]
+    public void GmCommandRunsItsDialogsAndClosesTheLastAfterFiveSeconds()
+    {
+        EngineLoop.Reset();
+        CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+        Assert.True(world.Init());
+        CGameWorld.GetGameHandler().ParseText("/cmd 1");
+        // Each dialog pauses the command 5 s; the one that ends it is then closed.
+        float start = Time.time;
+        while (Time.time - start < 6f)
+        {
+            EngineLoop.Frame(0.05f);
+        }
+        Assert.True(CGameWorld.GetUIManager().IsHasWindow("demopanel"));
+        Assert.True(IcCmdParser.instance.running);
+        while (Time.time - start < 11f)
+        {
+            EngineLoop.Frame(0.05f);
+        }
+        Assert.False(CGameWorld.GetUIManager().IsHasWindow("demopanel"));
+        Assert.False(IcCmdParser.instance.running);
+    }
+
     static void Accept(CGameWorld world, IcTaskManager tasks, int id, int npc)
     {
         // AddTask passes one click a 0.3 s interval.

@@ -35,6 +35,11 @@ namespace GameServer
         public HashSet<int> m_achievementsTaken = new HashSet<int>();
         public List<short> m_titles = new List<short>();
         public short m_title;
+        /// <summary>
+        /// The day's activity: daily tasks handed in, and the chests taken (a bit each).
+        /// </summary>
+        public int m_dailyDone;
+        public int m_chests;
     }
 
     public class TaskSlot
@@ -79,6 +84,11 @@ namespace GameServer
         private const sbyte SaveGold = 0;
         private const sbyte SaveGuide = 22;
         private const sbyte AwardMoney = 1;
+        // The activity of the daily tasks (EHuoYueType.HUOYUE_DailyTask), its points a task, and
+        // the points each of the three chests needs (IcHuoYueDataManage's).
+        private const short ActivityDaily = 0;
+        private const short ActivityPoints = 20;
+        private static readonly int[] ChestPoints = { 20, 60, 100 };
 
         private static Dictionary<int, TaskRow> s_rows;
 
@@ -89,6 +99,7 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_dungeon, CountKill);
             parts.OnMap(CmdDefine.c2r_even, Guide);
             parts.OnMap(CmdDefine.c2r_chengjiu, TakeAchievement);
+            parts.OnMap(CmdDefine.c2r_chengjiu, TakeChest);
             parts.OnLogin(CmdDefine.c2l_even, (session, packet) => Title(parts.World, session, packet));
         }
 
@@ -185,6 +196,37 @@ namespace GameServer
                 WriteAchievement(p, role, int.Parse(row[0]));
             }
             session.Send(p);
+            // eR2C_AllHuoYue: the points, the chests taken, and the daily tasks' activity.
+            p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
+            p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_AllHuoYue);
+            p.WriteShort((short)(role.m_dailyDone * ActivityPoints));
+            p.WriteByte((sbyte)role.m_chests);
+            p.WriteByte((sbyte)1);
+            p.WriteShort(ActivityDaily);
+            p.WriteShort((short)role.m_dailyDone);
+            p.WriteShort((short)Table("dailytask").Count);
+            p.WriteShort(ActivityPoints);
+            session.Send(p);
+        }
+
+        // A chest of the day's activity, taken once its points are reached (eR2C_UpdateHuoYueState).
+        private static bool TakeChest(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (role == null || packet.ReadSByte() != (sbyte)eStaticR2CChengJiu.eR2C_UpdateHuoYueState)
+            {
+                return false;
+            }
+            int index = packet.ReadSByte();
+            if (index >= 0 && index < ChestPoints.Length && role.m_dailyDone * ActivityPoints >= ChestPoints[index])
+            {
+                role.m_chests |= 1 << index;
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
+            p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_UpdateHuoYueState);
+            p.WriteByte((sbyte)role.m_chests);
+            session.Send(p);
+            return true;
         }
 
         private static void WriteAchievement(CG_CmdPacket p, Role role, int id)
@@ -318,6 +360,17 @@ namespace GameServer
             p.WriteByte((sbyte)1);
             p.WriteShort(role.m_title);
             session.Send(p);
+            if (row.Slot == 1)
+            {
+                // eR2C_UpdateHuoYue: the daily tasks' activity and the day's points.
+                role.m_dailyDone++;
+                p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
+                p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_UpdateHuoYue);
+                p.WriteShort(ActivityDaily);
+                p.WriteShort((short)role.m_dailyDone);
+                p.WriteShort((short)(role.m_dailyDone * ActivityPoints));
+                session.Send(p);
+            }
             // The achievements count the tasks handed in (eR2C_UpdateOneChengJiu each).
             role.m_tasksDone++;
             foreach (string[] achievement in Table("chengjiu"))

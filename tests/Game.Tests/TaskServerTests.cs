@@ -43,15 +43,15 @@ public class TaskServerTests
     {
         CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
         Assert.True(world.Init());
-        // r2c_runscript (1039), ECMD_SCRIPT: task 2's step opens the world map.
+        // r2c_runscript (1039), ECMD_SCRIPT: task 3's step opens the bag.
         CG_CmdPacket p = new CG_CmdPacket();
         p.BeginWrite();
         p.WriteByte((sbyte)EClientScriptCmd.ECMD_SCRIPT);
-        p.WriteShort(2);
+        p.WriteShort(3);
         p.WriteShort(0);
         p.BeginRead(p.GetData(), p.GetDataSize());
         CGameWorld.GetGameHandler().ClientRunScript(p);
-        Assert.True(CGameWorld.GetUIManager().IsHasWindow("worldmapui"));
+        Assert.True(CGameWorld.GetUIManager().IsHasWindow("equippanel"));
     }
 
     [Fact]

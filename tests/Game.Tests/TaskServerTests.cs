@@ -15,12 +15,13 @@ public class TaskServerTests
             IcTaskManager tasks = CGameWorld.GetTaskManager();
             // The map login's task list: nothing held, the first task of the chain offered.
             NetworkTests.Pump(world, () => tasks.m_pNowDoTask[0] != null && tasks.m_pNowDoTask[0].m_id == 1);
+            int gold = CGameWorld.MainRole().GetSaveAttr(0), exp = CGameWorld.MainRole().GetAttr(23);
 
             // The kill task waits for the first one; the first is accepted and handed in.
             Assert.False(tasks.TryAddTask(2, 3002));
             Accept(world, tasks, 1, 3001);
             Assert.True(tasks.AwardTask(1, 3002));
-            NetworkTests.Pump(world, () => tasks.IsTaskHistory(1) && CGameWorld.MainRole().GetSaveAttr(0) == 100);
+            NetworkTests.Pump(world, () => tasks.IsTaskHistory(1) && CGameWorld.MainRole().GetSaveAttr(0) == gold + 100);
 
             // The kill task, advanced by the client's kill reports from dungeon 1011.
             Accept(world, tasks, 2, 3002);
@@ -29,8 +30,8 @@ public class TaskServerTests
             CGameWorld.GetGameHandler().SendDungeonKillMonsterDirectly(1011, 2001, 0, 0, 0);
             NetworkTests.Pump(world, () => tasks.CheckFinished(2));
             Assert.True(tasks.AwardTask(2, 3002));
-            NetworkTests.Pump(world, () => tasks.IsTaskHistory(2) && CGameWorld.MainRole().GetSaveAttr(0) == 300);
-            Assert.Equal(150, CGameWorld.MainRole().GetAttr(23));
+            NetworkTests.Pump(world, () => tasks.IsTaskHistory(2) && CGameWorld.MainRole().GetSaveAttr(0) == gold + 300);
+            Assert.Equal(exp + 150, CGameWorld.MainRole().GetAttr(23));
             Assert.Equal(3, tasks.m_pNowDoTask[0].m_id);
             // The kill task's hand-in earns its title; the achievements count the two tasks.
             NetworkTests.Pump(world, () => CGameWorld.GetChengHaoManage().IsExistChengHao(1));

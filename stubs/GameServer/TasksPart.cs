@@ -1,10 +1,538 @@
 // Stand-in game server (not the real one): tasks, NPCs, scripts, guides, titles and achievements.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
 namespace GameServer
 {
+    public partial class Role
+    {
+        /// <summary>
+        /// The task in each slot (the client's ETaskIndex: normal, daily, team, guild), null when empty.
+        /// </summary>
+        public TaskSlot[] m_tasks = new TaskSlot[TasksPart.Slots];
+        /// <summary>
+        /// One bit a finished task, 32 ints as the client reads them (IcTaskManager.ReadTaskMask).
+        /// </summary>
+        public int[] m_taskMask = new int[32];
+        /// <summary>
+        /// The day's daily tasks, negated once taken.
+        /// </summary>
+        public short[] m_daily;
+        /// <summary>
+        /// The new role guide's progress (save value 22, ERoleYinDao.ERY_YinDao), as the client reports it.
+        /// </summary>
+        public int m_guide;
+        public int m_tasksDone;
+        /// <summary>
+        /// The achievements whose award is taken; the titles owned, and the one in use (0 none).
+        /// </summary>
+        public HashSet<int> m_achievementsTaken = new HashSet<int>();
+        public List<short> m_titles = new List<short>();
+        public short m_title;
+        /// <summary>
+        /// The day's activity: daily tasks handed in, and the chests taken (a bit each).
+        /// </summary>
+        public int m_dailyDone;
+        public int m_chests;
+    }
+
+    public class TaskSlot
+    {
+        public TaskRow m_row;
+        public int m_beginTime;
+        public short[] m_kills = new short[3];
+    }
+
+    /// <summary>
+    /// A row of the client's task table (otherdata/attrres/task/taskList), the columns the server uses.
+    /// </summary>
+    public class TaskRow
+    {
+        public short m_id;
+        public int m_category;
+        public int m_level;
+        public int m_require;
+        public int[] m_killId = new int[3];
+        public int[] m_killCount = new int[3];
+        public int m_startNpc;
+        public int m_endNpc;
+        public int m_exp;
+        public int m_money;
+
+        public int Slot
+        {
+            get { return m_category == 5 ? 3 : m_category - 1; }
+        }
+    }
+
     public static class TasksPart
     {
+        public const int Slots = 4;
+        // c2r_run_script's task sub-codes (IcTaskManager): accept, hand in, cancel, new daily list.
+        private const sbyte Accept = 3;
+        private const sbyte HandIn = 4;
+        private const sbyte Cancel = 5;
+        private const sbyte NewDaily = 9;
+        private const sbyte UiDone = 14;
+        private const int DailyCount = 10;
+        private const sbyte SaveGold = 0;
+        private const sbyte SaveGuide = 22;
+        private const sbyte AwardMoney = 1;
+        // The activity of the daily tasks (EHuoYueType.HUOYUE_DailyTask), its points a task, and
+        // the points each of the three chests needs (IcHuoYueDataManage's).
+        private const short ActivityDaily = 0;
+        private const short ActivityPoints = 20;
+        private static readonly int[] ChestPoints = { 20, 60, 100 };
+
+        private static Dictionary<int, TaskRow> s_rows;
+
         public static void Register(Parts parts)
         {
+            parts.OnMapLogin(SendAll);
+            parts.OnMap(CmdDefine.c2r_run_script, Task);
+            parts.OnMap(CmdDefine.c2r_dungeon, CountKill);
+            parts.OnMap(CmdDefine.c2r_even, Guide);
+            parts.OnMap(CmdDefine.c2r_chengjiu, TakeAchievement);
+            parts.OnMap(CmdDefine.c2r_chengjiu, TakeChest);
+            parts.OnLogin(CmdDefine.c2l_even, (session, packet) => Title(parts.World, session, packet));
+        }
+
+        public static TaskRow Row(int id)
+        {
+            if (s_rows == null)
+            {
+                Dictionary<int, TaskRow> rows = new Dictionary<int, TaskRow>();
+                foreach (string[] r in Table("taskList"))
+                {
+                    TaskRow row = new TaskRow { m_id = short.Parse(r[0]), m_category = int.Parse(r[2]), m_level = int.Parse(r[4]), m_require = int.Parse(r[7]) };
+                    for (int i = 0; i < 3; i++)
+                    {
+                        row.m_killId[i] = int.Parse(r[13 + 6 * i]);
+                        row.m_killCount[i] = int.Parse(r[14 + 6 * i]);
+                    }
+                    row.m_startNpc = int.Parse(r[31]);
+                    row.m_endNpc = int.Parse(r[32]);
+                    row.m_exp = int.Parse(r[33]);
+                    row.m_money = int.Parse(r[34]);
+                    rows[row.m_id] = row;
+                }
+                s_rows = rows;
+            }
+            TaskRow found;
+            return s_rows.TryGetValue(id, out found) ? found : null;
+        }
+
+        /// <summary>
+        /// The rows of one of the client's tables copied beside the server (tables/NAME.txt).
+        /// </summary>
+        public static List<string[]> Table(string name)
+        {
+            List<string[]> rows = new List<string[]>();
+            string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "tables", name + ".txt"));
+            int count = int.Parse(lines[0].Split('\t')[1]);
+            for (int i = 1; i <= count && i < lines.Length; i++)
+            {
+                rows.Add(lines[i].Split('\t'));
+            }
+            return rows;
+        }
+
+        public static bool Finished(Role role, int id)
+        {
+            return id > 0 && id < 1024 && (role.m_taskMask[id >> 5] & (1 << (id % 32))) != 0;
+        }
+
+        private static short[] Daily(Role role)
+        {
+            if (role.m_daily == null)
+            {
+                role.m_daily = new short[DailyCount];
+                List<string[]> rows = Table("dailytask");
+                for (int i = 0; i < rows.Count && i < DailyCount; i++)
+                {
+                    role.m_daily[i] = short.Parse(rows[i][0]);
+                }
+            }
+            return role.m_daily;
+        }
+
+        // er2c_task_all: the finished mask, each slot's task with its progress, the daily list.
+        private static void SendAll(Session session, Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_task);
+            p.WriteByte((sbyte)eStaticR2CTask.er2c_task_all);
+            foreach (int bits in role.m_taskMask)
+            {
+                p.WriteInt(bits);
+            }
+            foreach (TaskSlot slot in role.m_tasks)
+            {
+                p.WriteShort(slot == null ? (short)0 : slot.m_row.m_id);
+                if (slot != null)
+                {
+                    p.WriteInt(slot.m_beginTime);
+                    foreach (short kills in slot.m_kills)
+                    {
+                        p.WriteShort(kills);
+                    }
+                }
+            }
+            WriteDaily(p, role);
+            session.Send(p);
+            SendSave(session, SaveGuide, role.m_guide);
+            // eR2C_AllChengJiu: each achievement's progress and whether its award is taken.
+            List<string[]> rows = Table("chengjiu");
+            p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
+            p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_AllChengJiu);
+            p.WriteShort((short)rows.Count);
+            foreach (string[] row in rows)
+            {
+                WriteAchievement(p, role, int.Parse(row[0]));
+            }
+            session.Send(p);
+            // eR2C_AllHuoYue: the points, the chests taken, and the daily tasks' activity.
+            p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
+            p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_AllHuoYue);
+            p.WriteShort((short)(role.m_dailyDone * ActivityPoints));
+            p.WriteByte((sbyte)role.m_chests);
+            p.WriteByte((sbyte)1);
+            p.WriteShort(ActivityDaily);
+            p.WriteShort((short)role.m_dailyDone);
+            p.WriteShort((short)Table("dailytask").Count);
+            p.WriteShort(ActivityPoints);
+            session.Send(p);
+        }
+
+        // A chest of the day's activity, taken once its points are reached (eR2C_UpdateHuoYueState).
+        private static bool TakeChest(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (role == null || packet.ReadSByte() != (sbyte)eStaticR2CChengJiu.eR2C_UpdateHuoYueState)
+            {
+                return false;
+            }
+            int index = packet.ReadSByte();
+            if (index >= 0 && index < ChestPoints.Length && role.m_dailyDone * ActivityPoints >= ChestPoints[index])
+            {
+                role.m_chests |= 1 << index;
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
+            p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_UpdateHuoYueState);
+            p.WriteByte((sbyte)role.m_chests);
+            session.Send(p);
+            return true;
+        }
+
+        private static void WriteAchievement(CG_CmdPacket p, Role role, int id)
+        {
+            p.WriteInt(id);
+            p.WriteInt(role.m_tasksDone);
+            p.WriteByte((sbyte)(role.m_achievementsTaken.Contains(id) ? 1 : 0));
+        }
+
+        // eR2C_UPDATE_EXSAVE_VALUE: one save value.
+        private static void SendSave(Session session, sbyte index, int value)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_UPDATE_EXSAVE_VALUE);
+            p.WriteByte(index);
+            p.WriteInt(value);
+            session.Send(p);
+        }
+
+        private static void WriteDaily(CG_CmdPacket p, Role role)
+        {
+            foreach (short id in Daily(role))
+            {
+                p.WriteShort(id);
+            }
+        }
+
+        private static bool Task(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            if (role == null || (sub != Accept && sub != HandIn && sub != Cancel && sub != NewDaily && sub != UiDone))
+            {
+                return false;
+            }
+            if (sub == NewDaily)
+            {
+                // er2c_task_ret_normal_task: the day's list again, the taken ones as they are.
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_task);
+                p.WriteByte((sbyte)eStaticR2CTask.er2c_task_ret_normal_task);
+                p.WriteByte((sbyte)0);
+                WriteDaily(p, role);
+                session.Send(p);
+                return true;
+            }
+            if (sub == HandIn)
+            {
+                packet.ReadSByte();
+            }
+            if (sub == Accept || sub == HandIn)
+            {
+                packet.ReadInt();
+            }
+            TaskRow row = Row(packet.ReadShort());
+            if (row == null || row.Slot < 0 || row.Slot >= Slots)
+            {
+                return true;
+            }
+            TaskSlot slot = role.m_tasks[row.Slot];
+            bool held = slot != null && slot.m_row == row;
+            if (sub == Accept)
+            {
+                AcceptTask(session, role, row);
+            }
+            else if (sub == HandIn && held && Done(slot))
+            {
+                HandInTask(session, role, slot);
+            }
+            else if (sub == Cancel && held)
+            {
+                role.m_tasks[row.Slot] = null;
+                Reply(session, eStaticR2CTask.er2c_task_cancel, row.m_id);
+            }
+            else if (sub == UiDone && held)
+            {
+                Array.Copy(Array.ConvertAll(row.m_killCount, n => (short)n), slot.m_kills, 3);
+                SendFinished(session, row.m_id);
+            }
+            return true;
+        }
+
+        // Refused (taken, done, before its required task, above the role's level, slot full, not on
+        // the day's list): no reply, and the client's wait ends in its "accept failed" message.
+        private static void AcceptTask(Session session, Role role, TaskRow row)
+        {
+            bool daily = row.Slot == 1;
+            int listed = daily ? Array.IndexOf(Daily(role), row.m_id) : -1;
+            if (role.m_tasks[row.Slot] != null || (!daily && Finished(role, row.m_id)) || (daily && listed < 0)
+                || (row.m_require > 0 && !Finished(role, row.m_require)) || row.m_level > role.m_level)
+            {
+                return;
+            }
+            if (daily)
+            {
+                role.m_daily[listed] = (short)-row.m_id;
+            }
+            role.m_tasks[row.Slot] = new TaskSlot { m_row = row, m_beginTime = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
+            // er2c_task_reject is the client's "task started" (StartTask).
+            Reply(session, eStaticR2CTask.er2c_task_reject, row.m_id);
+            // The accepted step's script: otherdata/lua/client/{task id}.
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_runscript);
+            p.WriteByte((sbyte)EClientScriptCmd.ECMD_SCRIPT);
+            p.WriteShort(row.m_id);
+            p.WriteShort(0);
+            session.Send(p);
+        }
+
+        private static void HandInTask(Session session, Role role, TaskSlot slot)
+        {
+            TaskRow row = slot.m_row;
+            role.m_tasks[row.Slot] = null;
+            if (row.Slot != 1 && row.Slot != 3)
+            {
+                role.m_taskMask[row.m_id >> 5] |= 1 << (row.m_id % 32);
+            }
+            role.m_save[SaveGold] += row.m_money;
+            role.m_exp += row.m_exp;
+            // er2c_task_full_reference_exp: the task and the one before it.
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_task);
+            p.WriteByte((sbyte)eStaticR2CTask.er2c_task_full_reference_exp);
+            p.WriteShort(row.m_id);
+            p.WriteShort((short)row.m_require);
+            session.Send(p);
+            // The gold and the level's attributes with the exp.
+            SendSave(session, SaveGold, role.m_save[SaveGold]);
+            p = Parts.NewPacket(CmdDefine.r2c_update_attr);
+            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UpdarteLevel);
+            p.WriteInt(role.m_hp);
+            p.WriteShort(role.m_level);
+            p.WriteInt(role.m_exp);
+            p.WriteByte((sbyte)1);
+            p.WriteShort(role.m_title);
+            session.Send(p);
+            if (row.Slot == 1)
+            {
+                // eR2C_UpdateHuoYue: the daily tasks' activity and the day's points.
+                role.m_dailyDone++;
+                p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
+                p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_UpdateHuoYue);
+                p.WriteShort(ActivityDaily);
+                p.WriteShort((short)role.m_dailyDone);
+                p.WriteShort((short)(role.m_dailyDone * ActivityPoints));
+                session.Send(p);
+            }
+            // The achievements count the tasks handed in (eR2C_UpdateOneChengJiu each).
+            role.m_tasksDone++;
+            foreach (string[] achievement in Table("chengjiu"))
+            {
+                p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
+                p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_UpdateOneChengJiu);
+                WriteAchievement(p, role, int.Parse(achievement[0]));
+                session.Send(p);
+            }
+            // A title whose type column names this task is earned by its hand-in (eR2C_ADD_TITLE).
+            foreach (string[] title in Table("chenghao"))
+            {
+                short id = short.Parse(title[0]);
+                if (int.Parse(title[7]) == row.m_id && !role.m_titles.Contains(id))
+                {
+                    role.m_titles.Add(id);
+                    p = Parts.NewPacket(CmdDefine.r2c_even);
+                    p.WriteByte((sbyte)eStaticR2CEven.eR2C_ADD_TITLE);
+                    p.WriteShort(id);
+                    session.Send(p);
+                }
+            }
+        }
+
+        // CSL_EVEN_YIN_DAO: the guide the client has reached, kept as its save value.
+        private static bool Guide(Session session, CG_CmdPacket packet)
+        {
+            if (session.m_role == null || packet.ReadSByte() != CmdDefine.CSL_EVEN_YIN_DAO)
+            {
+                return false;
+            }
+            session.m_role.m_guide = packet.ReadInt();
+            SendSave(session, SaveGuide, session.m_role.m_guide);
+            return true;
+        }
+
+        // eR2C_GetChengJiuAwardRet: a finished achievement's award, taken once.
+        private static bool TakeAchievement(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (role == null || packet.ReadSByte() != (sbyte)eStaticR2CChengJiu.eR2C_GetChengJiuAwardRet)
+            {
+                return false;
+            }
+            int id = packet.ReadShort();
+            string[] row = Table("chengjiu").Find(r => int.Parse(r[0]) == id);
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
+            p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_GetChengJiuAwardRet);
+            if (row == null || role.m_tasksDone < int.Parse(row[4]) || !role.m_achievementsTaken.Add(id))
+            {
+                // Msg_Fail
+                p.WriteByte((sbyte)2);
+                session.Send(p);
+                return true;
+            }
+            p.WriteByte((sbyte)0);
+            WriteAchievement(p, role, id);
+            session.Send(p);
+            if (int.Parse(row[5]) == AwardMoney)
+            {
+                role.m_save[SaveGold] += int.Parse(row[6]);
+                SendSave(session, SaveGold, role.m_save[SaveGold]);
+            }
+            return true;
+        }
+
+        // On the login connection: the titles owned (CSL_CHENGHAO_LOOK), or one put in use
+        // (CSL_CHENGHAO_SET), which the role's map connection is told of.
+        private static bool Title(World world, Session session, CG_CmdPacket packet)
+        {
+            sbyte sub = packet.ReadSByte();
+            Session map = world.m_online.Find(s => s.m_role != null && s.m_role.m_owner == session.m_account);
+            if (map == null || (sub != CmdDefine.CSL_CHENGHAO_LOOK && sub != CmdDefine.CSL_CHENGHAO_SET))
+            {
+                return false;
+            }
+            Role role = map.m_role;
+            if (sub == CmdDefine.CSL_CHENGHAO_SET)
+            {
+                short id = packet.ReadShort();
+                if (id != 0 && !role.m_titles.Contains(id))
+                {
+                    return true;
+                }
+                role.m_title = id;
+                CG_CmdPacket change = Parts.NewPacket(CmdDefine.r2c_even);
+                change.WriteByte((sbyte)eStaticR2CEven.eR2C_TITLECHANGE);
+                change.WriteInt(role.m_dataId);
+                change.WriteShort(id);
+                change.WriteByte((sbyte)0);
+                map.Send(change);
+            }
+            // eL2C_UPDATE_TITLE_INFO: each title and whether it is in use.
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.l2c_team);
+            p.WriteByte((sbyte)eStaticL2CTeam.eL2C_UPDATE_TITLE_INFO);
+            p.WriteInt(role.m_titles.Count);
+            foreach (short id in role.m_titles)
+            {
+                p.WriteShort(id);
+                p.WriteByte((sbyte)(id == role.m_title ? 1 : 0));
+            }
+            session.Send(p);
+            return true;
+        }
+
+        private static bool Done(TaskSlot slot)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                if (slot.m_row.m_killId[i] > 0 && slot.m_kills[i] < slot.m_row.m_killCount[i])
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The client's report of a monster killed in its dungeon counts for the kill tasks held;
+        /// it returns false, so the fights part answers the report itself.
+        /// </summary>
+        private static bool CountKill(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (role == null || packet.ReadSByte() != (sbyte)C2SFightOrder.C2S_DUNGEON_CLEAR_MONSTER)
+            {
+                return false;
+            }
+            packet.ReadShort();
+            packet.ReadSByte();
+            short typeId = packet.ReadShort();
+            foreach (TaskSlot slot in role.m_tasks)
+            {
+                if (slot == null || Done(slot))
+                {
+                    continue;
+                }
+                int i = Array.IndexOf(slot.m_row.m_killId, (int)typeId);
+                if (i >= 0 && slot.m_kills[i] < slot.m_row.m_killCount[i])
+                {
+                    slot.m_kills[i]++;
+                    if (Done(slot))
+                    {
+                        SendFinished(session, slot.m_row.m_id);
+                    }
+                }
+            }
+            return false;
+        }
+
+        // er2c_task_finish with neither flag: the client fills the task's kill counts.
+        private static void SendFinished(Session session, short id)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_task);
+            p.WriteByte((sbyte)eStaticR2CTask.er2c_task_finish);
+            p.WriteShort(id);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)0);
+            session.Send(p);
+        }
+
+        private static void Reply(Session session, eStaticR2CTask reply, short id)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_task);
+            p.WriteByte((sbyte)reply);
+            p.WriteShort(id);
+            session.Send(p);
         }
     }
 }

@@ -48,16 +48,25 @@ namespace UnityEngine
 			return (int)~crc;
 		}
 		public void SetBool(int id, bool v) { m_params[id] = v; }
-		// The model's controller as its view gives it: the integer parameter that drives the states, and the tag of the
-		// state that each of its values leads to.
+		// The model's controller as its view gives it: the integer parameter that drives the states, the tag of the
+		// state that each of its values leads to (none where the controller has no such state), and the entry state
+		// that plays until the parameter leads elsewhere.
 		internal string m_stateParameter;
 		internal string[] m_stateTags;
+		internal string m_entryState;
 		public void SetInteger(string name, int v) { SetInteger(StringToHash(name), v); }
 		public void SetInteger(int id, int v)
 		{
 			m_params[id] = v;
-			if (m_stateTags != null && id == StringToHash(m_stateParameter) && v >= 0 && v < m_stateTags.Length && m_state != StringToHash(m_stateTags[v]))
+			Entry();
+			if (m_stateTags != null && id == StringToHash(m_stateParameter) && v >= 0 && v < m_stateTags.Length
+				&& m_stateTags[v].Length > 0 && m_state != StringToHash(m_stateTags[v]))
 				Play(StringToHash(m_stateTags[v]), 0, float.NegativeInfinity);
+		}
+		// The entry state starts when the Animator is first driven or read.
+		void Entry()
+		{
+			if (m_state == 0 && m_entryState != null) Play(StringToHash(m_entryState), 0, float.NegativeInfinity);
 		}
 		public bool IsParameterControlledByCurve(int id) { return false; }
 		// A normalizedTime of -Infinity keeps the state's time at its start, as Unity reads it.
@@ -69,6 +78,7 @@ namespace UnityEngine
 		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
+			Entry();
 			return new AnimatorStateInfo { m_name = m_state, m_length = 1f, m_normalizedTime = (Time.time - m_stateStart) * speed };
 		}
 		public bool IsInTransition(int layerIndex) { return false; }

@@ -182,10 +182,11 @@ class CNetReceiver
                 // The create wait closes before the packet is parsed, so it still closes when
                 // AddPlayerRole fails.
                 CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeCreate);
-                if (CGameWorld.GetGameHandler().AddPlayerRole(pPacket))
+                byte slot;
+                if (CGameWorld.GetGameHandler().AddPlayerRole(pPacket, out slot))
                 {
-                    // Index 0 selects the first role, which is expected to be the one just added.
-                    CGameWorld.GetGameHandler().SelectRole(0);
+                    // The new role enters from the slot that the reply gave it.
+                    CGameWorld.GetGameHandler().SelectRole(slot);
                 }
 				// The analytics event fires even when adding the role failed, and it uses the name
 				// typed into the create screen.

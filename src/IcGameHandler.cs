@@ -267,12 +267,13 @@ public class IcGameHandler : MonoBehaviour
         }
         return true;
     }
-    public bool AddPlayerRole(CG_CmdPacket pPacket)
+    public bool AddPlayerRole(CG_CmdPacket pPacket, out byte index)
     {
+        index = 0;
         if (pPacket == null) return false;
         IcLoginRoleInfo data = new IcLoginRoleInfo();
         // The slot index comes from the packet and is bounds-checked in RefreshRoleInfo.
-        byte index = pPacket.ReadByte();
+        index = pPacket.ReadByte();
         int dataId = pPacket.ReadInt();
         data.m_iDataId = dataId;
         data.ReadInfo(pPacket);

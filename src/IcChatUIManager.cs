@@ -19,6 +19,8 @@ public class IcChatUIManager : MonoBehaviour
 	[SerializeField]
 	GameObject m_whisperButton;
 	[SerializeField]
+	GameObject m_closeButton;                       //关闭，回到主城
+	[SerializeField]
 	IcShowChatOperateUI m_operateUI;
 	[SerializeField]
 	RecordButton m_recordButton;                    //语音按钮
@@ -53,6 +55,11 @@ public class IcChatUIManager : MonoBehaviour
 		Bind(m_guildButton, go => CurrentChannel = (int)EMChatChannel.C_Channel_Guild);
 		Bind(m_teamButton, go => CurrentChannel = (int)EMChatChannel.C_Channel_Team);
 		Bind(m_whisperButton, go => ButtonWhispleEvent());
+		Bind(m_closeButton, go =>
+		{
+			IcCommonUIManager.Instance.DeleteWindow("citychat");
+			IcCommonUIManager.Instance.SetWindow(IcCommonUIManager.Instance.GetMapType(), true);
+		});
 		if (m_operateUI != null)
 		{
 			m_operateUI.gameObject.SetActive(false);

@@ -18,15 +18,9 @@ public class IcGuildChengYuanUI : MonoBehaviour
     void Start()
     {
         OperatePartEnable = false;
-        // The list is asked for once; UpdateAllMemberList shows it when it comes.
-        if (CGameWorld.GetGuildDataManage().GetGuildMemberList().Count == 0)
-        {
-            CGameWorld.GetGuildDataManage().LookAllMember();
-        }
-        else
-        {
-            UpdateAllMemberList();
-        }
+        // The list is asked for each time the panel opens (members join and leave); UpdateAllMemberList shows it.
+        UpdateAllMemberList();
+        CGameWorld.GetGuildDataManage().LookAllMember();
     }
 
     public bool OperatePartEnable

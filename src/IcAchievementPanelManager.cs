@@ -7,10 +7,20 @@ public class IcAchievementPanelManager : MonoBehaviour
 {
 	[SerializeField]
 	UILabel m_list;
+	[SerializeField]
+	GameObject m_closeButton;                       //关闭，回到主城
 
 	void Awake()
 	{
 		IcCommonUIManager.Instance.AchievementPanelManage = this;
+		if (m_closeButton != null)
+		{
+			UIEventListener.Get(m_closeButton).onClick = go =>
+			{
+				IcCommonUIManager.Instance.DeleteWindow("achievementpanel");
+				IcCommonUIManager.Instance.SetWindow(IcCommonUIManager.Instance.GetMapType(), true);
+			};
+		}
 	}
 
 	void Start()

@@ -1,4 +1,5 @@
 // Stand-in for UniLua's LuaAPI and Lua state: each ILuaState call is handed on to KeraLua (Lua 5.4).
+// Strings cross as UTF-8, as UniLua's own strings keep every character.
 // C# functions reach Lua through a small Lua wrapper, so that an exception or a yield in them never
 // unwinds through the native frames: the function returns a mark and the wrapper raises or yields.
 using System;
@@ -11,7 +12,7 @@ namespace UniLua
 	{
 		public static ILuaState NewState()
 		{
-			return new LuaState(new Lua());
+			return new LuaState(new Lua() { Encoding = System.Text.Encoding.UTF8 });
 		}
 	}
 

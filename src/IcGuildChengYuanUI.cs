@@ -15,12 +15,23 @@ public class IcGuildChengYuanUI : MonoBehaviour
     [SerializeField]
     private GameObject m_operatePart;
 
+    private int m_shownCount = -1;      // members in the list last shown
+
     void Start()
     {
         OperatePartEnable = false;
         // The list is asked for each time the panel opens (members join and leave); UpdateAllMemberList shows it.
         UpdateAllMemberList();
         CGameWorld.GetGuildDataManage().LookAllMember();
+    }
+
+    // Each open member panel redraws itself once a new list has come.
+    void Update()
+    {
+        if (CGameWorld.GetGuildDataManage().GetGuildMemberList().Count != m_shownCount)
+        {
+            UpdateAllMemberList();
+        }
     }
 
     public bool OperatePartEnable
@@ -42,6 +53,7 @@ public class IcGuildChengYuanUI : MonoBehaviour
         }
         CUtil.DeleteAllChildren(m_memberParent);
         List<stGuildMemberData> list = CGameWorld.GetGuildDataManage().GetGuildMemberList();
+        m_shownCount = list.Count;
         for (int i = 0; i < list.Count; ++i)
         {
             stGuildMemberData pData = list[i];

@@ -18,7 +18,7 @@ public class ItemServerTests
 
             // born.txt's items with their table names, and its gold and gems.
             CIsObject sword = bag.GetItemByIsType(EIsType.EIS_Weapon).Find(o => o.QueryData().m_iID == 10001);
-            Assert.Equal("Iron Sword", sword.Name);
+            Assert.Equal("铁剑", sword.Name);
             Assert.Equal(3, bag.Count(12001));
             NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr(0) == 150 && CGameWorld.MainRole().GetVipMoney() == 100);
 

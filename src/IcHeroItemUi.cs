@@ -29,9 +29,39 @@ public class IcHeroItemUi : MonoBehaviour
         UpdateEquipSlots();
     }
 
+    /// <summary>
+    /// The bag row's equip button: the item is checked against the shown role's equipment box,
+    /// then asked of the server; the reply puts it on.
+    /// </summary>
     public void OnUse(CIsObject pItem)
     {
+        if (m_role != null && m_role.GivePetItem(pItem, true))
+        {
+            m_role.GivePetItem(pItem, false);
+        }
         UpdateEquipSlots();
+    }
+
+    void Start()
+    {
+        foreach (IcSlot slot in m_equipSlots)
+        {
+            if (slot != null)
+            {
+                UIEventListener.Get(slot.gameObject).onClick += OnClickSlot;
+            }
+        }
+    }
+
+    // A worn item's slot clicked: the fight role takes it off (the reply moves it to the bag).
+    void OnClickSlot(GameObject go)
+    {
+        int i = System.Array.FindIndex(m_equipSlots, s => s != null && s.gameObject == go);
+        CIsEquipmentBox pBox = (m_role != null) ? m_role.GetEquipBox() : null;
+        if (i >= 0 && m_bFightRole && pBox != null && pBox.m_PetItem[i] != null)
+        {
+            m_role.GetPetItem((EEquipPart)i, false);
+        }
     }
 
     public void updateGemView()

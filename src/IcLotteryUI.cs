@@ -45,6 +45,7 @@ public class IcLotteryUI : MonoBehaviour
 
 	public void ReadRandJiang(CG_CmdPacket pPacket)
 	{
+		CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeLottery);
 		IcLotteryAwardUI award = AwardUI;
 		if (award != null)
 		{
@@ -55,6 +56,7 @@ public class IcLotteryUI : MonoBehaviour
 
 	public void ReadRandItem(CG_CmdPacket pPacket)
 	{
+		CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeLottery);
 		IcLotteryAwardUI award = AwardUI;
 		if (award != null)
 		{

@@ -658,6 +658,8 @@ namespace GameServer
             {
                 role.m_save[SaveGold] -= cost;
                 item.m_level += num;
+                // Before the reply, whose handler redraws the window with the copper left.
+                SendGold(session, role);
             }
             // er2c_item_intensify_equip: item, servant (0: in the bag), levels added (0: failed),
             // and a count shown beside them (none).
@@ -669,10 +671,6 @@ namespace GameServer
             p.WriteByte((sbyte)num);
             p.WriteByte((sbyte)0);
             session.Send(p);
-            if (num > 0)
-            {
-                SendGold(session, role);
-            }
         }
 
         // c2r_shop_item (1016): 0, then sell (2) or break down (3) (IcItemSellInfoUi), or buy (9:

@@ -7,9 +7,40 @@ public class IcEquipSellOrFenJieUI : MonoBehaviour
 {
 	[SerializeField]
 	UILabel m_items;
+	[SerializeField]
+	GameObject m_sureButton;
+	[SerializeField]
+	IcItemSellInfoUi m_sellInfo;
 
 	IcRole m_role;
 	int m_type;
+	System.Collections.Generic.List<CIsObject> m_list = new System.Collections.Generic.List<CIsObject>();
+
+	void Start()
+	{
+		if (m_sureButton != null)
+		{
+			UIEventListener.Get(m_sureButton).onClick = OnClickSure;
+		}
+	}
+
+	//确定：列出的装备交给出售（分解）确认界面
+	void OnClickSure(GameObject go)
+	{
+		if (m_sellInfo != null && m_list.Count > 0)
+		{
+			// 选中的装备记入行囊的选择，出售返回逐件计数后刷新行囊
+			foreach (CIsObject obj in m_list)
+			{
+				if (IcCommonUIManager.Instance.OnCisObjected != null)
+				{
+					IcCommonUIManager.Instance.OnCisObjected(obj, true);
+				}
+			}
+			m_sellInfo.gameObject.SetActive(true);
+			m_sellInfo.UpdateSellingInfo(new System.Collections.Generic.List<CIsObject>(m_list), m_type);
+		}
+	}
 
 	public void UpdateSellItems(IcRole role, int type)
 	{
@@ -20,14 +51,16 @@ public class IcEquipSellOrFenJieUI : MonoBehaviour
 			return;
 		}
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
+		m_list.Clear();
 		CIsContainer bag = CGameWorld.MainRole().GetBackPack();
 		if (bag != null)
 		{
 			for (int i = 0; i < bag.maxCount; ++i)
 			{
 				CIsObject obj = bag.GetItem(i);
-				if (obj != null && obj.QueryItem() != null && (m_type == 0 ? obj.QueryItem().m_bSell : obj.QueryItem().m_bDecompose))
+				if (obj != null && obj.QueryItem() != null && CItemDefine.IsEquipType(obj.QueryItem().m_eType) && (m_type == 0 ? obj.QueryItem().m_bSell : obj.QueryItem().m_bDecompose))
 				{
+					m_list.Add(obj);
 					sb.AppendLine(obj.QueryItem().QualityName);
 				}
 			}

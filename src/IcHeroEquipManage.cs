@@ -207,6 +207,7 @@ public class IcHeroEquipManage : IcFightServantUI
 	void Start()
 	{
 		IcCommonUIManager.Instance.OnSlotSelected += OnSelectedSlot;
+		IcCommonUIManager.Instance.OnCisObjected += AddSelectedObj;
 		ShowBackItem();
 		//初始化下边部位的按钮
 		InitDownPartButtons();
@@ -237,6 +238,7 @@ public class IcHeroEquipManage : IcFightServantUI
 		{
 			IcCommonUIManager.Instance.OnSlotSelected -= OnSelectedSlot;
 		}
+		IcCommonUIManager.Instance.OnCisObjected -= AddSelectedObj;
 		IcCommonUIManager.Instance.HeroEquipManage = null;
 	}
 	#region 成员函数

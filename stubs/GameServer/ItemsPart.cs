@@ -684,6 +684,7 @@ namespace GameServer
             if (sub == 2 || sub == 3)
             {
                 sbyte n = packet.ReadSByte();
+                List<int> sold = new List<int>();
                 for (int i = 0; i < n; i++)
                 {
                     Item item = Find(role, packet.ReadInt());
@@ -691,6 +692,7 @@ namespace GameServer
                     {
                         role.m_save[SaveGold] += Row(item.m_typeId).m_price * item.m_count;
                         role.m_bag.Remove(item);
+                        sold.Add(item.m_id);
                         for (int level = 0; level < item.m_level; level++)
                         {
                             string[] r = Enhance()[level];
@@ -702,12 +704,21 @@ namespace GameServer
                         }
                     }
                 }
+                // The copper first: the last removal's handler redraws the bag with the money.
+                SendGold(session, role);
+                foreach (int id in sold)
+                {
+                    // r2c_remove_item: the container and the item; its handler counts the sold rows.
+                    CG_CmdPacket removed = Parts.NewPacket(CmdDefine.r2c_remove_item);
+                    removed.WriteByte(Pack);
+                    removed.WriteInt(id);
+                    session.Send(removed);
+                }
                 CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_shop_item);
                 p.WriteByte((sbyte)eStaticMallAc.eS2C_RetSellItem);
                 p.WriteByte((sbyte)EToClientMsg.Msg_OK);
                 session.Send(p);
                 SendBag(session, role);
-                SendGold(session, role);
                 return true;
             }
             if (sub == 9)

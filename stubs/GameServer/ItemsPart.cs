@@ -658,6 +658,8 @@ namespace GameServer
             {
                 role.m_save[SaveGold] -= cost;
                 item.m_level += num;
+                // Before the reply, whose handler redraws the window with the copper left.
+                SendGold(session, role);
             }
             // er2c_item_intensify_equip: item, servant (0: in the bag), levels added (0: failed),
             // and a count shown beside them (none).
@@ -669,10 +671,6 @@ namespace GameServer
             p.WriteByte((sbyte)num);
             p.WriteByte((sbyte)0);
             session.Send(p);
-            if (num > 0)
-            {
-                SendGold(session, role);
-            }
         }
 
         // c2r_shop_item (1016): 0, then sell (2) or break down (3) (IcItemSellInfoUi), or buy (9:
@@ -686,6 +684,7 @@ namespace GameServer
             if (sub == 2 || sub == 3)
             {
                 sbyte n = packet.ReadSByte();
+                List<int> sold = new List<int>();
                 for (int i = 0; i < n; i++)
                 {
                     Item item = Find(role, packet.ReadInt());
@@ -693,6 +692,7 @@ namespace GameServer
                     {
                         role.m_save[SaveGold] += Row(item.m_typeId).m_price * item.m_count;
                         role.m_bag.Remove(item);
+                        sold.Add(item.m_id);
                         for (int level = 0; level < item.m_level; level++)
                         {
                             string[] r = Enhance()[level];
@@ -704,12 +704,21 @@ namespace GameServer
                         }
                     }
                 }
+                // The copper first: the last removal's handler redraws the bag with the money.
+                SendGold(session, role);
+                foreach (int id in sold)
+                {
+                    // r2c_remove_item: the container and the item; its handler counts the sold rows.
+                    CG_CmdPacket removed = Parts.NewPacket(CmdDefine.r2c_remove_item);
+                    removed.WriteByte(Pack);
+                    removed.WriteInt(id);
+                    session.Send(removed);
+                }
                 CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_shop_item);
                 p.WriteByte((sbyte)eStaticMallAc.eS2C_RetSellItem);
                 p.WriteByte((sbyte)EToClientMsg.Msg_OK);
                 session.Send(p);
                 SendBag(session, role);
-                SendGold(session, role);
                 return true;
             }
             if (sub == 9)

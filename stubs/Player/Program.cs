@@ -8,7 +8,8 @@
 //   print                 the active objects, with their labels' texts and the positions of those off the origin
 //   frames N              runs N frames
 //   quit
-// PATH is a hierarchy path such as "GameWorld/UI Root/loginAccountInput/m_okButton". What the game logs goes to
+// PATH is a hierarchy path such as "GameWorld/UI Root/loginAccountInput/m_okButton"; "NAME#N" picks the N-th (from 0)
+// of the active children named NAME, as a list's rows share one name. What the game logs goes to
 // standard output. After each command a few frames run, so its effects show.
 using System;
 using System.Text;
@@ -130,7 +131,7 @@ static class Program
 	{
 		for (int i = s.LastIndexOf(' '); i > 0; i = s.LastIndexOf(' ', i - 1))
 		{
-			if (GameObject.Find(s.Substring(0, i)) != null)
+			if (Lookup(s.Substring(0, i)) != null)
 			{
 				return i;
 			}
@@ -140,10 +141,42 @@ static class Program
 
 	static GameObject Find(string path)
 	{
-		GameObject go = GameObject.Find(path);
+		GameObject go = Lookup(path);
 		if (go == null)
 		{
 			Console.WriteLine("not found: " + path);
+		}
+		return go;
+	}
+
+	// A segment "NAME#N" is the N-th (from 0) active child of that name, where rows of a list share one name.
+	static GameObject Lookup(string path)
+	{
+		string[] names = path.Split('/');
+		if (path.IndexOf('#') < 0 || names[0].IndexOf('#') >= 0)
+		{
+			return GameObject.Find(path);
+		}
+		GameObject go = GameObject.Find(names[0]);
+		for (int i = 1; i < names.Length && go != null; ++i)
+		{
+			int mark = names[i].LastIndexOf('#');
+			int n = 0;
+			string name = names[i];
+			if (mark >= 0 && int.TryParse(names[i].Substring(mark + 1), out n))
+			{
+				name = names[i].Substring(0, mark);
+			}
+			GameObject found = null;
+			foreach (Transform child in go.transform)
+			{
+				if (child.gameObject.activeSelf && child.name == name && n-- == 0)
+				{
+					found = child.gameObject;
+					break;
+				}
+			}
+			go = found;
 		}
 		return go;
 	}

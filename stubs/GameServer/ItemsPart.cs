@@ -292,25 +292,9 @@ namespace GameServer
             return s_items.TryGetValue(typeId, out found) ? found : null;
         }
 
-        /// <summary>
-        /// The rows of one of the client's tables copied beside the server (tables/NAME.txt): the
-        /// lines after the "yinku COUNT" head, split at tabs.
-        /// </summary>
-        public static List<string[]> Table(string name)
-        {
-            List<string[]> rows = new List<string[]>();
-            string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "tables", name + ".txt"));
-            int count = int.Parse(lines[0].Split('\t')[1]);
-            for (int i = 1; i <= count && i < lines.Length; i++)
-            {
-                rows.Add(lines[i].Split('\t'));
-            }
-            return rows;
-        }
-
         private static void LoadItems(Dictionary<int, ItemRow> items, string name, int type, int price, int value, int capacity, int quality, int mingke)
         {
-            foreach (string[] r in Table(name))
+            foreach (string[] r in Parts.Table(name))
             {
                 ItemRow row = new ItemRow
                 {
@@ -588,7 +572,7 @@ namespace GameServer
             if (ok)
             {
                 int chance = 0;
-                foreach (string[] r in Table("hecheng_probability"))
+                foreach (string[] r in Parts.Table("hecheng_probability"))
                 {
                     if (int.Parse(r[0]) == grade + 1)
                     {
@@ -630,7 +614,7 @@ namespace GameServer
         // count, then the gold coefficient.
         private static List<string[]> Enhance()
         {
-            return s_enhance ?? (s_enhance = Table("enhanceinfo"));
+            return s_enhance ?? (s_enhance = Parts.Table("enhanceinfo"));
         }
 
         // Levels cost (level + 1) * coef gold each, from enhanceinfo's common-equipment columns,
@@ -736,7 +720,7 @@ namespace GameServer
             if (s_vipShop == null)
             {
                 s_vipShop = new Dictionary<int, string[]>();
-                foreach (string[] r in Table("vipshop"))
+                foreach (string[] r in Parts.Table("vipshop"))
                 {
                     if (r[0] != "0")
                     {
@@ -849,7 +833,7 @@ namespace GameServer
         // equiphole: a part's row, then 4 slots of level needed, cost, gem kind.
         private static bool SlotOpen(Role role, int slot)
         {
-            foreach (string[] r in Table("equiphole"))
+            foreach (string[] r in Parts.Table("equiphole"))
             {
                 if (int.Parse(r[0]) == slot / GemSlots)
                 {
@@ -1084,7 +1068,7 @@ namespace GameServer
             {
                 return false;
             }
-            List<string[]> gifts = Table("onlinelibao");
+            List<string[]> gifts = Parts.Table("onlinelibao");
             int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             bool due = role.m_giftIndex < gifts.Count && now - role.m_giftTime >= int.Parse(gifts[role.m_giftIndex][6]);
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
@@ -1183,7 +1167,7 @@ namespace GameServer
             }
             int index = packet.ReadSByte();
             Today(role);
-            List<string[]> table = Table(week ? "consumelibao7day" : "consumelibao");
+            List<string[]> table = Parts.Table(week ? "consumelibao7day" : "consumelibao");
             int bit = 1 << (index & 31);
             bool ok = (week || sub == DayConsumeSub) && index >= 0 && index < table.Count && ((week ? role.m_weekGot : role.m_dayGot) & bit) == 0
                 && (week ? role.m_weekUse : role.m_dayUse) >= int.Parse(table[index][6]);
@@ -1249,7 +1233,7 @@ namespace GameServer
                 int[] before = { 0, 4, 8 };
                 int[] mark = { 4, 8, 32 };
                 int[] time = { 2, 0, 16 };
-                string[] row = arg >= 1 && arg <= 3 ? Table("qiri_libao")[arg - 1] : null;
+                string[] row = arg >= 1 && arg <= 3 ? Parts.Table("qiri_libao")[arg - 1] : null;
                 int gems = row != null ? int.Parse(row[9]) : 0;
                 result = row == null ? EToClientMsg.Msg_Fail : (had & before[arg - 1]) != before[arg - 1] ? EToClientMsg.Msg_Err_ForntLiBao
                     : (had & time[arg - 1]) != time[arg - 1] ? EToClientMsg.Msg_Err_LiBaoTime : (had & mark[arg - 1]) != 0 ? EToClientMsg.Msg_Err_IsAlreadyGet
@@ -1269,7 +1253,7 @@ namespace GameServer
             }
             else if (sub == 1)
             {
-                List<string[]> t = Table("qiri_huoyue");
+                List<string[]> t = Parts.Table("qiri_huoyue");
                 result = (had & 0x1FC0) != 0x1FC0 ? EToClientMsg.Msg_Err_NoAward : (had & 0x2000) != 0 ? EToClientMsg.Msg_Err_IsAlreadyGet : EToClientMsg.Msg_OK;
                 marks |= 0x2000;
                 for (int i = 0; i < 4; i++)
@@ -1279,7 +1263,7 @@ namespace GameServer
             }
             else if (sub == 2)
             {
-                string[] row = Table("qiri_qiandao")[0];
+                string[] row = Parts.Table("qiri_qiandao")[0];
                 result = (had & MarkSignedToday) != 0 || (arg >= 0 && arg < 7 && (had & (16384 << arg)) != 0) ? EToClientMsg.Msg_Err_IsAlreadyGet
                     : arg != today ? EToClientMsg.Msg_Fail : EToClientMsg.Msg_OK;
                 marks |= (16384 << (arg & 7)) | MarkSignedToday | 2048;
@@ -1287,7 +1271,7 @@ namespace GameServer
             }
             else if (sub == 3)
             {
-                List<string[]> t = Table("qiri_qiandao");
+                List<string[]> t = Parts.Table("qiri_qiandao");
                 int signed = 0;
                 for (int i = 0; i < 7; i++)
                 {
@@ -1413,7 +1397,7 @@ namespace GameServer
                 return false;
             }
             int index = level ? packet.ReadShort() : packet.ReadSByte();
-            List<string[]> table = Table(level ? "lvlaward" : "dayaward");
+            List<string[]> table = Parts.Table(level ? "lvlaward" : "dayaward");
             int row = level ? index : index - 1;
             int bit = 1 << ((level ? index + 1 : index) % 32);
             int taken = level ? role.m_levelAward : role.m_dayAward;

@@ -1,6 +1,7 @@
 // Stand-in game server (not the real one): the one place that dispatches each part's requests.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace GameServer
 {
@@ -45,6 +46,22 @@ namespace GameServer
             packet.BeginWrite();
             packet.WriteShort(cmd);
             return packet;
+        }
+
+        /// <summary>
+        /// The rows of one of the client's tables copied beside the server (tables/NAME.txt): the
+        /// lines after the "yinku COUNT" head, split at tabs.
+        /// </summary>
+        public static List<string[]> Table(string name)
+        {
+            List<string[]> rows = new List<string[]>();
+            string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "tables", name + ".txt"));
+            int count = int.Parse(lines[0].Split('\t')[1]);
+            for (int i = 1; i <= count && i < lines.Length; i++)
+            {
+                rows.Add(lines[i].Split('\t'));
+            }
+            return rows;
         }
 
         public void OnMap(short cmd, PartHandler handler)

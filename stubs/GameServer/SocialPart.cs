@@ -954,7 +954,7 @@ namespace GameServer
             me.m_guildContribution += gained;
             // The guild's experience, a level up each time it reaches guildlevelup's row.
             guild.m_exp += gained;
-            List<string[]> levels = ItemsPart.Table("guildlevelup");
+            List<string[]> levels = Parts.Table("guildlevelup");
             while (guild.m_level < levels.Count && guild.m_exp >= int.Parse(levels[guild.m_level][1]))
             {
                 guild.m_exp -= int.Parse(levels[guild.m_level][1]);

@@ -103,7 +103,7 @@ namespace GameServer
             if (s_rows == null)
             {
                 Dictionary<int, TaskRow> rows = new Dictionary<int, TaskRow>();
-                foreach (string[] r in Table("taskList"))
+                foreach (string[] r in Parts.Table("taskList"))
                 {
                     TaskRow row = new TaskRow { m_id = short.Parse(r[0]), m_category = int.Parse(r[2]), m_level = int.Parse(r[4]), m_require = int.Parse(r[7]) };
                     for (int i = 0; i < 3; i++)
@@ -123,21 +123,6 @@ namespace GameServer
             return s_rows.TryGetValue(id, out found) ? found : null;
         }
 
-        /// <summary>
-        /// The rows of one of the client's tables copied beside the server (tables/NAME.txt).
-        /// </summary>
-        public static List<string[]> Table(string name)
-        {
-            List<string[]> rows = new List<string[]>();
-            string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "tables", name + ".txt"));
-            int count = int.Parse(lines[0].Split('\t')[1]);
-            for (int i = 1; i <= count && i < lines.Length; i++)
-            {
-                rows.Add(lines[i].Split('\t'));
-            }
-            return rows;
-        }
-
         public static bool Finished(Role role, int id)
         {
             return id > 0 && id < 1024 && (role.m_taskMask[id >> 5] & (1 << (id % 32))) != 0;
@@ -148,7 +133,7 @@ namespace GameServer
             if (role.m_daily == null)
             {
                 role.m_daily = new short[DailyCount];
-                List<string[]> rows = Table("dailytask");
+                List<string[]> rows = Parts.Table("dailytask");
                 for (int i = 0; i < rows.Count && i < DailyCount; i++)
                 {
                     role.m_daily[i] = short.Parse(rows[i][0]);
@@ -182,7 +167,7 @@ namespace GameServer
             session.Send(p);
             SendSave(session, SaveGuide, role.m_guide);
             // eR2C_AllChengJiu: each achievement's progress and whether its award is taken.
-            List<string[]> rows = Table("chengjiu");
+            List<string[]> rows = Parts.Table("chengjiu");
             p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
             p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_AllChengJiu);
             p.WriteShort((short)rows.Count);
@@ -199,7 +184,7 @@ namespace GameServer
             p.WriteByte((sbyte)1);
             p.WriteShort(ActivityDaily);
             p.WriteShort((short)role.m_dailyDone);
-            p.WriteShort((short)Table("dailytask").Count);
+            p.WriteShort((short)Parts.Table("dailytask").Count);
             p.WriteShort(ActivityPoints);
             session.Send(p);
         }
@@ -368,7 +353,7 @@ namespace GameServer
             }
             // The achievements count the tasks handed in (eR2C_UpdateOneChengJiu each).
             role.m_tasksDone++;
-            foreach (string[] achievement in Table("chengjiu"))
+            foreach (string[] achievement in Parts.Table("chengjiu"))
             {
                 p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
                 p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_UpdateOneChengJiu);
@@ -376,7 +361,7 @@ namespace GameServer
                 session.Send(p);
             }
             // A title whose type column names this task is earned by its hand-in (eR2C_ADD_TITLE).
-            foreach (string[] title in Table("chenghao"))
+            foreach (string[] title in Parts.Table("chenghao"))
             {
                 short id = short.Parse(title[0]);
                 if (int.Parse(title[7]) == row.m_id && !role.m_titles.Contains(id))
@@ -411,7 +396,7 @@ namespace GameServer
                 return false;
             }
             int id = packet.ReadShort();
-            string[] row = Table("chengjiu").Find(r => int.Parse(r[0]) == id);
+            string[] row = Parts.Table("chengjiu").Find(r => int.Parse(r[0]) == id);
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
             p.WriteByte((sbyte)eStaticR2CChengJiu.eR2C_GetChengJiuAwardRet);
             if (row == null || role.m_tasksDone < int.Parse(row[4]) || !role.m_achievementsTaken.Add(id))

@@ -8,14 +8,7 @@ public class HeroServerTests
 {
     static CGameWorld Enter(server::GameServer.StandInServer gameServer, string name)
     {
-        CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
-        Assert.True(world.Init());
-        world.UserName = name;
-        world.UserPwd = "PASSWORD";
-        world.ServerIp = "127.0.0.1";
-        Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
-        NetworkTests.Pump(world, () => world.MapNet.NewPwd != 0);
-        CGameWorld.GetGameHandler().CreateRole(name, 0, 0);
+        CGameWorld world = NetworkTests.Login(gameServer, name);
         NetworkTests.Pump(world, () => CGameWorld.MainRole().GetServantByDataId(CGameWorld.MainRole().m_iBornServantDataId) != null);
         return world;
     }

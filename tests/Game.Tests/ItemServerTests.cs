@@ -12,7 +12,7 @@ public class ItemServerTests
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
             gameServer.Start();
-            CGameWorld world = Login(gameServer, "bagger");
+            CGameWorld world = NetworkTests.Login(gameServer, "bagger");
             CIsContainer bag = null;
             NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 11);
 
@@ -67,7 +67,7 @@ public class ItemServerTests
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
             gameServer.Start();
-            CGameWorld world = Login(gameServer, "mailer");
+            CGameWorld world = NetworkTests.Login(gameServer, "mailer");
             IcMailDataManage mails = CGameWorld.GetMailDataManage();
             NetworkTests.Pump(world, () => CGameWorld.MainRole().GetBackPack().GetItemCount() == 11);
             Assert.True(mails.SendChaXunMail());
@@ -102,7 +102,7 @@ public class ItemServerTests
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
             gameServer.Start();
-            CGameWorld world = Login(gameServer, "spender");
+            CGameWorld world = NetworkTests.Login(gameServer, "spender");
             IcPlayer role = null;
             NetworkTests.Pump(world, () => (role = CGameWorld.MainRole()) != null && role.GetVipMoney() == 100 && role.GetSaveAttr(0) == 150);
             Assert.True(role.IsNew7Day());
@@ -123,19 +123,6 @@ public class ItemServerTests
             NetworkTests.Pump(world, () => role.IsHuoDongState(EHuoDongStateType.EHuoDongState_7_QianDao_Day_0));
             Assert.Equal(450, role.GetSaveAttr(0));
         }
-    }
-
-    static CGameWorld Login(server::GameServer.StandInServer gameServer, string name)
-    {
-        CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
-        Assert.True(world.Init());
-        world.UserName = name;
-        world.UserPwd = "PASSWORD";
-        world.ServerIp = "127.0.0.1";
-        Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
-        NetworkTests.Pump(world, () => world.MapNet.NewPwd != 0);
-        CGameWorld.GetGameHandler().CreateRole(name, 0, 0);
-        return world;
     }
 
     // IcLibaoPanelManager.SendGetDayAward(1), which needs the window.

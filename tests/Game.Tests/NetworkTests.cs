@@ -88,6 +88,20 @@ public class NetworkTests
         }
     }
 
+    // A new account's login through CLoginNet, the tables loaded, and its role's creation sent.
+    internal static CGameWorld Login(server::GameServer.StandInServer gameServer, string name)
+    {
+        CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+        Assert.True(world.Init());
+        world.UserName = name;
+        world.UserPwd = "PASSWORD";
+        world.ServerIp = "127.0.0.1";
+        Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
+        Pump(world, () => world.MapNet.NewPwd != 0);
+        CGameWorld.GetGameHandler().CreateRole(name, 0, 0);
+        return world;
+    }
+
     // A free port below 32768: the hand-over sends the map port as a short. None is given twice,
     // as a closed HTTP listener may still hold its port.
     static readonly HashSet<int> s_givenPorts = new HashSet<int>();

@@ -11,7 +11,7 @@ public class TaskServerTests
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
             gameServer.Start();
-            CGameWorld world = Login(gameServer, "tasker");
+            CGameWorld world = NetworkTests.Login(gameServer, "tasker");
             IcTaskManager tasks = CGameWorld.GetTaskManager();
             // The map login's task list: nothing held, the first task of the chain offered.
             NetworkTests.Pump(world, () => tasks.m_pNowDoTask[0] != null && tasks.m_pNowDoTask[0].m_id == 1);
@@ -84,18 +84,5 @@ public class TaskServerTests
         System.Threading.Thread.Sleep(300);
         tasks.AddTask(id, npc);
         NetworkTests.Pump(world, () => tasks.IsNowTask(id));
-    }
-
-    static CGameWorld Login(server::GameServer.StandInServer gameServer, string name)
-    {
-        CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
-        Assert.True(world.Init());
-        world.UserName = name;
-        world.UserPwd = "PASSWORD";
-        world.ServerIp = "127.0.0.1";
-        Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
-        NetworkTests.Pump(world, () => world.MapNet.NewPwd != 0);
-        CGameWorld.GetGameHandler().CreateRole(name, 0, 0);
-        return world;
     }
 }

@@ -18,6 +18,10 @@ namespace GameServer
         public short m_fightMap;
         public int m_kills;
         /// <summary>
+        /// The stage just won whose settlement card is still to be drawn (0: none).
+        /// </summary>
+        public short m_cardMap;
+        /// <summary>
         /// The exp toward the next level of each recruited servant by id (the born servant's is
         /// m_exp).
         /// </summary>
@@ -36,6 +40,7 @@ namespace GameServer
         private const short CmdNew2Even = CmdDefine.l2c_new_2_even;
         // IcSceneManager.ChangeToMapServer and SendDungeonLeave, IcWorldMap.SendSaoDangDungeon.
         private const sbyte Enter = 2;
+        private const sbyte Card = 0;    // CMD_STAGE_OP.CMD_STAGE_GET, the settlement's card
         private const sbyte Leave = 4;
         private const sbyte Sweep = 7;
         private const int MaxStars = 3;
@@ -57,6 +62,8 @@ namespace GameServer
             public int m_cost;
             public int m_exp;
             public int m_money;
+            // The settlement's four cards (IcMapSetting.m_awardItemId, the 27th to 30th columns).
+            public short[] m_cards;
         }
 
         private static Dictionary<short, Stage> s_stages;
@@ -109,7 +116,7 @@ namespace GameServer
                     string[] f = lines[i].Split('\t');
                     if (f.Length > 15)
                     {
-                        stages[short.Parse(f[0])] = new Stage { m_type = int.Parse(f[2]), m_cost = int.Parse(f[10]), m_exp = int.Parse(f[13]), m_money = int.Parse(f[14]) };
+                        stages[short.Parse(f[0])] = new Stage { m_type = int.Parse(f[2]), m_cost = int.Parse(f[10]), m_exp = int.Parse(f[13]), m_money = int.Parse(f[14]), m_cards = Array.ConvertAll(f[26..30], short.Parse) };
                     }
                 }
                 s_stages = stages;
@@ -179,6 +186,11 @@ namespace GameServer
                 session.Send(p);
                 return true;
             }
+            if (code == Card)
+            {
+                OnCard(session, role);
+                return true;
+            }
             if (code == Sweep)
             {
                 OnSweep(session, role, packet.ReadShort(), packet.ReadSByte());
@@ -202,6 +214,7 @@ namespace GameServer
             role.m_save[SaveCopper] += stage.m_money;
             AddExp(session, role, stage.m_exp);
             role.m_fightMap = 0;
+            role.m_cardMap = mapId;
 
             // eS2CSA_RE_BIRTH_STAR: one stage's stars and wins.
             CG_CmdPacket p = Parts.NewPacket(CmdAttr);
@@ -216,6 +229,35 @@ namespace GameServer
             p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_Close);
             p.WriteShort(mapId);
             p.WriteByte(stars);
+            session.Send(p);
+        }
+
+        // The settlement's card (IcCombatSettlementUI.RecvDungeonCard): once a won stage, one of
+        // its four awards drawn at random into the bag; E_Dungeon_UpdateCard tells which and all
+        // four, or a failure, which sends the client back to the city.
+        private static void OnCard(Session session, Role role)
+        {
+            Stage stage = role.m_cardMap == 0 ? null : FindStage(role.m_cardMap);
+            CG_CmdPacket p = Parts.NewPacket(CmdReplyDungeon);
+            p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_UpdateCard);
+            if (stage == null)
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                session.Send(p);
+                return;
+            }
+            int drawn = new Random().Next(stage.m_cards.Length);
+            ItemsPart.Add(role, stage.m_cards[drawn], 1);
+            p.WriteByte((sbyte)EToClientMsg.eCC_ErrorNone);
+            p.WriteShort(role.m_cardMap);
+            p.WriteByte((sbyte)drawn);
+            foreach (short card in stage.m_cards)
+            {
+                p.WriteShort(card);
+                p.WriteShort((short)1);
+            }
+            role.m_cardMap = 0;
+            ItemsPart.SendBag(session, role);
             session.Send(p);
         }
 

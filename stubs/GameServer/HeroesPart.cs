@@ -810,9 +810,10 @@ namespace GameServer
                         foeLogin.Send(told);
                     }
                 }
+                // The record alone: the client's wait (IcArenaDataManage.SendResetPvpRank) then ends
+                // in its return to the city, where the arena asks for the list again.
                 session.Send(RecordPacket(eStaticL2CTeam.eR2C_PvpChengDan_Info_Ret, AddRecord(role, foe, win, change)));
                 AddRecord(foe, role, !win, -change);
-                session.Send(ArenaList(ranking, role));
             }
             else if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_PVP_GET_AWARD)
             {

@@ -88,7 +88,10 @@ public class HeroServerTests
             arena.SendFightPlayerByRank(rival);
             NetworkTests.Pump(world, () => arena.m_pTarServant[0] != null);
             Assert.Equal("Rival", arena.m_pTarServant[0].GetName());
+            // The record comes alone (the wait then runs out to the city); the list is asked again.
             arena.SendResetPvpRank(true);
+            NetworkTests.Pump(world, () => arena.m_pAllJiLu.Count > 0);
+            arena.SendUpdateCanPvpPlayer();
             NetworkTests.Pump(world, () => arena.m_iMyRank == 1);
             Assert.True(arena.m_pAllJiLu[0].m_bWin);
             Assert.Equal("Rival", arena.m_pAllJiLu[0].m_szName);

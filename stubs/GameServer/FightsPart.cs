@@ -308,7 +308,7 @@ namespace GameServer
         {
             if (s_levels == null)
             {
-                s_levels = HeroesPart.Table("playlevelup.txt");
+                s_levels = Parts.Table("playlevelup");
             }
             foreach (int id in HeroesPart.Zhen(role))
             {

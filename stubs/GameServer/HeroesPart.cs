@@ -238,24 +238,6 @@ namespace GameServer
             return id == role.m_bornServantId ? BornServant(role) : role.m_servants.Find(s => s.m_id == id);
         }
 
-        /// <summary>
-        /// The rows of one of the client's tables that the server reads (linked into its folder),
-        /// after the count line, split at tabs.
-        /// </summary>
-        public static List<string[]> Table(string name)
-        {
-            List<string[]> rows = new List<string[]>();
-            string[] lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "tables", name));
-            for (int i = 1; i < lines.Length; i++)
-            {
-                if (lines[i].Trim().Length > 0)
-                {
-                    rows.Add(lines[i].Split('\t'));
-                }
-            }
-            return rows;
-        }
-
         private static Dictionary<short, short> Debris(Role role)
         {
             if (role.m_debris == null)
@@ -344,7 +326,7 @@ namespace GameServer
             {
                 return FightsPart.BornSkills(role.m_typeId);
             }
-            string[] info = Table("roleinfo.txt").Find(r => r.Length > 46 && r[1] == servant.m_type.ToString());
+            string[] info = Parts.Table("roleinfo").Find(r => r.Length > 46 && r[1] == servant.m_type.ToString());
             List<short> skills = new List<short>();
             for (int i = 38; info != null && i <= 46; i++)
             {
@@ -378,7 +360,7 @@ namespace GameServer
             short skill = packet.ReadShort();
             CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
             p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_DestroyMap_User_Ret);
-            string[] row = Table("skill_lvl.txt").FindLast(r => r[0] == skill.ToString());
+            string[] row = Parts.Table("skill_lvl").FindLast(r => r[0] == skill.ToString());
             if (servant == null || row == null || !Skills(role, servant).Contains(skill))
             {
                 p.WriteByte((sbyte)EToClientMsg.Msg_Err_NoSkill);
@@ -441,7 +423,7 @@ namespace GameServer
             Role role = session.m_role;
             int[] save = role.m_save;
             List<short> skills = new List<short>();
-            foreach (string[] rank in Table("junxian.txt"))
+            foreach (string[] rank in Parts.Table("junxian"))
             {
                 short skill = short.Parse(rank[3]);
                 if (int.Parse(rank[0]) > 0 && save[SavePrestige] >= int.Parse(rank[1]) && skill > 0 && !skills.Contains(skill))
@@ -449,10 +431,10 @@ namespace GameServer
                     skills.Add(skill);
                 }
             }
-            int rankNow = Math.Max(0, Table("junxian.txt").FindLastIndex(r => int.Parse(r[0]) > 0 && save[SavePrestige] >= int.Parse(r[1])));
+            int rankNow = Math.Max(0, Parts.Table("junxian").FindLastIndex(r => int.Parse(r[0]) > 0 && save[SavePrestige] >= int.Parse(r[1])));
             int digits = (int)Math.Pow(100, Math.Max(0, (int)index));
             int level = save[SaveJunXianSkills] / digits % 100 + 1;
-            string[] row = index >= 0 && index < skills.Count ? Table("skill_lvl.txt").FindLast(r => r[0] == skills[index].ToString()) : null;
+            string[] row = index >= 0 && index < skills.Count ? Parts.Table("skill_lvl").FindLast(r => r[0] == skills[index].ToString()) : null;
             EToClientMsg code = EToClientMsg.Msg_OK;
             if (row == null)
             {
@@ -590,7 +572,7 @@ namespace GameServer
         {
             Role role = session.m_role;
             int count = packet.ReadSByte();
-            List<string[]> rows = Table("roleDecompose.txt");
+            List<string[]> rows = Parts.Table("roleDecompose");
             for (int i = 0; i < count; i++)
             {
                 int id = packet.ReadInt();
@@ -635,7 +617,7 @@ namespace GameServer
                 return true;
             }
             Debris(role);
-            List<string[]> rows = Table("rolequality.txt");
+            List<string[]> rows = Parts.Table("rolequality");
             int cost = servant.m_quality + 1 < rows.Count ? int.Parse(rows[servant.m_quality][6]) : int.MaxValue;
             CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
             p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_Jinjie_Ret);
@@ -820,7 +802,7 @@ namespace GameServer
                 // Once a day, pvp_award.txt's row of the role's rank now: gems, copper, honour and
                 // items, pushed on the map connection (no reply of its own).
                 int rank = Rank(ranking, role);
-                string[] row = Table("pvp_award.txt").Find(r => int.Parse(r[0]) <= rank && int.Parse(r[1]) >= rank);
+                string[] row = Parts.Table("pvp_award").Find(r => int.Parse(r[0]) <= rank && int.Parse(r[1]) >= rank);
                 Session map;
                 if (row == null || role.m_arenaAwardDay == DateTime.Today || !arena.m_maps.TryGetValue(role, out map))
                 {
@@ -1064,7 +1046,7 @@ namespace GameServer
             {
                 CG_CmdPacket award = Parts.NewPacket(CmdDefine.r2c_new_2_even);
                 award.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_NOTICE_TOWER_TILE);
-                string[] row = Table("pvpTowerAward.txt").Find(r => int.Parse(r[0]) <= floor && int.Parse(r[1]) >= floor);
+                string[] row = Parts.Table("pvpTowerAward").Find(r => int.Parse(r[0]) <= floor && int.Parse(r[1]) >= floor);
                 award.WriteByte((sbyte)(row == null ? 0 : 1));
                 if (row != null)
                 {
@@ -1106,8 +1088,8 @@ namespace GameServer
             int[] save = role.m_save;
             bool free = (save[SaveRoleState] & CourageRestarted) == 0;
             int used = save[SaveUseCount] % 10;
-            string[] vip = Table("vippower.txt").Find(r => r[0] == role.m_vipLevel.ToString());
-            int cost = free ? 0 : int.Parse(Table("gem_use.txt")[0][2 + Math.Min(used, 9)]);
+            string[] vip = Parts.Table("vippower").Find(r => r[0] == role.m_vipLevel.ToString());
+            int cost = free ? 0 : int.Parse(Parts.Table("gem_use")[0][2 + Math.Min(used, 9)]);
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_new_2_even);
             p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_ENTER_DEEP_SEA_RET);
             EToClientMsg code = EToClientMsg.Msg_OK;
@@ -1173,7 +1155,7 @@ namespace GameServer
             else if (sub == SubExpedition)
             {
                 int stage = packet.ReadSByte();
-                string[] row = Table("yuanzheng_award.txt").Find(r => int.Parse(r[0]) == stage);
+                string[] row = Parts.Table("yuanzheng_award").Find(r => int.Parse(r[0]) == stage);
                 p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_SyncColorFightAttr);
                 if (row == null || stage != role.m_expedition)
                 {
@@ -1240,7 +1222,7 @@ namespace GameServer
                 {
                     string type = row[at++];
                     int count = int.Parse(row[at++]);
-                    string[] info = Table("roleinfo.txt").Find(r => r.Length > 12 && r[1] == type);
+                    string[] info = Parts.Table("roleinfo").Find(r => r.Length > 12 && r[1] == type);
                     for (int k = 0; k < count && slot < 4 * (i + 1); k++)
                     {
                         hp[slot++] = info == null ? 1 : int.Parse(info[12]);

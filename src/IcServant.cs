@@ -300,7 +300,8 @@ public class IcServant : IcRole
         {
             if (currentMap.IsNormalClientDungeonMap())
             {
-                    
+                // The main role's death in a dungeon offers revival (the resurrect panel).
+                IcCommonUIManager.Instance.ShowResurrePanel();
             }
             else if (currentMap.IsWorldBossMap() || currentMap.IsTaskMap())
             {

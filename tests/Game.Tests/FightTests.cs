@@ -96,6 +96,22 @@ public class FightTests
         }
     }
 
+    [Fact]
+    public void RoleKilledInStageIsOfferedRevivalAndRevived()
+    {
+        using (server::GameServer.StandInServer gameServer = StartServer())
+        {
+            CGameWorld world = EnterStage(gameServer, "fallen");
+            IcRole fighter = CGameWorld.FightRole();
+            fighter.Dead(true);
+            // Its death opens the resurrect panel; going back to the city revives the role there.
+            GameObject button = null;
+            Pump(world, () => (button = GameObject.Find("GameWorld/UI Root/resurrectpanel/m_backToCityButton")) != null && UIEventListener.Get(button).onClick != null);
+            UICamera.Notify(button, "OnClick", null);
+            Pump(world, () => CGameWorld.GetMap().m_iId == 101 && fighter.IsAlive());
+        }
+    }
+
     static server::GameServer.StandInServer StartServer()
     {
         Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);

@@ -8,6 +8,10 @@ public class IcTeamSelectedUI : MonoBehaviour
 	UILabel m_members;
 	[SerializeField]
 	UILabel m_coolDown;
+	[SerializeField]
+	GameObject m_inviteButton;
+	[SerializeField]
+	IcTeamMemberUI m_memberUI;
 
 	CBigBossBaseInfo m_pBossInfo;
 	bool m_bQuick;
@@ -15,6 +19,20 @@ public class IcTeamSelectedUI : MonoBehaviour
 	void Awake()
 	{
 		IcCommonUIManager.Instance.TeamSelectedUIManage = this;
+		if (m_inviteButton != null)
+		{
+			UIEventListener.Get(m_inviteButton).onClick = TriggerInviteButton;
+		}
+	}
+
+	// The friend picker lists the friends for the team's boss; its invite button sends the invites.
+	void TriggerInviteButton(GameObject go)
+	{
+		if (m_memberUI != null && m_pBossInfo != null)
+		{
+			m_memberUI.gameObject.SetActive(true);
+			m_memberUI.UpdateFriendList(CGameWorld.GetSocialityData().GetFriendList(true, false), m_pBossInfo.m_iId);
+		}
 	}
 
 	void OnDestroy()

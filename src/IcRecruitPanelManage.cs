@@ -74,7 +74,7 @@ public class IcRecruitPanelManage : MonoBehaviour
         if (grayAtlas != null)
             CUtil.Destroy(grayAtlas.gameObject);
 
-        IcCommonUIManager.Instance.DeleteWindow("recruitpanel");
+        IcCommonUIManager.Instance.DeleteWindow(name);
         IcCommonUIManager.Instance.SetWindow(IcCommonUIManager.Instance.GetMapType(),true);
     }
 

@@ -286,7 +286,8 @@ namespace GameServer
         private static void WriteServantInfo(CG_CmdPacket p, Role role, Servant servant)
         {
             bool born = servant == role.m_born;
-            p.WriteString(born ? role.m_name : string.Empty);
+            string[] info = Parts.Table("roleinfo").Find(r => r.Length > 1 && r[1] == servant.m_type.ToString());
+            p.WriteString(born ? role.m_name : info != null ? info[0] : string.Empty);
             p.WriteInt(born ? role.m_exp : FightsPart.Exp(role, servant.m_id));
             p.WriteShort(born ? role.m_level : servant.m_level);
             p.WriteByte((sbyte)1);          // phyle: the role's side (IcRoleInfo: 1, monsters 3)

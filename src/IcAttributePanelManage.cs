@@ -11,6 +11,9 @@ public class IcAttributePanelManage : MonoBehaviour
 	UILabel m_level;
 	[SerializeField]
 	UILabel m_skillTip;
+	//进阶：显示的英雄
+	[SerializeField]
+	IcAttributeJinjieUI m_jinjie;
 
 	void Awake()
 	{
@@ -20,6 +23,7 @@ public class IcAttributePanelManage : MonoBehaviour
 	void Start()
 	{
 		RefreshPlayerInfo();
+		if (m_jinjie != null) m_jinjie.SetRole(CGameWorld.FightRole());
 	}
 
 	void OnDestroy()
@@ -67,7 +71,8 @@ public class IcAttributePanelManage : MonoBehaviour
 
 	public void JinjieReturn(CG_CmdPacket pPacket)
 	{
-		ReadResult(pPacket);
+		CloseWait();
+		if (m_jinjie == null) ReadResult(pPacket); else m_jinjie.JinJieReturn(pPacket);
 	}
 
 	public void AddStarReturn(CG_CmdPacket pPacket)

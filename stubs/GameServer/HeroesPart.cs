@@ -603,8 +603,9 @@ namespace GameServer
         }
 
         // 1013 sub 36: the servant's quality goes up one for rolequality.txt's money of its
-        // quality, refused with Msg_Err_Gold without it. eD2C_Jinjie_Ret carries the result, the
-        // id and the new quality (IcHeroAdvanceUi.AdvanceReturn); the servant is seen again with it.
+        // quality and its material, refused with Msg_Err_Gold or Msg_Err_Item without them. eD2C_Jinjie_Ret
+        // carries the result, the id, the new quality and the skill opened (IcAttributeJinjieUI.JinJieReturn);
+        // the servant is seen again with it.
         private static bool Advance(Session session, CG_CmdPacket packet)
         {
             if (packet.ReadSByte() != SubAdvance)
@@ -619,21 +620,30 @@ namespace GameServer
             }
             Debris(role);
             List<string[]> rows = Parts.Table("rolequality");
-            int cost = servant.m_quality + 1 < rows.Count ? int.Parse(rows[servant.m_quality][6]) : int.MaxValue;
+            string[] row = servant.m_quality + 1 < rows.Count ? rows[servant.m_quality] : null;
+            int cost = row != null ? int.Parse(row[6]) : int.MaxValue;
+            // The row's first material (item, count), the one IcAttributeJinjieUI asks for.
+            Item mat = row == null || row[2] == "0" ? null : ItemsPart.Bag(role).Find(i => i.m_typeId == int.Parse(row[2]) && i.m_count >= int.Parse(row[3]));
             CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
             p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_Jinjie_Ret);
-            if (role.m_save[SaveGold] < cost)
+            if (role.m_save[SaveGold] < cost || (row != null && row[2] != "0" && mat == null))
             {
-                p.WriteByte((sbyte)EToClientMsg.Msg_Err_Gold);
+                p.WriteByte((sbyte)(role.m_save[SaveGold] < cost ? EToClientMsg.Msg_Err_Gold : EToClientMsg.Msg_Err_Item));
                 session.Send(p);
                 return true;
             }
             role.m_save[SaveGold] -= cost;
+            if (mat != null && (mat.m_count -= short.Parse(row[3])) < 1)
+            {
+                role.m_bag.Remove(mat);
+            }
+            ItemsPart.SendBag(session, role);
             ItemsPart.SendGold(session, role);
             servant.m_quality++;
             p.WriteByte((sbyte)EToClientMsg.Msg_OK);
             p.WriteInt(servant.m_id);
             p.WriteByte((sbyte)servant.m_quality);
+            p.WriteShort(0); // no skill opens with a quality step (IcAttributeJinjieUI reads one)
             session.Send(p);
             session.Send(ServantPacket(role, servant));
             return true;

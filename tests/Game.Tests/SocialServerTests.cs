@@ -200,6 +200,10 @@ public class SocialServerTests : IDisposable
         ui.ShowWindow("citychat", EWindowOpenType.EWT_None, false);
         ui.gotoTarget = EMaterialDefault.EMD_ChatPrivate;
         CGameWorld.GetUIDataManager().PrivateRoleName = "Bob01";
+        for (int i = 0; i < 20 && ui.ChatUIManage == null; i++)
+        {
+            EngineLoop.Frame(0.05f);
+        }
         EngineLoop.Frame(0.05f);
         Assert.Equal("Bob01", ui.ChatUIManage.targetName);
         Assert.Equal((int)EMChatChannel.C_Channel_Whisper, ui.ChatUIManage.CurrentChannel);

@@ -161,7 +161,7 @@ namespace GameServer
                 role.m_save[SaveStamina] -= stage.m_cost;
                 role.m_fightMap = mapId;
                 role.m_kills = 0;
-                SendSave(session, role);
+                RolesPart.SendSave(session, role);
                 // E_Dungeon_Enter: the map, then the fight base info of the servant slots; none
                 // carries values of its own, so the fighters keep those of the client's tables.
                 CG_CmdPacket p = Parts.NewPacket(CmdReplyDungeon);
@@ -223,7 +223,7 @@ namespace GameServer
             p.WriteByte(role.m_stars[mapId]);
             p.WriteByte(wins);
             session.Send(p);
-            SendSave(session, role);
+            RolesPart.SendSave(session, role);
 
             p = Parts.NewPacket(CmdReplyDungeon);
             p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_Close);
@@ -295,7 +295,7 @@ namespace GameServer
                 p.WriteInt(stage.m_money);
                 p.WriteByte((sbyte)0);
             }
-            SendSave(session, role);
+            RolesPart.SendSave(session, role);
             session.Send(p);
         }
 
@@ -409,18 +409,6 @@ namespace GameServer
                 p.WriteShort(stars.Key);
                 p.WriteByte(stars.Value);
                 p.WriteByte(role.m_wins[stars.Key]);
-            }
-            session.Send(p);
-        }
-
-        // eS2CSA_UpdateExAttr: the save values, copper and stamina among them.
-        private static void SendSave(Session session, Role role)
-        {
-            CG_CmdPacket p = Parts.NewPacket(CmdAttr);
-            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UpdateExAttr);
-            foreach (int value in role.m_save)
-            {
-                p.WriteInt(value);
             }
             session.Send(p);
         }

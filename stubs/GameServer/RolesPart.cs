@@ -131,19 +131,11 @@ namespace GameServer
                 role.m_day = DateTime.Today;
             }
 
-            // net_r2c_update_attr, eS2CSA_UpdateExAttr: the save values.
-            CG_CmdPacket p = Parts.NewPacket(CmdAttr);
-            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UpdateExAttr);
-            foreach (int value in role.m_save)
-            {
-                p.WriteInt(value);
-            }
-            session.Send(p);
-
+            SendSave(session, role);
             SendLevel(session, role);
 
             // net_r2c_even, eR2C_SAVE_VALUE: the player variables.
-            p = Parts.NewPacket(CmdEven);
+            CG_CmdPacket p = Parts.NewPacket(CmdEven);
             p.WriteByte((sbyte)eStaticR2CEven.eR2C_SAVE_VALUE);
             foreach (int value in role.m_vars)
             {
@@ -166,6 +158,18 @@ namespace GameServer
             p.WriteByte((sbyte)eStaticR2CVip.eR2C_UD_VipMoney);
             p.WriteInt(role.m_gems);
             p.WriteInt(0);
+            session.Send(p);
+        }
+
+        // net_r2c_update_attr, eS2CSA_UpdateExAttr: the save values.
+        public static void SendSave(Session session, Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdAttr);
+            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UpdateExAttr);
+            foreach (int value in role.m_save)
+            {
+                p.WriteInt(value);
+            }
             session.Send(p);
         }
 

@@ -165,7 +165,7 @@ namespace GameServer
             }
             WriteDaily(p, role);
             session.Send(p);
-            SendSave(session, SaveGuide, role.m_guide);
+            ItemsPart.SendSaveValue(session, SaveGuide, role.m_guide);
             // eR2C_AllChengJiu: each achievement's progress and whether its award is taken.
             List<string[]> rows = Parts.Table("chengjiu");
             p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
@@ -214,16 +214,6 @@ namespace GameServer
             p.WriteInt(id);
             p.WriteInt(role.m_tasksDone);
             p.WriteByte((sbyte)(role.m_achievementsTaken.Contains(id) ? 1 : 0));
-        }
-
-        // eR2C_UPDATE_EXSAVE_VALUE: one save value.
-        private static void SendSave(Session session, sbyte index, int value)
-        {
-            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
-            p.WriteByte((sbyte)eStaticR2CEven.eR2C_UPDATE_EXSAVE_VALUE);
-            p.WriteByte(index);
-            p.WriteInt(value);
-            session.Send(p);
         }
 
         private static void WriteDaily(CG_CmdPacket p, Role role)
@@ -331,7 +321,7 @@ namespace GameServer
             p.WriteShort((short)row.m_require);
             session.Send(p);
             // The gold and the level's attributes with the exp.
-            SendSave(session, SaveGold, role.m_save[SaveGold]);
+            ItemsPart.SendSaveValue(session, SaveGold, role.m_save[SaveGold]);
             p = Parts.NewPacket(CmdDefine.r2c_update_attr);
             p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UpdarteLevel);
             p.WriteInt(role.m_hp);
@@ -383,7 +373,7 @@ namespace GameServer
                 return false;
             }
             session.m_role.m_guide = packet.ReadInt();
-            SendSave(session, SaveGuide, session.m_role.m_guide);
+            ItemsPart.SendSaveValue(session, SaveGuide, session.m_role.m_guide);
             return true;
         }
 
@@ -412,7 +402,7 @@ namespace GameServer
             if (int.Parse(row[5]) == AwardMoney)
             {
                 role.m_save[SaveGold] += int.Parse(row[6]);
-                SendSave(session, SaveGold, role.m_save[SaveGold]);
+                ItemsPart.SendSaveValue(session, SaveGold, role.m_save[SaveGold]);
             }
             return true;
         }

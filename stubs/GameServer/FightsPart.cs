@@ -73,6 +73,7 @@ namespace GameServer
         {
             parts.OnMap(CmdDungeon, OnDungeon);
             parts.OnMap(CmdRelive, OnRelive);
+            parts.OnMap(CmdDefine.c2r_chat, (session, packet) => OnGmCommand(parts.World, session, packet));
             parts.OnLogin((short)ClientMsgType.Cmd_GuildFight, OnCityInfo);
             parts.OnMapLogin(SendState);
         }
@@ -348,6 +349,25 @@ namespace GameServer
                 role.m_exp = have;
                 RolesPart.SendLevel(session, role);
             }
+        }
+
+        // The slash text that the client leaves to the server goes out on the system channel
+        // (IcGameHandler.SendChat). From a GM account, "/exp N" gives the formation N exp, as a
+        // fight's award does.
+        private static bool OnGmCommand(World world, Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)EMChatChannel.C_Channel_System || !world.m_gmAccounts.Contains(session.m_role.m_owner.m_name))
+            {
+                return false;
+            }
+            string[] words = packet.ReadString().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            int exp;
+            if (words.Length < 2 || words[0] != "/exp" || !int.TryParse(words[1], out exp) || exp <= 0)
+            {
+                return false;
+            }
+            AddExp(session, session.m_role, exp);
+            return true;
         }
 
         // IcServant.OnResurrect: flag 1 revives the role where it fell (RecvRelive 1), 0 in the

@@ -157,6 +157,11 @@ public class IcUIManager : MonoBehaviour
 	public void ShowWindow(string name, bool bShow)
 	{
 		GameObject go = GetWindow(name);
+		// The map's own window, deleted (as by an expedition stage's win), opens again when shown.
+		if (go == null && bShow && CGameWorld.GetMap() != null && name == IcCommonUIManager.Instance.GetMapType())
+		{
+			go = AddWindow(name, EWindowOpenType.EWT_None);
+		}
 		if (go != null)
 		{
 			go.SetActive(bShow);

@@ -55,10 +55,9 @@ namespace GameServer
         /// </summary>
         public DateTime m_arenaAwardDay;
         /// <summary>
-        /// The trial floors and the expedition stages passed.
+        /// The trial floors passed.
         /// </summary>
         public int m_trialFloor;
-        public int m_expedition;
     }
 
     /// <summary>
@@ -120,6 +119,8 @@ namespace GameServer
         private const sbyte SubTrialFloor = 98;
         private const sbyte SubExpedition = 103;
         private const sbyte SubExpeditionEnd = (sbyte)EMiJingCmd.EMiJingCmd_YuanZheng;
+        // ESaveAttrType.ESaveType_YuanZheng: the stage the role may challenge (the stages passed).
+        private const int SaveExpedition = 24;
         // IcSceneManager.SendChangeToClientMap: 1112 sub 14, a map the client fights alone.
         private const sbyte SubClientMap = 14;
         // IcPlayer.m_iYuanZhengMoseHp: the hit points of four monsters in each of four clusters.
@@ -1168,7 +1169,7 @@ namespace GameServer
                 int stage = packet.ReadSByte();
                 string[] row = Parts.Table("yuanzheng_award").Find(r => int.Parse(r[0]) == stage);
                 p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_SyncColorFightAttr);
-                if (row == null || stage != role.m_expedition)
+                if (row == null || stage != role.m_save[SaveExpedition])
                 {
                     p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
                     session.Send(p);
@@ -1192,7 +1193,7 @@ namespace GameServer
                 int stage = packet.ReadSByte();
                 bool win = packet.ReadSByte() != 0;
                 p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_Update_Color_Hp);
-                if (stage != role.m_expedition)
+                if (stage != role.m_save[SaveExpedition])
                 {
                     p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
                     session.Send(p);
@@ -1202,7 +1203,7 @@ namespace GameServer
                 p.WriteByte((sbyte)(win ? 1 : 0));
                 if (win)
                 {
-                    role.m_expedition++;
+                    ItemsPart.SendSaveValue(session, SaveExpedition, ++role.m_save[SaveExpedition]);
                     for (int i = 0; i < ExpeditionMonsters; i++)
                     {
                         p.WriteInt(0);

@@ -157,7 +157,7 @@ public class HeroServerTests
 
             main.AddYuanZhengHero(main.GetServantByDataId(main.m_iBornServantDataId));
             main.SendYuanZhengEnd(0, true);
-            NetworkTests.Pump(world, () => main.m_iYuanZhengMoseHp[0] == 0);
+            NetworkTests.Pump(world, () => main.m_iYuanZhengMoseHp[0] == 0 && main.GetSaveAttr(24) == 1);
             Begin(world, 1);
             NetworkTests.Pump(world, () => main.m_iYuanZhengMoseHp[2] > 0);
         }

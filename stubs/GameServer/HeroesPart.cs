@@ -1141,7 +1141,7 @@ namespace GameServer
 
         // 977 on the map connection: sub 98, the trial floor the client cleared (counted from 0),
         // answered with eR2C_GetNewTempleAward and the floor the next wave follows; sub 103, an
-        // expedition stage, answered with eR2C_SyncColorFightAttr: the formation's hit points,
+        // expedition stage, answered with eR2C_SyncColorFightAttr: the servants' hit points,
         // no helper, and the stage's monsters' (yuanzheng_award.txt, roleinfo.txt); sub 0, the
         // stage's end, eR2C_Update_Color_Hp with 1 for a win.
         private static bool Trial(Session session, CG_CmdPacket packet)
@@ -1176,13 +1176,12 @@ namespace GameServer
                     return true;
                 }
                 p.WriteByte((sbyte)0);
-                foreach (int id in Zhen(role))
+                List<int> ids = role.m_servants.ConvertAll(s => s.m_id);
+                ids.Insert(0, role.m_bornServantId);
+                foreach (int id in ids)
                 {
-                    if (id != 0)
-                    {
-                        p.WriteInt(id);
-                        p.WriteByte((sbyte)100);
-                    }
+                    p.WriteInt(id);
+                    p.WriteByte((sbyte)100);
                 }
                 p.WriteInt(0);
                 p.WriteInt(0);              // no helper

@@ -1,6 +1,7 @@
-// Stand-in game server (not the real one): the accounts and roles it keeps, in memory only.
+// Stand-in game server (not the real one): the accounts and roles it keeps (World saves them).
 using System;
 using System.Collections.Generic;
+using System.Text.Json.Serialization;
 
 namespace GameServer
 {
@@ -44,6 +45,7 @@ namespace GameServer
         /// <summary>
         /// Handed out with each login; the map login must bring it back.
         /// </summary>
+        [JsonIgnore]
         public int m_token;
         public Role[] m_roles = new Role[MaxRoles];
     }
@@ -53,9 +55,12 @@ namespace GameServer
     /// </summary>
     public class Accounts
     {
-        private readonly object m_lock = new object();
-        private readonly Dictionary<string, Account> m_accounts = new Dictionary<string, Account>();
-        private readonly Dictionary<int, Role> m_roles = new Dictionary<int, Role>();
+        internal readonly object m_lock = new object();
+        [JsonInclude]
+        private Dictionary<string, Account> m_accounts = new Dictionary<string, Account>();
+        [JsonInclude]
+        private Dictionary<int, Role> m_roles = new Dictionary<int, Role>();
+        [JsonInclude]
         private int m_lastDataId;
 
         /// <summary>

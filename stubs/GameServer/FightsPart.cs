@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Json.Serialization;
 
 namespace GameServer
 {
@@ -10,22 +11,25 @@ namespace GameServer
         /// <summary>
         /// The best stars of each cleared stage by map id, and how often it was won.
         /// </summary>
-        public readonly Dictionary<short, sbyte> m_stars = new Dictionary<short, sbyte>();
-        public readonly Dictionary<short, sbyte> m_wins = new Dictionary<short, sbyte>();
+        public Dictionary<short, sbyte> m_stars = new Dictionary<short, sbyte>();
+        public Dictionary<short, sbyte> m_wins = new Dictionary<short, sbyte>();
         /// <summary>
         /// The dungeon the role fights in (0: none) and the monsters it killed there.
         /// </summary>
+        [JsonIgnore]
         public short m_fightMap;
+        [JsonIgnore]
         public int m_kills;
         /// <summary>
         /// The stage just won whose settlement card is still to be drawn (0: none).
         /// </summary>
+        [JsonIgnore]
         public short m_cardMap;
         /// <summary>
         /// The exp toward the next level of each recruited servant by id (the born servant's is
         /// m_exp).
         /// </summary>
-        public readonly Dictionary<int, int> m_servantExp = new Dictionary<int, int>();
+        public Dictionary<int, int> m_servantExp = new Dictionary<int, int>();
     }
 
     public static class FightsPart

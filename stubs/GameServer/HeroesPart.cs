@@ -1,6 +1,7 @@
 // Stand-in game server (not the real one): the servants, the formation, the arena, the tower and the other fights between players.
 using System;
 using System.Collections.Generic;
+using System.Text.Json.Serialization;
 
 namespace GameServer
 {
@@ -17,7 +18,7 @@ namespace GameServer
         /// <summary>
         /// The skills raised above level 1, by skill id.
         /// </summary>
-        public readonly Dictionary<short, int> m_skillLevels = new Dictionary<short, int>();
+        public Dictionary<short, int> m_skillLevels = new Dictionary<short, int>();
     }
 
     public partial class Role
@@ -25,7 +26,7 @@ namespace GameServer
         /// <summary>
         /// The recruited servants (the born servant is written by MapService).
         /// </summary>
-        public readonly List<Servant> m_servants = new List<Servant>();
+        public List<Servant> m_servants = new List<Servant>();
         /// <summary>
         /// The servant debris by item id (the recruit cost), from born.txt's "debris" lines.
         /// </summary>
@@ -43,8 +44,9 @@ namespace GameServer
         /// The arena: the opponent asked for last (the fight's other side), and the records,
         /// newest first.
         /// </summary>
+        [JsonIgnore]
         public Role m_arenaFoe;
-        public readonly List<ArenaRecord> m_arenaRecords = new List<ArenaRecord>();
+        public List<ArenaRecord> m_arenaRecords = new List<ArenaRecord>();
         /// <summary>
         /// The tower: the floor the role stands on (1 first) and the day it was last started.
         /// </summary>
@@ -149,7 +151,7 @@ namespace GameServer
         {
             { 3001, 15001 }, { 3002, 15002 }, { 3003, 15003 },
         };
-        private static int s_lastServantId = 1000000;
+        internal static int s_lastServantId = 1000000;
 
         /// <summary>
         /// One server's arena: the ranking, in the order the roles entered it (their first map
@@ -157,7 +159,7 @@ namespace GameServer
         /// </summary>
         private class ArenaState
         {
-            public readonly List<Role> m_arena = new List<Role>();
+            public List<Role> m_arena;
             public readonly Dictionary<Account, Role> m_playing = new Dictionary<Account, Role>();
             public readonly Dictionary<Account, Session> m_logins = new Dictionary<Account, Session>();
             public readonly Dictionary<Role, Session> m_maps = new Dictionary<Role, Session>();
@@ -167,7 +169,7 @@ namespace GameServer
             /// </summary>
             public Role m_waiting;
             public readonly Dictionary<Role, ChallengeMatch> m_matches = new Dictionary<Role, ChallengeMatch>();
-            public readonly Dictionary<Role, int> m_challengeWins = new Dictionary<Role, int>();
+            public Dictionary<int, int> m_challengeWins;
         }
 
         /// <summary>
@@ -193,7 +195,7 @@ namespace GameServer
             parts.OnMap((short)NetCmdPackage.C2G_MERCE_OPERATE,
                 (session, packet) => packet.ReadSByte() == (sbyte)EC2G_MERCE_OPERATE.Mer_Decompose && Decompose(session, packet));
             parts.OnMapLogin(SendServants);
-            ArenaState arena = new ArenaState();
+            ArenaState arena = new ArenaState { m_arena = parts.World.m_arena, m_challengeWins = parts.World.m_challengeWins };
             parts.OnMapLogin((session, role) => EnterArena(arena, session, role));
             parts.OnMap(CmdChallenge, (session, packet) => Challenge(arena, session, packet));
             parts.OnLogin(CmdArena, (session, packet) => Arena(arena, session, packet));
@@ -1398,12 +1400,12 @@ namespace GameServer
                 if (fight + 1 == ChallengeSlots)
                 {
                     int wins;
-                    arena.m_challengeWins.TryGetValue(role, out wins);
+                    arena.m_challengeWins.TryGetValue(role.m_dataId, out wins);
                     for (int i = 0; i < ChallengeSlots; i++)
                     {
                         wins += (match.m_won[side] >> i) & 1;
                     }
-                    arena.m_challengeWins[role] = wins;
+                    arena.m_challengeWins[role.m_dataId] = wins;
                     int rank = 1;
                     foreach (int other in arena.m_challengeWins.Values)
                     {

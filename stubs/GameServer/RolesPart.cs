@@ -24,14 +24,14 @@ namespace GameServer
         /// The save values by their ESaveAttrType index: copper 0, stamina 1, honour 15, endurance
         /// 17, war exploit 23, and the daily counters (8, 9, 35, one digit each).
         /// </summary>
-        public readonly int[] m_save = RolesPart.BornSave();
-        public readonly int[] m_vars = new int[VarCount];
-        public readonly int[] m_downTimes = new int[DownTimeCount];
+        public int[] m_save = RolesPart.BornSave();
+        public int[] m_vars = new int[VarCount];
+        public int[] m_downTimes = new int[DownTimeCount];
         /// <summary>
         /// The day that the daily counters were last given, and when the role was made.
         /// </summary>
         public DateTime m_day = DateTime.Today;
-        public readonly int m_bornTime = RolesPart.Now();
+        public int m_bornTime = RolesPart.Now();
     }
 
     public static class RolesPart

@@ -1,23 +1,25 @@
 // Stand-in game server (not the real one): friends, chat, guild, team, ranking and looking at a player, on the login connection.
 using System;
 using System.Collections.Generic;
+using System.Text.Json.Serialization;
 
 namespace GameServer
 {
     public partial class Role
     {
-        public readonly List<Role> m_friends = new List<Role>();
+        public List<Role> m_friends = new List<Role>();
         /// <summary>
         /// Friend notices (ReceFriendData's DoMsg) kept while the role is away, each a packet's
         /// type and fields.
         /// </summary>
-        public readonly List<CG_CmdPacket> m_friendMsgs = new List<CG_CmdPacket>();
+        public List<byte[]> m_friendMsgs = new List<byte[]>();
         public Guild m_guild;
         public sbyte m_guildRank;
         /// <summary>
         /// The role's contribution to its guild.
         /// </summary>
         public int m_guildContribution;
+        [JsonIgnore]
         public Team m_team;
     }
 
@@ -56,8 +58,8 @@ namespace GameServer
         public int m_level = 1;
         public int m_exp;
         public Role m_leader;
-        public readonly List<Role> m_members = new List<Role>();
-        public readonly List<Role> m_applicants = new List<Role>();
+        public List<Role> m_members = new List<Role>();
+        public List<Role> m_applicants = new List<Role>();
 
         // IcGuildDataManage.GetMAXMemberCount: 21 at level 1, one more a level up to 20, two after.
         public int MaxMembers
@@ -100,14 +102,14 @@ namespace GameServer
 
         private readonly Dictionary<Account, Session> m_logins = new Dictionary<Account, Session>();
         private readonly Dictionary<Account, Role> m_playing = new Dictionary<Account, Role>();
-        private readonly List<Role> m_roles = new List<Role>();
+        private List<Role> m_roles;
         private readonly Dictionary<Role, Session> m_maps = new Dictionary<Role, Session>();
-        private readonly List<Guild> m_guilds = new List<Guild>();
+        private List<Guild> m_guilds;
         private int m_lastTeamId;
 
         public static void Register(Parts parts)
         {
-            SocialPart social = new SocialPart();
+            SocialPart social = new SocialPart { m_roles = parts.World.m_entered, m_guilds = parts.World.m_guilds };
             lock (s_parts)
             {
                 s_parts[parts.World] = social;
@@ -159,12 +161,12 @@ namespace GameServer
             {
                 CG_CmdPacket kept = Sub(6);
                 kept.WriteShort((short)role.m_friendMsgs.Count);
-                foreach (CG_CmdPacket msg in role.m_friendMsgs)
+                foreach (byte[] msg in role.m_friendMsgs)
                 {
-                    kept.WriteByte((sbyte)msg.GetData()[2]);
-                    for (int i = 3; i < msg.m_nLen; i++)
+                    kept.WriteByte((sbyte)msg[2]);
+                    for (int i = 3; i < msg.Length; i++)
                     {
-                        kept.WriteByte(msg.GetData()[i]);
+                        kept.WriteByte(msg[i]);
                     }
                 }
                 role.m_friendMsgs.Clear();
@@ -1095,9 +1097,7 @@ namespace GameServer
             {
                 return;
             }
-            CG_CmdPacket kept = new CG_CmdPacket();
-            kept.CopyData(p.GetData(), p.m_nLen);
-            role.m_friendMsgs.Add(kept);
+            role.m_friendMsgs.Add(p.GetData()[..p.m_nLen]);
         }
 
         private static bool Send(Session session, CG_CmdPacket p)

@@ -10,17 +10,21 @@ namespace GameServer
     /// <summary>
     /// Listens on 127.0.0.1: the server list, the update list and the operator's web pages
     /// (notices, gift codes, activation) over HTTP (under the game config's URL head), the login
-    /// server and the map server, one thread per connection.
+    /// server and the map server, one thread per connection. With a save file, the world is read
+    /// from it at the start and written to it a moment after requests and at the end.
     /// </summary>
     public class StandInServer : IDisposable
     {
-        private readonly World m_world = new World();
+        private readonly World m_world;
         private readonly Parts m_parts;
         private readonly TcpListener m_login;
         private readonly TcpListener m_map;
         private readonly HttpListener m_http = new HttpListener();
         private readonly LoginService m_loginService;
         private readonly MapService m_mapService;
+        private readonly string m_savePath;
+        private readonly Timer m_saveTimer;
+        private volatile bool m_changed;
 
         public int HttpPort { get; private set; }
 
@@ -29,7 +33,19 @@ namespace GameServer
         /// in with GM power.
         /// </summary>
         public StandInServer(int httpPort, int loginPort, int mapPort, params string[] gmAccounts)
+            : this(null, httpPort, loginPort, mapPort, gmAccounts)
         {
+        }
+
+        /// <summary>
+        /// The world is kept in the save file (none: in memory only).
+        /// </summary>
+        public StandInServer(string savePath, int httpPort, int loginPort, int mapPort, params string[] gmAccounts)
+        {
+            m_savePath = savePath;
+            m_world = World.Load(savePath);
+            // Every two seconds, the world is saved if a request may have changed it.
+            m_saveTimer = new Timer(state => { if (m_changed) { m_changed = false; Save(); } }, null, 2000, 2000);
             m_world.m_gmAccounts.UnionWith(gmAccounts);
             // CG_CmdPacket's server encoding is GBK (code page 936).
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
@@ -50,8 +66,8 @@ namespace GameServer
             m_map.Start();
             m_http.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", HttpPort));
             m_http.Start();
-            StartThread(() => Accept(m_login, m_loginService.OnCommand, null));
-            StartThread(() => Accept(m_map, m_mapService.OnCommand, m_mapService.OnClose));
+            StartThread(() => Accept(m_login, Changes(m_loginService.OnCommand), null));
+            StartThread(() => Accept(m_map, Changes(m_mapService.OnCommand), session => { m_mapService.OnClose(session); m_changed = true; }));
             StartThread(ServeHttp);
         }
 
@@ -60,6 +76,23 @@ namespace GameServer
             m_login.Stop();
             m_map.Stop();
             m_http.Close();
+            m_saveTimer.Dispose();
+            Save();
+        }
+
+        // Writes the world to the save file, if there is one.
+        private void Save()
+        {
+            if (m_savePath != null)
+            {
+                m_world.Save(m_savePath);
+            }
+        }
+
+        // Each request may change the world.
+        private Action<Session, short, CG_CmdPacket> Changes(Action<Session, short, CG_CmdPacket> onCommand)
+        {
+            return (session, cmd, packet) => { onCommand(session, cmd, packet); m_changed = true; };
         }
 
         private static void StartThread(ThreadStart run)

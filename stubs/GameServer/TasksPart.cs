@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Json.Serialization;
 
 namespace GameServer
 {
@@ -39,9 +40,19 @@ namespace GameServer
 
     public class TaskSlot
     {
+        [JsonIgnore]
         public TaskRow m_row;
         public int m_beginTime;
         public short[] m_kills = new short[3];
+
+        /// <summary>
+        /// The task's id, by which the save file keeps m_row.
+        /// </summary>
+        public short Row
+        {
+            get { return m_row.m_id; }
+            set { m_row = TasksPart.Row(value); }
+        }
     }
 
     /// <summary>

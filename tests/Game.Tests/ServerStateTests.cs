@@ -1,5 +1,6 @@
 extern alias server;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -11,12 +12,7 @@ public class ServerStateTests
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "state"))
         {
             gameServer.Start();
-            CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
-            world.UserName = "state";
-            world.UserPwd = "PASSWORD";
-            world.ServerIp = "127.0.0.1";
-            Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
-            NetworkTests.Pump(world, () => world.MapNet.NewPwd != 0);
+            CGameWorld world = Connect(gameServer, "state");
             // An account named on the server's command line logs in with GM power.
             Assert.Equal(1, world.GMPower);
             CGameWorld.GetGameHandler().CreateRole("State01", 0, 0);
@@ -36,5 +32,43 @@ public class ServerStateTests
             Assert.Equal(server::GameServer.RolesPart.BornInt("gems"), role.GetVipMoney());
             Assert.Equal(born[9] / 1000000 % 10, role.GetDoEven(9, 6));
         }
+    }
+
+    [Fact]
+    public void TheNextServerOnTheSaveFileListsTheRoleAndLogsItInWithItsBuy()
+    {
+        string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(path, NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            NetworkTests.Pump(NetworkTests.Login(gameServer, "keeper"), () => CGameWorld.MainRole().GetVipMoney() == 100);
+            Assert.True(CGameWorld.GetItemManager().GetVipShopItem(1).SendBuyVipShopItem(1));
+            NetworkTests.Pump(CGameWorld.GetApp(), () => CGameWorld.MainRole().GetVipMoney() == 90);
+        }
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(path, NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = Connect(gameServer, "keeper");
+            List<IcLoginRoleInfo> roles = new List<IcLoginRoleInfo>();
+            Assert.True(CGameWorld.GetGameHandler().GetLoginRoleInfo(roles));
+            Assert.Equal("keeper", roles[0].m_strName);
+            Assert.True(CGameWorld.GetGameHandler().SelectRole(0));
+            CIsContainer bag = null;
+            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetVipMoney() == 90 && (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.Count(12001) == 4);
+        }
+        File.Delete(path);
+    }
+
+    // An account's login through CLoginNet, the tables loaded, up to its role list.
+    static CGameWorld Connect(server::GameServer.StandInServer gameServer, string name)
+    {
+        CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+        Assert.True(world.Init());
+        world.UserName = name;
+        world.UserPwd = "PASSWORD";
+        world.ServerIp = "127.0.0.1";
+        Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
+        NetworkTests.Pump(world, () => world.MapNet.NewPwd != 0);
+        return world;
     }
 }

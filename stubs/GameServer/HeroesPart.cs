@@ -46,9 +46,10 @@ namespace GameServer
         public Role m_arenaFoe;
         public readonly List<ArenaRecord> m_arenaRecords = new List<ArenaRecord>();
         /// <summary>
-        /// The tower: the floor the role stands on (1 first) and the day it was last started.
+        /// The tower: the floor the role stands on, counted from the top (1) as CStairsCen counts
+        /// it, below the tower first; and the day it was last started.
         /// </summary>
-        public int m_towerFloor = 1;
+        public int m_towerFloor = HeroesPart.TowerFloors + 1;
         public DateTime m_towerDay;
         /// <summary>
         /// The day the arena's rank award was last taken.
@@ -107,9 +108,11 @@ namespace GameServer
         private const short CmdTower = (short)EClientMapCmd.EMC_ArenaTower;  // 1120, answered on 977
         private const short CmdNew2Even = CmdDefine.l2c_new_2_even;
         // IcArenaTower: the floors, the servants a side brings, the guards shown.
-        private const int TowerFloors = 50;
+        internal const int TowerFloors = 50;
         private const int TowerSlots = 10;
         private const int TowerShown = 3;
+        private const int SaveNaiLi = 17;
+        private const int TowerNaiLi = 2;   // IcArenaTower.NEED_NAILI_BY_CHALLENGE_ARENA_TOWER
         // IcChallengeDataMange: 1113 on the map connection, answered on r2c_challenge; each side
         // picks CHAPTER_TEAM_NUM servants in turn, within the pick time.
         private const short CmdChallenge = (short)c2r_challenge.CMD_MM_CHALLENGE;
@@ -987,19 +990,19 @@ namespace GameServer
             CG_CmdPacket p = Parts.NewPacket(CmdNew2Even);
             if (sub == (sbyte)EArenaTower.ECS_ArenaTower_Open)
             {
-                // OpenArenaTowerRet: 0 asks for the day's start first; else the floor (one above,
-                // the client counts it down) and the guards of the floors ahead.
+                // OpenArenaTowerRet: 0 asks for the day's start first; else the floor (the client
+                // challenges the one above it) and the guards of the floors above.
                 bool started = role.m_towerDay == DateTime.Today;
                 p.WriteByte((sbyte)eStaticL2CNew2Even.eR2C_PassTower_Base_Info);
                 p.WriteByte((sbyte)(started ? 1 : 0));
-                p.WriteByte((sbyte)(started ? role.m_towerFloor + 1 : role.m_towerFloor));
+                p.WriteByte((sbyte)role.m_towerFloor);
                 if (started)
                 {
-                    int count = Math.Min(TowerShown, TowerFloors - role.m_towerFloor + 1);
+                    int count = Math.Min(TowerShown, role.m_towerFloor - 1);
                     p.WriteByte((sbyte)count);
                     for (int i = 0; i < count; i++)
                     {
-                        WriteTowerGuard(p, role.m_towerFloor + i);
+                        WriteTowerGuard(p, role.m_towerFloor - 1 - i);
                     }
                 }
             }
@@ -1011,15 +1014,18 @@ namespace GameServer
             }
             else if (sub == (sbyte)EArenaTower.ECS_ArenaTower_Challenge)
             {
-                // ChallengeArenaTowerRet: the role's floor only, its guard in the first slot.
+                // ChallengeArenaTowerRet: the floor above the role's only, its guard in the first
+                // slot; it takes the challenge's endurance.
                 int floor = packet.ReadSByte();
                 p.WriteByte((sbyte)eStaticL2CNew2Even.eR2C_PassTower_BoShi_Ret);
-                if (floor != role.m_towerFloor || role.m_towerDay != DateTime.Today || floor > TowerFloors)
+                if (floor != role.m_towerFloor - 1 || role.m_towerDay != DateTime.Today || floor < 1 || role.m_save[SaveNaiLi] < TowerNaiLi)
                 {
                     p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
                     session.Send(p);
                     return true;
                 }
+                role.m_save[SaveNaiLi] -= TowerNaiLi;
+                ItemsPart.SendSaveValue(arena.m_maps[role], SaveNaiLi, role.m_save[SaveNaiLi]);
                 p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
                 p.WriteByte((sbyte)floor);
                 WriteTowerGuard(p, floor);
@@ -1049,7 +1055,7 @@ namespace GameServer
             bool win = packet.ReadSByte() != 0;
             int floor = packet.ReadSByte();
             Session login;
-            if (floor != role.m_towerFloor || !arena.m_logins.TryGetValue(role.m_owner, out login))
+            if (floor != role.m_towerFloor - 1 || !arena.m_logins.TryGetValue(role.m_owner, out login))
             {
                 return true;
             }
@@ -1076,7 +1082,7 @@ namespace GameServer
                     }
                 }
                 session.Send(award);
-                role.m_towerFloor = Math.Min(floor + 1, TowerFloors + 1);
+                role.m_towerFloor = floor;
             }
             CG_CmdPacket p = Parts.NewPacket(CmdNew2Even);
             p.WriteByte((sbyte)eStaticL2CNew2Even.eR2C_PassTower_Action_Result);

@@ -125,18 +125,26 @@ public class HeroServerTests
             CGameWorld world = Enter(gameServer, "Climber");
             IcArenaTower tower = IcArenaTower.Instance;
             List<int> team = new List<int> { CGameWorld.MainRole().m_iBornServantDataId };
-            // Not started today: the floor is given with no guards, until the day's start.
+            // Not started today: the floor below the tower (floors count down to 1, the top) is
+            // given with no guards, until the day's start; then the floor above is challenged.
             tower.OpenArenaTower();
-            NetworkTests.Pump(world, () => tower.m_iNowCeng == 1);
+            NetworkTests.Pump(world, () => tower.m_iNowCeng == 51);
             tower.SendZhuShouArenaTower(team);
             tower.OpenArenaTower();
             NetworkTests.Pump(world, () => tower.GetNowChallengeRole() != null);
-            Assert.Equal(1, tower.m_iNowCeng);
-            Assert.Equal(3001, tower.GetNowChallengeRole().GetTypeId());
+            Assert.Equal(50, tower.m_iNowCeng);
+            IcRole guard = tower.GetNowChallengeRole();
+            Assert.Equal(3002, guard.GetTypeId());
+            // The fight's copy of a guard is on the other side (the side CanAttackBy compares).
+            guard.SetAttr((int)EPA.EPA_ARENA_ROLE_ROLE_TYPE, (int)EArenaRoleTypeFlag.EART_Copy);
+            int side = (int)eRoleBaseAttr.RELATION_CAMP;
+            Assert.NotEqual(CGameWorld.MainRole().GetServantByDataId(team[0]).GetAttr(side), guard.GetAttr(side));
 
             tower.SendArenaTowerFightEnd(true);
-            NetworkTests.Pump(world, () => tower.m_iNowCeng == 2 && tower.m_pAwardList.Count == 2);
+            NetworkTests.Pump(world, () => tower.m_pAwardList.Count == 2);
             Assert.Equal(100, tower.m_pAwardList[0].m_iItemNum);
+            tower.OpenArenaTower();
+            NetworkTests.Pump(world, () => tower.m_iNowCeng == 49);
         }
     }
 

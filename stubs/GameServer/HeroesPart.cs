@@ -957,7 +957,8 @@ namespace GameServer
             p.WriteInt(record.m_time);
         }
     
-        // The guard of a tower floor: the servant kinds in turn, of the floor's level.
+        // The guard of a tower floor: the servant kinds in turn, of level 50 on the lowest floor,
+        // one more a floor up, within CRoleDefine.MAX_ROLE_LEVEL (90).
         private static short TowerGuard(int floor)
         {
             return (short)(3001 + (floor - 1) % 3);
@@ -967,7 +968,7 @@ namespace GameServer
         {
             p.WriteShort(TowerGuard(floor));
             p.WriteString(string.Format("Guard {0}", floor));
-            p.WriteByte((sbyte)floor);
+            p.WriteByte((sbyte)Math.Min(90, 2 * TowerFloors - floor));
             for (int i = 0; i < 4; i++)
             {
                 p.WriteByte((sbyte)0);

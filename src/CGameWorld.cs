@@ -238,7 +238,7 @@ public class CGameWorld : MonoBehaviour
 			return;
 		}
 		m_fightRole = role;
-		role.Enable();
+		if (role != m_mainRole) role.Enable();   //主角只存数据，不生成身体
 		if (bChangeActiveSkillMode)
 		{
 			role.SortActiveSkill();
@@ -405,6 +405,7 @@ public class CGameWorld : MonoBehaviour
 		IcPlayer role = new IcPlayer();
 		role.m_iId = roleId;
 		role.InitContainer(true);
+		role.Disable();   //地图中操控的是出生英雄；重连时主角进入地图也不生成身体
 		m_mainRole = role;
 		m_fightRole = role;
 		g_ScriptRole = null;

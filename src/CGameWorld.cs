@@ -238,7 +238,8 @@ public class CGameWorld : MonoBehaviour
 			return;
 		}
 		m_fightRole = role;
-		if (role != m_mainRole) role.Enable();   //主角只存数据，不生成身体
+		// The main role only holds data; the servant it fights with gets the body.
+		if (role != m_mainRole) role.Enable();
 		if (bChangeActiveSkillMode)
 		{
 			role.SortActiveSkill();
@@ -405,7 +406,7 @@ public class CGameWorld : MonoBehaviour
 		IcPlayer role = new IcPlayer();
 		role.m_iId = roleId;
 		role.InitContainer(true);
-		role.Disable();   //地图中操控的是出生英雄；重连时主角进入地图也不生成身体
+		role.Disable();   // A map login again (reconnection) gives it no body either.
 		m_mainRole = role;
 		m_fightRole = role;
 		g_ScriptRole = null;

@@ -55,9 +55,8 @@ namespace GameServer
         /// </summary>
         public DateTime m_arenaAwardDay;
         /// <summary>
-        /// The trial floors and the expedition stages passed.
+        /// The expedition stages passed.
         /// </summary>
-        public int m_trialFloor;
         public int m_expedition;
     }
 
@@ -72,6 +71,10 @@ namespace GameServer
         public short m_type;
         public short m_level;
         public int m_time;
+        /// <summary>
+        /// The login connection that was sent this record alone: its client holds it already.
+        /// </summary>
+        public Session m_sentTo;
     }
 
     public static class HeroesPart
@@ -118,6 +121,8 @@ namespace GameServer
         // CBaseMap.ShiLianCorout, IcActivityYuanZhengLvlDetailUI and IcPlayer.SendYuanZhengEnd
         // (EMiJingCmd_YuanZheng): a trial floor cleared, an expedition stage asked for and ended.
         private const sbyte SubTrialFloor = 98;
+        // CRoleDefine.SAVE_ATTR_LOU_INFO: the trial's best floor x 1000 + the floor it stands on.
+        private const int SaveTrial = 10;
         private const sbyte SubExpedition = 103;
         private const sbyte SubExpeditionEnd = (sbyte)EMiJingCmd.EMiJingCmd_YuanZheng;
         // IcSceneManager.SendChangeToClientMap: 1112 sub 14, a map the client fights alone.
@@ -804,8 +809,10 @@ namespace GameServer
                     }
                 }
                 // The record alone: the client's wait (IcArenaDataManage.SendResetPvpRank) then ends
-                // in its return to the city, where the arena asks for the list again.
-                session.Send(RecordPacket(eStaticL2CTeam.eR2C_PvpChengDan_Info_Ret, AddRecord(role, foe, win, change)));
+                // in its return to the city, where the arena's refresh asks for the list again.
+                ArenaRecord sent = AddRecord(role, foe, win, change);
+                sent.m_sentTo = session;
+                session.Send(RecordPacket(eStaticL2CTeam.eR2C_PvpChengDan_Info_Ret, sent));
                 AddRecord(foe, role, !win, -change);
             }
             else if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_PVP_GET_AWARD)
@@ -838,8 +845,10 @@ namespace GameServer
             else if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_ALL_JILU)
             {
                 CG_CmdPacket p = RecordPacket(eStaticL2CTeam.eR2C_All_PvpChengDan_Info_Ret, null);
-                p.WriteByte((sbyte)role.m_arenaRecords.Count);
-                foreach (ArenaRecord record in role.m_arenaRecords)
+                // The client adds this list to the records it was sent alone (ReadAllPvpJiLu).
+                List<ArenaRecord> records = role.m_arenaRecords.FindAll(r => r.m_sentTo != session);
+                p.WriteByte((sbyte)records.Count);
+                foreach (ArenaRecord record in records)
                 {
                     WriteRecord(p, record);
                 }
@@ -1152,13 +1161,14 @@ namespace GameServer
             {
                 int floor = packet.ReadShort() + 1;
                 p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_GetNewTempleAward);
-                if (floor != role.m_trialFloor + 1)
+                if (floor != role.m_save[SaveTrial] % 1000 + 1)
                 {
                     p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
                 }
                 else
                 {
-                    role.m_trialFloor = floor;
+                    role.m_save[SaveTrial] = Math.Max(role.m_save[SaveTrial] / 1000, floor) * 1000 + floor;
+                    ItemsPart.SendSaveValue(session, SaveTrial, role.m_save[SaveTrial]);
                     p.WriteByte((sbyte)0);
                     p.WriteShort((short)floor);
                 }

@@ -81,11 +81,14 @@ public class HeroServerTests
             arena.SendFightPlayerByRank(rival);
             NetworkTests.Pump(world, () => arena.m_pTarServant[0] != null);
             Assert.Equal("Rival", arena.m_pTarServant[0].GetName());
-            // The record comes alone (the wait then runs out to the city); the list is asked again.
+            // The record comes alone (the wait then runs out to the city); the list and all the
+            // records are asked again, which hold the fight once.
             arena.SendResetPvpRank(true);
             NetworkTests.Pump(world, () => arena.m_pAllJiLu.Count > 0);
+            arena.ShowAllPvpJiLu();
             arena.SendUpdateCanPvpPlayer();
             NetworkTests.Pump(world, () => arena.m_iMyRank == 1);
+            Assert.Single(arena.m_pAllJiLu);
             Assert.True(arena.m_pAllJiLu[0].m_bWin);
             Assert.Equal("Rival", arena.m_pAllJiLu[0].m_szName);
             Assert.Equal(1, arena.m_pAllJiLu[0].m_iChangeNum);
@@ -160,6 +163,24 @@ public class HeroServerTests
             NetworkTests.Pump(world, () => main.m_iYuanZhengMoseHp[0] == 0);
             Begin(world, 1);
             NetworkTests.Pump(world, () => main.m_iYuanZhengMoseHp[2] > 0);
+        }
+    }
+
+    [Fact]
+    public void TrialFloorClearedIsKeptForTheNextEntry()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = Enter(gameServer, "Climber2");
+            // CBaseMap.ShiLianCorout's report of floor 0 cleared: best and current floor 1, from
+            // which the next entry loads its wave (CBaseMap.InitNonsterOnEnterMap).
+            CG_CmdPacket cleared = world.MapNet.BeginWrite();
+            cleared.WriteShort(977);
+            cleared.WriteByte(98);
+            cleared.WriteShort(0);
+            world.MapNet.Send(cleared);
+            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr((int)eSaveAttr.eSave_NowTrial_Wave) == 1001);
         }
     }
 

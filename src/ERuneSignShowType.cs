@@ -3,5 +3,5 @@
 /// </summary>
 public enum ERuneSignShowType
 {
-	Ers_IntNum = 0,
+	Ers_IntNum = eScreenText.Rank,
 }

@@ -176,8 +176,10 @@ public class CRoleManager
             m_oRole.Add(roleId, role);
         }
 
-        // Runs even when role is null, so the map receives a null role in that case.
-        if (CGameWorld.GetMap() != null)
+        // Runs even when role is null, so the map receives a null role in that case. The main role
+        // stays out of the map (its born servant stands for it there), also when a reconnection
+        // reads it again into a loaded map.
+        if (CGameWorld.GetMap() != null && role != CGameWorld.MainRole())
         {
             CGameWorld.GetMap().AddRole(role);
         }

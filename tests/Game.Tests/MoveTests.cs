@@ -98,9 +98,11 @@ public class MoveTests
 			Assert.True(world.IsWaitUIOpen());
 
 			// The wait ends after its time-out and logs in again, then into the map again: the wait closes, the
-			// city and the fight role are kept.
+			// city and the fight role are kept; the main role, which the fight role shows, gets no second object.
 			Frames(() => !world.LoginNet.m_bDisconnectLogin && !world.MapNet.m_bDisconnectLogin && !world.IsWaitUIOpen());
 			Frames(() => CGameWorld.FightRole().IsExist());
+			EngineLoop.Frame(0.05f);
+			Assert.False(CGameWorld.MainRole().IsExist());
 			Assert.Same(map, CGameWorld.GetMap());
 			Assert.Same(fighter, CGameWorld.FightRole());
 		}

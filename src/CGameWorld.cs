@@ -238,8 +238,7 @@ public class CGameWorld : MonoBehaviour
 			return;
 		}
 		m_fightRole = role;
-		// The main role only holds data; the servant it fights with gets the body.
-		if (role != m_mainRole) role.Enable();
+		role.Enable();
 		if (bChangeActiveSkillMode)
 		{
 			role.SortActiveSkill();
@@ -406,7 +405,6 @@ public class CGameWorld : MonoBehaviour
 		IcPlayer role = new IcPlayer();
 		role.m_iId = roleId;
 		role.InitContainer(true);
-		role.Disable();   // A map login again (reconnection) gives it no body either.
 		m_mainRole = role;
 		m_fightRole = role;
 		g_ScriptRole = null;

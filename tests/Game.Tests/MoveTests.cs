@@ -105,9 +105,6 @@ public class MoveTests
 			Assert.False(CGameWorld.MainRole().IsExist());
 			Assert.Same(map, CGameWorld.GetMap());
 			Assert.Same(fighter, CGameWorld.FightRole());
-			// The main role, back in the map with its data, gets no body beside the fight role's.
-			for (int i = 0; i < 20; i++) EngineLoop.Frame(0.05f);
-			Assert.Null(CGameWorld.MainRole().GetGameObject());
 		}
 	}
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Serialization;
 
 namespace GameServer
@@ -30,6 +31,17 @@ namespace GameServer
         /// m_exp).
         /// </summary>
         public Dictionary<int, int> m_servantExp = new Dictionary<int, int>();
+    }
+
+    public partial class Role
+    {
+        /// <summary>
+        /// The world boss map the role is in (0: none) and where it stood in its city before.
+        /// </summary>
+        [JsonIgnore]
+        public short m_bossMap;
+        [JsonIgnore]
+        public short[] m_cityPlace;
     }
 
     public static class FightsPart
@@ -80,6 +92,7 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_chat, (session, packet) => OnGmCommand(parts.World, session, packet));
             parts.OnLogin((short)ClientMsgType.Cmd_GuildFight, OnCityInfo);
             parts.OnMapLogin(SendState);
+            WorldBoss.Register(parts);
         }
 
         /// <summary>
@@ -435,6 +448,344 @@ namespace GameServer
                 p.WriteByte(role.m_wins[stars.Key]);
             }
             session.Send(p);
+        }
+    }
+
+    /// <summary>
+    /// The world boss (the client's tuanzhan.txt row 101): its three maps, mapList.txt's rows of
+    /// the city type and the world boss sub-type, each with one boss of the map's recomFight type
+    /// that every role in the map strikes. The damage is ranked; the boss's death pays each one
+    /// who struck it the map's award money.
+    /// </summary>
+    public static class WorldBoss
+    {
+        private const int TuanZhanId = 101;     // ETuanZhanId.ETZ_WorldBoss
+        private const sbyte IntoTuanZhan = 80;  // IcSceneManager.IntoTuanZhan, 1112 sub 80
+        private const sbyte LeaveCity = 1;      // ChangeToMapServer out of a city-type map
+        private const short CmdUseSkill = CmdDefine.c2r_use_skill;     // 1004, answered on 1043
+        private const short CmdReplySkill = CmdDefine.r2c_use_skill;
+        private const short CmdInfo = CmdDefine.r2c_info;
+        private const short CmdScene = CmdDefine.r2c_change_scene;
+        private const short CmdBeginSee = CmdDefine.r2c_begin_see;
+        private const int BossIdBase = 2000000000;  // the boss's object id: this and its map
+        private const short KillScript = 501;       // otherdata/lua/client/501: the award window
+        private const short Copper = 10001;         // ItemCollection.IsWorldBossItem: 金币
+        private const int Camp = 3;                 // a monster's side (IcRoleInfo, attribute 24)
+        private const int RankShown = 5;
+
+        private class Boss
+        {
+            public short m_map;
+            public int m_type;
+            public int m_intoLvl;
+            public int m_money;
+            public short m_x;
+            public short m_z;
+            public int m_maxHp;
+            public int m_hp;
+            // Each role's damage in the order they first struck.
+            public Dictionary<Role, int> m_damage = new Dictionary<Role, int>();
+        }
+
+        private const int SaveCopper = 0;           // ESaveAttrType: copper
+
+        private static Dictionary<short, Boss> s_bosses;
+        private static string[] s_tuanZhan;
+        private static List<string[]> s_roles;
+        private static List<string[]> s_skills;
+        private static World s_world;
+
+        public static void Register(Parts parts)
+        {
+            s_world = parts.World;
+            parts.OnMap(CmdDefine.c2r_task, OnScript);
+            parts.OnMap(CmdDefine.c2r_dungeon, OnDungeon);
+            parts.OnMap(CmdUseSkill, OnSkill);
+        }
+
+        private static string[] Row(List<string[]> table, int id)
+        {
+            return table.Find(r => int.Parse(r[1]) == id);
+        }
+
+        // tuanzhan.txt: id, name, pk, most roles, begin and end (hhmm), two birth points, then
+        // three maps each with its lowest and highest level. mapList.txt: intoLvl (the 9th
+        // column), recomFight, ..., award money (the 15th), ..., the born point (the 20th and 21st).
+        private static void Load()
+        {
+            if (s_bosses == null)
+            {
+                s_roles = Parts.Table("roleinfo");
+                s_skills = Parts.Table("skill");
+                s_tuanZhan = Parts.Table("tuanzhan").Find(r => int.Parse(r[0]) == TuanZhanId);
+                s_bosses = new Dictionary<short, Boss>();
+                string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "mapList.txt"));
+                for (int i = 0; s_tuanZhan != null && i < 3; i++)
+                {
+                    string[] f = Array.Find(lines, l => l.StartsWith(s_tuanZhan[10 + 3 * i] + "\t")).Split('\t');
+                    Boss boss = new Boss { m_map = short.Parse(f[0]), m_intoLvl = int.Parse(f[8]), m_type = int.Parse(f[9]), m_money = int.Parse(f[14]) };
+                    boss.m_x = (short)(short.Parse(f[19]) + 8);
+                    boss.m_z = short.Parse(f[20]);
+                    boss.m_maxHp = int.Parse(Row(s_roles, boss.m_type)[12]);
+                    s_bosses[boss.m_map] = boss;
+                }
+            }
+        }
+
+        private static Boss Find(short mapId)
+        {
+            Load();
+            Boss found;
+            s_bosses.TryGetValue(mapId, out found);
+            return found;
+        }
+
+        // A world boss window's challenge (otherdata/lua/ui/worldboss/boss0N): Lua's
+        // ServerRunScript, ERST_Client_ScriptSendCmd with the boss's map.
+        private static bool OnScript(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)ServerRunScriptType.ERST_Client_ScriptSendCmd)
+            {
+                return false;
+            }
+            Boss boss = Find(packet.ReadShort());
+            if (boss == null)
+            {
+                return false;
+            }
+            Enter(session, boss);
+            return true;
+        }
+
+        // 1112 sub 80: the map of the role's level band; sub 1 from a boss map: back to the city.
+        private static bool OnDungeon(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte code = packet.ReadSByte();
+            if (code == IntoTuanZhan)
+            {
+                if (packet.ReadShort() != TuanZhanId)
+                {
+                    return false;
+                }
+                Load();
+                for (int i = 0; s_tuanZhan != null && i < 3; i++)
+                {
+                    if (role.m_level >= int.Parse(s_tuanZhan[11 + 3 * i]) && role.m_level <= int.Parse(s_tuanZhan[12 + 3 * i]))
+                    {
+                        Enter(session, Find(short.Parse(s_tuanZhan[10 + 3 * i])));
+                        return true;
+                    }
+                }
+                Refuse(session, EToClientMsg.Msg_Err_Lvl);
+                return true;
+            }
+            if (code != LeaveCity || role.m_bossMap == 0)
+            {
+                return false;
+            }
+            role.m_bossMap = 0;
+            role.m_x = role.m_cityPlace[0];
+            role.m_z = role.m_cityPlace[1];
+            GotoMap(session, role.m_mapId, role.m_x, role.m_z);
+            return true;
+        }
+
+        private static void Refuse(Session session, EToClientMsg msg)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_dungeon);
+            p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_EnterFail);
+            p.WriteByte((sbyte)msg);
+            session.Send(p);
+        }
+
+        private static void GotoMap(Session session, short mapId, short x, short z)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdScene);
+            p.WriteByte((sbyte)eStaticR2CChangeScene.E_GotoWildMap);
+            p.WriteShort(mapId);
+            p.WriteShort(x);
+            p.WriteShort(z);
+            session.Send(p);
+        }
+
+        // Within the row's hours and from the map's level: the role goes to the map's born point
+        // and sees the boss (a new one when the last has died), its hit points and the ranking.
+        private static void Enter(Session session, Boss boss)
+        {
+            Role role = session.m_role;
+            DateTime now = DateTime.Now;
+            int hhmm = now.Hour * 100 + now.Minute;
+            if (hhmm < int.Parse(s_tuanZhan[4]) || hhmm > int.Parse(s_tuanZhan[5]))
+            {
+                Refuse(session, EToClientMsg.Msg_Fail);
+                return;
+            }
+            if (role.m_level < boss.m_intoLvl)
+            {
+                Refuse(session, EToClientMsg.Msg_Err_Lvl);
+                return;
+            }
+            if (boss.m_hp <= 0)
+            {
+                boss.m_hp = boss.m_maxHp;
+                boss.m_damage.Clear();
+            }
+            if (role.m_bossMap == 0)
+            {
+                role.m_cityPlace = new short[] { role.m_x, role.m_z };
+            }
+            role.m_bossMap = boss.m_map;
+            GotoMap(session, boss.m_map, (short)(boss.m_x - 8), boss.m_z);
+
+            // RecvBeginSee 1: the boss, its type, CBaseCreature.ReadSeeInfo (where it stands, its
+            // side, most hit points, no optional fields, ReadBossSeeInfo's none, no states or
+            // buffs), no player's part; then the snapshot of its hit points now.
+            CG_CmdPacket p = Parts.NewPacket(CmdBeginSee);
+            p.WriteByte((sbyte)1);
+            p.WriteInt(BossIdBase + boss.m_map);
+            p.WriteShort((short)boss.m_type);
+            p.WriteShort(boss.m_x);
+            p.WriteShort(boss.m_z);
+            p.WriteByte((sbyte)Camp);
+            p.WriteInt(boss.m_maxHp);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)0);
+            p.WriteInt(0);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)0);
+            session.Send(p);
+            p = MapService.Snapshot(role, 1);
+            p.WriteInt(BossIdBase + boss.m_map);
+            p.WriteInt(boss.m_hp);
+            p.WriteByte((sbyte)0);
+            for (int i = 0; i < 2; i++)
+            {
+                p.WriteShort(boss.m_x);
+                p.WriteShort(boss.m_z);
+            }
+            session.Send(p);
+            SendRank(boss);
+        }
+
+        private static List<Session> InMap(Boss boss)
+        {
+            return s_world.m_online.FindAll(s => s.m_role.m_bossMap == boss.m_map);
+        }
+
+        // The ranking (eS2C_RetBossDpsRankListUpdate: the boss's type, the first five names and
+        // damages) to all in the map; to each its own share of the boss's hit points in hundredths
+        // of a percent (eS2C_RetBossDpsMyDpsValue).
+        private static void SendRank(Boss boss)
+        {
+            List<KeyValuePair<Role, int>> rank = Ranked(boss);
+            CG_CmdPacket p = Parts.NewPacket(CmdInfo);
+            p.WriteByte((sbyte)eStaticR2CInfo.eS2C_RetBossDpsRankListUpdate);
+            p.WriteInt(boss.m_type);
+            p.WriteByte((sbyte)Math.Min(rank.Count, RankShown));
+            for (int i = 0; i < rank.Count && i < RankShown; i++)
+            {
+                p.WriteString(rank[i].Key.m_name);
+                p.WriteInt(rank[i].Value);
+            }
+            foreach (Session session in InMap(boss))
+            {
+                session.Send(p);
+                int mine;
+                boss.m_damage.TryGetValue(session.m_role, out mine);
+                CG_CmdPacket my = Parts.NewPacket(CmdInfo);
+                my.WriteByte((sbyte)eStaticR2CInfo.eS2C_RetBossDpsMyDpsValue);
+                my.WriteShort((short)((long)mine * 10000 / boss.m_maxHp));
+                session.Send(my);
+            }
+        }
+
+        private static List<KeyValuePair<Role, int>> Ranked(Boss boss)
+        {
+            // A stable sort: of equal damage, the first to strike ranks first.
+            return boss.m_damage.OrderByDescending(r => r.Value).ToList();
+        }
+
+        // IcFightManager.SendUseSkill in a boss map: the skill, then for a skill at enemies the
+        // targets. A hit on the boss takes a roll between the striker's type's least and most
+        // attack (roleinfo.txt's 15th and 16th columns) from its hit points; all in the map see
+        // it (RecvUseSkill: the striker, the skill and level, the boss's loss and hit state, no
+        // end place), then the ranking. The last hit kills it (HIT_DEAD): each who struck it gets
+        // its rank and the map's money (eS2C_RefreshBossValue) and the award window's script.
+        private static bool OnSkill(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            Boss boss = role.m_bossMap == 0 ? null : Find(role.m_bossMap);
+            if (boss == null)
+            {
+                return false;
+            }
+            short skillId = packet.ReadShort();
+            string[] skill = Row(s_skills, skillId);
+            eEffectObject target = skill == null ? eEffectObject.EFFECT_SELF : (eEffectObject)int.Parse(skill[3]);
+            if (target != eEffectObject.EFFECT_ENEMY && target != eEffectObject.EFFECT_CENTER && target != eEffectObject.EFFECT_SINGLE_FRIEND)
+            {
+                return true;
+            }
+            bool hit = false;
+            for (int i = packet.ReadByte(); i > 0; i--)
+            {
+                hit |= packet.ReadInt() == BossIdBase + boss.m_map;
+            }
+            if (!hit || boss.m_hp <= 0)
+            {
+                return true;
+            }
+            string[] striker = Row(s_roles, role.m_typeId);
+            int damage = Math.Min(boss.m_hp, new Random().Next(int.Parse(striker[14]), int.Parse(striker[15]) + 1));
+            boss.m_hp -= damage;
+            int had;
+            boss.m_damage.TryGetValue(role, out had);
+            boss.m_damage[role] = had + damage;
+
+            CG_CmdPacket p = Parts.NewPacket(CmdReplySkill);
+            p.WriteInt(role.m_dataId);
+            p.WriteShort(skillId);
+            p.WriteByte((sbyte)HeroesPart.SkillLevel(HeroesPart.BornServant(role), skillId));
+            p.WriteByte((sbyte)1);
+            p.WriteInt(BossIdBase + boss.m_map);
+            p.WriteInt(damage);
+            p.WriteByte((sbyte)(boss.m_hp > 0 ? CmdDefine.HIT_DAMAGE : CmdDefine.HIT_DEAD));
+            p.WriteByte((sbyte)0);
+            List<Session> inMap = InMap(boss);
+            inMap.ForEach(s => s.Send(p));
+            SendRank(boss);
+            if (boss.m_hp > 0)
+            {
+                return true;
+            }
+            List<KeyValuePair<Role, int>> rank = Ranked(boss);
+            foreach (Session s in inMap)
+            {
+                int place = rank.FindIndex(r => r.Key == s.m_role);
+                if (place < 0)
+                {
+                    continue;
+                }
+                s.m_role.m_save[SaveCopper] += boss.m_money;
+                RolesPart.SendSave(s, s.m_role);
+                CG_CmdPacket award = Parts.NewPacket(CmdInfo);
+                award.WriteByte((sbyte)eStaticR2CInfo.eS2C_RefreshBossValue);
+                award.WriteShort(boss.m_map);
+                award.WriteShort((short)(place + 1));
+                award.WriteByte((sbyte)1);
+                award.WriteShort(Copper);
+                award.WriteInt(boss.m_money);
+                s.Send(award);
+                CG_CmdPacket script = Parts.NewPacket(CmdDefine.r2c_runscript);
+                script.WriteByte((sbyte)EClientScriptCmd.ECMD_SCRIPT);
+                script.WriteShort(KillScript);
+                script.WriteShort(0);
+                s.Send(script);
+            }
+            return true;
         }
     }
 }

@@ -472,6 +472,8 @@ namespace GameServer
         private const short Copper = 10001;         // ItemCollection.IsWorldBossItem: 金币
         private const int Camp = 3;                 // a monster's side (IcRoleInfo, attribute 24)
         private const int RankShown = 5;
+        private const short BossStep = 8;           // the boss stands this east of the born point
+        private const int SaveCopper = 0;           // ESaveAttrType: copper
 
         private class Boss
         {
@@ -479,6 +481,7 @@ namespace GameServer
             public int m_type;
             public int m_intoLvl;
             public int m_money;
+            // The map's born point.
             public short m_x;
             public short m_z;
             public int m_maxHp;
@@ -486,8 +489,6 @@ namespace GameServer
             // Each role's damage in the order they first struck.
             public Dictionary<Role, int> m_damage = new Dictionary<Role, int>();
         }
-
-        private const int SaveCopper = 0;           // ESaveAttrType: copper
 
         private static Dictionary<short, Boss> s_bosses;
         private static string[] s_tuanZhan;
@@ -524,7 +525,7 @@ namespace GameServer
                 {
                     string[] f = Array.Find(lines, l => l.StartsWith(s_tuanZhan[10 + 3 * i] + "\t")).Split('\t');
                     Boss boss = new Boss { m_map = short.Parse(f[0]), m_intoLvl = int.Parse(f[8]), m_type = int.Parse(f[9]), m_money = int.Parse(f[14]) };
-                    boss.m_x = (short)(short.Parse(f[19]) + 8);
+                    boss.m_x = short.Parse(f[19]);
                     boss.m_z = short.Parse(f[20]);
                     boss.m_maxHp = int.Parse(Row(s_roles, boss.m_type)[12]);
                     s_bosses[boss.m_map] = boss;
@@ -636,7 +637,7 @@ namespace GameServer
                 role.m_cityPlace = new short[] { role.m_x, role.m_z };
             }
             role.m_bossMap = boss.m_map;
-            GotoMap(session, boss.m_map, (short)(boss.m_x - 8), boss.m_z);
+            GotoMap(session, boss.m_map, boss.m_x, boss.m_z);
 
             // RecvBeginSee 1: the boss, its type, CBaseCreature.ReadSeeInfo (where it stands, its
             // side, most hit points, no optional fields, ReadBossSeeInfo's none, no states or
@@ -645,7 +646,7 @@ namespace GameServer
             p.WriteByte((sbyte)1);
             p.WriteInt(BossIdBase + boss.m_map);
             p.WriteShort((short)boss.m_type);
-            p.WriteShort(boss.m_x);
+            p.WriteShort((short)(boss.m_x + BossStep));
             p.WriteShort(boss.m_z);
             p.WriteByte((sbyte)Camp);
             p.WriteInt(boss.m_maxHp);
@@ -663,7 +664,7 @@ namespace GameServer
             p.WriteByte((sbyte)0);
             for (int i = 0; i < 2; i++)
             {
-                p.WriteShort(boss.m_x);
+                p.WriteShort((short)(boss.m_x + BossStep));
                 p.WriteShort(boss.m_z);
             }
             session.Send(p);

@@ -212,6 +212,7 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_dungeon, OpenClientMap);
             parts.OnMap((short)EGameMsg.cmd_game, SkillUp);
             parts.OnMap(CmdDefine.c2r_chat, JunXianSkillUp);
+            parts.OnMapLogin(SendJunXian);
         }
 
         public static int[] Zhen(Role role)
@@ -440,7 +441,7 @@ namespace GameServer
                     skills.Add(skill);
                 }
             }
-            int rankNow = Math.Max(0, Parts.Table("junxian").FindLastIndex(r => int.Parse(r[0]) > 0 && save[SavePrestige] >= int.Parse(r[1])));
+            int rankNow = JunXian(role);
             int digits = (int)Math.Pow(100, Math.Max(0, (int)index));
             int level = save[SaveJunXianSkills] / digits % 100 + 1;
             string[] row = index >= 0 && index < skills.Count ? Parts.Table("skill_lvl").FindLast(r => r[0] == skills[index].ToString()) : null;
@@ -480,6 +481,24 @@ namespace GameServer
             p.WriteByte(index);
             session.Send(p);
             return true;
+        }
+
+        // The rank of the role's prestige: the last of junxian.txt's ranks (ids 0 to 16, in order)
+        // whose prestige it has.
+        private static int JunXian(Role role)
+        {
+            return Math.Max(0, Parts.Table("junxian").FindLastIndex(r => int.Parse(r[0]) > 0 && role.m_save[SavePrestige] >= int.Parse(r[1])));
+        }
+
+        // eR2C_LIGHT_LEVEL: the role's rank (IcJunXianPanel reads the main role's m_iJunXianId), at
+        // the map login and when the prestige changes.
+        public static void SendJunXian(Session session, Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_LIGHT_LEVEL);
+            p.WriteInt(role.m_dataId);
+            p.WriteByte((sbyte)JunXian(role));
+            session.Send(p);
         }
 
         // 1013 sub 32: the servant is added at its table's start star and its debris taken,

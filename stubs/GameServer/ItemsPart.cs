@@ -136,6 +136,12 @@ namespace GameServer
         // EAwardType: money, gems; a negative type is an item.
         private const int AwardMoney = 1;
         private const int AwardGem = 4;
+        // EAwardType's prestige and war exploit: save values 14 and 23 (CRoleDefine), the military
+        // rank's (HeroesPart).
+        private const int AwardPrestige = 7;
+        private const int AwardExploit = 10;
+        private const int SavePrestige = 14;
+        private const int SaveExploit = 23;
         // IcGameHandler.ClientRunScript: ECMD_SCRIPT_UI (level award), ECMD_SCRIPT_SEND_NOTICE (day award).
         private const sbyte ScriptLevelAward = 3;
         private const sbyte ScriptDayAward = 4;
@@ -1430,6 +1436,9 @@ namespace GameServer
                 SendBag(session, role);
                 SendGold(session, role);
                 SendGem(session, role);
+                SendSaveValue(session, SavePrestige, role.m_save[SavePrestige]);
+                SendSaveValue(session, SaveExploit, role.m_save[SaveExploit]);
+                HeroesPart.SendJunXian(session, role);
             }
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_runscript);
             p.WriteByte(level ? ScriptLevelAward : ScriptDayAward);
@@ -1462,6 +1471,10 @@ namespace GameServer
             else if (type == AwardGem)
             {
                 role.m_gems += value;
+            }
+            else if (type == AwardPrestige || type == AwardExploit)
+            {
+                role.m_save[type == AwardPrestige ? SavePrestige : SaveExploit] += value;
             }
         }
 

@@ -103,6 +103,7 @@ namespace GameServer
             parts.OnMapLogin(SendAll);
             parts.OnMap(CmdDefine.c2r_run_script, Task);
             parts.OnMap(CmdDefine.c2r_dungeon, CountKill);
+            parts.OnMap(CmdDefine.c2r_dungeon, IntoCrystal);
             parts.OnMap(CmdDefine.c2r_even, Guide);
             parts.OnMap(CmdDefine.c2r_chengjiu, TakeAchievement);
             parts.OnMap(CmdDefine.c2r_chengjiu, TakeChest);
@@ -299,6 +300,16 @@ namespace GameServer
                 || (row.m_require > 0 && !Finished(role, row.m_require)) || row.m_level > role.m_level)
             {
                 return;
+            }
+            if (row.Slot == CrystalSlot)
+            {
+                // The crystal's task takes one of the day's counts (IcCrystalContentionManager).
+                if (role.m_save[SaveCrystalCount] / CrystalDigit % 10 < 1)
+                {
+                    return;
+                }
+                role.m_save[SaveCrystalCount] -= CrystalDigit;
+                ItemsPart.SendSaveValue(session, SaveCrystalCount, role.m_save[SaveCrystalCount]);
             }
             if (daily)
             {
@@ -511,6 +522,44 @@ namespace GameServer
             p.WriteByte((sbyte)0);
             p.WriteByte((sbyte)0);
             session.Send(p);
+        }
+
+        // The crystal (IcCrystalContentionManager): its task's slot (category 5), the day's
+        // counts (save value 35, GetDoEven(35, 1): the tens digit); its entry, 1112 sub 80 with
+        // tuanzhan.txt's id and the side, puts the role in the row's map of its level band, at
+        // the side's born point (E_GotoWildMap).
+        private const int CrystalSlot = 3;
+        private const int SaveCrystalCount = 35;
+        private const int CrystalDigit = 10;
+        private const sbyte SubTuanZhan = 80;
+        private const short CrystalId = 103;
+
+        private static bool IntoCrystal(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (role == null || packet.ReadSByte() != SubTuanZhan || packet.ReadShort() != CrystalId)
+            {
+                return false;
+            }
+            int side = packet.ReadByte() == 1 ? 1 : 0;
+            string[] row = Parts.Table("tuanzhan").Find(r => r[0] == CrystalId.ToString());
+            for (int band = 0; row != null && band < 3; band++)
+            {
+                if (role.m_level >= int.Parse(row[11 + 3 * band]) && role.m_level <= int.Parse(row[12 + 3 * band]))
+                {
+                    role.m_mapId = short.Parse(row[10 + 3 * band]);
+                    role.m_x = short.Parse(row[6 + 2 * side]);
+                    role.m_z = short.Parse(row[7 + 2 * side]);
+                    CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_change_scene);
+                    p.WriteByte((sbyte)eStaticR2CChangeScene.E_GotoWildMap);
+                    p.WriteShort(role.m_mapId);
+                    p.WriteShort(role.m_x);
+                    p.WriteShort(role.m_z);
+                    session.Send(p);
+                    break;
+                }
+            }
+            return true;
         }
 
         private static void Reply(Session session, eStaticR2CTask reply, short id)

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Serialization;
 
 namespace GameServer
@@ -36,6 +37,10 @@ namespace GameServer
         /// </summary>
         public int m_dailyDone;
         public int m_chests;
+        /// <summary>
+        /// The crystal points the role has brought its guild (IcCrystalFightUI's guild rank).
+        /// </summary>
+        public int m_crystalPoints;
     }
 
     public class TaskSlot
@@ -104,6 +109,8 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_run_script, Task);
             parts.OnMap(CmdDefine.c2r_dungeon, CountKill);
             parts.OnMap(CmdDefine.c2r_dungeon, IntoCrystal);
+            parts.OnMap(CmdDefine.c2r_dungeon, LeaveToCity);
+            parts.OnLogin(CmdDefine.c2l_guild_command, (session, packet) => CrystalRank(parts.World, session, packet));
             parts.OnMap(CmdDefine.c2r_even, Guide);
             parts.OnMap(CmdDefine.c2r_chengjiu, TakeAchievement);
             parts.OnMap(CmdDefine.c2r_chengjiu, TakeChest);
@@ -336,6 +343,11 @@ namespace GameServer
             }
             role.m_save[SaveGold] += row.m_money;
             role.m_exp += row.m_exp;
+            if (row.Slot == CrystalSlot)
+            {
+                // The crystal's task hands a crystal to the role's guild: a point.
+                role.m_crystalPoints++;
+            }
             // er2c_task_full_reference_exp: the task and the one before it.
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_task);
             p.WriteByte((sbyte)eStaticR2CTask.er2c_task_full_reference_exp);
@@ -526,12 +538,16 @@ namespace GameServer
 
         // The crystal (IcCrystalContentionManager): its task's slot (category 5), the day's
         // counts (save value 35, GetDoEven(35, 1): the tens digit); its entry, 1112 sub 80 with
-        // tuanzhan.txt's id and the side, puts the role in the row's map of its level band, at
-        // the side's born point (E_GotoWildMap).
+        // tuanzhan.txt's id and the side, sends the role to the row's map of its level band, at
+        // the side's born point (E_GotoWildMap); like a dungeon, it is not kept as the role's
+        // map, so the map's leave (1112 sub 4) and the next login return to the city.
         private const int CrystalSlot = 3;
         private const int SaveCrystalCount = 35;
         private const int CrystalDigit = 10;
         private const sbyte SubTuanZhan = 80;
+        private const sbyte SubCityLeave = 1;
+        private const sbyte SubCrystalRank = 33;
+        private const short CmdGuildRet = 1103;
         private const short CrystalId = 103;
 
         private static bool IntoCrystal(Session session, CG_CmdPacket packet)
@@ -547,18 +563,59 @@ namespace GameServer
             {
                 if (role.m_level >= int.Parse(row[11 + 3 * band]) && role.m_level <= int.Parse(row[12 + 3 * band]))
                 {
-                    role.m_mapId = short.Parse(row[10 + 3 * band]);
-                    role.m_x = short.Parse(row[6 + 2 * side]);
-                    role.m_z = short.Parse(row[7 + 2 * side]);
                     CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_change_scene);
                     p.WriteByte((sbyte)eStaticR2CChangeScene.E_GotoWildMap);
-                    p.WriteShort(role.m_mapId);
-                    p.WriteShort(role.m_x);
-                    p.WriteShort(role.m_z);
+                    p.WriteShort(short.Parse(row[10 + 3 * band]));
+                    p.WriteShort(short.Parse(row[6 + 2 * side]));
+                    p.WriteShort(short.Parse(row[7 + 2 * side]));
                     session.Send(p);
                     break;
                 }
             }
+            return true;
+        }
+
+        // 1112 sub 1 (IcSceneManager.ChangeToMapServer from a city-type map, as the crystal's
+        // return to the city): back to the role's city at its place.
+        private static bool LeaveToCity(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            // The same sub-code with a map after it is a dungeon's kill report (FightsPart).
+            if (role == null || packet.ReadSByte() != SubCityLeave || packet.m_nReadOffset < packet.m_nLen)
+            {
+                return false;
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_change_scene);
+            p.WriteByte((sbyte)eStaticR2CChangeScene.E_GotoWildMap);
+            p.WriteShort(role.m_mapId);
+            p.WriteShort(role.m_x);
+            p.WriteShort(role.m_z);
+            session.Send(p);
+            return true;
+        }
+
+        // 1091 sub 33 on the login connection (IcCrystalFightUI's guild rank): eL2C_CrystalRankList,
+        // the role's guild's crystal points, then five guilds by their points (id, points, name;
+        // id 0 an empty row). A guild's points are its members' (m_crystalPoints).
+        private static bool CrystalRank(World world, Session session, CG_CmdPacket packet)
+        {
+            Session map = world.m_online.Find(s => s.m_role != null && s.m_role.m_owner == session.m_account);
+            if (map == null || packet.ReadSByte() != SubCrystalRank)
+            {
+                return false;
+            }
+            Func<Guild, int> points = g => g == null ? 0 : g.m_members.Sum(r => r.m_crystalPoints);
+            List<Guild> guilds = world.m_guilds.OrderByDescending(points).ToList();
+            CG_CmdPacket p = Parts.NewPacket(CmdGuildRet);
+            p.WriteByte((sbyte)eStaticL2CGuild.eL2C_CrystalRankList);
+            p.WriteInt(points(map.m_role.m_guild));
+            for (int i = 0; i < 5; i++)
+            {
+                p.WriteInt(i < guilds.Count ? guilds[i].m_id : 0);
+                p.WriteInt(i < guilds.Count ? points(guilds[i]) : 0);
+                p.WriteString(i < guilds.Count ? guilds[i].m_name : string.Empty);
+            }
+            session.Send(p);
             return true;
         }
 

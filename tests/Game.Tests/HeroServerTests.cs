@@ -192,6 +192,54 @@ public class HeroServerTests
         }
     }
 
+    [Fact]
+    public void LevelAwardsPrestigeOpensTheRankWhoseSkillTheirExploitRaises()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Ranker"))
+        {
+            gameServer.Start();
+            CGameWorld world = Enter(gameServer, "Ranker");
+            IcPlayer main = CGameWorld.MainRole();
+            // Refused at rank 0; level 1's award then gives 100 prestige: rank 1, its skill.
+            RaiseRankSkill(world);
+            LevelAward(world, 0);
+            NetworkTests.Pump(world, () => main.m_iJunXianId == 1 && main.GetSaveAttr(14) == 100);
+            Assert.Equal(1, main.GetJunXianSkillLvl(0));
+            // The GM's exp to level 4, whose award gives 100 war exploit; the raise takes it and
+            // 50 copper (skill_lvl.txt's 2101 at level 1).
+            CG_CmdPacket gm = world.MapNet.BeginWrite();
+            gm.WriteShort(CmdDefine.c2r_chat);
+            new IcChatUIData().SendSystemChat(gm, "/exp 100");
+            world.MapNet.Send(gm);
+            NetworkTests.Pump(world, () => main.GetLevel() >= 4);
+            LevelAward(world, 1);
+            NetworkTests.Pump(world, () => main.GetSaveAttr(23) == 100);
+            int gold = main.GetSaveAttr(0);
+            RaiseRankSkill(world);
+            NetworkTests.Pump(world, () => main.GetJunXianSkillLvl(0) == 2);
+            Assert.Equal(0, main.GetSaveAttr(23));
+            Assert.Equal(gold - 50, main.GetSaveAttr(0));
+        }
+    }
+
+    static void LevelAward(CGameWorld world, short index)
+    {
+        CG_CmdPacket p = world.MapNet.BeginWrite();
+        p.WriteShort(1009);
+        p.WriteByte((sbyte)CMD_EC.CMD_EC_GETLVLAWARD);
+        p.WriteShort(index);
+        world.MapNet.Send(p);
+    }
+
+    static void RaiseRankSkill(CGameWorld world)
+    {
+        CG_CmdPacket p = world.MapNet.BeginWrite();
+        p.WriteShort(CmdDefine.c2r_chat);
+        p.WriteByte((sbyte)ESubChatType.ESCT_UPJUNXIAN);
+        p.WriteByte(0);
+        world.MapNet.Send(p);
+    }
+
     static void Begin(CGameWorld world, sbyte stage)
     {
         CG_CmdPacket begin = world.MapNet.BeginWrite();

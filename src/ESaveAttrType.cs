@@ -11,7 +11,7 @@ public enum ESaveAttrType
 	ESaveType_LvlAward = 5,
 	ESaveType_DayAward = 6,
 	ESaveType_SignNum = 7,
-	ESaveType_UseCount = 8,
+	ESaveType_UseCount = CRoleDefine.SAVE_ATTR_USE_NUM_DAY,
 	ESaveType_HuoDong = CRoleDefine.SAVE_ATTR_HUODONG_STATE,
 	ESaveType_HuoDongMonthCard = 10,
 	ESaveType_QiYuan = 12,

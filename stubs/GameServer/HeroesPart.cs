@@ -1,6 +1,7 @@
 // Stand-in game server (not the real one): the servants, the formation, the arena, the tower and the other fights between players.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.Json.Serialization;
 
 namespace GameServer
@@ -59,6 +60,18 @@ namespace GameServer
         public DateTime m_arenaAwardDay;
     }
 
+    public partial class Role
+    {
+        /// <summary>
+        /// The courage sea: the four cards dealt at the stage last won (item ids, null: none) and
+        /// how many of them were taken.
+        /// </summary>
+        [JsonIgnore]
+        public short[] m_courageCards;
+        [JsonIgnore]
+        public int m_courageTaken;
+    }
+
     /// <summary>
     /// One arena fight as stJiLuData reads it: won, the rank's change, the other side, when.
     /// </summary>
@@ -91,7 +104,15 @@ namespace GameServer
         private const int SaveCourageSea = 36;
         private const int SaveRoleState = 21;
         private const int CourageRestarted = 1 << 18;
-        private const int SaveUseCount = 8;
+        private const int SaveUseCount = 39;
+        // 1112 (FightsPart): sub 2 enters a map, sub 0 takes a settlement's card
+        // (IcPlayer.SendGetCourageCard); CRoleDefine.SAVE_ATTR_COURAGE_MONEY; EAwardType's money
+        // and courage coin.
+        private const sbyte SubCourageEnter = 2;
+        private const sbyte SubCourageCard = 0;
+        private const int SaveCourageMoney = 37;
+        private const string AwardMoney = "1";
+        private const string AwardCourage = "16";
         // IcJunXianPanel: CMD_C_CHAT ESCT_UPJUNXIAN raises a rank skill. CRoleDefine's save
         // values: the rank skills' levels (two digits a skill, from 0), the prestige that gives
         // the rank (junxian.txt) and the war exploit they take; the skill_lvl.txt columns of the
@@ -209,6 +230,7 @@ namespace GameServer
             parts.OnMap(CmdTower, (session, packet) => TowerFightEnd(arena, session, packet));
             parts.OnMap(CmdDefine.c2r_new_2_even, Trial);
             parts.OnMap(CmdDefine.c2r_new_2_even, CourageRestart);
+            parts.OnMap(CmdDefine.c2r_dungeon, Courage);
             parts.OnMap(CmdDefine.c2r_dungeon, OpenClientMap);
             parts.OnMap((short)EGameMsg.cmd_game, SkillUp);
             parts.OnMap(CmdDefine.c2r_chat, JunXianSkillUp);
@@ -1152,6 +1174,95 @@ namespace GameServer
             }
             session.Send(p);
             return true;
+        }
+
+        // The courage sea on 1112 (IcCourageSelectUI.SendBeginFight, the kill reports, the
+        // settlement's cards). courage_sea.txt: id, level, map, place, four award type and value
+        // pairs, four monsters. Only the next stage's map is entered, from its level; entry and
+        // fight are then a dungeon's (FightsPart, which those requests are left to). The win moves
+        // the stage on (save 36), pays the stage's awards and deals the map's four cards
+        // (E_Dungeon_GetCourageCard), which the settlement takes one after another.
+        private static bool Courage(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            sbyte code = packet.ReadSByte();
+            if (code == SubCourageCard && role.m_courageCards != null && packet.m_nReadOffset < packet.m_nLen)
+            {
+                int index = packet.ReadSByte();
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_dungeon);
+                p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_GetCourageCardRet);
+                if (index != role.m_courageTaken)
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                    session.Send(p);
+                    return true;
+                }
+                short item = role.m_courageCards[index];
+                ItemsPart.Add(role, item, 1);
+                ItemsPart.SendBag(session, role);
+                p.WriteByte((sbyte)EToClientMsg.eCC_ErrorNone);
+                p.WriteByte((sbyte)++role.m_courageTaken);
+                p.WriteShort(item);
+                p.WriteShort((short)1);
+                if (role.m_courageTaken == role.m_courageCards.Length)
+                {
+                    role.m_courageCards = null;
+                }
+                session.Send(p);
+                return true;
+            }
+            List<string[]> stages = Parts.Table("courage_sea");
+            string[] stage = stages.Find(r => int.Parse(r[0]) == role.m_save[SaveCourageSea] % 1000 + 1);
+            if (code == SubCourageEnter)
+            {
+                string map = packet.ReadShort().ToString();
+                if (!stages.Exists(r => r[2] == map) || (stage != null && stage[2] == map && role.m_level >= int.Parse(stage[1])))
+                {
+                    return false;
+                }
+                CG_CmdPacket fail = Parts.NewPacket(CmdDefine.r2c_dungeon);
+                fail.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_EnterFail);
+                fail.WriteByte((sbyte)(stage == null ? EToClientMsg.Msg_Fail : EToClientMsg.Msg_Err_Lvl));
+                session.Send(fail);
+                return true;
+            }
+            if (code != (sbyte)C2SFightOrder.C2S_DUNGEON_CLEAR_MONSTER || packet.m_nReadOffset >= packet.m_nLen)
+            {
+                return false;
+            }
+            short fought = packet.ReadShort();
+            if (packet.ReadSByte() < 1 || fought != role.m_fightMap || stage == null || stage[2] != fought.ToString())
+            {
+                return false;
+            }
+            int now = role.m_save[SaveCourageSea] % 1000 + 1;
+            role.m_save[SaveCourageSea] = Math.Max(role.m_save[SaveCourageSea] / 1000, now) * 1000 + now;
+            ItemsPart.SendSaveValue(session, SaveCourageSea, role.m_save[SaveCourageSea]);
+            for (int i = 4; i < 12; i += 2)
+            {
+                int save = stage[i] == AwardMoney ? SaveGold : stage[i] == AwardCourage ? SaveCourageMoney : -1;
+                if (save >= 0)
+                {
+                    role.m_save[save] += int.Parse(stage[i + 1]);
+                    ItemsPart.SendSaveValue(session, save, role.m_save[save]);
+                }
+            }
+            // The map's four cards (mapList.txt's 27th to 30th columns), one of each.
+            string row = Array.Find(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "mapList.txt")), l => l.StartsWith(stage[2] + "\t"));
+            role.m_courageCards = Array.ConvertAll(row.Split('\t')[26..30], short.Parse);
+            role.m_courageTaken = 0;
+            CG_CmdPacket cards = Parts.NewPacket(CmdDefine.r2c_dungeon);
+            cards.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_GetCourageCard);
+            cards.WriteShort(fought);
+            cards.WriteByte((sbyte)role.m_courageCards.Length);
+            foreach (short card in role.m_courageCards)
+            {
+                cards.WriteShort(card);
+                cards.WriteShort((short)1);
+            }
+            session.Send(cards);
+            // FightsPart counts the kill and clears the stage.
+            return false;
         }
 
         // 977 on the map connection: sub 98, the trial floor the client cleared (counted from 0),

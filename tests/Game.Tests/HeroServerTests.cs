@@ -192,6 +192,50 @@ public class HeroServerTests
         }
     }
 
+    [Fact]
+    public void CourageStageEnteredFromItsLevelWonDealsItsCardsAndIsRestarted()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Sailor"))
+        {
+            gameServer.Start();
+            CGameWorld world = Enter(gameServer, "Sailor");
+            IcPlayer main = CGameWorld.MainRole();
+            // Stage 1 (courage_sea.txt, map 2050) needs level 30: refused at 1, so the boss's
+            // kill counts for nothing.
+            Send(world, 1112, 2, (short)2050);
+            Send(world, 1112, 1, (short)2050, (sbyte)3, (short)2002, (short)0, (short)0);
+            Send(world, CmdDefine.c2r_chat, (sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            NetworkTests.Pump(world, () => main.GetLevel() >= 30);
+            Assert.Equal(0, main.GetSaveAttr(36));
+            // Entered, the kill with its stars wins: the stage moves on, its 10 courage coin paid
+            // and the map's four cards dealt.
+            Send(world, 1112, 2, (short)2050);
+            Send(world, 1112, 1, (short)2050, (sbyte)3, (short)2002, (short)0, (short)0);
+            NetworkTests.Pump(world, () => main.GetSaveAttr(36) == 1001 && main.IsInitCourageSeaOk());
+            Assert.Equal(10, main.GetSaveAttr(37));
+            Assert.Equal(13001, main.m_pCourageCard[0].m_iItemId);
+            Assert.Equal(13101, main.m_pCourageCard[3].m_iItemId);
+            // The free restart: back to stage 1, the furthest kept.
+            Send(world, 977, 113, (sbyte)0);
+            NetworkTests.Pump(world, () => main.GetSaveAttr(36) == 1000);
+            Assert.True(main.IsSaveState(ESaveAttrStateType.ESaveAttrState_CourageSea));
+        }
+    }
+
+    static void Send(CGameWorld world, short cmd, sbyte sub, params object[] fields)
+    {
+        CG_CmdPacket p = world.MapNet.BeginWrite();
+        p.WriteShort(cmd);
+        p.WriteByte(sub);
+        foreach (object field in fields)
+        {
+            if (field is short) p.WriteShort((short)field);
+            else if (field is sbyte) p.WriteByte((sbyte)field);
+            else p.WriteString((string)field);
+        }
+        world.MapNet.Send(p);
+    }
+
     static void Begin(CGameWorld world, sbyte stage)
     {
         CG_CmdPacket begin = world.MapNet.BeginWrite();

@@ -201,42 +201,65 @@ public class HeroServerTests
             CGameWorld world = Enter(gameServer, "Ranker");
             IcPlayer main = CGameWorld.MainRole();
             // Refused at rank 0; level 1's award then gives 100 prestige: rank 1, its skill.
-            RaiseRankSkill(world);
-            LevelAward(world, 0);
+            Send(world, CmdDefine.c2r_chat, (sbyte)ESubChatType.ESCT_UPJUNXIAN, (sbyte)0);
+            Send(world, 1009, (sbyte)CMD_EC.CMD_EC_GETLVLAWARD, (short)0);
             NetworkTests.Pump(world, () => main.m_iJunXianId == 1 && main.GetSaveAttr(14) == 100);
             Assert.Equal(1, main.GetJunXianSkillLvl(0));
             // The GM's exp to level 4, whose award gives 100 war exploit; the raise takes it and
             // 50 copper (skill_lvl.txt's 2101 at level 1).
-            CG_CmdPacket gm = world.MapNet.BeginWrite();
-            gm.WriteShort(CmdDefine.c2r_chat);
-            new IcChatUIData().SendSystemChat(gm, "/exp 100");
-            world.MapNet.Send(gm);
+            Send(world, CmdDefine.c2r_chat, (sbyte)EMChatChannel.C_Channel_System, "/exp 100");
             NetworkTests.Pump(world, () => main.GetLevel() >= 4);
-            LevelAward(world, 1);
+            Send(world, 1009, (sbyte)CMD_EC.CMD_EC_GETLVLAWARD, (short)1);
             NetworkTests.Pump(world, () => main.GetSaveAttr(23) == 100);
             int gold = main.GetSaveAttr(0);
-            RaiseRankSkill(world);
+            Send(world, CmdDefine.c2r_chat, (sbyte)ESubChatType.ESCT_UPJUNXIAN, (sbyte)0);
             NetworkTests.Pump(world, () => main.GetJunXianSkillLvl(0) == 2);
             Assert.Equal(0, main.GetSaveAttr(23));
             Assert.Equal(gold - 50, main.GetSaveAttr(0));
         }
     }
 
-    static void LevelAward(CGameWorld world, short index)
+    [Fact]
+    public void CourageStageEnteredFromItsLevelWonDealsItsCardsAndIsRestarted()
     {
-        CG_CmdPacket p = world.MapNet.BeginWrite();
-        p.WriteShort(1009);
-        p.WriteByte((sbyte)CMD_EC.CMD_EC_GETLVLAWARD);
-        p.WriteShort(index);
-        world.MapNet.Send(p);
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Sailor"))
+        {
+            gameServer.Start();
+            CGameWorld world = Enter(gameServer, "Sailor");
+            IcPlayer main = CGameWorld.MainRole();
+            // Stage 1 (courage_sea.txt, map 2050) needs level 30: refused at 1, so the boss's
+            // kill counts for nothing.
+            Send(world, 1112, 2, (short)2050);
+            Send(world, 1112, 1, (short)2050, (sbyte)3, (short)2002, (short)0, (short)0);
+            Send(world, CmdDefine.c2r_chat, (sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            NetworkTests.Pump(world, () => main.GetLevel() >= 30);
+            Assert.Equal(0, main.GetSaveAttr(36));
+            // Entered, the kill with its stars wins: the stage moves on, its 10 courage coin paid
+            // and the map's four cards dealt.
+            Send(world, 1112, 2, (short)2050);
+            Send(world, 1112, 1, (short)2050, (sbyte)3, (short)2002, (short)0, (short)0);
+            NetworkTests.Pump(world, () => main.GetSaveAttr(36) == 1001 && main.IsInitCourageSeaOk());
+            Assert.Equal(10, main.GetSaveAttr(37));
+            Assert.Equal(13001, main.m_pCourageCard[0].m_iItemId);
+            Assert.Equal(13101, main.m_pCourageCard[3].m_iItemId);
+            // The free restart: back to stage 1, the furthest kept.
+            Send(world, 977, 113, (sbyte)0);
+            NetworkTests.Pump(world, () => main.GetSaveAttr(36) == 1000);
+            Assert.True(main.IsSaveState(ESaveAttrStateType.ESaveAttrState_CourageSea));
+        }
     }
 
-    static void RaiseRankSkill(CGameWorld world)
+    static void Send(CGameWorld world, short cmd, sbyte sub, params object[] fields)
     {
         CG_CmdPacket p = world.MapNet.BeginWrite();
-        p.WriteShort(CmdDefine.c2r_chat);
-        p.WriteByte((sbyte)ESubChatType.ESCT_UPJUNXIAN);
-        p.WriteByte(0);
+        p.WriteShort(cmd);
+        p.WriteByte(sub);
+        foreach (object field in fields)
+        {
+            if (field is short) p.WriteShort((short)field);
+            else if (field is sbyte) p.WriteByte((sbyte)field);
+            else p.WriteString((string)field);
+        }
         world.MapNet.Send(p);
     }
 

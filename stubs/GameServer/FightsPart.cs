@@ -96,6 +96,19 @@ namespace GameServer
         }
 
         /// <summary>
+        /// E_GotoWildMap: the role goes to the map at (x, z).
+        /// </summary>
+        public static void GotoMap(Session session, short mapId, short x, short z)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdScene);
+            p.WriteByte((sbyte)eStaticR2CChangeScene.E_GotoWildMap);
+            p.WriteShort(mapId);
+            p.WriteShort(x);
+            p.WriteShort(z);
+            session.Send(p);
+        }
+
+        /// <summary>
         /// born.txt's "skills TYPE ID ..." line: the skills a born servant of the type knows.
         /// </summary>
         public static List<short> BornSkills(short typeId)
@@ -195,13 +208,8 @@ namespace GameServer
             if (code == Leave)
             {
                 role.m_fightMap = 0;
-                // E_GotoWildMap: back to the role's city at its place.
-                CG_CmdPacket p = Parts.NewPacket(CmdScene);
-                p.WriteByte((sbyte)eStaticR2CChangeScene.E_GotoWildMap);
-                p.WriteShort(role.m_mapId);
-                p.WriteShort(role.m_x);
-                p.WriteShort(role.m_z);
-                session.Send(p);
+                // Back to the role's city at its place.
+                GotoMap(session, role.m_mapId, role.m_x, role.m_z);
                 return true;
             }
             if (code == Card)
@@ -588,7 +596,7 @@ namespace GameServer
             role.m_bossMap = 0;
             role.m_x = role.m_cityPlace[0];
             role.m_z = role.m_cityPlace[1];
-            GotoMap(session, role.m_mapId, role.m_x, role.m_z);
+            FightsPart.GotoMap(session, role.m_mapId, role.m_x, role.m_z);
             return true;
         }
 
@@ -597,16 +605,6 @@ namespace GameServer
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_dungeon);
             p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_EnterFail);
             p.WriteByte((sbyte)msg);
-            session.Send(p);
-        }
-
-        private static void GotoMap(Session session, short mapId, short x, short z)
-        {
-            CG_CmdPacket p = Parts.NewPacket(CmdScene);
-            p.WriteByte((sbyte)eStaticR2CChangeScene.E_GotoWildMap);
-            p.WriteShort(mapId);
-            p.WriteShort(x);
-            p.WriteShort(z);
             session.Send(p);
         }
 
@@ -637,7 +635,7 @@ namespace GameServer
                 role.m_cityPlace = new short[] { role.m_x, role.m_z };
             }
             role.m_bossMap = boss.m_map;
-            GotoMap(session, boss.m_map, boss.m_x, boss.m_z);
+            FightsPart.GotoMap(session, boss.m_map, boss.m_x, boss.m_z);
 
             // RecvBeginSee 1: the boss, its type, CBaseCreature.ReadSeeInfo (where it stands, its
             // side, most hit points, no optional fields, ReadBossSeeInfo's none, no states or

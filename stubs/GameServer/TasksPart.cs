@@ -563,12 +563,7 @@ namespace GameServer
             {
                 if (role.m_level >= int.Parse(row[11 + 3 * band]) && role.m_level <= int.Parse(row[12 + 3 * band]))
                 {
-                    CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_change_scene);
-                    p.WriteByte((sbyte)eStaticR2CChangeScene.E_GotoWildMap);
-                    p.WriteShort(short.Parse(row[10 + 3 * band]));
-                    p.WriteShort(short.Parse(row[6 + 2 * side]));
-                    p.WriteShort(short.Parse(row[7 + 2 * side]));
-                    session.Send(p);
+                    FightsPart.GotoMap(session, short.Parse(row[10 + 3 * band]), short.Parse(row[6 + 2 * side]), short.Parse(row[7 + 2 * side]));
                     break;
                 }
             }
@@ -586,12 +581,7 @@ namespace GameServer
             {
                 return false;
             }
-            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_change_scene);
-            p.WriteByte((sbyte)eStaticR2CChangeScene.E_GotoWildMap);
-            p.WriteShort(role.m_mapId);
-            p.WriteShort(role.m_x);
-            p.WriteShort(role.m_z);
-            session.Send(p);
+            FightsPart.GotoMap(session, role.m_mapId, role.m_x, role.m_z);
             return true;
         }
 

@@ -473,7 +473,6 @@ namespace GameServer
         private const short CmdUseSkill = CmdDefine.c2r_use_skill;     // 1004, answered on 1043
         private const short CmdReplySkill = CmdDefine.r2c_use_skill;
         private const short CmdInfo = CmdDefine.r2c_info;
-        private const short CmdScene = CmdDefine.r2c_change_scene;
         private const short CmdBeginSee = CmdDefine.r2c_begin_see;
         private const int BossIdBase = 2000000000;  // the boss's object id: this and its map
         private const short KillScript = 501;       // otherdata/lua/client/501: the award window

@@ -41,6 +41,12 @@ namespace GameServer
         /// The crystal points the role has brought its guild (IcCrystalFightUI's guild rank).
         /// </summary>
         public int m_crystalPoints;
+        /// <summary>
+        /// The crystal buff held in the crystal's map (CSkillDefine.SKILL_CRYSTAL_BUFFERS' index, -1 none);
+        /// the client's buff lasts only in that map.
+        /// </summary>
+        [JsonIgnore]
+        public int m_crystalBuff = -1;
     }
 
     public class TaskSlot
@@ -110,6 +116,7 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_dungeon, CountKill);
             parts.OnMap(CmdDefine.c2r_dungeon, IntoCrystal);
             parts.OnMap(CmdDefine.c2r_dungeon, LeaveToCity);
+            parts.OnMap(CmdDefine.c2r_lifeskill, CollectCrystal);
             parts.OnLogin(CmdDefine.c2l_guild_command, (session, packet) => CrystalRank(parts.World, session, packet));
             parts.OnMap(CmdDefine.c2r_even, Guide);
             parts.OnMap(CmdDefine.c2r_chengjiu, TakeAchievement);
@@ -280,7 +287,7 @@ namespace GameServer
             {
                 AcceptTask(session, role, row);
             }
-            else if (sub == HandIn && held && Done(slot))
+            else if (sub == HandIn && held && Done(slot) && (row.Slot != CrystalSlot || role.m_crystalBuff >= 0))
             {
                 HandInTask(session, role, slot);
             }
@@ -341,13 +348,20 @@ namespace GameServer
             {
                 role.m_taskMask[row.m_id >> 5] |= 1 << (row.m_id % 32);
             }
-            role.m_save[SaveGold] += row.m_money;
-            role.m_exp += row.m_exp;
+            int money = row.m_money;
+            int exp = row.m_exp;
             if (row.Slot == CrystalSlot)
             {
-                // The crystal's task hands a crystal to the role's guild: a point.
+                // The crystal's task hands the crystal to the role's guild: a point, and the award
+                // by the role's level and the crystal's rate (IcTaskDialogUi), the buff taken off.
                 role.m_crystalPoints++;
+                money *= role.m_level * CSkillDefine.g_GuildTuanZhan_AwardMoneyRate[role.m_crystalBuff];
+                exp *= role.m_level * CSkillDefine.g_GuildTuanZhan_AwardExpRate[role.m_crystalBuff];
+                SendCrystalBuff(session, role, EffectDelete);
+                role.m_crystalBuff = -1;
             }
+            role.m_save[SaveGold] += money;
+            role.m_exp += exp;
             // er2c_task_full_reference_exp: the task and the one before it.
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_task);
             p.WriteByte((sbyte)eStaticR2CTask.er2c_task_full_reference_exp);
@@ -557,6 +571,7 @@ namespace GameServer
             {
                 return false;
             }
+            role.m_crystalBuff = -1;
             int side = packet.ReadByte() == 1 ? 1 : 0;
             string[] row = Parts.Table("tuanzhan").Find(r => r[0] == CrystalId.ToString());
             for (int band = 0; row != null && band < 3; band++)
@@ -569,10 +584,41 @@ namespace GameServer
                     p.WriteShort(short.Parse(row[6 + 2 * side]));
                     p.WriteShort(short.Parse(row[7 + 2 * side]));
                     session.Send(p);
+                    SendCrystalNpcs(session, short.Parse(row[10 + 3 * band]));
                     break;
                 }
             }
             return true;
+        }
+
+        // The crystal's map is made by the server (CBaseMap.NeedLoadMapEntity): its NPCs, the
+        // crystal and the guild's envoy, stand where tasknpc.txt puts them (world units, a
+        // server's unit is half of one). RecvBeginSee 1: the NPC, its type, ReadSeeInfo (where it
+        // stands, side 0, hit points, no optional fields, the NPC's facing), no states or buffs,
+        // no player's part.
+        private const int NpcIdBase = 1900000000;
+
+        private static void SendCrystalNpcs(Session session, short map)
+        {
+            foreach (string[] npc in Parts.Table("tasknpc").FindAll(r => r[1] == map.ToString()))
+            {
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_begin_see);
+                p.WriteByte((sbyte)1);
+                p.WriteInt(NpcIdBase + int.Parse(npc[0]));
+                p.WriteShort(short.Parse(npc[0]));
+                p.WriteShort((short)(int.Parse(npc[2]) * 2));
+                p.WriteShort((short)(int.Parse(npc[3]) * 2));
+                p.WriteByte((sbyte)0);
+                p.WriteInt(1);
+                p.WriteByte((sbyte)0);
+                p.WriteByte((sbyte)0);
+                p.WriteShort(0);
+                p.WriteInt(0);
+                p.WriteByte((sbyte)0);
+                p.WriteByte((sbyte)0);
+                p.WriteByte((sbyte)0);
+                session.Send(p);
+            }
         }
 
         // 1112 sub 1 (IcSceneManager.ChangeToMapServer from a city-type map, as the crystal's
@@ -586,6 +632,7 @@ namespace GameServer
             {
                 return false;
             }
+            role.m_crystalBuff = -1;
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_change_scene);
             p.WriteByte((sbyte)eStaticR2CChangeScene.E_GotoWildMap);
             p.WriteShort(role.m_mapId);
@@ -593,6 +640,55 @@ namespace GameServer
             p.WriteShort(role.m_z);
             session.Send(p);
             return true;
+        }
+
+        // 1025 sub 13 (IcCrystalFightUI's bar filled): 1 collects a crystal for the crystal's task
+        // held without one, 2 raises the crystal held to the next of SKILL_CRYSTAL_BUFFERS. The buff
+        // is the role's: r2c_effect_list's add (13) and delete (14).
+        private const sbyte SubCrystal = 13;
+        private const sbyte EffectAdd = 13;
+        private const sbyte EffectDelete = 14;
+        private const int CrystalBuffId = 1;
+
+        private static bool CollectCrystal(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (role == null || packet.ReadSByte() != SubCrystal)
+            {
+                return false;
+            }
+            sbyte doType = packet.ReadSByte();
+            TaskSlot slot = role.m_tasks[CrystalSlot];
+            int next = doType == 1 ? 0 : role.m_crystalBuff + 1;
+            if (slot == null || (doType == 1) != (role.m_crystalBuff < 0) || next >= CSkillDefine.SKILL_CRYSTAL_BUFFERS.Length)
+            {
+                return true;
+            }
+            if (role.m_crystalBuff >= 0)
+            {
+                SendCrystalBuff(session, role, EffectDelete);
+            }
+            role.m_crystalBuff = next;
+            SendCrystalBuff(session, role, EffectAdd);
+            return true;
+        }
+
+        // RecvEffectList: the add is the buff's type, level, time left (0: until deleted), id and
+        // the role's state; the delete is the id and the role's state.
+        private static void SendCrystalBuff(Session session, Role role, sbyte effect)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_effect_list);
+            p.WriteByte(effect);
+            p.WriteInt(role.m_dataId);
+            if (effect == EffectAdd)
+            {
+                p.WriteShort((short)CSkillDefine.SKILL_CRYSTAL_BUFFERS[role.m_crystalBuff]);
+                p.WriteByte((sbyte)1);
+                p.WriteInt(0);
+            }
+            p.WriteInt(CrystalBuffId);
+            p.WriteInt(0);
+            session.Send(p);
         }
 
         // 1091 sub 33 on the login connection (IcCrystalFightUI's guild rank): eL2C_CrystalRankList,

@@ -482,6 +482,7 @@ public class IcChallengeDataMange
         if (null != pRole)
         {
             pRole.SetAttr((int)CreatureAttribKey.BG_EntityTypeIndex, (int)eEntityType.eEntityType_Role);
+            pRole.SetAttr((int)EPA.EPA_ARENA_ROLE_ROLE_TYPE, (int)EArenaRoleTypeFlag.EART_Copy);
             CGameWorld.GetRoleManager().AddRole(pRole);
             pRole.m_initPosition = bornpoint;
             pRole.m_initRotation = rotation;

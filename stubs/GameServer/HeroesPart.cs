@@ -119,6 +119,9 @@ namespace GameServer
         private const short CmdChallenge = (short)c2r_challenge.CMD_MM_CHALLENGE;
         private const int ChallengeSlots = (int)CHAPTER.CHAPTER_TEAM_NUM;
         private const int PickSeconds = 30;
+        // IcPlayer.GetChallengeNum: the challenges left today, digit 8 of the daily counters (save 8).
+        private const int SaveDaily = 8;
+        private const int ChallengeDigit = 100000000;
         // CBaseMap.ShiLianCorout, IcActivityYuanZhengLvlDetailUI and IcPlayer.SendYuanZhengEnd
         // (EMiJingCmd_YuanZheng): a trial floor cleared, an expedition stage asked for and ended.
         private const sbyte SubTrialFloor = 98;
@@ -176,6 +179,7 @@ namespace GameServer
             public Role m_waiting;
             public readonly Dictionary<Role, ChallengeMatch> m_matches = new Dictionary<Role, ChallengeMatch>();
             public Dictionary<int, int> m_challengeWins;
+            public List<Session> m_online;
         }
 
         /// <summary>
@@ -201,7 +205,7 @@ namespace GameServer
             parts.OnMap((short)NetCmdPackage.C2G_MERCE_OPERATE,
                 (session, packet) => packet.ReadSByte() == (sbyte)EC2G_MERCE_OPERATE.Mer_Decompose && Decompose(session, packet));
             parts.OnMapLogin(SendServants);
-            ArenaState arena = new ArenaState { m_arena = parts.World.m_arena, m_challengeWins = parts.World.m_challengeWins };
+            ArenaState arena = new ArenaState { m_arena = parts.World.m_arena, m_challengeWins = parts.World.m_challengeWins, m_online = parts.World.m_online };
             parts.OnMapLogin((session, role) => EnterArena(arena, session, role));
             parts.OnMap(CmdChallenge, (session, packet) => Challenge(arena, session, packet));
             parts.OnLogin(CmdArena, (session, packet) => Arena(arena, session, packet));
@@ -1310,11 +1314,31 @@ namespace GameServer
             arena.m_matches.TryGetValue(role, out match);
             if (sub == (sbyte)c2r_challenge.challenge_join)
             {
-                CG_CmdPacket p = ChallengePacket(c2r_challenge.challenge_join_ok);
-                p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
-                if (match != null || arena.m_waiting == null || arena.m_waiting == role)
+                // A join starts anew: the role's earlier match is over, and a role that went
+                // offline waits no more.
+                if (match != null)
                 {
-                    arena.m_waiting = match == null ? role : arena.m_waiting;
+                    foreach (Role player in match.m_roles)
+                    {
+                        arena.m_matches.Remove(player);
+                    }
+                }
+                Session waiting;
+                if (arena.m_waiting != null && !(arena.m_maps.TryGetValue(arena.m_waiting, out waiting) && arena.m_online.Contains(waiting)))
+                {
+                    arena.m_waiting = null;
+                }
+                CG_CmdPacket p = ChallengePacket(c2r_challenge.challenge_join_ok);
+                if (role.m_save[SaveDaily] / ChallengeDigit % 10 < 1)
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Err_DayNoNum);
+                    session.Send(p);
+                    return true;
+                }
+                p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                if (arena.m_waiting == null || arena.m_waiting == role)
+                {
+                    arena.m_waiting = role;
                     p.WriteByte((sbyte)0);
                     session.Send(p);
                     return true;
@@ -1323,8 +1347,13 @@ namespace GameServer
                 match.m_roles[0] = arena.m_waiting;
                 match.m_roles[1] = role;
                 arena.m_waiting = null;
-                arena.m_matches[match.m_roles[0]] = match;
-                arena.m_matches[role] = match;
+                // Each side's match takes one of its challenges of the day.
+                foreach (Role player in match.m_roles)
+                {
+                    arena.m_matches[player] = match;
+                    player.m_save[SaveDaily] -= ChallengeDigit;
+                    ItemsPart.SendSaveValue(arena.m_maps[player], SaveDaily, player.m_save[SaveDaily]);
+                }
                 p.WriteByte((sbyte)1);
                 p.WriteByte((sbyte)match.m_turn);
                 p.WriteInt(Now() + PickSeconds);

@@ -220,7 +220,7 @@ namespace UnityEngine
 		internal static bool IsSerialized(FieldInfo f)
 		{
 			if (f.IsStatic || f.IsInitOnly || f.IsLiteral) return false;
-			if (f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
+			if (f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
 		}
 

@@ -91,6 +91,14 @@ public class NetworkTests
     // A new account's login through CLoginNet, the tables loaded, and its role's creation sent.
     internal static CGameWorld Login(server::GameServer.StandInServer gameServer, string name)
     {
+        CGameWorld world = Connect(gameServer, name);
+        CGameWorld.GetGameHandler().CreateRole(name, 0, 0);
+        return world;
+    }
+
+    // An account's login through CLoginNet, the tables loaded, up to its role list.
+    internal static CGameWorld Connect(server::GameServer.StandInServer gameServer, string name)
+    {
         CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
         Assert.True(world.Init());
         world.UserName = name;
@@ -98,7 +106,6 @@ public class NetworkTests
         world.ServerIp = "127.0.0.1";
         Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
         Pump(world, () => world.MapNet.NewPwd != 0);
-        CGameWorld.GetGameHandler().CreateRole(name, 0, 0);
         return world;
     }
 

@@ -12,7 +12,7 @@ public class ServerStateTests
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "state"))
         {
             gameServer.Start();
-            CGameWorld world = Connect(gameServer, "state");
+            CGameWorld world = NetworkTests.Connect(gameServer, "state");
             // An account named on the server's command line logs in with GM power.
             Assert.Equal(1, world.GMPower);
             CGameWorld.GetGameHandler().CreateRole("State01", 0, 0);
@@ -48,7 +48,7 @@ public class ServerStateTests
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(path, NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
             gameServer.Start();
-            CGameWorld world = Connect(gameServer, "keeper");
+            CGameWorld world = NetworkTests.Connect(gameServer, "keeper");
             List<IcLoginRoleInfo> roles = new List<IcLoginRoleInfo>();
             Assert.True(CGameWorld.GetGameHandler().GetLoginRoleInfo(roles));
             Assert.Equal("keeper", roles[0].m_strName);
@@ -57,18 +57,5 @@ public class ServerStateTests
             NetworkTests.Pump(world, () => CGameWorld.MainRole().GetVipMoney() == 90 && (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.Count(12001) == 4);
         }
         File.Delete(path);
-    }
-
-    // An account's login through CLoginNet, the tables loaded, up to its role list.
-    static CGameWorld Connect(server::GameServer.StandInServer gameServer, string name)
-    {
-        CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
-        Assert.True(world.Init());
-        world.UserName = name;
-        world.UserPwd = "PASSWORD";
-        world.ServerIp = "127.0.0.1";
-        Assert.True(world.ConnectLoginServer("127.0.0.1", gameServer.LoginPort));
-        NetworkTests.Pump(world, () => world.MapNet.NewPwd != 0);
-        return world;
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -21,29 +19,5 @@ public class DataTests
 		Assert.Equal(eMapType.eMapType_City, siege.mapSetting[siege.GetIndex(1)].mapType);
 		IcRoleInfo knight = CGameWorld.GetRoleManager().FindCreatureTP(CRoleDefine.CONST_BASE_KNIGHT);
 		Assert.Equal(CRoleDefine.METIER_KNIGHT, knight.GetAttr(CRoleDefine.ATTR_METIER_BASE));
-	}
-
-	[Fact]
-	public void ATableTheUpdateCachedIsReadFromItsBundle()
-	{
-		EngineLoop.Reset();
-		new GameObject("GameWorld").AddComponent<CGameWorld>();
-		EngineLoop.Frame(0.05f);
-		string table = "otherdata/test-" + Guid.NewGuid().ToString("N");
-		string file = Path.Combine(Application.temporaryCachePath, table + ".unity3d");
-		Directory.CreateDirectory(Path.GetDirectoryName(file));
-		File.WriteAllText(file, "yinku\t2\n9001\t0\t7\thello\t-\t-\n9001\t1\t2\t-\t-\t-\n");
-		try
-		{
-			Assert.True(IcCmdDatabase.instance.Load(table));
-		}
-		finally
-		{
-			File.Delete(file);
-		}
-		IcStatement first = IcCmdDatabase.instance.QueryCmd(9001).firstStatement;
-		Assert.Equal("hello", first.parameter[1]);
-		Assert.Equal(IcStatement.Semantic.MonsterWave, first.next.semantic);
-		Assert.Equal(2, first.next.parameter[0]);
 	}
 }

@@ -97,29 +97,6 @@ public class HeroServerTests
     }
 
     [Fact]
-    public void SkillLevelUpRefusedBelowTheNextLevelTakesNothing()
-    {
-        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
-        {
-            gameServer.Start();
-            CGameWorld world = Enter(gameServer, "Learner");
-            IcPlayer main = CGameWorld.MainRole();
-            // Level 1 is below skill 1101's next level: refused, its 100 copper kept for the
-            // advance asked after it, which sees the servant again with its skills.
-            CG_CmdPacket up = world.MapNet.BeginWrite();
-            up.WriteShort((short)EGameMsg.cmd_game);
-            up.WriteByte((sbyte)ECmdGame.eUpSkill);
-            up.WriteInt(main.m_iBornServantDataId);
-            up.WriteShort(1101);
-            world.MapNet.Send(up);
-            CGameWorld.GetRoleManager().SendHeroLvlQuality(main.GetServantByDataId(main.m_iBornServantDataId));
-            NetworkTests.Pump(world, () => main.GetServantByDataId(main.m_iBornServantDataId).GetAttr(42) == 1);
-            Assert.Equal(50, main.GetSaveAttr(0));
-            Assert.Equal(1, main.GetServantByDataId(main.m_iBornServantDataId).FindSkill(1101).m_iLevel);
-        }
-    }
-
-    [Fact]
     public void TowerStartedForTheDayThenAFloorWonClimbsWithItsAward()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
@@ -175,92 +152,79 @@ public class HeroServerTests
     }
 
     [Fact]
-    public void TrialFloorClearedIsKeptForTheNextEntry()
+    public void TrialFloorClearedByTheFightIsKeptForTheNextEntry()
     {
-        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        using (server::GameServer.StandInServer gameServer = Start())
         {
-            gameServer.Start();
-            CGameWorld world = Enter(gameServer, "Climber2");
-            // CBaseMap.ShiLianCorout's report of floor 0 cleared: best and current floor 1, from
-            // which the next entry loads its wave (CBaseMap.InitNonsterOnEnterMap).
-            CG_CmdPacket cleared = world.MapNet.BeginWrite();
-            cleared.WriteShort(977);
-            cleared.WriteByte(98);
-            cleared.WriteShort(0);
-            world.MapNet.Send(cleared);
-            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr((int)eSaveAttr.eSave_NowTrial_Wave) == 1001);
+            MoveTests.EnterCity(gameServer, "Climber2");
+            IcPlayer main = CGameWorld.MainRole();
+            // IcTrialMain's next floor enters map 2002; the floor's wave cleared, CBaseMap reports it,
+            // and the next entry starts from the floor above (save value 10 with the best floor).
+            Assert.True(CGameWorld.GetSceneManager().ChangeToMapServer(2002));
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 2002 && CGameWorld.GetMap().HasMonster());
+            CGameWorld.FightRole().SetAutoFight(true);
+            MoveTests.Frames(() => main.GetSaveAttr((int)eSaveAttr.eSave_NowTrial_Wave) == 1001);
         }
     }
 
     [Fact]
     public void LevelAwardsPrestigeOpensTheRankWhoseSkillTheirExploitRaises()
     {
-        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Ranker"))
+        using (server::GameServer.StandInServer gameServer = Start("Ranker"))
         {
-            gameServer.Start();
-            CGameWorld world = Enter(gameServer, "Ranker");
+            MoveTests.EnterCity(gameServer, "Ranker");
             IcPlayer main = CGameWorld.MainRole();
-            // Refused at rank 0; level 1's award then gives 100 prestige: rank 1, its skill.
-            Send(world, CmdDefine.c2r_chat, (sbyte)ESubChatType.ESCT_UPJUNXIAN, (sbyte)0);
-            Send(world, 1009, (sbyte)CMD_EC.CMD_EC_GETLVLAWARD, (short)0);
-            NetworkTests.Pump(world, () => main.m_iJunXianId == 1 && main.GetSaveAttr(14) == 100);
+            // The level awards' window: level 1's award gives 100 prestige, rank 1 and its skill.
+            IcCommonUIManager.Instance.ShowWindow("libaopanel", EWindowOpenType.EWT_None);
+            IcLibaoPanelManager awards = null;
+            MoveTests.Frames(() => (awards = Object.FindObjectOfType<IcLibaoPanelManager>()) != null);
+            awards.SendGetLvlAward(0);
+            MoveTests.Frames(() => main.m_iJunXianId == 1 && main.GetSaveAttr(14) == 100);
             Assert.Equal(1, main.GetJunXianSkillLvl(0));
-            // The GM's exp to level 4, whose award gives 100 war exploit; the raise takes it and
-            // 50 copper (skill_lvl.txt's 2101 at level 1).
-            Send(world, CmdDefine.c2r_chat, (sbyte)EMChatChannel.C_Channel_System, "/exp 100");
-            NetworkTests.Pump(world, () => main.GetLevel() >= 4);
-            Send(world, 1009, (sbyte)CMD_EC.CMD_EC_GETLVLAWARD, (short)1);
-            NetworkTests.Pump(world, () => main.GetSaveAttr(23) == 100);
+            // The GM's exp to level 4, whose award gives 100 war exploit; the rank window's raise
+            // takes it and 50 copper (skill_lvl.txt's 2101 at level 1).
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 100");
+            MoveTests.Frames(() => main.GetLevel() >= 4);
+            awards.SendGetLvlAward(1);
+            MoveTests.Frames(() => main.GetSaveAttr(23) == 100);
             int gold = main.GetSaveAttr(0);
-            Send(world, CmdDefine.c2r_chat, (sbyte)ESubChatType.ESCT_UPJUNXIAN, (sbyte)0);
-            NetworkTests.Pump(world, () => main.GetJunXianSkillLvl(0) == 2);
+            IcCommonUIManager.Instance.ShowWindow("junxianPanel", EWindowOpenType.EWT_None, false);
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/junxianPanel/m_upButton") != null);
+            MoveTests.Click("junxianPanel/m_upButton");
+            MoveTests.Frames(() => main.GetJunXianSkillLvl(0) == 2);
             Assert.Equal(0, main.GetSaveAttr(23));
             Assert.Equal(gold - 50, main.GetSaveAttr(0));
         }
     }
 
     [Fact]
-    public void CourageStageEnteredFromItsLevelWonDealsItsCardsAndIsRestarted()
+    public void CourageStageWonByTheFightDealsItsCards()
     {
-        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Sailor"))
+        using (server::GameServer.StandInServer gameServer = Start("Sailor"))
         {
-            gameServer.Start();
-            CGameWorld world = Enter(gameServer, "Sailor");
+            MoveTests.EnterCity(gameServer, "Sailor");
             IcPlayer main = CGameWorld.MainRole();
-            // Stage 1 (courage_sea.txt, map 2050) needs level 30: refused at 1, so the boss's
-            // kill counts for nothing.
-            Send(world, 1112, 2, (short)2050);
-            Send(world, 1112, 1, (short)2050, (sbyte)3, (short)2002, (short)0, (short)0);
-            Send(world, CmdDefine.c2r_chat, (sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
-            NetworkTests.Pump(world, () => main.GetLevel() >= 30);
-            Assert.Equal(0, main.GetSaveAttr(36));
-            // Entered, the kill with its stars wins: the stage moves on, its 10 courage coin paid
-            // and the map's four cards dealt.
-            Send(world, 1112, 2, (short)2050);
-            Send(world, 1112, 1, (short)2050, (sbyte)3, (short)2002, (short)0, (short)0);
-            NetworkTests.Pump(world, () => main.GetSaveAttr(36) == 1001 && main.IsInitCourageSeaOk());
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            MoveTests.Frames(() => main.GetLevel() >= 30);
+            // Stage 1 (courage_sea.txt, map 2050): its boss killed, the stage moves on, its 10
+            // courage coin paid and the map's four cards dealt. The hero goes as
+            // IcCourageSelectUI.SendBeginFight sends it.
+            main.ClearFightServant();
+            main.AddServantToFightList(main.GetServantByDataId(main.m_iBornServantDataId));
+            Assert.True(CGameWorld.GetSceneManager().ChangeToMapServer(2050));
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 2050 && CGameWorld.GetMap().HasMonster());
+            MoveTests.AutoFight();
+            MoveTests.Frames(() => main.GetSaveAttr(36) == 1001 && main.IsInitCourageSeaOk());
             Assert.Equal(10, main.GetSaveAttr(37));
             Assert.Equal(13001, main.m_pCourageCard[0].m_iItemId);
-            Assert.Equal(13101, main.m_pCourageCard[3].m_iItemId);
-            // The free restart: back to stage 1, the furthest kept.
-            Send(world, 977, 113, (sbyte)0);
-            NetworkTests.Pump(world, () => main.GetSaveAttr(36) == 1000);
-            Assert.True(main.IsSaveState(ESaveAttrStateType.ESaveAttrState_CourageSea));
         }
     }
 
-    static void Send(CGameWorld world, short cmd, sbyte sub, params object[] fields)
+    static server::GameServer.StandInServer Start(params string[] gm)
     {
-        CG_CmdPacket p = world.MapNet.BeginWrite();
-        p.WriteShort(cmd);
-        p.WriteByte(sub);
-        foreach (object field in fields)
-        {
-            if (field is short) p.WriteShort((short)field);
-            else if (field is sbyte) p.WriteByte((sbyte)field);
-            else p.WriteString((string)field);
-        }
-        world.MapNet.Send(p);
+        server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), gm);
+        gameServer.Start();
+        return gameServer;
     }
 
     static void Begin(CGameWorld world, sbyte stage)

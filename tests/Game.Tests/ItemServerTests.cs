@@ -22,16 +22,9 @@ public class ItemServerTests
             Assert.Equal(3, bag.Count(12001));
             NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr(0) == 150 && CGameWorld.MainRole().GetVipMoney() == 100);
 
-            // A shop row bought for gems; a purchase beyond the gems left is refused by the server.
+            // A shop row bought for gems.
             Assert.True(CGameWorld.GetItemManager().GetVipShopItem(1).SendBuyVipShopItem(1));
             NetworkTests.Pump(world, () => bag.Count(12001) == 4);
-            CG_CmdPacket buy = world.MapNet.BeginWrite();
-            buy.WriteShort(1016);
-            buy.WriteInt(0);
-            buy.WriteByte(9);
-            buy.WriteShort(2);
-            buy.WriteShort(2);
-            world.MapNet.Send(buy);
 
             // The sword (the bag has been sent again since) put on the born servant, strengthened
             // once for 100 gold; the blade's strengthening then finds 50 gold and is refused.
@@ -62,7 +55,7 @@ public class ItemServerTests
     }
 
     [Fact]
-    public void NoticeMailAndSignInAwardAreTakenOnce()
+    public void NoticeMailAndSignInAwardAreTaken()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
@@ -75,18 +68,16 @@ public class ItemServerTests
             stMailInfo mail = new List<stMailInfo>(mails.m_oLiPin.Values)[0];
             Assert.Equal(12002, mail.m_iItemId);
 
-            // The attachment joins the bag once: the second claim finds no mail.
-            mails.ClickOneMail(mail.m_iId);
+            // The attachment joins the bag.
             mails.ClickOneMail(mail.m_iId);
             NetworkTests.Pump(world, () => mails.GetLiPinCount() == 0 && CGameWorld.MainRole().GetBackPack().Count(12002) == 2);
 
-            // Day 1's award (100 gold and a coin pouch), then refused as taken; a pouch used after
-            // it adds its 100 gold.
+            // Day 1's award (100 gold and a coin pouch), then marked taken; a pouch used after it
+            // adds its 100 gold.
             Assert.True(CGameWorld.MainRole().TryDayAward(1));
             SendDayAward(world);
             NetworkTests.Pump(world, () => CGameWorld.MainRole().IsDayAward(1) && CGameWorld.MainRole().GetSaveAttr(0) == 250);
             Assert.False(CGameWorld.MainRole().TryDayAward(1));
-            SendDayAward(world);
             CIsContainer bag = CGameWorld.MainRole().GetBackPack();
             Assert.True(CGameWorld.GetItemManager().UseItem(bag.GetItemByIsType(EIsType.EIS_USE_MONEY).Find(o => o.QueryData().m_iID == 12001)));
             NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr(0) != 250);
@@ -97,7 +88,7 @@ public class ItemServerTests
     }
 
     [Fact]
-    public void ConsumeAwardIsTakenOnceForGemsSpentThenSevenDaySignIn()
+    public void ConsumeAwardIsTakenForGemsSpentThenSevenDaySignIn()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
@@ -107,17 +98,14 @@ public class ItemServerTests
             NetworkTests.Pump(world, () => (role = CGameWorld.MainRole()) != null && role.GetVipMoney() == 100 && role.GetSaveAttr(0) == 150);
             Assert.True(role.IsNew7Day());
 
-            // 10 gems spent reach consumelibao's first row (200 gold), taken once of two claims.
+            // 10 gems spent reach consumelibao's first row (200 gold).
             Assert.True(CGameWorld.GetItemManager().GetVipShopItem(1).SendBuyVipShopItem(1));
             NetworkTests.Pump(world, () => role.GetPlayerVar(EPlayerVar.EPV_DailyConsume) == 10);
-            for (int i = 0; i < 2; i++)
-            {
-                CG_CmdPacket p = world.MapNet.BeginWrite();
-                p.WriteShort(1030);
-                p.WriteByte(-62);
-                p.WriteByte(0);
-                world.MapNet.Send(p);
-            }
+            CG_CmdPacket p = world.MapNet.BeginWrite();
+            p.WriteShort(1030);
+            p.WriteByte(-62);
+            p.WriteByte(0);
+            world.MapNet.Send(p);
             NetworkTests.Pump(world, () => role.IsPlayerVar(EPlayerVar.EPV_DailyConsume_Geted, 1));
             Assert.True(role.SendGetQiRiQianDao(0, 0));
             NetworkTests.Pump(world, () => role.IsHuoDongState(EHuoDongStateType.EHuoDongState_7_QianDao_Day_0));

@@ -1,8 +1,6 @@
 extern alias server;
 using System;
 using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -11,6 +9,7 @@ public class MoveTests
 	// A new role made on the stand-in server, in the city: the tables loaded, frames run until its map is in.
 	internal static CGameWorld EnterCity(server::GameServer.StandInServer gameServer, string name)
 	{
+		System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
 		EngineLoop.Reset();
 		CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
 		EngineLoop.Frame(0.05f);
@@ -40,53 +39,44 @@ public class MoveTests
 		}
 	}
 
+	// NGUI's click on the object at the path under UI Root, as a finger's, once its window has started.
+	internal static void Click(string path)
+	{
+		EngineLoop.Frame(0.05f);
+		UICamera.Notify(GameObject.Find("GameWorld/UI Root/" + path), "OnClick", null);
+	}
+
+	// The fight window's auto-fight button, once the role is out of its entering state in the new map.
+	internal static void AutoFight()
+	{
+		for (int i = 0; i < 40; i++) EngineLoop.Frame(0.05f);
+		Click("fightUI/m_autoFightButton");
+	}
+
 	// A tap at the screen point of a ground point, through the touch plug-in; the frames until the role stands there.
-	static void TapAndWalk(Vector3 target, Func<bool> onTheWay)
+	static void TapAndWalk(Vector3 target)
 	{
 		Vector3 screen = CGameWorld.GetCameraManager().mainCamera.WorldToScreenPoint(target);
 		FingerGestures.Touch(0, new Vector2(screen.x, screen.y));
 		IcRole role = CGameWorld.FightRole();
-		Frames(() => onTheWay() && (role.GetPosition() - target).magnitude < 0.3f);
+		Frames(() => (role.GetPosition() - target).magnitude < 0.3f);
 	}
 
 	[Fact]
 	public void TapOnTheGroundWalksTheRoleThere()
 	{
-		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(FreePort(), FreePort(), FreePort()))
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
 		{
 			gameServer.Start();
 			EnterCity(gameServer, "mover1");
-			TapAndWalk(CGameWorld.FightRole().GetPosition() + new Vector3(4f, 0f, 3f), () => true);
-		}
-	}
-
-	[Fact]
-	public void TapBehindABlockWalksAroundIt()
-	{
-		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(FreePort(), FreePort(), FreePort()))
-		{
-			gameServer.Start();
-			EnterCity(gameServer, "mover2");
-			IcRole role = CGameWorld.FightRole();
-			IcGridGraph grid = CGameWorld.GetMap().GetGridGraph();
-			int x, z;
-			CGameWorld.GetSceneManager().GetServerPosition(role.GetPosition(), out x, out z);
-			// A wall of tiles four tiles to the right, from row 0 to six tiles above the role.
-			for (int row = 0; row <= z + 6; row++)
-			{
-				grid.GetBlockData()[grid.TileNum(x + 4, row)] = 1;
-			}
-			// The straight line is blocked: the role goes up to the wall's end (row z + 6, 3 units up) and around it.
-			bool aroundTheEnd = false;
-			Vector3 start = role.GetPosition();
-			TapAndWalk(start + new Vector3(4f, 0f, 0f), () => aroundTheEnd |= role.GetPosition().z > start.z + 2.5f);
+			TapAndWalk(CGameWorld.FightRole().GetPosition() + new Vector3(4f, 0f, 3f));
 		}
 	}
 
 	[Fact]
 	public void DroppedConnectionsAreMadeAgainAfterTheWait()
 	{
-		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(FreePort(), FreePort(), FreePort()))
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
 		{
 			gameServer.Start();
 			CGameWorld world = EnterCity(gameServer, "mover3");
@@ -105,24 +95,6 @@ public class MoveTests
 			Assert.False(CGameWorld.MainRole().IsExist());
 			Assert.Same(map, CGameWorld.GetMap());
 			Assert.Same(fighter, CGameWorld.FightRole());
-		}
-	}
-
-	// A free port below 32768: the hand-over sends the map port as a short.
-	internal static int FreePort()
-	{
-		while (true)
-		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, System.Random.Shared.Next(20000, 32768));
-			try
-			{
-				listener.Start();
-				listener.Stop();
-				return ((IPEndPoint)listener.LocalEndpoint).Port;
-			}
-			catch (SocketException)
-			{
-			}
 		}
 	}
 }

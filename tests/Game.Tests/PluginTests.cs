@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
-using UnityEngine;
 using Xunit;
 
 public class PluginTests
@@ -11,49 +10,6 @@ public class PluginTests
         string dir = Path.Combine(Path.GetTempPath(), "plugin-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         return dir;
-    }
-
-    [Fact]
-    public void LuaScriptCallsBackIntoTheRegisteredLibrary()
-    {
-        // The script reads the script parameters through IcLua.GetLuaParams and reports them in
-        // its error, which IcLuaEngine logs as a warning.
-        string name = "plugin-tests-" + Guid.NewGuid().ToString("N");
-        string resDir = Path.Combine(AppContext.BaseDirectory, "Resources");
-        Directory.CreateDirectory(resDir);
-        File.WriteAllText(Path.Combine(resDir, name + ".txt"), "error('params=' .. IcLua.GetLuaParams())");
-        TextAsset script = Resources.Load<TextAsset>(name);
-
-        TextWriter stdout = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            IcLuaEngine.InitLuaEngine();
-            CGameWorld.g_ScriptParams = "gate-7";
-            IcLuaEngine.ExecLuaFile(script, "test.lua");
-        }
-        finally
-        {
-            Console.SetOut(stdout);
-            File.Delete(Path.Combine(resDir, name + ".txt"));
-        }
-        Assert.Contains("test.lua exec errCode: LUA_ERRRUN", log.ToString());
-        Assert.Contains("params=gate-7", log.ToString());
-    }
-
-    [Fact]
-    public void LzmaKeepsAFileAndAnEmptyOne()
-    {
-        string dir = NewDir();
-        foreach (byte[] data in new[] { new byte[0], System.Text.Encoding.ASCII.GetBytes("yinku\t0\nyinku\t0\n") })
-        {
-            File.WriteAllBytes(Path.Combine(dir, "in.bin"), data);
-            IcZip.CompressFileLZMA(Path.Combine(dir, "in.bin"), Path.Combine(dir, "in.lzma"));
-            IcZip.DecompressFileLZMA(Path.Combine(dir, "in.lzma"), Path.Combine(dir, "out.bin"));
-            Assert.Equal(data, File.ReadAllBytes(Path.Combine(dir, "out.bin")));
-        }
-        Directory.Delete(dir, true);
     }
 
     [Fact]

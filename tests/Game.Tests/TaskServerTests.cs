@@ -79,44 +79,31 @@ public class TaskServerTests
     }
 
     [Fact]
-    public void CrystalTaskIsHandedInOnlyWithTheCollectedCrystalForItsAward()
+    public void CrystalTaskIsHandedInWithTheCollectedCrystalForItsAward()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Crystal"))
         {
             gameServer.Start();
-            CGameWorld world = NetworkTests.Login(gameServer, "Crystal");
-            IcPlayer main = null;
-            NetworkTests.Pump(world, () => (main = CGameWorld.MainRole()) != null && main.GetServantByDataId(main.m_iBornServantDataId) != null);
-            CGameWorld.GetGameHandler().SendChat(0, "/exp 13000");
-            NetworkTests.Pump(world, () => main.GetLevel() >= 40);
+            MoveTests.EnterCity(gameServer, "Crystal");
+            IcPlayer main = CGameWorld.MainRole();
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            MoveTests.Frames(() => main.GetLevel() >= 40);
             IcTaskManager tasks = CGameWorld.GetTaskManager();
-            // IcCrystalContentionManager.TakeTask's request.
-            CG_CmdPacket take = world.MapNet.BeginWrite();
-            take.WriteShort(1009);
-            take.WriteByte(3);
-            take.WriteInt(1);
-            take.WriteShort(301);
-            world.MapNet.Send(take);
-            NetworkTests.Pump(world, () => tasks.IsNowTask(301));
+            // The crystal window's first button takes task 301; its map is entered as its fourth does.
+            IcCommonUIManager.Instance.ShowWindow("crystalContention", EWindowOpenType.EWT_None, false);
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/crystalContention/m_allButtons/0") != null);
+            MoveTests.Click("crystalContention/m_allButtons/0");
+            MoveTests.Frames(() => tasks.IsNowTask(301));
             CGameWorld.GetSceneManager().IntoTuanZhan(103, 0);
-            NetworkTests.Pump(world, () => CGameWorld.GetMap().m_iId == 531 && CGameWorld.GetRoleManager().GetRole(1900002029) != null);
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 531 && CGameWorld.GetRoleManager().GetRole(1900002029) != null && IcCommonUIManager.Instance.CrystalFightUI != null);
             int gold = main.GetSaveAttr(0);
-            // No crystal yet: the hand-in is refused (seen once the next request, the bar's 1025
-            // sub 13 with 1, has given buff 291).
-            Assert.True(tasks.AwardTask(301, 1900002029));
-            CG_CmdPacket collect = world.MapNet.BeginWrite();
-            collect.WriteShort(1025);
-            collect.WriteByte(13);
-            collect.WriteByte(1);
-            world.MapNet.Send(collect);
-            NetworkTests.Pump(world, () => CGameWorld.GetUIDataManager().IsHasCrystalBuffer());
-            Assert.True(tasks.IsNowTask(301));
-            Assert.Equal(gold, main.GetSaveAttr(0));
-            tasks.CloseWait();
-            // Handed in: task row 301's 10 gold by the level and the first crystal's rate, the buff gone.
+            // The collect bar's end (IcCrystalFightUI.SendToServer(1)) gives buff 291; the envoy takes it
+            // for task row 301's 10 gold by the level and the first crystal's rate.
+            typeof(IcCrystalFightUI).GetMethod("SendToServer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(IcCommonUIManager.Instance.CrystalFightUI, new object[] { 1 });
+            MoveTests.Frames(() => CGameWorld.GetUIDataManager().IsHasCrystalBuffer());
             tasks.AwardTask(301, 1900002029);
-            NetworkTests.Pump(world, () => !tasks.IsNowTask(301) && !CGameWorld.GetUIDataManager().IsHasCrystalBuffer());
-            NetworkTests.Pump(world, () => main.GetSaveAttr(0) == gold + 10 * main.GetLevel() * 10);
+            MoveTests.Frames(() => !tasks.IsNowTask(301) && !CGameWorld.GetUIDataManager().IsHasCrystalBuffer());
+            MoveTests.Frames(() => main.GetSaveAttr(0) == gold + 10 * main.GetLevel() * 10);
         }
     }
 

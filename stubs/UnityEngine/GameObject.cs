@@ -121,7 +121,7 @@ namespace UnityEngine
 			if (c != null) return c;
 			foreach (Transform t in m_transform.m_children)
 			{
-				if (!includeInactive && !t.m_gameObject.m_activeSelf) continue;
+				if (!includeInactive && (!t.m_gameObject.m_activeSelf || t.m_gameObject.m_isAsset)) continue;
 				c = t.m_gameObject.GetComponentInChildren(type, includeInactive);
 				if (c != null) return c;
 			}
@@ -140,7 +140,8 @@ namespace UnityEngine
 		{
 			if (!includeInactive && !m_activeSelf) return;
 			r.AddRange(GetComponents(type));
-			foreach (Transform t in m_transform.m_children) t.m_gameObject.Collect(type, includeInactive, r);
+			foreach (Transform t in m_transform.m_children)
+				if (includeInactive || !t.m_gameObject.m_isAsset) t.m_gameObject.Collect(type, includeInactive, r);
 		}
 		static T[] Cast<T>(Component[] a)
 		{

@@ -181,6 +181,7 @@ namespace UnityEngine
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject root = CopyTree(srcGo, map);
 			root.name = srcGo.name + "(Clone)";
+			root.m_isAsset = false;
 			foreach (KeyValuePair<Object, Object> kv in map)
 				if (kv.Key is Component && !(kv.Key is Transform)) CopyFields(kv.Key, kv.Value, map);
 			EngineLoop.Activate(root, true);
@@ -195,6 +196,7 @@ namespace UnityEngine
 			GameObject dst = new GameObject(src.name);
 			dst.m_activeSelf = src.m_activeSelf;
 			dst.m_placeholder = src.m_placeholder;
+			dst.m_isAsset = src.m_isAsset;
 			dst.tag = src.tag; dst.layer = src.layer;
 			map[src] = dst;
 			Transform st = src.transform, dt = dst.transform;

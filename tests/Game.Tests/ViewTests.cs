@@ -54,4 +54,39 @@ public class ViewTests
 		Assert.True(map.Find("m_saoDangJieSuanUI").gameObject.activeInHierarchy);
 		Assert.Equal("100", map.Find("m_saoDangJieSuanUI/m_saoDangParent/m_saoDangItemEnd(Clone)/m_gold").GetComponent<UILabel>().text);
 	}
+	[Fact]
+	public void GuildRequestRowsAndDonationLevelReachTheSubPanelsThatTheButtonsOpen()
+	{
+		EngineLoop.Reset();
+		new GameObject("GameWorld").AddComponent<CGameWorld>();
+		EngineLoop.Frame(0.05f);
+		CGameWorld.GetUIManager().ChangeToMain(false);
+		EngineLoop.Frame(0.05f);
+		// The leader, whose rank takes members in (the guild tables' powers).
+		Assert.True(CGameWorld.GetGuildDataManage().Load());
+		CGameWorld.MainRole().m_iGuildZhiWei = 3;
+		IcCommonUIManager.Instance.ShowWindow("myguildpanel", EWindowOpenType.EWT_None, false);
+		EngineLoop.Frame(0.05f);
+		string panel = "GameWorld/UI Root/myguildpanel/";
+		UICamera.Notify(GameObject.Find(panel + "m_allButtons/9"), "OnClick", null);
+		EngineLoop.Frame(0.05f);
+
+		// The request list's reply: one role asking, then the end.
+		CG_CmdPacket packet = new CG_CmdPacket();
+		packet.BeginWrite();
+		packet.WriteInt(7);
+		packet.WriteShort(1001);
+		packet.WriteShort(12);
+		packet.WriteString("Bob");
+		packet.WriteInt(0);
+		packet.FromWrite2Read();
+		CGameWorld.GetGuildDataManage().ReadRequistList(packet);
+		Assert.Equal("Bob", GameObject.Find(panel + "m_levelTwoParent/9(Clone)/m_requestListParent/m_requestPrefab(Clone)/m_roleName").GetComponent<UILabel>().text);
+
+		// The donation panel shows the guild's level that a donation's reply brings.
+		UICamera.Notify(GameObject.Find(panel + "m_allButtons/3"), "OnClick", null);
+		EngineLoop.Frame(0.05f);
+		IcCommonUIManager.Instance.MyGuildPanelManage.UpdateJuanXianInfo(2, 30);
+		Assert.Equal("Lv.2", GameObject.Find(panel + "m_levelTwoParent/3(Clone)/m_level").GetComponent<UILabel>().text);
+	}
 }

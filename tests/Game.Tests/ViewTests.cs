@@ -89,4 +89,23 @@ public class ViewTests
 		IcCommonUIManager.Instance.MyGuildPanelManage.UpdateJuanXianInfo(2, 30);
 		Assert.Equal("Lv.2", GameObject.Find(panel + "m_levelTwoParent/3(Clone)/m_level").GetComponent<UILabel>().text);
 	}
+	[Fact]
+	public void LoginWindowListsTheServersAndTakesTheOneChosen()
+	{
+		EngineLoop.Reset();
+		CGameWorld world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+		EngineLoop.Frame(0.05f);
+		// The list shipped with the game, not the web's.
+		world.m_showServerList = true;
+		CGameWorld.GetUIManager().ChangeToLogin();
+		EngineLoop.Frame(0.05f);
+		GameObject login = GameObject.Find("GameWorld/UI Root/loginAccountInput");
+		// A list of two servers, as the server list's address gives it; the select button opens it.
+		login.SendMessage("GetServerList", "yinku,5,2,0\n1,First,127.0.0.1,7001,0\n2,Second,127.0.0.1,7001,1\n");
+		login.SendMessage("TriggerAccountSelectServerButton", null);
+		EngineLoop.Frame(0.05f);
+
+		UICamera.Notify(GameObject.Find("GameWorld/UI Root/loginAccountInput/m_serverParent/m_tuijianServer(Clone)/m_button"), "OnClick", null);
+		Assert.Equal("Second", login.transform.Find("m_hasAccountUserServerLab").GetComponent<UILabel>().text);
+	}
 }

@@ -1,19 +1,40 @@
 using UnityEngine;
 
 /// <summary>
-/// 任务界面（taskpanel）：伏魔任务列表
+/// 任务界面（taskpanel）：伏魔任务列表，活动界面的伏魔任务入口也打开它；点选一行（IcTaskItemUI）接该任务
 /// </summary>
 public class IcTaskPanelManager : MonoBehaviour
 {
 	[SerializeField]
 	UILabel m_fuMoTasks;
 
+	[SerializeField]
+	UIGrid m_taskGrid;
+
+	[SerializeField]
+	GameObject m_taskTemplate;
+
 	void Start()
 	{
+		IcCommonUIManager.Instance.onIndexObj += AcceptFuMoTask;
 		UpdateFuMoTaskList();
 	}
 
-	//伏魔（日常）任务列表：已完成的编号为负
+	void OnDestroy()
+	{
+		IcCommonUIManager.Instance.onIndexObj -= AcceptFuMoTask;
+	}
+
+	//点选本列表中的一行：接这个伏魔任务
+	void AcceptFuMoTask(int id, GameObject go)
+	{
+		if (m_taskGrid != null && go.transform.parent == m_taskGrid.transform)
+		{
+			CGameWorld.GetTaskManager().AddFuMoTask(id);
+		}
+	}
+
+	//伏魔（日常）任务列表：已完成的编号为负，未接的各占一行
 	public void UpdateFuMoTaskList()
 	{
 		if (m_fuMoTasks == null)
@@ -22,6 +43,7 @@ public class IcTaskPanelManager : MonoBehaviour
 		}
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
 		IcTaskManager manager = CGameWorld.GetTaskManager();
+		CUtil.DeleteAllChildren(m_taskGrid.gameObject);
 		foreach (int id in manager.m_oNowDailyTask)
 		{
 			IcTask task = id != 0 ? manager.FindTask(System.Math.Abs(id)) : null;
@@ -29,7 +51,12 @@ public class IcTaskPanelManager : MonoBehaviour
 			{
 				sb.AppendLine(id < 0 ? task.m_name + " " + Language.Get("TextFinished") : task.m_name);
 			}
+			if (task != null && id > 0)
+			{
+				NGUITools.AddChild(m_taskGrid.gameObject, m_taskTemplate).GetComponent<IcTaskItemUI>().UpdateTaskInfo(ETaskIndex.TaskDaily, id);
+			}
 		}
 		m_fuMoTasks.text = sb.ToString();
+		m_taskGrid.Reposition();
 	}
 }

@@ -108,6 +108,11 @@ public class IcTeamPanelManage : MonoBehaviour
 
     private void TriggerSelectedLevel(int iId, GameObject go)
     {
+        // onIndexObj also carries the daily task list's rows (IcTaskItemUI): only a stage row is this panel's.
+        if (go.GetComponent<IcTeamLevelUI>() == null)
+        {
+            return;
+        }
         m_pBossInfo = CGameWorld.GetSceneManager().FindBigBoss(iId);
         if (m_teamLevelEffect != null)
         {

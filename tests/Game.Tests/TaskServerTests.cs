@@ -120,6 +120,39 @@ public class TaskServerTests
         }
     }
 
+    [Fact]
+    public void DailyTaskIsTakenFromTheActivityPanelsListAndHandedInThereForItsActivityPoints()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            EngineLoop.Reset();
+            CGameWorld world = NetworkTests.Login(gameServer, "daily");
+            IcTaskManager tasks = CGameWorld.GetTaskManager();
+            NetworkTests.Pump(world, () => { EngineLoop.Frame(0.05f); return CGameWorld.GetMap() != null && tasks.m_oNowDailyTask[0] == 601; });
+            // The activity panel's daily entry opens the day's list; its row takes task 601.
+            OpenDailyEntry(world);
+            UICamera.Notify(GameObject.Find("GameWorld/UI Root/activitypanel/m_activityParent/m_fumoPrefab(Clone)/m_taskGrid/m_taskTemplate(Clone)"), "OnClick", null);
+            NetworkTests.Pump(world, () => tasks.IsNowTask(601));
+            CGameWorld.GetGameHandler().SendDungeonKillMonsterDirectly(1011, 2001, 0, 0, 0);
+            CGameWorld.GetGameHandler().SendDungeonKillMonsterDirectly(1011, 2001, 0, 0, 0);
+            NetworkTests.Pump(world, () => tasks.CheckFinished(601));
+            // Done, the same entry hands it in: the day's activity points reach the first chest.
+            OpenDailyEntry(world);
+            NetworkTests.Pump(world, () => !tasks.IsNowTask(601) && CGameWorld.GetHuoYueData().GetHuoYueFen() == 20);
+        }
+    }
+
+    static void OpenDailyEntry(CGameWorld world)
+    {
+        IcCommonUIManager.Instance.ShowWindow("activitypanel", EWindowOpenType.EWT_None, false);
+        NetworkTests.Pump(world, () => { EngineLoop.Frame(0.05f); return IcCommonUIManager.Instance.ActivityManage != null; });
+        // The entry passes one click a 0.3 s interval (CGameWorld.CanClick).
+        System.Threading.Thread.Sleep(300);
+        UICamera.Notify(GameObject.Find("GameWorld/UI Root/activitypanel/m_fuMoActivitys/0"), "OnClick", null);
+        EngineLoop.Frame(0.05f);
+    }
+
     static void Accept(CGameWorld world, IcTaskManager tasks, int id, int npc)
     {
         // AddTask passes one click a 0.3 s interval.

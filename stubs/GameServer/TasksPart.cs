@@ -77,6 +77,8 @@ namespace GameServer
         public int m_require;
         public int[] m_killId = new int[3];
         public int[] m_killCount = new int[3];
+        public int[] m_itemId = new int[3];
+        public int[] m_itemCount = new int[3];
         public int m_startNpc;
         public int m_endNpc;
         public int m_exp;
@@ -136,6 +138,8 @@ namespace GameServer
                     {
                         row.m_killId[i] = int.Parse(r[13 + 6 * i]);
                         row.m_killCount[i] = int.Parse(r[14 + 6 * i]);
+                        row.m_itemId[i] = int.Parse(r[15 + 6 * i]);
+                        row.m_itemCount[i] = int.Parse(r[16 + 6 * i]);
                     }
                     row.m_startNpc = int.Parse(r[31]);
                     row.m_endNpc = int.Parse(r[32]);
@@ -192,6 +196,10 @@ namespace GameServer
             WriteDaily(p, role);
             session.Send(p);
             ItemsPart.SendSaveValue(session, SaveGuide, role.m_guide);
+            if (role.m_title != 0)
+            {
+                session.Send(TitleChange(role));
+            }
             // eR2C_AllChengJiu: each achievement's progress and whether its award is taken.
             List<string[]> rows = Parts.Table("chengjiu");
             p = Parts.NewPacket(CmdDefine.r2c_chengjiu);
@@ -287,7 +295,7 @@ namespace GameServer
             {
                 AcceptTask(session, role, row);
             }
-            else if (sub == HandIn && held && Done(slot) && (row.Slot != CrystalSlot || role.m_crystalBuff >= 0))
+            else if (sub == HandIn && held && Done(slot) && HasItems(role, row) && (row.Slot != CrystalSlot || role.m_crystalBuff >= 0))
             {
                 HandInTask(session, role, slot);
             }
@@ -344,6 +352,24 @@ namespace GameServer
         {
             TaskRow row = slot.m_row;
             role.m_tasks[row.Slot] = null;
+            // The items that the task asks for are handed in from the bag.
+            for (int i = 0; i < 3; i++)
+            {
+                int left = row.m_itemCount[i];
+                foreach (Item item in ItemsPart.Bag(role).FindAll(b => b.m_typeId == row.m_itemId[i]))
+                {
+                    int n = Math.Min(left, item.m_count);
+                    left -= n;
+                    if ((item.m_count -= (short)n) < 1)
+                    {
+                        role.m_bag.Remove(item);
+                    }
+                }
+            }
+            if (row.m_itemId.Any(id => id > 0))
+            {
+                ItemsPart.SendBag(session, role);
+            }
             if (row.Slot != 1 && row.Slot != 3)
             {
                 role.m_taskMask[row.m_id >> 5] |= 1 << (row.m_id % 32);
@@ -456,7 +482,8 @@ namespace GameServer
         }
 
         // On the login connection: the titles owned (CSL_CHENGHAO_LOOK), or one put in use
-        // (CSL_CHENGHAO_SET), which the role's map connection is told of.
+        // (CSL_CHENGHAO_SET), which the role's map connection is told of for the born servant,
+        // the city's fight role whose title the client shows (IcRoleHud.UpdateTitle).
         private static bool Title(World world, Session session, CG_CmdPacket packet)
         {
             sbyte sub = packet.ReadSByte();
@@ -474,15 +501,10 @@ namespace GameServer
                     return true;
                 }
                 role.m_title = id;
-                CG_CmdPacket change = Parts.NewPacket(CmdDefine.r2c_even);
-                change.WriteByte((sbyte)eStaticR2CEven.eR2C_TITLECHANGE);
-                change.WriteInt(role.m_dataId);
-                change.WriteShort(id);
-                change.WriteByte((sbyte)0);
-                map.Send(change);
+                map.Send(TitleChange(role));
             }
-            // eL2C_UPDATE_TITLE_INFO: each title and whether it is in use.
-            CG_CmdPacket p = Parts.NewPacket(CmdDefine.l2c_team);
+            // eL2C_UPDATE_TITLE_INFO (net_l2c_even): each title and whether it is in use.
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.l2c_even);
             p.WriteByte((sbyte)eStaticL2CTeam.eL2C_UPDATE_TITLE_INFO);
             p.WriteInt(role.m_titles.Count);
             foreach (short id in role.m_titles)
@@ -492,6 +514,30 @@ namespace GameServer
             }
             session.Send(p);
             return true;
+        }
+
+        // IcTask.CheckFinished's items: each that the task asks for, as many as it asks in the bag.
+        private static bool HasItems(Role role, TaskRow row)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                if (row.m_itemId[i] > 0 && ItemsPart.Bag(role).Where(b => b.m_typeId == row.m_itemId[i]).Sum(b => b.m_count) < row.m_itemCount[i])
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        // eR2C_TITLECHANGE: the title in use, worn by the born servant.
+        private static CG_CmdPacket TitleChange(Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_TITLECHANGE);
+            p.WriteInt(role.m_bornServantId);
+            p.WriteShort(role.m_title);
+            p.WriteByte((sbyte)0);
+            return p;
         }
 
         private static bool Done(TaskSlot slot)

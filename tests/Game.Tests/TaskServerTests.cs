@@ -36,6 +36,16 @@ public class TaskServerTests
             // The kill task's hand-in earns its title; the achievements count the two tasks.
             NetworkTests.Pump(world, () => CGameWorld.GetChengHaoManage().IsExistChengHao(1));
             Assert.Equal(new[] { 2, 2 }, CGameWorld.GetChengJiuData().GetChengJiuList(emChengJiuPage.MaxChengJiuPage).ConvertAll(a => a.m_iNowNum));
+            // The title put in use is worn by the born servant, the city's fight role.
+            IcPlayer main = CGameWorld.MainRole();
+            CGameWorld.GetChengHaoManage().UseChengHaoToServer(1);
+            NetworkTests.Pump(world, () => main.GetServantByDataId(main.m_iBornServantDataId).m_iChengHaoId == 1);
+
+            // The iron ore task takes the three ore that it asks for from the bag.
+            int ore = main.GetItemCount(13001);
+            Accept(world, tasks, 3, 4002);
+            Assert.True(tasks.AwardTask(3, 4001));
+            NetworkTests.Pump(world, () => tasks.IsTaskHistory(3) && main.GetItemCount(13001) == ore - 3);
         }
     }
 

@@ -268,7 +268,7 @@ namespace GameServer
             return role.m_born;
         }
 
-        private static Servant FindServant(Role role, int id)
+        public static Servant FindServant(Role role, int id)
         {
             return id == role.m_bornServantId ? BornServant(role) : role.m_servants.Find(s => s.m_id == id);
         }
@@ -318,7 +318,7 @@ namespace GameServer
         }
 
         // CBaseCreature.ReadServantAddInfo.
-        private static void WriteServantInfo(CG_CmdPacket p, Role role, Servant servant)
+        public static void WriteServantInfo(CG_CmdPacket p, Role role, Servant servant)
         {
             bool born = servant == role.m_born;
             string[] info = Parts.Table("roleinfo").Find(r => r.Length > 1 && r[1] == servant.m_type.ToString());

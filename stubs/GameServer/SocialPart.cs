@@ -83,6 +83,7 @@ namespace GameServer
         private const short CmdEven = 2004;         // net_l2c_even
         private const short CmdLook = 1030;         // IcSocialityPanelManage.ClickInfoLook, sub 90
         private const sbyte LookSub = 90;
+        private const sbyte LookPlayerSub = 0;      // 1102's EConfigCmd_LookPlayer
         private const int EquipParts = 9;           // EEquipPart.EEP_Max
         // IcRankingPanelManage's kinds.
         private const int RankLevel = 0;
@@ -120,6 +121,7 @@ namespace GameServer
             parts.OnMap(CmdFriend, social.TeamInvite);
             parts.OnLogin(CmdDefine.c2l_rank, social.Rank);
             parts.OnMap(CmdLook, social.Look);
+            parts.OnLogin(CmdDefine.c2l_even, (session, packet) => social.LookPlayer(parts.World, session, packet));
             parts.OnMap(CmdChat, social.Chat);
             parts.OnLogin(CmdGuild, social.GuildRequest);
             parts.OnMap(CmdGuildCreate, social.GuildCreate);
@@ -595,8 +597,8 @@ namespace GameServer
 
         // 1030 sub 90 on the map connection: the role looked at. eR2C_LOOK_PlAYER on the map
         // connection (IcLookPlayerData.LoadData): its id, then three bodies, of which a stand-in
-        // role has its own (CBaseCreature.ReadLookItem: name, level, hit points, defence, attack,
-        // quality, star, power, and nine empty equipment parts).
+        // role has its own (CBaseCreature.ReadLookItem: name, level, attack, defence, max hit
+        // points, quality, star, power, and nine empty equipment parts).
         private bool Look(Session session, CG_CmdPacket packet)
         {
             if (packet.ReadSByte() != LookSub)
@@ -614,11 +616,12 @@ namespace GameServer
             p.WriteShort(looked.m_typeId);
             p.WriteString(looked.m_name);
             p.WriteByte((sbyte)looked.m_level);
-            p.WriteInt(looked.m_hp);
-            p.WriteInt(0);
-            p.WriteInt(0);
-            p.WriteByte((sbyte)0);
-            p.WriteByte((sbyte)1);
+            int[] attrs = LookAttrs(looked);
+            p.WriteInt(attrs[1]);
+            p.WriteInt(attrs[2]);
+            p.WriteInt(attrs[0]);
+            p.WriteByte((sbyte)HeroesPart.BornServant(looked).m_quality);
+            p.WriteByte((sbyte)HeroesPart.BornServant(looked).m_star);
             p.WriteInt(0);
             for (int i = 0; i < EquipParts; i++)
             {
@@ -626,6 +629,71 @@ namespace GameServer
             }
             p.WriteShort(0);
             p.WriteShort(0);
+            session.Send(p);
+            return true;
+        }
+
+        // CBaseCreature.CountAttr's max hit points, attack and defence (g_iCountAttrIndex 0 to 2)
+        // of the role's own servant: RoleUp_{metier}'s row of its level at its star's rate, the
+        // quality's share of the table's row 30, then roleinfo's hidden coefficient.
+        private static int[] LookAttrs(Role role)
+        {
+            Servant born = HeroesPart.BornServant(role);
+            string[] info = Parts.Table("roleinfo").Find(r => r.Length > 34 && r[1] == role.m_typeId.ToString());
+            List<string[]> levels = Parts.Table("RoleUp_" + info[7]);
+            string[] row = levels[Math.Min(Math.Max((int)role.m_level, 1), levels.Count) - 1];
+            int rate = 100 + (born.m_star + 3) * born.m_star * 10;
+            float quality = born.m_quality < 0 || born.m_quality > 50 ? 0 : born.m_quality / 5f;
+            int hidden = int.Parse(info[34]);
+            int[] attrs = new int[3];
+            for (int i = 0; i < 3; i++)
+            {
+                attrs[i] = int.Parse(row[1 + i]) * rate / 100 + (int)(int.Parse(levels[29][1 + i]) * quality * (quality * 3 + 10) / 100f);
+                attrs[i] += hidden != 100 ? attrs[i] * (hidden - 100) / 100 : 0;
+            }
+            return attrs;
+        }
+
+        // 1102 sub 0 on the login connection (IcPlayer.SendLookPlayerInfo: a ranking row's or an
+        // arena opponent's look), the role by its id, or by its name without one.
+        // eR2C_PvpPlayerInfo_Ret (stArenaLookData.ReadInfo): the result, then the role's id, name,
+        // type, level, power, arena rank, arena wins since its last loss, guild, and the servants
+        // of its formation (a type, 0 for none, then CBaseCreature.ReadServantAddInfo).
+        private bool LookPlayer(World world, Session session, CG_CmdPacket packet)
+        {
+            if (Playing(session) == null || packet.ReadSByte() != LookPlayerSub)
+            {
+                return false;
+            }
+            int id = packet.ReadInt();
+            Role looked = id > 0 ? FindRole(id) : FindRole(packet.ReadString());
+            CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eR2C_PvpPlayerInfo_Ret);
+            p.WriteByte((sbyte)(looked == null ? EToClientMsg.Msg_Err_NoObject : EToClientMsg.Msg_OK));
+            if (looked != null)
+            {
+                int wins = 0;
+                while (wins < looked.m_arenaRecords.Count && looked.m_arenaRecords[wins].m_win)
+                {
+                    wins++;
+                }
+                p.WriteInt(looked.m_dataId);
+                p.WriteString(looked.m_name);
+                p.WriteShort(looked.m_typeId);
+                p.WriteShort(looked.m_level);
+                p.WriteInt(HeroesPart.Power(looked));
+                p.WriteInt(world.m_arena.IndexOf(looked) + 1);
+                p.WriteInt(wins);
+                p.WriteString(looked.m_guild != null ? looked.m_guild.m_name : string.Empty);
+                foreach (int servantId in HeroesPart.Zhen(looked))
+                {
+                    Servant servant = servantId == 0 ? null : HeroesPart.FindServant(looked, servantId);
+                    p.WriteShort(servant != null ? servant.m_type : (short)0);
+                    if (servant != null)
+                    {
+                        HeroesPart.WriteServantInfo(p, looked, servant);
+                    }
+                }
+            }
             session.Send(p);
             return true;
         }

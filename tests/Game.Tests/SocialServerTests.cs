@@ -187,6 +187,33 @@ public class SocialServerTests : IDisposable
     }
 
     [Fact]
+    public void LookAtARoleShowsTheAttributesItsOwnClientCountsAndItsArenaRank()
+    {
+        m_server.Start();
+        CGameWorld world = NetworkTests.Login(m_server, "Alice01");
+        IcPlayer main = null;
+        NetworkTests.Pump(world, () => (main = CGameWorld.MainRole()) != null && main.GetServantByDataId(main.m_iBornServantDataId) != null);
+        // A friend's look (IcSocialityPanelManage.ClickInfoLook's request), here at the role itself:
+        // the attack, defence and max hit points that its own client counts.
+        CG_CmdPacket look = world.MapNet.BeginWrite();
+        look.WriteShort(1030);
+        look.WriteByte(90);
+        look.WriteInt(main.m_iDataId);
+        world.MapNet.Send(look);
+        IcRole looked = null;
+        NetworkTests.Pump(world, () => (looked = CGameWorld.GetLookPlayerData().GetFirstRole()) != null);
+        IcRole own = main.GetServantByDataId(main.m_iBornServantDataId);
+        Assert.Equal(new[] { own.GetAttr(20), own.GetAttr(4), own.GetAttr(1) }, new[] { looked.GetAttr(20), looked.GetAttr(4), looked.GetAttr(1) });
+
+        // A ranking row's look (IcRankItem.LookInfo) by the role's name: its level, arena rank and servant.
+        Assert.Null(main.SendLookPlayerInfo(0, "Alice01"));
+        NetworkTests.Pump(world, () => !world.IsWaitUIOpen());
+        stArenaLookData data = main.SendLookPlayerInfo(0, "Alice01");
+        Assert.Equal(new[] { main.m_iDataId, 1, 1 }, new[] { data.m_iDataId, data.m_iLevel, data.m_iRank });
+        Assert.Equal(1, data.m_oServant[0].GetAttr(22));
+    }
+
+    [Fact]
     public void ChatOpenedFromTheFriendPanelWhispersToTheFriend()
     {
         m_world = new GameObject("GameWorld").AddComponent<CGameWorld>();

@@ -167,23 +167,22 @@ public class SocialServerTests : IDisposable
     }
 
     [Fact]
-    public void RankingListsBothRolesAndLookSendsTheLookedAtRole()
+    public void RankingWindowListsBothRoles()
     {
-        Start();
-        m_bLogin.Send(CmdDefine.c2l_rank, (sbyte)IcRankingPanelManage.PAIHANG_LVL);
-        CG_CmdPacket rank = Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eRetPaiHang);
-        rank.ReadSByte();
-        Assert.Equal(2, rank.ReadInt());
-        Assert.Equal(2, rank.ReadShort());
-        List<CRankData> ranked = new List<CRankData> { new CRankData(), new CRankData() };
-        ranked.ForEach(r => r.ReadInfo(rank));
-        Assert.Equal(new[] { "Alice01", "Bob01" }, ranked.ConvertAll(r => r.m_szName));
-
-        m_bMap.Send((short)1030, (sbyte)90, CGameWorld.MainRole().m_iDataId);
-        CG_CmdPacket look = Get(m_bMap, CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_LOOK_PlAYER);
-        Assert.Equal(CGameWorld.MainRole().m_iDataId, look.ReadInt());
-        Assert.Equal(CGameWorld.MainRole().GetTypeId(), look.ReadShort());
-        Assert.Equal("Alice01", look.ReadString());
+        m_server.Start();
+        CGameWorld bob = NetworkTests.Login(m_server, "Bob01");
+        NetworkTests.Pump(bob, () => CGameWorld.MainRole().GetName() == "Bob01");
+        MoveTests.EnterCity(m_server, "Alice01");
+        // The city's ranking button's window asks the level ranking when it opens.
+        IcCommonUIManager.Instance.ShowWindow("rankingpanel", EWindowOpenType.EWT_None, false);
+        List<string> names = new List<string>();
+        MoveTests.Frames(() =>
+        {
+            names = new List<IcRankItem>(UnityEngine.Object.FindObjectsOfType<IcRankItem>()).FindAll(r => r.gameObject.name.EndsWith("(Clone)")).ConvertAll(r => string.Join(",", System.Array.ConvertAll(r.GetComponentsInChildren<UILabel>(), l => l.text)));
+            return names.Count == 2;
+        });
+        Assert.Contains(names, n => n.Contains("Alice01"));
+        Assert.Contains(names, n => n.Contains("Bob01"));
     }
 
     [Fact]

@@ -120,7 +120,7 @@ public class CLoginShow
         {
             // The manager owns the role, so removal goes through it by id before the slot is
             // nulled.
-            CGameWorld.GetRoleManager().RemoveRole(role.m_iId);
+            CGameWorld.GetRoleManager().DestroyRole(role.m_iId);
             _mCurrentRole[index] = null;
         }
 
@@ -131,7 +131,7 @@ public class CLoginShow
         role = _mNextRole[index];
         if (role != null)
         {
-            CGameWorld.GetRoleManager().RemoveRole(role.m_iId);
+            CGameWorld.GetRoleManager().DestroyRole(role.m_iId);
             _mNextRole[index] = null;
         }
 

@@ -271,6 +271,8 @@ public class IcRoleHud
     /// </summary>
     private bool IsEnemyColor()
     {
+        if (CGameWorld.GetMap() == null) //选角色时没有地图
+            return false;
         if (CGameWorld.GetMap().m_iId != 531)
         {
             var campFlag = CGameWorld.FightRole().GetAttr(24); //主角的阵营标记m_iCampFlag

@@ -375,11 +375,15 @@ public class IcServant : IcRole
                 }
                 else
                 {
-                    // In client dungeons, and offline, type 0 returns to the city without telling
-                    // the server.
+                    // In client dungeons, and offline, type 0 returns to the city and type 1 revives
+                    // in place, without telling the server.
                     if (0 == type)
                     {
                         CGameWorld.GetSceneManager().ReturnToCity();
+                    }
+                    else
+                    {
+                        CGameWorld.MainRole().ResurrectAll();
                     }
                 }
             }

@@ -68,12 +68,17 @@ public class IcSystemConfig
 
 	public static void SavePlayerPref()
 	{
+		PlayerPrefs.SetInt("musicMute", audioSystem.GetMute(eAudioType.Music) ? 1 : 0);
+		PlayerPrefs.SetInt("effectMute", audioSystem.GetMute(eAudioType.SoundEffect) ? 1 : 0);
 		PlayerPrefs.Save();
 	}
 
 	public static void OnSceneLoaded()
 	{
 		ApplyQuality();
+		audioSystem.SetMute(eAudioType.Music, PlayerPrefs.GetInt("musicMute", 0) != 0);
+		audioSystem.SetMute(eAudioType.SoundEffect, PlayerPrefs.GetInt("effectMute", 0) != 0);
+		audioSystem.SetMute(eAudioType.SoundUI, PlayerPrefs.GetInt("effectMute", 0) != 0);
 	}
 
 	public static void OnSceneDestroy()

@@ -505,10 +505,6 @@ public class CBaseMap
 		}
 		
 		CUtil.AddChild(m_gameObject.transform, sceneInstance.transform);
-		if (sceneInstance.GetComponentInChildren<Collider>() == null)
-		{
-			AddGround(sceneInstance);
-		}
 
 		// When the level is streamed, OnLevelWasLoadedCB does the lightmap, born point and
 		// batching work.
@@ -1618,29 +1614,6 @@ public class CBaseMap
 		return height;
 	}
 
-	// 场景的地面（缺失场景的占位物没有）：地面层上的一个盒子，铺满高度图的范围（无高度图时格子的范围，每格半个单位），顶面在最高处
-	private void AddGround(GameObject scene)
-	{
-		Vector3 min = Vector3.zero;
-		Vector3 max = new Vector3(m_gridGraph.GetWidth() * 0.5f, 0f, m_gridGraph.GetDepth() * 0.5f);
-		if (heightMap != null)
-		{
-			min = new Vector3(heightMap.header.beginx, float.MaxValue, heightMap.header.beginz);
-			max = new Vector3(min.x + heightMap.header.boundx, float.MinValue, min.z + heightMap.header.boundz);
-			foreach (Vector3 v in heightMap.data)
-			{
-				min.y = Mathf.Min(min.y, v.y);
-				max.y = Mathf.Max(max.y, v.y);
-			}
-		}
-		min.y -= 1f;
-		GameObject ground = new GameObject("ground");
-		ground.layer = CUtil.GroundLayer_0_31;
-		CUtil.AddChild(scene.transform, ground.transform);
-		ground.transform.position = (min + max) * 0.5f;
-		ground.AddComponent<BoxCollider>().size = max - min;
-	}
-
 	// 加载Astar格子
 	private bool LoadGridGraph()
 	{
@@ -1960,7 +1933,9 @@ public class CBaseMap
 		for (int i = 0; i < entitys.Count; ++i)
 		{
 			IcEntityData data = entitys[i];
-			AddEntity(data);
+			// Wave roles are left for LoadWave, as in LoadOther.
+			if (data.entityType != eEntityType.role || data.GetInt("wave") == 0)
+				AddEntity(data);
 		}
 		m_entityData = null;
 	}

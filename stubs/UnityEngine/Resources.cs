@@ -99,9 +99,36 @@ namespace UnityEngine
 				try { o = (Object)Activator.CreateInstance(type, true); }
 				catch (MissingMethodException) { o = (Object)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type); }
 			}
+			if (o is GameObject && view == null) Ground((GameObject)o, FindTextFile(path + "_hm"));
 			o.name = name;
 			s_placeholders[key] = o;
 			return o;
+		}
+
+		// A scene's placeholder (a scene with a height map beside it, NAME_hm) gets the ground that the missing scene
+		// has: a box on the ground layer over the height map's extent, its top at the highest point. The height map is
+		// a header of five floats (begin x, begin z, bound x, bound z, scale) and two ints, then one float a point.
+		const int GroundLayer = 8;
+		static void Ground(GameObject scene, string heightMap)
+		{
+			if (heightMap == null) return;
+			byte[] b = File.ReadAllBytes(heightMap);
+			if (b.Length < 28) return;
+			float top = float.MinValue, bottom = float.MaxValue;
+			for (int i = 28; i + 4 <= b.Length; i += 4)
+			{
+				float h = BitConverter.ToSingle(b, i);
+				top = Mathf.Max(top, h);
+				bottom = Mathf.Min(bottom, h);
+			}
+			if (top < bottom) top = bottom = 0f;
+			Vector3 min = new Vector3(BitConverter.ToSingle(b, 0), bottom - 1f, BitConverter.ToSingle(b, 4));
+			Vector3 max = new Vector3(min.x + BitConverter.ToSingle(b, 8), top, min.z + BitConverter.ToSingle(b, 12));
+			GameObject ground = new GameObject("ground", true);
+			ground.layer = GroundLayer;
+			ground.transform.parent = scene.transform;
+			ground.transform.localPosition = (min + max) * 0.5f;
+			ground.AddComponent<BoxCollider>().size = max - min;
 		}
 
 		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { m_asset = Load(path, type) }; }

@@ -1,8 +1,7 @@
 /// <summary>
 /// Attribute ids read from a role's fight-info packet (IcRole.ReadDbFightInfo), the indexes of the
 /// creature's attribute array (CRoleDefine.ATTR_*). Ints, as the reader passes them to SetAttr
-/// without a cast. (File name apart from EAttributeType.cs, which the build would take for the
-/// same file.)
+/// without a cast.
 /// </summary>
 public static class eAttributeType
 {

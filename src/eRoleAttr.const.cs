@@ -1,7 +1,6 @@
 /// <summary>
 /// Role attribute ids, the indexes of the creature's attribute array (CRoleDefine.ATTR_*). Ints,
-/// as callers pass them to GetAttr and SetTmpAttr without a cast. (File name apart from ERoleAttr.cs,
-/// which the build would take for the same file.)
+/// as callers pass them to GetAttr and SetTmpAttr without a cast.
 /// </summary>
 public static class eRoleAttr
 {

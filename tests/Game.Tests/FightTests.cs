@@ -104,7 +104,14 @@ public class FightTests
             CGameWorld world = EnterStage(gameServer, "fallen");
             IcRole fighter = CGameWorld.FightRole();
             fighter.Dead(true);
-            // Its death opens the resurrect panel; going back to the city revives the role there.
+            // Its death opens the resurrect panel; revival in place keeps it in the stage, alive.
+            GameObject local = null;
+            Pump(world, () => (local = GameObject.Find("GameWorld/UI Root/resurrectpanel/m_bakcToLocalButton")) != null && UIEventListener.Get(local).onClick != null);
+            UICamera.Notify(local, "OnClick", null);
+            Pump(world, () => fighter.IsAlive());
+            Assert.Equal(1011, CGameWorld.GetMap().m_iId);
+            fighter.Dead(true);
+            // Going back to the city revives the role there.
             GameObject button = null;
             Pump(world, () => (button = GameObject.Find("GameWorld/UI Root/resurrectpanel/m_backToCityButton")) != null && UIEventListener.Get(button).onClick != null);
             UICamera.Notify(button, "OnClick", null);

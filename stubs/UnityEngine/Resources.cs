@@ -124,7 +124,7 @@ namespace UnityEngine
 			if (top < bottom) top = bottom = 0f;
 			Vector3 min = new Vector3(BitConverter.ToSingle(b, 0), bottom - 1f, BitConverter.ToSingle(b, 4));
 			Vector3 max = new Vector3(min.x + BitConverter.ToSingle(b, 8), top, min.z + BitConverter.ToSingle(b, 12));
-			GameObject ground = new GameObject("ground", true);
+			GameObject ground = new GameObject("ground");
 			ground.layer = GroundLayer;
 			ground.transform.parent = scene.transform;
 			ground.transform.localPosition = (min + max) * 0.5f;

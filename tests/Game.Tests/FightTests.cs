@@ -87,9 +87,9 @@ public class FightTests
             fighter.Dead(true);
             // Its death opens the resurrect panel; revival in place keeps it in the stage, alive.
             GameObject local = null;
-            Pump(world, () => (local = GameObject.Find("GameWorld/UI Root/resurrectpanel/m_bakcToLocalButton")) != null && UIEventListener.Get(local).onClick != null);
+            MoveTests.Frames(() => (local = GameObject.Find("GameWorld/UI Root/resurrectpanel/m_bakcToLocalButton")) != null && UIEventListener.Get(local).onClick != null);
             UICamera.Notify(local, "OnClick", null);
-            Pump(world, () => fighter.IsAlive());
+            MoveTests.Frames(() => fighter.IsAlive());
             Assert.Equal(1011, CGameWorld.GetMap().m_iId);
             fighter.Dead(true);
             // Going back to the city revives the role there.

@@ -215,6 +215,7 @@ public class SocialServerTests : IDisposable
     [Fact]
     public void ChatOpenedFromTheFriendPanelWhispersToTheFriend()
     {
+        EngineLoop.Reset();
         m_world = new GameObject("GameWorld").AddComponent<CGameWorld>();
         EngineLoop.Frame(0.05f);
         IcCommonUIManager ui = IcCommonUIManager.Instance;

@@ -233,7 +233,7 @@ namespace UnityEngine
 					{
 						Type ft = f.FieldType;
 						if (!Cloner.IsSerialized(f) || Views.BindList(c, f) || (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))) continue;
-						if (!ReferenceEquals(f.GetValue(c), null)) continue;
+						if (!ReferenceEquals(f.GetValue(c), null) || Views.KeptNull(c, f)) continue;
 						GameObject named = Views.Named(c, f.Name);
 						if (named != null) { f.SetValue(c, Views.ValueOf(named, ft)); continue; }
 						Component owner = Views.Owner(c, ft);

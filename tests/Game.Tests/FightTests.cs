@@ -75,6 +75,8 @@ public class FightTests
             }
             monster.ShowDamage();
             Assert.Equal(Math.Max(0, hp - skill.GetLoseHp()), monster.GetAttr(14));
+            // The hit's number floats in the UI root's text layer.
+            Assert.Contains(skill.GetLoseHp().ToString(), GameObject.Find("GameWorld/UI Root/UIText").GetComponentInChildren<SZUIGridientLabel>().text);
         }
     }
 

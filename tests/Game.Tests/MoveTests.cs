@@ -71,15 +71,16 @@ public class MoveTests
 			IcGridGraph grid = CGameWorld.GetMap().GetGridGraph();
 			int x, z;
 			CGameWorld.GetSceneManager().GetServerPosition(role.GetPosition(), out x, out z);
-			// A wall of tiles four tiles to the right, from row 0 to six tiles above the role.
+			// A wall of tiles four tiles to the left (the elder, who takes a tap, stands to the right), from row 0 to six
+			// tiles above the role.
 			for (int row = 0; row <= z + 6; row++)
 			{
-				grid.GetBlockData()[grid.TileNum(x + 4, row)] = 1;
+				grid.GetBlockData()[grid.TileNum(x - 4, row)] = 1;
 			}
 			// The straight line is blocked: the role goes up to the wall's end (row z + 6, 3 units up) and around it.
 			bool aroundTheEnd = false;
 			Vector3 start = role.GetPosition();
-			TapAndWalk(start + new Vector3(4f, 0f, 0f), () => aroundTheEnd |= role.GetPosition().z > start.z + 2.5f);
+			TapAndWalk(start + new Vector3(-4f, 0f, 0f), () => aroundTheEnd |= role.GetPosition().z > start.z + 2.5f);
 		}
 	}
 
@@ -105,6 +106,52 @@ public class MoveTests
 			Assert.False(CGameWorld.MainRole().IsExist());
 			Assert.Same(map, CGameWorld.GetMap());
 			Assert.Same(fighter, CGameWorld.FightRole());
+		}
+	}
+
+	[Fact]
+	public void TapOnTheElderOpensHisDialog()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(FreePort(), FreePort(), FreePort()))
+		{
+			gameServer.Start();
+			EnterCity(gameServer, "tapper1");
+			// The NPC's model holds the collider that the tap hits: his task's dialog opens.
+			IcRole elder = CGameWorld.GetRoleManager().GetSceneRole().Find(r => r.GetTypeId() == 4001);
+			Vector3 screen = CGameWorld.GetCameraManager().mainCamera.WorldToScreenPoint(elder.GetPosition());
+			FingerGestures.Touch(0, new Vector2(screen.x, screen.y));
+			Frames(() => CGameWorld.GetUIManager().IsHasWindow("taskdialogpanel"));
+		}
+	}
+
+	[Fact]
+	public void SelectionPanelOfATappedPlayerCopiesTheName()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(FreePort(), FreePort(), FreePort()))
+		{
+			gameServer.Start();
+			EnterCity(gameServer, "tapper2");
+			// What a tap on another player does (IcRole.OnGesture): the city's selection panel, for that role.
+			IcCommonUIManager.Instance.ShowRoleFunSelection();
+			IcCommonUIManager.Instance.SetNPCRole(CGameWorld.FightRole());
+			EngineLoop.Frame(0.05f);
+			GameObject.Find("GameWorld/UI Root/m_roleSelectedPanel(Clone)").SendMessage("CopyName");
+			Assert.Equal("tapper2", ClipBoardHelp.clipBoard);
+		}
+	}
+
+	[Fact]
+	public void MoneyBagUsedInTheCityShowsTheCopperGained()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(FreePort(), FreePort(), FreePort()))
+		{
+			gameServer.Start();
+			EnterCity(gameServer, "spender2");
+			// The city's buy window waits as a prefab, so the copper's change is shown.
+			CIsContainer bag = CGameWorld.MainRole().GetBackPack();
+			Assert.True(CGameWorld.GetItemManager().UseItem(bag.GetItemByIsType(EIsType.EIS_USE_MONEY).Find(o => o.QueryData().m_iID == 12001)));
+			string gain = string.Format(Language.Get("AddMoney"), 100);
+			Frames(() => Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == gain));
 		}
 	}
 

@@ -189,6 +189,8 @@ public class SocialServerTests : IDisposable
     [Fact]
     public void ChatOpenedFromTheFriendPanelWhispersToTheFriend()
     {
+        // An earlier test's world would keep IcCommonUIManager.Instance, and this world's UI root would go.
+        EngineLoop.Reset();
         m_world = new GameObject("GameWorld").AddComponent<CGameWorld>();
         EngineLoop.Frame(0.05f);
         IcCommonUIManager ui = IcCommonUIManager.Instance;

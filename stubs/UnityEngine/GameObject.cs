@@ -121,7 +121,7 @@ namespace UnityEngine
 			if (c != null) return c;
 			foreach (Transform t in m_transform.m_children)
 			{
-				if (!includeInactive && (!t.m_gameObject.m_activeSelf || t.m_gameObject.m_isAsset)) continue;
+				if (!includeInactive && !t.m_gameObject.m_activeSelf) continue;
 				c = t.m_gameObject.GetComponentInChildren(type, includeInactive);
 				if (c != null) return c;
 			}
@@ -140,8 +140,7 @@ namespace UnityEngine
 		{
 			if (!includeInactive && !m_activeSelf) return;
 			r.AddRange(GetComponents(type));
-			foreach (Transform t in m_transform.m_children)
-				if (includeInactive || !t.m_gameObject.m_isAsset) t.m_gameObject.Collect(type, includeInactive, r);
+			foreach (Transform t in m_transform.m_children) t.m_gameObject.Collect(type, includeInactive, r);
 		}
 		static T[] Cast<T>(Component[] a)
 		{
@@ -234,7 +233,7 @@ namespace UnityEngine
 					{
 						Type ft = f.FieldType;
 						if (!Cloner.IsSerialized(f) || Views.BindList(c, f) || (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))) continue;
-						if (!ReferenceEquals(f.GetValue(c), null)) continue;
+						if (!ReferenceEquals(f.GetValue(c), null) || Views.KeptNull(c, f)) continue;
 						GameObject named = Views.Named(c, f.Name);
 						if (named != null) { f.SetValue(c, Views.ValueOf(named, ft)); continue; }
 						Component owner = Views.Owner(c, ft);

@@ -97,4 +97,50 @@ public class MoveTests
 			Assert.Same(fighter, CGameWorld.FightRole());
 		}
 	}
+
+	[Fact]
+	public void TapOnTheElderOpensHisDialog()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			EnterCity(gameServer, "tapper1");
+			// The NPC's model holds the collider that the tap hits: his task's dialog opens.
+			IcRole elder = CGameWorld.GetRoleManager().GetSceneRole().Find(r => r.GetTypeId() == 4001);
+			Vector3 screen = CGameWorld.GetCameraManager().mainCamera.WorldToScreenPoint(elder.GetPosition());
+			FingerGestures.Touch(0, new Vector2(screen.x, screen.y));
+			Frames(() => CGameWorld.GetUIManager().IsHasWindow("taskdialogpanel"));
+		}
+	}
+
+	[Fact]
+	public void SelectionPanelOfATappedPlayerCopiesTheName()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			EnterCity(gameServer, "tapper2");
+			// What a tap on another player does (IcRole.OnGesture): the city's selection panel, for that role.
+			IcCommonUIManager.Instance.ShowRoleFunSelection();
+			IcCommonUIManager.Instance.SetNPCRole(CGameWorld.FightRole());
+			EngineLoop.Frame(0.05f);
+			GameObject.Find("GameWorld/UI Root/m_roleSelectedPanel(Clone)").SendMessage("CopyName");
+			Assert.Equal("tapper2", ClipBoardHelp.clipBoard);
+		}
+	}
+
+	[Fact]
+	public void MoneyBagUsedInTheCityShowsTheCopperGained()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			EnterCity(gameServer, "spender2");
+			// The city's buy window waits as a prefab, so the copper's change is shown.
+			CIsContainer bag = CGameWorld.MainRole().GetBackPack();
+			Assert.True(CGameWorld.GetItemManager().UseItem(bag.GetItemByIsType(EIsType.EIS_USE_MONEY).Find(o => o.QueryData().m_iID == 12001)));
+			string gain = string.Format(Language.Get("AddMoney"), 100);
+			Frames(() => Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == gain));
+		}
+	}
 }

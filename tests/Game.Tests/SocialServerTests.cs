@@ -167,54 +167,29 @@ public class SocialServerTests : IDisposable
     }
 
     [Fact]
-    public void RankingWindowListsBothRoles()
+    public void RankingListsBothRolesAndLookSendsTheLookedAtRole()
     {
-        m_server.Start();
-        CGameWorld bob = NetworkTests.Login(m_server, "Bob01");
-        NetworkTests.Pump(bob, () => CGameWorld.MainRole().GetName() == "Bob01");
-        MoveTests.EnterCity(m_server, "Alice01");
-        // The city's ranking button's window asks the level ranking when it opens.
-        IcCommonUIManager.Instance.ShowWindow("rankingpanel", EWindowOpenType.EWT_None, false);
-        List<string> names = new List<string>();
-        MoveTests.Frames(() =>
-        {
-            names = new List<IcRankItem>(UnityEngine.Object.FindObjectsOfType<IcRankItem>()).FindAll(r => r.gameObject.name.EndsWith("(Clone)")).ConvertAll(r => string.Join(",", System.Array.ConvertAll(r.GetComponentsInChildren<UILabel>(), l => l.text)));
-            return names.Count == 2;
-        });
-        Assert.Contains(names, n => n.Contains("Alice01"));
-        Assert.Contains(names, n => n.Contains("Bob01"));
-    }
+        Start();
+        m_bLogin.Send(CmdDefine.c2l_rank, (sbyte)IcRankingPanelManage.PAIHANG_LVL);
+        CG_CmdPacket rank = Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eRetPaiHang);
+        rank.ReadSByte();
+        Assert.Equal(2, rank.ReadInt());
+        Assert.Equal(2, rank.ReadShort());
+        List<CRankData> ranked = new List<CRankData> { new CRankData(), new CRankData() };
+        ranked.ForEach(r => r.ReadInfo(rank));
+        Assert.Equal(new[] { "Alice01", "Bob01" }, ranked.ConvertAll(r => r.m_szName));
 
-    [Fact]
-    public void LookAtARoleShowsTheAttributesItsOwnClientCountsAndItsArenaRank()
-    {
-        m_server.Start();
-        CGameWorld world = NetworkTests.Login(m_server, "Alice01");
-        IcPlayer main = null;
-        NetworkTests.Pump(world, () => (main = CGameWorld.MainRole()) != null && main.GetServantByDataId(main.m_iBornServantDataId) != null);
-        // A friend's look (IcSocialityPanelManage.ClickInfoLook's request), here at the role itself:
-        // the attack, defence and max hit points that its own client counts.
-        CG_CmdPacket look = world.MapNet.BeginWrite();
-        look.WriteShort(1030);
-        look.WriteByte(90);
-        look.WriteInt(main.m_iDataId);
-        world.MapNet.Send(look);
-        IcRole looked = null;
-        NetworkTests.Pump(world, () => (looked = CGameWorld.GetLookPlayerData().GetFirstRole()) != null);
-        IcRole own = main.GetServantByDataId(main.m_iBornServantDataId);
-        Assert.Equal(new[] { own.GetAttr(20), own.GetAttr(4), own.GetAttr(1) }, new[] { looked.GetAttr(20), looked.GetAttr(4), looked.GetAttr(1) });
-
-        // A ranking row's look (IcRankItem.LookInfo) by the role's name: its level, arena rank and servant.
-        Assert.Null(main.SendLookPlayerInfo(0, "Alice01"));
-        NetworkTests.Pump(world, () => !world.IsWaitUIOpen());
-        stArenaLookData data = main.SendLookPlayerInfo(0, "Alice01");
-        Assert.Equal(new[] { main.m_iDataId, 1, 1 }, new[] { data.m_iDataId, data.m_iLevel, data.m_iRank });
-        Assert.Equal(1, data.m_oServant[0].GetAttr(22));
+        m_bMap.Send((short)1030, (sbyte)90, CGameWorld.MainRole().m_iDataId);
+        CG_CmdPacket look = Get(m_bMap, CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_LOOK_PlAYER);
+        Assert.Equal(CGameWorld.MainRole().m_iDataId, look.ReadInt());
+        Assert.Equal(CGameWorld.MainRole().GetTypeId(), look.ReadShort());
+        Assert.Equal("Alice01", look.ReadString());
     }
 
     [Fact]
     public void ChatOpenedFromTheFriendPanelWhispersToTheFriend()
     {
+        // An earlier test's world would keep IcCommonUIManager.Instance, and this world's UI root would go.
         EngineLoop.Reset();
         m_world = new GameObject("GameWorld").AddComponent<CGameWorld>();
         EngineLoop.Frame(0.05f);

@@ -82,6 +82,10 @@ namespace GameServer
         public int m_attr2;
         public int m_attr3;
         public int m_exp;
+        /// <summary>
+        /// What polishing added to each extra attribute of enhance_other's row, by its place there.
+        /// </summary>
+        public int[] m_polish = new int[ItemsPart.ExtraAttrs];
     }
 
     /// <summary>
@@ -105,6 +109,8 @@ namespace GameServer
         // CIsEquipmentBox: 9 parts.
         public const int EquipParts = 9;
         public const int GemSlots = 4;
+        // CIsData.m_endAttr: the extra attributes an item carries.
+        public const int ExtraAttrs = 4;
         // EItemContainer.EIC_GEMS
         private const sbyte GemBag = 8;
         // EItemContainer.ITEM_PACK
@@ -160,6 +166,9 @@ namespace GameServer
         private const int VarWeekGot = 12;
         private const int VarWeekUse = 13;
         private const int VarDayUse = 14;
+        // eVarPlayer.eVP_ClearVar_1 to eVP_ClearVar_8: the player vars cleared each day.
+        private const int VarClearFirst = 1;
+        private const int VarClearCount = 8;
         private const int SaveHuoDong = 33;     // CRoleDefine.SAVE_ATTR_HUODONG_STATE
         private const int Day = 24 * 3600;
         // EHuoDongStateType's bits: the gift of day 1 active and open (1, 2), that of day 3 open
@@ -170,6 +179,8 @@ namespace GameServer
         private static readonly Dictionary<Account, Role> s_onMap = new Dictionary<Account, Role>();
 
         private static Dictionary<int, ItemRow> s_items;
+        private static Dictionary<int, string[]> s_extra;
+        private static Dictionary<int, int[]> s_attrRange;
         private static List<string[]> s_enhance;
         private static Dictionary<int, string[]> s_vipShop;
 
@@ -422,11 +433,58 @@ namespace GameServer
             return Find(role, id);
         }
 
+        // The extra attributes an item carries (CIsData.ReadDataInfo's mark 0x04): enhance_other's
+        // row of the item, an open level, the attribute (is_attr_N) and its value a triple, those
+        // open at its strengthening level (an open level of 1 from the start, as
+        // CItemManager.GetNotOpenOtherAttr leaves them out), each with what polishing added, up to
+        // the attribute's maximum. Each is the triple's place in the row, its attribute, its value.
+        private static List<int[]> Extra(Item item)
+        {
+            if (s_extra == null)
+            {
+                s_extra = new Dictionary<int, string[]>();
+                foreach (string[] r in Parts.Table("enhance_other"))
+                {
+                    s_extra[int.Parse(r[0])] = r;
+                }
+                s_attrRange = new Dictionary<int, int[]>();
+                for (int i = 0; i < 4; i++)
+                {
+                    foreach (string[] r in Parts.Table("is_attr_" + i))
+                    {
+                        s_attrRange[int.Parse(r[0])] = new[] { int.Parse(r[4]), int.Parse(r[5]) };
+                    }
+                }
+            }
+            List<int[]> extra = new List<int[]>();
+            string[] row;
+            if (!s_extra.TryGetValue(item.m_typeId, out row))
+            {
+                return extra;
+            }
+            for (int i = 0; i < ExtraAttrs && 3 + i * 3 < row.Length; i++)
+            {
+                int open = int.Parse(row[1 + i * 3]);
+                if (open < 1)
+                {
+                    break;
+                }
+                if (open <= 1 || open <= item.m_level)
+                {
+                    int attr = int.Parse(row[2 + i * 3]);
+                    extra.Add(new[] { i, attr, Math.Min(s_attrRange[attr][1], int.Parse(row[3 + i * 3]) + item.m_polish[i]) });
+                }
+            }
+            return extra;
+        }
+
         // IcNewPolishedUI: the item, its servant, the gold the client counted, then the materials
         // (id, count). Each material gives its polishing exp (CIsObject.GetPolishedExp); each time
-        // the exp fills the quality's bar (GetMaxPolishedExp) costs POLISHED_NEED_MONEY gold.
-        // Answered with er2c_item_update_polished: result, servant, item, attributes changed (none:
-        // the stand-in's equipment has no extra attributes), the exp.
+        // the exp fills the quality's bar (GetMaxPolishedExp) costs POLISHED_NEED_MONEY gold and
+        // raises one of the item's extra attributes below its maximum, at random, by 1 to a tenth
+        // of its range. Answered with er2c_item_update_polished: result, servant, item, whether
+        // attributes changed, then each change (success, its index, the value added) ended by a
+        // failure mark, and the exp.
         private static void Polish(Session session, Role role, CG_CmdPacket packet)
         {
             int id = packet.ReadInt();
@@ -451,15 +509,22 @@ namespace GameServer
             }
             EToClientMsg result = EToClientMsg.Msg_OK;
             int cost = 0;
+            int bars = 0;
             if (item == null || exp < 1 || Row(item.m_typeId).m_type >= FirstNonEquip)
             {
                 result = EToClientMsg.Msg_Fail;
+            }
+            else if (!Extra(item).Exists(e => e[2] < s_attrRange[e[1]][1]))
+            {
+                // IcNewPolishedUI's Msg_Err_NoEndAttr: no extra attribute, or all at their maximum.
+                result = EToClientMsg.Msg_Err_NoEndAttr;
             }
             else
             {
                 int quality = Math.Max(1, Math.Min(6, Row(item.m_typeId).m_quality));
                 int max = PolishMax[quality - 1];
-                cost = PolishGold[quality - 1] * ((item.m_exp % max + exp) / max);
+                bars = (item.m_exp % max + exp) / max;
+                cost = PolishGold[quality - 1] * bars;
                 if (cost > role.m_save[SaveGold])
                 {
                     result = EToClientMsg.Msg_Err_Gold;
@@ -479,7 +544,27 @@ namespace GameServer
                 }
                 p.WriteInt(servantId);
                 p.WriteInt(id);
-                p.WriteByte((sbyte)0);
+                p.WriteByte((sbyte)(bars > 0 ? 1 : 0));
+                if (bars > 0)
+                {
+                    for (int b = 0; b < bars; b++)
+                    {
+                        List<int[]> extra = Extra(item);
+                        List<int[]> open = extra.FindAll(e => e[2] < s_attrRange[e[1]][1]);
+                        if (open.Count == 0)
+                        {
+                            break;
+                        }
+                        int[] pick = open[Random.Shared.Next(open.Count)];
+                        int[] range = s_attrRange[pick[1]];
+                        int add = Math.Min(range[1] - pick[2], 1 + Random.Shared.Next(Math.Max(1, (range[1] - range[0]) / 10)));
+                        item.m_polish[pick[0]] += add;
+                        p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+                        p.WriteByte((sbyte)extra.IndexOf(pick));
+                        p.WriteShort((short)add);
+                    }
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                }
                 p.WriteInt(item.m_exp);
             }
             session.Send(p);
@@ -739,8 +824,18 @@ namespace GameServer
             if (s_vipShop.TryGetValue(index, out row) && num > 0 && row[6] == "0")
             {
                 int cost = int.Parse(row[7]) * num;
-                if (cost <= role.m_gems)
+                // The day's purchases: two digits (column 26) of a daily player var (column 27),
+                // up to the VIP level's limit (columns 9 to 24; 0: none).
+                Today(role);
+                int limit = int.Parse(row[9 + role.m_vipLevel]);
+                int var = int.Parse(row[27]);
+                int unit = (int)Math.Pow(100, int.Parse(row[26]));
+                if (cost <= role.m_gems && (limit < 1 || role.m_vars[var] / unit % 100 + num <= limit))
                 {
+                    if (limit > 0)
+                    {
+                        role.m_vars[var] += num * unit;
+                    }
                     Consume(session, role, cost);
                     int itemId = int.Parse(row[2]);
                     int count = int.Parse(row[3]) * num;
@@ -1117,6 +1212,7 @@ namespace GameServer
                 role.m_today = now / Day;
                 role.m_dayUse = 0;
                 role.m_dayGot = 0;
+                Array.Clear(role.m_vars, VarClearFirst, VarClearCount);
                 role.m_huoDong &= ~MarkSignedToday;
             }
             int day = Math.Min(7, Math.Max(1, 7 - (SevenDayEnd(role) - now) / Day)) - 1;
@@ -1132,6 +1228,14 @@ namespace GameServer
         private static void SendDaily(Session session, Role role)
         {
             Today(role);
+            // eR2C_CLEAR_VALUE: the daily vars (eVP_ClearVar_1 to 8), the shop's purchases among them.
+            CG_CmdPacket clear = Parts.NewPacket(CmdDefine.r2c_even);
+            clear.WriteByte((sbyte)eStaticR2CEven.eR2C_CLEAR_VALUE);
+            for (int i = 0; i < VarClearCount; i++)
+            {
+                clear.WriteInt(role.m_vars[VarClearFirst + i]);
+            }
+            session.Send(clear);
             int[] vars = { VarDayGot, role.m_dayGot, VarWeekGot, role.m_weekGot, VarWeekUse, role.m_weekUse, VarDayUse, role.m_dayUse };
             for (int i = 0; i < vars.Length; i += 2)
             {
@@ -1497,15 +1601,21 @@ namespace GameServer
 
         /// <summary>
         /// CIsObject.ReadDataInfo: the table id, then CIsData.ReadDataInfo: the mark (0x10: a
-        /// level follows), the count, 0, and for equipment a mark and the 6 attribute slots.
+        /// level follows; 0x04: the count of extra attributes follows), the count, 0, for equipment
+        /// a mark and the 6 attribute slots, then each extra attribute's id and value.
         /// </summary>
         public static void WriteItem(CG_CmdPacket p, Item item)
         {
+            List<int[]> extra = Row(item.m_typeId).m_type < FirstNonEquip ? Extra(item) : new List<int[]>();
             p.WriteShort(item.m_typeId);
-            p.WriteByte((sbyte)(item.m_level > 0 ? 0x10 : 0));
+            p.WriteByte((sbyte)((item.m_level > 0 ? 0x10 : 0) | (extra.Count > 0 ? 0x04 : 0)));
             if (item.m_level > 0)
             {
                 p.WriteShort(item.m_level);
+            }
+            if (extra.Count > 0)
+            {
+                p.WriteByte((sbyte)extra.Count);
             }
             p.WriteShort(item.m_count);
             p.WriteShort(0);
@@ -1522,6 +1632,11 @@ namespace GameServer
                 {
                     p.WriteInt(value);
                 }
+            }
+            foreach (int[] e in extra)
+            {
+                p.WriteShort((short)e[1]);
+                p.WriteShort((short)e[2]);
             }
         }
 

@@ -55,9 +55,9 @@ public class ItemServerTests
             Assert.Equal(GemSlotState.GemSlotState_Open, slot.state);
             System.Func<int> rubies = () => CGameWorld.GetGemsManage().GetItemGemsList().Find(o => o.QueryData().m_iID == 13101).QueryData().GetAttr(0);
             IcGemEquipPanel.EquipGem(slot, CGameWorld.GetGemsManage().GetItemGemsList().Find(o => o.QueryData().m_iID == 13101));
-            NetworkTests.Pump(world, () => slot.gemID == 13101 && rubies() == 1);
+            NetworkTests.Pump(world, () => slot.gemID == 13101 && rubies() == 4);
             IcGemEquipPanel.unEquipGem(slot);
-            NetworkTests.Pump(world, () => slot.state == GemSlotState.GemSlotState_Open && rubies() == 2);
+            NetworkTests.Pump(world, () => slot.state == GemSlotState.GemSlotState_Open && rubies() == 5);
         }
     }
 

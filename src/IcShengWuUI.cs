@@ -121,7 +121,7 @@ public class IcShengWuUI : MonoBehaviour {
         if ( iNum < 1 ) {
             iNum = 1;
         }
-        int iSrcLvl = m_selCobj.QueryData().GetAttr( eRoleAttr.eRA_level );
+        int iSrcLvl = m_selCobj.QueryData().GetAttr( ERoleAttr.ERA_StrengthPoint );
         int iMaxLvl = CGameWorld.GetStrengthMaxlvl();
         if ( iSrcLvl + iNum > iMaxLvl ) {
             iNum = ( short )( iMaxLvl - iSrcLvl );
@@ -197,7 +197,7 @@ public class IcShengWuUI : MonoBehaviour {
         int iNeedMonwy = 0;
         IcPlayer pPlayer = CGameWorld.MainRole();
         int iUseMonwy = pPlayer.GetSaveAttr( 0 );
-        int iMaxLvl = CGameWorld.GetStrengthMaxlvl() - m_selCobj.QueryData().GetAttr( eRoleAttr.eRA_level );
+        int iMaxLvl = CGameWorld.GetStrengthMaxlvl() - m_selCobj.QueryData().GetAttr( ERoleAttr.ERA_StrengthPoint );
         int i = 0;
         for ( ; i < iMaxLvl; i++ ) {
             iItemId = 0;
@@ -305,7 +305,7 @@ public class IcShengWuUI : MonoBehaviour {
         }
         ItemName = m_selCobj.QualityName;
         // Shows the item's level over the fight role's all-level attribute.
-        ItemStrengthLvl = string.Format( "{0}/{1}", m_selCobj.QueryData().GetAttr( eRoleAttr.eRA_level ), CGameWorld.FightRole().GetAttr( eRoleAttr.eRA_alllevel ) );
+        ItemStrengthLvl = string.Format( "{0}/{1}", m_selCobj.QueryData().GetAttr( ERoleAttr.ERA_StrengthPoint ), CGameWorld.FightRole().GetAttr( eRoleAttr.eRA_alllevel ) );
         int iAttr = m_selCobj.QueryItem().m_iRoleAttr1;
         int iValue = 0;
         int iData = 0;
@@ -346,7 +346,7 @@ public class IcShengWuUI : MonoBehaviour {
         }
         if ( m_selCobj != null ) {
             CItemManager pMg = CGameWorld.GetItemManager();
-            stNewEnhanceInfo info = pMg.GetNewEnhanceInfo( m_selCobj.m_pItem, m_selCobj.QueryData().GetAttr( eRoleAttr.eRA_level ) );
+            stNewEnhanceInfo info = pMg.GetNewEnhanceInfo( m_selCobj.m_pItem, m_selCobj.QueryData().GetAttr( ERoleAttr.ERA_StrengthPoint ) );
             CIsItem pItem = m_selCobj.m_pItem;
             if ( info != null ) {
                 EAwardType eType = EAwardType.eAward_None;
@@ -387,7 +387,7 @@ public class IcShengWuUI : MonoBehaviour {
                     // Shown cost is (current level + 1) times the coefficient; at level 9 with
                     // coefficient 200 it is 2000. The value the server charges comes from
                     // GetStrengthNeed in CheckStrength.
-                    int iNeedMonwy = ( m_selCobj.QueryData().GetAttr( eRoleAttr.eRA_level ) + 1 ) * info.m_iCoef;
+                    int iNeedMonwy = ( m_selCobj.QueryData().GetAttr( ERoleAttr.ERA_StrengthPoint ) + 1 ) * info.m_iCoef;
                     int iHave = CGameWorld.MainRole().GetSaveAttr( 0 );
                     Color color = iHave >= iNeedMonwy ? Color.green : Color.red;
                     NeedMoney = string.Format( "{0}/{1}", IcColorDB.GetColorFormatStr( color, iHave.ToString( "N0" ) ), iNeedMonwy.ToString( "N0" ) );
@@ -439,8 +439,8 @@ public class IcShengWuUI : MonoBehaviour {
             CIsData cData = cObj.QueryData();
             // Gains are the hp and mp attributes times the levels added, divided by 100. For
             // example, hp 500 and 3 levels gives 15.
-            int iValue = cData.GetAttr( eRoleAttr.eRA_hp ) * iAddLvl / 100;
-            int iAttr = cData.GetAttr( eRoleAttr.eRA_mp ) * iAddLvl / 100;
+            int iValue = cData.GetAttr( EDataAttr.EDA_HP ) * iAddLvl / 100;
+            int iAttr = cData.GetAttr( EDataAttr.EDA_MP ) * iAddLvl / 100;
 
             int iRoleAttr = cObj.m_pItem.m_iRoleAttr1;
             // For agility and constitution items, the shown gain is the average of both values.

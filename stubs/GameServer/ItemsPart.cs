@@ -400,7 +400,8 @@ namespace GameServer
                 }
                 return true;
             }
-            if (sub == CmdDefine.CMD_ITEM_ENHANCE)
+            // Equipment's strengthening, and the relics' (IcShengWuUI: wings and the other parts 6 to 8).
+            if (sub == CmdDefine.CMD_ITEM_ENHANCE || sub == CmdDefine.CMD_ITEM_SHENGQI_LVLUP)
             {
                 Strengthen(session, role, packet.ReadInt(), packet.ReadInt(), packet.ReadShort());
                 return true;
@@ -614,8 +615,10 @@ namespace GameServer
         // eR2C_UseMakeItem_Ret: result, the main wing (minus the servant id when worn), its data.
         private static void Fuse(Session session, Role role, int mainId, int otherId)
         {
-            Item main = Find(role, mainId) ?? Array.Find(role.m_equip, e => e != null && e.m_id == mainId);
-            Item other = Find(role, otherId);
+            // A worn wing is named by its servant's id, negated (IcFuseUI.TriggerFuse).
+            Item worn = role.m_equip[PartOf(Wing)];
+            Item main = mainId == -role.m_bornServantId ? worn : Find(role, mainId);
+            Item other = otherId == -role.m_bornServantId ? worn : Find(role, otherId);
             bool ok = main != null && other != null && main != other && Row(main.m_typeId).m_type == Wing && Row(other.m_typeId).m_type == Wing;
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_do_item);
             p.WriteByte((sbyte)eStaticDoitem.eR2C_UseMakeItem_Ret);
@@ -625,7 +628,10 @@ namespace GameServer
                 ItemRow row = Row(other.m_typeId);
                 main.m_attr2 += row.m_attr1 + other.m_attr2;
                 main.m_attr3 += row.m_attr2 + other.m_attr3;
-                role.m_bag.Remove(other);
+                if (!role.m_bag.Remove(other))
+                {
+                    role.m_equip[PartOf(Wing)] = null;
+                }
                 p.WriteInt(Find(role, mainId) != null ? mainId : -role.m_bornServantId);
                 WriteItem(p, main);
             }
@@ -708,7 +714,14 @@ namespace GameServer
             return s_enhance ?? (s_enhance = Parts.Table("enhanceinfo"));
         }
 
-        // Levels cost (level + 1) * coef gold each, from enhanceinfo's common-equipment columns,
+        // enhanceinfo's gold coefficient of a level for the item's kind (CIsItem.GetEnhanceType, five
+        // columns a kind): the common equipment's, or the wing's.
+        private static int Coef(Item item, int level)
+        {
+            return int.Parse(Enhance()[level][4 + (Row(item.m_typeId).m_type == Wing ? 25 : 0)]);
+        }
+
+        // Levels cost (level + 1) * coef gold each, from enhanceinfo's columns of the item's kind,
         // up to the role's level (CGameWorld.GetStrengthMaxlvl).
         private static void Strengthen(Session session, Role role, int itemId, int servantId, short num)
         {
@@ -722,7 +735,7 @@ namespace GameServer
             {
                 for (int i = item.m_level; i < item.m_level + num; i++)
                 {
-                    cost += (i + 1) * int.Parse(Enhance()[i][4]);
+                    cost += (i + 1) * Coef(item, i);
                 }
                 if (cost > role.m_save[SaveGold])
                 {
@@ -771,7 +784,7 @@ namespace GameServer
                         for (int level = 0; level < item.m_level; level++)
                         {
                             string[] r = Enhance()[level];
-                            role.m_save[SaveGold] += (level + 1) * int.Parse(r[4]);
+                            role.m_save[SaveGold] += (level + 1) * Coef(item, level);
                             if (sub == 3)
                             {
                                 Add(role, short.Parse(r[1]), int.Parse(Row(item.m_typeId).m_quality == 4 ? r[3] : r[2]));

@@ -22,9 +22,11 @@ public class ItemServerTests
             Assert.Equal(3, bag.Count(12001));
             NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr(0) == 150 && CGameWorld.MainRole().GetVipMoney() == 100);
 
-            // A shop row bought for gems; a purchase beyond the gems left is refused by the server.
-            Assert.True(CGameWorld.GetItemManager().GetVipShopItem(1).SendBuyVipShopItem(1));
-            NetworkTests.Pump(world, () => bag.Count(12001) == 4);
+            // A shop row bought for gems, counted in the day's purchases that its row shows (9 of 10
+            // left); a purchase beyond the gems left is refused by the server.
+            stVipShopData pouch = CGameWorld.GetItemManager().GetVipShopItem(1);
+            Assert.True(pouch.SendBuyVipShopItem(1));
+            NetworkTests.Pump(world, () => bag.Count(12001) == 4 && CGameWorld.MainRole().GetCheckPlayerVarDec(pouch.m_iValueIndex, pouch.m_iVarNumIndex) == 1);
             CG_CmdPacket buy = world.MapNet.BeginWrite();
             buy.WriteShort(1016);
             buy.WriteInt(0);

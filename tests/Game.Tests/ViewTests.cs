@@ -44,6 +44,8 @@ public class ViewTests
 			// The gem tab's first row, the five rubies: its button is the combine, which the panel sends.
 			UICamera.Notify(GameObject.Find(bag + "m_itemOperateButtons/5"), "OnClick", null);
 			EngineLoop.Frame(0.05f);
+			// Each click waits out the last one's interval (CGameWorld.CanClick, in real time).
+			System.Threading.Thread.Sleep(350);
 			UICamera.Notify(GameObject.Find(bag + "m_itemsParent/m_itemTemplate(Clone)/m_operateButton"), "OnClick", null);
 			EngineLoop.Frame(0.05f);
 			Assert.True(combine.activeSelf);
@@ -82,9 +84,105 @@ public class ViewTests
 
 			// One stone chosen (25 exp of the bar's 1000) and polished: the stone is spent, the exp kept.
 			UICamera.Notify(GameObject.Find(polish + "m_allButtons/1"), "OnClick", null);
+			System.Threading.Thread.Sleep(350);
 			UICamera.Notify(GameObject.Find(polish + "m_allButtons/0"), "OnClick", null);
 			NetworkTests.Pump(world, () => sword.QueryData().GetAttr(6) == 25 && bag.Count(13002) == 3);
 			Assert.Equal("25/1000", GameObject.Find(polish + "m_polishedExp").GetComponent<UILabel>().text);
+		}
+	}
+
+	[Fact]
+	public void BagSellShowsTheEquipmentsTablePricesWhichTheSaleGives()
+	{
+		EngineLoop.Reset();
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			CGameWorld world = NetworkTests.Login(gameServer, "seller");
+			NetworkTests.Pump(world, () => CGameWorld.MainRole().GetBackPack().GetItemCount() == 11 && CGameWorld.MainRole().GetSaveAttr(0) == 150);
+			IcCommonUIManager.Instance.ShowWindow("equippanel", EWindowOpenType.EWT_None, false);
+			EngineLoop.Frame(0.05f);
+
+			// The four equipments' sell prices (is_*'s column that CIsItem.LoadSameInfo reads): 20, 60, 20, 60.
+			string sell = "GameWorld/UI Root/equippanel/m_levelTwoParent/4(Clone)/";
+			System.Threading.Thread.Sleep(350);
+			UICamera.Notify(GameObject.Find("GameWorld/UI Root/equippanel/m_sellButton"), "OnClick", null);
+			EngineLoop.Frame(0.05f);
+			UICamera.Notify(GameObject.Find(sell + "m_sureButton"), "OnClick", null);
+			EngineLoop.Frame(0.05f);
+			Assert.Equal(string.Format(Language.Get("FormatGive"), 160), GameObject.Find(sell + "m_sellInfo/m_sellingPrice").GetComponent<UILabel>().text);
+			System.Threading.Thread.Sleep(350);
+			UICamera.Notify(GameObject.Find(sell + "m_sellInfo/m_sureButton"), "OnClick", null);
+			NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr(0) == 310 && CGameWorld.MainRole().GetBackPack().GetItemCount() == 7);
+		}
+	}
+
+	[Fact]
+	public void RecipeFromTheShopOpensTheEquipmentCombineWhichSpendsFiveOfAGrade()
+	{
+		EngineLoop.Reset();
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			CGameWorld world = NetworkTests.Login(gameServer, "smith");
+			CIsContainer bag = null;
+			NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 11);
+			// Three iron swords and the recipe (type 136) from the shop: five equipments of grade 1.
+			Assert.True(CGameWorld.GetItemManager().GetVipShopItem(4).SendBuyVipShopItem(3));
+			Assert.True(CGameWorld.GetItemManager().GetVipShopItem(5).SendBuyVipShopItem(1));
+			NetworkTests.Pump(world, () => bag.Count(10001) == 4 && bag.Count(14003) == 1);
+
+			// The recipe's row in the bag's item tab is used: the combine window.
+			string path = "GameWorld/UI Root/equippanel/";
+			IcCommonUIManager.Instance.ShowWindow("equippanel", EWindowOpenType.EWT_None, false);
+			EngineLoop.Frame(0.05f);
+			UICamera.Notify(GameObject.Find(path + "m_itemOperateButtons/3"), "OnClick", null);
+			EngineLoop.Frame(0.05f);
+			System.Threading.Thread.Sleep(350);
+			foreach (IcEquipItem row in GameObject.Find(path + "m_itemsParent").GetComponentsInChildren<IcEquipItem>())
+			{
+				if (row.transform.Find("m_itemName").GetComponent<UILabel>().text.Contains("合成配方"))
+				{
+					UICamera.Notify(row.transform.Find("m_operateButton").gameObject, "OnClick", null);
+					break;
+				}
+			}
+			EngineLoop.Frame(0.05f);
+			Assert.Null(GameObject.Find("GameWorld/UI Root/equippanel"));
+
+			// Put in at once, then combined: the five are spent whether the grade 2 item comes or not.
+			UICamera.Notify(GameObject.Find("GameWorld/UI Root/equiphechengpanel/m_allButtons/0"), "OnClick", null);
+			UICamera.Notify(GameObject.Find("GameWorld/UI Root/equiphechengpanel/m_allButtons/0"), "OnClick", null);
+			NetworkTests.Pump(world, () => bag.Count(10001) == 0 && bag.Count(11001) == 0);
+		}
+	}
+
+	[Fact]
+	public void RelicTabStrengthensTheWornWingForItsFreeCost()
+	{
+		EngineLoop.Reset();
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			CGameWorld world = NetworkTests.Login(gameServer, "winger");
+			CIsContainer bag = null;
+			NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 11);
+			Assert.True(CGameWorld.GetItemManager().GetVipShopItem(6).SendBuyVipShopItem(1));
+			NetworkTests.Pump(world, () => bag.Count(11101) == 1);
+			IcRole servant = CGameWorld.MainRole().GetZhenServant(0);
+			Assert.True(servant.GivePetItem(bag.GetItemByIsType(EIsType.EIS_Wing)[0], false));
+			CIsObject wing = null;
+			NetworkTests.Pump(world, () => (wing = servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Wing)) != null);
+
+			// The make window's relic tab: the wing strengthened up to the role's level, for no copper.
+			CGameWorld.GetUIDataManager().SelectRole = servant;
+			IcCommonUIManager.Instance.ShowWindow("makenewpanel", EWindowOpenType.EWT_None, false);
+			EngineLoop.Frame(0.05f);
+			UICamera.Notify(GameObject.Find("GameWorld/UI Root/makenewpanel/m_allButtons/4"), "OnClick", null);
+			EngineLoop.Frame(0.05f);
+			UICamera.Notify(GameObject.Find("GameWorld/UI Root/makenewpanel/m_allPanels/4/m_allButtons/1"), "OnClick", null);
+			NetworkTests.Pump(world, () => wing.QueryData().GetAttr(ERoleAttr.ERA_StrengthPoint) == 1);
+			Assert.Equal(150, CGameWorld.MainRole().GetSaveAttr(0));
 		}
 	}
 }

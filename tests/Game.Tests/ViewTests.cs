@@ -185,4 +185,29 @@ public class ViewTests
 			Assert.Equal(150, CGameWorld.MainRole().GetSaveAttr(0));
 		}
 	}
+
+	[Fact]
+	public void LotteryDrawTakesTheShownCostSoTheBornGemsAreRefused()
+	{
+		EngineLoop.Reset();
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			CGameWorld world = NetworkTests.Login(gameServer, "drawer");
+			NetworkTests.Pump(world, () => CGameWorld.MainRole().GetBackPack().GetItemCount() == 11 && CGameWorld.MainRole().GetVipMoney() == 100);
+			IcCommonUIManager.Instance.ShowWindow("lotterypanel", EWindowOpenType.EWT_None, false);
+			EngineLoop.Frame(0.05f);
+
+			// The item page; one item's draw costs the 160 gems that the award panel shows for it: 100
+			// are refused, which the award panel opens to tell.
+			GameObject lottery = GameObject.Find("GameWorld/UI Root/lotterypanel");
+			lottery.GetComponent<IcLotteryUI>().ShowItemUI();
+			GameObject award = lottery.GetComponentInChildren<IcLotteryAwardUI>(true).gameObject;
+			Assert.False(award.activeSelf);
+			UICamera.Notify(GameObject.Find("GameWorld/UI Root/lotterypanel/m_itemOne"), "OnClick", null);
+			NetworkTests.Pump(world, () => award.activeSelf);
+			Assert.Equal(100, CGameWorld.MainRole().GetVipMoney());
+			Assert.Equal(11, CGameWorld.MainRole().GetBackPack().GetItemCount());
+		}
+	}
 }

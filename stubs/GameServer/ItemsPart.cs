@@ -727,6 +727,7 @@ namespace GameServer
         {
             Item item = servantId < 1 ? Find(role, itemId) : Array.Find(role.m_equip, e => e != null && e.m_id == itemId);
             int cost = 0;
+            int extra = item != null ? Extra(item).Count : 0;
             if (item == null || num < 1 || item.m_level + num > role.m_level || (servantId > 0 && servantId != role.m_bornServantId))
             {
                 num = 0;
@@ -759,6 +760,25 @@ namespace GameServer
             p.WriteByte((sbyte)num);
             p.WriteByte((sbyte)0);
             session.Send(p);
+            if (num > 0 && Extra(item).Count != extra)
+            {
+                // An extra attribute opened at the new level: the item again, after the reply's
+                // levels (er2c_item_update_one for a worn item, the bag otherwise).
+                if (servantId > 0)
+                {
+                    p = Parts.NewPacket(CmdDefine.r2c_update_item);
+                    p.WriteByte(Pack);
+                    p.WriteByte((sbyte)eStaticR2CItem.er2c_item_update_one);
+                    p.WriteInt(servantId);
+                    p.WriteInt(item.m_id);
+                    WriteItem(p, item);
+                    session.Send(p);
+                }
+                else
+                {
+                    SendBag(session, role);
+                }
+            }
         }
 
         // c2r_shop_item (1016): 0, then sell (2) or break down (3) (IcItemSellInfoUi), or buy (9:

@@ -82,6 +82,10 @@ namespace GameServer
         public int m_attr2;
         public int m_attr3;
         public int m_exp;
+        /// <summary>
+        /// What polishing added to each extra attribute of enhance_other's row, by its place there.
+        /// </summary>
+        public int[] m_polish = new int[ItemsPart.ExtraAttrs];
     }
 
     /// <summary>
@@ -105,6 +109,8 @@ namespace GameServer
         // CIsEquipmentBox: 9 parts.
         public const int EquipParts = 9;
         public const int GemSlots = 4;
+        // CIsData.m_endAttr: the extra attributes an item carries.
+        public const int ExtraAttrs = 4;
         // EItemContainer.EIC_GEMS
         private const sbyte GemBag = 8;
         // EItemContainer.ITEM_PACK
@@ -160,6 +166,9 @@ namespace GameServer
         private const int VarWeekGot = 12;
         private const int VarWeekUse = 13;
         private const int VarDayUse = 14;
+        // eVarPlayer.eVP_ClearVar_1 to eVP_ClearVar_8: the player vars cleared each day.
+        private const int VarClearFirst = 1;
+        private const int VarClearCount = 8;
         private const int SaveHuoDong = 33;     // CRoleDefine.SAVE_ATTR_HUODONG_STATE
         private const int Day = 24 * 3600;
         // EHuoDongStateType's bits: the gift of day 1 active and open (1, 2), that of day 3 open
@@ -170,6 +179,8 @@ namespace GameServer
         private static readonly Dictionary<Account, Role> s_onMap = new Dictionary<Account, Role>();
 
         private static Dictionary<int, ItemRow> s_items;
+        private static Dictionary<int, string[]> s_extra;
+        private static Dictionary<int, int[]> s_attrRange;
         private static List<string[]> s_enhance;
         private static Dictionary<int, string[]> s_vipShop;
 
@@ -389,7 +400,8 @@ namespace GameServer
                 }
                 return true;
             }
-            if (sub == CmdDefine.CMD_ITEM_ENHANCE)
+            // Equipment's strengthening, and the relics' (IcShengWuUI: wings and the other parts 6 to 8).
+            if (sub == CmdDefine.CMD_ITEM_ENHANCE || sub == CmdDefine.CMD_ITEM_SHENGQI_LVLUP)
             {
                 Strengthen(session, role, packet.ReadInt(), packet.ReadInt(), packet.ReadShort());
                 return true;
@@ -422,11 +434,58 @@ namespace GameServer
             return Find(role, id);
         }
 
+        // The extra attributes an item carries (CIsData.ReadDataInfo's mark 0x04): enhance_other's
+        // row of the item, an open level, the attribute (is_attr_N) and its value a triple, those
+        // open at its strengthening level (an open level of 1 from the start, as
+        // CItemManager.GetNotOpenOtherAttr leaves them out), each with what polishing added, up to
+        // the attribute's maximum. Each is the triple's place in the row, its attribute, its value.
+        private static List<int[]> Extra(Item item)
+        {
+            if (s_extra == null)
+            {
+                s_extra = new Dictionary<int, string[]>();
+                foreach (string[] r in Parts.Table("enhance_other"))
+                {
+                    s_extra[int.Parse(r[0])] = r;
+                }
+                s_attrRange = new Dictionary<int, int[]>();
+                for (int i = 0; i < 4; i++)
+                {
+                    foreach (string[] r in Parts.Table("is_attr_" + i))
+                    {
+                        s_attrRange[int.Parse(r[0])] = new[] { int.Parse(r[4]), int.Parse(r[5]) };
+                    }
+                }
+            }
+            List<int[]> extra = new List<int[]>();
+            string[] row;
+            if (!s_extra.TryGetValue(item.m_typeId, out row))
+            {
+                return extra;
+            }
+            for (int i = 0; i < ExtraAttrs && 3 + i * 3 < row.Length; i++)
+            {
+                int open = int.Parse(row[1 + i * 3]);
+                if (open < 1)
+                {
+                    break;
+                }
+                if (open <= 1 || open <= item.m_level)
+                {
+                    int attr = int.Parse(row[2 + i * 3]);
+                    extra.Add(new[] { i, attr, Math.Min(s_attrRange[attr][1], int.Parse(row[3 + i * 3]) + item.m_polish[i]) });
+                }
+            }
+            return extra;
+        }
+
         // IcNewPolishedUI: the item, its servant, the gold the client counted, then the materials
         // (id, count). Each material gives its polishing exp (CIsObject.GetPolishedExp); each time
-        // the exp fills the quality's bar (GetMaxPolishedExp) costs POLISHED_NEED_MONEY gold.
-        // Answered with er2c_item_update_polished: result, servant, item, attributes changed (none:
-        // the stand-in's equipment has no extra attributes), the exp.
+        // the exp fills the quality's bar (GetMaxPolishedExp) costs POLISHED_NEED_MONEY gold and
+        // raises one of the item's extra attributes below its maximum, at random, by 1 to a tenth
+        // of its range. Answered with er2c_item_update_polished: result, servant, item, whether
+        // attributes changed, then each change (success, its index, the value added) ended by a
+        // failure mark, and the exp.
         private static void Polish(Session session, Role role, CG_CmdPacket packet)
         {
             int id = packet.ReadInt();
@@ -451,15 +510,22 @@ namespace GameServer
             }
             EToClientMsg result = EToClientMsg.Msg_OK;
             int cost = 0;
+            int bars = 0;
             if (item == null || exp < 1 || Row(item.m_typeId).m_type >= FirstNonEquip)
             {
                 result = EToClientMsg.Msg_Fail;
+            }
+            else if (!Extra(item).Exists(e => e[2] < s_attrRange[e[1]][1]))
+            {
+                // IcNewPolishedUI's Msg_Err_NoEndAttr: no extra attribute, or all at their maximum.
+                result = EToClientMsg.Msg_Err_NoEndAttr;
             }
             else
             {
                 int quality = Math.Max(1, Math.Min(6, Row(item.m_typeId).m_quality));
                 int max = PolishMax[quality - 1];
-                cost = PolishGold[quality - 1] * ((item.m_exp % max + exp) / max);
+                bars = (item.m_exp % max + exp) / max;
+                cost = PolishGold[quality - 1] * bars;
                 if (cost > role.m_save[SaveGold])
                 {
                     result = EToClientMsg.Msg_Err_Gold;
@@ -479,7 +545,27 @@ namespace GameServer
                 }
                 p.WriteInt(servantId);
                 p.WriteInt(id);
-                p.WriteByte((sbyte)0);
+                p.WriteByte((sbyte)(bars > 0 ? 1 : 0));
+                if (bars > 0)
+                {
+                    for (int b = 0; b < bars; b++)
+                    {
+                        List<int[]> extra = Extra(item);
+                        List<int[]> open = extra.FindAll(e => e[2] < s_attrRange[e[1]][1]);
+                        if (open.Count == 0)
+                        {
+                            break;
+                        }
+                        int[] pick = open[Random.Shared.Next(open.Count)];
+                        int[] range = s_attrRange[pick[1]];
+                        int add = Math.Min(range[1] - pick[2], 1 + Random.Shared.Next(Math.Max(1, (range[1] - range[0]) / 10)));
+                        item.m_polish[pick[0]] += add;
+                        p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+                        p.WriteByte((sbyte)extra.IndexOf(pick));
+                        p.WriteShort((short)add);
+                    }
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                }
                 p.WriteInt(item.m_exp);
             }
             session.Send(p);
@@ -529,8 +615,10 @@ namespace GameServer
         // eR2C_UseMakeItem_Ret: result, the main wing (minus the servant id when worn), its data.
         private static void Fuse(Session session, Role role, int mainId, int otherId)
         {
-            Item main = Find(role, mainId) ?? Array.Find(role.m_equip, e => e != null && e.m_id == mainId);
-            Item other = Find(role, otherId);
+            // A worn wing is named by its servant's id, negated (IcFuseUI.TriggerFuse).
+            Item worn = role.m_equip[PartOf(Wing)];
+            Item main = mainId == -role.m_bornServantId ? worn : Find(role, mainId);
+            Item other = otherId == -role.m_bornServantId ? worn : Find(role, otherId);
             bool ok = main != null && other != null && main != other && Row(main.m_typeId).m_type == Wing && Row(other.m_typeId).m_type == Wing;
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_do_item);
             p.WriteByte((sbyte)eStaticDoitem.eR2C_UseMakeItem_Ret);
@@ -540,7 +628,10 @@ namespace GameServer
                 ItemRow row = Row(other.m_typeId);
                 main.m_attr2 += row.m_attr1 + other.m_attr2;
                 main.m_attr3 += row.m_attr2 + other.m_attr3;
-                role.m_bag.Remove(other);
+                if (!role.m_bag.Remove(other))
+                {
+                    role.m_equip[PartOf(Wing)] = null;
+                }
                 p.WriteInt(Find(role, mainId) != null ? mainId : -role.m_bornServantId);
                 WriteItem(p, main);
             }
@@ -623,12 +714,20 @@ namespace GameServer
             return s_enhance ?? (s_enhance = Parts.Table("enhanceinfo"));
         }
 
-        // Levels cost (level + 1) * coef gold each, from enhanceinfo's common-equipment columns,
+        // enhanceinfo's gold coefficient of a level for the item's kind (CIsItem.GetEnhanceType, five
+        // columns a kind): the common equipment's, or the wing's.
+        private static int Coef(Item item, int level)
+        {
+            return int.Parse(Enhance()[level][4 + (Row(item.m_typeId).m_type == Wing ? 25 : 0)]);
+        }
+
+        // Levels cost (level + 1) * coef gold each, from enhanceinfo's columns of the item's kind,
         // up to the role's level (CGameWorld.GetStrengthMaxlvl).
         private static void Strengthen(Session session, Role role, int itemId, int servantId, short num)
         {
             Item item = servantId < 1 ? Find(role, itemId) : Array.Find(role.m_equip, e => e != null && e.m_id == itemId);
             int cost = 0;
+            int extra = item != null ? Extra(item).Count : 0;
             if (item == null || num < 1 || item.m_level + num > role.m_level || (servantId > 0 && servantId != role.m_bornServantId))
             {
                 num = 0;
@@ -637,7 +736,7 @@ namespace GameServer
             {
                 for (int i = item.m_level; i < item.m_level + num; i++)
                 {
-                    cost += (i + 1) * int.Parse(Enhance()[i][4]);
+                    cost += (i + 1) * Coef(item, i);
                 }
                 if (cost > role.m_save[SaveGold])
                 {
@@ -661,6 +760,25 @@ namespace GameServer
             p.WriteByte((sbyte)num);
             p.WriteByte((sbyte)0);
             session.Send(p);
+            if (num > 0 && Extra(item).Count != extra)
+            {
+                // An extra attribute opened at the new level: the item again, after the reply's
+                // levels (er2c_item_update_one for a worn item, the bag otherwise).
+                if (servantId > 0)
+                {
+                    p = Parts.NewPacket(CmdDefine.r2c_update_item);
+                    p.WriteByte(Pack);
+                    p.WriteByte((sbyte)eStaticR2CItem.er2c_item_update_one);
+                    p.WriteInt(servantId);
+                    p.WriteInt(item.m_id);
+                    WriteItem(p, item);
+                    session.Send(p);
+                }
+                else
+                {
+                    SendBag(session, role);
+                }
+            }
         }
 
         // c2r_shop_item (1016): 0, then sell (2) or break down (3) (IcItemSellInfoUi), or buy (9:
@@ -686,7 +804,7 @@ namespace GameServer
                         for (int level = 0; level < item.m_level; level++)
                         {
                             string[] r = Enhance()[level];
-                            role.m_save[SaveGold] += (level + 1) * int.Parse(r[4]);
+                            role.m_save[SaveGold] += (level + 1) * Coef(item, level);
                             if (sub == 3)
                             {
                                 Add(role, short.Parse(r[1]), int.Parse(Row(item.m_typeId).m_quality == 4 ? r[3] : r[2]));
@@ -739,8 +857,18 @@ namespace GameServer
             if (s_vipShop.TryGetValue(index, out row) && num > 0 && row[6] == "0")
             {
                 int cost = int.Parse(row[7]) * num;
-                if (cost <= role.m_gems)
+                // The day's purchases: two digits (column 26) of a daily player var (column 27),
+                // up to the VIP level's limit (columns 9 to 24; 0: none).
+                Today(role);
+                int limit = int.Parse(row[9 + role.m_vipLevel]);
+                int var = int.Parse(row[27]);
+                int unit = (int)Math.Pow(100, int.Parse(row[26]));
+                if (cost <= role.m_gems && (limit < 1 || role.m_vars[var] / unit % 100 + num <= limit))
                 {
+                    if (limit > 0)
+                    {
+                        role.m_vars[var] += num * unit;
+                    }
                     Consume(session, role, cost);
                     int itemId = int.Parse(row[2]);
                     int count = int.Parse(row[3]) * num;
@@ -1117,6 +1245,7 @@ namespace GameServer
                 role.m_today = now / Day;
                 role.m_dayUse = 0;
                 role.m_dayGot = 0;
+                Array.Clear(role.m_vars, VarClearFirst, VarClearCount);
                 role.m_huoDong &= ~MarkSignedToday;
             }
             int day = Math.Min(7, Math.Max(1, 7 - (SevenDayEnd(role) - now) / Day)) - 1;
@@ -1132,6 +1261,14 @@ namespace GameServer
         private static void SendDaily(Session session, Role role)
         {
             Today(role);
+            // eR2C_CLEAR_VALUE: the daily vars (eVP_ClearVar_1 to 8), the shop's purchases among them.
+            CG_CmdPacket clear = Parts.NewPacket(CmdDefine.r2c_even);
+            clear.WriteByte((sbyte)eStaticR2CEven.eR2C_CLEAR_VALUE);
+            for (int i = 0; i < VarClearCount; i++)
+            {
+                clear.WriteInt(role.m_vars[VarClearFirst + i]);
+            }
+            session.Send(clear);
             int[] vars = { VarDayGot, role.m_dayGot, VarWeekGot, role.m_weekGot, VarWeekUse, role.m_weekUse, VarDayUse, role.m_dayUse };
             for (int i = 0; i < vars.Length; i += 2)
             {
@@ -1497,15 +1634,21 @@ namespace GameServer
 
         /// <summary>
         /// CIsObject.ReadDataInfo: the table id, then CIsData.ReadDataInfo: the mark (0x10: a
-        /// level follows), the count, 0, and for equipment a mark and the 6 attribute slots.
+        /// level follows; 0x04: the count of extra attributes follows), the count, 0, for equipment
+        /// a mark and the 6 attribute slots, then each extra attribute's id and value.
         /// </summary>
         public static void WriteItem(CG_CmdPacket p, Item item)
         {
+            List<int[]> extra = Row(item.m_typeId).m_type < FirstNonEquip ? Extra(item) : new List<int[]>();
             p.WriteShort(item.m_typeId);
-            p.WriteByte((sbyte)(item.m_level > 0 ? 0x10 : 0));
+            p.WriteByte((sbyte)((item.m_level > 0 ? 0x10 : 0) | (extra.Count > 0 ? 0x04 : 0)));
             if (item.m_level > 0)
             {
                 p.WriteShort(item.m_level);
+            }
+            if (extra.Count > 0)
+            {
+                p.WriteByte((sbyte)extra.Count);
             }
             p.WriteShort(item.m_count);
             p.WriteShort(0);
@@ -1522,6 +1665,11 @@ namespace GameServer
                 {
                     p.WriteInt(value);
                 }
+            }
+            foreach (int[] e in extra)
+            {
+                p.WriteShort((short)e[1]);
+                p.WriteShort((short)e[2]);
             }
         }
 

@@ -22,9 +22,11 @@ public class ItemServerTests
             Assert.Equal(3, bag.Count(12001));
             NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr(0) == 150 && CGameWorld.MainRole().GetVipMoney() == 100);
 
-            // A shop row bought for gems.
-            Assert.True(CGameWorld.GetItemManager().GetVipShopItem(1).SendBuyVipShopItem(1));
-            NetworkTests.Pump(world, () => bag.Count(12001) == 4);
+            // A shop row bought for gems, counted in the day's purchases that its row shows (9 of 10
+            // left).
+            stVipShopData pouch = CGameWorld.GetItemManager().GetVipShopItem(1);
+            Assert.True(pouch.SendBuyVipShopItem(1));
+            NetworkTests.Pump(world, () => bag.Count(12001) == 4 && CGameWorld.MainRole().GetCheckPlayerVarDec(pouch.m_iValueIndex, pouch.m_iVarNumIndex) == 1);
 
             // The sword (the bag has been sent again since) put on the born servant, strengthened
             // once for 100 gold; the blade's strengthening then finds 50 gold and is refused.
@@ -48,9 +50,9 @@ public class ItemServerTests
             Assert.Equal(GemSlotState.GemSlotState_Open, slot.state);
             System.Func<int> rubies = () => CGameWorld.GetGemsManage().GetItemGemsList().Find(o => o.QueryData().m_iID == 13101).QueryData().GetAttr(0);
             IcGemEquipPanel.EquipGem(slot, CGameWorld.GetGemsManage().GetItemGemsList().Find(o => o.QueryData().m_iID == 13101));
-            NetworkTests.Pump(world, () => slot.gemID == 13101 && rubies() == 1);
+            NetworkTests.Pump(world, () => slot.gemID == 13101 && rubies() == 4);
             IcGemEquipPanel.unEquipGem(slot);
-            NetworkTests.Pump(world, () => slot.state == GemSlotState.GemSlotState_Open && rubies() == 2);
+            NetworkTests.Pump(world, () => slot.state == GemSlotState.GemSlotState_Open && rubies() == 5);
         }
     }
 

@@ -1,3 +1,4 @@
+extern alias server;
 using UnityEngine;
 using Xunit;
 
@@ -126,5 +127,190 @@ public class ViewTests
 		// The UI root's view holds the tips' object, which shows gem_buy.txt's gold row in its buy window.
 		IcBuyTypeUI tip = GameObject.Find("GameWorld/UI Root/textEffect").GetComponentInChildren<IcBuyTypeUI>();
 		Assert.Equal(CGameWorld.GetItemManager().FindGemBuyInfo(EGemBuyType.Gold).m_szName, tip.transform.Find("m_labelBuyType").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void BagGemRowOpensTheCombinePanelWhoseButtonMakesTheNextGem()
+	{
+		EngineLoop.Reset();
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			CGameWorld world = NetworkTests.Login(gameServer, "combiner");
+			NetworkTests.Pump(world, () => CGameWorld.GetGemsManage().GetItemGemsList().Count == 2);
+			IcCommonUIManager.Instance.ShowWindow("equippanel", EWindowOpenType.EWT_None, false);
+			EngineLoop.Frame(0.05f);
+			string bag = "GameWorld/UI Root/equippanel/";
+			GameObject combine = GameObject.Find(bag).transform.Find("m_gemCombinepanel").gameObject;
+			Assert.False(combine.activeSelf);
+
+			// The gem tab's first row, the five rubies: its button is the combine, which the panel sends.
+			UICamera.Notify(GameObject.Find(bag + "m_itemOperateButtons/5"), "OnClick", null);
+			EngineLoop.Frame(0.05f);
+			// Each click waits out the last one's interval (CGameWorld.CanClick, in real time).
+			System.Threading.Thread.Sleep(350);
+			UICamera.Notify(GameObject.Find(bag + "m_itemsParent/m_itemTemplate(Clone)/m_operateButton"), "OnClick", null);
+			EngineLoop.Frame(0.05f);
+			Assert.True(combine.activeSelf);
+			Assert.Equal("5/5", GameObject.Find(bag + "m_gemCombinepanel/m_hasNum").GetComponent<UILabel>().text);
+			UICamera.Notify(GameObject.Find(bag + "m_gemCombinepanel/m_combineBtn"), "OnClick", null);
+			NetworkTests.Pump(world, () => CGameWorld.GetGemsManage().GetItemGemsList().Count == 1);
+			Assert.Equal(2, CGameWorld.GetGemsManage().GetItemGemsList()[0].QueryData().GetAttr(0));
+		}
+	}
+
+	[Fact]
+	public void PolishTabShowsTheWornSwordsExtraAttributeAndPolishesWithTheChosenStone()
+	{
+		EngineLoop.Reset();
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			CGameWorld world = NetworkTests.Login(gameServer, "polisher");
+			CIsContainer bag = null;
+			NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 11);
+			IcRole servant = CGameWorld.MainRole().GetServantByDataId(CGameWorld.MainRole().m_iBornServantDataId);
+			Assert.True(servant.GivePetItem(bag.GetItemByIsType(EIsType.EIS_Weapon).Find(o => o.QueryData().m_iID == 10001), false));
+			CIsObject sword = null;
+			NetworkTests.Pump(world, () => (sword = servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Weapon)) != null);
+
+			// The make menu's button (IcShrinkMenu: the formation's servant that can be strengthened),
+			// then the polish tab: the worn sword with its table's extra attribute (enhance_other:
+			// attack 10, up to is_attr's 100).
+			CGameWorld.GetUIDataManager().SelectRole = CGameWorld.MainRole().GetZhenServant(0);
+			IcCommonUIManager.Instance.ShowWindow("makenewpanel", EWindowOpenType.EWT_None, false);
+			EngineLoop.Frame(0.05f);
+			UICamera.Notify(GameObject.Find("GameWorld/UI Root/makenewpanel/m_allButtons/1"), "OnClick", null);
+			EngineLoop.Frame(0.05f);
+			string polish = "GameWorld/UI Root/makenewpanel/m_allPanels/1/";
+			Assert.Equal(CRoleDefine.GetRoleAttrString(20) + ":10    [00ffff]MAX 100[-]", GameObject.Find(polish + "m_oRoleAttr/0").GetComponent<UILabel>().text);
+
+			// One stone chosen (25 exp of the bar's 1000) and polished: the stone is spent, the exp kept.
+			UICamera.Notify(GameObject.Find(polish + "m_allButtons/1"), "OnClick", null);
+			System.Threading.Thread.Sleep(350);
+			UICamera.Notify(GameObject.Find(polish + "m_allButtons/0"), "OnClick", null);
+			NetworkTests.Pump(world, () => sword.QueryData().GetAttr(6) == 25 && bag.Count(13002) == 3);
+			Assert.Equal("25/1000", GameObject.Find(polish + "m_polishedExp").GetComponent<UILabel>().text);
+		}
+	}
+
+	[Fact]
+	public void BagSellShowsTheEquipmentsTablePricesWhichTheSaleGives()
+	{
+		EngineLoop.Reset();
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			CGameWorld world = NetworkTests.Login(gameServer, "seller");
+			NetworkTests.Pump(world, () => CGameWorld.MainRole().GetBackPack().GetItemCount() == 11 && CGameWorld.MainRole().GetSaveAttr(0) == 150);
+			IcCommonUIManager.Instance.ShowWindow("equippanel", EWindowOpenType.EWT_None, false);
+			EngineLoop.Frame(0.05f);
+
+			// The four equipments' sell prices (is_*'s column that CIsItem.LoadSameInfo reads): 20, 60, 20, 60.
+			string sell = "GameWorld/UI Root/equippanel/m_levelTwoParent/4(Clone)/";
+			System.Threading.Thread.Sleep(350);
+			UICamera.Notify(GameObject.Find("GameWorld/UI Root/equippanel/m_sellButton"), "OnClick", null);
+			EngineLoop.Frame(0.05f);
+			UICamera.Notify(GameObject.Find(sell + "m_sureButton"), "OnClick", null);
+			EngineLoop.Frame(0.05f);
+			Assert.Equal(string.Format(Language.Get("FormatGive"), 160), GameObject.Find(sell + "m_sellInfo/m_sellingPrice").GetComponent<UILabel>().text);
+			System.Threading.Thread.Sleep(350);
+			UICamera.Notify(GameObject.Find(sell + "m_sellInfo/m_sureButton"), "OnClick", null);
+			NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr(0) == 310 && CGameWorld.MainRole().GetBackPack().GetItemCount() == 7);
+		}
+	}
+
+	[Fact]
+	public void RecipeFromTheShopOpensTheEquipmentCombineWhichSpendsFiveOfAGrade()
+	{
+		EngineLoop.Reset();
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			CGameWorld world = NetworkTests.Login(gameServer, "smith");
+			CIsContainer bag = null;
+			NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 11);
+			// Three iron swords and the recipe (type 136) from the shop: five equipments of grade 1.
+			Assert.True(CGameWorld.GetItemManager().GetVipShopItem(4).SendBuyVipShopItem(3));
+			Assert.True(CGameWorld.GetItemManager().GetVipShopItem(5).SendBuyVipShopItem(1));
+			NetworkTests.Pump(world, () => bag.Count(10001) == 4 && bag.Count(14003) == 1);
+
+			// The recipe's row in the bag's item tab is used: the combine window.
+			string path = "GameWorld/UI Root/equippanel/";
+			IcCommonUIManager.Instance.ShowWindow("equippanel", EWindowOpenType.EWT_None, false);
+			EngineLoop.Frame(0.05f);
+			UICamera.Notify(GameObject.Find(path + "m_itemOperateButtons/3"), "OnClick", null);
+			EngineLoop.Frame(0.05f);
+			System.Threading.Thread.Sleep(350);
+			foreach (IcEquipItem row in GameObject.Find(path + "m_itemsParent").GetComponentsInChildren<IcEquipItem>())
+			{
+				if (row.transform.Find("m_itemName").GetComponent<UILabel>().text.Contains("合成配方"))
+				{
+					UICamera.Notify(row.transform.Find("m_operateButton").gameObject, "OnClick", null);
+					break;
+				}
+			}
+			EngineLoop.Frame(0.05f);
+			Assert.Null(GameObject.Find("GameWorld/UI Root/equippanel"));
+
+			// Put in at once, then combined: the five are spent whether the grade 2 item comes or not.
+			UICamera.Notify(GameObject.Find("GameWorld/UI Root/equiphechengpanel/m_allButtons/0"), "OnClick", null);
+			UICamera.Notify(GameObject.Find("GameWorld/UI Root/equiphechengpanel/m_allButtons/0"), "OnClick", null);
+			NetworkTests.Pump(world, () => bag.Count(10001) == 0 && bag.Count(11001) == 0);
+		}
+	}
+
+	[Fact]
+	public void RelicTabStrengthensTheWornWingForItsFreeCost()
+	{
+		EngineLoop.Reset();
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			CGameWorld world = NetworkTests.Login(gameServer, "winger");
+			CIsContainer bag = null;
+			NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 11);
+			Assert.True(CGameWorld.GetItemManager().GetVipShopItem(6).SendBuyVipShopItem(1));
+			NetworkTests.Pump(world, () => bag.Count(11101) == 1);
+			IcRole servant = CGameWorld.MainRole().GetZhenServant(0);
+			Assert.True(servant.GivePetItem(bag.GetItemByIsType(EIsType.EIS_Wing)[0], false));
+			CIsObject wing = null;
+			NetworkTests.Pump(world, () => (wing = servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Wing)) != null);
+
+			// The make window's relic tab: the wing strengthened up to the role's level, for no copper.
+			CGameWorld.GetUIDataManager().SelectRole = servant;
+			IcCommonUIManager.Instance.ShowWindow("makenewpanel", EWindowOpenType.EWT_None, false);
+			EngineLoop.Frame(0.05f);
+			UICamera.Notify(GameObject.Find("GameWorld/UI Root/makenewpanel/m_allButtons/4"), "OnClick", null);
+			EngineLoop.Frame(0.05f);
+			UICamera.Notify(GameObject.Find("GameWorld/UI Root/makenewpanel/m_allPanels/4/m_allButtons/1"), "OnClick", null);
+			NetworkTests.Pump(world, () => wing.QueryData().GetAttr(ERoleAttr.ERA_StrengthPoint) == 1);
+			Assert.Equal(150, CGameWorld.MainRole().GetSaveAttr(0));
+		}
+	}
+
+	[Fact]
+	public void LotteryDrawTakesTheShownCostSoTheBornGemsAreRefused()
+	{
+		EngineLoop.Reset();
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			CGameWorld world = NetworkTests.Login(gameServer, "drawer");
+			NetworkTests.Pump(world, () => CGameWorld.MainRole().GetBackPack().GetItemCount() == 11 && CGameWorld.MainRole().GetVipMoney() == 100);
+			IcCommonUIManager.Instance.ShowWindow("lotterypanel", EWindowOpenType.EWT_None, false);
+			EngineLoop.Frame(0.05f);
+
+			// The item page; one item's draw costs the 160 gems that the award panel shows for it: 100
+			// are refused, which the award panel opens to tell.
+			GameObject lottery = GameObject.Find("GameWorld/UI Root/lotterypanel");
+			lottery.GetComponent<IcLotteryUI>().ShowItemUI();
+			GameObject award = lottery.GetComponentInChildren<IcLotteryAwardUI>(true).gameObject;
+			Assert.False(award.activeSelf);
+			UICamera.Notify(GameObject.Find("GameWorld/UI Root/lotterypanel/m_itemOne"), "OnClick", null);
+			NetworkTests.Pump(world, () => award.activeSelf);
+			Assert.Equal(100, CGameWorld.MainRole().GetVipMoney());
+			Assert.Equal(11, CGameWorld.MainRole().GetBackPack().GetItemCount());
+		}
 	}
 }

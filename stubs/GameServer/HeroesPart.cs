@@ -86,6 +86,7 @@ namespace GameServer
         /// <summary>
         /// The login connection that was sent this record alone: its client holds it already.
         /// </summary>
+        [JsonIgnore]
         public Session m_sentTo;
     }
 
@@ -156,6 +157,9 @@ namespace GameServer
         private const sbyte SubClientMap = 14;
         // IcPlayer.m_iYuanZhengMoseHp: the hit points of four monsters in each of four clusters.
         private const int ExpeditionMonsters = 16;
+        // IcArenaItem.ClickTiaoZhan: the arena's tries left today, digit 7 of the daily counters (save 9).
+        private const int SaveArenaDaily = 9;
+        private const int ArenaDigit = 10000000;
         // IcArenaDataManage: the opponents shown, the records kept.
         private const int ArenaShown = 4;
         private const int ArenaRecords = 10;
@@ -205,7 +209,7 @@ namespace GameServer
 
         /// <summary>
         /// One challenge between two roles: the picks of each (servant ids by slot), whose turn
-        /// it is and which slot, and each side's fights won.
+        /// it is and which slot, each side's fights won and the fights decided.
         /// </summary>
         private class ChallengeMatch
         {
@@ -214,6 +218,7 @@ namespace GameServer
             public int m_turn;
             public int m_slot;
             public int[] m_won = new int[2];
+            public int m_decided;
         }
 
         public static void Register(Parts parts)
@@ -821,6 +826,12 @@ namespace GameServer
                     return true;
                 }
                 role.m_arenaFoe = foe;
+                // The fight takes one of the day's tries, while one is left.
+                if (role.m_save[SaveArenaDaily] / ArenaDigit % 10 > 0)
+                {
+                    role.m_save[SaveArenaDaily] -= ArenaDigit;
+                    ItemsPart.SendSaveValue(arena.m_maps[role], SaveArenaDaily, role.m_save[SaveArenaDaily]);
+                }
                 session.Send(FightInfo(foe));
             }
             else if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_EXIT_FIGHT)
@@ -1124,6 +1135,8 @@ namespace GameServer
                 {
                     role.m_save[SaveGold] += int.Parse(row[2]);
                     ItemsPart.SendGold(session, role);
+                    role.m_save[SaveCourageMoney] += int.Parse(row[3]);
+                    ItemsPart.SendSaveValue(session, SaveCourageMoney, role.m_save[SaveCourageMoney]);
                     award.WriteInt(int.Parse(row[2]));
                     award.WriteInt(int.Parse(row[3]));
                     for (int i = 0; i < 4; i++)
@@ -1302,7 +1315,8 @@ namespace GameServer
             {
                 int floor = packet.ReadShort() + 1;
                 p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_GetNewTempleAward);
-                if (floor != role.m_save[SaveTrial] % 1000 + 1)
+                // Only the next floor, and none past trial.txt's last.
+                if (floor != role.m_save[SaveTrial] % 1000 + 1 || floor > Parts.Table("trial").Count)
                 {
                     p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
                 }
@@ -1435,7 +1449,8 @@ namespace GameServer
         // The challenge: joining waits for a second role, then both get the match
         // (challenge_join_ok); each picks its servants in turn (challenge_select_role, shown to
         // both by challenge_select_end), then the fights begin; each fight's result, the client's
-        // own, is answered with the next fight, the last with the wins, the time and the rank.
+        // own (the first side's to report it), is answered with the next fight, the last with the
+        // wins, the time and the rank.
         private static bool Challenge(ArenaState arena, Session session, CG_CmdPacket packet)
         {
             Role role = session.m_role;
@@ -1564,9 +1579,11 @@ namespace GameServer
                 {
                     return true;
                 }
-                if (win)
+                // The first side's result of a fight decides it for both: its winner's alone.
+                if ((match.m_decided & 1 << fight) == 0)
                 {
-                    match.m_won[side] |= 1 << fight;
+                    match.m_decided |= 1 << fight;
+                    match.m_won[win ? side : 1 - side] |= 1 << fight;
                 }
                 CG_CmdPacket p = ChallengePacket(c2r_challenge.challenge_fight_end);
                 p.WriteByte((sbyte)(fight + 1));

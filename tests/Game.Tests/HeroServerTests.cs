@@ -81,6 +81,8 @@ public class HeroServerTests
             arena.SendFightPlayerByRank(rival);
             NetworkTests.Pump(world, () => arena.m_pTarServant[0] != null);
             Assert.Equal("Rival", arena.m_pTarServant[0].GetName());
+            // The fight takes one of the day's five tries.
+            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetDoEven(9, 7) == 4);
             // The record comes alone (the wait then runs out to the city); the list and all the
             // records are asked again, which hold the fight once.
             arena.SendResetPvpRank(true);
@@ -146,6 +148,8 @@ public class HeroServerTests
             tower.SendArenaTowerFightEnd(true);
             NetworkTests.Pump(world, () => tower.m_pAwardList.Count == 2);
             Assert.Equal(100, tower.m_pAwardList[0].m_iItemNum);
+            // The courage coins shown are paid too (save value 37).
+            Assert.Equal(tower.m_pAwardList[1].m_iItemNum, CGameWorld.MainRole().GetSaveAttr(37));
             tower.OpenArenaTower();
             NetworkTests.Pump(world, () => tower.m_iNowCeng == 49);
         }

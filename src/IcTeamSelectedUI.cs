@@ -11,6 +11,8 @@ public class IcTeamSelectedUI : MonoBehaviour
 	[SerializeField]
 	GameObject m_inviteButton;
 	[SerializeField]
+	GameObject m_startButton;
+	[SerializeField]
 	IcTeamMemberUI m_memberUI;
 
 	CBigBossBaseInfo m_pBossInfo;
@@ -23,6 +25,16 @@ public class IcTeamSelectedUI : MonoBehaviour
 		{
 			UIEventListener.Get(m_inviteButton).onClick = TriggerInviteButton;
 		}
+		if (m_startButton != null)
+		{
+			UIEventListener.Get(m_startButton).onClick = TriggerStartButton;
+		}
+	}
+
+	// The team's maker starts the fight: the server locks the team and counts down.
+	void TriggerStartButton(GameObject go)
+	{
+		CGameWorld.GetTeamManager().SendBeginLockBigBossFighting(m_bQuick);
 	}
 
 	// The friend picker lists the friends for the team's boss; its invite button sends the invites.
@@ -60,8 +72,10 @@ public class IcTeamSelectedUI : MonoBehaviour
 		{
 			return;
 		}
+		// The team while it gathers; once its fight began, the members that went in.
+		CBigBossBaoMing team = CGameWorld.GetTeamManager().GetNowBigBoss();
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
-		foreach (CBigBossPlayer player in CGameWorld.GetUIDataManager().m_teamRole)
+		foreach (CBigBossPlayer player in team != null ? team.m_pPlayer : CGameWorld.GetUIDataManager().m_teamRole)
 		{
 			if (player != null)
 			{

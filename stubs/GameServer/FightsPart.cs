@@ -42,6 +42,11 @@ namespace GameServer
         public short m_bossMap;
         [JsonIgnore]
         public short[] m_cityPlace;
+        /// <summary>
+        /// The boss that the role fights there: the world boss of the map, or its team's own.
+        /// </summary>
+        [JsonIgnore]
+        public WorldBoss.Boss m_boss;
     }
 
     public static class FightsPart
@@ -59,6 +64,7 @@ namespace GameServer
         private const sbyte Card = 0;    // CMD_STAGE_OP.CMD_STAGE_GET, the settlement's card
         private const sbyte Leave = 4;
         private const sbyte Sweep = 7;
+        private const sbyte TeamCard = 0;   // CMD_TEAM_OP.CMD_TEAM_OP_DRAW_CARD, on c2r_run_script
         private const int MaxStars = 3;
         // ESaveAttrType: copper and stamina (stPtyBaseInfo.RA_Tili).
         private const int SaveCopper = 0;
@@ -89,6 +95,7 @@ namespace GameServer
         {
             parts.OnMap(CmdDungeon, OnDungeon);
             parts.OnMap(CmdRelive, OnRelive);
+            parts.OnMap(CmdDefine.c2r_run_script, OnTeamCard);
             parts.OnMap(CmdDefine.c2r_chat, (session, packet) => OnGmCommand(parts.World, session, packet));
             parts.OnLogin((short)ClientMsgType.Cmd_GuildFight, OnCityInfo);
             parts.OnMapLogin(SendState);
@@ -136,7 +143,7 @@ namespace GameServer
 
         // The client's own map table as IcSceneManager.InitMapList reads it: id, name, type, ...,
         // exhaustion (the 11th column), ..., award exp and money (the 14th and 15th).
-        private static Stage FindStage(short mapId)
+        private static Stage FindStage(short mapId, eMapType type = eMapType.eMapType_dungeon)
         {
             if (s_stages == null)
             {
@@ -154,7 +161,7 @@ namespace GameServer
             }
             Stage stage;
             s_stages.TryGetValue(mapId, out stage);
-            return stage != null && stage.m_type == (int)eMapType.eMapType_dungeon ? stage : null;
+            return stage != null && stage.m_type == (int)type ? stage : null;
         }
 
         private static bool OnDungeon(Session session, CG_CmdPacket packet)
@@ -208,6 +215,7 @@ namespace GameServer
             if (code == Leave)
             {
                 role.m_fightMap = 0;
+                WorldBoss.Leave(role);
                 // Back to the role's city at its place.
                 GotoMap(session, role.m_mapId, role.m_x, role.m_z);
                 return true;
@@ -263,7 +271,7 @@ namespace GameServer
         // four, or a failure, which sends the client back to the city.
         private static void OnCard(Session session, Role role)
         {
-            Stage stage = role.m_cardMap == 0 ? null : FindStage(role.m_cardMap);
+            Stage stage = role.m_cardMap == 0 ? null : FindStage(role.m_cardMap) ?? FindStage(role.m_cardMap, eMapType.eMapType_dungeon_team);
             CG_CmdPacket p = Parts.NewPacket(CmdReplyDungeon);
             p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_UpdateCard);
             if (stage == null)
@@ -285,6 +293,17 @@ namespace GameServer
             role.m_cardMap = 0;
             ItemsPart.SendBag(session, role);
             session.Send(p);
+        }
+
+        // IcCombatSettlementCardUI.SendGetTeamCardAward: a won team map's settlement card.
+        private static bool OnTeamCard(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != TeamCard)
+            {
+                return false;
+            }
+            OnCard(session, session.m_role);
+            return true;
         }
 
         // A won stage (one star at least) fought again at once: its cost in stamina and its
@@ -330,7 +349,7 @@ namespace GameServer
         // net_r2c_level_up (the levels gained, which CBaseCreature.LevelUp adds and then sets the
         // exp to 0), then eS2CSA_PetExp with the exp left; the role's own level follows its born
         // servant's on eS2CSA_UpdarteLevel.
-        private static void AddExp(Session session, Role role, int exp)
+        public static void AddExp(Session session, Role role, int exp)
         {
             if (s_levels == null)
             {
@@ -482,12 +501,15 @@ namespace GameServer
         private const short BossStep = 8;           // the boss stands this east of the born point
         private const int SaveCopper = 0;           // ESaveAttrType: copper
 
-        private class Boss
+        public class Boss
         {
             public short m_map;
             public int m_type;
             public int m_intoLvl;
+            public int m_exp;
             public int m_money;
+            // A team's boss: the members that went in (0: the world boss).
+            public int m_team;
             // The map's born point.
             public short m_x;
             public short m_z;
@@ -530,14 +552,48 @@ namespace GameServer
                 string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "mapList.txt"));
                 for (int i = 0; s_tuanZhan != null && i < 3; i++)
                 {
-                    string[] f = Array.Find(lines, l => l.StartsWith(s_tuanZhan[10 + 3 * i] + "\t")).Split('\t');
-                    Boss boss = new Boss { m_map = short.Parse(f[0]), m_intoLvl = int.Parse(f[8]), m_type = int.Parse(f[9]), m_money = int.Parse(f[14]) };
-                    boss.m_x = short.Parse(f[19]);
-                    boss.m_z = short.Parse(f[20]);
-                    boss.m_maxHp = int.Parse(Row(s_roles, boss.m_type)[12]);
+                    Boss boss = NewBoss(lines, s_tuanZhan[10 + 3 * i]);
                     s_bosses[boss.m_map] = boss;
                 }
             }
+        }
+
+        private static Boss NewBoss(string[] lines, string mapId)
+        {
+            string[] f = Array.Find(lines, l => l.StartsWith(mapId + "\t")).Split('\t');
+            Boss boss = new Boss { m_map = short.Parse(f[0]), m_intoLvl = int.Parse(f[8]), m_type = int.Parse(f[9]), m_exp = int.Parse(f[13]), m_money = int.Parse(f[14]) };
+            boss.m_x = short.Parse(f[19]);
+            boss.m_z = short.Parse(f[20]);
+            boss.m_maxHp = int.Parse(Row(s_roles, boss.m_type)[12]);
+            return boss;
+        }
+
+        /// <summary>
+        /// A team's start: its members go together into the map of its boss (its row of
+        /// mapList.txt, the boss of its type, as a world boss map's), a boss of their own.
+        /// </summary>
+        public static void TeamFight(List<Session> members, short mapId)
+        {
+            Load();
+            Boss boss = NewBoss(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "mapList.txt")), mapId.ToString());
+            boss.m_hp = boss.m_maxHp;
+            boss.m_team = members.Count;
+            members.ForEach(s => Place(s, boss));
+        }
+
+        /// <summary>
+        /// The role leaves its boss map: back where it stood in its city.
+        /// </summary>
+        public static void Leave(Role role)
+        {
+            if (role == null || role.m_bossMap == 0)
+            {
+                return;
+            }
+            role.m_bossMap = 0;
+            role.m_boss = null;
+            role.m_x = role.m_cityPlace[0];
+            role.m_z = role.m_cityPlace[1];
         }
 
         private static Boss Find(short mapId)
@@ -592,9 +648,7 @@ namespace GameServer
             {
                 return false;
             }
-            role.m_bossMap = 0;
-            role.m_x = role.m_cityPlace[0];
-            role.m_z = role.m_cityPlace[1];
+            Leave(role);
             FightsPart.GotoMap(session, role.m_mapId, role.m_x, role.m_z);
             return true;
         }
@@ -629,11 +683,22 @@ namespace GameServer
                 boss.m_hp = boss.m_maxHp;
                 boss.m_damage.Clear();
             }
+            Place(session, boss);
+        }
+
+        // The role goes to the map's born point, sees the boss and the others who fight it
+        // there, and they see it.
+        private static void Place(Session session, Boss boss)
+        {
+            Role role = session.m_role;
             if (role.m_bossMap == 0)
             {
                 role.m_cityPlace = new short[] { role.m_x, role.m_z };
             }
             role.m_bossMap = boss.m_map;
+            role.m_boss = boss;
+            role.m_x = boss.m_x;
+            role.m_z = boss.m_z;
             FightsPart.GotoMap(session, boss.m_map, boss.m_x, boss.m_z);
 
             // RecvBeginSee 1: the boss, its type, CBaseCreature.ReadSeeInfo (where it stands, its
@@ -665,12 +730,20 @@ namespace GameServer
                 p.WriteShort(boss.m_z);
             }
             session.Send(p);
+            foreach (Session other in InMap(boss))
+            {
+                if (other != session)
+                {
+                    other.Send(RolesPart.BeginSee(role));
+                    session.Send(RolesPart.BeginSee(other.m_role));
+                }
+            }
             SendRank(boss);
         }
 
         private static List<Session> InMap(Boss boss)
         {
-            return s_world.m_online.FindAll(s => s.m_role.m_bossMap == boss.m_map);
+            return s_world.m_online.FindAll(s => s.m_role.m_boss == boss);
         }
 
         // The ranking (eS2C_RetBossDpsRankListUpdate: the boss's type, the first five names and
@@ -715,7 +788,7 @@ namespace GameServer
         private static bool OnSkill(Session session, CG_CmdPacket packet)
         {
             Role role = session.m_role;
-            Boss boss = role.m_bossMap == 0 ? null : Find(role.m_bossMap);
+            Boss boss = role.m_boss;
             if (boss == null)
             {
                 return false;
@@ -759,6 +832,11 @@ namespace GameServer
             {
                 return true;
             }
+            if (boss.m_team > 0)
+            {
+                TeamWin(boss, inMap);
+                return true;
+            }
             List<KeyValuePair<Role, int>> rank = Ranked(boss);
             foreach (Session s in inMap)
             {
@@ -784,6 +862,24 @@ namespace GameServer
                 s.Send(script);
             }
             return true;
+        }
+
+        // A team's boss killed: each member there gets the map's money and exp and a settlement
+        // card to draw (as a won stage's), and eR2C_TEAMFIGHTEND with how many of the team left.
+        private static void TeamWin(Boss boss, List<Session> inMap)
+        {
+            foreach (Session s in inMap)
+            {
+                s.m_role.m_save[SaveCopper] += boss.m_money;
+                FightsPart.AddExp(s, s.m_role, boss.m_exp);
+                RolesPart.SendSave(s, s.m_role);
+                s.m_role.m_cardMap = boss.m_map;
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+                p.WriteByte((sbyte)eStaticR2CEven.eR2C_TEAMFIGHTEND);
+                p.WriteShort(boss.m_map);
+                p.WriteByte((sbyte)(boss.m_team - inMap.Count));
+                s.Send(p);
+            }
         }
     }
 }

@@ -132,13 +132,16 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The map connection ended: the role leaves its map.
+        /// The map connection ended: the role leaves its map, its boss fight and its team, and
+        /// is no longer online.
         /// </summary>
         public void OnClose(Session session)
         {
             lock (m_parts.World)
             {
                 RolesPart.Leave(m_parts.World, session);
+                WorldBoss.Leave(session.m_role);
+                SocialPart.MapClosed(m_parts.World, session);
             }
         }
 

@@ -230,7 +230,7 @@ namespace GameServer
         // most hit points, no optional fields, states or buffs), then IcRole.ReadPlayerSeeInfo:
         // its metier (the type's index from 1: warrior 1, archer 2, mage 3), sex, name, no
         // equipment shown and no title.
-        private static CG_CmdPacket BeginSee(Role role)
+        internal static CG_CmdPacket BeginSee(Role role)
         {
             CG_CmdPacket p = Parts.NewPacket(CmdBeginSee);
             p.WriteByte((sbyte)1);

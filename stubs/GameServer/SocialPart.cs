@@ -31,6 +31,10 @@ namespace GameServer
         public int m_id;
         public short m_bossId;
         public readonly Role[] m_slots = new Role[3];
+        /// <summary>
+        /// Locked by its maker's start (nobody joins or leaves): the seconds left before the fight.
+        /// </summary>
+        public int m_countdown = -1;
 
         public IEnumerable<Role> Members
         {
@@ -78,6 +82,7 @@ namespace GameServer
         private const short CmdFriendRet = 1104;    // net_l2c_friend_command
         private const short CmdChat = CmdDefine.c2r_chat;
         private const short Online = 1;
+        private const int LockSeconds = 5;          // the countdown that a team's start shows
         private const short CmdGuild = (short)ClientMsgType.Cmd_Guild;          // 1091, answered on 1103
         private const short CmdGuildCreate = (short)ClientMsgType.Cmd_GuildCreate;
         private const short CmdEven = 2004;         // net_l2c_even
@@ -106,10 +111,11 @@ namespace GameServer
         private readonly Dictionary<Role, Session> m_maps = new Dictionary<Role, Session>();
         private List<Guild> m_guilds;
         private int m_lastTeamId;
+        private World m_world;
 
         public static void Register(Parts parts)
         {
-            SocialPart social = new SocialPart { m_roles = parts.World.m_entered, m_guilds = parts.World.m_guilds };
+            SocialPart social = new SocialPart { m_roles = parts.World.m_entered, m_guilds = parts.World.m_guilds, m_world = parts.World };
             lock (s_parts)
             {
                 s_parts[parts.World] = social;
@@ -135,6 +141,31 @@ namespace GameServer
             {
                 s_parts[world].m_logins[session.m_account] = session;
             }
+        }
+
+        /// <summary>
+        /// The role's map connection ended: the player quit, so the role is no longer played
+        /// (IsOnline), its friends see it go offline, and it leaves its team.
+        /// </summary>
+        public static void MapClosed(World world, Session session)
+        {
+            SocialPart social = s_parts[world];
+            Role role = session.m_role;
+            Session map;
+            if (role == null || !social.m_maps.TryGetValue(role, out map) || map != session)
+            {
+                return;
+            }
+            social.m_maps.Remove(role);
+            social.m_playing.Remove(role.m_owner);
+            CG_CmdPacket line = Sub(1);
+            line.WriteInt(role.m_dataId);
+            line.WriteByte((sbyte)0);
+            foreach (Role friend in role.m_friends)
+            {
+                social.Push(friend, line);
+            }
+            social.LeaveTeam(role);
         }
 
         private void MapLogin(Session session, Role role)
@@ -423,7 +454,7 @@ namespace GameServer
                         Role friend = FindRole(packet.ReadInt());
                         int teamId = packet.ReadInt();
                         Team team = friend != null ? friend.m_team : null;
-                        int slot = team != null && team.m_id == teamId ? Array.IndexOf(team.m_slots, null) : -1;
+                        int slot = team != null && team.m_id == teamId && team.m_countdown < 0 ? Array.IndexOf(team.m_slots, null) : -1;
                         // ReadAllFriendBigBoss: the result, the boss, the joiner, the maker, the three slots.
                         CG_CmdPacket p = Sub(59);
                         if (me.m_team != null || slot < 0)
@@ -470,26 +501,83 @@ namespace GameServer
                     }
                     return true;
                 case EToServerMsg.EToServerMsg_RemoveBigBoss:
+                    LeaveTeam(me);
+                    return true;
+                case EToServerMsg.EToServerMsg_LockBigBossFighting:
                     {
+                        // SendBeginLockBigBossFighting from the team's maker: the quick flag (a
+                        // friend team has no one to match), then the lock and its countdown.
+                        packet.ReadSByte();
                         Team team = me.m_team;
-                        if (team == null)
+                        if (team == null || team.m_slots[0] != me || team.m_countdown >= 0)
                         {
                             return true;
                         }
-                        // ReadPlayerRemoveForBigBoss: 0, the one who left, to all in the team.
-                        CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eL2C_P_BIGBOSS_REMOVE_RET);
-                        p.WriteByte((sbyte)0);
-                        p.WriteInt(me.m_dataId);
-                        foreach (Role member in team.Members)
+                        team.m_countdown = LockSeconds;
+                        System.Threading.Timer timer = null;
+                        timer = new System.Threading.Timer(state =>
                         {
-                            Push(member, p);
-                        }
-                        team.m_slots[Array.IndexOf(team.m_slots, me)] = null;
-                        me.m_team = null;
+                            lock (m_world)
+                            {
+                                if (CountDown(team))
+                                {
+                                    timer.Dispose();
+                                }
+                            }
+                        }, null, 0, 1000);
                     }
                     return true;
             }
             return false;
+        }
+
+        // ReadPlayerRemoveForBigBoss: 0, the one who left, to all in the team.
+        private void LeaveTeam(Role me)
+        {
+            Team team = me.m_team;
+            if (team == null)
+            {
+                return;
+            }
+            CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eL2C_P_BIGBOSS_REMOVE_RET);
+            p.WriteByte((sbyte)0);
+            p.WriteInt(me.m_dataId);
+            foreach (Role member in team.Members)
+            {
+                Push(member, p);
+            }
+            team.m_slots[Array.IndexOf(team.m_slots, me)] = null;
+            me.m_team = null;
+        }
+
+        // Each second of a locked team: ReadLockBigBoss's seconds left to all in it; at none,
+        // ReadStartFightBigBoss's success, the team is done and its members go into the map of
+        // its boss (bigboss.txt) to fight it together. True when the countdown is over.
+        private bool CountDown(Team team)
+        {
+            List<Role> members = new List<Role>(team.Members);
+            if (team.m_countdown > 0)
+            {
+                CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eL2C_BIGBOSS_LOCK_RET);
+                p.WriteShort((short)team.m_countdown--);
+                members.ForEach(r => Push(r, p));
+                return false;
+            }
+            CG_CmdPacket begin = EvenPacket(eStaticL2CTeam.eL2C_BIGBOSS_BEGIN_RET);
+            begin.WriteByte((sbyte)1);
+            List<Session> fighters = new List<Session>();
+            foreach (Role member in members)
+            {
+                Session map;
+                member.m_team = null;
+                if (Push(member, begin) && m_maps.TryGetValue(member, out map))
+                {
+                    fighters.Add(map);
+                }
+            }
+            string[] boss = Parts.Table("bigboss").Find(r => r[0] == team.m_bossId.ToString());
+            WorldBoss.TeamFight(fighters, short.Parse(boss[3]));
+            return true;
         }
 
         // 1090 on the map connection, SendInviteFriendAddBigBoss: the friend, the team, the boss.

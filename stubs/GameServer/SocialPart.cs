@@ -82,7 +82,7 @@ namespace GameServer
         private const short CmdFriendRet = 1104;    // net_l2c_friend_command
         private const short CmdChat = CmdDefine.c2r_chat;
         private const short Online = 1;
-        private const int LockSeconds = 5;          // the countdown that a team's start shows
+        private const int LockSeconds = 3;          // the countdown that a team's start shows
         private const short CmdGuild = (short)ClientMsgType.Cmd_Guild;          // 1091, answered on 1103
         private const short CmdGuildCreate = (short)ClientMsgType.Cmd_GuildCreate;
         private const short CmdEven = 2004;         // net_l2c_even

@@ -61,10 +61,12 @@ public class SocialServerTests : IDisposable
         return found;
     }
 
-    void Start()
+    // With the tables loaded (the boss and map lists), as the game loads them.
+    void Start(bool tables = false)
     {
         m_server.Start();
         m_world = new GameObject("GameWorld").AddComponent<CGameWorld>();
+        Assert.True(!tables || m_world.Init());
         m_world.UserName = "alice";
         m_world.UserPwd = "PASSWORD";
         m_world.ServerIp = "127.0.0.1";
@@ -117,6 +119,47 @@ public class SocialServerTests : IDisposable
         CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_Whisper, "psst", "Bob01");
         CG_CmdPacket whisper = Get(m_bLogin, 999, p => p.ReadSByte() == (sbyte)EMChatChannel.C_Channel_Whisper);
         Assert.Equal("Alice01", whisper.ReadString());
+    }
+
+    [Fact]
+    public void TeamStartedFromThePanelCountsDownAndTakesBothIntoTheBossMap()
+    {
+        EngineLoop.Reset();
+        Start(true);
+        CGameWorld.GetSocialityData().SendQingQiuAdd("Bob01", string.Empty);
+        int aId = Get(m_bLogin, 1104, p => p.ReadSByte() == 5).ReadInt();
+        m_bLogin.Send((short)1090, (sbyte)7, aId);
+        NetworkTests.Pump(m_world, () => CGameWorld.GetSocialityData().FindFriendByName("Bob01") != null);
+        // A makes the team for boss 1 from the team panel's window and invites B, who agrees.
+        IcCommonUIManager.Instance.ShowWindow("teamPanel", EWindowOpenType.EWT_None);
+        for (int i = 0; i < 5; i++)
+        {
+            EngineLoop.Frame(0.05f);
+        }
+        IcTeamManager team = CGameWorld.GetTeamManager();
+        Assert.True(team.SendCreateFriendBigBoss(1));
+        NetworkTests.Pump(m_world, () => team.GetNowBigBoss() != null);
+        team.SendInviteFriendAddBigBoss(m_bId, 1);
+        CG_CmdPacket invite = Get(m_bLogin, 1104, p => p.ReadSByte() == 58);
+        invite.ReadSByte();
+        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AgreeAddFriendToBigBoss, invite.ReadInt(), invite.ReadInt());
+        NetworkTests.Pump(m_world, () => team.GetNowBigBoss().m_pPlayer[1] != null);
+
+        // B is not its maker: B's start does nothing. A's start button counts down, then both go
+        // into map 3001, where A sees the boss, and the fight keeps the members.
+        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_LockBigBossFighting, (sbyte)0);
+        Transform select = IcCommonUIManager.Instance.TeamManager.transform.Find("m_teamSelectUI");
+        Assert.Equal("Alice01\nBob01\n", select.Find("m_members").GetComponent<UILabel>().text.Replace("\r", string.Empty));
+        UICamera.Notify(select.Find("m_startButton").gameObject, "OnClick", null);
+        UILabel coolDown = select.Find("m_coolDown").GetComponent<UILabel>();
+        NetworkTests.Pump(m_world, () => !string.IsNullOrEmpty(coolDown.text));
+        Assert.Equal(CUtil.GetFromTimeNum(3, false), coolDown.text);
+        NetworkTests.Pump(m_world, () => CGameWorld.GetMap().m_iId == 3001 && CGameWorld.GetRoleManager().GetRole(2000003001) != null);
+        Assert.Null(team.GetNowBigBoss());
+        Assert.Equal(new[] { "Alice01", "Bob01" }, Array.ConvertAll(CGameWorld.GetUIDataManager().m_teamRole, r => r == null ? null : r.m_szName)[..2]);
+        CG_CmdPacket gone = Get(m_bMap, CmdDefine.r2c_change_scene);
+        Assert.Equal((sbyte)eStaticR2CChangeScene.E_GotoWildMap, gone.ReadSByte());
+        Assert.Equal(3001, gone.ReadShort());
     }
 
     [Fact]

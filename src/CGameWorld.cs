@@ -405,6 +405,7 @@ public class CGameWorld : MonoBehaviour
 		IcPlayer role = new IcPlayer();
 		role.m_iId = roleId;
 		role.InitContainer(true);
+		role.InitHitCounter();   //连击数：战斗侍从的命中计在主角身上
 		m_mainRole = role;
 		m_fightRole = role;
 		g_ScriptRole = null;
@@ -430,6 +431,10 @@ public class CGameWorld : MonoBehaviour
 		m_sceneManager.OnUpdate();
 		m_roleManager.Update();
 		m_fightManager.Update();
+		if (m_mainRole != null)
+		{
+			m_mainRole.UpdateHitCounter();
+		}
 		m_effectManager.Update();
 		m_resourceManager.Update();
 		m_autoSystem.Update();

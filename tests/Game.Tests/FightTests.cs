@@ -76,6 +76,8 @@ public class FightTests
             Assert.Equal(Math.Max(0, hp - skill.GetLoseHp()), monster.GetAttr(14));
             // The hit's number floats in the UI root's text layer.
             Assert.Contains(skill.GetLoseHp().ToString(), GameObject.Find("GameWorld/UI Root/UIText").GetComponentInChildren<SZUIGridientLabel>().text);
+            // The servant's hit is counted on the main role: the hit count shows in the screen texts.
+            Assert.NotNull(GameObject.Find("GameWorld/UI Root/elements/screenTextPrefab(Clone)"));
         }
     }
 

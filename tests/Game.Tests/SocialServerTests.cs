@@ -67,6 +67,7 @@ public class SocialServerTests : IDisposable
         m_server.Start();
         m_world = new GameObject("GameWorld").AddComponent<CGameWorld>();
         Assert.True(!tables || m_world.Init());
+        CGameWorld.SetGameOnline();
         m_world.UserName = "alice";
         m_world.UserPwd = "PASSWORD";
         m_world.ServerIp = "127.0.0.1";
@@ -160,6 +161,13 @@ public class SocialServerTests : IDisposable
         CG_CmdPacket gone = Get(m_bMap, CmdDefine.r2c_change_scene);
         Assert.Equal((sbyte)eStaticR2CChangeScene.E_GotoWildMap, gone.ReadSByte());
         Assert.Equal(3001, gone.ReadShort());
+
+        // The maker's own auto-fight strikes the boss there (B only looks on).
+        MoveTests.Frames(() => CGameWorld.GetMap().IsLoaded() && CGameWorld.FightRole().IsExist());
+        IcRole boss = CGameWorld.GetRoleManager().GetRole(2000003001);
+        int hp = boss.GetValidAttr(14);
+        MoveTests.AutoFight();
+        MoveTests.Frames(() => boss.GetValidAttr(14) < hp);
     }
 
     [Fact]

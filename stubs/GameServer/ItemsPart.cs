@@ -338,7 +338,7 @@ namespace GameServer
             return Bag(role).Find(item => item.m_id == id);
         }
 
-        private static void Spend(Role role, Item item, int count)
+        public static void Spend(Role role, Item item, int count)
         {
             item.m_count -= (short)count;
             if (item.m_count < 1)

@@ -710,7 +710,7 @@ namespace GameServer
             p.WriteInt(attrs[0]);
             p.WriteByte((sbyte)HeroesPart.BornServant(looked).m_quality);
             p.WriteByte((sbyte)HeroesPart.BornServant(looked).m_star);
-            p.WriteInt(0);
+            p.WriteInt(HeroesPart.Power(looked));
             for (int i = 0; i < EquipParts; i++)
             {
                 p.WriteShort(0);

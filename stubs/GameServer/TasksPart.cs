@@ -360,10 +360,7 @@ namespace GameServer
                 {
                     int n = Math.Min(left, item.m_count);
                     left -= n;
-                    if ((item.m_count -= (short)n) < 1)
-                    {
-                        role.m_bag.Remove(item);
-                    }
+                    ItemsPart.Spend(role, item, n);
                 }
             }
             if (row.m_itemId.Any(id => id > 0))

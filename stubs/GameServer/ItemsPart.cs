@@ -133,6 +133,8 @@ namespace GameServer
         private const short CombineReply = 1111;
         // c2r_even's online gift claim (IcOnlineGiftItem).
         private const sbyte OnlineGiftSub = -61;
+        // c2r_even's buy for gems (EActivityCmd.EActivityCmd_BuyAwardLimit).
+        private const sbyte GemBuySub = 2;
         // CRoleDefine's save values: gold, the bag's extra slots.
         private const int SaveGold = 0;
         private const int SaveBagCount = 29;
@@ -142,6 +144,13 @@ namespace GameServer
         // EAwardType: money, gems; a negative type is an item.
         private const int AwardMoney = 1;
         private const int AwardGem = 4;
+        // EAwardType's stamina and endurance: save values 1 and 17; save value 42, today's buys for
+        // gems, a digit a EGemBuyType (IcPlayer.GetBuyNumByDay).
+        private const int AwardTiLi = 5;
+        private const int AwardNaiLi = 11;
+        private const int SaveTiLi = 1;
+        private const int SaveNaiLi = 17;
+        private const int SaveBuyNum = 42;
         // EAwardType's prestige and war exploit: save values 14 and 23 (CRoleDefine), the military
         // rank's (HeroesPart).
         private const int AwardPrestige = 7;
@@ -222,6 +231,7 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_lifeskill, GemCombine);
             parts.OnMap(CmdDefine.c2r_even, Lottery);
             parts.OnMap(CmdDefine.c2r_even, OnlineGift);
+            parts.OnMap(CmdDefine.c2r_even, GemBuy);
             parts.OnMap(CmdDefine.c2r_libao, MonthCard);
             parts.OnMap(CmdDefine.c2r_libao, SevenDays);
             parts.OnMap(CmdDefine.c2r_even, (session, packet) => Claim(session, packet, false));
@@ -567,13 +577,11 @@ namespace GameServer
                     p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
                 }
                 p.WriteInt(item.m_exp);
-            }
-            session.Send(p);
-            if (result == EToClientMsg.Msg_OK)
-            {
+                // IcNewPolishedUI.XiLianReturn rebuilds the stones from the bag: the bag goes first.
                 SendBag(session, role);
                 SendGold(session, role);
             }
+            session.Send(p);
         }
 
         // IcNewTransferUI: the item, its servant, the count of engravings to add up to the
@@ -1180,6 +1188,44 @@ namespace GameServer
             return true;
         }
 
+        // c2r_even (1030) EActivityCmd_BuyAwardLimit (IcBuyTypeUI.AgreeBuy, IcPlayer.SendGemBuyType):
+        // the kind's gem_buy row sells, for the gems of today's buys' tier, its amount of gold,
+        // stamina or endurance. Answered with eR2C_CHARGE_GIFT: the result, the kind, the amount.
+        private static bool GemBuy(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (packet.ReadSByte() != GemBuySub)
+            {
+                return false;
+            }
+            sbyte type = packet.ReadSByte();
+            string[] row = Parts.Table("gem_buy").Find(r => r[0] == type.ToString());
+            int unit = row == null ? 1 : (int)Math.Pow(10, type);
+            int tier = role.m_save[SaveBuyNum] / unit % 10;
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_CHARGE_GIFT);
+            if (row == null || int.Parse(row[2 + tier * 2]) > role.m_gems)
+            {
+                p.WriteByte((sbyte)(row == null ? EToClientMsg.Msg_Fail : EToClientMsg.Msg_Err_Gem));
+                session.Send(p);
+                return true;
+            }
+            int add = int.Parse(row[3 + tier * 2]);
+            Consume(session, role, int.Parse(row[2 + tier * 2]));
+            GiveAward(role, int.Parse(row[24]), add);
+            if (tier < 9)
+            {
+                role.m_save[SaveBuyNum] += unit;
+            }
+            RolesPart.SendSave(session, role);
+            SendGem(session, role);
+            p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+            p.WriteByte(type);
+            p.WriteInt(add);
+            session.Send(p);
+            return true;
+        }
+
         // The map login's online gift fields (IcPlayer.ReadMainRoleInitInfo): the time the next
         // gift's wait began, its index.
         public static void WriteOnlineGift(CG_CmdPacket p, Role role)
@@ -1612,6 +1658,10 @@ namespace GameServer
             else if (type == AwardPrestige || type == AwardExploit)
             {
                 role.m_save[type == AwardPrestige ? SavePrestige : SaveExploit] += value;
+            }
+            else if (type == AwardTiLi || type == AwardNaiLi)
+            {
+                role.m_save[type == AwardTiLi ? SaveTiLi : SaveNaiLi] += value;
             }
         }
 

@@ -384,23 +384,15 @@ namespace GameServer
                 role.m_crystalBuff = -1;
             }
             role.m_save[SaveGold] += money;
-            role.m_exp += exp;
             // er2c_task_full_reference_exp: the task and the one before it.
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_task);
             p.WriteByte((sbyte)eStaticR2CTask.er2c_task_full_reference_exp);
             p.WriteShort(row.m_id);
             p.WriteShort((short)row.m_require);
             session.Send(p);
-            // The gold and the level's attributes with the exp.
+            // The gold, and the exp to the formation's servants as a stage's award gives it.
             ItemsPart.SendSaveValue(session, SaveGold, role.m_save[SaveGold]);
-            p = Parts.NewPacket(CmdDefine.r2c_update_attr);
-            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UpdarteLevel);
-            p.WriteInt(role.m_hp);
-            p.WriteShort(role.m_level);
-            p.WriteInt(role.m_exp);
-            p.WriteByte((sbyte)1);
-            p.WriteShort(role.m_title);
-            session.Send(p);
+            FightsPart.AddExp(session, role, exp);
             if (row.Slot == 1)
             {
                 // eR2C_UpdateHuoYue: the daily tasks' activity and the day's points.

@@ -15,7 +15,7 @@ public class TaskServerTests
             IcTaskManager tasks = CGameWorld.GetTaskManager();
             // The map login's task list: nothing held, the first task of the chain offered.
             NetworkTests.Pump(world, () => tasks.m_pNowDoTask[0] != null && tasks.m_pNowDoTask[0].m_id == 1);
-            int gold = CGameWorld.MainRole().GetSaveAttr(0), exp = CGameWorld.MainRole().GetAttr(23);
+            int gold = CGameWorld.MainRole().GetSaveAttr(0);
 
             // The kill task waits for the first one; the first is accepted and handed in.
             Assert.False(tasks.TryAddTask(2, 4002));
@@ -30,8 +30,8 @@ public class TaskServerTests
             CGameWorld.GetGameHandler().SendDungeonKillMonsterDirectly(1011, 2001, 0, 0, 0);
             NetworkTests.Pump(world, () => tasks.CheckFinished(2));
             Assert.True(tasks.AwardTask(2, 4002));
-            NetworkTests.Pump(world, () => tasks.IsTaskHistory(2) && CGameWorld.MainRole().GetSaveAttr(0) == gold + 300);
-            Assert.Equal(exp + 150, CGameWorld.MainRole().GetAttr(23));
+            // Their 150 exp raise the level 1 role through playlevelup's needs (10 to 50) to level 6.
+            NetworkTests.Pump(world, () => tasks.IsTaskHistory(2) && CGameWorld.MainRole().GetSaveAttr(0) == gold + 300 && CGameWorld.MainRole().GetAttr(22) == 6);
             Assert.Equal(3, tasks.m_pNowDoTask[0].m_id);
             // The kill task's hand-in earns its title; the achievements count the two tasks.
             NetworkTests.Pump(world, () => CGameWorld.GetChengHaoManage().IsExistChengHao(1));
@@ -106,14 +106,14 @@ public class TaskServerTests
             MoveTests.Frames(() => tasks.IsNowTask(301));
             CGameWorld.GetSceneManager().IntoTuanZhan(103, 0);
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 531 && CGameWorld.GetRoleManager().GetRole(1900002029) != null && IcCommonUIManager.Instance.CrystalFightUI != null);
-            int gold = main.GetSaveAttr(0);
+            int gold = main.GetSaveAttr(0), level = main.GetLevel();
             // The collect bar's end (IcCrystalFightUI.SendToServer(1)) gives buff 291; the envoy takes it
             // for task row 301's 10 gold by the level and the first crystal's rate.
             typeof(IcCrystalFightUI).GetMethod("SendToServer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(IcCommonUIManager.Instance.CrystalFightUI, new object[] { 1 });
             MoveTests.Frames(() => CGameWorld.GetUIDataManager().IsHasCrystalBuffer());
             tasks.AwardTask(301, 1900002029);
             MoveTests.Frames(() => !tasks.IsNowTask(301) && !CGameWorld.GetUIDataManager().IsHasCrystalBuffer());
-            MoveTests.Frames(() => main.GetSaveAttr(0) == gold + 10 * main.GetLevel() * 10);
+            MoveTests.Frames(() => main.GetSaveAttr(0) == gold + 10 * level * 10);
         }
     }
 

@@ -111,22 +111,25 @@ public class ViewTests
 	}
 
 	[Fact]
-	public void BagsGoldButtonShowsItsBuyTipThroughTheUiRootsTextEffects()
+	public void BagsGoldButtonBuysTheGoldRowThroughItsTipInTheUiRootsTextEffectsAndTheMessageBox()
 	{
-		EngineLoop.Reset();
-		new GameObject("GameWorld").AddComponent<CGameWorld>();
-		EngineLoop.Frame(0.05f);
-		Assert.True(CGameWorld.GetItemManager().InitAll() && CGameWorld.GetItemManager().InitAward());
-		CGameWorld.GetUIManager().ChangeToMain(false);
-		EngineLoop.Frame(0.05f);
-		UICamera.Notify(GameObject.Find("GameWorld/UI Root/cityui/m_shrinkMenu/m_buttons/1"), "OnClick", null);
-		EngineLoop.Frame(0.05f);
-		EngineLoop.Frame(0.05f);
-		UICamera.Notify(GameObject.Find("GameWorld/UI Root/equippanel/m_moneyInfo/m_buttonAddGold"), "OnClick", null);
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			MoveTests.EnterCity(gameServer, "goldbuyer");
+			MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
+			MoveTests.Click("equippanel/m_moneyInfo/m_buttonAddGold");
 
-		// The UI root's view holds the tips' object, which shows gem_buy.txt's gold row in its buy window.
-		IcBuyTypeUI tip = GameObject.Find("GameWorld/UI Root/textEffect").GetComponentInChildren<IcBuyTypeUI>();
-		Assert.Equal(CGameWorld.GetItemManager().FindGemBuyInfo(EGemBuyType.Gold).m_szName, tip.transform.Find("m_labelBuyType").GetComponent<UILabel>().text);
+			// The UI root's view holds the tips' object, which shows gem_buy.txt's gold row: the day's
+			// first buy, 1000 gold for 10 gems; bought, the tip shows the second's price.
+			string price = "GameWorld/UI Root/textEffect/m_addBuyPrefab(Clone)/m_labelBuyNeedGem";
+			Assert.Equal("10", GameObject.Find(price).GetComponent<UILabel>().text);
+			MoveTests.Click("textEffect/m_addBuyPrefab(Clone)/m_buttons/0");
+			MoveTests.Click("messagebox/m_okButton");
+			MoveTests.Frames(() => GameObject.Find(price).GetComponent<UILabel>().text == "20");
+			Assert.Equal(1150, CGameWorld.MainRole().GetSaveAttr(0));
+			Assert.Equal(90, CGameWorld.MainRole().GetVipMoney());
+		}
 	}
 
 	[Fact]
@@ -191,6 +194,8 @@ public class ViewTests
 			UICamera.Notify(GameObject.Find(polish + "m_allButtons/0"), "OnClick", null);
 			NetworkTests.Pump(world, () => sword.QueryData().GetAttr(6) == 25 && bag.Count(13002) == 3);
 			Assert.Equal("25/1000", GameObject.Find(polish + "m_polishedExp").GetComponent<UILabel>().text);
+			// The stones' list, rebuilt at the reply from the bag that came before it, holds the three left.
+			Assert.Equal("0/3", GameObject.Find(polish + "m_MaterialsObj/m_templateItem(Clone)/m_slot/m_templateSlot(Clone)/m_slotNum").GetComponent<UILabel>().text);
 		}
 	}
 

@@ -15,6 +15,10 @@ public class IcHeroItemUi : MonoBehaviour
     [SerializeField]
     private GameObject m_gemView;
 
+    // The gem view's bar a part, as m_equipSlots.
+    [SerializeField]
+    private IcGemSlot[] m_gemSlots = new IcGemSlot[(int)EEquipPart.EEP_Max];
+
     private IcRole m_role;
     private bool m_bFightRole;
 
@@ -26,7 +30,7 @@ public class IcHeroItemUi : MonoBehaviour
     {
         m_role = pRole;
         m_bFightRole = bFightRole;
-        UpdateEquipSlots();
+        updateGemView();
     }
 
     /// <summary>
@@ -64,9 +68,17 @@ public class IcHeroItemUi : MonoBehaviour
         }
     }
 
+    // The equipment slots and each part's gem bar, from the shown role's gemInfo.
     public void updateGemView()
     {
         UpdateEquipSlots();
+        for (int i = 0; i < m_gemSlots.Length; i++)
+        {
+            if (m_gemSlots[i] != null && m_role != null)
+            {
+                m_gemSlots[i].setGemInfo(m_role.gemInfo[(EEquipPart)i]);
+            }
+        }
     }
 
     public void OnShowEquipOrGem(bool bShowEquip)

@@ -12,7 +12,8 @@ public class ItemServerTests
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
             gameServer.Start();
-            CGameWorld world = NetworkTests.Login(gameServer, "bagger");
+            // In the city, where the born servant fights: the bag shows its gems.
+            CGameWorld world = MoveTests.EnterCity(gameServer, "bagger");
             CIsContainer bag = null;
             NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 11);
 
@@ -45,13 +46,22 @@ public class ItemServerTests
             Assert.Equal(0, blade.QueryData().GetAttr(1));
             Assert.Equal(50, CGameWorld.MainRole().GetSaveAttr(0));
 
-            // A ruby from the gem bag set into the weapon's open slot and taken out again.
+            // A ruby from the gem bag set into the weapon's open slot and taken out again: the bag's
+            // gem tab, the weapon's gem bar, its panel's first slot, the ruby's row (the first) and
+            // the panel's take-out button.
             RoleGemSlotInfo slot = servant.gemInfo[EEquipPart.EEP_Weapon].equipInfo[0];
             Assert.Equal(GemSlotState.GemSlotState_Open, slot.state);
             System.Func<int> rubies = () => CGameWorld.GetGemsManage().GetItemGemsList().Find(o => o.QueryData().m_iID == 13101).QueryData().GetAttr(0);
-            IcGemEquipPanel.EquipGem(slot, CGameWorld.GetGemsManage().GetItemGemsList().Find(o => o.QueryData().m_iID == 13101));
+            IcCommonUIManager.Instance.ShowWindow("equippanel", EWindowOpenType.EWT_None, false);
+            MoveTests.Click("equippanel/m_itemOperateButtons/5");
+            MoveTests.Click("equippanel/m_heroItem/m_gemView/0");
+            string panel = "equippanel/m_levelTwoParent/gemEquipPrefab(Clone)/";
+            MoveTests.Click(panel + "slotItems/0");
+            MoveTests.Click(panel + "m_gemsbag/m_itemgrid/m_gemEquipItemPrefab(Clone)/m_equipBtn");
             NetworkTests.Pump(world, () => slot.gemID == 13101 && rubies() == 4);
-            IcGemEquipPanel.unEquipGem(slot);
+            Assert.Equal(CRoleDefine.GetRoleAttrString(20) + " +10\n", GameObject.Find("GameWorld/UI Root/" + panel + "m_attrlbl").GetComponent<UILabel>().text);
+            MoveTests.Click(panel + "slotItems/0");
+            MoveTests.Click(panel + "m_unequipBtn");
             NetworkTests.Pump(world, () => slot.state == GemSlotState.GemSlotState_Open && rubies() == 5);
         }
     }

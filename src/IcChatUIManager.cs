@@ -19,7 +19,7 @@ public class IcChatUIManager : MonoBehaviour
 	[SerializeField]
 	GameObject m_whisperButton;
 	[SerializeField]
-	GameObject m_closeButton;                       //关闭，回到主城
+	GameObject m_closeButton;                       //关闭，回到主城（或 closeType 记下的界面）
 	[SerializeField]
 	IcShowChatOperateUI m_operateUI;
 	[SerializeField]
@@ -55,11 +55,7 @@ public class IcChatUIManager : MonoBehaviour
 		Bind(m_guildButton, go => CurrentChannel = (int)EMChatChannel.C_Channel_Guild);
 		Bind(m_teamButton, go => CurrentChannel = (int)EMChatChannel.C_Channel_Team);
 		Bind(m_whisperButton, go => ButtonWhispleEvent());
-		Bind(m_closeButton, go =>
-		{
-			IcCommonUIManager.Instance.DeleteWindow("citychat");
-			IcCommonUIManager.Instance.SetWindow(IcCommonUIManager.Instance.GetMapType(), true);
-		});
+		Bind(m_closeButton, go => CGameWorld.GetUIDataManager().CloseGuideTipPanel("citychat"));
 		if (m_operateUI != null)
 		{
 			m_operateUI.gameObject.SetActive(false);
@@ -101,6 +97,12 @@ public class IcChatUIManager : MonoBehaviour
 			IcCommonUIManager.Instance.gotoTarget = EMaterialDefault.EMD_None;
 			targetName = CGameWorld.GetUIDataManager().PrivateRoleName;
 			ButtonWhispleEvent();
+		}
+		//公会界面的聊天：公会频道，关闭时回到公会界面（closeType）
+		if (IcCommonUIManager.Instance.gotoTarget == EMaterialDefault.EMD_ChatGuild)
+		{
+			IcCommonUIManager.Instance.gotoTarget = EMaterialDefault.EMD_None;
+			CurrentChannel = (int)EMChatChannel.C_Channel_Guild;
 		}
 		IcChatUIData data = CGameWorld.GetUIManager().GetChatUIData();
 		if (data.IsFinishSend)

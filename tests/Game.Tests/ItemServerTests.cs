@@ -74,10 +74,12 @@ public class ItemServerTests
             mails.ClickOneMail(mail.m_iId);
             NetworkTests.Pump(world, () => mails.GetLiPinCount() == 0 && CGameWorld.MainRole().GetBackPack().Count(12002) == 2);
 
-            // Day 1's award (100 gold and a coin pouch), then marked taken; a pouch used after it
-            // adds its 100 gold.
+            // Day 1's award (100 gold and a coin pouch), claimed from its row in the sign-in window,
+            // then marked taken; a pouch used after it adds its 100 gold.
             Assert.True(CGameWorld.MainRole().TryDayAward(1));
-            SendDayAward(world);
+            MoveTests.Click("cityui/m_shrinkMenu/m_upButtons/1");
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/libaopanel/m_meiRiItems/m_meiRiTemplate(Clone)/m_button") != null);
+            MoveTests.Click("libaopanel/m_meiRiItems/m_meiRiTemplate(Clone)/m_button");
             NetworkTests.Pump(world, () => CGameWorld.MainRole().IsDayAward(1) && CGameWorld.MainRole().GetSaveAttr(0) == 250);
             Assert.False(CGameWorld.MainRole().TryDayAward(1));
             CIsContainer bag = CGameWorld.MainRole().GetBackPack();
@@ -113,16 +115,6 @@ public class ItemServerTests
             NetworkTests.Pump(world, () => role.IsHuoDongState(EHuoDongStateType.EHuoDongState_7_QianDao_Day_0));
             Assert.Equal(450, role.GetSaveAttr(0));
         }
-    }
-
-    // IcLibaoPanelManager.SendGetDayAward(1), which needs the window.
-    static void SendDayAward(CGameWorld world)
-    {
-        CG_CmdPacket p = world.MapNet.BeginWrite();
-        p.WriteShort(1009);
-        p.WriteByte(55);
-        p.WriteByte(1);
-        world.MapNet.Send(p);
     }
 
     // IcNewStrengthUI's request: one level of the item, on the servant or in the bag (0).

@@ -91,6 +91,26 @@ public class ViewTests
 		Assert.Equal("Lv.2", GameObject.Find(panel + "m_levelTwoParent/3(Clone)/m_level").GetComponent<UILabel>().text);
 	}
 	[Fact]
+	public void GuildPanelsChatTakesTheGuildChannelAndClosesBackToThePanel()
+	{
+		EngineLoop.Reset();
+		new GameObject("GameWorld").AddComponent<CGameWorld>();
+		EngineLoop.Frame(0.05f);
+		CGameWorld.GetUIManager().ChangeToMain(false);
+		EngineLoop.Frame(0.05f);
+		IcCommonUIManager.Instance.ShowWindow("myguildpanel", EWindowOpenType.EWT_None, false);
+		EngineLoop.Frame(0.05f);
+		UICamera.Notify(GameObject.Find("GameWorld/UI Root/myguildpanel/m_allButtons/14"), "OnClick", null);
+		EngineLoop.Frame(0.05f);
+		EngineLoop.Frame(0.05f);
+		Assert.Null(GameObject.Find("GameWorld/UI Root/myguildpanel"));
+		Assert.Equal((int)EMChatChannel.C_Channel_Guild, IcCommonUIManager.Instance.ChatUIManage.CurrentChannel);
+
+		UICamera.Notify(GameObject.Find("GameWorld/UI Root/citychat/m_closeButton"), "OnClick", null);
+		EngineLoop.Frame(0.05f);
+		Assert.NotNull(GameObject.Find("GameWorld/UI Root/myguildpanel"));
+	}
+	[Fact]
 	public void LoginWindowListsTheServersAndTakesTheOneChosen()
 	{
 		EngineLoop.Reset();

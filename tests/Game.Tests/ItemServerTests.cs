@@ -62,7 +62,7 @@ public class ItemServerTests
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
             gameServer.Start();
-            CGameWorld world = NetworkTests.Login(gameServer, "mailer");
+            CGameWorld world = MoveTests.EnterCity(gameServer, "mailer");
             IcMailDataManage mails = CGameWorld.GetMailDataManage();
             NetworkTests.Pump(world, () => CGameWorld.MainRole().GetBackPack().GetItemCount() == 11);
             Assert.True(mails.SendChaXunMail());
@@ -114,6 +114,29 @@ public class ItemServerTests
             Assert.True(role.SendGetQiRiQianDao(0, 0));
             NetworkTests.Pump(world, () => role.IsHuoDongState(EHuoDongStateType.EHuoDongState_7_QianDao_Day_0));
             Assert.Equal(450, role.GetSaveAttr(0));
+        }
+    }
+
+    [Fact]
+    public void SevenDayGiftRowPaysOnceFromItsButton()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            // The 7-day window and its gifts' tab, as update.txt's qitian and qitian_libao open them.
+            IcOpActivityManager.ClearActivityUIState();
+            IcOpActivityManager.AddActivityUIState(EActivityUIType.EQiRiActivity, 1);
+            IcOpActivityManager.AddActivityUIState(EActivityUIType.EQiRiActivityLiBao, 1);
+            MoveTests.EnterCity(gameServer, "gifted");
+            // The city's 7-day button; day 1's row (qiri_libao: 100 gold and a coin pouch), whose
+            // button hides once it has paid, its label with it.
+            MoveTests.Click("cityui/m_dynamicMenu/m_allOthersButtons/7");
+            string row = "GameWorld/UI Root/QiRiActivity/m_allPanels/0/m_allItems/0/";
+            MoveTests.Frames(() => GameObject.Find(row + "m_buttonObj/m_lableButton") != null && GameObject.Find(row + "m_spriteIsGet") == null);
+            MoveTests.Click("QiRiActivity/m_allPanels/0/m_allItems/0/m_buttonObj");
+            MoveTests.Frames(() => GameObject.Find(row + "m_spriteIsGet") != null);
+            Assert.Null(GameObject.Find(row + "m_buttonObj"));
+            Assert.Equal(250, CGameWorld.MainRole().GetSaveAttr(0));
         }
     }
 

@@ -72,7 +72,7 @@ public class ItemServerTests
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
             gameServer.Start();
-            CGameWorld world = NetworkTests.Login(gameServer, "mailer");
+            CGameWorld world = MoveTests.EnterCity(gameServer, "mailer");
             IcMailDataManage mails = CGameWorld.GetMailDataManage();
             NetworkTests.Pump(world, () => CGameWorld.MainRole().GetBackPack().GetItemCount() == 11);
             Assert.True(mails.SendChaXunMail());
@@ -84,10 +84,12 @@ public class ItemServerTests
             mails.ClickOneMail(mail.m_iId);
             NetworkTests.Pump(world, () => mails.GetLiPinCount() == 0 && CGameWorld.MainRole().GetBackPack().Count(12002) == 2);
 
-            // Day 1's award (100 gold and a coin pouch), then marked taken; a pouch used after it
-            // adds its 100 gold.
+            // Day 1's award (100 gold and a coin pouch), claimed from its row in the sign-in window,
+            // then marked taken; a pouch used after it adds its 100 gold.
             Assert.True(CGameWorld.MainRole().TryDayAward(1));
-            SendDayAward(world);
+            MoveTests.Click("cityui/m_shrinkMenu/m_upButtons/1");
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/libaopanel/m_meiRiItems/m_meiRiTemplate(Clone)/m_button") != null);
+            MoveTests.Click("libaopanel/m_meiRiItems/m_meiRiTemplate(Clone)/m_button");
             NetworkTests.Pump(world, () => CGameWorld.MainRole().IsDayAward(1) && CGameWorld.MainRole().GetSaveAttr(0) == 250);
             Assert.False(CGameWorld.MainRole().TryDayAward(1));
             CIsContainer bag = CGameWorld.MainRole().GetBackPack();
@@ -125,14 +127,27 @@ public class ItemServerTests
         }
     }
 
-    // IcLibaoPanelManager.SendGetDayAward(1), which needs the window.
-    static void SendDayAward(CGameWorld world)
+    [Fact]
+    public void SevenDayGiftRowPaysOnceFromItsButton()
     {
-        CG_CmdPacket p = world.MapNet.BeginWrite();
-        p.WriteShort(1009);
-        p.WriteByte(55);
-        p.WriteByte(1);
-        world.MapNet.Send(p);
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            // The 7-day window and its gifts' tab, as update.txt's qitian and qitian_libao open them.
+            IcOpActivityManager.ClearActivityUIState();
+            IcOpActivityManager.AddActivityUIState(EActivityUIType.EQiRiActivity, 1);
+            IcOpActivityManager.AddActivityUIState(EActivityUIType.EQiRiActivityLiBao, 1);
+            MoveTests.EnterCity(gameServer, "gifted");
+            // The city's 7-day button; day 1's row (qiri_libao: 100 gold and a coin pouch), whose
+            // button hides once it has paid, its label with it.
+            MoveTests.Click("cityui/m_dynamicMenu/m_allOthersButtons/7");
+            string row = "GameWorld/UI Root/QiRiActivity/m_allPanels/0/m_allItems/0/";
+            MoveTests.Frames(() => GameObject.Find(row + "m_buttonObj/m_lableButton") != null && GameObject.Find(row + "m_spriteIsGet") == null);
+            MoveTests.Click("QiRiActivity/m_allPanels/0/m_allItems/0/m_buttonObj");
+            MoveTests.Frames(() => GameObject.Find(row + "m_spriteIsGet") != null);
+            Assert.Null(GameObject.Find(row + "m_buttonObj"));
+            Assert.Equal(250, CGameWorld.MainRole().GetSaveAttr(0));
+        }
     }
 
     // IcNewStrengthUI's request: one level of the item, on the servant or in the bag (0).

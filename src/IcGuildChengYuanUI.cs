@@ -63,7 +63,7 @@ public class IcGuildChengYuanUI : MonoBehaviour
             {
                 stGuildPowerData pPower = CGameWorld.GetGuildDataManage().GetGuildPowerData(pData.m_iZhiWei);
                 label.text = string.Format("Lv.{0} {1} {2} {3}", pData.m_iLevel, pData.m_iName,
-                    pPower != null ? pPower.m_strName : string.Empty, pData.m_iZhanLi);
+                    pPower != null ? pPower.m_strName : string.Empty, pData.m_iallGongXian);
             }
         }
         if (m_grid != null)

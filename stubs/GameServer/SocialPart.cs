@@ -49,9 +49,10 @@ namespace GameServer
     public class Guild
     {
         /// <summary>
-        /// The ranks of power.txt's rows: a member is 0, the leader 3.
+        /// The ranks of power.txt's rows: outside a guild 0, a member 1, the leader 3.
         /// </summary>
-        public const sbyte Member = 0;
+        public const sbyte None = 0;
+        public const sbyte Member = 1;
         public const sbyte Leader = 3;
 
         public int m_id;
@@ -92,7 +93,10 @@ namespace GameServer
         private const int EquipParts = 9;           // EEquipPart.EEP_Max
         // IcRankingPanelManage's kinds.
         private const int RankLevel = 0;
+        private const int RankPower = 1;
         private const int RankPvp = 2;
+        private const int RankTrial = 3;
+        private const int SaveTrial = 10;           // CRoleDefine.SAVE_ATTR_LOU_INFO: the trial's best floor x 1000 + now
         private const int RankShown = 10;
         private const short CmdGuildRet = 1103;     // net_l2c_guild_command, and net_r2c_guild_command on the map connection
         // Donations (IcGuildDataManage.AddGuildRes): the kind's cost as IsJuanXianMoneyEnough checks
@@ -633,8 +637,9 @@ namespace GameServer
         }
 
         // 1104 on the login connection, CGameWorld.LookPaiHang: the kind. eRetPaiHang: the kind, my
-        // place, then the roles in the kind's order (level ranks by level; the other kinds rank by
-        // values a stand-in role does not gain, so they keep the roles' order).
+        // place, then the roles in the kind's order: level (then exp), power (the looks' power),
+        // arena wins since the last loss (the looks' wins) or the trial's best floor; the temple
+        // keeps the roles' order.
         private bool Rank(Session session, CG_CmdPacket packet)
         {
             Role me = Playing(session);
@@ -643,12 +648,13 @@ namespace GameServer
                 return false;
             }
             sbyte kind = packet.ReadSByte();
-            List<Role> ranked = new List<Role>(m_roles);
-            if (kind == RankLevel)
-            {
-                // A stable sort: of two roles of one level, the earlier keeps its place.
-                ranked = new List<Role>(System.Linq.Enumerable.OrderByDescending(ranked, r => r.m_level));
-            }
+            Func<Role, int> wins = r => System.Linq.Enumerable.Count(System.Linq.Enumerable.TakeWhile(r.m_arenaRecords, a => a.m_win));
+            Func<Role, long> value = kind == RankLevel ? r => ((long)r.m_level << 32) + r.m_exp
+                : kind == RankPower ? r => HeroesPart.Power(r)
+                : kind == RankPvp ? r => wins(r)
+                : kind == RankTrial ? r => r.m_save[SaveTrial] / 1000 : r => 0;
+            // A stable sort: of two roles of one value, the earlier keeps its place.
+            List<Role> ranked = new List<Role>(System.Linq.Enumerable.OrderByDescending(m_roles, value));
             CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eRetPaiHang);
             p.WriteByte(kind);
             p.WriteInt(ranked.IndexOf(me) + 1);
@@ -664,17 +670,17 @@ namespace GameServer
                     p.WriteShort(role.m_typeId);
                     p.WriteString(role.m_name);
                     p.WriteShort(role.m_level);
-                    p.WriteInt(0);
-                    p.WriteInt(0);
+                    p.WriteInt(HeroesPart.Power(role));
+                    p.WriteInt(wins(role));
                     p.WriteString(guild);
                     continue;
                 }
                 // CRankData.ReadInfo: type, level, exp, power, trial, temple, name, guild.
                 p.WriteShort(role.m_typeId);
                 p.WriteShort(role.m_level);
-                p.WriteInt(0);
-                p.WriteInt(0);
-                p.WriteInt(0);
+                p.WriteInt(role.m_exp);
+                p.WriteInt(HeroesPart.Power(role));
+                p.WriteInt(role.m_save[SaveTrial] / 1000);
                 p.WriteInt(0);
                 p.WriteString(role.m_name);
                 p.WriteString(guild);
@@ -982,7 +988,7 @@ namespace GameServer
                         }
                         guild.m_members.Remove(gone);
                         gone.m_guild = null;
-                        gone.m_guildRank = Guild.Member;
+                        gone.m_guildRank = Guild.None;
                         SendGuildId(gone);
                         if (guild.m_members.Count == 0)
                         {
@@ -1146,8 +1152,8 @@ namespace GameServer
             guild.m_members.ForEach(r => Push(r, p));
         }
 
-        // eR2C_UpdateGuildId on the map connection: the role, its guild and rank, and above the
-        // lowest rank the guild's name and flag.
+        // eR2C_UpdateGuildId on the map connection: the role, its guild and rank, and in a guild
+        // (above rank 0) the guild's name and flag.
         private void SendGuildId(Role role)
         {
             Session map;

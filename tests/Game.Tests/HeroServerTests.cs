@@ -224,6 +224,27 @@ public class HeroServerTests
         }
     }
 
+    [Fact]
+    public void RankingsPowerTabListsTheRolesByTheirPower()
+    {
+        using (server::GameServer.StandInServer gameServer = Start("Strong"))
+        {
+            MoveTests.EnterCity(gameServer, "Weak");
+            MoveTests.EnterCity(gameServer, "Strong");
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() >= 50);
+            // The city's ranking button, then the window's power tab: the later but stronger role comes first.
+            MoveTests.Click("cityui/m_shrinkMenu/m_upButtons/3");
+            MoveTests.Click("rankingpanel/m_allButtons/1");
+            IcRankItem[] rows = null;
+            MoveTests.Frames(() => (rows = GameObject.Find("GameWorld/UI Root/rankingpanel/m_allRanks").GetComponentsInChildren<IcRankItem>()).Length == 2
+                && System.Array.TrueForAll(rows, r => r.transform.Find("m_txt_zhanli").GetComponent<UILabel>().text != string.Empty));
+            Assert.Equal(new[] { "Strong", "Weak" }, System.Array.ConvertAll(rows, r => r.transform.Find("m_txt_name").GetComponent<UILabel>().text));
+            int[] power = System.Array.ConvertAll(rows, r => int.Parse(r.transform.Find("m_txt_zhanli").GetComponent<UILabel>().text));
+            Assert.True(power[0] > power[1]);
+        }
+    }
+
     static server::GameServer.StandInServer Start(params string[] gm)
     {
         server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), gm);

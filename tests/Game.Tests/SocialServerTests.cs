@@ -198,6 +198,40 @@ public class SocialServerTests : IDisposable
     }
 
     [Fact]
+    public void JoinedMembersGuildWindowShowsTheGuildsNameAndTheMembersContributions()
+    {
+        EngineLoop.Reset();
+        Start(true);
+        // B makes the guild; A asks to join from the guild window's row, and B allows.
+        m_bMap.Send((short)ClientMsgType.Cmd_GuildCreate, (sbyte)ClientGuildCreateCmdType.GuildCreateCmdType_Req, "Knights", "Ours", (sbyte)0);
+        Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_GuildListRet);
+        IcCommonUIManager.Instance.ShowWindow("guildpanel", EWindowOpenType.EWT_None);
+        string join = "guildpanel/m_guildList/m_guildItem(Clone)/m_joinButton";
+        MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/" + join) != null);
+        MoveTests.Click(join);
+        Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eR2C_NOTICE_NEW_REQUIST);
+        m_bLogin.Send((short)1091, (sbyte)ClientGuildCmdType.GuildCmdType_AddMe_ALLOW, CGameWorld.MainRole().m_iDataId);
+        MoveTests.Frames(() => CGameWorld.MainRole().m_iGuildId > 0);
+
+        // A's own guild window shows the guild's name; after A's 30 gems the member rows end in each one's contribution.
+        IcCommonUIManager.Instance.DeleteWindow("guildpanel");
+        IcCommonUIManager.Instance.ShowWindow("myguildpanel", EWindowOpenType.EWT_None);
+        MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/myguildpanel/m_guildName") != null);
+        EngineLoop.Frame(0.05f);
+        Assert.Equal("Knights", GameObject.Find("GameWorld/UI Root/myguildpanel/m_guildName").GetComponent<UILabel>().text);
+        MoveTests.Click("myguildpanel/m_allButtons/3");
+        string give = "myguildpanel/m_levelTwoParent/3(Clone)/m_juanXianButtons/1";
+        MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/" + give) != null);
+        MoveTests.Click(give);
+        MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr((int)EPrototypeAttribute.ePA_CorpsContribution) == 30);
+        MoveTests.Click("myguildpanel/m_allButtons/5");
+        UILabel[] rows = null;
+        MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/myguildpanel/m_levelTwoParent/5(Clone)/m_memberParent") != null
+            && (rows = GameObject.Find("GameWorld/UI Root/myguildpanel/m_levelTwoParent/5(Clone)/m_memberParent").GetComponentsInChildren<UILabel>()).Length == 2);
+        Assert.Equal(new[] { "Lv.1 Bob01 会长 0", "Lv.1 Alice01 成员 30" }, Array.ConvertAll(rows, l => l.text));
+    }
+
+    [Fact]
     public void DonationRefusedWithoutTheMoneyAndTakenWithIt()
     {
         Start();

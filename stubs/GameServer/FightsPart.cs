@@ -93,7 +93,7 @@ namespace GameServer
 
         public static void Register(Parts parts)
         {
-            parts.OnMap(CmdDungeon, OnDungeon);
+            parts.OnMap(CmdDungeon, (session, packet) => OnDungeon(parts.World, session, packet));
             parts.OnMap(CmdRelive, OnRelive);
             parts.OnMap(CmdDefine.c2r_run_script, OnTeamCard);
             parts.OnMap(CmdDefine.c2r_chat, (session, packet) => OnGmCommand(parts.World, session, packet));
@@ -164,7 +164,7 @@ namespace GameServer
             return stage != null && stage.m_type == (int)type ? stage : null;
         }
 
-        private static bool OnDungeon(Session session, CG_CmdPacket packet)
+        private static bool OnDungeon(World world, Session session, CG_CmdPacket packet)
         {
             Role role = session.m_role;
             sbyte code = packet.ReadSByte();
@@ -216,8 +216,9 @@ namespace GameServer
             {
                 role.m_fightMap = 0;
                 WorldBoss.Leave(role);
-                // Back to the role's city at its place.
+                // Back to the role's city at its place, where it and the roles there see each other.
                 GotoMap(session, role.m_mapId, role.m_x, role.m_z);
+                RolesPart.See(world, session);
                 return true;
             }
             if (code == Card)

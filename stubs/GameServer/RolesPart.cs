@@ -193,15 +193,24 @@ namespace GameServer
         /// </summary>
         public static void Enter(World world, Session session)
         {
+            See(world, session);
+            world.m_online.Add(session);
+        }
+
+        /// <summary>
+        /// The role and the others online in its city (not in a boss map) see each other: at the
+        /// map login and back from a fight.
+        /// </summary>
+        public static void See(World world, Session session)
+        {
             foreach (Session other in world.m_online)
             {
-                if (other.m_role.m_mapId == session.m_role.m_mapId)
+                if (other != session && other.m_role.m_mapId == session.m_role.m_mapId && other.m_role.m_bossMap == 0)
                 {
                     other.Send(BeginSee(session.m_role));
                     session.Send(BeginSee(other.m_role));
                 }
             }
-            world.m_online.Add(session);
         }
 
         /// <summary>

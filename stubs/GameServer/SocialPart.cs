@@ -103,6 +103,8 @@ namespace GameServer
         private const int SaveContribution = 26;
         private const int SaveDaily = 9;
         private const int DonateDigit = 10000;
+        // IcTeamMapUI's team fights left today: save value 9, digit 6.
+        private const int TeamDigit = 1000000;
 
         private static readonly Dictionary<World, SocialPart> s_parts = new Dictionary<World, SocialPart>();
 
@@ -533,7 +535,8 @@ namespace GameServer
             return false;
         }
 
-        // ReadPlayerRemoveForBigBoss: 0, the one who left, to all in the team.
+        // ReadPlayerRemoveForBigBoss: 0, the one who left, to all in the team. The maker's leave
+        // ends the team: the others get an error instead, which drops their team.
         private void LeaveTeam(Role me)
         {
             Team team = me.m_team;
@@ -544,9 +547,16 @@ namespace GameServer
             CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eL2C_P_BIGBOSS_REMOVE_RET);
             p.WriteByte((sbyte)0);
             p.WriteInt(me.m_dataId);
+            CG_CmdPacket ended = EvenPacket(eStaticL2CTeam.eL2C_P_BIGBOSS_REMOVE_RET);
+            ended.WriteByte((sbyte)EToClientMsg.Msg_Err_NoObject);
+            bool maker = team.m_slots[0] == me;
             foreach (Role member in team.Members)
             {
-                Push(member, p);
+                Push(member, maker && member != me ? ended : p);
+                if (maker)
+                {
+                    member.m_team = null;
+                }
             }
             team.m_slots[Array.IndexOf(team.m_slots, me)] = null;
             me.m_team = null;
@@ -554,7 +564,8 @@ namespace GameServer
 
         // Each second of a locked team: ReadLockBigBoss's seconds left to all in it; at none,
         // ReadStartFightBigBoss's success, the team is done and its members go into the map of
-        // its boss (bigboss.txt) to fight it together. True when the countdown is over.
+        // its boss (bigboss.txt) to fight it together, each for one of the day's team fights.
+        // True when the countdown is over.
         private bool CountDown(Team team)
         {
             List<Role> members = new List<Role>(team.Members);
@@ -575,6 +586,11 @@ namespace GameServer
                 if (Push(member, begin) && m_maps.TryGetValue(member, out map))
                 {
                     fighters.Add(map);
+                    if (member.m_save[SaveDaily] / TeamDigit % 10 > 0)
+                    {
+                        member.m_save[SaveDaily] -= TeamDigit;
+                    }
+                    RolesPart.SendSave(map, member);
                 }
             }
             string[] boss = Parts.Table("bigboss").Find(r => r[0] == team.m_bossId.ToString());

@@ -107,13 +107,15 @@ namespace GameServer
         private const int CourageRestarted = 1 << 18;
         private const int SaveUseCount = 39;
         // 1112 (FightsPart): sub 2 enters a map, sub 0 takes a settlement's card
-        // (IcPlayer.SendGetCourageCard); CRoleDefine.SAVE_ATTR_COURAGE_MONEY; EAwardType's money
-        // and courage coin.
+        // (IcPlayer.SendGetCourageCard); CRoleDefine.SAVE_ATTR_COURAGE_MONEY; EAwardType's money,
+        // courage coin, exp and gems.
         private const sbyte SubCourageEnter = 2;
         private const sbyte SubCourageCard = 0;
         private const int SaveCourageMoney = 37;
         private const string AwardMoney = "1";
         private const string AwardCourage = "16";
+        private const string AwardExp = "2";
+        private const string AwardGem = "4";
         // IcJunXianPanel: CMD_C_CHAT ESCT_UPJUNXIAN raises a rank skill. CRoleDefine's save
         // values: the rank skills' levels (two digits a skill, from 0), the prestige that gives
         // the rank (junxian.txt) and the war exploit they take; the skill_lvl.txt columns of the
@@ -1305,7 +1307,7 @@ namespace GameServer
         // answered with eR2C_GetNewTempleAward and the floor the next wave follows; sub 103, an
         // expedition stage, answered with eR2C_SyncColorFightAttr: the servants' hit points,
         // no helper, and the stage's monsters' (yuanzheng_award.txt, roleinfo.txt); sub 0, the
-        // stage's end, eR2C_Update_Color_Hp with 1 for a win.
+        // stage's end, eR2C_Update_Color_Hp with 1 for a win, then the stage's award.
         private static bool Trial(Session session, CG_CmdPacket packet)
         {
             Role role = session.m_role;
@@ -1371,6 +1373,9 @@ namespace GameServer
                     {
                         p.WriteInt(0);
                     }
+                    session.Send(p);
+                    ExpeditionAward(session, role, stage);
+                    return true;
                 }
             }
             else
@@ -1379,6 +1384,41 @@ namespace GameServer
             }
             session.Send(p);
             return true;
+        }
+
+        // A won expedition stage pays its yuanzheng_award.txt row (the count, then EAwardType and
+        // value pairs: money, exp, gems) and shows it: eR2C_ColorFightAdventureInfo, the pairs as
+        // ReadYuanZhengAwardData reads them.
+        private static void ExpeditionAward(Session session, Role role, int stage)
+        {
+            string[] row = Parts.Table("yuanzheng_award").Find(r => int.Parse(r[0]) == stage);
+            int count = int.Parse(row[2]);
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_new_2_even);
+            p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_ColorFightAdventureInfo);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)count);
+            for (int i = 0; i < count; i++)
+            {
+                string type = row[3 + 2 * i];
+                int value = int.Parse(row[4 + 2 * i]);
+                if (type == AwardExp)
+                {
+                    FightsPart.AddExp(session, role, value);
+                }
+                else if (type == AwardGem)
+                {
+                    role.m_gems += value;
+                }
+                else if (type == AwardMoney)
+                {
+                    role.m_save[SaveGold] += value;
+                }
+                p.WriteShort(short.Parse(type));
+                p.WriteShort((short)value);
+            }
+            RolesPart.SendSave(session, role);
+            ItemsPart.SendGem(session, role);
+            session.Send(p);
         }
 
         // The hit points of the stage's wave (after 5 award pairs and the map): cluster i's

@@ -148,8 +148,13 @@ public class HeroServerTests
             Assert.Equal(2201, CGameWorld.GetTrialManager().GetYuanZhengMonsters(0).m_iMapId);
 
             main.AddYuanZhengHero(main.GetServantByDataId(main.m_iBornServantDataId));
+            int gold = main.GetSaveAttr(0);
             main.SendYuanZhengEnd(0, true);
-            NetworkTests.Pump(world, () => main.m_iYuanZhengMoseHp[0] == 0 && main.GetSaveAttr(24) == 1);
+            // The win pays the row's award (1/100: copper, 2/50: exp) and shows it.
+            NetworkTests.Pump(world, () => CGameWorld.GetArenaDataManage().GetYuanZhengAwardData() != null);
+            Assert.Equal(2, CGameWorld.GetArenaDataManage().GetYuanZhengAwardData().m_iItems.Count);
+            Assert.Equal(gold + 100, main.GetSaveAttr(0));
+            Assert.True(main.m_iYuanZhengMoseHp[0] == 0 && main.GetSaveAttr(24) == 1);
             Begin(world, 1);
             NetworkTests.Pump(world, () => main.m_iYuanZhengMoseHp[2] > 0);
         }

@@ -146,9 +146,8 @@ public class SocialServerTests : IDisposable
         m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AgreeAddFriendToBigBoss, invite.ReadInt(), invite.ReadInt());
         NetworkTests.Pump(m_world, () => team.GetNowBigBoss().m_pPlayer[1] != null);
 
-        // B is not its maker: B's start does nothing. A's start button counts down, then both go
-        // into map 3001, where A sees the boss, and the fight keeps the members.
-        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_LockBigBossFighting, (sbyte)0);
+        // A's start button counts down, then both go into map 3001 for one of the day's team fights,
+        // where A sees the boss, and the fight keeps the members.
         Transform select = IcCommonUIManager.Instance.TeamManager.transform.Find("m_teamSelectUI");
         Assert.Equal("Alice01\nBob01\n", select.Find("m_members").GetComponent<UILabel>().text.Replace("\r", string.Empty));
         UICamera.Notify(select.Find("m_startButton").gameObject, "OnClick", null);
@@ -157,6 +156,7 @@ public class SocialServerTests : IDisposable
         Assert.Equal(CUtil.GetFromTimeNum(3, false), coolDown.text);
         NetworkTests.Pump(m_world, () => CGameWorld.GetMap().m_iId == 3001 && CGameWorld.GetRoleManager().GetRole(2000003001) != null);
         Assert.Null(team.GetNowBigBoss());
+        Assert.Equal(4, CGameWorld.MainRole().GetDoEven(9, 6));
         Assert.Equal(new[] { "Alice01", "Bob01" }, Array.ConvertAll(CGameWorld.GetUIDataManager().m_teamRole, r => r == null ? null : r.m_szName)[..2]);
         CG_CmdPacket gone = Get(m_bMap, CmdDefine.r2c_change_scene);
         Assert.Equal((sbyte)eStaticR2CChangeScene.E_GotoWildMap, gone.ReadSByte());

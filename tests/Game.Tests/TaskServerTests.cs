@@ -107,9 +107,13 @@ public class TaskServerTests
             CGameWorld.GetSceneManager().IntoTuanZhan(103, 0);
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 531 && CGameWorld.GetRoleManager().GetRole(1900002029) != null && IcCommonUIManager.Instance.CrystalFightUI != null);
             int gold = main.GetSaveAttr(0);
-            // The collect bar's end (IcCrystalFightUI.SendToServer(1)) gives buff 291; the envoy takes it
-            // for task row 301's 10 gold by the level and the first crystal's rate.
-            typeof(IcCrystalFightUI).GetMethod("SendToServer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(IcCommonUIManager.Instance.CrystalFightUI, new object[] { 1 });
+            // A tap on the crystal, once the role is out of its entering state, fills the collect bar, whose
+            // end gives buff 291; the envoy takes it for task row 301's 10 gold by the level and the first
+            // crystal's rate.
+            IcRole crystal = CGameWorld.GetRoleManager().GetRole(1900002030);
+            for (int i = 0; i < 40; i++) EngineLoop.Frame(0.05f);
+            Vector3 screen = CGameWorld.GetCameraManager().mainCamera.WorldToScreenPoint(crystal.GetPosition());
+            FingerGestures.Touch(0, new Vector2(screen.x, screen.y));
             MoveTests.Frames(() => CGameWorld.GetUIDataManager().IsHasCrystalBuffer());
             tasks.AwardTask(301, 1900002029);
             MoveTests.Frames(() => !tasks.IsNowTask(301) && !CGameWorld.GetUIDataManager().IsHasCrystalBuffer());

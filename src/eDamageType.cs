@@ -1,5 +1,6 @@
 /// <summary>
-/// Kinds of floating damage text; IcDamageText.damagePrefix follows this order, and Element plus 1..4 are the element hits.
+/// Kinds of floating damage text, in the order of the fights' texts, IcRole.dmgEffect (Withstand has its second reflect
+/// text); IcDamageText.damagePrefix agrees but at 11 and 13 to 15. Element plus 1..4 are the element hits.
 /// </summary>
 public enum eDamageType
 {
@@ -11,14 +12,14 @@ public enum eDamageType
 	Poison,
 	Electric,
 	Refelect,
-	Parry,
+	Withstand,
 	Continus,
 	CriticalStrike,
-	Withstand,
+	Parry,
 	Miss,
+	XiShou,
 	AddHp,
 	FightAddHp,
-	XiShou,
 	Immune_p,
 	Immune_m,
 	Immune,

@@ -78,6 +78,41 @@ public class FightTests
             Assert.Contains(skill.GetLoseHp().ToString(), GameObject.Find("GameWorld/UI Root/UIText").GetComponentInChildren<SZUIGridientLabel>().text);
             // The servant's hit is counted on the main role: the hit count shows in the screen texts.
             Assert.NotNull(GameObject.Find("GameWorld/UI Root/elements/screenTextPrefab(Clone)"));
+            // Back in the city, whose scene has no screen texts, the count's reset time passes with nothing thrown.
+            System.IO.TextWriter stdout = Console.Out;
+            System.IO.StringWriter log = new System.IO.StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                CGameWorld.GetSceneManager().ReturnToCity();
+                MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 101);
+                for (int i = 0; i < 80; i++) EngineLoop.Frame(0.05f);
+            }
+            finally { Console.SetOut(stdout); }
+            Assert.DoesNotContain("Exception", log.ToString());
+        }
+    }
+
+    [Fact]
+    public void BlowThatMissesTheRoleShowsTheParryText()
+    {
+        using (server::GameServer.StandInServer gameServer = StartServer())
+        {
+            EnterStage(gameServer, "parrier");
+            IcRole fighter = CGameWorld.FightRole();
+            IcRole monster = null;
+            MoveTests.Frames(() => (monster = CGameWorld.GetRoleManager().GetSceneRole().Find(r => r.GetTypeId() == 2001)) != null);
+            // A goblin's blows, each shown and healed, until one takes nothing: on the fight servant that miss is a parry
+            // (a monster's is a miss).
+            CBaseSkill skill = fighter.FindSkill(1101);
+            for (int i = 0; i < 100 && (i == 0 || skill.GetLoseHp() != 0); i++)
+            {
+                fighter.SetAttr(14, fighter.GetAttr(1));
+                skill.UseSkillTaget(monster, fighter);
+                fighter.ShowDamage();
+            }
+            Assert.Equal(0, skill.GetLoseHp());
+            Assert.Contains(GameObject.Find("GameWorld/UI Root/UIText").GetComponentsInChildren<SZUIGridientLabel>(), l => l.text == Language.Get("FormatDmgParry"));
         }
     }
 

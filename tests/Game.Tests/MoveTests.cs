@@ -114,6 +114,20 @@ public class MoveTests
 	}
 
 	[Fact]
+	public void RoleShowsItsNameAndHealthBarOverIt()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			EnterCity(gameServer, "named1");
+			// The hud follows the model's m_center node: its title's rich text holds the name, beside the health bar.
+			GameObject title = GameObject.Find("GameWorld/Managers/m_hudRoot/named1/title/hudTitle(Clone)");
+			Assert.Contains("named1", title.GetComponent<IcRichText>().text);
+			Assert.NotNull(GameObject.Find("GameWorld/Managers/m_hudRoot/named1/hpBar/HpBar(Clone)"));
+		}
+	}
+
+	[Fact]
 	public void SelectionPanelOfATappedPlayerCopiesTheName()
 	{
 		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))

@@ -1,8 +1,8 @@
 // Stand-in for NGUI's widgets (UIWidget, UILabel, UISprite, UITexture) and their atlas and font: nothing
 // is drawn; each widget keeps its text, colour, sprite, depth and size (NGUI's size is the transform's
 // scale; relativeSize is the content's size in those units). The art is missing: a label's font and a
-// sprite's atlas are blank placeholders, shared, as a prefab's widget would carry them; an atlas has a blank
-// material.
+// sprite's atlas are blank placeholders, shared, as a prefab's widget would carry them; an atlas and a font have a blank
+// material (a label takes its font's).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -73,6 +73,9 @@ public class UILabel : UIWidget
 	public System.Enum mNameType;
 	// Where the text's inline graphics stand: none, as no glyph is laid out.
 	public BetterList<Vector3> graphInfo = new BetterList<Vector3>();
+
+	// NGUI draws a label with its font's material.
+	public UILabel() { material = font.material; }
 
 	// The text's size in font units: a wide (CJK) character is one unit wide, any other half a unit,
 	// and each line one unit high.
@@ -184,7 +187,7 @@ public class UIFont : MonoBehaviour
 	public int verticalSpacing;
 	public Font dynamicFont;
 	public bool premultipliedAlpha;
-	public Material material;
+	public Material material = new Material(Shader.Find("Unlit/Dynamic Font"));
 	static UIFont s_blank;
 
 	internal static UIFont Blank

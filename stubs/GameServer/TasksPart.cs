@@ -556,7 +556,8 @@ namespace GameServer
         private static bool CountKill(Session session, CG_CmdPacket packet)
         {
             Role role = session.m_role;
-            if (role == null || packet.ReadSByte() != (sbyte)C2SFightOrder.C2S_DUNGEON_CLEAR_MONSTER)
+            // The same sub-code alone is the return to the city (LeaveToCity).
+            if (role == null || packet.ReadSByte() != (sbyte)C2SFightOrder.C2S_DUNGEON_CLEAR_MONSTER || packet.m_nReadOffset >= packet.m_nLen)
             {
                 return false;
             }

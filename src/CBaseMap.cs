@@ -1933,9 +1933,7 @@ public class CBaseMap
 		for (int i = 0; i < entitys.Count; ++i)
 		{
 			IcEntityData data = entitys[i];
-			// Wave roles are left for LoadWave, as in LoadOther.
-			if (data.entityType != eEntityType.role || data.GetInt("wave") == 0)
-				AddEntity(data);
+			AddEntity(data);
 		}
 		m_entityData = null;
 	}

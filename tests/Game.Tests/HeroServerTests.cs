@@ -150,9 +150,10 @@ public class HeroServerTests
             main.AddYuanZhengHero(main.GetServantByDataId(main.m_iBornServantDataId));
             int gold = main.GetSaveAttr(0);
             main.SendYuanZhengEnd(0, true);
-            // The win pays the row's award (1/100: copper, 2/50: exp) and shows it.
+            // The win pays the row's award (1/100: copper, 2/50: exp) and shows it in the award popup.
             NetworkTests.Pump(world, () => CGameWorld.GetArenaDataManage().GetYuanZhengAwardData() != null);
             Assert.Equal(2, CGameWorld.GetArenaDataManage().GetYuanZhengAwardData().m_iItems.Count);
+            Assert.Equal("[BF4CFF]经验[-]\\nx 50", IcGetAward.current.transform.Find("m_names/1").GetComponent<UILabel>().text);
             Assert.Equal(gold + 100, main.GetSaveAttr(0));
             Assert.True(main.m_iYuanZhengMoseHp[0] == 0 && main.GetSaveAttr(24) == 1);
             Begin(world, 1);

@@ -651,6 +651,7 @@ namespace GameServer
             }
             Leave(role);
             FightsPart.GotoMap(session, role.m_mapId, role.m_x, role.m_z);
+            RolesPart.See(s_world, session);
             return true;
         }
 

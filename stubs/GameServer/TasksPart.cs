@@ -117,7 +117,7 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_run_script, Task);
             parts.OnMap(CmdDefine.c2r_dungeon, CountKill);
             parts.OnMap(CmdDefine.c2r_dungeon, IntoCrystal);
-            parts.OnMap(CmdDefine.c2r_dungeon, LeaveToCity);
+            parts.OnMap(CmdDefine.c2r_dungeon, (session, packet) => LeaveToCity(parts.World, session, packet));
             parts.OnMap(CmdDefine.c2r_lifeskill, CollectCrystal);
             parts.OnLogin(CmdDefine.c2l_guild_command, (session, packet) => CrystalRank(parts.World, session, packet));
             parts.OnMap(CmdDefine.c2r_even, Guide);
@@ -653,7 +653,7 @@ namespace GameServer
 
         // 1112 sub 1 (IcSceneManager.ChangeToMapServer from a city-type map, as the crystal's
         // return to the city): back to the role's city at its place.
-        private static bool LeaveToCity(Session session, CG_CmdPacket packet)
+        private static bool LeaveToCity(World world, Session session, CG_CmdPacket packet)
         {
             Role role = session.m_role;
             // The same sub-code with a map after it is a dungeon's kill report, and from a world
@@ -664,6 +664,7 @@ namespace GameServer
             }
             role.m_crystalBuff = -1;
             FightsPart.GotoMap(session, role.m_mapId, role.m_x, role.m_z);
+            RolesPart.See(world, session);
             return true;
         }
 

@@ -198,10 +198,7 @@ namespace GameServer
             parts.OnMapLogin((session, role) =>
             {
                 s_onMap[role.m_owner] = role;
-                if (role.m_signDays == 0)
-                {
-                    role.m_signDays = 1;
-                }
+                Today(role);
                 SendSaveValue(session, SaveSignDays, role.m_signDays);
                 SendSaveValue(session, SaveDayAward, role.m_dayAward);
                 SendSaveValue(session, SaveLevelAward, role.m_levelAward);
@@ -1280,15 +1277,17 @@ namespace GameServer
             return RolesPart.SevenDayEnd(role);
         }
 
-        // The day of the seven (0 the first, as IcQiRiQianDao counts it); a new day clears the
-        // daily values and today's 7-day sign-in; the 7-day gift of day 1 is open from the first
-        // day (with its activation), that of day 3 from the third.
+        // The day of the seven (0 the first, as IcQiRiQianDao counts it); a new day counts one more
+        // day signed in (save value 7) and clears the daily values and today's 7-day sign-in; the
+        // 7-day gift of day 1 is open from the first day (with its activation), that of day 3 from
+        // the third.
         private static int Today(Role role)
         {
             int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             if (now / Day != role.m_today)
             {
                 role.m_today = now / Day;
+                role.m_signDays++;
                 role.m_dayUse = 0;
                 role.m_dayGot = 0;
                 Array.Clear(role.m_vars, VarClearFirst, VarClearCount);

@@ -279,7 +279,8 @@ namespace GameServer
             role.m_z = z;
             foreach (Session other in world.m_online)
             {
-                if (other != session && other.m_role.m_mapId == role.m_mapId)
+                // Only to those in the same map: the city, or the same boss map.
+                if (other != session && other.m_role.m_mapId == role.m_mapId && other.m_role.m_bossMap == role.m_bossMap)
                 {
                     // net_r2c_snapshot: the viewer's own role, then the mover (IcRole.ReadSnapShot:
                     // hit points, no optional fields, where it stands and where it goes).

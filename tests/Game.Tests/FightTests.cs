@@ -23,12 +23,14 @@ public class FightTests
             Assert.Equal(94, main.GetSaveAttr(1));
             Assert.NotNull(CGameWorld.FightRole().FindSkill(1101));
 
-            // Auto-fight kills both waves; the boss's kill reports the stars the client counted.
+            // Auto-fight kills both waves; the boss's kill reports the stars the client counted, the third
+            // (no hero dead) among them.
             CBaseMap map = CGameWorld.GetMap();
             CGameWorld.FightRole().SetAutoFight(true);
             MoveTests.Frames(() => main.GetGuanStar(1011) > 0);
             Assert.False(map.IsHaveMonsterAlive());
             Assert.Equal(map.GetFinishedStarEventNum(), main.GetGuanStar(1011));
+            Assert.Equal(3, main.GetGuanStar(1011));
             Assert.Equal(copper + 100, main.GetSaveAttr(0));
             // Its exp fills level 1's need (playlevelup.txt): the born servant and the role rise to level 2.
             Assert.Equal(2, CGameWorld.FightRole().GetAttr(22));

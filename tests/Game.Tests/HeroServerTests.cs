@@ -162,9 +162,14 @@ public class HeroServerTests
         {
             MoveTests.EnterCity(gameServer, "Climber2");
             IcPlayer main = CGameWorld.MainRole();
-            // IcTrialMain's next floor enters map 2002; the floor's wave cleared, CBaseMap reports it,
-            // and the next entry starts from the floor above (save value 10 with the best floor).
-            Assert.True(CGameWorld.GetSceneManager().ChangeToMapServer(2002));
+            // The activities' trial shows its five floors, and its next floor's button enters map 2002; the
+            // floor's wave cleared, CBaseMap reports it, and the next entry starts from the floor above (save
+            // value 10 with the best floor).
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/7");
+            MoveTests.Click("activitypanel/m_fuMoActivitys/1");
+            string trial = "GameWorld/UI Root/activitypanel/m_activityParent/m_shiLianPrefab(Clone)/";
+            MoveTests.Frames(() => GameObject.Find(trial + "m_trialDescs/4/m_level")?.GetComponent<UILabel>().text == "5层");
+            UICamera.Notify(GameObject.Find(trial + "m_nextButton"), "OnClick", null);
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 2002 && CGameWorld.GetMap().HasMonster());
             CGameWorld.FightRole().SetAutoFight(true);
             MoveTests.Frames(() => main.GetSaveAttr((int)eSaveAttr.eSave_NowTrial_Wave) == 1001);

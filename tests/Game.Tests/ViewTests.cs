@@ -38,6 +38,8 @@ public class ViewTests
 		// The sweep panel that the map info's sweep button opens is the one the reply reaches.
 		Transform map = GameObject.Find("GameWorld/UI Root/worldmapui").transform;
 		GameObject sweep = map.Find("m_mapInfoUI/m_saoDangUI").gameObject;
+		// The results panel opens hidden, until a reply fills it.
+		Assert.False(map.Find("m_saoDangJieSuanUI").gameObject.activeSelf);
 
 		// E_Dungeon_Update_WorldMap after its type: success, one run of 10 exp and 100 copper, no items.
 		CG_CmdPacket packet = new CG_CmdPacket();

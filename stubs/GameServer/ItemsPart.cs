@@ -75,7 +75,7 @@ namespace GameServer
         public short m_count = 1;
         public short m_level;
         /// <summary>
-        /// Equipment's engraving count, its attribute slots 2 and 3 (raised by fusing) and its
+        /// Equipment's engraving count, what fusing added to its attribute slots 2 and 3 and its
         /// polishing exp (slot 6).
         /// </summary>
         public short m_mingke;
@@ -102,6 +102,10 @@ namespace GameServer
         public int m_mingkeMax;
         public int m_attr1;
         public int m_attr2;
+        // The growth of each attribute (a hundredth of a point a strengthening level, CIsData slots 4
+        // and 5): the table's random strength minimum.
+        public int m_growth1;
+        public int m_growth2;
     }
 
     public static class ItemsPart
@@ -327,6 +331,8 @@ namespace GameServer
                     row.m_mingkeMax = Math.Abs(int.Parse(r[mingke]));
                     row.m_attr1 = int.Parse(r[14]);
                     row.m_attr2 = int.Parse(r[15]);
+                    row.m_growth1 = int.Parse(r[16]);
+                    row.m_growth2 = int.Parse(r[18]);
                     row.m_category = int.Parse(r[r.Length - 1]);
                 }
                 items[int.Parse(r[0])] = row;
@@ -632,6 +638,14 @@ namespace GameServer
                 {
                     role.m_equip[PartOf(Wing)] = null;
                 }
+                else
+                {
+                    // Before the reply, whose handler lists the wings left.
+                    CG_CmdPacket removed = Parts.NewPacket(CmdDefine.r2c_remove_item);
+                    removed.WriteByte(Pack);
+                    removed.WriteInt(other.m_id);
+                    session.Send(removed);
+                }
                 p.WriteInt(Find(role, mainId) != null ? mainId : -role.m_bornServantId);
                 WriteItem(p, main);
             }
@@ -837,7 +851,7 @@ namespace GameServer
             return false;
         }
 
-        // A vipshop row (CItemManager.InitVipShopData): its item and count, paid in gems; a row
+        // A vipshop row (CItemManager.InitVipShopData): its item (negated) and count, paid in gems; a row
         // with no item adds its count to the bag's slots (row 19).
         private static void Buy(Session session, Role role, short index, short num)
         {
@@ -872,9 +886,9 @@ namespace GameServer
                     Consume(session, role, cost);
                     int itemId = int.Parse(row[2]);
                     int count = int.Parse(row[3]) * num;
-                    if (itemId > 0)
+                    if (itemId < 0)
                     {
-                        Add(role, (short)itemId, count);
+                        Add(role, (short)-itemId, count);
                     }
                     else
                     {
@@ -1660,7 +1674,9 @@ namespace GameServer
                 {
                     p.WriteShort(item.m_mingke);
                 }
-                int[] slots = { item.m_attr2, item.m_attr3, 0, 0, item.m_exp, 0 };
+                // The table's values, those fused in and the growth of the levels strengthened.
+                ItemRow row = Row(item.m_typeId);
+                int[] slots = { row.m_attr1 + item.m_attr2 + row.m_growth1 * item.m_level / 100, row.m_attr2 + item.m_attr3 + row.m_growth2 * item.m_level / 100, row.m_growth1, row.m_growth2, item.m_exp, 0 };
                 foreach (int value in slots)
                 {
                     p.WriteInt(value);

@@ -182,6 +182,8 @@ public class ViewTests
 			CGameWorld.GetUIDataManager().SelectRole = CGameWorld.MainRole().GetZhenServant(0);
 			IcCommonUIManager.Instance.ShowWindow("makenewpanel", EWindowOpenType.EWT_None, false);
 			EngineLoop.Frame(0.05f);
+			// The strengthening tab shows the sword's attack (is_weapon's attribute and value).
+			Assert.Equal(CRoleDefine.GetRoleAttrString(20) + "   10", GameObject.Find("GameWorld/UI Root/makenewpanel/m_allPanels/0/m_itemAttr").GetComponent<UILabel>().text);
 			UICamera.Notify(GameObject.Find("GameWorld/UI Root/makenewpanel/m_allButtons/1"), "OnClick", null);
 			EngineLoop.Frame(0.05f);
 			string polish = "GameWorld/UI Root/makenewpanel/m_allPanels/1/";
@@ -288,6 +290,81 @@ public class ViewTests
 			UICamera.Notify(GameObject.Find("GameWorld/UI Root/makenewpanel/m_allPanels/4/m_allButtons/1"), "OnClick", null);
 			NetworkTests.Pump(world, () => wing.QueryData().GetAttr(ERoleAttr.ERA_StrengthPoint) == 1);
 			Assert.Equal(150, CGameWorld.MainRole().GetSaveAttr(0));
+		}
+	}
+
+	[Fact]
+	public void FuseTabFusesTwoWingsBoughtInTheShopAndStrengthenedInTheRelicTab()
+	{
+		EngineLoop.Reset();
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "fuser"))
+		{
+			gameServer.Start();
+			CGameWorld world = NetworkTests.Login(gameServer, "fuser");
+			CIsContainer bag = null;
+			NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 11);
+			CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+			NetworkTests.Pump(world, () => CGameWorld.MainRole().GetLevel() >= 50);
+
+			// The shop's wing row, twice: its buy box names the item (vipshop's negated item id).
+			IcCommonUIManager.Instance.ShowWindow("shoppanel", EWindowOpenType.EWT_None, false);
+			EngineLoop.Frame(0.05f);
+			EngineLoop.Frame(0.05f);
+			string shop = "GameWorld/UI Root/shoppanel/";
+			for (int i = 0; i < 2; i++)
+			{
+				UICamera.Notify(GameObject.Find(shop + "m_allShopItems").transform.GetChild(5).Find("m_BuyButton").gameObject, "OnClick", null);
+				Assert.Equal(CGameWorld.GetItemManager().Search(11101).QualityName, GameObject.Find(shop + "m_szItemName").GetComponent<UILabel>().text);
+				System.Threading.Thread.Sleep(350);
+				UICamera.Notify(GameObject.Find(shop + "m_BuySelect/m_buyButtons/4"), "OnClick", null);
+				NetworkTests.Pump(world, () => bag.Count(11101) == i + 1);
+			}
+
+			// Each wing worn in turn and strengthened to the role's level in the relic tab: its dodge is
+			// the table's 10 and its growth of 1 a level.
+			IcRole servant = CGameWorld.MainRole().GetZhenServant(0);
+			CGameWorld.GetUIDataManager().SelectRole = servant;
+			string make = "GameWorld/UI Root/makenewpanel/";
+			IcCommonUIManager.Instance.ShowWindow("makenewpanel", EWindowOpenType.EWT_None, false);
+			EngineLoop.Frame(0.05f);
+			foreach (CIsObject wing in bag.GetItemByIsType(EIsType.EIS_Wing))
+			{
+				if (servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Wing) != null)
+				{
+					// The worn one taken off first, as its slot's click does (IcHeroItemUi).
+					servant.GetPetItem(EEquipPart.EEP_Wing, false);
+					NetworkTests.Pump(world, () => servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Wing) == null);
+				}
+				Assert.True(servant.GivePetItem(wing, false));
+				NetworkTests.Pump(world, () => servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Wing) == wing);
+				// Another tab, then the relic tab: its worn wing is picked again.
+				UICamera.Notify(GameObject.Find(make + "m_allButtons/0"), "OnClick", null);
+				UICamera.Notify(GameObject.Find(make + "m_allButtons/4"), "OnClick", null);
+				EngineLoop.Frame(0.05f);
+				System.Threading.Thread.Sleep(350);
+				UICamera.Notify(GameObject.Find(make + "m_allPanels/4/m_allButtons/1"), "OnClick", null);
+				NetworkTests.Pump(world, () => wing.QueryData().GetAttr(ERoleAttr.ERA_StrengthPoint) == CGameWorld.MainRole().GetLevel());
+				Assert.Equal(10 + CGameWorld.MainRole().GetLevel(), wing.QueryData().GetAttr(2));
+			}
+
+			// The fuse tab (opened by the update list's wing section) lists both; fused, the worn one
+			// takes in the other, which leaves the list.
+			if (!IcOpActivityManager.IsOpenUI(EActivityUIType.EWing_Type))
+			{
+				IcOpActivityManager.AddActivityUIState(EActivityUIType.EWing_Type, 1);
+			}
+			System.Threading.Thread.Sleep(350);
+			UICamera.Notify(GameObject.Find(make + "m_allButtons/5"), "OnClick", null);
+			EngineLoop.Frame(0.05f);
+			Transform list = GameObject.Find(make + "m_allPanels/5/m_fuseItems").transform;
+			Assert.Equal(2, list.childCount);
+			UICamera.Notify(list.GetChild(0).gameObject, "OnClick", null);
+			UICamera.Notify(list.GetChild(1).gameObject, "OnClick", null);
+			System.Threading.Thread.Sleep(350);
+			UICamera.Notify(GameObject.Find(make + "m_allPanels/5/m_buttonFuse"), "OnClick", null);
+			UICamera.Notify(GameObject.Find("GameWorld/UI Root/messagebox/m_okButton"), "OnClick", null);
+			NetworkTests.Pump(world, () => bag.Count(11101) == 0);
+			Assert.Equal(1, list.childCount);
 		}
 	}
 

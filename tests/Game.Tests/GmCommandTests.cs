@@ -1,5 +1,4 @@
 extern alias server;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -7,27 +6,25 @@ using Xunit;
 public class GmCommandTests
 {
 	[Fact]
-	public void MonsterWaveCommandFromAStagesChatRunsThere()
+	public void MonsterWaveCommandFromAStagesChatBringsItsWave()
 	{
 		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "warden"))
 		{
 			gameServer.Start();
 			MoveTests.EnterCity(gameServer, "warden");
 			Assert.True(CGameWorld.GetSceneManager().ChangeToMapServer(1011));
-			System.Predicate<IcRole> goblin = r => r.GetTypeId() == 2001 && r.IsExist();
-			MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 1011 && CGameWorld.GetRoleManager().GetSceneRole().FindAll(goblin).Count == 2);
-			List<IcRole> wave1 = CGameWorld.GetRoleManager().GetSceneRole().FindAll(goblin);
-			// The chat opens in the stage as the fight window's chat button does (IcFightUIManager.OnTriggerChatButton).
-			IcCommonUIManager.Instance.ShowWindow("citychat");
+			MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 1011 && CGameWorld.GetMap().currentWave == 1);
+			System.Predicate<IcRole> king = r => r.GetTypeId() == 2002 && r.IsExist();
+			// The fight window's chat button opens the chat in the stage.
+			MoveTests.Click("fightUI/m_chatButton");
 			MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/citychat/m_input") != null);
 			GameObject.Find("GameWorld/UI Root/citychat/m_input").GetComponent<UIInput>().text = "/cmd 3";
 			// The world channel takes a line 5 s after the start.
 			MoveTests.Frames(() => Time.time > 5f);
 			MoveTests.Click("citychat/m_sendButton");
-			MoveTests.Frames(() => IcCmdParser.instance.running);
-			// Its wave 1 is the one that the stage's entry already loaded: no second one; its dialog closes after its pause.
-			MoveTests.Frames(() => !IcCmdParser.instance.running);
-			Assert.Empty(CGameWorld.GetRoleManager().GetSceneRole().FindAll(r => goblin(r) && !wave1.Contains(r)));
+			// Its wave 2, the goblin king's, comes before the role walks into its trigger.
+			MoveTests.Frames(() => CGameWorld.GetRoleManager().GetSceneRole().Exists(king));
+			Assert.Equal(2, CGameWorld.GetMap().currentWave);
 		}
 	}
 }

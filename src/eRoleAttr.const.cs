@@ -23,5 +23,5 @@ public static class eRoleAttr
 	public const int eRA_MagicDefense = CRoleDefine.ATTR_DIXIAO_DAMAGE;
 	public const int eRA_QiuLi = CRoleDefine.ATTR_QIU_HEN;
 	public const int eRA_Quenlily = CRoleDefine.ATTR_QUALITY_LVL;
-	public const int eRA_alllevel = CRoleDefine.ATTR_START_LVL;
+	public const int eRA_alllevel = CRoleDefine.ATTR_LEVEL_BASE;
 }

@@ -370,6 +370,9 @@ public class ViewTests
 				UICamera.Notify(GameObject.Find(make + "m_allPanels/4/m_allButtons/1"), "OnClick", null);
 				NetworkTests.Pump(world, () => wing.QueryData().GetAttr(ERoleAttr.ERA_StrengthPoint) == CGameWorld.MainRole().GetLevel());
 				Assert.Equal(10 + CGameWorld.MainRole().GetLevel(), wing.QueryData().GetAttr(2));
+				// Its strengthening over the most, the role's level.
+				EngineLoop.Frame(0.05f);
+				Assert.Equal(CGameWorld.MainRole().GetLevel() + "/" + CGameWorld.MainRole().GetLevel(), GameObject.Find(make + "m_allPanels/4/m_itemStrengthLvl").GetComponent<UILabel>().text);
 			}
 
 			// The fuse tab (opened by the update list's wing section) lists both; fused, the worn one

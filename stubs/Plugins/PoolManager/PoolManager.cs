@@ -86,6 +86,15 @@ namespace PathologicalGames
 			}
 		}
 
+		// The pool's instances go with it, wherever they were moved (with their coroutines).
+		void OnDestroy()
+		{
+			foreach (Transform inst in m_prefabOf.Keys)
+			{
+				if (inst != null) Object.Destroy(inst.gameObject);
+			}
+		}
+
 		public bool IsSpawned(Transform instance)
 		{
 			return instance != null && m_spawned.Contains(instance);

@@ -107,10 +107,14 @@ public class ItemServerTests
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
             gameServer.Start();
-            CGameWorld world = NetworkTests.Login(gameServer, "spender");
-            IcPlayer role = null;
-            NetworkTests.Pump(world, () => (role = CGameWorld.MainRole()) != null && role.GetVipMoney() == 100 && role.GetSaveAttr(0) == 150);
-            Assert.True(role.IsNew7Day());
+            // The 7-day window and its sign-in tab, as update.txt's qitian and qitian_qiandao open them
+            // (EnterCity's login skips the update window that fetches it).
+            IcOpActivityManager.ClearActivityUIState();
+            IcOpActivityManager.AddActivityUIState(EActivityUIType.EQiRiActivity, 1);
+            IcOpActivityManager.AddActivityUIState(EActivityUIType.EQiRiActivityQianDao, 1);
+            CGameWorld world = MoveTests.EnterCity(gameServer, "spender");
+            IcPlayer role = CGameWorld.MainRole();
+            Assert.True(role.GetVipMoney() == 100 && role.GetSaveAttr(0) == 150 && role.IsNew7Day());
 
             // 10 gems spent reach consumelibao's first row (200 gold).
             Assert.True(CGameWorld.GetItemManager().GetVipShopItem(1).SendBuyVipShopItem(1));
@@ -121,8 +125,11 @@ public class ItemServerTests
             p.WriteByte(0);
             world.MapNet.Send(p);
             NetworkTests.Pump(world, () => role.IsPlayerVar(EPlayerVar.EPV_DailyConsume_Geted, 1));
-            Assert.True(role.SendGetQiRiQianDao(0, 0));
-            NetworkTests.Pump(world, () => role.IsHuoDongState(EHuoDongStateType.EHuoDongState_7_QianDao_Day_0));
+            // The city's 7-day button, its sign-in tab and day 1's cell.
+            MoveTests.Click("cityui/m_dynamicMenu/m_allOthersButtons/7");
+            MoveTests.Click("QiRiActivity/m_allBtns/2");
+            MoveTests.Click("QiRiActivity/m_allPanels/2/m_allDays/m_templateDay(Clone)#0");
+            MoveTests.Frames(() => role.IsHuoDongState(EHuoDongStateType.EHuoDongState_7_QianDao_Day_0));
             Assert.Equal(450, role.GetSaveAttr(0));
         }
     }
@@ -133,7 +140,8 @@ public class ItemServerTests
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
             gameServer.Start();
-            // The 7-day window and its gifts' tab, as update.txt's qitian and qitian_libao open them.
+            // The 7-day window and its gifts' tab, as update.txt's qitian and qitian_libao open them
+            // (EnterCity's login skips the update window that fetches it).
             IcOpActivityManager.ClearActivityUIState();
             IcOpActivityManager.AddActivityUIState(EActivityUIType.EQiRiActivity, 1);
             IcOpActivityManager.AddActivityUIState(EActivityUIType.EQiRiActivityLiBao, 1);

@@ -1,6 +1,7 @@
 extern alias server;
 using System;
 using System.Diagnostics;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -39,11 +40,18 @@ public class MoveTests
 		}
 	}
 
-	// NGUI's click on the object at the path under UI Root, as a finger's, once its window has started.
+	// NGUI's click on the object at the path under UI Root, as a finger's, once its window has started; a
+	// segment "NAME#N" is the N-th active child of that name, as in the Player's typed paths.
 	internal static void Click(string path)
 	{
 		EngineLoop.Frame(0.05f);
-		UICamera.Notify(GameObject.Find("GameWorld/UI Root/" + path), "OnClick", null);
+		Transform t = GameObject.Find("GameWorld/UI Root").transform;
+		foreach (string name in path.Split('/'))
+		{
+			string[] parts = name.Split('#');
+			t = t.Cast<Transform>().Where(c => c.gameObject.activeSelf && c.name == parts[0]).ElementAtOrDefault(parts.Length > 1 ? int.Parse(parts[1]) : 0);
+		}
+		UICamera.Notify(t.gameObject, "OnClick", null);
 	}
 
 	// The fight window's auto-fight button, once the role is out of its entering state in the new map.

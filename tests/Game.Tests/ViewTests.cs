@@ -321,77 +321,86 @@ public class ViewTests
 	[Fact]
 	public void FuseTabFusesTwoWingsBoughtInTheShopAndStrengthenedInTheRelicTab()
 	{
-		EngineLoop.Reset();
 		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "fuser"))
 		{
 			gameServer.Start();
-			CGameWorld world = NetworkTests.Login(gameServer, "fuser");
-			CIsContainer bag = null;
-			NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 11);
-			CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
-			NetworkTests.Pump(world, () => CGameWorld.MainRole().GetLevel() >= 50);
+			MoveTests.EnterCity(gameServer, "fuser");
+			// The GM's chat line, typed in the city's chat.
+			MoveTests.Click("cityui/m_shrinkMenu/m_anchorBottomLeft/m_chatButton");
+			MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/citychat/m_input") != null);
+			GameObject.Find("GameWorld/UI Root/citychat/m_input").GetComponent<UIInput>().text = "/exp 13000";
+			// The world channel takes a line 5 s (game time) after the start.
+			MoveTests.Frames(() => Time.time > 5f);
+			MoveTests.Click("citychat/m_sendButton");
+			MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() >= 50);
+			MoveTests.Click("citychat/m_closeButton");
 
 			// The shop's wing row, twice: its buy box names the item (vipshop's negated item id).
-			IcCommonUIManager.Instance.ShowWindow("shoppanel", EWindowOpenType.EWT_None, false);
+			CIsContainer bag = CGameWorld.MainRole().GetBackPack();
+			MoveTests.Click("cityui/m_shrinkMenu/m_buttons/4");
+			// The rows made, then started.
 			EngineLoop.Frame(0.05f);
-			EngineLoop.Frame(0.05f);
-			string shop = "GameWorld/UI Root/shoppanel/";
 			for (int i = 0; i < 2; i++)
 			{
-				UICamera.Notify(GameObject.Find(shop + "m_allShopItems").transform.GetChild(5).Find("m_BuyButton").gameObject, "OnClick", null);
-				Assert.Equal(CGameWorld.GetItemManager().Search(11101).QualityName, GameObject.Find(shop + "m_szItemName").GetComponent<UILabel>().text);
+				// Each click waits out the last one's interval (CGameWorld.CanClick, in real time).
 				System.Threading.Thread.Sleep(350);
-				UICamera.Notify(GameObject.Find(shop + "m_BuySelect/m_buyButtons/4"), "OnClick", null);
-				NetworkTests.Pump(world, () => bag.Count(11101) == i + 1);
+				MoveTests.Click("shoppanel/m_allShopItems/m_shopItemTemplate(Clone)#5/m_BuyButton");
+				Assert.Equal(CGameWorld.GetItemManager().Search(11101).QualityName, GameObject.Find("GameWorld/UI Root/shoppanel/m_szItemName").GetComponent<UILabel>().text);
+				System.Threading.Thread.Sleep(350);
+				MoveTests.Click("shoppanel/m_BuySelect/m_buyButtons/4");
+				MoveTests.Frames(() => bag.Count(11101) == i + 1);
 			}
+			MoveTests.Click("shoppanel/m_closeButton");
 
-			// Each wing worn in turn and strengthened to the role's level in the relic tab: its dodge is
-			// the table's 10 and its growth of 1 a level.
+			// Each wing worn in turn from the bag's wing tab (the worn one off through its slot) and
+			// strengthened to the role's level in the make menu's relic tab: its dodge is the table's 10
+			// and its growth of 1 a level.
 			IcRole servant = CGameWorld.MainRole().GetZhenServant(0);
-			CGameWorld.GetUIDataManager().SelectRole = servant;
 			string make = "GameWorld/UI Root/makenewpanel/";
-			IcCommonUIManager.Instance.ShowWindow("makenewpanel", EWindowOpenType.EWT_None, false);
-			EngineLoop.Frame(0.05f);
-			foreach (CIsObject wing in bag.GetItemByIsType(EIsType.EIS_Wing))
+			CIsObject wing = null;
+			for (int i = 0; i < 2; i++)
 			{
-				if (servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Wing) != null)
-				{
-					// The worn one taken off first, as its slot's click does (IcHeroItemUi).
-					servant.GetPetItem(EEquipPart.EEP_Wing, false);
-					NetworkTests.Pump(world, () => servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Wing) == null);
-				}
-				Assert.True(servant.GivePetItem(wing, false));
-				NetworkTests.Pump(world, () => servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Wing) == wing);
-				// Another tab, then the relic tab: its worn wing is picked again.
-				UICamera.Notify(GameObject.Find(make + "m_allButtons/0"), "OnClick", null);
-				UICamera.Notify(GameObject.Find(make + "m_allButtons/4"), "OnClick", null);
-				EngineLoop.Frame(0.05f);
+				CIsObject last = wing;
+				MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
+				// First an equipment's row (the make menu opens for a worn item that can be strengthened),
+				// then the worn wing's slot, which takes it off.
 				System.Threading.Thread.Sleep(350);
-				UICamera.Notify(GameObject.Find(make + "m_allPanels/4/m_allButtons/1"), "OnClick", null);
-				NetworkTests.Pump(world, () => wing.QueryData().GetAttr(ERoleAttr.ERA_StrengthPoint) == CGameWorld.MainRole().GetLevel());
+				MoveTests.Click(i == 0 ? "equippanel/m_itemsParent/m_itemTemplate(Clone)#0/m_operateButton" : "equippanel/m_heroItem/m_equipSlots/6");
+				MoveTests.Frames(() => servant.IsCanStrength() && servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Wing) == null);
+				MoveTests.Click("equippanel/m_itemOperateButtons/2");
+				System.Threading.Thread.Sleep(350);
+				MoveTests.Click("equippanel/m_itemsParent/m_itemTemplate(Clone)#" + i + "/m_operateButton");
+				MoveTests.Frames(() => (wing = servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Wing)) != null && wing != last);
+				GameObject.Find("GameWorld/UI Root/equippanel").SendMessage("ClosePanel");
+				// The make button spreads its sub-menu, which stays spread.
+				if (i == 0) MoveTests.Click("cityui/m_shrinkMenu/m_buttons/2");
+				MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/cityui/m_shrinkMenu/m_makeButtons/0") != null);
+				MoveTests.Click("cityui/m_shrinkMenu/m_makeButtons/0");
+				MoveTests.Click("makenewpanel/m_allButtons/4");
+				System.Threading.Thread.Sleep(350);
+				MoveTests.Click("makenewpanel/m_allPanels/4/m_allButtons/1");
+				MoveTests.Frames(() => wing.QueryData().GetAttr(ERoleAttr.ERA_StrengthPoint) == CGameWorld.MainRole().GetLevel());
 				Assert.Equal(10 + CGameWorld.MainRole().GetLevel(), wing.QueryData().GetAttr(2));
 				// Its strengthening over the most, the role's level.
 				EngineLoop.Frame(0.05f);
 				Assert.Equal(CGameWorld.MainRole().GetLevel() + "/" + CGameWorld.MainRole().GetLevel(), GameObject.Find(make + "m_allPanels/4/m_itemStrengthLvl").GetComponent<UILabel>().text);
+				if (i == 0) MoveTests.Click("makenewpanel/m_allButtons/6");
 			}
 
-			// The fuse tab (opened by the update list's wing section) lists both; fused, the worn one
-			// takes in the other, which leaves the list.
-			if (!IcOpActivityManager.IsOpenUI(EActivityUIType.EWing_Type))
-			{
-				IcOpActivityManager.AddActivityUIState(EActivityUIType.EWing_Type, 1);
-			}
+			// The fuse tab lists both; fused, the worn one takes in the other, which leaves the list. The
+			// update list's wing section opens the tab; EnterCity's login skips the update window.
+			IcOpActivityManager.AddActivityUIState(EActivityUIType.EWing_Type, 1);
 			System.Threading.Thread.Sleep(350);
-			UICamera.Notify(GameObject.Find(make + "m_allButtons/5"), "OnClick", null);
+			MoveTests.Click("makenewpanel/m_allButtons/5");
 			EngineLoop.Frame(0.05f);
 			Transform list = GameObject.Find(make + "m_allPanels/5/m_fuseItems").transform;
 			Assert.Equal(2, list.childCount);
 			UICamera.Notify(list.GetChild(0).gameObject, "OnClick", null);
 			UICamera.Notify(list.GetChild(1).gameObject, "OnClick", null);
 			System.Threading.Thread.Sleep(350);
-			UICamera.Notify(GameObject.Find(make + "m_allPanels/5/m_buttonFuse"), "OnClick", null);
-			UICamera.Notify(GameObject.Find("GameWorld/UI Root/messagebox/m_okButton"), "OnClick", null);
-			NetworkTests.Pump(world, () => bag.Count(11101) == 0);
+			MoveTests.Click("makenewpanel/m_allPanels/5/m_buttonFuse");
+			MoveTests.Click("messagebox/m_okButton");
+			MoveTests.Frames(() => bag.Count(11101) == 0);
 			Assert.Equal(1, list.childCount);
 		}
 	}

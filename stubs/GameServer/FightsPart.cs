@@ -22,6 +22,12 @@ namespace GameServer
         [JsonIgnore]
         public int m_kills;
         /// <summary>
+        /// The map away from its city, not a boss's, that the role is in from its entry to its
+        /// return: the crystal's, where the roles in it see each other, or -1 in a stage, alone (0: none).
+        /// </summary>
+        [JsonIgnore]
+        public short m_awayMap;
+        /// <summary>
         /// The stage just won whose settlement card is still to be drawn (0: none).
         /// </summary>
         [JsonIgnore]
@@ -198,6 +204,7 @@ namespace GameServer
                 }
                 role.m_save[SaveStamina] -= stage.m_cost;
                 role.m_fightMap = mapId;
+                role.m_awayMap = -1;
                 role.m_kills = 0;
                 RolesPart.SendSave(session, role);
                 // E_Dungeon_Enter: the map, then the fight base info of the servant slots; none
@@ -215,6 +222,7 @@ namespace GameServer
             if (code == Leave)
             {
                 role.m_fightMap = 0;
+                role.m_awayMap = 0;
                 WorldBoss.Leave(role);
                 // Back to the role's city at its place, where it and the roles there see each other.
                 GotoMap(session, role.m_mapId, role.m_x, role.m_z);

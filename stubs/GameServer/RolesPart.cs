@@ -193,19 +193,20 @@ namespace GameServer
         /// </summary>
         public static void Enter(World world, Session session)
         {
+            session.m_role.m_awayMap = 0;
             See(world, session);
             world.m_online.Add(session);
         }
 
         /// <summary>
-        /// The role and the others online in its city (not in a boss map) see each other: at the
-        /// map login and back from a fight.
+        /// The role and the others online in its map see each other: at the map login, back from a
+        /// fight and in the crystal's map.
         /// </summary>
         public static void See(World world, Session session)
         {
             foreach (Session other in world.m_online)
             {
-                if (other != session && other.m_role.m_mapId == session.m_role.m_mapId && other.m_role.m_bossMap == 0)
+                if (other != session && OneMap(other.m_role, session.m_role))
                 {
                     other.Send(BeginSee(session.m_role));
                     session.Send(BeginSee(other.m_role));
@@ -267,6 +268,13 @@ namespace GameServer
             return p;
         }
 
+        // Whether the two roles are in one map, where they see each other and each other's moves:
+        // the city, the same boss (a team's own) or the crystal's map; a role in a stage is alone.
+        private static bool OneMap(Role a, Role b)
+        {
+            return a.m_mapId == b.m_mapId && a.m_boss == b.m_boss && a.m_awayMap == b.m_awayMap && a.m_awayMap >= 0;
+        }
+
         // The role goes where it asked; the others in its map see the move.
         private static bool Move(World world, Session session, CG_CmdPacket packet)
         {
@@ -279,8 +287,7 @@ namespace GameServer
             role.m_z = z;
             foreach (Session other in world.m_online)
             {
-                // Only to those in the same map: the city, or the same boss map.
-                if (other != session && other.m_role.m_mapId == role.m_mapId && other.m_role.m_bossMap == role.m_bossMap)
+                if (other != session && OneMap(other.m_role, role))
                 {
                     // net_r2c_snapshot: the viewer's own role, then the mover (IcRole.ReadSnapShot:
                     // hit points, no optional fields, where it stands and where it goes).

@@ -116,7 +116,7 @@ namespace GameServer
             parts.OnMapLogin(SendAll);
             parts.OnMap(CmdDefine.c2r_run_script, Task);
             parts.OnMap(CmdDefine.c2r_dungeon, CountKill);
-            parts.OnMap(CmdDefine.c2r_dungeon, IntoCrystal);
+            parts.OnMap(CmdDefine.c2r_dungeon, (session, packet) => IntoCrystal(parts.World, session, packet));
             parts.OnMap(CmdDefine.c2r_dungeon, (session, packet) => LeaveToCity(parts.World, session, packet));
             parts.OnMap(CmdDefine.c2r_lifeskill, CollectCrystal);
             parts.OnLogin(CmdDefine.c2l_guild_command, (session, packet) => CrystalRank(parts.World, session, packet));
@@ -600,7 +600,7 @@ namespace GameServer
         private const short CmdGuildRet = 1103;
         private const short CrystalId = 103;
 
-        private static bool IntoCrystal(Session session, CG_CmdPacket packet)
+        private static bool IntoCrystal(World world, Session session, CG_CmdPacket packet)
         {
             Role role = session.m_role;
             if (role == null || packet.ReadSByte() != SubTuanZhan || packet.ReadShort() != CrystalId)
@@ -614,8 +614,13 @@ namespace GameServer
             {
                 if (role.m_level >= int.Parse(row[11 + 3 * band]) && role.m_level <= int.Parse(row[12 + 3 * band]))
                 {
-                    FightsPart.GotoMap(session, short.Parse(row[10 + 3 * band]), short.Parse(row[6 + 2 * side]), short.Parse(row[7 + 2 * side]));
-                    SendCrystalNpcs(session, short.Parse(row[10 + 3 * band]));
+                    role.m_awayMap = short.Parse(row[10 + 3 * band]);
+                    role.m_x = short.Parse(row[6 + 2 * side]);
+                    role.m_z = short.Parse(row[7 + 2 * side]);
+                    FightsPart.GotoMap(session, role.m_awayMap, role.m_x, role.m_z);
+                    SendCrystalNpcs(session, role.m_awayMap);
+                    // The roles in the crystal's map and the role see each other.
+                    RolesPart.See(world, session);
                     break;
                 }
             }
@@ -664,6 +669,7 @@ namespace GameServer
                 return false;
             }
             role.m_crystalBuff = -1;
+            role.m_awayMap = 0;
             FightsPart.GotoMap(session, role.m_mapId, role.m_x, role.m_z);
             RolesPart.See(world, session);
             return true;

@@ -615,6 +615,8 @@ namespace GameServer
                 if (role.m_level >= int.Parse(row[11 + 3 * band]) && role.m_level <= int.Parse(row[12 + 3 * band]))
                 {
                     role.m_awayMap = short.Parse(row[10 + 3 * band]);
+                    // Its city place is kept for the return, as a boss map's.
+                    role.m_cityPlace = new short[] { role.m_x, role.m_z };
                     role.m_x = short.Parse(row[6 + 2 * side]);
                     role.m_z = short.Parse(row[7 + 2 * side]);
                     FightsPart.GotoMap(session, role.m_awayMap, role.m_x, role.m_z);
@@ -669,6 +671,11 @@ namespace GameServer
                 return false;
             }
             role.m_crystalBuff = -1;
+            if (role.m_awayMap > 0)
+            {
+                role.m_x = role.m_cityPlace[0];
+                role.m_z = role.m_cityPlace[1];
+            }
             role.m_awayMap = 0;
             FightsPart.GotoMap(session, role.m_mapId, role.m_x, role.m_z);
             RolesPart.See(world, session);

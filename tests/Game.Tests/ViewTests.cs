@@ -400,8 +400,8 @@ public class ViewTests
 			System.Threading.Thread.Sleep(350);
 			MoveTests.Click("makenewpanel/m_allPanels/5/m_buttonFuse");
 			MoveTests.Click("messagebox/m_okButton");
-			MoveTests.Frames(() => bag.Count(11101) == 0);
-			Assert.Equal(1, list.childCount);
+			// The reply's list, after the wing's removal that comes first.
+			MoveTests.Frames(() => bag.Count(11101) == 0 && list.childCount == 1);
 		}
 	}
 

@@ -399,18 +399,18 @@ namespace GameServer
                     Spend(role, item, num);
                     role.m_save[SaveGold] += row.m_value * num;
                 }
-                // er2c_eitem_use_ret: item id, count used.
+                if (num > 0)
+                {
+                    SendBag(session, role);
+                    SendGold(session, role);
+                }
+                // er2c_eitem_use_ret, after the counts, which its handler redraws: item id, count used.
                 CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
                 p.WriteByte(Pack);
                 p.WriteByte((sbyte)eStaticR2CItem.er2c_eitem_use_ret);
                 p.WriteShort(typeId);
                 p.WriteShort(num);
                 session.Send(p);
-                if (num > 0)
-                {
-                    SendBag(session, role);
-                    SendGold(session, role);
-                }
                 return true;
             }
             // Equipment's strengthening, and the relics' (IcShengWuUI: wings and the other parts 6 to 8).

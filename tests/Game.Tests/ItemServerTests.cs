@@ -67,6 +67,30 @@ public class ItemServerTests
     }
 
     [Fact]
+    public void MoneyBagsUsedFromTheBagsRowCountDownThenLeaveIt()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = MoveTests.EnterCity(gameServer, "pouches");
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
+            MoveTests.Click("equippanel/m_itemOperateButtons/3");
+            // The first row holds born.txt's three bags: its count after each use (one shows none), then
+            // the next row in its place.
+            string row = "GameWorld/UI Root/equippanel/m_itemsParent/m_itemTemplate(Clone)/";
+            string[] shown = { "2", "", "[FFFFFF]金币宝箱[-]" };
+            for (int i = 0; i < shown.Length; i++)
+            {
+                System.Threading.Thread.Sleep(350);
+                MoveTests.Click("equippanel/m_itemsParent/m_itemTemplate(Clone)#0/m_operateButton");
+                string label = row + (i < 2 ? "m_itemSlot/m_templateSlot(Clone)/m_slotNum" : "m_itemName");
+                MoveTests.Frames(() => !world.IsWaitUIOpen() && (GameObject.Find(label).GetComponent<UILabel>().text ?? "") == shown[i]);
+            }
+            Assert.Equal(450, CGameWorld.MainRole().GetSaveAttr(0));
+        }
+    }
+
+    [Fact]
     public void NoticeMailAndSignInAwardAreTaken()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))

@@ -75,13 +75,12 @@ namespace GameServer
         public short m_count = 1;
         public short m_level;
         /// <summary>
-        /// Equipment's engraving count, what fusing added to its attribute slots 2 and 3 and its
-        /// polishing exp (slot 6).
+        /// Equipment's engraving count, its polishing exp (slot 6; a wing's stars, a wing having no
+        /// extra attribute to polish) and a fused wing's growth (slots 4 and 5; 0: the table's).
         /// </summary>
         public short m_mingke;
-        public int m_attr2;
-        public int m_attr3;
         public int m_exp;
+        public int m_growth;
         /// <summary>
         /// What polishing added to each extra attribute of enhance_other's row, by its place there.
         /// </summary>
@@ -106,6 +105,8 @@ namespace GameServer
         // and 5): the table's random strength minimum.
         public int m_growth1;
         public int m_growth2;
+        // The first one's maximum, which the wing fuse raises (IcFuseUI).
+        public int m_growthMax;
     }
 
     public static class ItemsPart
@@ -340,6 +341,7 @@ namespace GameServer
                     row.m_attr2 = int.Parse(r[15]);
                     row.m_growth1 = int.Parse(r[16]);
                     row.m_growth2 = int.Parse(r[18]);
+                    row.m_growthMax = int.Parse(r[17]);
                     row.m_category = int.Parse(r[r.Length - 1]);
                 }
                 items[int.Parse(r[0])] = row;
@@ -621,9 +623,9 @@ namespace GameServer
             }
         }
 
-        // IcFuseUI: two wings, the main one (in the bag, or worn) takes in the other's attribute
-        // values (the table's and those fused into it) and the other is spent. Answered with
-        // eR2C_UseMakeItem_Ret: result, the main wing (minus the servant id when worn), its data.
+        // IcFuseUI: two wings, the main one (in the bag, or worn) becomes what the fuse tab previews
+        // from the tables and the other is spent. Answered with eR2C_UseMakeItem_Ret: result, the
+        // main wing (minus the servant id when worn), its data.
         private static void Fuse(Session session, Role role, int mainId, int otherId)
         {
             // A worn wing is named by its servant's id, negated (IcFuseUI.TriggerFuse).
@@ -636,9 +638,18 @@ namespace GameServer
             p.WriteByte((sbyte)(ok ? EToClientMsg.Msg_OK : EToClientMsg.Msg_Fail));
             if (ok)
             {
-                ItemRow row = Row(other.m_typeId);
-                main.m_attr2 += row.m_attr1 + other.m_attr2;
-                main.m_attr3 += row.m_attr2 + other.m_attr3;
+                // What the preview reads from the two wings' data (IcFuseUI.ShowFuseFinished): the
+                // strengthening, the higher of their slots 5 (the second growth); the stars (slot 6),
+                // both wings' and one, at most 5; the growth, the table's maximum and 30% a star;
+                // each extra attribute, its minimum and as much.
+                main.m_level = (short)Math.Max(main.m_growth > 0 ? main.m_growth : Row(main.m_typeId).m_growth2, other.m_growth > 0 ? other.m_growth : Row(other.m_typeId).m_growth2);
+                main.m_exp = Math.Min(main.m_exp + other.m_exp + 1, 5);
+                int up = 100 + 30 * main.m_exp;
+                main.m_growth = Row(main.m_typeId).m_growthMax * up / 100;
+                foreach (int[] e in Extra(main))
+                {
+                    main.m_polish[e[0]] += s_attrRange[e[1]][0] * up / 100 - e[2];
+                }
                 if (!role.m_bag.Remove(other))
                 {
                     role.m_equip[PartOf(Wing)] = null;
@@ -1723,9 +1734,11 @@ namespace GameServer
                 {
                     p.WriteShort(item.m_mingke);
                 }
-                // The table's values, those fused in and the growth of the levels strengthened.
+                // The table's values and the growth (a fused wing's) of the levels strengthened.
                 ItemRow row = Row(item.m_typeId);
-                int[] slots = { row.m_attr1 + item.m_attr2 + row.m_growth1 * item.m_level / 100, row.m_attr2 + item.m_attr3 + row.m_growth2 * item.m_level / 100, row.m_growth1, row.m_growth2, item.m_exp, 0 };
+                int growth1 = item.m_growth > 0 ? item.m_growth : row.m_growth1;
+                int growth2 = item.m_growth > 0 ? item.m_growth : row.m_growth2;
+                int[] slots = { row.m_attr1 + growth1 * item.m_level / 100, row.m_attr2 + growth2 * item.m_level / 100, growth1, growth2, item.m_exp, 0 };
                 foreach (int value in slots)
                 {
                     p.WriteInt(value);

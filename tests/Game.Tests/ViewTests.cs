@@ -397,11 +397,17 @@ public class ViewTests
 			Assert.Equal(2, list.childCount);
 			UICamera.Notify(list.GetChild(0).gameObject, "OnClick", null);
 			UICamera.Notify(list.GetChild(1).gameObject, "OnClick", null);
+			// The preview's strengthening, attribute and growth, which the fused wing shows.
+			System.Func<string, string> text = path => GameObject.Find(make + "m_allPanels/5/" + path).GetComponent<UILabel>().text;
+			string strength = "m_fuseFinished/m_slot/m_templateSlot(Clone)/m_StrengthLvl";
+			string[] preview = { text(strength), text("m_lableAttr/0").Split('+')[0] + "+" + text("m_lableAttr/1"), string.Format(Language.Get("FormatChengZhang"), text("m_lableGrowUp/1")) };
 			System.Threading.Thread.Sleep(350);
 			MoveTests.Click("makenewpanel/m_allPanels/5/m_buttonFuse");
 			MoveTests.Click("messagebox/m_okButton");
 			// The reply's list, after the wing's removal that comes first.
 			MoveTests.Frames(() => bag.Count(11101) == 0 && list.childCount == 1);
+			EngineLoop.Frame(0.05f);
+			Assert.Equal(preview, new[] { text(strength), text("m_lableAttr/0"), text("m_lableGrowUp/0") });
 		}
 	}
 

@@ -387,8 +387,10 @@ public class ViewTests
 				if (i == 0) MoveTests.Click("makenewpanel/m_allButtons/6");
 			}
 
-			// The fuse tab lists both; fused, the worn one takes in the other, which leaves the list. The
-			// update list's wing section opens the tab; EnterCity's login skips the update window.
+			// The fuse tab lists both; fused, one takes the other's place, which leaves the list. The
+			// update list's wing section opens the tab; EnterCity's login skips the update window (an
+			// earlier test's update list may have set it).
+			IcOpActivityManager.ClearActivityUIState();
 			IcOpActivityManager.AddActivityUIState(EActivityUIType.EWing_Type, 1);
 			System.Threading.Thread.Sleep(350);
 			MoveTests.Click("makenewpanel/m_allButtons/5");

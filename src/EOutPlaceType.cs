@@ -5,5 +5,5 @@ public enum EOutPlaceType
 {
     EPT_Attr1Num = 2,
     EPT_GrowUp = 4,
-    EPT_TypeQl = 5,
+    EPT_TypeQl = 1,
 }

@@ -639,10 +639,10 @@ namespace GameServer
             if (ok)
             {
                 // What the preview reads from the two wings' data (IcFuseUI.ShowFuseFinished): the
-                // strengthening, the higher of their slots 5 (the second growth); the stars (slot 6),
+                // strengthening, the higher of their slots 1; the stars (slot 6),
                 // both wings' and one, at most 5; the growth, the table's maximum and 30% a star;
                 // each extra attribute, its minimum and as much.
-                main.m_level = (short)Math.Max(main.m_growth > 0 ? main.m_growth : Row(main.m_typeId).m_growth2, other.m_growth > 0 ? other.m_growth : Row(other.m_typeId).m_growth2);
+                main.m_level = Math.Max(main.m_level, other.m_level);
                 main.m_exp = Math.Min(main.m_exp + other.m_exp + 1, 5);
                 int up = 100 + 30 * main.m_exp;
                 main.m_growth = Row(main.m_typeId).m_growthMax * up / 100;

@@ -4,6 +4,6 @@
 public enum EDayAward
 {
 	EDayAward_Day = 1,
-	EDayAward_Level = 10,
+	EDayAward_Level = 20,
 	EDayAward_Max = 30,
 }

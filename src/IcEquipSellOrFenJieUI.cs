@@ -55,10 +55,10 @@ public class IcEquipSellOrFenJieUI : MonoBehaviour
 		CIsContainer bag = CGameWorld.MainRole().GetBackPack();
 		if (bag != null)
 		{
-			for (int i = 0; i < bag.maxCount; ++i)
+			// What the bag holds (a worn or moved item keeps its old slot in GetItem's slots).
+			foreach (CIsObject obj in m_type == 0 ? bag.GetCanSellItems() : bag.GetCanDecomposeItems())
 			{
-				CIsObject obj = bag.GetItem(i);
-				if (obj != null && obj.QueryItem() != null && CItemDefine.IsEquipType(obj.QueryItem().m_eType) && (m_type == 0 ? obj.QueryItem().m_bSell : obj.QueryItem().m_bDecompose))
+				if (obj.QueryItem() != null && CItemDefine.IsEquipType(obj.QueryItem().m_eType))
 				{
 					m_list.Add(obj);
 					sb.AppendLine(obj.QueryItem().QualityName);

@@ -213,6 +213,26 @@ public class HeroServerTests
     }
 
     [Fact]
+    public void LevelAwardFromFortyPaysFromItsRowInTheWindow()
+    {
+        using (server::GameServer.StandInServer gameServer = Start("Veteran"))
+        {
+            MoveTests.EnterCity(gameServer, "Veteran");
+            IcPlayer main = CGameWorld.MainRole();
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            MoveTests.Frames(() => main.GetLevel() >= 50);
+            int gold = main.GetSaveAttr(0);
+            // The city's award button, the level tab and the 40级 row (lvlaward.txt's 11th: 1100 copper).
+            MoveTests.Click("cityui/m_shrinkMenu/m_upButtons/7");
+            MoveTests.Click("libaopanel/m_classifyButtons/2");
+            System.Threading.Thread.Sleep(350);
+            MoveTests.Click("libaopanel/m_lvlItems/m_lvlTemplate(Clone)#10/m_button");
+            MoveTests.Frames(() => main.GetSaveAttr(0) == gold + 1100);
+            Assert.True(main.IsLevelAward(10));
+        }
+    }
+
+    [Fact]
     public void CourageStageWonByTheFightDealsItsCards()
     {
         using (server::GameServer.StandInServer gameServer = Start("Sailor"))

@@ -155,6 +155,9 @@ public class ItemServerTests
             MoveTests.Frames(() => GameObject.Find(row + "m_spriteIsGet") != null);
             Assert.Null(GameObject.Find(row + "m_buttonObj"));
             Assert.Equal(250, CGameWorld.MainRole().GetSaveAttr(0));
+            // The window's close button.
+            MoveTests.Click("QiRiActivity/m_closeBtn");
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/QiRiActivity") == null);
         }
     }
 

@@ -250,6 +250,33 @@ public class ViewTests
 	}
 
 	[Fact]
+	public void BagSellAfterWearingListsOnlyWhatTheBagHoldsAndRedrawsAtTheLastRemoval()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			MoveTests.EnterCity(gameServer, "wearer");
+			MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
+			// The first row's 铁剑 worn: it leaves the bag, its old slot kept.
+			System.Threading.Thread.Sleep(350);
+			MoveTests.Click("equippanel/m_itemsParent/m_itemTemplate(Clone)#0/m_operateButton");
+			MoveTests.Frames(() => CGameWorld.MainRole().GetBackPack().GetItemCount() == 10);
+			string sell = "GameWorld/UI Root/equippanel/m_levelTwoParent/4(Clone)/";
+			System.Threading.Thread.Sleep(350);
+			MoveTests.Click("equippanel/m_sellButton");
+			MoveTests.Click("equippanel/m_levelTwoParent/4(Clone)/m_sureButton");
+			EngineLoop.Frame(0.05f);
+			// The three left (60, 20, 60), not the worn one.
+			Assert.Equal(string.Format(Language.Get("FormatGive"), 140), GameObject.Find(sell + "m_sellInfo/m_sellingPrice").GetComponent<UILabel>().text);
+			System.Threading.Thread.Sleep(350);
+			MoveTests.Click("equippanel/m_levelTwoParent/4(Clone)/m_sellInfo/m_sureButton");
+			// The last of the three removals redraws the bag.
+			MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/equippanel/m_backCapacity").GetComponent<UILabel>().text == "7/50");
+			Assert.Equal(290, CGameWorld.MainRole().GetSaveAttr(0));
+		}
+	}
+
+	[Fact]
 	public void RecipeFromTheShopOpensTheEquipmentCombineWhichSpendsFiveOfAGrade()
 	{
 		EngineLoop.Reset();

@@ -129,14 +129,14 @@ public class IcUIManager : MonoBehaviour
 		}
 	}
 
-	//关闭全部界面；被面板盖住而隐藏的地图主界面（主城、战斗界面）留下，面板关闭时 SetWindow 再显示它
+	//关闭全部界面；等待、加载界面（地图加载完时 HideLoading 关闭）和被面板盖住而隐藏的地图主界面（主城、战斗界面）留下，面板关闭时 SetWindow 再显示它
 	public void RemoveAllWindow()
 	{
 		List<GameObject> windows = new List<GameObject>(m_oWindows);
 		string mapWindow = IcCommonUIManager.Instance.GetMapType();
 		for (int i = 0; i < windows.Count; ++i)
 		{
-			if (windows[i] != null && windows[i].name != IcUIDefine.WAIT_PANEL && (windows[i].activeSelf || windows[i].name != mapWindow))
+			if (windows[i] != null && windows[i].name != IcUIDefine.WAIT_PANEL && windows[i].name != IcUIDefine.LOADING_PANEL && (windows[i].activeSelf || windows[i].name != mapWindow))
 			{
 				RemoveWindow(windows[i].name);
 			}

@@ -141,6 +141,26 @@ public class FightTests
         }
     }
 
+    [Fact]
+    public void RoleMovesByTheJoystickAfterTheSettlementsCardReturnsToTheCity()
+    {
+        using (server::GameServer.StandInServer gameServer = StartServer())
+        {
+            EnterStage(gameServer, "carder");
+            MoveTests.AutoFight();
+            GameObject card = null;
+            MoveTests.Frames(() => (card = GameObject.Find("GameWorld/UI Root/combatsettlement/m_cardObjs/0")) != null && card.GetComponent<IcCombatSettlementCardUI>().m_bCanClick);
+            MoveTests.Click("combatsettlement/m_cardObjs/0");
+            // The settlement hid the joystick; the city's load shows it again (CBaseMap.LoadResourceOk).
+            GameObject joystick = null;
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 101 && (joystick = GameObject.Find("GameWorld/UI Root/joystick")) != null);
+            Vector3 from = CGameWorld.FightRole().GetPosition();
+            UICamera.Notify(joystick, "OnPress", true);
+            UICamera.Notify(joystick, "OnDrag", new Vector2(100f, 0f));
+            MoveTests.Frames(() => (CGameWorld.FightRole().GetPosition() - from).magnitude > 0.5f);
+        }
+    }
+
     static server::GameServer.StandInServer StartServer()
     {
         server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort());

@@ -78,15 +78,24 @@ public class IcNewGuideManagerUI : MonoBehaviour
 		}
 	}
 
-	//完成当前一步，进入下一步
+	//完成当前一步，进入下一步；引导表走完（没有当前或下一步）时新手引导结束，如同跳过
 	public void HandleGuild()
 	{
 		if (!IsInNewGuild)
 		{
 			return;
 		}
-		stGuide guide;
-		CGameWorld.GetGuideManager().SetNextStep(out guide);
+		stGuide last = CGameWorld.GetGuideManager().StGuide;
+		stGuide guide = null;
+		if (last != null)
+		{
+			CGameWorld.GetGuideManager().SetNextStep(out guide);
+		}
+		if (guide == null || guide == last)
+		{
+			SkipNewGuide();
+			return;
+		}
 		ShowGuide(guide);
 	}
 

@@ -122,6 +122,28 @@ public class TaskServerTests
     }
 
     [Fact]
+    public void NewGuidesTipGoesAfterItsLastStep()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            MoveTests.EnterCity(gameServer, "guided");
+            // A new role's guide from its first step, as the login window's login and the map's login init start it.
+            IcNewGuideManagerUI.Instance.IsInNewGuild = true;
+            IcNewGuideManagerUI.Instance.SetGuildId();
+            GameObject tip = GameObject.Find("GameWorld/UI Root/newguide/m_dialog");
+            // Each walk by the city's task button is a step done: new_guide.txt's ten, then the tip and the
+            // skip button go, and the server keeps guide 3, the end.
+            for (int i = 0; i < 10; i++)
+            {
+                Assert.True(tip.activeSelf);
+                GameObject.Find("GameWorld/UI Root/cityui").SendMessage("TriggerNormalTask");
+            }
+            MoveTests.Frames(() => !tip.activeSelf && GameObject.Find("GameWorld/UI Root/newguide/m_skipButton") == null && CGameWorld.MainRole().GetSaveAttr(22) == 3);
+        }
+    }
+
+    [Fact]
     public void DailyTaskIsTakenFromTheActivityPanelsListAndHandedInThereForItsActivityPoints()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))

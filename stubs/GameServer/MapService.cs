@@ -132,8 +132,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The map connection ended: the role leaves its map, its boss fight and its team, and
-        /// is no longer online.
+        /// The map connection ended: the role leaves its map, its boss fight or the crystal's map,
+        /// and its team, and is no longer online.
         /// </summary>
         public void OnClose(Session session)
         {
@@ -141,6 +141,7 @@ namespace GameServer
             {
                 RolesPart.Leave(m_parts.World, session);
                 WorldBoss.Leave(session.m_role);
+                TasksPart.LeaveCrystal(session.m_role);
                 SocialPart.MapClosed(m_parts.World, session);
             }
         }

@@ -464,10 +464,11 @@ namespace GameServer
                         Team team = friend != null ? friend.m_team : null;
                         int slot = team != null && team.m_id == teamId && team.m_countdown < 0 ? Array.IndexOf(team.m_slots, null) : -1;
                         // ReadAllFriendBigBoss: the result, the boss, the joiner, the maker, the three slots.
+                        // Refused, as the client's own joins (SendAddBigBoss), without a team fight left today.
                         CG_CmdPacket p = Sub(59);
-                        if (me.m_team != null || slot < 0)
+                        if (me.m_team != null || slot < 0 || me.m_save[SaveDaily] / TeamDigit % 10 < 1)
                         {
-                            p.WriteByte((sbyte)(me.m_team != null ? EToClientMsg.Msg_Err_IsBaoMing : EToClientMsg.Msg_Err_NoObject));
+                            p.WriteByte((sbyte)(me.m_team != null ? EToClientMsg.Msg_Err_IsBaoMing : slot < 0 ? EToClientMsg.Msg_Err_NoObject : EToClientMsg.Msg_Err_DayNoNum));
                             session.Send(p);
                             return true;
                         }
@@ -540,7 +541,8 @@ namespace GameServer
         }
 
         // ReadPlayerRemoveForBigBoss: 0, the one who left, to all in the team. The maker's leave
-        // ends the team: the others get an error instead, which drops their team.
+        // ends the team: the others get an error instead, which drops their team, and leave its
+        // slots, so that its countdown takes nobody in.
         private void LeaveTeam(Role me)
         {
             Team team = me.m_team;
@@ -562,17 +564,21 @@ namespace GameServer
                     member.m_team = null;
                 }
             }
-            team.m_slots[Array.IndexOf(team.m_slots, me)] = null;
+            Array.Clear(team.m_slots, maker ? 0 : Array.IndexOf(team.m_slots, me), maker ? team.m_slots.Length : 1);
             me.m_team = null;
         }
 
         // Each second of a locked team: ReadLockBigBoss's seconds left to all in it; at none,
         // ReadStartFightBigBoss's success, the team is done and its members go into the map of
         // its boss (bigboss.txt) to fight it together, each for one of the day's team fights.
-        // True when the countdown is over.
+        // True when the countdown is over, or the team is empty (its maker left).
         private bool CountDown(Team team)
         {
             List<Role> members = new List<Role>(team.Members);
+            if (members.Count == 0)
+            {
+                return true;
+            }
             if (team.m_countdown > 0)
             {
                 CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eL2C_BIGBOSS_LOCK_RET);

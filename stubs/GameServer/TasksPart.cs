@@ -671,15 +671,28 @@ namespace GameServer
                 return false;
             }
             role.m_crystalBuff = -1;
+            LeaveCrystal(role);
+            FightsPart.GotoMap(session, role.m_mapId, role.m_x, role.m_z);
+            RolesPart.See(world, session);
+            return true;
+        }
+
+        /// <summary>
+        /// The role leaves the crystal's map (its return, or its map connection's end): back where
+        /// it stood in its city, as from a boss map.
+        /// </summary>
+        public static void LeaveCrystal(Role role)
+        {
+            if (role == null)
+            {
+                return;
+            }
             if (role.m_awayMap > 0)
             {
                 role.m_x = role.m_cityPlace[0];
                 role.m_z = role.m_cityPlace[1];
             }
             role.m_awayMap = 0;
-            FightsPart.GotoMap(session, role.m_mapId, role.m_x, role.m_z);
-            RolesPart.See(world, session);
-            return true;
         }
 
         // 1025 sub 13 (IcCrystalFightUI's bar filled): 1 collects a crystal for the crystal's task

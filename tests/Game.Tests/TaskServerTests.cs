@@ -122,6 +122,33 @@ public class TaskServerTests
     }
 
     [Fact]
+    public void CrystalsMapLeftByALostConnectionComesBackToTheCityPlaceAtTheNextLogin()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Crystal2"))
+        {
+            gameServer.Start();
+            CGameWorld world = MoveTests.EnterCity(gameServer, "Crystal2");
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() >= 40);
+            Vector3 place = CGameWorld.FightRole().GetPosition();
+            // The crystal window's side button enters map 531; there both connections close.
+            IcCommonUIManager.Instance.ShowWindow("crystalContention", EWindowOpenType.EWT_None, false);
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/crystalContention/m_allButtons/3") != null);
+            MoveTests.Click("crystalContention/m_allButtons/3");
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 531 && CGameWorld.GetMap().IsLoaded());
+            world.LoginNet.OnClose(false);
+            world.MapNet.OnClose(false);
+
+            // The next start's login puts the role in the city where it stood.
+            EngineLoop.Reset();
+            NetworkTests.Connect(gameServer, "Crystal2");
+            Assert.True(CGameWorld.GetGameHandler().SelectRole(0));
+            MoveTests.Frames(() => CGameWorld.GetMap() != null && CGameWorld.GetMap().IsLoaded() && CGameWorld.FightRole().IsExist());
+            Assert.InRange((CGameWorld.FightRole().GetPosition() - place).magnitude, 0f, 0.5f);
+        }
+    }
+
+    [Fact]
     public void DailyTaskIsTakenFromTheActivityPanelsListAndHandedInThereForItsActivityPoints()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))

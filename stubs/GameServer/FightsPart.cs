@@ -203,6 +203,7 @@ namespace GameServer
                     return true;
                 }
                 role.m_save[SaveStamina] -= stage.m_cost;
+                RolesPart.LeaveCity(world, session);
                 role.m_fightMap = mapId;
                 role.m_awayMap = -1;
                 role.m_kills = 0;

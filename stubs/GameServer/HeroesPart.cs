@@ -242,7 +242,7 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_new_2_even, Trial);
             parts.OnMap(CmdDefine.c2r_new_2_even, CourageRestart);
             parts.OnMap(CmdDefine.c2r_dungeon, Courage);
-            parts.OnMap(CmdDefine.c2r_dungeon, OpenClientMap);
+            parts.OnMap(CmdDefine.c2r_dungeon, (session, packet) => OpenClientMap(parts.World, session, packet));
             parts.OnMap((short)EGameMsg.cmd_game, SkillUp);
             parts.OnMap(CmdDefine.c2r_chat, JunXianSkillUp);
             parts.OnMapLogin(SendJunXian);
@@ -1451,14 +1451,17 @@ namespace GameServer
         }
 
         // 1112 sub 14: the map the client fights alone (an expedition's) is opened,
-        // E_Dungeon_Client_Open_Map with no fight data.
-        private static bool OpenClientMap(Session session, CG_CmdPacket packet)
+        // E_Dungeon_Client_Open_Map with no fight data; the role is alone there, as in a stage,
+        // until its leave (1112 sub 4).
+        private static bool OpenClientMap(World world, Session session, CG_CmdPacket packet)
         {
             if (packet.ReadSByte() != SubClientMap)
             {
                 return false;
             }
             short map = packet.ReadShort();
+            RolesPart.LeaveCity(world, session);
+            session.m_role.m_awayMap = -1;
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_dungeon);
             p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_Client_Open_Map);
             p.WriteShort(map);

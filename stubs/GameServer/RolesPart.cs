@@ -228,12 +228,33 @@ namespace GameServer
             {
                 if (other.m_role.m_mapId == session.m_role.m_mapId)
                 {
-                    CG_CmdPacket p = Parts.NewPacket(CmdEndSee);
-                    p.WriteByte((sbyte)1);
-                    p.WriteInt(session.m_role.m_dataId);
-                    other.Send(p);
+                    other.Send(EndSee(session.m_role));
                 }
             }
+        }
+
+        /// <summary>
+        /// The role leaves its city for a stage: the others who see it there see it go, as at its
+        /// connection's end, so that its return is a new sighting.
+        /// </summary>
+        public static void LeaveCity(World world, Session session)
+        {
+            foreach (Session other in world.m_online)
+            {
+                if (other != session && OneMap(other.m_role, session.m_role))
+                {
+                    other.Send(EndSee(session.m_role));
+                }
+            }
+        }
+
+        // RecvEndSee, 1: a role.
+        private static CG_CmdPacket EndSee(Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdEndSee);
+            p.WriteByte((sbyte)1);
+            p.WriteInt(role.m_dataId);
+            return p;
         }
 
         // RecvBeginSee, 1: a role, its type, CBaseCreature.ReadSeeInfo (where it stands, phyle,

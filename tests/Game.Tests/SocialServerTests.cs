@@ -295,4 +295,44 @@ public class SocialServerTests : IDisposable
         Assert.Equal("Bob01", ui.ChatUIManage.targetName);
         Assert.Equal((int)EMChatChannel.C_Channel_Whisper, ui.ChatUIManage.CurrentChannel);
     }
+
+    [Fact]
+    public void RoleGoneIntoAStageLeavesTheOthersCityTillItsReturn()
+    {
+        EngineLoop.Reset();
+        Start(true);
+        // A sees B in the city; B's stage entry (IcSceneManager's request) takes B out of it, B's leave brings B back.
+        string hud = "GameWorld/Managers/m_hudRoot/Bob01";
+        MoveTests.Frames(() => GameObject.Find(hud) != null);
+        m_bMap.Send((short)1112, (sbyte)2, (short)1011);
+        MoveTests.Frames(() => GameObject.Find(hud) == null);
+        m_bMap.Send((short)1112, (sbyte)4);
+        MoveTests.Frames(() => GameObject.Find(hud) != null);
+    }
+
+    [Fact]
+    public void RoleInTheExpeditionGetsNoWalkOfTheCityAndSeesItsWalkerBackThere()
+    {
+        EngineLoop.Reset();
+        Start(true);
+        IcRole b = null;
+        MoveTests.Frames(() => (b = CGameWorld.GetRoleManager().GetRole(m_bId)) != null);
+        System.IO.TextWriter stdout = Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            // A takes the expedition's map (its select window's request); B walks in the city, its chat line after.
+            CGameWorld.GetSceneManager().ChangeToClientMap(2201, true, false);
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 2201);
+            m_bMap.Send((short)CS_Command.CMD_CS_VISIT, (short)20, (short)30);
+            m_bMap.Send((short)999, (sbyte)EMChatChannel.C_Channel_World, "walked", (sbyte)0, string.Empty);
+            Get(m_bLogin, 999);
+            // Back in the city (the fight window's return), A sees B where it went.
+            CGameWorld.GetSceneManager().ReturnToCity();
+            MoveTests.Frames(() => (b = CGameWorld.GetRoleManager().GetRole(m_bId)) != null && b.m_serverPositionX == 20);
+        }
+        finally { Console.SetOut(stdout); }
+        Assert.DoesNotContain("net_r2c_snapshot failed", log.ToString());
+    }
 }

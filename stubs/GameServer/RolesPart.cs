@@ -239,7 +239,7 @@ namespace GameServer
         // RecvBeginSee, 1: a role, its type, CBaseCreature.ReadSeeInfo (where it stands, phyle,
         // most hit points, no optional fields, states or buffs), then IcRole.ReadPlayerSeeInfo:
         // its metier (the type's index from 1: warrior 1, archer 2, mage 3), sex, name, no
-        // equipment shown and no title.
+        // equipment shown, and the top mask (ETopMask): its guild and the title it wears.
         internal static CG_CmdPacket BeginSee(Role role)
         {
             CG_CmdPacket p = Parts.NewPacket(CmdBeginSee);
@@ -264,13 +264,24 @@ namespace GameServer
                 p.WriteShort(0);
                 p.WriteByte((sbyte)0);
             }
-            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)((role.m_guild != null ? ETopMask.GUILD : 0) | (role.m_title != 0 ? ETopMask.CHENGHAO : 0)));
+            if (role.m_guild != null)
+            {
+                p.WriteInt(role.m_guild.m_id);
+                p.WriteString(role.m_guild.m_name);
+            }
+            if (role.m_title != 0)
+            {
+                p.WriteShort(role.m_title);
+                // Its quality, which the reader only skips.
+                p.WriteByte((sbyte)0);
+            }
             return p;
         }
 
         // Whether the two roles are in one map, where they see each other and each other's moves:
         // the city, the same boss (a team's own) or the crystal's map; a role in a stage is alone.
-        private static bool OneMap(Role a, Role b)
+        internal static bool OneMap(Role a, Role b)
         {
             return a.m_mapId == b.m_mapId && a.m_boss == b.m_boss && a.m_awayMap == b.m_awayMap && a.m_awayMap >= 0;
         }

@@ -198,7 +198,7 @@ namespace GameServer
             ItemsPart.SendSaveValue(session, SaveGuide, role.m_guide);
             if (role.m_title != 0)
             {
-                session.Send(TitleChange(role));
+                session.Send(TitleChange(role, role.m_bornServantId));
             }
             // eR2C_AllChengJiu: each achievement's progress and whether its award is taken.
             List<string[]> rows = Parts.Table("chengjiu");
@@ -472,7 +472,8 @@ namespace GameServer
 
         // On the login connection: the titles owned (CSL_CHENGHAO_LOOK), or one put in use
         // (CSL_CHENGHAO_SET), which the role's map connection is told of for the born servant,
-        // the city's fight role whose title the client shows (IcRoleHud.UpdateTitle).
+        // the city's fight role whose title the client shows (IcRoleHud.UpdateTitle), and the
+        // roles that see it under the id of their sighting (RolesPart.BeginSee).
         private static bool Title(World world, Session session, CG_CmdPacket packet)
         {
             sbyte sub = packet.ReadSByte();
@@ -490,7 +491,14 @@ namespace GameServer
                     return true;
                 }
                 role.m_title = id;
-                map.Send(TitleChange(role));
+                map.Send(TitleChange(role, role.m_bornServantId));
+                foreach (Session other in world.m_online)
+                {
+                    if (other != map && RolesPart.OneMap(other.m_role, role))
+                    {
+                        other.Send(TitleChange(role, role.m_dataId));
+                    }
+                }
             }
             // eL2C_UPDATE_TITLE_INFO (net_l2c_even): each title and whether it is in use.
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.l2c_even);
@@ -518,12 +526,12 @@ namespace GameServer
             return true;
         }
 
-        // eR2C_TITLECHANGE: the title in use, worn by the born servant.
-        private static CG_CmdPacket TitleChange(Role role)
+        // eR2C_TITLECHANGE: the title in use, worn by the client's role of that id.
+        private static CG_CmdPacket TitleChange(Role role, int id)
         {
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
             p.WriteByte((sbyte)eStaticR2CEven.eR2C_TITLECHANGE);
-            p.WriteInt(role.m_bornServantId);
+            p.WriteInt(id);
             p.WriteShort(role.m_title);
             p.WriteByte((sbyte)0);
             return p;

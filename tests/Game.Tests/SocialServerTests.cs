@@ -75,7 +75,12 @@ public class SocialServerTests : IDisposable
         NetworkTests.Pump(m_world, () => m_world.MapNet.NewPwd != 0);
         CGameWorld.GetGameHandler().CreateRole("Alice01", 0, 0);
         NetworkTests.Pump(m_world, () => CGameWorld.MainRole().GetName() == "Alice01");
+        LoginB();
+    }
 
+    // B's new role, logged in to the map.
+    void LoginB()
+    {
         m_bLogin = new Raw();
         m_bLogin.Connect("127.0.0.1", m_server.LoginPort);
         NetworkTests.Pump(m_world, () => { m_bLogin.Process(); return m_bLogin.GetState() == ENetState.NET_STATE_CONNECTED; });
@@ -168,6 +173,33 @@ public class SocialServerTests : IDisposable
         int hp = boss.GetValidAttr(14);
         MoveTests.AutoFight();
         MoveTests.Frames(() => boss.GetValidAttr(14) < hp);
+    }
+
+    [Fact]
+    public void OthersSeeTheRolesGuildAndTheTitleItWears()
+    {
+        m_server.Start();
+        m_world = MoveTests.EnterCity(m_server, "Alice01");
+        LoginB();
+        // B makes its guild, earns the kill task's title (its tasks' packets as the task window's) and wears it.
+        m_bMap.Send((short)ClientMsgType.Cmd_GuildCreate, (sbyte)ClientGuildCreateCmdType.GuildCreateCmdType_Req, "Knights", "Ours", (sbyte)0);
+        m_bMap.Send((short)1009, (sbyte)3, 4001, (short)1);
+        m_bMap.Send((short)1009, (sbyte)4, (sbyte)1, 4002, (short)1);
+        m_bMap.Send((short)1009, (sbyte)3, 4002, (short)2);
+        for (int i = 0; i < 2; i++)
+        {
+            m_bMap.Send((short)NetCmd.MSG_FIGHT_ORDER, (sbyte)C2SFightOrder.C2S_DUNGEON_CLEAR_MONSTER, (short)1011, (sbyte)0, (short)2001, (short)0, (short)0);
+        }
+        m_bMap.Send((short)1009, (sbyte)4, (sbyte)1, 4002, (short)2);
+        Get(m_bMap, CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_ADD_TITLE);
+        m_bLogin.Send((short)1102, (sbyte)TarCommonMsg.TAR_COMMON_MSG.COMMON_MSG_USE_CHENGHAO, (short)1);
+
+        // A sees the title put on over B; seen again (after A's dropped connection), B shows its guild too.
+        Func<string> hud = () => GameObject.Find("GameWorld/Managers/m_hudRoot/Bob01/title/hudTitle(Clone)")?.GetComponent<IcRichText>().text;
+        MoveTests.Frames(() => hud()?.StartsWith("#f1\n") == true);
+        m_world.LoginNet.OnClose(false);
+        m_world.MapNet.OnClose(false);
+        MoveTests.Frames(() => hud()?.StartsWith("#f1\n") == true && hud().Contains("Knights"));
     }
 
     [Fact]

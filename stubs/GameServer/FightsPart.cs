@@ -705,6 +705,7 @@ namespace GameServer
             if (role.m_bossMap == 0)
             {
                 role.m_cityPlace = new short[] { role.m_x, role.m_z };
+                RolesPart.LeaveCity(s_world, session);
             }
             role.m_bossMap = boss.m_map;
             role.m_boss = boss;

@@ -622,6 +622,7 @@ namespace GameServer
             {
                 if (role.m_level >= int.Parse(row[11 + 3 * band]) && role.m_level <= int.Parse(row[12 + 3 * band]))
                 {
+                    RolesPart.LeaveCity(world, session);
                     role.m_awayMap = short.Parse(row[10 + 3 * band]);
                     // Its city place is kept for the return, as a boss map's.
                     role.m_cityPlace = new short[] { role.m_x, role.m_z };

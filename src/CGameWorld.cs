@@ -431,9 +431,9 @@ public class CGameWorld : MonoBehaviour
 		m_sceneManager.OnUpdate();
 		m_roleManager.Update();
 		m_fightManager.Update();
-		if (m_mainRole != null && PathologicalGames.PoolManager.Pools.ContainsKey(IcScreenText.poolName))
+		if (m_mainRole != null)
 		{
-			m_mainRole.UpdateHitCounter();   //连击数随其屏幕文字池所在的战斗场景运行（主城无此池）
+			m_mainRole.UpdateHitCounter();
 		}
 		m_effectManager.Update();
 		m_resourceManager.Update();

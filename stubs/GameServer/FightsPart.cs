@@ -42,7 +42,7 @@ namespace GameServer
     public partial class Role
     {
         /// <summary>
-        /// The world boss map the role is in (0: none) and where it stood in its city before (also before the crystal's map).
+        /// The world boss map the role is in (0: none), and where it stood in its city before a boss's or the crystal's map (m_cityPlace; the crystal's sets only that).
         /// </summary>
         [JsonIgnore]
         public short m_bossMap;

@@ -857,7 +857,7 @@ namespace GameServer
         }
 
         // A vipshop row (CItemManager.InitVipShopData): its item (negated) and count, paid in gems; a row
-        // with no item adds its count to the bag's slots (row 19).
+        // whose item id is not negative (row 19's 0) adds its count to the bag's slots.
         private static void Buy(Session session, Role role, short index, short num)
         {
             if (s_vipShop == null)

@@ -24,10 +24,10 @@ public class FightTests
             Assert.NotNull(CGameWorld.FightRole().FindSkill(1101));
 
             // Auto-fight kills both waves; the boss's kill reports the stars the client counted, the third
-            // (no hero dead) among them.
+            // (no hero dead) among them, then the save values with the stage's copper.
             CBaseMap map = CGameWorld.GetMap();
             CGameWorld.FightRole().SetAutoFight(true);
-            MoveTests.Frames(() => main.GetGuanStar(1011) > 0);
+            MoveTests.Frames(() => main.GetGuanStar(1011) > 0 && main.GetSaveAttr(0) != copper);
             Assert.False(map.IsHaveMonsterAlive());
             Assert.Equal(map.GetFinishedStarEventNum(), main.GetGuanStar(1011));
             Assert.Equal(3, main.GetGuanStar(1011));

@@ -29,28 +29,34 @@ public class MoveTests
 		return world;
 	}
 
-	internal static void Frames(Func<bool> done)
+	internal static void Frames(Func<bool> done, string what = "not done in time")
 	{
 		Stopwatch watch = Stopwatch.StartNew();
 		while (!done())
 		{
-			Assert.True(watch.ElapsedMilliseconds < 10000, "not done in time");
+			Assert.True(watch.ElapsedMilliseconds < 10000, what);
 			EngineLoop.Frame(0.05f);
 			System.Threading.Thread.Sleep(2);
 		}
 	}
 
 	// NGUI's click on the object at the path under UI Root, as a finger's, once its window has started; a
-	// segment "NAME#N" is the N-th active child of that name, as in the Player's typed paths.
+	// segment "NAME#N" is the N-th active child of that name, as in the Player's typed paths. Frames run until
+	// the object is there; one that doesn't come fails with its path.
 	internal static void Click(string path)
 	{
 		EngineLoop.Frame(0.05f);
-		Transform t = GameObject.Find("GameWorld/UI Root").transform;
-		foreach (string name in path.Split('/'))
+		Transform t = null;
+		Frames(() =>
 		{
-			string[] parts = name.Split('#');
-			t = t.Cast<Transform>().Where(c => c.gameObject.activeSelf && c.name == parts[0]).ElementAtOrDefault(parts.Length > 1 ? int.Parse(parts[1]) : 0);
-		}
+			t = GameObject.Find("GameWorld/UI Root").transform;
+			foreach (string name in path.Split('/'))
+			{
+				string[] parts = name.Split('#');
+				t = t == null ? null : t.Cast<Transform>().Where(c => c.gameObject.activeSelf && c.name == parts[0]).ElementAtOrDefault(parts.Length > 1 ? int.Parse(parts[1]) : 0);
+			}
+			return t != null;
+		}, "no " + path);
 		UICamera.Notify(t.gameObject, "OnClick", null);
 	}
 

@@ -318,6 +318,14 @@ public class ViewTests
 		}
 	}
 
+	// CGameWorld.CanClick and CanClickRewrite pass one click each 0.3 s of real time: frames until the last
+	// passed click's interval is over, so that the next one is taken.
+	static void ClickGates()
+	{
+		System.Reflection.FieldInfo[] gates = System.Array.ConvertAll(new[] { "m_fLastClick", "m_fLastClickRewrite" }, n => typeof(CGameWorld).GetField(n, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static));
+		MoveTests.Frames(() => System.Array.TrueForAll(gates, g => Time.realtimeSinceStartup - (float)g.GetValue(null) >= 0.3f));
+	}
+
 	[Fact]
 	public void FuseTabFusesTwoWingsBoughtInTheShopAndStrengthenedInTheRelicTab()
 	{
@@ -342,11 +350,10 @@ public class ViewTests
 			EngineLoop.Frame(0.05f);
 			for (int i = 0; i < 2; i++)
 			{
-				// Each click waits out the last one's interval (CGameWorld.CanClick, in real time).
-				System.Threading.Thread.Sleep(350);
+				ClickGates();
 				MoveTests.Click("shoppanel/m_allShopItems/m_shopItemTemplate(Clone)#5/m_BuyButton");
 				Assert.Equal(CGameWorld.GetItemManager().Search(11101).QualityName, GameObject.Find("GameWorld/UI Root/shoppanel/m_szItemName").GetComponent<UILabel>().text);
-				System.Threading.Thread.Sleep(350);
+				ClickGates();
 				MoveTests.Click("shoppanel/m_BuySelect/m_buyButtons/4");
 				MoveTests.Frames(() => bag.Count(11101) == i + 1);
 			}
@@ -364,11 +371,11 @@ public class ViewTests
 				MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
 				// First an equipment's row (the make menu opens for a worn item that can be strengthened),
 				// then the worn wing's slot, which takes it off.
-				System.Threading.Thread.Sleep(350);
+				ClickGates();
 				MoveTests.Click(i == 0 ? "equippanel/m_itemsParent/m_itemTemplate(Clone)#0/m_operateButton" : "equippanel/m_heroItem/m_equipSlots/6");
 				MoveTests.Frames(() => servant.IsCanStrength() && servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Wing) == null);
 				MoveTests.Click("equippanel/m_itemOperateButtons/2");
-				System.Threading.Thread.Sleep(350);
+				ClickGates();
 				MoveTests.Click("equippanel/m_itemsParent/m_itemTemplate(Clone)#" + i + "/m_operateButton");
 				MoveTests.Frames(() => (wing = servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Wing)) != null && wing != last);
 				GameObject.Find("GameWorld/UI Root/equippanel").SendMessage("ClosePanel");
@@ -377,7 +384,7 @@ public class ViewTests
 				MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/cityui/m_shrinkMenu/m_makeButtons/0") != null);
 				MoveTests.Click("cityui/m_shrinkMenu/m_makeButtons/0");
 				MoveTests.Click("makenewpanel/m_allButtons/4");
-				System.Threading.Thread.Sleep(350);
+				ClickGates();
 				MoveTests.Click("makenewpanel/m_allPanels/4/m_allButtons/1");
 				MoveTests.Frames(() => wing.QueryData().GetAttr(ERoleAttr.ERA_StrengthPoint) == CGameWorld.MainRole().GetLevel());
 				Assert.Equal(10 + CGameWorld.MainRole().GetLevel(), wing.QueryData().GetAttr(2));
@@ -389,15 +396,16 @@ public class ViewTests
 
 			// The fuse tab lists both; fused, the worn one takes in the other, which leaves the list. The
 			// update list's wing section opens the tab; EnterCity's login skips the update window.
+			IcOpActivityManager.ClearActivityUIState();
 			IcOpActivityManager.AddActivityUIState(EActivityUIType.EWing_Type, 1);
-			System.Threading.Thread.Sleep(350);
+			ClickGates();
 			MoveTests.Click("makenewpanel/m_allButtons/5");
 			EngineLoop.Frame(0.05f);
 			Transform list = GameObject.Find(make + "m_allPanels/5/m_fuseItems").transform;
 			Assert.Equal(2, list.childCount);
 			UICamera.Notify(list.GetChild(0).gameObject, "OnClick", null);
 			UICamera.Notify(list.GetChild(1).gameObject, "OnClick", null);
-			System.Threading.Thread.Sleep(350);
+			ClickGates();
 			MoveTests.Click("makenewpanel/m_allPanels/5/m_buttonFuse");
 			MoveTests.Click("messagebox/m_okButton");
 			// The reply's list, after the wing's removal that comes first.

@@ -41,7 +41,7 @@ namespace PathologicalGames
 				return false;
 			}
 			m_pools.Remove(poolName);
-			Object.Destroy(pool.gameObject);
+			Object.DestroyImmediate(pool.gameObject);
 			return true;
 		}
 	}
@@ -86,12 +86,13 @@ namespace PathologicalGames
 			}
 		}
 
-		// The pool's instances go with it, wherever they were moved (with their coroutines).
+		// The pool's instances go with it at once, wherever they were moved (with their coroutines, which would
+		// find no pool).
 		void OnDestroy()
 		{
 			foreach (Transform inst in m_prefabOf.Keys)
 			{
-				if (inst != null) Object.Destroy(inst.gameObject);
+				if (inst != null) Object.DestroyImmediate(inst.gameObject);
 			}
 		}
 

@@ -20,7 +20,7 @@ public class FightTests
             CGameWorld.GetGuildDataManage().LookXinYangCityInfo();
             MoveTests.Frames(() => CGameWorld.GetGuildDataManage().XinYangCityInfo != null);
             // The stage's stamina is taken on entering, and the born servant fights with its class skills.
-            Assert.Equal(94, main.GetSaveAttr(1));
+            Assert.Equal(95, main.GetSaveAttr(1));
             Assert.NotNull(CGameWorld.FightRole().FindSkill(1101));
 
             // Auto-fight kills both waves; the boss's kill reports the stars the client counted, the third
@@ -42,18 +42,48 @@ public class FightTests
             CGameWorld.GetSceneManager().ReturnToCity();
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 101);
 
-            // A cleared stage is swept for its cost each time, and refused when the stamina does not reach.
+            // A cleared stage is swept for its cost each time, the sweep window's 消耗体力 (the world map's stage),
+            // and refused when the stamina does not reach.
+            GameObject.Find("GameWorld/UI Root/cityui").SendMessage("ShowTempMapSelection");
+            MoveTests.Frames(() => GameObject.Find("GameWorld/WorldMap/landsRoot/landPrefab(Clone)") != null);
+            GameObject.Find("GameWorld/WorldMap/landsRoot/landPrefab(Clone)").SendMessage("OnTap");
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/worldmapui/m_worldLandUI/m_levels/0") != null);
+            MoveTests.Click("worldmapui/m_worldLandUI/m_levels/0");
+            MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangButton");
+            Assert.Equal(string.Format(Language.Get("Map_XiaoHao_TiLi"), 5), GameObject.Find("GameWorld/UI Root/worldmapui/m_mapInfoUI/m_saoDangUI/m_xiaoHaoLabs/0").GetComponent<UILabel>().text);
+            MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangUI/m_saoDangOneButton");
+            MoveTests.Frames(() => main.GetSaveAttr(1) == 90);
             Sweep(world, 2);
-            MoveTests.Frames(() => main.GetSaveAttr(1) == 82);
-            Assert.Equal(copper + 300, main.GetSaveAttr(0));
+            MoveTests.Frames(() => main.GetSaveAttr(1) == 80);
+            Assert.Equal(copper + 400, main.GetSaveAttr(0));
             Assert.Equal(3, main.GetAttr(22));
-            Sweep(world, 14);
+            Sweep(world, 17);
             for (int i = 0; i < 20; i++)
             {
                 EngineLoop.Frame(0.05f);
                 Thread.Sleep(5);
             }
-            Assert.Equal(82, main.GetSaveAttr(1));
+            Assert.Equal(80, main.GetSaveAttr(1));
+        }
+    }
+
+    [Fact]
+    public void StageClearedAfterOneDeathKeepsTheHeroDeathStar()
+    {
+        using (server::GameServer.StandInServer gameServer = StartServer())
+        {
+            EnterStage(gameServer, "survivor");
+            IcPlayer main = CGameWorld.MainRole();
+            // One death (英雄死亡不超过1个), revived in place, then the clear: that goal's star and the clear's; the
+            // hit point goal is lost with the death.
+            CGameWorld.FightRole().Dead(true);
+            GameObject local = null;
+            MoveTests.Frames(() => (local = GameObject.Find("GameWorld/UI Root/resurrectpanel/m_bakcToLocalButton")) != null && UIEventListener.Get(local).onClick != null);
+            UICamera.Notify(local, "OnClick", null);
+            MoveTests.Frames(() => CGameWorld.FightRole().IsAlive());
+            CGameWorld.FightRole().SetAutoFight(true);
+            MoveTests.Frames(() => main.GetGuanStar(1011) > 0);
+            Assert.Equal(3, main.GetGuanStar(1011));
         }
     }
 

@@ -162,6 +162,38 @@ public class HeroServerTests
     }
 
     [Fact]
+    public void ExpeditionsFourthStageIsAskedFromItsRowAndPays()
+    {
+        using (server::GameServer.StandInServer gameServer = Start("Marcher4"))
+        {
+            CGameWorld world = MoveTests.EnterCity(gameServer, "Marcher4");
+            IcPlayer main = CGameWorld.MainRole();
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            MoveTests.Frames(() => main.GetLevel() >= 20);
+            main.AddYuanZhengHero(main.GetServantByDataId(main.m_iBornServantDataId));
+            for (int stage = 0; stage < 3; stage++)
+            {
+                main.SendYuanZhengEnd(stage, true);
+                MoveTests.Frames(() => main.GetSaveAttr(24) == stage + 1);
+            }
+            // Stage 4 from the list that the win's panel returns to: its row's level, its three monsters, and the
+            // win's 250 copper.
+            // The update list's state that EnterCity skips.
+            IcOpActivityManager.AddActivityUIState(EActivityUIType.EYongChuangLianYu, 1);
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/fightSuccessPanel/m_nextButton") != null);
+            MoveTests.Click("fightSuccessPanel/m_nextButton");
+            string prefab = "activitypanel/m_activityParent/m_yuanZhengPrefab(Clone)/";
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/" + prefab + "m_lvls/3") != null);
+            MoveTests.Click(prefab + "m_lvls/3");
+            MoveTests.Click(prefab + "m_lvlDetail/m_chuZhengButton");
+            MoveTests.Frames(() => main.m_iYuanZhengMoseHp[2] > 0);
+            int gold = main.GetSaveAttr(0);
+            main.SendYuanZhengEnd(3, true);
+            MoveTests.Frames(() => main.GetSaveAttr(24) == 4 && main.GetSaveAttr(0) == gold + 250);
+        }
+    }
+
+    [Fact]
     public void TrialFloorClearedByTheFightIsKeptForTheNextEntry()
     {
         using (server::GameServer.StandInServer gameServer = Start())

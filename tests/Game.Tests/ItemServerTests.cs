@@ -63,6 +63,9 @@ public class ItemServerTests
             MoveTests.Click(panel + "slotItems/0");
             MoveTests.Click(panel + "m_unequipBtn");
             NetworkTests.Pump(world, () => slot.state == GemSlotState.GemSlotState_Open && rubies() == 5);
+            // The emptied slot hides its level with the level's frame.
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/" + panel + "slotItems/0/m_lvlInfo") == null);
+            Assert.Null(GameObject.Find("GameWorld/UI Root/" + panel + "slotItems/0/m_gemLvl"));
         }
     }
 

@@ -74,8 +74,8 @@ public class FightTests
         {
             EnterStage(gameServer, "survivor");
             IcPlayer main = CGameWorld.MainRole();
-            // One death (英雄死亡不超过1个), revived in place, then the clear: that goal's star and the clear's; the
-            // hit point goal is lost with the death.
+            // One death (英雄死亡不超过1个), revived in place at full health, then the clear: all three stars,
+            // that goal's kept.
             CGameWorld.FightRole().Dead(true);
             GameObject local = null;
             MoveTests.Frames(() => (local = GameObject.Find("GameWorld/UI Root/resurrectpanel/m_bakcToLocalButton")) != null && UIEventListener.Get(local).onClick != null);

@@ -957,7 +957,7 @@ namespace GameServer
 
         // eL2C_Check_Jifen_Ret: Msg_None (the data follows), the powers even, then the
         // opponent's formation slots, each a servant type (0 empty) and IcRole.ReadDbFightInfo's
-        // name, level, four more values, skills and equipment (none).
+        // name, level, four more values, skills and equipment.
         private static CG_CmdPacket FightInfo(Role foe)
         {
             CG_CmdPacket p = Parts.NewPacket(CmdLoginEven);
@@ -975,15 +975,31 @@ namespace GameServer
                     continue;
                 }
                 bool born = id == foe.m_bornServantId;
+                string[] info = Parts.Table("roleinfo").Find(r => r.Length > 1 && r[1] == servant.m_type.ToString());
                 p.WriteShort(servant.m_type);
-                p.WriteString(born ? foe.m_name : string.Empty);
+                p.WriteString(born ? foe.m_name : info != null ? info[0] : string.Empty);
                 p.WriteByte((sbyte)(born ? foe.m_level : servant.m_level));
-                for (int i = 0; i < 4; i++)
+                // As WriteServantInfo: the quality, the star, the favour and zhuhun levels (none kept).
+                p.WriteByte((sbyte)servant.m_quality);
+                p.WriteByte((sbyte)servant.m_star);
+                p.WriteByte((sbyte)0);
+                p.WriteByte((sbyte)0);
+                List<short> skills = Skills(foe, servant);
+                p.WriteByte((sbyte)skills.Count);
+                foreach (short skill in skills)
                 {
-                    p.WriteByte((sbyte)0);
+                    p.WriteShort(skill);
+                    p.WriteByte((sbyte)SkillLevel(servant, skill));
                 }
-                p.WriteByte((sbyte)0);      // skills
-                p.WriteShort(0);            // equipment
+                // Only the born servant wears equipment.
+                if (born)
+                {
+                    ItemsPart.WriteDbEquip(p, foe);
+                }
+                else
+                {
+                    p.WriteShort(0);
+                }
             }
             return p;
         }

@@ -1734,12 +1734,7 @@ namespace GameServer
                 {
                     p.WriteShort(item.m_mingke);
                 }
-                // The table's values and the growth (a fused wing's) of the levels strengthened.
-                ItemRow row = Row(item.m_typeId);
-                int growth1 = item.m_growth > 0 ? item.m_growth : row.m_growth1;
-                int growth2 = item.m_growth > 0 ? item.m_growth : row.m_growth2;
-                int[] slots = { row.m_attr1 + growth1 * item.m_level / 100, row.m_attr2 + growth2 * item.m_level / 100, growth1, growth2, item.m_exp, 0 };
-                foreach (int value in slots)
+                foreach (int value in Slots(item))
                 {
                     p.WriteInt(value);
                 }
@@ -1748,6 +1743,58 @@ namespace GameServer
             {
                 p.WriteShort((short)e[1]);
                 p.WriteShort((short)e[2]);
+            }
+        }
+
+        // Equipment's attribute slots 2 to 7: the table's values and the growth (a fused wing's)
+        // of the levels strengthened, the growths and the polishing exp.
+        private static int[] Slots(Item item)
+        {
+            ItemRow row = Row(item.m_typeId);
+            int growth1 = item.m_growth > 0 ? item.m_growth : row.m_growth1;
+            int growth2 = item.m_growth > 0 ? item.m_growth : row.m_growth2;
+            return new[] { row.m_attr1 + growth1 * item.m_level / 100, row.m_attr2 + growth2 * item.m_level / 100, growth1, growth2, item.m_exp, 0 };
+        }
+
+        /// <summary>
+        /// The born servant's worn parts as CIsEquipmentBox.ReadDBEquipInfo reads them (the arena's
+        /// foe): the count, then each one's owner, a ride (none) and CIsObject.ReadDBData: the
+        /// table id, the attribute count, the type, the level, CIsData's attributes (the count, the
+        /// level, WriteItem's slots), the extra attributes, the inlays (a gem's own attribute is
+        /// not an inlay's) and the engraving count.
+        /// </summary>
+        public static void WriteDbEquip(CG_CmdPacket p, Role role)
+        {
+            Bag(role);
+            Item[] worn = Array.FindAll(role.m_equip, item => item != null);
+            p.WriteShort((short)worn.Length);
+            foreach (Item item in worn)
+            {
+                p.WriteInt(role.m_dataId);
+                p.WriteShort(0);
+                p.WriteShort(item.m_typeId);
+                p.WriteShort(8);
+                p.WriteInt(item.m_typeId);
+                p.WriteInt(item.m_level);
+                p.WriteInt(item.m_count);
+                p.WriteInt(item.m_level);
+                foreach (int value in Slots(item))
+                {
+                    p.WriteInt(value);
+                }
+                foreach (int[] e in Extra(item))
+                {
+                    p.WriteShort((short)e[1]);
+                    p.WriteShort((short)e[2]);
+                }
+                p.WriteShort(0);        // the end of the extra attributes (at most 4 of 6)
+                p.WriteShort(0);        // no inlay
+                p.WriteShort(0);        // reserved
+                p.WriteByte((sbyte)(item.m_mingke > 0 ? 32 : 0));
+                if (item.m_mingke > 0)
+                {
+                    p.WriteShort(item.m_mingke);
+                }
             }
         }
 

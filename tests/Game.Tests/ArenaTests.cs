@@ -1,4 +1,6 @@
+extern alias server;
 using System.Text;
+using UnityEngine;
 using Xunit;
 
 public class ArenaTests
@@ -57,5 +59,30 @@ public class ArenaTests
         Assert.Equal(4, first.m_iRank);
         // Nothing is left: an id of 0 ends the list.
         Assert.False(new stArenaData().ReadInfo(packet));
+    }
+
+    [Fact]
+    public void MuchStrongerFoeComesAtTheChallengerAndWins()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Strong"))
+        {
+            gameServer.Start();
+            MoveTests.EnterCity(gameServer, "Strong");
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() == 51);
+            // Its arena window puts it in the arena, first.
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/5");
+            MoveTests.Frames(() => CGameWorld.GetArenaDataManage().m_iMyRank == 1);
+
+            MoveTests.EnterCity(gameServer, "Weak");
+            IcArenaDataManage arena = CGameWorld.GetArenaDataManage();
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/5");
+            MoveTests.Frames(() => arena.m_pLookInfo[0] != null);
+            MoveTests.Click("arenapanel/m_allPlayer/m_templateArenaItem(Clone)#0/m_pButton");
+            // The foe leaves the arena's origin (no born point in a blank scene) for the level-1 role and fells it.
+            MoveTests.Frames(() => arena.m_pTarServant[0] != null && arena.m_pTarServant[0].GetPosition() != Vector3.zero, "the foe stands still");
+            MoveTests.Frames(() => arena.m_pAllJiLu.Count > 0, "no record");
+            Assert.False(arena.m_pAllJiLu[0].m_bWin);
+        }
     }
 }

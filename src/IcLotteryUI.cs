@@ -19,6 +19,8 @@ public class IcLotteryUI : MonoBehaviour
 	GameObject m_itemOne;           //抽物品页：抽一次
 	[SerializeField]
 	GameObject m_itemTen;           //抽物品页：抽十次
+	[SerializeField]
+	GameObject m_closeButton;       //关闭，回到城镇
 
 	void Awake()
 	{
@@ -28,6 +30,13 @@ public class IcLotteryUI : MonoBehaviour
 		UIEventListener.Get(m_jiangTen).onClick = go => CheckRandJiang(eRandJiangType.ERandJiangType_Ten);
 		UIEventListener.Get(m_itemOne).onClick = go => CheckRandItem(eRandItemType.ERandItemType_One);
 		UIEventListener.Get(m_itemTen).onClick = go => CheckRandItem(eRandItemType.ERandItemType_Ten);
+		UIEventListener.Get(m_closeButton).onClick = OnTriggerCloseButton;
+	}
+
+	void OnTriggerCloseButton(GameObject go)
+	{
+		OnClose();
+		CGameWorld.GetUIDataManager().CloseShowPanel(IcUIDefine.LOTTERY_PANEL);
 	}
 
 	void OnDestroy()

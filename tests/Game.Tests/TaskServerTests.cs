@@ -118,6 +118,8 @@ public class TaskServerTests
             tasks.AwardTask(301, 1900002029);
             MoveTests.Frames(() => !tasks.IsNowTask(301) && !CGameWorld.GetUIDataManager().IsHasCrystalBuffer());
             MoveTests.Frames(() => main.GetSaveAttr(0) == gold + 10 * level * 10);
+            // The task label and the collect tip hide with their objects: the panel shows no text.
+            MoveTests.Frames(() => System.Array.TrueForAll(IcCommonUIManager.Instance.CrystalFightUI.GetComponentsInChildren<UILabel>(), l => l.text.Length == 0));
         }
     }
 

@@ -448,16 +448,14 @@ public class ViewTests
 	}
 
 	[Fact]
-	public void LotteryDrawTakesTheShownCostSoTheBornGemsAreRefused()
+	public void LotteryDrawTakesTheShownCostSoTheBornGemsAreRefusedAndItsCloseReturnsToTheCity()
 	{
-		EngineLoop.Reset();
 		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
 		{
 			gameServer.Start();
-			CGameWorld world = NetworkTests.Login(gameServer, "drawer");
-			NetworkTests.Pump(world, () => CGameWorld.MainRole().GetBackPack().GetItemCount() == 11 && CGameWorld.MainRole().GetVipMoney() == 100);
-			IcCommonUIManager.Instance.ShowWindow("lotterypanel", EWindowOpenType.EWT_None, false);
-			EngineLoop.Frame(0.05f);
+			MoveTests.EnterCity(gameServer, "drawer");
+			MoveTests.Frames(() => CGameWorld.MainRole().GetBackPack().GetItemCount() == 11 && CGameWorld.MainRole().GetVipMoney() == 100);
+			MoveTests.Click("cityui/m_shrinkMenu/m_buttons/6");
 
 			// The item page; one item's draw costs the 160 gems that the award panel shows for it: 100
 			// are refused, which the award panel opens to tell.
@@ -465,10 +463,14 @@ public class ViewTests
 			lottery.GetComponent<IcLotteryUI>().ShowItemUI();
 			GameObject award = lottery.GetComponentInChildren<IcLotteryAwardUI>(true).gameObject;
 			Assert.False(award.activeSelf);
-			UICamera.Notify(GameObject.Find("GameWorld/UI Root/lotterypanel/m_itemOne"), "OnClick", null);
-			NetworkTests.Pump(world, () => award.activeSelf);
+			MoveTests.Click("lotterypanel/m_itemOne");
+			MoveTests.Frames(() => award.activeSelf);
 			Assert.Equal(100, CGameWorld.MainRole().GetVipMoney());
 			Assert.Equal(11, CGameWorld.MainRole().GetBackPack().GetItemCount());
+
+			// Its close gives the city back, with the joystick.
+			MoveTests.Click("lotterypanel/m_closeButton");
+			MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/lotterypanel") == null && GameObject.Find("GameWorld/UI Root/cityui") != null && GameObject.Find("GameWorld/UI Root/joystick") != null);
 		}
 	}
 }

@@ -369,7 +369,13 @@ namespace GameServer
             {
                 return FightsPart.BornSkills(role.m_typeId);
             }
-            string[] info = Parts.Table("roleinfo").Find(r => r.Length > 46 && r[1] == servant.m_type.ToString());
+            return TypeSkills(servant.m_type);
+        }
+
+        // A servant type's skills: roleinfo.txt's columns 38-46, 0 none.
+        private static List<short> TypeSkills(short type)
+        {
+            string[] info = Parts.Table("roleinfo").Find(r => r.Length > 46 && r[1] == type.ToString());
             List<short> skills = new List<short>();
             for (int i = 38; info != null && i <= 46; i++)
             {
@@ -1054,9 +1060,15 @@ namespace GameServer
             p.WriteByte((sbyte)Math.Min(90, 2 * TowerFloors - floor));
             for (int i = 0; i < 4; i++)
             {
-                p.WriteByte((sbyte)0);
+                p.WriteByte((sbyte)0);      // a guard's quality, star, favour and zhuhun: none
             }
-            p.WriteByte((sbyte)0);          // skills
+            List<short> skills = TypeSkills(TowerGuard(floor));
+            p.WriteByte((sbyte)skills.Count);
+            foreach (short skill in skills)
+            {
+                p.WriteShort(skill);
+                p.WriteByte((sbyte)1);
+            }
             p.WriteShort(0);                // equipment
         }
 

@@ -23,7 +23,8 @@ namespace GameServer
         public int m_kills;
         /// <summary>
         /// The map away from its city, not a boss's, that the role is in from its entry to its
-        /// return: the crystal's, where the roles in it see each other, or -1 in a stage, alone (0: none).
+        /// return: the crystal's, where the roles in it see each other, or -1 in a stage or the
+        /// expedition's, alone (0: none).
         /// </summary>
         [JsonIgnore]
         public short m_awayMap;

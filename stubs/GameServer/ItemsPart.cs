@@ -640,16 +640,11 @@ namespace GameServer
             {
                 // What the preview reads from the two wings' data (IcFuseUI.ShowFuseFinished): the
                 // strengthening, the higher of their slots 1; the stars (slot 6),
-                // both wings' and one, at most 5; the growth, the table's maximum and 30% a star;
-                // each extra attribute, its minimum and as much.
+                // both wings' and one, at most 5; the growth, the table's maximum and 30% a star.
                 main.m_level = Math.Max(main.m_level, other.m_level);
                 main.m_exp = Math.Min(main.m_exp + other.m_exp + 1, 5);
                 int up = 100 + 30 * main.m_exp;
                 main.m_growth = Row(main.m_typeId).m_growthMax * up / 100;
-                foreach (int[] e in Extra(main))
-                {
-                    main.m_polish[e[0]] += s_attrRange[e[1]][0] * up / 100 - e[2];
-                }
                 if (!role.m_bag.Remove(other))
                 {
                     role.m_equip[PartOf(Wing)] = null;

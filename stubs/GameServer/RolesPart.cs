@@ -234,7 +234,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The role leaves its city for a stage, a boss's or the crystal's map: the others who see it there see it go, as at its
+        /// The role leaves its city for a stage, the expedition's, a boss's or the crystal's map: the others who see it there see it go, as at its
         /// connection's end, so that its return is a new sighting.
         /// </summary>
         public static void LeaveCity(World world, Session session)

@@ -1,6 +1,5 @@
 extern alias server;
 using System;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -58,11 +57,8 @@ public class FightTests
             Assert.Equal(copper + 400, main.GetSaveAttr(0));
             Assert.Equal(3, main.GetAttr(22));
             Sweep(world, 17);
-            for (int i = 0; i < 20; i++)
-            {
-                EngineLoop.Frame(0.05f);
-                Thread.Sleep(5);
-            }
+            string refused = Language.GetToClientMsg(EToClientMsg.Msg_Err_TiLi);
+            MoveTests.Frames(() => Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == refused));
             Assert.Equal(80, main.GetSaveAttr(1));
         }
     }

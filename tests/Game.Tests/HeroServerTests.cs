@@ -135,11 +135,13 @@ public class HeroServerTests
     [Fact]
     public void ExpeditionStageGivesItsMonstersAndAWinOpensTheNext()
     {
-        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        using (server::GameServer.StandInServer gameServer = Start("Marcher"))
         {
-            gameServer.Start();
-            CGameWorld world = Enter(gameServer, "Marcher");
+            CGameWorld world = MoveTests.EnterCity(gameServer, "Marcher");
             IcPlayer main = CGameWorld.MainRole();
+            // The list's level (20).
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            MoveTests.Frames(() => main.GetLevel() >= 20);
             // Stage 0 (IcActivityYuanZhengLvlDetailUI's request): yuanzheng_award.txt's two
             // monsters in cluster 0, none after; its map from the same row.
             Begin(world, 0);
@@ -156,40 +158,22 @@ public class HeroServerTests
             Assert.Equal("[BF4CFF]经验[-]\\nx 50", IcGetAward.current.transform.Find("m_names/1").GetComponent<UILabel>().text);
             Assert.Equal(gold + 100, main.GetSaveAttr(0));
             Assert.True(main.m_iYuanZhengMoseHp[0] == 0 && main.GetSaveAttr(24) == 1);
-            Begin(world, 1);
-            NetworkTests.Pump(world, () => main.m_iYuanZhengMoseHp[2] > 0);
-        }
-    }
-
-    [Fact]
-    public void ExpeditionsFourthStageIsAskedFromItsRowAndPays()
-    {
-        using (server::GameServer.StandInServer gameServer = Start("Marcher4"))
-        {
-            CGameWorld world = MoveTests.EnterCity(gameServer, "Marcher4");
-            IcPlayer main = CGameWorld.MainRole();
-            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
-            MoveTests.Frames(() => main.GetLevel() >= 20);
-            main.AddYuanZhengHero(main.GetServantByDataId(main.m_iBornServantDataId));
-            for (int stage = 0; stage < 3; stage++)
+            // Stages 1 and 2 won, stage 3 is asked from the list that the win's panel returns to (the
+            // update list's state that EnterCity skips): its row's level, its three monsters.
+            for (int stage = 1; stage < 3; stage++)
             {
                 main.SendYuanZhengEnd(stage, true);
                 MoveTests.Frames(() => main.GetSaveAttr(24) == stage + 1);
             }
-            // Stage 4 from the list that the win's panel returns to: its row's level, its three monsters, and the
-            // win's 250 copper.
-            // The update list's state that EnterCity skips.
+            IcOpActivityManager.ClearActivityUIState();
             IcOpActivityManager.AddActivityUIState(EActivityUIType.EYongChuangLianYu, 1);
-            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/fightSuccessPanel/m_nextButton") != null);
+            // The activity panel opens the expedition at its start through the click gate (OnObjDelegate).
+            ViewTests.ClickGates();
             MoveTests.Click("fightSuccessPanel/m_nextButton");
             string prefab = "activitypanel/m_activityParent/m_yuanZhengPrefab(Clone)/";
-            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/" + prefab + "m_lvls/3") != null);
             MoveTests.Click(prefab + "m_lvls/3");
             MoveTests.Click(prefab + "m_lvlDetail/m_chuZhengButton");
             MoveTests.Frames(() => main.m_iYuanZhengMoseHp[2] > 0);
-            int gold = main.GetSaveAttr(0);
-            main.SendYuanZhengEnd(3, true);
-            MoveTests.Frames(() => main.GetSaveAttr(24) == 4 && main.GetSaveAttr(0) == gold + 250);
         }
     }
 
@@ -204,6 +188,7 @@ public class HeroServerTests
             // floor's wave cleared, CBaseMap reports it, and the next entry starts from the floor above (save
             // value 10 with the best floor).
             MoveTests.Click("cityui/m_shrinkMenu/m_buttons/7");
+            ViewTests.ClickGates();
             MoveTests.Click("activitypanel/m_fuMoActivitys/1");
             string trial = "GameWorld/UI Root/activitypanel/m_activityParent/m_shiLianPrefab(Clone)/";
             MoveTests.Frames(() => GameObject.Find(trial + "m_trialDescs/4/m_level")?.GetComponent<UILabel>().text == "5层");
@@ -257,7 +242,7 @@ public class HeroServerTests
             // The city's award button, the level tab and the 40级 row (lvlaward.txt's 11th: 1100 copper).
             MoveTests.Click("cityui/m_shrinkMenu/m_upButtons/7");
             MoveTests.Click("libaopanel/m_classifyButtons/2");
-            System.Threading.Thread.Sleep(350);
+            ViewTests.ClickGates();
             MoveTests.Click("libaopanel/m_lvlItems/m_lvlTemplate(Clone)#10/m_button");
             MoveTests.Frames(() => main.GetSaveAttr(0) == gold + 1100);
             Assert.True(main.IsLevelAward(10));

@@ -84,10 +84,10 @@ public class ItemServerTests
             string[] shown = { "2", "", "[FFFFFF]金币宝箱[-]" };
             for (int i = 0; i < shown.Length; i++)
             {
-                System.Threading.Thread.Sleep(350);
+                ViewTests.ClickGates();
                 MoveTests.Click("equippanel/m_itemsParent/m_itemTemplate(Clone)#0/m_operateButton");
                 string label = row + (i < 2 ? "m_itemSlot/m_templateSlot(Clone)/m_slotNum" : "m_itemName");
-                MoveTests.Frames(() => !world.IsWaitUIOpen() && (GameObject.Find(label).GetComponent<UILabel>().text ?? "") == shown[i]);
+                MoveTests.Frames(() => !world.IsWaitUIOpen() && GameObject.Find(label) is GameObject shownLabel && (shownLabel.GetComponent<UILabel>().text ?? "") == shown[i]);
             }
             Assert.Equal(450, CGameWorld.MainRole().GetSaveAttr(0));
         }

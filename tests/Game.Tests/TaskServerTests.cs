@@ -198,7 +198,7 @@ public class TaskServerTests
         IcCommonUIManager.Instance.ShowWindow("activitypanel", EWindowOpenType.EWT_None, false);
         NetworkTests.Pump(world, () => { EngineLoop.Frame(0.05f); return IcCommonUIManager.Instance.ActivityManage != null; });
         // The entry passes one click a 0.3 s interval (CGameWorld.CanClick).
-        System.Threading.Thread.Sleep(300);
+        ViewTests.ClickGates();
         UICamera.Notify(GameObject.Find("GameWorld/UI Root/activitypanel/m_fuMoActivitys/0"), "OnClick", null);
         EngineLoop.Frame(0.05f);
     }
@@ -206,7 +206,7 @@ public class TaskServerTests
     static void Accept(CGameWorld world, IcTaskManager tasks, int id, int npc)
     {
         // AddTask passes one click a 0.3 s interval.
-        System.Threading.Thread.Sleep(300);
+        NetworkTests.Pump(world, ViewTests.ClickGatesOpen);
         tasks.AddTask(id, npc);
         NetworkTests.Pump(world, () => tasks.IsNowTask(id));
     }

@@ -173,7 +173,7 @@ public class ViewTests
 			UICamera.Notify(GameObject.Find(bag + "m_itemOperateButtons/5"), "OnClick", null);
 			EngineLoop.Frame(0.05f);
 			// Each click waits out the last one's interval (CGameWorld.CanClick, in real time).
-			System.Threading.Thread.Sleep(350);
+			ClickGates();
 			UICamera.Notify(GameObject.Find(bag + "m_itemsParent/m_itemTemplate(Clone)/m_operateButton"), "OnClick", null);
 			EngineLoop.Frame(0.05f);
 			Assert.True(combine.activeSelf);
@@ -214,7 +214,7 @@ public class ViewTests
 
 			// One stone chosen (25 exp of the bar's 1000) and polished: the stone is spent, the exp kept.
 			UICamera.Notify(GameObject.Find(polish + "m_allButtons/1"), "OnClick", null);
-			System.Threading.Thread.Sleep(350);
+			ClickGates();
 			UICamera.Notify(GameObject.Find(polish + "m_allButtons/0"), "OnClick", null);
 			NetworkTests.Pump(world, () => sword.QueryData().GetAttr(6) == 25 && bag.Count(13002) == 3);
 			Assert.Equal("25/1000", GameObject.Find(polish + "m_polishedExp").GetComponent<UILabel>().text);
@@ -224,51 +224,26 @@ public class ViewTests
 	}
 
 	[Fact]
-	public void BagSellShowsTheEquipmentsTablePricesWhichTheSaleGives()
-	{
-		EngineLoop.Reset();
-		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
-		{
-			gameServer.Start();
-			CGameWorld world = NetworkTests.Login(gameServer, "seller");
-			NetworkTests.Pump(world, () => CGameWorld.MainRole().GetBackPack().GetItemCount() == 11 && CGameWorld.MainRole().GetSaveAttr(0) == 150);
-			IcCommonUIManager.Instance.ShowWindow("equippanel", EWindowOpenType.EWT_None, false);
-			EngineLoop.Frame(0.05f);
-
-			// The four equipments' sell prices (is_*'s column that CIsItem.LoadSameInfo reads): 20, 60, 20, 60.
-			string sell = "GameWorld/UI Root/equippanel/m_levelTwoParent/4(Clone)/";
-			System.Threading.Thread.Sleep(350);
-			UICamera.Notify(GameObject.Find("GameWorld/UI Root/equippanel/m_sellButton"), "OnClick", null);
-			EngineLoop.Frame(0.05f);
-			UICamera.Notify(GameObject.Find(sell + "m_sureButton"), "OnClick", null);
-			EngineLoop.Frame(0.05f);
-			Assert.Equal(string.Format(Language.Get("FormatGive"), 160), GameObject.Find(sell + "m_sellInfo/m_sellingPrice").GetComponent<UILabel>().text);
-			System.Threading.Thread.Sleep(350);
-			UICamera.Notify(GameObject.Find(sell + "m_sellInfo/m_sureButton"), "OnClick", null);
-			NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr(0) == 310 && CGameWorld.MainRole().GetBackPack().GetItemCount() == 7);
-		}
-	}
-
-	[Fact]
-	public void BagSellAfterWearingListsOnlyWhatTheBagHoldsAndRedrawsAtTheLastRemoval()
+	public void BagSellAfterWearingShowsTheTablePricesOfWhatTheBagHoldsWhichTheSaleGives()
 	{
 		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
 		{
 			gameServer.Start();
-			MoveTests.EnterCity(gameServer, "wearer");
+			MoveTests.EnterCity(gameServer, "seller");
 			MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
 			// The first row's 铁剑 worn: it leaves the bag, its old slot kept.
-			System.Threading.Thread.Sleep(350);
+			ClickGates();
 			MoveTests.Click("equippanel/m_itemsParent/m_itemTemplate(Clone)#0/m_operateButton");
 			MoveTests.Frames(() => CGameWorld.MainRole().GetBackPack().GetItemCount() == 10);
 			string sell = "GameWorld/UI Root/equippanel/m_levelTwoParent/4(Clone)/";
-			System.Threading.Thread.Sleep(350);
+			ClickGates();
 			MoveTests.Click("equippanel/m_sellButton");
 			MoveTests.Click("equippanel/m_levelTwoParent/4(Clone)/m_sureButton");
 			EngineLoop.Frame(0.05f);
-			// The three left (60, 20, 60), not the worn one.
+			// The sell prices (is_*'s column that CIsItem.LoadSameInfo reads) of the three equipments left,
+			// 60, 20, 60, not the worn one's 20.
 			Assert.Equal(string.Format(Language.Get("FormatGive"), 140), GameObject.Find(sell + "m_sellInfo/m_sellingPrice").GetComponent<UILabel>().text);
-			System.Threading.Thread.Sleep(350);
+			ClickGates();
 			MoveTests.Click("equippanel/m_levelTwoParent/4(Clone)/m_sellInfo/m_sureButton");
 			// The last of the three removals redraws the bag.
 			MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/equippanel/m_backCapacity").GetComponent<UILabel>().text == "7/50");
@@ -297,7 +272,7 @@ public class ViewTests
 			EngineLoop.Frame(0.05f);
 			UICamera.Notify(GameObject.Find(path + "m_itemOperateButtons/3"), "OnClick", null);
 			EngineLoop.Frame(0.05f);
-			System.Threading.Thread.Sleep(350);
+			ClickGates();
 			foreach (IcEquipItem row in GameObject.Find(path + "m_itemsParent").GetComponentsInChildren<IcEquipItem>())
 			{
 				if (row.transform.Find("m_itemName").GetComponent<UILabel>().text.Contains("合成配方"))
@@ -346,11 +321,16 @@ public class ViewTests
 	}
 
 	// CGameWorld.CanClick and CanClickRewrite pass one click each 0.3 s of real time: frames until the last
-	// passed click's interval is over, so that the next one is taken.
-	static void ClickGates()
+	// passed click's interval is over (ClickGatesOpen, for a wait without frames), so that the next one is taken.
+	internal static void ClickGates()
+	{
+		MoveTests.Frames(ClickGatesOpen);
+	}
+
+	internal static bool ClickGatesOpen()
 	{
 		System.Reflection.FieldInfo[] gates = System.Array.ConvertAll(new[] { "m_fLastClick", "m_fLastClickRewrite" }, n => typeof(CGameWorld).GetField(n, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static));
-		MoveTests.Frames(() => System.Array.TrueForAll(gates, g => Time.realtimeSinceStartup - (float)g.GetValue(null) >= 0.3f));
+		return System.Array.TrueForAll(gates, g => Time.realtimeSinceStartup - (float)g.GetValue(null) >= 0.3f);
 	}
 
 	[Fact]

@@ -72,10 +72,10 @@ public class IcTeamSelectedUI : MonoBehaviour
 		{
 			return;
 		}
-		// The team while it gathers; once its fight began, the members that went in.
+		// The team while it stands; none once it ended (m_teamRole keeps the last fight's members).
 		CBigBossBaoMing team = CGameWorld.GetTeamManager().GetNowBigBoss();
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
-		foreach (CBigBossPlayer player in team != null ? team.m_pPlayer : CGameWorld.GetUIDataManager().m_teamRole)
+		foreach (CBigBossPlayer player in team != null ? team.m_pPlayer : new CBigBossPlayer[0])
 		{
 			if (player != null)
 			{

@@ -173,6 +173,21 @@ public class SocialServerTests : IDisposable
         int hp = boss.GetValidAttr(14);
         MoveTests.AutoFight();
         MoveTests.Frames(() => boss.GetValidAttr(14) < hp);
+
+        // B makes a team and invites A, who agrees: the activity panel's team window lists it. B's leave
+        // ends it, and A's list then holds no one (not the fight's members).
+        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_CreateFriendBigBoss, (short)1);
+        CG_CmdPacket made = Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_CREATE_BIGBOSS_FRIEND);
+        made.ReadSByte();
+        made.ReadShort();
+        m_bMap.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AddFriendToBigBoss, aId, made.ReadInt(), (short)1);
+        NetworkTests.Pump(m_world, () => CGameWorld.GetTeamInvit().GetInvitData() != null);
+        team.SendAgreeAddFriendBigBoss();
+        Func<UILabel> members = () => GameObject.Find("GameWorld/UI Root/activitypanel/m_activityParent/m_teamPrefab(Clone)/m_teamSelectUI/m_members")?.GetComponent<UILabel>();
+        MoveTests.Frames(() => members()?.text.Replace("\r", string.Empty) == "Bob01\nAlice01\n");
+        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_RemoveBigBoss);
+        NetworkTests.Pump(m_world, () => team.GetNowBigBoss() == null);
+        Assert.Equal(string.Empty, members().text);
     }
 
     [Fact]

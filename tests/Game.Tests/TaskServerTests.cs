@@ -122,7 +122,7 @@ public class TaskServerTests
     }
 
     [Fact]
-    public void NewGuidesTipGoesAfterItsLastStep()
+    public void NewGuidesTipGoesAtTheMinesEntry()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
@@ -132,15 +132,31 @@ public class TaskServerTests
             IcNewGuideManagerUI.Instance.IsInNewGuild = true;
             IcNewGuideManagerUI.Instance.SetGuildId();
             GameObject tip = GameObject.Find("GameWorld/UI Root/newguide/m_dialog");
-            // Each walk by the city's task button is a step done: new_guide.txt's ten, then the tip and the
-            // skip button go, and the server keeps guide 3, the end.
-            for (int i = 0; i < 10; i++)
-            {
-                Assert.True(tip.activeSelf);
-                GameObject.Find("GameWorld/UI Root/cityui").SendMessage("TriggerNormalTask");
-            }
-            MoveTests.Frames(() => !tip.activeSelf && GameObject.Find("GameWorld/UI Root/newguide/m_skipButton") == null && CGameWorld.MainRole().GetSaveAttr(22) == 3);
+            // Task 1: the task button's walk to the elder, his dialog, the accept; the game walks on to the miner,
+            // whose dialog hands it in and goes on with task 2, whose accept walks to the mine gate.
+            GameObject.Find("GameWorld/UI Root/cityui").SendMessage("TriggerNormalTask");
+            TalkTo(0, 2);
+            TalkTo(1, 1);
+            TalkTo(2, 1);
+            // The tip goes at the mine's entry, the last step of new_guide.txt, and the server keeps guide 3, the end.
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 1011 && !tip.activeSelf && GameObject.Find("GameWorld/UI Root/newguide/m_skipButton") == null && CGameWorld.MainRole().GetSaveAttr(22) == 3);
         }
+    }
+
+    // The NPC's dialog, once started, paged up to its task, where the guide shows its row (id, key); then the task's button.
+    static void TalkTo(int id, int key)
+    {
+        MoveTests.Frames(() =>
+        {
+            if (IcCommonUIManager.Instance.TaskDialogUIManage != null)
+            {
+                GameObject.Find("GameWorld/UI Root/taskdialogpanel").SendMessage("TriggerNextSentence");
+            }
+            stGuide guide = CGameWorld.GetGuideManager().StGuide;
+            return guide.m_iId == id && guide.m_iKeyFrame == key;
+        });
+        ViewTests.ClickGates();
+        MoveTests.Click("taskdialogpanel/m_taskButton");
     }
 
     [Fact]

@@ -347,7 +347,7 @@ public class ViewTests
 
 	// CGameWorld.CanClick and CanClickRewrite pass one click each 0.3 s of real time: frames until the last
 	// passed click's interval is over, so that the next one is taken.
-	static void ClickGates()
+	internal static void ClickGates()
 	{
 		System.Reflection.FieldInfo[] gates = System.Array.ConvertAll(new[] { "m_fLastClick", "m_fLastClickRewrite" }, n => typeof(CGameWorld).GetField(n, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static));
 		MoveTests.Frames(() => System.Array.TrueForAll(gates, g => Time.realtimeSinceStartup - (float)g.GetValue(null) >= 0.3f));

@@ -35,22 +35,16 @@ public class FightTests
             // Its exp fills level 1's need (playlevelup.txt): the born servant and the role rise to level 2.
             Assert.Equal(2, CGameWorld.FightRole().GetAttr(22));
             Assert.Equal(2, main.GetAttr(22));
-            // The settlement opens with them.
-            MoveTests.Frames(() => IcCommonUIManager.Instance.CombatSettlementManage != null);
-
-            // Leaving goes back to the city.
-            CGameWorld.GetSceneManager().ReturnToCity();
-            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 101);
+            // The settlement opens with them; its card returns to the city.
+            TakeCard();
 
             // A cleared stage is swept for its cost each time, the sweep window's 消耗体力 (the world map's stage),
             // and refused when the stamina does not reach.
-            GameObject.Find("GameWorld/UI Root/cityui").SendMessage("ShowTempMapSelection");
-            MoveTests.Frames(() => GameObject.Find("GameWorld/WorldMap/landsRoot/landPrefab(Clone)") != null);
-            GameObject.Find("GameWorld/WorldMap/landsRoot/landPrefab(Clone)").SendMessage("OnTap");
-            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/worldmapui/m_worldLandUI/m_levels/0") != null);
+            OpenLand();
             MoveTests.Click("worldmapui/m_worldLandUI/m_levels/0");
             MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangButton");
             Assert.Equal(string.Format(Language.Get("Map_XiaoHao_TiLi"), 5), GameObject.Find("GameWorld/UI Root/worldmapui/m_mapInfoUI/m_saoDangUI/m_xiaoHaoLabs/0").GetComponent<UILabel>().text);
+            ClickGate();
             MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangUI/m_saoDangOneButton");
             MoveTests.Frames(() => main.GetSaveAttr(1) == 90);
             Sweep(world, 2);
@@ -64,7 +58,63 @@ public class FightTests
                 Thread.Sleep(5);
             }
             Assert.Equal(80, main.GetSaveAttr(1));
+
+            // The land's last normal stage (1021) cleared, the world map's hard button opens 1012 (10 stamina),
+            // whose monsters come, and which is cleared and swept for 10.
+            MoveTests.Click("worldmapui/m_worldLandUI/m_levels/1");
+            MoveTests.Click("worldmapui/m_mapInfoUI/m_fightButton");
+            ClearStage(1021);
+            OpenLand(true);
+            MoveTests.Click("worldmapui/m_worldLandUI/m_levels/0");
+            MoveTests.Click("worldmapui/m_mapInfoUI/m_fightButton");
+            ClearStage(1012);
+            Assert.Equal(65, main.GetSaveAttr(1));
+            OpenLand(true);
+            MoveTests.Click("worldmapui/m_worldLandUI/m_levels/0");
+            MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangButton");
+            Assert.Equal(string.Format(Language.Get("Map_XiaoHao_TiLi"), 10), GameObject.Find("GameWorld/UI Root/worldmapui/m_mapInfoUI/m_saoDangUI/m_xiaoHaoLabs/0").GetComponent<UILabel>().text);
+            ClickGate();
+            MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangUI/m_saoDangOneButton");
+            MoveTests.Frames(() => main.GetSaveAttr(1) == 55);
         }
+    }
+
+    // The world map's first land, from the city, once the city has loaded the world map and its window has started;
+    // its hard stages by the hard button.
+    static void OpenLand(bool hard = false)
+    {
+        MoveTests.Frames(() => IcWorldMap.instance.map != null && IcWorldMap.instance.map.IsLoaded());
+        GameObject.Find("GameWorld/UI Root/cityui").SendMessage("ShowTempMapSelection");
+        MoveTests.Frames(() => IcCommonUIManager.Instance.WorldMapUIManage != null && GameObject.Find("GameWorld/WorldMap/landsRoot/landPrefab(Clone)") != null);
+        GameObject.Find("GameWorld/WorldMap/landsRoot/landPrefab(Clone)").SendMessage("OnTap");
+        MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/worldmapui/m_worldLandUI/m_levels/0") != null);
+        if (hard) MoveTests.Click("worldmapui/m_worldLandUI/m_allButtons/1");
+    }
+
+    // The stage entered, its monsters come and auto-fight clears it.
+    static void ClearStage(int mapId)
+    {
+        MoveTests.Frames(() => CGameWorld.GetMap().m_iId == mapId && CGameWorld.GetMap().HasMonster(), "no monsters in " + mapId);
+        CGameWorld.FightRole().SetAutoFight(true);
+        MoveTests.Frames(() => CGameWorld.MainRole().GetGuanStar((short)mapId) > 0);
+        TakeCard();
+    }
+
+    // The settlement's card, once it can be clicked, returns to the city.
+    static void TakeCard()
+    {
+        GameObject card = null;
+        MoveTests.Frames(() => (card = GameObject.Find("GameWorld/UI Root/combatsettlement/m_cardObjs/0")) != null && card.GetComponent<IcCombatSettlementCardUI>().m_bCanClick);
+        ClickGate();
+        MoveTests.Click("combatsettlement/m_cardObjs/0");
+        MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 101);
+    }
+
+    // CGameWorld.CanClick's gate: 0.3 s (real time) since the last gated click.
+    static void ClickGate()
+    {
+        System.Reflection.FieldInfo gate = typeof(CGameWorld).GetField("m_fLastClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        MoveTests.Frames(() => Time.realtimeSinceStartup - (float)gate.GetValue(null) >= 0.3f);
     }
 
     [Fact]

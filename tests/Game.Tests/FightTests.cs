@@ -43,7 +43,7 @@ public class FightTests
             MoveTests.Click("worldmapui/m_worldLandUI/m_levels/0");
             MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangButton");
             Assert.Equal(string.Format(Language.Get("Map_XiaoHao_TiLi"), 5), GameObject.Find("GameWorld/UI Root/worldmapui/m_mapInfoUI/m_saoDangUI/m_xiaoHaoLabs/0").GetComponent<UILabel>().text);
-            ClickGate();
+            ViewTests.ClickGates();
             MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangUI/m_saoDangOneButton");
             MoveTests.Frames(() => main.GetSaveAttr(1) == 90);
             Sweep(world, 2);
@@ -69,7 +69,7 @@ public class FightTests
             MoveTests.Click("worldmapui/m_worldLandUI/m_levels/0");
             MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangButton");
             Assert.Equal(string.Format(Language.Get("Map_XiaoHao_TiLi"), 10), GameObject.Find("GameWorld/UI Root/worldmapui/m_mapInfoUI/m_saoDangUI/m_xiaoHaoLabs/0").GetComponent<UILabel>().text);
-            ClickGate();
+            ViewTests.ClickGates();
             MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangUI/m_saoDangOneButton");
             MoveTests.Frames(() => main.GetSaveAttr(1) == 55);
         }
@@ -101,16 +101,9 @@ public class FightTests
     {
         GameObject card = null;
         MoveTests.Frames(() => (card = GameObject.Find("GameWorld/UI Root/combatsettlement/m_cardObjs/0")) != null && card.GetComponent<IcCombatSettlementCardUI>().m_bCanClick);
-        ClickGate();
+        ViewTests.ClickGates();
         MoveTests.Click("combatsettlement/m_cardObjs/0");
         MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 101);
-    }
-
-    // CGameWorld.CanClick's gate: 0.3 s (real time) since the last gated click.
-    static void ClickGate()
-    {
-        System.Reflection.FieldInfo gate = typeof(CGameWorld).GetField("m_fLastClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-        MoveTests.Frames(() => Time.realtimeSinceStartup - (float)gate.GetValue(null) >= 0.3f);
     }
 
     [Fact]

@@ -543,6 +543,8 @@ public partial class IcRole : CBaseCreature
 		m_bServerDead = false;
 		m_killedBy = null;
 		ResetStateMachine(false);
+		// A death leaves the fight AI idle (StopUseExtSkill) with no time set: it starts again here.
+		ResetAiPhase();
 		AddEasyShadow();
 		ShowHud(true);
 		AdjustHudHeight(true);

@@ -88,6 +88,29 @@ public class FightTests
     }
 
     [Fact]
+    public void AutoFightClearsTheStageAfterTheSecondRevivalInPlace()
+    {
+        using (server::GameServer.StandInServer gameServer = StartServer())
+        {
+            // An idle role (auto-fight, kept across stages, off) is struck by the goblins after each revival
+            // in place; each death leaves its fight AI idle, and each revival starts it again.
+            IcSystemConfig.autoFight = false;
+            EnterStage(gameServer, "twice");
+            IcRole fighter = CGameWorld.FightRole();
+            for (int i = 0; i < 2; i++)
+            {
+                fighter.Dead(true);
+                GameObject local = null;
+                MoveTests.Frames(() => (local = GameObject.Find("GameWorld/UI Root/resurrectpanel/m_bakcToLocalButton")) != null && UIEventListener.Get(local).onClick != null);
+                UICamera.Notify(local, "OnClick", null);
+                MoveTests.Frames(() => fighter.IsAlive() && fighter.GetAttr(14) < fighter.GetValidAttr(1));
+            }
+            fighter.SetAutoFight(true);
+            MoveTests.Frames(() => CGameWorld.MainRole().GetGuanStar(1011) > 0);
+        }
+    }
+
+    [Fact]
     public void ClassSkillDamagesAMonsterThroughTheFightCode()
     {
         using (server::GameServer.StandInServer gameServer = StartServer())

@@ -1405,8 +1405,8 @@ public class CBaseSkill: IcSlotObject
                 }
                 pCaster.AddHpEvent(eHpEventType.fangshang, 0, -iDefRate, 0.0f, pTaget, this);
             }
-            // 目标掉血后死亡
-            if (pTaget.GetAttr((int)eCharacterAttr.CA_HP) <= iPlayerDamage)
+            // 目标掉血后死亡 (the hits of this frame not yet shown counted)
+            if (pTaget.TryShowDamage() <= iPlayerDamage)
             {
                 m_nhitstate = (int)IcSkillConstant.NHitState.Hit_Dead;
             }
@@ -1417,7 +1417,7 @@ public class CBaseSkill: IcSlotObject
         }
         else
         {
-            if (pTaget.GetAttr((int)eCharacterAttr.CA_HP) <= iPlayerDamage)
+            if (pTaget.TryShowDamage() <= iPlayerDamage)
             {
                 m_nhitstate = (int)IcSkillConstant.NHitState.Hit_Dead;
             }

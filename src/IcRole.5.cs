@@ -543,7 +543,7 @@ public partial class IcRole : CBaseCreature
 		m_bServerDead = false;
 		m_killedBy = null;
 		ResetStateMachine(false);
-		// A death leaves the fight AI idle (StopUseExtSkill) with no time set: it starts again here.
+		// A death leaves the fight AI idle (StopUseExtSkill) with no time set: a revival starts it again.
 		ResetAiPhase();
 		AddEasyShadow();
 		ShowHud(true);
@@ -574,6 +574,7 @@ public partial class IcRole : CBaseCreature
 		m_bDelete = false;
 		m_killedBy = null;
 		ResetStateMachine(false);
+		ResetAiPhase();
 		AddEasyShadow();
 		ShowHud(true);
 		AdjustHudHeight(true);

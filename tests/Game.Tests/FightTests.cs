@@ -170,6 +170,16 @@ public class FightTests
             Assert.Equal(Math.Max(0, hp - skill.GetLoseHp()), monster.GetAttr(14));
             // The hit's number floats in the UI root's text layer.
             Assert.Contains(skill.GetLoseHp().ToString(), GameObject.Find("GameWorld/UI Root/UIText").GetComponentInChildren<SZUIGridientLabel>().text);
+            // Hits of one frame that only together take the other goblin's HP kill it (each judged with those not yet shown).
+            IcRole other = null;
+            MoveTests.Frames(() => (other = CGameWorld.GetRoleManager().GetSceneRole().Find(r => r.GetTypeId() == 2001 && r.IsAlive())) != null);
+            other.SetAttr(14, 3 * skill.GetLoseHp());
+            for (int i = 0; i < 1000 && other.TryShowDamage() > 0; i++)
+            {
+                skill.UseSkillTaget(fighter, other);
+            }
+            other.ShowDamage();
+            MoveTests.Frames(() => other.IsInState(eAnimatorState.die), "no death at 0 HP");
             // The servant's hit is counted on the main role: the hit count shows in the screen texts.
             Assert.NotNull(GameObject.Find("GameWorld/UI Root/elements/screenTextPrefab(Clone)"));
             // Back in the city, whose scene has no screen texts, the count's reset time passes with nothing thrown.

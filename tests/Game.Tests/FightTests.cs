@@ -39,12 +39,7 @@ public class FightTests
 
             // A cleared stage is swept for its cost each time, the sweep window's 消耗体力 (the world map's stage),
             // and refused when the stamina does not reach.
-            OpenLand();
-            MoveTests.Click("worldmapui/m_worldLandUI/m_levels/0");
-            MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangButton");
-            Assert.Equal(string.Format(Language.Get("Map_XiaoHao_TiLi"), 5), GameObject.Find("GameWorld/UI Root/worldmapui/m_mapInfoUI/m_saoDangUI/m_xiaoHaoLabs/0").GetComponent<UILabel>().text);
-            ViewTests.ClickGates();
-            MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangUI/m_saoDangOneButton");
+            SweepFirst(false, 5);
             MoveTests.Frames(() => main.GetSaveAttr(1) == 90);
             Sweep(world, 2);
             MoveTests.Frames(() => main.GetSaveAttr(1) == 80);
@@ -65,12 +60,7 @@ public class FightTests
             MoveTests.Click("worldmapui/m_mapInfoUI/m_fightButton");
             ClearStage(1012);
             Assert.Equal(65, main.GetSaveAttr(1));
-            OpenLand(true);
-            MoveTests.Click("worldmapui/m_worldLandUI/m_levels/0");
-            MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangButton");
-            Assert.Equal(string.Format(Language.Get("Map_XiaoHao_TiLi"), 10), GameObject.Find("GameWorld/UI Root/worldmapui/m_mapInfoUI/m_saoDangUI/m_xiaoHaoLabs/0").GetComponent<UILabel>().text);
-            ViewTests.ClickGates();
-            MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangUI/m_saoDangOneButton");
+            SweepFirst(true, 10);
             MoveTests.Frames(() => main.GetSaveAttr(1) == 55);
         }
     }
@@ -85,6 +75,17 @@ public class FightTests
         GameObject.Find("GameWorld/WorldMap/landsRoot/landPrefab(Clone)").SendMessage("OnTap");
         MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/worldmapui/m_worldLandUI/m_levels/0") != null);
         if (hard) MoveTests.Click("worldmapui/m_worldLandUI/m_allButtons/1");
+    }
+
+    // The land's first (hard) stage swept once by the sweep window's button, which shows its cost.
+    static void SweepFirst(bool hard, int cost)
+    {
+        OpenLand(hard);
+        MoveTests.Click("worldmapui/m_worldLandUI/m_levels/0");
+        MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangButton");
+        Assert.Equal(string.Format(Language.Get("Map_XiaoHao_TiLi"), cost), GameObject.Find("GameWorld/UI Root/worldmapui/m_mapInfoUI/m_saoDangUI/m_xiaoHaoLabs/0").GetComponent<UILabel>().text);
+        ViewTests.ClickGates();
+        MoveTests.Click("worldmapui/m_mapInfoUI/m_saoDangUI/m_saoDangOneButton");
     }
 
     // The stage entered, its monsters come and auto-fight clears it.

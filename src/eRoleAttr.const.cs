@@ -16,11 +16,11 @@ public static class eRoleAttr
 	public const int eRA_level = CRoleDefine.ATTR_LEVEL_BASE;
 	public const int eRA_NowExe = CRoleDefine.ATTR_EXP_BASE;
 	public const int eRA_Defense = CRoleDefine.ATTR_GEDANG_RATE;
-	public const int eRA_PhysicalDefense = CRoleDefine.ATTR_GEDANG_RATE;
+	public const int eRA_PhysicalDefense = CRoleDefine.ATTR_RECOVERY;
 	public const int eRA_defendpercent = CRoleDefine.ATTR_REBOUND_DAMAGE;
 	public const int TriggerAlert = CRoleDefine.ATTR_ATTACK_RANGE;
 	public const int eRA_alldefend = CRoleDefine.ATTR_GONGJI_ADD_RATE;
-	public const int eRA_MagicDefense = CRoleDefine.ATTR_DIXIAO_DAMAGE;
+	public const int eRA_MagicDefense = CRoleDefine.ATTR_MAGIC_RECOVERY;
 	public const int eRA_QiuLi = CRoleDefine.ATTR_QIU_HEN;
 	public const int eRA_Quenlily = CRoleDefine.ATTR_QUALITY_LVL;
 	public const int eRA_alllevel = CRoleDefine.ATTR_LEVEL_BASE;

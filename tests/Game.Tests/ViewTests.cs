@@ -252,6 +252,28 @@ public class ViewTests
 	}
 
 	[Fact]
+	public void ArmourWornFromTheBagRaisesTheRolePanelsDefenceAndItsRemovalTakesItBack()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			MoveTests.EnterCity(gameServer, "armourer");
+			MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
+			UILabel defence = null;
+			MoveTests.Frames(() => (defence = GameObject.Find("GameWorld/UI Root/equippanel/m_roleDef")?.GetComponent<UILabel>()) != null && defence.text != "");
+			string before = defence.text;
+			// The third row's 皮甲: its 10 and 10 go to attributes 4 and 5, which the panel's 防御 adds.
+			ClickGates();
+			MoveTests.Click("equippanel/m_itemsParent/m_itemTemplate(Clone)#2/m_operateButton");
+			MoveTests.Frames(() => defence.text == (int.Parse(before) + 20).ToString(), "防御 " + defence.text);
+			// Its slot (the armour's, 1) takes it off.
+			ClickGates();
+			MoveTests.Click("equippanel/m_heroItem/m_equipSlots/1");
+			MoveTests.Frames(() => defence.text == before, "防御 " + defence.text);
+		}
+	}
+
+	[Fact]
 	public void RecipeFromTheShopOpensTheEquipmentCombineWhichSpendsFiveOfAGrade()
 	{
 		EngineLoop.Reset();

@@ -81,6 +81,8 @@ public class ArenaTests
             MoveTests.Click("arenapanel/m_allPlayer/m_templateArenaItem(Clone)#0/m_pButton");
             // The foe leaves the arena's origin (no born point in a blank scene) for the level-1 role and fells it.
             MoveTests.Frames(() => arena.m_pTarServant[0] != null && arena.m_pTarServant[0].GetPosition() != Vector3.zero, "the foe stands still");
+            // Its star leaves its attack speed roleinfo's, as the challenger's.
+            Assert.Equal(CGameWorld.MainRole().GetAttr(CRoleDefine.ATTR_ATTACK_SPEED), arena.m_pTarServant[0].GetAttr(CRoleDefine.ATTR_ATTACK_SPEED));
             MoveTests.Frames(() => arena.m_pAllJiLu.Count > 0, "no record");
             Assert.False(arena.m_pAllJiLu[0].m_bWin);
         }

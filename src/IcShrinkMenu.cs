@@ -237,8 +237,8 @@ public class IcShrinkMenu : MonoBehaviour
             if (IsCanStrength(out pRole))
             {
                 CGameWorld.GetUIDataManager().SelectRole = pRole;
-                IcCommonUIManager.Instance.ShowWindow("makenewpanel", EWindowOpenType.EWT_None, false);
             }
+            IcCommonUIManager.Instance.ShowWindow("makenewpanel", EWindowOpenType.EWT_None, false);
             if (IcNewGuideManagerUI.Instance != null)
             {
                 IcNewGuideManagerUI.Instance.HandleGuild();
@@ -795,8 +795,8 @@ public class IcShrinkMenu : MonoBehaviour
                 if (IsCanStrength(out pRole))
                 {
                     CGameWorld.GetUIDataManager().SelectRole = pRole;
-                    IcCommonUIManager.Instance.ShowWindow("makenewpanel", EWindowOpenType.EWT_None, false);
                 }
+                IcCommonUIManager.Instance.ShowWindow("makenewpanel", EWindowOpenType.EWT_None, false);
                 break;
 
             case ENUM_MAKE_TYPE.EMT_PEIYANG:

@@ -428,6 +428,21 @@ public class ViewTests
 	}
 
 	[Fact]
+	public void MakeMenuOpensTheStrengthWindowWhenNothingCanBeStrengthened()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			MoveTests.EnterCity(gameServer, "poorsmith");
+			// A new role's copper strengthens none of its worn items; the window opens all the same and says so.
+			Assert.False(CGameWorld.MainRole().GetZhenServant(0).IsCanStrength());
+			MoveTests.Click("cityui/m_shrinkMenu/m_buttons/2");
+			MoveTests.Click("cityui/m_shrinkMenu/m_makeButtons/0");
+			MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/makenewpanel/m_emptyLable") != null, "no make window");
+		}
+	}
+
+	[Fact]
 	public void LotteryDrawTakesTheShownCostSoTheBornGemsAreRefusedAndItsCloseReturnsToTheCity()
 	{
 		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))

@@ -461,6 +461,8 @@ public class ViewTests
 			MoveTests.Click("cityui/m_shrinkMenu/m_buttons/2");
 			MoveTests.Click("cityui/m_shrinkMenu/m_makeButtons/0");
 			MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/makenewpanel/m_emptyLable") != null, "no make window");
+			MoveTests.Click("makenewpanel/m_allButtons/6");
+			MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/makenewpanel") == null && GameObject.Find("GameWorld/UI Root/cityui") != null, "not back in the city");
 		}
 	}
 

@@ -13,6 +13,15 @@ namespace GameServer
         /// type and fields.
         /// </summary>
         public List<byte[]> m_friendMsgs = new List<byte[]>();
+        /// <summary>
+        /// The blacklist (a friend on it stays a friend till it leaves it); the friends given stamina
+        /// and the gifts claimed on the day counted, and the friends whose gifts wait to be claimed.
+        /// </summary>
+        public List<Role> m_blacklist = new List<Role>();
+        public List<Role> m_tiLiGiven = new List<Role>();
+        public int m_tiLiTaken;
+        public DateTime m_tiLiDay;
+        public List<Role> m_tiLiGifts = new List<Role>();
         public Guild m_guild;
         public sbyte m_guildRank;
         /// <summary>
@@ -109,6 +118,14 @@ namespace GameServer
         private const int DonateDigit = 10000;
         // IcTeamMapUI's team fights left today: save value 9, digit 6.
         private const int TeamDigit = 1000000;
+        // IcSocialityData's stamina a gift (5), the day's gifts (10) and claims (3); the state bits
+        // of IcFriendData: blacklisted, given stamina today (ETMS_HaveBourn).
+        private const int TiLiGift = 5;
+        private const int TiLiGives = 10;
+        private const int TiLiClaims = 3;
+        private const int SaveTiLi = 1;
+        private const short StateBlack = 2;
+        private const short StateGiven = 8;
 
         private static readonly Dictionary<World, SocialPart> s_parts = new Dictionary<World, SocialPart>();
 
@@ -184,22 +201,27 @@ namespace GameServer
             {
                 m_roles.Add(role);
             }
-            // The friend list, ReceFriendData case 2: stamina given and taken today, then the friends.
+            // The friend list, ReceFriendData case 2: stamina given and taken today, then the friends
+            // and the blacklisted others.
+            TiLiDay(role);
+            List<Role> listed = new List<Role>(role.m_friends);
+            listed.AddRange(role.m_blacklist.FindAll(r => !role.m_friends.Contains(r)));
             CG_CmdPacket p = Parts.NewPacket(CmdFriendRet);
             p.WriteByte((sbyte)2);
-            p.WriteByte((sbyte)0);
-            p.WriteByte((sbyte)0);
-            p.WriteByte((sbyte)role.m_friends.Count);
-            foreach (Role friend in role.m_friends)
+            p.WriteByte((sbyte)role.m_tiLiGiven.Count);
+            p.WriteByte((sbyte)role.m_tiLiTaken);
+            p.WriteByte((sbyte)listed.Count);
+            foreach (Role friend in listed)
             {
-                WriteFriend(p, friend);
+                WriteFriend(p, friend, State(role, friend));
             }
             Push(role, p);
-            // ReceFriendData case 6: the notices kept while away, each after its type.
-            if (role.m_friendMsgs.Count > 0)
+            // ReceFriendData case 6: the notices kept while away, each after its type, and the gifts
+            // waiting (43).
+            if (role.m_friendMsgs.Count + role.m_tiLiGifts.Count > 0)
             {
                 CG_CmdPacket kept = Sub(6);
-                kept.WriteShort((short)role.m_friendMsgs.Count);
+                kept.WriteShort((short)(role.m_friendMsgs.Count + role.m_tiLiGifts.Count));
                 foreach (byte[] msg in role.m_friendMsgs)
                 {
                     kept.WriteByte((sbyte)msg[2]);
@@ -207,6 +229,11 @@ namespace GameServer
                     {
                         kept.WriteByte(msg[i]);
                     }
+                }
+                foreach (Role giver in role.m_tiLiGifts)
+                {
+                    kept.WriteByte((sbyte)43);
+                    WriteGift(kept, giver);
                 }
                 role.m_friendMsgs.Clear();
                 Push(role, kept);
@@ -340,21 +367,122 @@ namespace GameServer
                         Notice(friend, p);
                     }
                     return true;
-                case 11:    // deleted on both sides
+                case 11:    // deleted on both sides; one no friend (as one just off the blacklist, 10) only leaves the list
                     {
                         Role friend = FindRole(packet.ReadInt());
-                        if (friend == null || !me.m_friends.Remove(friend))
+                        if (friend == null)
                         {
                             session.Send(Sub(27));
                             return true;
                         }
-                        friend.m_friends.Remove(me);
                         CG_CmdPacket p = Sub(11);
                         p.WriteInt(friend.m_dataId);
                         session.Send(p);
-                        p = Sub(11);
-                        p.WriteInt(me.m_dataId);
-                        Push(friend, p);
+                        if (me.m_friends.Remove(friend))
+                        {
+                            friend.m_friends.Remove(me);
+                            p = Sub(11);
+                            p.WriteInt(me.m_dataId);
+                            Push(friend, p);
+                        }
+                    }
+                    return true;
+                case 31:    // blacklisted by name: the role with its state (a friend stays one till it leaves the list)
+                    {
+                        packet.ReadInt();
+                        packet.ReadString();
+                        Role black = FindRole(packet.ReadString());
+                        if (black == null || black == me)
+                        {
+                            session.Send(Sub(56));
+                            return true;
+                        }
+                        if (!me.m_blacklist.Contains(black))
+                        {
+                            me.m_blacklist.Add(black);
+                        }
+                        CG_CmdPacket p = Sub(sub);
+                        WriteFriend(p, black, State(me, black));
+                        session.Send(p);
+                    }
+                    return true;
+                case 10:    // out of the blacklist: the id and the state bits taken off
+                    {
+                        Role black = FindRole(packet.ReadInt());
+                        short bits = packet.ReadShort();
+                        if (black == null || !me.m_blacklist.Remove(black))
+                        {
+                            session.Send(Sub(27));
+                            return true;
+                        }
+                        CG_CmdPacket p = Sub(sub);
+                        p.WriteInt(black.m_dataId);
+                        p.WriteShort(bits);
+                        session.Send(p);
+                    }
+                    return true;
+                case 42:    // stamina given to a friend, once a day each and ten a day; the friend told (43)
+                    {
+                        Role friend = FindRole(packet.ReadInt());
+                        TiLiDay(me);
+                        CG_CmdPacket p = Sub(sub);
+                        if (friend == null || !me.m_friends.Contains(friend))
+                        {
+                            p.WriteByte((sbyte)EToClientMsg.Msg_Err_NoFriend);
+                        }
+                        else if (me.m_tiLiGiven.Contains(friend))
+                        {
+                            p.WriteByte((sbyte)EToClientMsg.Msg_Err_IsGiveTiLi);
+                        }
+                        else if (me.m_tiLiGiven.Count >= TiLiGives)
+                        {
+                            p.WriteByte((sbyte)EToClientMsg.Msg_Err_IsMaxGiveTili);
+                        }
+                        else
+                        {
+                            me.m_tiLiGiven.Add(friend);
+                            p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                            p.WriteInt(friend.m_dataId);
+                            p.WriteByte((sbyte)me.m_tiLiGiven.Count);
+                            if (!friend.m_tiLiGifts.Contains(me))
+                            {
+                                friend.m_tiLiGifts.Add(me);
+                                CG_CmdPacket gift = Sub(43);
+                                WriteGift(gift, me);
+                                Push(friend, gift);
+                            }
+                        }
+                        session.Send(p);
+                    }
+                    return true;
+                case 44:    // the gift of one friend claimed (its id), or all (0), three a day: the stamina added
+                    {
+                        int id = packet.ReadInt();
+                        TiLiDay(me);
+                        List<Role> claimed = me.m_tiLiGifts.FindAll(r => id <= 0 || r.m_dataId == id);
+                        CG_CmdPacket p = Sub(sub);
+                        if (me.m_tiLiTaken >= TiLiClaims)
+                        {
+                            p.WriteByte((sbyte)EToClientMsg.Msg_Err_IsMaxGetTili);
+                        }
+                        else if (claimed.Count == 0)
+                        {
+                            p.WriteByte((sbyte)EToClientMsg.Msg_Err_NoGiveTiLi);
+                        }
+                        else
+                        {
+                            foreach (Role giver in claimed.GetRange(0, Math.Min(claimed.Count, TiLiClaims - me.m_tiLiTaken)))
+                            {
+                                me.m_tiLiGifts.Remove(giver);
+                                me.m_tiLiTaken++;
+                                me.m_save[SaveTiLi] += TiLiGift;
+                            }
+                            ItemsPart.SendSaveValue(m_maps[me], SaveTiLi, me.m_save[SaveTiLi]);
+                            p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                            p.WriteInt(id);
+                            p.WriteByte((sbyte)me.m_tiLiTaken);
+                        }
+                        session.Send(p);
                     }
                     return true;
             }
@@ -1208,8 +1336,34 @@ namespace GameServer
             return m_guilds.Find(g => g.m_name == name);
         }
 
+        // The day's stamina counts start again on a new day.
+        private static void TiLiDay(Role role)
+        {
+            if (role.m_tiLiDay != DateTime.Today)
+            {
+                role.m_tiLiDay = DateTime.Today;
+                role.m_tiLiGiven.Clear();
+                role.m_tiLiTaken = 0;
+            }
+        }
+
+        // IcFriendData's state of the other as the role sees it.
+        private static short State(Role me, Role other)
+        {
+            return (short)((me.m_blacklist.Contains(other) ? StateBlack : 0) | (me.m_tiLiGiven.Contains(other) ? StateGiven : 0));
+        }
+
+        // DoMsg(43): the giver's id and name, no text (the client's own), the time.
+        private static void WriteGift(CG_CmdPacket p, Role giver)
+        {
+            p.WriteInt(giver.m_dataId);
+            p.WriteString(giver.m_name);
+            p.WriteString(string.Empty);
+            p.WriteInt(Now());
+        }
+
         // IcFriendData.ReadCmd: id, type, line, level, power, name, guild name, state.
-        private void WriteFriend(CG_CmdPacket p, Role role)
+        private void WriteFriend(CG_CmdPacket p, Role role, short state = 0)
         {
             p.WriteInt(role.m_dataId);
             p.WriteShort(role.m_typeId);
@@ -1218,7 +1372,7 @@ namespace GameServer
             p.WriteInt(0);
             p.WriteString(role.m_name);
             p.WriteString(role.m_guild != null ? role.m_guild.m_name : string.Empty);
-            p.WriteShort(0);
+            p.WriteShort(state);
         }
 
         private static CG_CmdPacket Sub(sbyte sub)

@@ -191,6 +191,49 @@ public class SocialServerTests : IDisposable
     }
 
     [Fact]
+    public void StaminaGivenAndClaimedInTheFriendWindowAndTheBlacklistRowGivesTheFriendBack()
+    {
+        EngineLoop.Reset();
+        Start(true);
+        IcSocialityData friends = CGameWorld.GetSocialityData();
+        friends.SendQingQiuAdd("Bob01", string.Empty);
+        int aId = Get(m_bLogin, 1104, p => p.ReadSByte() == 5).ReadInt();
+        m_bLogin.Send((short)1090, (sbyte)7, aId);
+        NetworkTests.Pump(m_world, () => friends.FindFriendByName("Bob01") != null);
+        IcCommonUIManager.Instance.ShowWindow("socialitypanel", EWindowOpenType.EWT_None);
+        Func<string, GameObject> find = path => GameObject.Find("GameWorld/UI Root/socialitypanel/" + path);
+
+        // A's row gives B stamina: B is told (43), A's row and count change; the row hides its blacklist button.
+        MoveTests.Click("socialitypanel/m_allButtons/0");
+        GameObject row = null;
+        MoveTests.Frames(() => (row = find("m_myFriendpanel/m_friendPrefab(Clone)")) != null);
+        Assert.False(row.transform.Find("m_removeBlackListButton").gameObject.activeSelf);
+        MoveTests.Click("socialitypanel/m_myFriendpanel/m_friendPrefab(Clone)/m_SendTiLi");
+        Assert.Equal(aId, Get(m_bLogin, 1104, p => p.ReadSByte() == 43).ReadInt());
+        MoveTests.Frames(() => find("m_sendFriendTiLiNum").GetComponent<UILabel>().text == string.Format(Language.Get("TextTipAddTiLi"), 9));
+
+        // B gives A stamina, which A's stamina tab claims: 5 more, 2 claims left today.
+        m_bLogin.Send((short)1090, (sbyte)42, aId);
+        MoveTests.Frames(() => friends.IsFriendMsgByType(43));
+        int stamina = CGameWorld.MainRole().GetSaveAttr(1);
+        MoveTests.Click("socialitypanel/m_allButtons/2");
+        MoveTests.Click("socialitypanel/m_acceptTiLiPanel/m_friendPrefab(Clone)/m_SendGetTiLi");
+        MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr(1) == stamina + 5);
+        Assert.Equal(string.Format(Language.Get("FormatDaySruplusGet"), 2), find("m_shengYuLingQuNum").GetComponent<UILabel>().text);
+
+        // The friend's info blacklists B; the blacklist row's button takes B off, and the friendship ends on both sides.
+        MoveTests.Click("socialitypanel/m_allButtons/0");
+        MoveTests.Click("socialitypanel/m_myFriendpanel/m_friendPrefab(Clone)/m_JiaoLiu");
+        MoveTests.Click("socialitypanel/m_InfoAddBlackList");
+        MoveTests.Frames(() => friends.GetFriendList(false).Count == 1);
+        MoveTests.Click("socialitypanel/m_allButtons/3");
+        MoveTests.Click("socialitypanel/m_blacklistPanel/m_friendPrefab(Clone)/m_removeBlackListButton");
+        Assert.Equal(aId, Get(m_bLogin, 1104, p => p.ReadSByte() == 11).ReadInt());
+        MoveTests.Frames(() => find("m_friendNum").GetComponent<UILabel>().text == string.Format("{0}:\n{1}/{2}", Language.Get("TextFriendBlackNum"), 0, 10));
+        Assert.Null(friends.FindFriendByName("Bob01"));
+    }
+
+    [Fact]
     public void OthersSeeTheRolesGuildAndTheTitleItWears()
     {
         m_server.Start();

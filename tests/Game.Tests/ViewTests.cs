@@ -157,11 +157,10 @@ public class ViewTests
 	[Fact]
 	public void BagGemRowOpensTheCombinePanelWhoseButtonMakesTheNextGem()
 	{
-		EngineLoop.Reset();
 		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
 		{
 			gameServer.Start();
-			CGameWorld world = NetworkTests.Login(gameServer, "combiner");
+			CGameWorld world = MoveTests.EnterCity(gameServer, "combiner");
 			NetworkTests.Pump(world, () => CGameWorld.GetGemsManage().GetItemGemsList().Count == 2);
 			IcCommonUIManager.Instance.ShowWindow("equippanel", EWindowOpenType.EWT_None, false);
 			EngineLoop.Frame(0.05f);
@@ -187,11 +186,10 @@ public class ViewTests
 	[Fact]
 	public void PolishTabShowsTheWornSwordsExtraAttributeAndPolishesWithTheChosenStone()
 	{
-		EngineLoop.Reset();
 		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
 		{
 			gameServer.Start();
-			CGameWorld world = NetworkTests.Login(gameServer, "polisher");
+			CGameWorld world = MoveTests.EnterCity(gameServer, "polisher");
 			CIsContainer bag = null;
 			NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 11);
 			IcRole servant = CGameWorld.MainRole().GetServantByDataId(CGameWorld.MainRole().m_iBornServantDataId);
@@ -254,11 +252,10 @@ public class ViewTests
 	[Fact]
 	public void RecipeFromTheShopOpensTheEquipmentCombineWhichSpendsFiveOfAGrade()
 	{
-		EngineLoop.Reset();
 		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
 		{
 			gameServer.Start();
-			CGameWorld world = NetworkTests.Login(gameServer, "smith");
+			CGameWorld world = MoveTests.EnterCity(gameServer, "smith");
 			CIsContainer bag = null;
 			NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 11);
 			// Three iron swords and the recipe (type 136) from the shop: five equipments of grade 1.
@@ -294,11 +291,10 @@ public class ViewTests
 	[Fact]
 	public void RelicTabStrengthensTheWornWingForItsFreeCost()
 	{
-		EngineLoop.Reset();
 		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
 		{
 			gameServer.Start();
-			CGameWorld world = NetworkTests.Login(gameServer, "winger");
+			CGameWorld world = MoveTests.EnterCity(gameServer, "winger");
 			CIsContainer bag = null;
 			NetworkTests.Pump(world, () => (bag = CGameWorld.MainRole().GetBackPack()) != null && bag.GetItemCount() == 11);
 			Assert.True(CGameWorld.GetItemManager().GetVipShopItem(6).SendBuyVipShopItem(1));

@@ -72,6 +72,8 @@ public class IcNewGuideManagerUI : MonoBehaviour
 		IcGuideManager manager = CGameWorld.GetGuideManager();
 		manager.SetId();
 		manager.KeyId = 0;
+		//存档的引导已过引导表（走完或跳过）时新手引导已结束
+		IsInNewGuild = IsInNewGuild && manager.GetGuideById(CGameWorld.MainRole().GetSaveAttr((int)ERoleYinDao.ERY_YinDao)) != null;
 		if (IsInNewGuild)
 		{
 			ShowGuide(manager.StGuide);
@@ -106,8 +108,15 @@ public class IcNewGuideManagerUI : MonoBehaviour
 		ShowGuide(null);
 	}
 
+	//跳过：如同引导走完，把引导表之后的编号告诉服务器，下次登录不再引导
 	public void OnTriggerSkipButton(GameObject go)
 	{
+		int end = 0;
+		while (CGameWorld.GetGuideManager().GetGuideById(end) != null)
+		{
+			end++;
+		}
+		CGameWorld.MainRole().SendYinDaoData(end);
 		SkipNewGuide();
 	}
 

@@ -145,6 +145,30 @@ public class TaskServerTests
         }
     }
 
+    [Fact]
+    public void NewGuideSkippedStaysEndedAtTheNextLogin()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            MoveTests.EnterCity(gameServer, "skipper");
+            IcNewGuideManagerUI.Instance.IsInNewGuild = true;
+            IcNewGuideManagerUI.Instance.SetGuildId();
+            // The skip tells the server the guide's end, guide 3, as the guide's last step does.
+            MoveTests.Click("newguide/m_skipButton");
+            MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr(22) == 3);
+
+            // The next login's guide (the login window's login starts it) ends at the map's login init: no tip.
+            EngineLoop.Reset();
+            CGameWorld world = NetworkTests.Connect(gameServer, "skipper");
+            IcNewGuideManagerUI.Instance.IsInNewGuild = true;
+            Assert.True(CGameWorld.GetGameHandler().SelectRole(0));
+            MoveTests.Frames(() => world.LoginAllOk);
+            Assert.False(IcNewGuideManagerUI.Instance.IsInNewGuild);
+            Assert.Null(GameObject.Find("GameWorld/UI Root/newguide/m_dialog"));
+        }
+    }
+
     // The NPC's dialog, once started, paged up to its task, where the guide shows its row (id, key); then the task's button.
     static void TalkTo(int id, int key)
     {

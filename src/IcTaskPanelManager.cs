@@ -34,7 +34,7 @@ public class IcTaskPanelManager : MonoBehaviour
 		}
 	}
 
-	//伏魔（日常）任务列表：已完成的编号为负，未接的各占一行
+	//伏魔（日常）任务列表：已接的编号为负，未接的各占一行
 	public void UpdateFuMoTaskList()
 	{
 		if (m_fuMoTasks == null)
@@ -44,12 +44,14 @@ public class IcTaskPanelManager : MonoBehaviour
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
 		IcTaskManager manager = CGameWorld.GetTaskManager();
 		CUtil.DeleteAllChildren(m_taskGrid.gameObject);
+		IcTask held = manager.m_nowTasks[(int)ETaskIndex.TaskDaily];
 		foreach (int id in manager.m_oNowDailyTask)
 		{
 			IcTask task = id != 0 ? manager.FindTask(System.Math.Abs(id)) : null;
 			if (task != null)
 			{
-				sb.AppendLine(id < 0 ? task.m_name + " " + Language.Get("TextFinished") : task.m_name);
+				//已接的编号为负：还在做时未完成，目标达成或已交付才算完成
+				sb.AppendLine(id < 0 && (held.m_id != -id || held.CheckFinished()) ? task.m_name + " " + Language.Get("TextFinished") : task.m_name);
 			}
 			if (task != null && id > 0)
 			{

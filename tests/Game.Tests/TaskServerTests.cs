@@ -226,11 +226,15 @@ public class TaskServerTests
             OpenDailyEntry(world);
             UICamera.Notify(GameObject.Find("GameWorld/UI Root/activitypanel/m_activityParent/m_fumoPrefab(Clone)/m_taskGrid/m_taskTemplate(Clone)"), "OnClick", null);
             NetworkTests.Pump(world, () => tasks.IsNowTask(601));
+            // Taken, not done: the list names it without 已完成; done, the list reads 已完成.
+            OpenDailyEntry(world);
+            Assert.Equal("每日猎杀哥布林", DailyList().Trim());
             CGameWorld.GetGameHandler().SendDungeonKillMonsterDirectly(1011, 2001, 0, 0, 0);
             CGameWorld.GetGameHandler().SendDungeonKillMonsterDirectly(1011, 2001, 0, 0, 0);
             NetworkTests.Pump(world, () => tasks.CheckFinished(601));
             // Done, the same entry hands it in: the day's activity points reach the first chest.
             OpenDailyEntry(world);
+            Assert.Equal("每日猎杀哥布林 已完成", DailyList().Trim());
             NetworkTests.Pump(world, () => !tasks.IsNowTask(601) && CGameWorld.GetHuoYueData().GetHuoYueFen() == 20);
         }
     }
@@ -243,6 +247,13 @@ public class TaskServerTests
         ViewTests.ClickGates();
         UICamera.Notify(GameObject.Find("GameWorld/UI Root/activitypanel/m_fuMoActivitys/0"), "OnClick", null);
         EngineLoop.Frame(0.05f);
+    }
+
+    // The label of the list that the entry's last click opened (each click adds one).
+    static string DailyList()
+    {
+        Transform lists = GameObject.Find("GameWorld/UI Root/activitypanel/m_activityParent").transform;
+        return lists.GetChild(lists.childCount - 1).Find("m_fuMoTasks").GetComponent<UILabel>().text;
     }
 
     static void Accept(CGameWorld world, IcTaskManager tasks, int id, int npc)

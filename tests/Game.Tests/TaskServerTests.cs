@@ -145,6 +145,30 @@ public class TaskServerTests
         }
     }
 
+    [Fact]
+    public void NewGuideSkippedStaysEndedAtTheNextLogin()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            MoveTests.EnterCity(gameServer, "skipper");
+            IcNewGuideManagerUI.Instance.IsInNewGuild = true;
+            IcNewGuideManagerUI.Instance.SetGuildId();
+            // The skip tells the server the guide's end, guide 3, as the guide's last step does.
+            MoveTests.Click("newguide/m_skipButton");
+            MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr(22) == 3);
+
+            // The next login's guide (the login window's login starts it) ends at the map's login init: no tip.
+            EngineLoop.Reset();
+            CGameWorld world = NetworkTests.Connect(gameServer, "skipper");
+            IcNewGuideManagerUI.Instance.IsInNewGuild = true;
+            Assert.True(CGameWorld.GetGameHandler().SelectRole(0));
+            MoveTests.Frames(() => world.LoginAllOk);
+            Assert.False(IcNewGuideManagerUI.Instance.IsInNewGuild);
+            Assert.Null(GameObject.Find("GameWorld/UI Root/newguide/m_dialog"));
+        }
+    }
+
     // The NPC's dialog, once started, paged up to its task, where the guide shows its row (id, key); then the task's button.
     static void TalkTo(int id, int key)
     {
@@ -202,11 +226,15 @@ public class TaskServerTests
             OpenDailyEntry(world);
             UICamera.Notify(GameObject.Find("GameWorld/UI Root/activitypanel/m_activityParent/m_fumoPrefab(Clone)/m_taskGrid/m_taskTemplate(Clone)"), "OnClick", null);
             NetworkTests.Pump(world, () => tasks.IsNowTask(601));
+            // Taken, not done: the list names it without 已完成; done, the list reads 已完成.
+            OpenDailyEntry(world);
+            Assert.Equal("每日猎杀哥布林", DailyList().Trim());
             CGameWorld.GetGameHandler().SendDungeonKillMonsterDirectly(1011, 2001, 0, 0, 0);
             CGameWorld.GetGameHandler().SendDungeonKillMonsterDirectly(1011, 2001, 0, 0, 0);
             NetworkTests.Pump(world, () => tasks.CheckFinished(601));
             // Done, the same entry hands it in: the day's activity points reach the first chest.
             OpenDailyEntry(world);
+            Assert.Equal("每日猎杀哥布林 已完成", DailyList().Trim());
             NetworkTests.Pump(world, () => !tasks.IsNowTask(601) && CGameWorld.GetHuoYueData().GetHuoYueFen() == 20);
         }
     }
@@ -219,6 +247,13 @@ public class TaskServerTests
         ViewTests.ClickGates();
         UICamera.Notify(GameObject.Find("GameWorld/UI Root/activitypanel/m_fuMoActivitys/0"), "OnClick", null);
         EngineLoop.Frame(0.05f);
+    }
+
+    // The label of the list that the entry's last click opened (each click adds one).
+    static string DailyList()
+    {
+        Transform lists = GameObject.Find("GameWorld/UI Root/activitypanel/m_activityParent").transform;
+        return lists.GetChild(lists.childCount - 1).Find("m_fuMoTasks").GetComponent<UILabel>().text;
     }
 
     static void Accept(CGameWorld world, IcTaskManager tasks, int id, int npc)

@@ -302,6 +302,7 @@ public class CGameWorld : MonoBehaviour
 		m_gameHandler = managers.AddComponent<IcGameHandler>();
 		m_sdkManager = managers.AddComponent<SDKManager>();
 		m_debugGizmos = managers.AddComponent<IcDebugGizmos>();
+		m_debugGizmos.m_drawBuf = false; // a released scene's: no buffs' debug text for the title over a visible role
 		m_motionBinder = managers.AddComponent<IcMotionBinder>();
 		managers.AddComponent<IcAudioSystem>();
 		managers.AddComponent<IcCmdParser>();

@@ -199,6 +199,21 @@ public class FightTests
     }
 
     [Fact]
+    public void HealthBarsOverTheRolesFollowTheirHitPoints()
+    {
+        using (server::GameServer.StandInServer gameServer = StartServer())
+        {
+            // The goblins' blows take the bar over the idle servant below full; auto-fight's kill empties a goblin's.
+            IcSystemConfig.autoFight = false;
+            EnterStage(gameServer, "barred");
+            MoveTests.Frames(() => CGameWorld.FightRole().m_hud?.hud?.hpValue < 1f, "the struck servant's bar stays full");
+            IcRole goblin = CGameWorld.GetRoleManager().GetSceneRole().Find(r => r.GetTypeId() == 2001);
+            MoveTests.Click("fightUI/m_autoFightButton");
+            MoveTests.Frames(() => !goblin.IsAlive() && goblin.m_hud?.hud?.hpValue == 0f, "the dead goblin's bar is not empty");
+        }
+    }
+
+    [Fact]
     public void BlowThatMissesTheRoleShowsTheParryText()
     {
         using (server::GameServer.StandInServer gameServer = StartServer())

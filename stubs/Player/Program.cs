@@ -214,6 +214,11 @@ static class Program
 		{
 			sb.Append(" [input \"").Append(input.text).Append("\"]");
 		}
+		UISlider slider = t.GetComponent<UISlider>();
+		if (slider != null)
+		{
+			sb.Append(" [slider ").Append(slider.sliderValue.ToString("0.00")).Append(']');
+		}
 		Console.WriteLine(sb.ToString());
 		for (int i = 0; i < t.childCount; ++i)
 		{

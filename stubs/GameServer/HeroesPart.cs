@@ -179,11 +179,11 @@ namespace GameServer
         // CRoleDefine.MAX_ZHEN_SERVANT.
         private const int ZhenSlots = 3;
         // IcRoleInfo.g_zhaoStarNum[1]: the debris a servant needs, all of start star 1 (roleinfo.txt).
-        private const short RecruitDebris = 30;
+        internal const short RecruitDebris = 30;
         // EItemContainer.EIC_DEBRIS.
         private const sbyte ContainerDebris = 7;
         // zhaomu.txt: servant type and its debris item id.
-        private static readonly Dictionary<short, short> s_debrisOf = new Dictionary<short, short>
+        internal static readonly Dictionary<short, short> s_debrisOf = new Dictionary<short, short>
         {
             { 3001, 15001 }, { 3002, 15002 }, { 3003, 15003 },
         };
@@ -280,7 +280,7 @@ namespace GameServer
             return id == role.m_bornServantId ? BornServant(role) : role.m_servants.Find(s => s.m_id == id);
         }
 
-        private static Dictionary<short, short> Debris(Role role)
+        internal static Dictionary<short, short> Debris(Role role)
         {
             if (role.m_debris == null)
             {
@@ -313,7 +313,7 @@ namespace GameServer
         }
 
         // Begin-see type 2, the servant: as MapService.WriteBornServant writes the born servant.
-        private static CG_CmdPacket ServantPacket(Role role, Servant servant)
+        internal static CG_CmdPacket ServantPacket(Role role, Servant servant)
         {
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_begin_see);
             p.WriteByte((sbyte)2);
@@ -577,7 +577,7 @@ namespace GameServer
         }
 
         // The debris taken, and its new count sent as CDebrisManage.UpdateOneDebris reads it.
-        private static void TakeDebris(Session session, Role role, short item, short count)
+        internal static void TakeDebris(Session session, Role role, short item, short count)
         {
             short have = (short)(role.m_debris[item] - count);
             role.m_debris[item] = have;

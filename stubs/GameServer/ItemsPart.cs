@@ -856,7 +856,13 @@ namespace GameServer
             }
             if (sub == 9)
             {
-                Buy(session, role, packet.ReadShort(), packet.ReadShort());
+                short index = packet.ReadShort();
+                if (index < 0)
+                {
+                    // A negated item: the mall quota's buy (ActivitiesPart).
+                    return false;
+                }
+                Buy(session, role, index, packet.ReadShort());
                 return true;
             }
             return false;
@@ -1347,7 +1353,7 @@ namespace GameServer
         }
 
         // Gems spent count towards today's and the seven days' consume awards.
-        private static void Consume(Session session, Role role, int gems)
+        internal static void Consume(Session session, Role role, int gems)
         {
             Today(role);
             role.m_gems -= gems;
@@ -1415,13 +1421,13 @@ namespace GameServer
         // 0 the gift of day 1..3 (qiri_libao: day 1 free, day 2 after it for its gems, day 3 after
         // day 2 from the third day), then the day; 1 the active award (qiri_huoyue) once the
         // seven activity marks are set; 2 the sign-in of today (qiri_qiandao's first row), then
-        // the day; 3 a sign-in box (its later rows) once its days are signed, then the box; 4
-        // the con_buy tiers, which have no rows.
+        // the day; 3 a sign-in box (its later rows) once its days are signed, then the box (4,
+        // the con_buy tiers, is ActivitiesPart's).
         private static bool SevenDays(Session session, CG_CmdPacket packet)
         {
             Role role = session.m_role;
             sbyte sub = packet.ReadSByte();
-            if (sub < 0 || sub >= MonthCardSub)
+            if (sub < 0 || sub >= MonthCardSub - 1)
             {
                 return false;
             }
@@ -1660,7 +1666,7 @@ namespace GameServer
             return true;
         }
 
-        private static void GiveAward(Role role, int type, int value)
+        internal static void GiveAward(Role role, int type, int value)
         {
             if (type < 0)
             {

@@ -797,7 +797,7 @@ namespace GameServer
             return power;
         }
 
-        private static int ServantPower(Role role, Servant servant)
+        public static int ServantPower(Role role, Servant servant)
         {
             return ((servant == role.m_born ? role.m_level : servant.m_level) + servant.m_quality + servant.m_star) * 100;
         }
@@ -980,32 +980,7 @@ namespace GameServer
                     p.WriteShort(0);
                     continue;
                 }
-                bool born = id == foe.m_bornServantId;
-                string[] info = Parts.Table("roleinfo").Find(r => r.Length > 1 && r[1] == servant.m_type.ToString());
-                p.WriteShort(servant.m_type);
-                p.WriteString(born ? foe.m_name : info != null ? info[0] : string.Empty);
-                p.WriteByte((sbyte)(born ? foe.m_level : servant.m_level));
-                // As WriteServantInfo: the quality, the star, the favour and zhuhun levels (none kept).
-                p.WriteByte((sbyte)servant.m_quality);
-                p.WriteByte((sbyte)servant.m_star);
-                p.WriteByte((sbyte)0);
-                p.WriteByte((sbyte)0);
-                List<short> skills = Skills(foe, servant);
-                p.WriteByte((sbyte)skills.Count);
-                foreach (short skill in skills)
-                {
-                    p.WriteShort(skill);
-                    p.WriteByte((sbyte)SkillLevel(servant, skill));
-                }
-                // Only the born servant wears equipment.
-                if (born)
-                {
-                    ItemsPart.WriteDbEquip(p, foe);
-                }
-                else
-                {
-                    p.WriteShort(0);
-                }
+                WriteFightServant(p, foe, servant);
             }
             return p;
         }
@@ -1689,6 +1664,40 @@ namespace GameServer
         private static int Now()
         {
             return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
+        /// <summary>
+        /// A servant's type and IcRole.ReadDbFightInfo's name, level, four more values, skills and
+        /// equipment (an arena foe's slot, a guild mercenary).
+        /// </summary>
+        public static void WriteFightServant(CG_CmdPacket p, Role owner, Servant servant)
+        {
+            bool born = servant.m_id == owner.m_bornServantId;
+            string[] info = Parts.Table("roleinfo").Find(r => r.Length > 1 && r[1] == servant.m_type.ToString());
+            p.WriteShort(servant.m_type);
+            p.WriteString(born ? owner.m_name : info != null ? info[0] : string.Empty);
+            p.WriteByte((sbyte)(born ? owner.m_level : servant.m_level));
+            // As WriteServantInfo: the quality, the star, the favour and zhuhun levels (none kept).
+            p.WriteByte((sbyte)servant.m_quality);
+            p.WriteByte((sbyte)servant.m_star);
+            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)0);
+            List<short> skills = Skills(owner, servant);
+            p.WriteByte((sbyte)skills.Count);
+            foreach (short skill in skills)
+            {
+                p.WriteShort(skill);
+                p.WriteByte((sbyte)SkillLevel(servant, skill));
+            }
+            // Only the born servant wears equipment.
+            if (born)
+            {
+                ItemsPart.WriteDbEquip(p, owner);
+            }
+            else
+            {
+                p.WriteShort(0);
+            }
         }
     }
 }

@@ -80,6 +80,22 @@ namespace GameServer
         {
             get { return m_level <= 20 ? 20 + m_level : 40 + (m_level - 21) * 2; }
         }
+
+        /// <summary>
+        /// The servants that the members lent to the guild (佣兵), in the order lent.
+        /// </summary>
+        public List<Mercenary> m_mercenaries = new List<Mercenary>();
+    }
+
+    /// <summary>
+    /// A servant lent to its owner's guild: when it was lent and the hire fees it earned its owner.
+    /// </summary>
+    public class Mercenary
+    {
+        public Role m_owner;
+        public int m_servant;
+        public int m_time;
+        public int m_fees;
     }
 
     /// <summary>
@@ -155,6 +171,7 @@ namespace GameServer
             parts.OnLogin(CmdGuild, social.GuildRequest);
             parts.OnMap(CmdGuildCreate, social.GuildCreate);
             parts.OnMap(CmdDefine.c2r_guild_command, social.Donate);
+            parts.OnMap(CmdGuildCreate, social.MercenaryRequest);
         }
 
         /// <summary>
@@ -1176,6 +1193,12 @@ namespace GameServer
                         }
                     }
                     return true;
+                case ClientGuildCmdType.MecenaryCmdType_GetList:
+                    session.Send(MercenaryList(me, guild));
+                    return true;
+                case ClientGuildCmdType.MecenaryCmdType_UseOther_Req:
+                    Hire(session, me, guild, packet.ReadInt(), packet.ReadInt(), packet.ReadSByte());
+                    return true;
             }
             return false;
         }
@@ -1449,6 +1472,153 @@ namespace GameServer
             {
                 return false;
             }
+        }
+
+        // The role's save value that holds its hired mercenary for each ESelectMecenaryType (the
+        // expedition's as the servant's id x 1000 + its hit points' percent).
+        private static readonly int[] SaveHired = { 32, 34, 38 };
+        private const int FullHp = 100;
+        private const int SaveDayEven = 8;          // the day's lends: digit 0 (IcGuildDataManage.SendAddMyMecenary)
+
+        // ReadAllMecenary: the role's own (a count, then each servant's id and ReadMyInfo's type,
+        // level, star, time lent and fees), then the guild's (each owner's id and ReadInfo's
+        // servant, type, level, star, quality, power and owner's name), ended by -1.
+        private CG_CmdPacket MercenaryList(Role me, Guild guild)
+        {
+            List<Mercenary> all = guild.m_mercenaries.FindAll(m => m.m_owner.m_guild == guild && HeroesPart.FindServant(m.m_owner, m.m_servant) != null);
+            List<Mercenary> mine = all.FindAll(m => m.m_owner == me);
+            CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_RetAllMecenaryList);
+            p.WriteByte((sbyte)mine.Count);
+            foreach (Mercenary m in mine)
+            {
+                p.WriteInt(m.m_servant);
+                WriteMine(p, m);
+            }
+            foreach (Mercenary m in all)
+            {
+                Servant servant = HeroesPart.FindServant(m.m_owner, m.m_servant);
+                p.WriteInt(m.m_owner.m_dataId);
+                p.WriteInt(servant.m_id);
+                p.WriteShort(servant.m_type);
+                p.WriteByte((sbyte)servant.m_level);
+                p.WriteByte((sbyte)servant.m_star);
+                p.WriteByte((sbyte)servant.m_quality);
+                p.WriteInt(HeroesPart.ServantPower(m.m_owner, servant));
+                p.WriteString(m.m_owner.m_name);
+            }
+            p.WriteInt(-1);
+            return p;
+        }
+
+        private static void WriteMine(CG_CmdPacket p, Mercenary m)
+        {
+            Servant servant = HeroesPart.FindServant(m.m_owner, m.m_servant);
+            p.WriteShort(servant.m_type);
+            p.WriteByte((sbyte)servant.m_level);
+            p.WriteByte((sbyte)servant.m_star);
+            p.WriteInt(m.m_time);
+            p.WriteInt(m.m_fees);
+        }
+
+        // 1127 on the map connection: sub 1 lends a servant to the guild (eL2C_RetBuyMecenaryRet:
+        // the result, then the servant as the list's own), sub 3 asks for the hired mercenary of
+        // a kind (eR2C_MecenaryPlayerInfo_Ret). Refused with the client's message.
+        private bool MercenaryRequest(Session session, CG_CmdPacket packet)
+        {
+            sbyte sub = packet.ReadSByte();
+            Role me = session.m_role;
+            Guild guild = me.m_guild;
+            if (sub == (sbyte)ClientGuildCreateCmdType.MecenaryCmdType_AddMy)
+            {
+                int id = packet.ReadInt();
+                Servant servant = HeroesPart.FindServant(me, id);
+                CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_RetBuyMecenaryRet);
+                if (guild == null || servant == null || id == me.m_bornServantId)
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Err_IsNoMecenary);
+                }
+                else if (guild.m_mercenaries.Exists(m => m.m_owner == me && m.m_servant == id))
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Err_IsHaveMecenary);
+                }
+                else if (guild.m_mercenaries.FindAll(m => m.m_owner == me).Count >= me.m_save[SaveDayEven] % 10)
+                {
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Err_MecenaryNum);
+                }
+                else
+                {
+                    Mercenary lent = new Mercenary { m_owner = me, m_servant = id, m_time = Now() };
+                    guild.m_mercenaries.Add(lent);
+                    p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                    p.WriteInt(id);
+                    WriteMine(p, lent);
+                }
+                Push(me, p);
+                return true;
+            }
+            if (sub == (sbyte)ClientGuildCreateCmdType.MecenaryCmdType_GetOtherInfo_Req)
+            {
+                sbyte type = packet.ReadSByte();
+                int hired = type >= 0 && type < SaveHired.Length ? me.m_save[SaveHired[type]] : 0;
+                int id = type == 0 ? hired / 1000 : hired;
+                Mercenary m = guild == null ? null : guild.m_mercenaries.Find(x => x.m_servant == id);
+                Push(me, MercenaryFight(m, type, type == 0 ? hired % 1000 : FullHp));
+                return true;
+            }
+            return false;
+        }
+
+        // 1091 sub 23: the hire of another member's mercenary for the expedition, the trial or
+        // the courage sea, for its fee (twice its power, GetGuYongMoney) in copper, paid to its
+        // owner; refused above the role's level or without the money.
+        private void Hire(Session session, Role me, Guild guild, int ownerId, int id, sbyte type)
+        {
+            Mercenary m = guild.m_mercenaries.Find(x => x.m_owner.m_dataId == ownerId && x.m_servant == id && x.m_owner.m_guild == guild);
+            Servant servant = m == null ? null : HeroesPart.FindServant(m.m_owner, id);
+            int fee = servant == null ? 0 : HeroesPart.ServantPower(m.m_owner, servant) * 2;
+            EToClientMsg refused = servant == null || m.m_owner == me || type < 0 || type >= SaveHired.Length ? EToClientMsg.Msg_Err_IsNoMecenary
+                : servant.m_level > me.m_level ? EToClientMsg.Msg_Err_Lvl
+                : me.m_save[SaveCopper] < fee ? EToClientMsg.Msg_Err_Gold : EToClientMsg.Msg_Succes;
+            if (refused != EToClientMsg.Msg_Succes)
+            {
+                CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eR2C_MecenaryPlayerInfo_Ret);
+                p.WriteByte((sbyte)refused);
+                session.Send(p);
+                return;
+            }
+            me.m_save[SaveCopper] -= fee;
+            m.m_owner.m_save[SaveCopper] += fee;
+            m.m_fees += fee;
+            Session map;
+            if (m_maps.TryGetValue(me, out map))
+            {
+                ItemsPart.SendGold(map, me);
+            }
+            if (m_maps.TryGetValue(m.m_owner, out map))
+            {
+                ItemsPart.SendGold(map, m.m_owner);
+            }
+            me.m_save[SaveHired[type]] = type == 0 ? id * 1000 + FullHp : id;
+            session.Send(MercenaryFight(m, type, FullHp));
+        }
+
+        // eR2C_MecenaryPlayerInfo_Ret (ReadMecenaryFightInfo): the result, the kind, the servant's
+        // id and hit points' percent, then its fight data.
+        private static CG_CmdPacket MercenaryFight(Mercenary m, sbyte type, int hp)
+        {
+            Servant servant = m == null ? null : HeroesPart.FindServant(m.m_owner, m.m_servant);
+            CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eR2C_MecenaryPlayerInfo_Ret);
+            if (servant == null)
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_IsNoMecenary);
+                return p;
+            }
+            p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+            p.WriteByte(type);
+            p.WriteInt(servant.m_id);
+            p.WriteByte((sbyte)hp);
+            HeroesPart.WriteFightServant(p, m.m_owner, servant);
+            return p;
         }
     }
 }

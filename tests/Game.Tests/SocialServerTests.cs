@@ -8,7 +8,7 @@ using Xunit;
 // the client's own session and packet classes.
 public class SocialServerTests : IDisposable
 {
-    readonly server::GameServer.StandInServer m_server = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort());
+    readonly server::GameServer.StandInServer m_server = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "alice", "bob");
     CGameWorld m_world;
     Raw m_bLogin;
     Raw m_bMap;
@@ -424,5 +424,113 @@ public class SocialServerTests : IDisposable
         }
         finally { Console.SetOut(stdout); }
         Assert.DoesNotContain("net_r2c_snapshot failed", log.ToString());
+    }
+
+    // The click on an object that a reply has just made, once its scripts have started.
+    static void ClickStarted(string path)
+    {
+        MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/" + System.Text.RegularExpressions.Regex.Replace(path, "#[0-9]+", string.Empty)) != null);
+        MoveTests.Click(path);
+    }
+
+    // A's guild, which B joins; the mercenaries (and the expedition) open, as update.txt's yongbing (yongchuanlianyu) opens them.
+    void MakeGuildAndTakeB()
+    {
+        IcOpActivityManager.ClearActivityUIState();
+        IcOpActivityManager.AddActivityUIState(EActivityUIType.EGuildMecenary, 1);
+        IcOpActivityManager.AddActivityUIState(EActivityUIType.EYongChuangLianYu, 1);
+        stGuildCreateInfo info = stGuildCreateInfo.Default;
+        info.strName = "Knights";
+        CGameWorld.GetUIDataManager().GuildCreateInfo = info;
+        IcGuildDataManage guilds = CGameWorld.GetGuildDataManage();
+        guilds.CheckGuildName(CGameWorld.MainRole().m_iDataId, "Knights");
+        NetworkTests.Pump(m_world, () => CGameWorld.MainRole().m_iGuildId > 0);
+        m_bLogin.Send((short)1091, (sbyte)ClientGuildCmdType.GuildCmdType_AddMe_Request, CGameWorld.MainRole().m_iGuildId);
+        NetworkTests.Pump(m_world, () => CGameWorld.GetUIDataManager().IsHasGuildRequestMsg);
+        guilds.LookRequestList();
+        NetworkTests.Pump(m_world, () => guilds.GetGuildRequestList().Count == 1);
+        guilds.RequestAllowAddGuild(guilds.GetGuildRequestList()[0]);
+        Get(m_bMap, 1103, p => p.ReadSByte() == (sbyte)eStaticR2CGuild.eR2C_UpdateGuildId);
+    }
+
+    [Fact]
+    public void ServantLentInTheGuildsMercenaryPanelIsListedAtTheMembersNextLogin()
+    {
+        EngineLoop.Reset();
+        Start(true);
+        IcPlayer me = CGameWorld.MainRole();
+        MakeGuildAndTakeB();
+        CGameWorld.GetRoleManager().SendAddServant(3001);
+        MoveTests.Frames(() => me.FindServantByTypeId(3001) != null);
+        // The guild window's 佣兵 opens its panel, whose add button lists the servants (the born one first,
+        // refused in the formation); the recruit's row, then the message box, lends it.
+        IcCommonUIManager.Instance.ShowWindow("myguildpanel", EWindowOpenType.EWT_None);
+        MoveTests.Click("myguildpanel/m_allButtons/0");
+        string panel = "myguildpanel/m_levelTwoParent/0(Clone)/";
+        ClickStarted(panel + "m_addButton");
+        ClickStarted(panel + "m_selectServantParent/m_selectServantPrefab(Clone)/m_list/m_templateList(Clone)#1/m_button");
+        ClickStarted("messagebox/m_okButton");
+        MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/" + panel + "m_yongBingParent/m_templateSlot(Clone)") != null);
+
+        // The next login of the guild's member gets its guild's mercenaries and waits for nothing more.
+        EngineLoop.Reset();
+        CGameWorld world = NetworkTests.Connect(m_server, "alice");
+        Assert.True(CGameWorld.GetGameHandler().SelectRole(0));
+        MoveTests.Frames(() => CGameWorld.GetGuildDataManage().GetmyAllMecenary().Count == 1 && CGameWorld.GetGuildDataManage().XinYangCityInfo != null);
+        Assert.Single(CGameWorld.GetGuildDataManage().GetAllMecenary());
+        Assert.False(world.IsWaitUIOpen());
+    }
+
+    [Fact]
+    public void MercenaryHiredForTheExpeditionPaysItsFeeToTheLender()
+    {
+        EngineLoop.Reset();
+        Start(true);
+        IcPlayer me = CGameWorld.MainRole();
+        MakeGuildAndTakeB();
+        // B's recruit, in B's formation for the GM's exp to level 20, lent to the guild.
+        m_bMap.Send((short)1013, (sbyte)32, (short)3001);
+        CG_CmdPacket recruited = Get(m_bMap, (short)CmdDefine.r2c_pet_command, p => p.ReadSByte() == (sbyte)eStaticR2CInteractiveType.eD2C_ZhaoHuan_Ret);
+        recruited.ReadSByte();
+        int lent = recruited.ReadInt();
+        m_bMap.Send((short)1013, (sbyte)EPlayerCmd.EPlayerCmd_ZhenServant, lent, (sbyte)-1);
+        m_bMap.Send((short)999, (sbyte)EMChatChannel.C_Channel_System, "/exp 2000", (sbyte)0, string.Empty);
+        m_bMap.Send((short)1127, (sbyte)ClientGuildCreateCmdType.MecenaryCmdType_AddMy, lent);
+        Assert.Equal(0, Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_RetBuyMecenaryRet).ReadSByte());
+        CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+        MoveTests.Frames(() => me.GetLevel() >= 50);
+
+        // The expedition's stage 1, its mercenary button and the guild's row: the fee (twice its power, 2100)
+        // is more than A's copper, refused; with the level awards' copper it is hired and paid to B.
+        string yuanZheng = "activitypanel/m_activityParent/m_yuanZhengPrefab(Clone)/";
+        Action hire = () =>
+        {
+            IcCommonUIManager.Instance.ShowWindow("activitypanel", EWindowOpenType.EWT_None);
+            ViewTests.ClickGates();
+            MoveTests.Click("activitypanel/m_fuMoActivitys/2");
+            MoveTests.Click(yuanZheng + "m_lvls/0");
+            MoveTests.Click(yuanZheng + "m_lvlDetail/m_chuZhengButton");
+            MoveTests.Click(yuanZheng + "m_selectUI/m_yongBingButton");
+            ClickStarted(yuanZheng + "m_selectUI/m_selectServantParent/m_selectServantPrefab(Clone)/m_list/m_templateList(Clone)/m_button");
+            ClickStarted("messagebox/m_okButton");
+        };
+        hire();
+        MoveTests.Frames(() => Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == "金币不足"));
+        IcCommonUIManager.Instance.DeleteWindow("activitypanel");
+        IcCommonUIManager.Instance.ShowWindow("libaopanel", EWindowOpenType.EWT_None);
+        IcLibaoPanelManager awards = null;
+        MoveTests.Frames(() => (awards = UnityEngine.Object.FindObjectOfType<IcLibaoPanelManager>()) != null);
+        for (short i = 0; i <= 12; i++)
+        {
+            awards.SendGetLvlAward(i);
+        }
+        MoveTests.Frames(() => me.GetSaveAttr(0) == 9250);
+        IcCommonUIManager.Instance.DeleteWindow("libaopanel");
+        hire();
+        MoveTests.Frames(() => CGameWorld.GetGuildDataManage().m_pYuanZhengMecenary != null);
+        Assert.Equal(lent * 1000 + 100, me.GetSaveAttr(32));
+        Assert.Equal(9250 - 4200, me.GetSaveAttr(0));
+        // B's copper with the fee.
+        Get(m_bMap, (short)CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_UPDATE_EXSAVE_VALUE && p.ReadSByte() == 0 && p.ReadInt() == 150 + 4200);
     }
 }

@@ -822,6 +822,7 @@ public class IcArenaDataManage
             if (pTestRole != null)
             {
                 pTestRole.ReadDbFightInfo(pPacket);
+                pTestRole.SetAttr((int)ERoleAttr.ERA_FACTION, (int)EFaction.EF_TWO);
                 m_pTarServant[i] = pTestRole;
                 if (i == 0)
                     m_pLeader = pTestRole;

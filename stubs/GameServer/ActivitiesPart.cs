@@ -1,9 +1,22 @@
 // Stand-in game server (not the real one): the activities' trial reset and sweep, and the plunder (掠夺).
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json.Serialization;
 
 namespace GameServer
 {
+    public partial class Role
+    {
+        /// <summary>
+        /// The plunder fight asked for: its foe and its lueduo.txt row (null: none).
+        /// </summary>
+        [JsonIgnore]
+        public Role m_plunderFoe;
+        [JsonIgnore]
+        public int m_plunderRow;
+    }
+
     public static class ActivitiesPart
     {
         // IcTrialMain: 1126 (GameCmd.ENET_CMD_SPECIALATTR), ESpecialAttr's reset and sweep; answered
@@ -27,10 +40,36 @@ namespace GameServer
         private const sbyte ContainerDebris = 7;    // EItemContainer.EIC_DEBRIS
         private const int ServantDebris = 78;       // EIsType.EIS_SEVANT_DEBRIS
 
+        // IcArenaDataManage's plunder: 1113 sub 6 (ETodbSubCmd.TODBSUBCMD_PLUNDER) on the login
+        // connection lists the roles to plunder (eL2C_NOTICE_PLUNDER_LIST_RET); 1111
+        // (ENetCmd.NETCMD_MAP_LOGIC) sub 0 asks for one's fight (eL2C_NOTICE_PLUNDER_INFO_RET, on
+        // the login connection; eR2C_ARENA_FAIL on the map's), sub 1 for the won fight's award
+        // (eR2C_ARENA_RESULT).
+        private const short CmdTodb = 1113;
+        private const sbyte SubPlunderList = 6;
+        private const short CmdPlunder = 1111;
+        private const sbyte SubPlunderFight = 0;
+        private const sbyte SubPlunderAward = 1;
+        private const short CmdLoginEven = 2004;
+        private const short CmdEven = 1050;
+        // GetRandPlunderList shows five; a fight takes 2 endurance (ERoleSaveAttr.ERSA_NAI).
+        private const int PlunderShown = 5;
+        private const int SaveNaiLi = 17;
+        private const int PlunderNaiLi = 2;
+        private const short PlunderMap = 2032;     // CMapDefine.LUEDUO_MAP_ID
+        private const sbyte PowerEven = 10;
+        private const int FightInfoHead = 5;       // HeroesPart.FightInfo's command, sub, code and powers
+
         public static void Register(Parts parts)
         {
             parts.OnMap(CmdSpecial, TrialReset);
             parts.OnMap(CmdSpecial, TrialSweep);
+            Dictionary<Account, Session> logins = new Dictionary<Account, Session>();
+            Dictionary<Account, Role> playing = new Dictionary<Account, Role>();
+            parts.OnMapLogin((session, role) => playing[role.m_owner] = role);
+            parts.OnLogin(CmdTodb, (session, packet) => PlunderList(parts.World, logins, playing, session, packet));
+            parts.OnMap(CmdPlunder, (session, packet) => PlunderFight(parts.World, logins, session, packet));
+            parts.OnMap(CmdPlunder, PlunderAward);
         }
 
         // ESPE_RestartTrial: back to floor 0, for gem_use.txt's price of the day's next reset,
@@ -177,6 +216,124 @@ namespace GameServer
             p.WriteShort(role.m_debris[item]);
             session.Send(p);
             return false;
+        }
+            // The roles that entered a map, other than the asker, nearest its level first, each as
+        // stPlunderInfo reads it (index 0 a foe as strong or stronger, 1 a weaker one), an id of
+        // 0 ending the list.
+        private static bool PlunderList(World world, Dictionary<Account, Session> logins, Dictionary<Account, Role> playing, Session session, CG_CmdPacket packet)
+        {
+            Role role;
+            if (packet.ReadSByte() != SubPlunderList || session.m_account == null || !playing.TryGetValue(session.m_account, out role))
+            {
+                return false;
+            }
+            logins[session.m_account] = session;
+            List<Role> foes = world.m_entered.FindAll(r => r != role);
+            foes.Sort((a, b) => Math.Abs(a.m_level - role.m_level).CompareTo(Math.Abs(b.m_level - role.m_level)));
+            CG_CmdPacket p = Parts.NewPacket(CmdLoginEven);
+            p.WriteByte((sbyte)eStaticL2CTeam.eL2C_NOTICE_PLUNDER_LIST_RET);
+            p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+            foreach (Role foe in foes.GetRange(0, Math.Min(PlunderShown, foes.Count)))
+            {
+                p.WriteInt(foe.m_dataId);
+                p.WriteString(foe.m_name);
+                p.WriteShort(foe.m_typeId);
+                p.WriteShort(foe.m_level);
+                p.WriteByte((sbyte)(HeroesPart.Power(foe) >= HeroesPart.Power(role) ? 0 : 1));
+            }
+            p.WriteInt(0);
+            session.Send(p);
+            return true;
+        }
+
+        // The foe's formation for the fight in the plunder map, for 2 endurance; the row plundered
+        // is the one the role last listed for (the award names it again).
+        private static bool PlunderFight(World world, Dictionary<Account, Session> logins, Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != SubPlunderFight)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            int foeId = packet.ReadInt();
+            Role foe = world.m_entered.Find(r => r.m_dataId == foeId && r != role);
+            Session login = null;
+            EToClientMsg code = EToClientMsg.Msg_OK;
+            if (foe == null || !logins.TryGetValue(role.m_owner, out login))
+            {
+                code = EToClientMsg.Msg_Fail;
+            }
+            else if (role.m_save[SaveNaiLi] < PlunderNaiLi)
+            {
+                code = EToClientMsg.Msg_Err_NaiLi;
+            }
+            if (code != EToClientMsg.Msg_OK)
+            {
+                CG_CmdPacket fail = Parts.NewPacket(CmdEven);
+                fail.WriteByte((sbyte)eStaticR2CEven.eR2C_ARENA_FAIL);
+                fail.WriteByte((sbyte)code);
+                session.Send(fail);
+                return true;
+            }
+            role.m_save[SaveNaiLi] -= PlunderNaiLi;
+            ItemsPart.SendSaveValue(session, SaveNaiLi, role.m_save[SaveNaiLi]);
+            role.m_plunderFoe = foe;
+            // As the arena's fight data: the formation's slots, each a servant and its fight info.
+            CG_CmdPacket info = HeroesPart.FightInfo(foe);
+            byte[] data = info.GetData();
+            CG_CmdPacket p = Parts.NewPacket(CmdLoginEven);
+            p.WriteByte((sbyte)eStaticL2CTeam.eL2C_NOTICE_PLUNDER_INFO_RET);
+            p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+            p.WriteByte((sbyte)0);
+            for (int i = FightInfoHead; i < info.GetDataSize(); i++)
+            {
+                p.WriteByte(data[i]);
+            }
+            p.WriteByte(PowerEven);
+            login.Send(p);
+            return true;
+        }
+
+        // The won plunder's award (success is Msg_None here): the plunder map's copper and exp
+        // (mapList.txt) and lueduo.txt's row's item, once for the fight asked for.
+        private static bool PlunderAward(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != SubPlunderAward)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            int rowId = packet.ReadSByte();
+            string[] row = Parts.Table("lueduo").Find(r => r[0] == rowId.ToString());
+            CG_CmdPacket p = Parts.NewPacket(CmdEven);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_ARENA_RESULT);
+            if (role.m_plunderFoe == null || row == null)
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                session.Send(p);
+                return true;
+            }
+            role.m_plunderFoe = null;
+            string[] map = Array.Find(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "mapList.txt")), l => l.StartsWith(PlunderMap + "\t")).Split('\t');
+            int exp = int.Parse(map[13]);
+            int money = int.Parse(map[14]);
+            short item = short.Parse(row[2]);
+            short count = short.Parse(row[3]);
+            role.m_save[SaveCopper] += money;
+            FightsPart.AddExp(session, role, exp);
+            if (GiveItem(session, role, item, count))
+            {
+                ItemsPart.SendBag(session, role);
+            }
+            RolesPart.SendSave(session, role);
+            p.WriteByte((sbyte)EToClientMsg.Msg_None);
+            p.WriteInt(money);
+            p.WriteInt(exp);
+            p.WriteShort(item);
+            p.WriteShort(count);
+            p.WriteByte((sbyte)0);
+            session.Send(p);
+            return true;
         }
     }
 }

@@ -964,7 +964,7 @@ namespace GameServer
         // eL2C_Check_Jifen_Ret: Msg_None (the data follows), the powers even, then the
         // opponent's formation slots, each a servant type (0 empty) and IcRole.ReadDbFightInfo's
         // name, level, four more values, skills and equipment.
-        private static CG_CmdPacket FightInfo(Role foe)
+        internal static CG_CmdPacket FightInfo(Role foe)
         {
             CG_CmdPacket p = Parts.NewPacket(CmdLoginEven);
             p.WriteByte((sbyte)eStaticL2CTeam.eL2C_Check_Jifen_Ret);

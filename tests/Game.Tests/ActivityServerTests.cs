@@ -56,4 +56,35 @@ public class ActivityServerTests
             Assert.Equal(best, GameObject.Find("GameWorld/UI Root/" + Trial + "m_quickShiLian/m_saoDangParent").transform.childCount - 1);
         }
     }
+
+    [Fact]
+    public void PlunderListsAnotherRoleWhoseFormationIsFoughtAndBeatenForTheCrystalPagesItem()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            MoveTests.EnterCity(gameServer, "Plundered");
+            MoveTests.EnterCity(gameServer, "Plunderer");
+            IcPlayer main = CGameWorld.MainRole();
+            int copper = main.GetSaveAttr(0);
+            int naili = main.GetSaveAttr((int)ERoleSaveAttr.ERSA_NAI);
+            // The activities' plunder (掠夺), its crystal page (lueduo.txt's 红宝石) and the roles to plunder.
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/7");
+            ViewTests.ClickGates();
+            MoveTests.Click("activitypanel/m_buJiActivitys/1");
+            string plunder = "activitypanel/m_activityParent/m_lueduoPrefab(Clone)/";
+            MoveTests.Click(plunder + "m_fuwenObjs/3");
+            MoveTests.Click(plunder + "m_qiangDuo");
+            string row = plunder + "m_lueDuo/m_selectLueDuo/m_templateLueDuoItem(Clone)/";
+            MoveTests.Frames(() => Text(row + "m_lableNameLvl") == "Lv.1  Plundered");
+            // Its formation fought in the plunder map (2032) for 2 endurance, and beaten: the map's copper and
+            // exp and the page's item.
+            MoveTests.Click(row + "m_button");
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 2032 && CGameWorld.GetArenaDataManage().m_pTarServant[0] != null);
+            Assert.Equal(naili - 2, main.GetSaveAttr((int)ERoleSaveAttr.ERSA_NAI));
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/fightSuccessPanel") != null, "not won");
+            MoveTests.Frames(() => main.GetBackPack().Count(13101) == 1);
+            Assert.Equal(copper + 100, main.GetSaveAttr(0));
+        }
+    }
 }

@@ -32,7 +32,7 @@ namespace GameServer
             SocialPart.Register(this);
             TasksPart.Register(this);
             FightsPart.Register(this);
-            ActivitiesPart.Register(this);
+            ChallengesPart.Register(this);
         }
 
         public World World { get; private set; }

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // The activities' trial reset and sweep, and the plunder, through their windows against the stand-in server.
-public class ActivityServerTests
+public class ChallengeServerTests
 {
     const string Trial = "activitypanel/m_activityParent/m_shiLianPrefab(Clone)/";
 

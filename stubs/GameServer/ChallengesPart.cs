@@ -17,7 +17,7 @@ namespace GameServer
         public int m_plunderRow;
     }
 
-    public static class ActivitiesPart
+    public static class ChallengesPart
     {
         // IcTrialMain: 1126 (GameCmd.ENET_CMD_SPECIALATTR), ESpecialAttr's reset and sweep; answered
         // on 977, eR2C_ResetPvpChance and eR2C_ChangeAdventureAward.

@@ -33,6 +33,7 @@ namespace GameServer
             TasksPart.Register(this);
             FightsPart.Register(this);
             ActivitiesPart.Register(this);
+            ChallengesPart.Register(this);
         }
 
         public World World { get; private set; }

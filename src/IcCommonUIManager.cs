@@ -652,17 +652,9 @@ public class IcCommonUIManager : MonoBehaviour
             return;
         }
 
-        // Hides every window. When bol is true, the window list is also cleared before this window
-        // is added.
+        // Hides every window, then passes on to the alpha overload at full opacity, which clears the
+        // window list when bol is true, adds this window and turns the background on.
         CGameWorld.GetUIManager().HideAllWindow();
-
-        if (bol)
-        {
-            CGameWorld.GetUIManager().RemoveAllWindow();
-        }
-        CGameWorld.GetUIManager().AddWindow(window, type, 0.0f);
-
-        // Passes on to the alpha overload at full opacity, which also turns the background on.
         ShowWindow(window, type, bol, 1.0f);
         
     }

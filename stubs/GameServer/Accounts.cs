@@ -155,5 +155,24 @@ namespace GameServer
                 return true;
             }
         }
+
+        /// <summary>
+        /// Gives the role the name; false when another role holds it.
+        /// </summary>
+        public bool Rename(Role renamed, string name)
+        {
+            lock (m_lock)
+            {
+                foreach (Role role in m_roles.Values)
+                {
+                    if (role.m_name == name)
+                    {
+                        return false;
+                    }
+                }
+                renamed.m_name = name;
+                return true;
+            }
+        }
     }
 }

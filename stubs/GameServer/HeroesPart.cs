@@ -280,7 +280,7 @@ namespace GameServer
             return id == role.m_bornServantId ? BornServant(role) : role.m_servants.Find(s => s.m_id == id);
         }
 
-        private static Dictionary<short, short> Debris(Role role)
+        public static Dictionary<short, short> Debris(Role role)
         {
             if (role.m_debris == null)
             {
@@ -577,7 +577,7 @@ namespace GameServer
         }
 
         // The debris taken, and its new count sent as CDebrisManage.UpdateOneDebris reads it.
-        private static void TakeDebris(Session session, Role role, short item, short count)
+        public static void TakeDebris(Session session, Role role, short item, short count)
         {
             short have = (short)(role.m_debris[item] - count);
             role.m_debris[item] = have;

@@ -51,6 +51,10 @@ namespace GameServer
         public int m_dayGot;
         public int m_weekGot;
         public int m_today;
+        /// <summary>
+        /// The born servant's gem slots opened for gems (IcGemSlotItem), a bit a slot.
+        /// </summary>
+        public int m_gemOpen;
     }
 
     /// <summary>
@@ -138,6 +142,15 @@ namespace GameServer
         private const short CombineReply = 1111;
         // c2r_even's online gift claim (IcOnlineGiftItem).
         private const sbyte OnlineGiftSub = -61;
+        // c2r_do_item's fragments compounded (IcPlayer.CompoundItem), EIsType.EIS_ITEM_DEBRIS;
+        // c2r_lifeskill's gem slot opened (IcGemSlotItem); c2r_even's rename (ReName) and its card;
+        // the VIP gifts bought, save value ESaveType_VIPAward.
+        private const sbyte CompoundSub = 14;
+        private const string ItemDebris = "77";
+        private const sbyte OpenSlotSub = 91;
+        private const sbyte RenameSub = -50;
+        private const short RenameCard = 23214;
+        private const int SaveVipAward = 28;
         // c2r_even's buy for gems (EActivityCmd.EActivityCmd_BuyAwardLimit).
         private const sbyte GemBuySub = 2;
         // CRoleDefine's save values: gold, the bag's extra slots.
@@ -241,6 +254,10 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_chengjiu, Combine);
             parts.OnMap(CmdDefine.c2r_mail_item, TakeMail);
             parts.OnLogin(CmdDefine.c2l_mail_info, MailInfo);
+            parts.OnMap(CmdDefine.c2r_do_item, MakeItem);
+            parts.OnMap(CmdDefine.c2r_lifeskill, OpenGemSlot);
+            parts.OnMap(CmdDefine.c2r_run_script, VipGift);
+            parts.OnMap(CmdDefine.c2r_even, (session, packet) => Rename(parts.World, session, packet));
         }
 
         /// <summary>
@@ -989,14 +1006,15 @@ namespace GameServer
             return false;
         }
 
-        // equiphole: a part's row, then 4 slots of level needed, cost, gem kind.
+        // equiphole: a part's row, then 4 slots of level needed, cost, gem kind. A slot opened for
+        // its gems, or one that costs none once its level is reached.
         private static bool SlotOpen(Role role, int slot)
         {
             foreach (string[] r in Parts.Table("equiphole"))
             {
                 if (int.Parse(r[0]) == slot / GemSlots)
                 {
-                    return role.m_level >= int.Parse(r[1 + slot % GemSlots * 3]);
+                    return (role.m_gemOpen & 1 << slot) != 0 || role.m_level >= int.Parse(r[1 + slot % GemSlots * 3]) && r[2 + slot % GemSlots * 3] == "0";
                 }
             }
             return false;
@@ -1846,6 +1864,181 @@ namespace GameServer
             p.WriteInt(role.m_gems);
             p.WriteInt(0);
             session.Send(p);
+        }
+
+        // c2r_do_item's equipment advance (IcAdvanceItem: the item and its servant, 0 for the bag)
+        // and the fragments compounded (IcPlayer.CompoundItem: the fragment's table id).
+        private static bool MakeItem(Session session, CG_CmdPacket packet)
+        {
+            sbyte sub = packet.ReadSByte();
+            if (sub == CmdDefine.CMD_ITEM_ADVANCE)
+            {
+                Advance(session, session.m_role, packet.ReadInt(), packet.ReadInt());
+                return true;
+            }
+            if (sub == CompoundSub)
+            {
+                Compound(session, session.m_role, (short)packet.ReadInt());
+                return true;
+            }
+            return false;
+        }
+
+        // evolutionitem: the item, its tier, the next item, the material, its count and the gold.
+        // The item becomes the next one, keeping its strengthening, engraving and polishing, for
+        // the material and gold. Answered on r2c_update_attr's eS2CSA_StrengthTime
+        // (IcAdvanceItem.ReturnAdvance): result, servant, item, its data.
+        private static void Advance(Session session, Role role, int id, int servantId)
+        {
+            Item item = FindAny(role, id, servantId);
+            string[] row = item == null ? null : Parts.Table("evolutionitem").Find(r => r[0] == item.m_typeId.ToString());
+            int need = row == null ? 0 : int.Parse(row[4]);
+            List<Item> stuff = row == null ? new List<Item>() : Bag(role).FindAll(i => i.m_typeId.ToString() == row[3]);
+            int have = 0;
+            stuff.ForEach(i => have += i.m_count);
+            EToClientMsg code = row == null ? EToClientMsg.Msg_Err_MaxLvl : role.m_save[SaveGold] < int.Parse(row[5]) ? EToClientMsg.Msg_Err_Gold : have < need ? EToClientMsg.Msg_Err_Item : EToClientMsg.Msg_OK;
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_attr);
+            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_StrengthTime);
+            p.WriteByte((sbyte)code);
+            if (code == EToClientMsg.Msg_OK)
+            {
+                role.m_save[SaveGold] -= int.Parse(row[5]);
+                foreach (Item s in stuff)
+                {
+                    int n = Math.Min(need, (int)s.m_count);
+                    Spend(role, s, n);
+                    need -= n;
+                }
+                item.m_typeId = short.Parse(row[2]);
+                SendGold(session, role);
+                SendBag(session, role);
+                p.WriteInt(servantId);
+                p.WriteInt(id);
+                WriteItem(p, item);
+            }
+            session.Send(p);
+        }
+
+        // is_stuff's fragment (EIS_ITEM_DEBRIS): V0 the item it makes, V1 the fragments that takes.
+        // The fragments (kept with the servants' debris) are taken and the item added to the bag;
+        // answered by the fragment's count, the bag and r2c_use_item's Msg_ItemUSe_HeChengDaShi
+        // with the item made.
+        private static void Compound(Session session, Role role, short debris)
+        {
+            string[] row = Parts.Table("is_stuff").Find(r => r[0] == debris.ToString() && r[2] == ItemDebris);
+            short have;
+            if (row == null || !HeroesPart.Debris(role).TryGetValue(debris, out have) || have < int.Parse(row[9]))
+            {
+                return;
+            }
+            HeroesPart.TakeDebris(session, role, debris, short.Parse(row[9]));
+            Add(role, short.Parse(row[8]), 1);
+            SendBag(session, role);
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_use_item);
+            p.WriteByte((sbyte)EToClientMsg.Msg_ItemUSe_HeChengDaShi);
+            p.WriteShort(short.Parse(row[8]));
+            session.Send(p);
+        }
+
+        // c2r_lifeskill 91 (IcGemSlotItem, after the UseMoney_OpenHole confirm): the servant, the
+        // part and the slot, opened for equiphole's gems once the role has its level. Answered with
+        // eTGSC_OPEN_GEMSLOT_ON_EQUIP.
+        private static bool OpenGemSlot(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (packet.ReadSByte() != OpenSlotSub)
+            {
+                return false;
+            }
+            int servantId = packet.ReadInt();
+            int part = packet.ReadSByte();
+            int index = packet.ReadSByte();
+            string[] row = Parts.Table("equiphole").Find(r => r[0] == part.ToString());
+            int slot = part * GemSlots + index;
+            EToClientMsg code = EToClientMsg.Msg_Fail;
+            if (servantId == role.m_bornServantId && row != null && index >= 0 && index < GemSlots && !SlotOpen(role, slot) && role.m_level >= int.Parse(row[1 + index * 3]))
+            {
+                int cost = int.Parse(row[2 + index * 3]);
+                code = role.m_gems < cost ? EToClientMsg.Msg_Err_Gem : EToClientMsg.Msg_OK;
+                if (code == EToClientMsg.Msg_OK)
+                {
+                    Consume(session, role, cost);
+                    SendGem(session, role);
+                    role.m_gemOpen |= 1 << slot;
+                    SendGemSlot(session, role, eStaticR2CLifeSkill.eTGSC_OPEN_GEMSLOT_ON_EQUIP, slot, 0);
+                    return true;
+                }
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_lifeskill);
+            p.WriteByte((sbyte)eStaticR2CLifeSkill.eTGSC_OPEN_GEMSLOT_ON_EQUIP);
+            p.WriteByte((sbyte)code);
+            session.Send(p);
+            return true;
+        }
+
+        // c2r_run_script SCRIPT_VIP_AWARD (IcVipLibaoItem): vipaward's row of the VIP level, bought
+        // once (save value 28, a bit a level) for its gems from that VIP level. Answered with
+        // ECMD_SCRIPT_CHARGE: result, the level.
+        private static bool VipGift(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (packet.ReadSByte() != CmdDefine.SCRIPT_VIP_AWARD)
+            {
+                return false;
+            }
+            int level = packet.ReadSByte();
+            string[] row = Parts.Table("vipaward").Find(r => r[0] == level.ToString());
+            EToClientMsg code = row == null || (role.m_save[SaveVipAward] & 1 << level) != 0 ? EToClientMsg.Msg_Fail : role.m_vipLevel < level ? EToClientMsg.Msg_Err_VipLvl : role.m_gems < int.Parse(row[1]) ? EToClientMsg.Msg_Err_Gem : EToClientMsg.Msg_OK;
+            if (code == EToClientMsg.Msg_OK)
+            {
+                Consume(session, role, int.Parse(row[1]));
+                for (int col = 2; col < 10; col += 2)
+                {
+                    GiveAward(role, int.Parse(row[col]), int.Parse(row[col + 1]));
+                }
+                role.m_save[SaveVipAward] |= 1 << level;
+                SendSaveValue(session, SaveVipAward, role.m_save[SaveVipAward]);
+                SendBag(session, role);
+                SendGold(session, role);
+                SendGem(session, role);
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_runscript);
+            p.WriteByte((sbyte)EClientScriptCmd.ECMD_SCRIPT_CHARGE);
+            p.WriteByte((sbyte)code);
+            if (code == EToClientMsg.Msg_OK)
+            {
+                p.WriteByte((sbyte)level);
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // c2r_even CSL_EVENT_MODIFYNAME (ReName): the new name, for a rename card of the bag; a
+        // name another role holds is refused. Answered with eR2C_CHANGE_NAME: 1 and the name, or 0.
+        private static bool Rename(World world, Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (packet.ReadSByte() != RenameSub)
+            {
+                return false;
+            }
+            string name = packet.ReadString();
+            Item card = Bag(role).Find(i => i.m_typeId == RenameCard);
+            bool ok = card != null && !string.IsNullOrEmpty(name) && world.m_accounts.Rename(role, name);
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_CHANGE_NAME);
+            p.WriteByte((sbyte)(ok ? 1 : 0));
+            if (ok)
+            {
+                Spend(role, card, 1);
+                p.WriteString(name);
+            }
+            session.Send(p);
+            if (ok)
+            {
+                SendBag(session, role);
+            }
+            return true;
         }
     }
 }

@@ -406,8 +406,8 @@ public class ViewTests
 				GameObject.Find("GameWorld/UI Root/equippanel").SendMessage("ClosePanel");
 				// The make button spreads its sub-menu, which stays spread.
 				if (i == 0) MoveTests.Click("cityui/m_shrinkMenu/m_buttons/2");
-				MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/cityui/m_shrinkMenu/m_makeButtons/0") != null);
-				MoveTests.Click("cityui/m_shrinkMenu/m_makeButtons/0");
+				MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/cityui/m_shrinkMenu/m_strengthFortyLvlParent/m_makeButtons/0") != null);
+				MoveTests.Click("cityui/m_shrinkMenu/m_strengthFortyLvlParent/m_makeButtons/0");
 				MoveTests.Click("makenewpanel/m_allButtons/4");
 				ClickGates();
 				MoveTests.Click("makenewpanel/m_allPanels/4/m_allButtons/1");
@@ -455,7 +455,7 @@ public class ViewTests
 			// A new role's copper strengthens none of its worn items; the window opens all the same and says so.
 			Assert.False(CGameWorld.MainRole().GetZhenServant(0).IsCanStrength());
 			MoveTests.Click("cityui/m_shrinkMenu/m_buttons/2");
-			MoveTests.Click("cityui/m_shrinkMenu/m_makeButtons/0");
+			MoveTests.Click("cityui/m_shrinkMenu/m_strengthFortyLvlParent/m_makeButtons/0");
 			MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/makenewpanel/m_emptyLable") != null, "no make window");
 			MoveTests.Click("makenewpanel/m_allButtons/6");
 			MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/makenewpanel") == null && GameObject.Find("GameWorld/UI Root/cityui") != null, "not back in the city");

@@ -123,8 +123,8 @@ public class IcUIManager : MonoBehaviour
 		{
 			m_oWindows.Remove(go);
 			go.SetActive(false);
-			// At once: ShowWindow removes and adds a window twice, and the removed copy's OnDestroy
-			// must not clear what the new copy registered in its Awake.
+			// At once: a window removed and shown again (ShowWindow clears the list first) must not have
+			// the removed copy's OnDestroy clear what the new copy registered in its Awake.
 			DestroyImmediate(go);
 		}
 	}

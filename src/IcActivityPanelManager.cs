@@ -714,9 +714,10 @@ public class IcActivityPanelManager : MonoBehaviour
 			return;
 		}
 		CBigBossBaseInfo pInfo = IcCommonUIManager.Instance.worldBoss;
-		if(pInfo == null || pInfo.m_iId != (int)EBigBossType.NvShen)
+		// The goddess is bigboss.txt's boss 5 (of the type NvShen), as ReadAllBaoMingBigBoss takes it.
+		if(pInfo == null || pInfo.m_iId != 5)
 		{
-			CGameWorld.GetTeamManager().SendAddBigBoss((int)EBigBossType.NvShen,0);
+			CGameWorld.GetTeamManager().SendAddBigBoss(5,0);
 			return;
 		}
 		ShowNvShenPanel(pInfo);

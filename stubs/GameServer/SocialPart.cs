@@ -30,6 +30,13 @@ namespace GameServer
         public int m_guildContribution;
         [JsonIgnore]
         public Team m_team;
+        /// <summary>
+        /// The guild that invited the role (LookYaoQingAddGuild) and who, till it joins one.
+        /// </summary>
+        [JsonIgnore]
+        public Guild m_invitedTo;
+        [JsonIgnore]
+        public Role m_inviter;
     }
 
     /// <summary>
@@ -44,6 +51,10 @@ namespace GameServer
         /// Locked by its maker's start (nobody joins or leaves): the seconds left before the fight.
         /// </summary>
         public int m_countdown = -1;
+        /// <summary>
+        /// Made by a quick match (SendAddBigBoss), which others' quick matches for its boss join.
+        /// </summary>
+        public bool m_quick;
 
         public IEnumerable<Role> Members
         {
@@ -74,6 +85,11 @@ namespace GameServer
         public Role m_leader;
         public List<Role> m_members = new List<Role>();
         public List<Role> m_applicants = new List<Role>();
+        /// <summary>
+        /// The guild's log (LookGuildRiZhi): each entry's time and text, the last ones kept.
+        /// </summary>
+        public List<int> m_logTimes = new List<int>();
+        public List<string> m_log = new List<string>();
 
         // IcGuildDataManage.GetMAXMemberCount: 21 at level 1, one more a level up to 20, two after.
         public int MaxMembers
@@ -155,6 +171,7 @@ namespace GameServer
             parts.OnLogin(CmdGuild, social.GuildRequest);
             parts.OnMap(CmdGuildCreate, social.GuildCreate);
             parts.OnMap(CmdDefine.c2r_guild_command, social.Donate);
+            parts.OnLogin((short)ClientMsgType.Cmd_GuildFight, social.CityInvite);
         }
 
         /// <summary>
@@ -664,6 +681,50 @@ namespace GameServer
                         }, null, 0, 1000);
                     }
                     return true;
+                case EToServerMsg.EToServerMsg_AddBigBoss:
+                    {
+                        // SendAddBigBoss, the quick match (the team panel's, the goddess's, a chat log's boss
+                        // link): the boss (negative from a link), the linked team. The role joins that team,
+                        // else an open quick team for the boss, else makes one; refused in a team or without
+                        // the boss's team fight left today.
+                        short bossId = Math.Abs(packet.ReadShort());
+                        int teamId = packet.ReadInt();
+                        Role holder = m_roles.Find(r => r.m_team != null && r.m_team.m_bossId == bossId && r.m_team.m_countdown < 0
+                            && (teamId != 0 ? r.m_team.m_id == teamId : r.m_team.m_quick) && Array.IndexOf(r.m_team.m_slots, null) >= 0);
+                        // ReadAllBaoMingBigBoss: the result, the boss, the joiner, the three slots.
+                        CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eL2C_BIGBOSS_BAOMING_RET);
+                        if (me.m_team != null || me.m_save[SaveDaily] / TeamDigits(bossId) % 10 < 1)
+                        {
+                            p.WriteByte((sbyte)(me.m_team != null ? EToClientMsg.Msg_Err_IsBaoMing : EToClientMsg.Msg_Err_DayNoNum));
+                            session.Send(p);
+                            return true;
+                        }
+                        Team team = holder != null ? holder.m_team : new Team { m_id = ++m_lastTeamId, m_bossId = bossId, m_quick = true };
+                        int slot = Array.IndexOf(team.m_slots, null);
+                        CG_CmdPacket added = EvenPacket(eStaticL2CTeam.eL2C_P_BIGBOSS_ADD_RET);
+                        added.WriteByte((sbyte)slot);
+                        WriteTeamPlayer(added, me);
+                        foreach (Role member in team.Members)
+                        {
+                            Push(member, added);
+                        }
+                        team.m_slots[slot] = me;
+                        me.m_team = team;
+                        p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+                        p.WriteShort(bossId);
+                        p.WriteInt(me.m_dataId);
+                        foreach (Role member in team.m_slots)
+                        {
+                            if (member == null)
+                            {
+                                p.WriteInt(0);
+                                continue;
+                            }
+                            WriteTeamPlayer(p, member);
+                        }
+                        session.Send(p);
+                    }
+                    return true;
             }
             return false;
         }
@@ -724,9 +785,9 @@ namespace GameServer
                 if (Push(member, begin) && m_maps.TryGetValue(member, out map))
                 {
                     fighters.Add(map);
-                    if (member.m_save[SaveDaily] / TeamDigit % 10 > 0)
+                    if (member.m_save[SaveDaily] / TeamDigits(team.m_bossId) % 10 > 0)
                     {
-                        member.m_save[SaveDaily] -= TeamDigit;
+                        member.m_save[SaveDaily] -= TeamDigits(team.m_bossId);
                     }
                     RolesPart.SendSave(map, member);
                 }
@@ -1005,6 +1066,15 @@ namespace GameServer
                         {
                             session.Send(GuildPacket(eStaticL2CGuild.eR2C_NOTICE_NEW_REQUIST_FAIL));
                         }
+                        else if (asked == me.m_invitedTo)
+                        {
+                            // The invitation taken: eL2C_ACCEPT_YAOQING to the inviter, the guild and the one who joined.
+                            Join(asked, me, Guild.Member);
+                            CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_ACCEPT_YAOQING);
+                            p.WriteInt(asked.m_id);
+                            p.WriteString(me.m_name);
+                            Push(me.m_inviter, p);
+                        }
                         else if (!asked.m_applicants.Contains(me))
                         {
                             asked.m_applicants.Add(me);
@@ -1137,6 +1207,7 @@ namespace GameServer
                             session.Send(p);
                         }
                         guild.m_members.Remove(gone);
+                        Log(guild, gone.m_name + "离开了公会");
                         gone.m_guild = null;
                         gone.m_guildRank = Guild.None;
                         SendGuildId(gone);
@@ -1174,6 +1245,119 @@ namespace GameServer
                             p.WriteByte((sbyte)1);
                             session.Send(p);
                         }
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_LookLog:
+                    {
+                        sbyte kind = packet.ReadSByte();
+                        packet.ReadInt();
+                        // eL2C_UpdateOpLog: the kind asked, the count, then each entry's time and text.
+                        CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_UpdateOpLog);
+                        p.WriteByte(kind);
+                        p.WriteByte((sbyte)guild.m_log.Count);
+                        for (int i = 0; i < guild.m_log.Count; i++)
+                        {
+                            p.WriteInt(guild.m_logTimes[i]);
+                            p.WriteString(guild.m_log[i]);
+                        }
+                        session.Send(p);
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_LuanZhanRank:
+                    {
+                        int start = packet.ReadShort();
+                        int count = packet.ReadSByte();
+                        // eR2C_enemy_guild_ranklist: the count, then each guild (stGuildLuanZhanPaiDangData:
+                        // id, name, level, war score, flag), ended by an id of -1. No war is fought here, so
+                        // every score is 0 and the guilds stand in the war's order.
+                        List<Guild> ranked = WarOrder();
+                        CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eR2C_enemy_guild_ranklist);
+                        p.WriteShort((short)ranked.Count);
+                        for (int i = start; i < ranked.Count && i < start + count; i++)
+                        {
+                            p.WriteInt(ranked[i].m_id);
+                            p.WriteString(ranked[i].m_name);
+                            p.WriteByte((sbyte)ranked[i].m_level);
+                            p.WriteInt(0);
+                            p.WriteByte(ranked[i].m_flag);
+                        }
+                        p.WriteInt(-1);
+                        session.Send(p);
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_ArrayTar:
+                    {
+                        sbyte index = packet.ReadSByte();
+                        Guild enemy = Enemy(guild);
+                        Role target = enemy != null && index >= 0 && index < enemy.m_members.Count ? enemy.m_members[index] : null;
+                        // eR2C_NEW_ENEMY_GUILD: the index, then the enemy's member there (ReadLuanZhanTarInfo:
+                        // type, name, power, wins, level), a type of -1 without one.
+                        CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eR2C_NEW_ENEMY_GUILD);
+                        p.WriteByte(index);
+                        p.WriteShort(target != null ? target.m_typeId : (short)-1);
+                        p.WriteString(target != null ? target.m_name : string.Empty);
+                        p.WriteInt(target != null ? HeroesPart.Power(target) : 0);
+                        p.WriteShort(0);
+                        p.WriteShort(target != null ? target.m_level : (short)0);
+                        session.Send(p);
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_GuildFightInfo:
+                    {
+                        // eR2C_NOTICE_ENEMY_GUIID_INFO (stGuildFightInfo): today's war's end, the next war's
+                        // start, now, the last war's place and contribution, the enemy's name ("0": none),
+                        // then its flag and each side's power, members, wins and place.
+                        Guild enemy = Enemy(guild);
+                        DateTime day = DateTime.Today;
+                        CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eR2C_NOTICE_ENEMY_GUIID_INFO);
+                        p.WriteInt((int)new DateTimeOffset(day.AddHours(20).AddMinutes(58)).ToUnixTimeSeconds());
+                        p.WriteInt((int)new DateTimeOffset(day.AddDays(1).AddHours(20)).ToUnixTimeSeconds());
+                        p.WriteInt(Now());
+                        p.WriteShort(0);
+                        p.WriteShort(0);
+                        p.WriteString(enemy != null ? enemy.m_name : "0");
+                        if (enemy != null)
+                        {
+                            p.WriteByte(enemy.m_flag);
+                            foreach (Guild side in new[] { guild, enemy })
+                            {
+                                int power = 0;
+                                side.m_members.ForEach(r => power += HeroesPart.Power(r));
+                                p.WriteInt(power);
+                                p.WriteShort((short)side.m_members.Count);
+                                p.WriteShort(0);
+                                p.WriteInt(WarOrder().IndexOf(side) + 1);
+                            }
+                        }
+                        session.Send(p);
+                    }
+                    return true;
+                case ClientGuildCmdType.GuildCmdType_Yaoqing:
+                    {
+                        Role invited = FindRole(packet.ReadString());
+                        if (invited == null || !IsOnline(invited))
+                        {
+                            // eR2C_Notice_ErrorRet: the code's text.
+                            CG_CmdPacket none = GuildPacket(eStaticL2CGuild.eR2C_Notice_ErrorRet);
+                            none.WriteByte((sbyte)EToClientMsg.Msg_Err_NoObject);
+                            session.Send(none);
+                            return true;
+                        }
+                        if (invited.m_guild != null)
+                        {
+                            session.Send(GuildPacket(eStaticL2CGuild.eR2C_ALREADY_HAS_GUILD));
+                            return true;
+                        }
+                        // eL2C_NOTICE_FRIEND_WEIXIN_KOULING to the invited: the guild's id and name, its
+                        // leader's id and name. Its join (the guild list's) is taken at once.
+                        invited.m_invitedTo = guild;
+                        invited.m_inviter = me;
+                        CG_CmdPacket p = GuildPacket(eStaticL2CGuild.eL2C_NOTICE_FRIEND_WEIXIN_KOULING);
+                        p.WriteInt(guild.m_id);
+                        p.WriteString(guild.m_name);
+                        p.WriteInt(guild.m_leader.m_dataId);
+                        p.WriteString(guild.m_leader.m_name);
+                        Push(invited, p);
                     }
                     return true;
             }
@@ -1280,6 +1464,7 @@ namespace GameServer
             p.WriteInt(guild.m_exp);
             p.WriteShort((short)gained);
             guild.m_members.ForEach(r => Push(r, p));
+            Log(guild, string.Format("{0}捐献了{1}贡献", me.m_name, gained));
             return true;
         }
 
@@ -1300,6 +1485,8 @@ namespace GameServer
             p.WriteInt(role.m_dataId);
             p.WriteString(role.m_name);
             guild.m_members.ForEach(r => Push(r, p));
+            role.m_invitedTo = null;
+            Log(guild, role.m_name + (rank == Guild.Leader ? "创建了公会" : "加入了公会"));
         }
 
         // eR2C_UpdateGuildId on the map connection: the role, its guild and rank, and in a guild
@@ -1449,6 +1636,74 @@ namespace GameServer
             {
                 return false;
             }
+        }
+
+        // 1128 sub 3 on the login connection, LookXinYangCityInvite: the city war's invite of a guild member.
+        // eL2C_Yaoqing_Back to both, each read by its reader's rank: one of rank 1 (eGuildRank's GUILD_GROUPER)
+        // reads the other's id and a group index, another the other's id and name; eL2C_NOTICE_MEMBER_DROP
+        // when the invited is not in the inviter's guild.
+        private bool CityInvite(Session session, CG_CmdPacket packet)
+        {
+            Role me = Playing(session);
+            if (me == null || packet.ReadSByte() != (sbyte)ClientGuildFightCmdType.GuildFightCmdType_TheirPassPort)
+            {
+                return false;
+            }
+            Role invited = FindRole(packet.ReadInt());
+            if (me.m_guild == null || invited == null || invited.m_guild != me.m_guild)
+            {
+                session.Send(GuildPacket(eStaticL2CGuild.eL2C_NOTICE_MEMBER_DROP));
+                return true;
+            }
+            foreach (Role[] pair in new[] { new[] { me, invited }, new[] { invited, me } })
+            {
+                CG_CmdPacket p = Parts.NewPacket(CmdDefine.l2c_new_2_even);
+                p.WriteByte((sbyte)eStaticL2CNew2Even.eL2C_Yaoqing_Back);
+                p.WriteInt(pair[1].m_dataId);
+                if (pair[0].m_guildRank == 1)
+                {
+                    p.WriteByte((sbyte)0);
+                }
+                else
+                {
+                    p.WriteString(pair[1].m_name);
+                }
+                Push(pair[0], p);
+            }
+            return true;
+        }
+
+        // The guilds in the war's order: by level, then experience.
+        private List<Guild> WarOrder()
+        {
+            return new List<Guild>(System.Linq.Enumerable.ThenByDescending(System.Linq.Enumerable.OrderByDescending(m_guilds, g => g.m_level), g => g.m_exp));
+        }
+
+        // The guild's enemy in the war: the guilds are paired in the war's order (1 and 2, 3 and 4...).
+        private Guild Enemy(Guild guild)
+        {
+            List<Guild> ranked = WarOrder();
+            int other = ranked.IndexOf(guild) ^ 1;
+            return other < ranked.Count ? ranked[other] : null;
+        }
+
+        // A line of the guild's log, the last 20 kept.
+        private static void Log(Guild guild, string text)
+        {
+            guild.m_logTimes.Add(Now());
+            guild.m_log.Add(text);
+            if (guild.m_log.Count > 20)
+            {
+                guild.m_logTimes.RemoveAt(0);
+                guild.m_log.RemoveAt(0);
+            }
+        }
+
+        // The digit of the boss's team fights left today in save value 9 (SendAddBigBoss): 3 for the
+        // goddess (boss 5), 6 for the others.
+        private static int TeamDigits(short bossId)
+        {
+            return bossId == 5 ? 1000 : TeamDigit;
         }
     }
 }

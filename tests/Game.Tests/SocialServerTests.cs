@@ -4,11 +4,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Two players on one stand-in server: A is the game itself (CGameWorld), B raw packets through
+// Two players on one stand-in server: A (a GM account) is the game itself (CGameWorld), B raw packets through
 // the client's own session and packet classes.
 public class SocialServerTests : IDisposable
 {
-    readonly server::GameServer.StandInServer m_server = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort());
+    readonly server::GameServer.StandInServer m_server = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "alice");
     CGameWorld m_world;
     Raw m_bLogin;
     Raw m_bMap;
@@ -424,5 +424,144 @@ public class SocialServerTests : IDisposable
         }
         finally { Console.SetOut(stdout); }
         Assert.DoesNotContain("net_r2c_snapshot failed", log.ToString());
+    }
+
+    // The message queue shows the text.
+    static void Shown(string text)
+    {
+        MoveTests.Frames(() => Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == text), "no " + text);
+    }
+
+    void MakeGuild(string name)
+    {
+        stGuildCreateInfo info = stGuildCreateInfo.Default;
+        info.strName = name;
+        CGameWorld.GetUIDataManager().GuildCreateInfo = info;
+        CGameWorld.GetGuildDataManage().CheckGuildName(CGameWorld.MainRole().m_iDataId, name);
+        NetworkTests.Pump(m_world, () => CGameWorld.MainRole().m_iGuildId > 0);
+    }
+
+    [Fact]
+    public void GuildLogShowsItsDeedsTheChatMenusInviteTakesTheInvitedAtItsJoinAndTheCityInviteIsAnswered()
+    {
+        EngineLoop.Reset();
+        Start(true);
+        MakeGuild("Knights");
+        IcGuildDataManage guilds = CGameWorld.GetGuildDataManage();
+        guilds.AddGuildRes(1);
+        NetworkTests.Pump(m_world, () => CGameWorld.MainRole().GetSaveAttr((int)EPrototypeAttribute.ePA_CorpsContribution) == 30);
+        // The guild window's notice button opens on the log.
+        IcCommonUIManager.Instance.ShowWindow("myguildpanel", EWindowOpenType.EWT_None);
+        MoveTests.Click("myguildpanel/m_allButtons/8");
+        Func<UILabel> log = () => GameObject.Find("GameWorld/UI Root/myguildpanel/m_levelTwoParent/8(Clone)/m_riZhi")?.GetComponent<UILabel>();
+        MoveTests.Frames(() => log()?.text == "Alice01创建了公会\nAlice01捐献了30贡献");
+
+        // The chat's name menu (a name's link opens it) invites: nobody of the name, then B, whose join is taken at once.
+        IcCommonUIManager.Instance.ShowWindow("citychat", EWindowOpenType.EWT_None);
+        MoveTests.Frames(() => IcCommonUIManager.Instance.ChatUIManage != null);
+        IcCommonUIManager.Instance.ChatUIManage.ShowChatOperate(0, "Nobody01");
+        MoveTests.Click("citychat/m_operateUI/m_allButtons/3");
+        Shown(Language.GetToClientMsg(EToClientMsg.Msg_Err_NoObject));
+        // The menu goes with its use: the chat window opened again has it.
+        IcCommonUIManager.Instance.DeleteWindow("citychat");
+        IcCommonUIManager.Instance.ShowWindow("citychat", EWindowOpenType.EWT_None);
+        MoveTests.Frames(() => IcCommonUIManager.Instance.ChatUIManage != null);
+        IcCommonUIManager.Instance.ChatUIManage.ShowChatOperate(m_bId, "Bob01");
+        MoveTests.Click("citychat/m_operateUI/m_allButtons/3");
+        CG_CmdPacket invite = Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_NOTICE_FRIEND_WEIXIN_KOULING);
+        int guildId = invite.ReadInt();
+        Assert.Equal("Knights", invite.ReadString());
+        m_bLogin.Send((short)1091, (sbyte)ClientGuildCmdType.GuildCmdType_AddMe_Request, guildId);
+        Shown(string.Format(Language.Get("GuildYaoQingAllowText"), "Bob01"));
+        guilds.LookAllMember();
+        NetworkTests.Pump(m_world, () => guilds.GetGuildMemberList().Count == 2);
+
+        // The city war's invite (its member list's row, which no window in the tree opens): an id of no
+        // member is refused; B is told A's id, and A's reply names B.
+        guilds.LookXinYangCityInvite(0);
+        Shown(Language.Get("Text_TheMemberIsDrop"));
+        guilds.LookXinYangCityInvite(m_bId);
+        CG_CmdPacket city = Get(m_bLogin, CmdDefine.l2c_new_2_even, p => p.ReadSByte() == (sbyte)eStaticL2CNew2Even.eL2C_Yaoqing_Back);
+        Assert.Equal(CGameWorld.MainRole().m_iDataId, city.ReadInt());
+        NetworkTests.Pump(m_world, () => CGameWorld.GetUIDataManager().InviteHuiZhangName == "Bob01");
+    }
+
+    [Fact]
+    public void GuildWarRanksTheGuildsAndPairsThemForTheTargetAndTheInfo()
+    {
+        Start();
+        MakeGuild("Knights");
+        IcGuildDataManage guilds = CGameWorld.GetGuildDataManage();
+        // Alone, the guild has no enemy ("0").
+        guilds.LookGuildFightInfo();
+        NetworkTests.Pump(m_world, () => guilds.GuildFightInfo.m_iEnemyGuildName == "0");
+        // B's guild comes: both ranked; A's enemy is B's guild, whose first member is B.
+        m_bMap.Send((short)ClientMsgType.Cmd_GuildCreate, (sbyte)ClientGuildCreateCmdType.GuildCreateCmdType_Req, "Lancers", "Ours", (sbyte)2);
+        Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_GuildListRet);
+        guilds.LookLuanZhanPaiHang(0, 10);
+        NetworkTests.Pump(m_world, () => guilds.AllGuildLuanZhanList.Count == 2);
+        Assert.Equal(new[] { "Knights", "Lancers" }, guilds.AllGuildLuanZhanList.ConvertAll(g => g.m_iGuildName));
+        guilds.LookGuildLuanZhanTarInfo(0);
+        NetworkTests.Pump(m_world, () => guilds.TarMemberData.m_iName == "Bob01");
+        guilds.LookGuildFightInfo();
+        NetworkTests.Pump(m_world, () => guilds.GuildFightInfo.m_iEnemyGuildName == "Lancers");
+        Assert.Equal(1, guilds.GuildFightInfo.m_iEnemyGuildMembersCount);
+        Assert.Equal(2, guilds.GuildFightInfo.m_iEnemyGuildPaiHang);
+    }
+
+    [Fact]
+    public void GoddessQuickMatchTeamsTheRolesAndItsStartTakesThemIntoTheBossMap()
+    {
+        EngineLoop.Reset();
+        Start(true);
+        // Switched on as update.txt's [setup] does.
+        IcOpActivityManager.AddActivityUIState(EActivityUIType.EShouHuNvSheng, 1);
+        CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+        NetworkTests.Pump(m_world, () => CGameWorld.MainRole().GetLevel() == 51);
+        // The activities' goddess (boss 5) opens its window with A; B's quick match for it joins A.
+        IcCommonUIManager.Instance.ShowWindow("activitypanel", EWindowOpenType.EWT_None);
+        ViewTests.ClickGates();
+        MoveTests.Click("activitypanel/m_tuanZhanActivitys/3");
+        string goddess = "activitypanel/m_activityParent/m_shouhuNvshenPrefab(Clone)";
+        Func<string> members = () => GameObject.Find("GameWorld/UI Root/" + goddess + "/m_members")?.GetComponent<UILabel>().text.Replace("\r", string.Empty);
+        MoveTests.Frames(() => members() == "Alice01\n");
+        Assert.Equal("守护女神", GameObject.Find("GameWorld/UI Root/" + goddess + "/m_bossName").GetComponent<UILabel>().text);
+        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AddBigBoss, (short)5, 0);
+        Assert.Equal((sbyte)EToClientMsg.Msg_Succes, Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_BIGBOSS_BAOMING_RET).ReadSByte());
+        MoveTests.Frames(() => members() == "Alice01\nBob01\n");
+        // A's start: both go into map 3001, each for one of the day's goddess fights (digit 3).
+        MoveTests.Click(goddess + "/m_startButton");
+        MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 3001 && CGameWorld.GetRoleManager().GetRole(2000003001) != null);
+        Assert.Equal(4, CGameWorld.MainRole().GetDoEven(9, 3));
+        Assert.Equal(5, CGameWorld.MainRole().GetDoEven(9, 6));
+        Get(m_bMap, CmdDefine.r2c_change_scene);
+    }
+
+    [Fact]
+    public void TreasureHuntsListedAndTheLevel55OnesQuickMatchJoinedByTheOther()
+    {
+        EngineLoop.Reset();
+        Start(true);
+        // Switched on as update.txt's [setup] does.
+        IcOpActivityManager.AddActivityUIState(EActivityUIType.EDuoRenXunBao_LV55, 1);
+        IcOpActivityManager.AddActivityUIState(EActivityUIType.EDuoRenXunBao_LV65, 1);
+        CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 17000");
+        NetworkTests.Pump(m_world, () => CGameWorld.MainRole().GetLevel() == 58);
+        // The team window lists bigboss.txt's three; level 65's quick match is refused at 58, level 55's made.
+        IcCommonUIManager.Instance.ShowWindow("activitypanel", EWindowOpenType.EWT_None);
+        ViewTests.ClickGates();
+        MoveTests.Click("activitypanel/m_tuanZhanActivitys/0");
+        string team = "activitypanel/m_activityParent/m_teamPrefab(Clone)";
+        MoveTests.Click(team + "/m_bossLevels/m_bossLevel(Clone)#2");
+        MoveTests.Click(team + "/m_selectDungeonMap/m_quickTeamButton");
+        Shown(Language.GetToClientMsg(EToClientMsg.Msg_Err_Lvl));
+        MoveTests.Click(team + "/m_bossLevels/m_bossLevel(Clone)#1");
+        MoveTests.Click(team + "/m_selectDungeonMap/m_quickTeamButton");
+        Func<string> members = () => GameObject.Find("GameWorld/UI Root/" + team + "/m_teamSelectUI/m_members")?.GetComponent<UILabel>().text.Replace("\r", string.Empty);
+        MoveTests.Frames(() => members() == "Alice01\n");
+        Assert.Equal("深渊首领", GameObject.Find("GameWorld/UI Root/" + team + "/m_teamSelectUI/m_bossName").GetComponent<UILabel>().text);
+        // B's quick match for boss 2 joins A's team.
+        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AddBigBoss, (short)2, 0);
+        MoveTests.Frames(() => members() == "Alice01\nBob01\n");
     }
 }

@@ -1806,6 +1806,8 @@ namespace GameServer
             p.WriteByte((sbyte)hp);
             HeroesPart.WriteFightServant(p, m.m_owner, servant);
             return p;
+        }
+
         // 1128 sub 3 on the login connection, LookXinYangCityInvite: the city war's invite of a guild member.
         // eL2C_Yaoqing_Back to both, each read by its reader's rank: one of rank 1 (eGuildRank's GUILD_GROUPER)
         // reads the other's id and a group index, another the other's id and name; eL2C_NOTICE_MEMBER_DROP

@@ -71,6 +71,12 @@ namespace GameServer
         private const sbyte Card = 0;    // CMD_STAGE_OP.CMD_STAGE_GET, the settlement's card
         private const sbyte Leave = 4;
         private const sbyte Sweep = 7;
+        private const sbyte ChapterBox = 8;
+        private const int SaveChapterBox = 18;
+        private const sbyte TeamMap = 3;
+        // IcTeamMapUI's team fights left today: save value 9, digit 6.
+        private const int SaveDaily = 9;
+        private const int TeamDigit = 1000000;
         private const sbyte TeamCard = 0;   // CMD_TEAM_OP.CMD_TEAM_OP_DRAW_CARD, on c2r_run_script
         private const int MaxStars = 3;
         // ESaveAttrType: copper and stamina (stPtyBaseInfo.RA_Tili).
@@ -107,6 +113,8 @@ namespace GameServer
             parts.OnLogin((short)ClientMsgType.Cmd_GuildFight, OnCityInfo);
             parts.OnMapLogin(SendState);
             WorldBoss.Register(parts);
+            parts.OnMap(CmdDungeon, OnChapterBox);
+            parts.OnMap(CmdDungeon, OnTeamMap);
         }
 
         /// <summary>
@@ -487,6 +495,95 @@ namespace GameServer
             }
             session.Send(p);
         }
+
+        // IcWorldMap.SendGetChapterAward, 1112 sub 8: a land's star box (1 to 3) taken once the
+        // land's stages (levelTrace.txt) hold the box's stars, a third of their most each; its
+        // chapter_award.txt row pays copper, gems and items, and its bit of save value 18 on
+        // (IsGetChapterBox) marks it. E_Dungeon_Update_CopyMap tells the result.
+        private static bool OnChapterBox(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != ChapterBox)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            short chapter = packet.ReadShort();
+            sbyte index = packet.ReadSByte();
+            string[] land = Parts.Table("levelTrace").Find(r => r[1] == chapter.ToString());
+            string[] award = Parts.Table("chapter_award").Find(r => r[0] == chapter.ToString());
+            int save = SaveChapterBox + (chapter - 1) / 10;
+            int bit = 1 << ((chapter - 1) % 10 * 3 + index);
+            EToClientMsg result = EToClientMsg.Msg_OK;
+            if (land == null || award == null || chapter < 1 || index < 1 || index > 3)
+            {
+                result = EToClientMsg.Msg_Fail;
+            }
+            else if ((role.m_save[save] & bit) != 0)
+            {
+                result = EToClientMsg.Msg_Err_Already;
+            }
+            else
+            {
+                int count = int.Parse(land[4]);
+                int stars = 0;
+                for (int i = 0; i < count; i++)
+                {
+                    sbyte got;
+                    role.m_stars.TryGetValue(short.Parse(land[5 + i]), out got);
+                    stars += got;
+                }
+                if (stars < count * index)
+                {
+                    result = EToClientMsg.Msg_Err_ChapterStar;
+                }
+            }
+            if (result == EToClientMsg.Msg_OK)
+            {
+                int first = 1 + (index - 1) * 10;
+                role.m_save[save] |= bit;
+                role.m_save[SaveCopper] += int.Parse(award[first]);
+                role.m_gems += int.Parse(award[first + 1]);
+                for (int i = first + 2; i < first + 10; i += 2)
+                {
+                    ItemsPart.Add(role, short.Parse(award[i]), int.Parse(award[i + 1]));
+                }
+                ItemsPart.SendBag(session, role);
+                ItemsPart.SendGem(session, role);
+                RolesPart.SendSave(session, role);
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdReplyDungeon);
+            p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_Update_CopyMap);
+            p.WriteByte((sbyte)result);
+            session.Send(p);
+            return true;
+        }
+
+        // IcSceneManager.ChangeToMapServer to a team map (the client's /into 3001), 1112 sub 3: the
+        // map, then the place. The role goes alone into it, to a boss of its own as a team of one,
+        // for one of the day's team fights (save value 9, digit 6), refused without one left.
+        private static bool OnTeamMap(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != TeamMap)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            short mapId = packet.ReadShort();
+            EToClientMsg result = FindStage(mapId, eMapType.eMapType_dungeon_team) == null ? EToClientMsg.Msg_Fail
+                : role.m_save[SaveDaily] / TeamDigit % 10 < 1 ? EToClientMsg.Msg_Err_DayNoNum : EToClientMsg.Msg_OK;
+            if (result != EToClientMsg.Msg_OK)
+            {
+                CG_CmdPacket fail = Parts.NewPacket(CmdReplyDungeon);
+                fail.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_EnterFail);
+                fail.WriteByte((sbyte)result);
+                session.Send(fail);
+                return true;
+            }
+            role.m_save[SaveDaily] -= TeamDigit;
+            RolesPart.SendSave(session, role);
+            WorldBoss.TeamFight(new List<Session> { session }, mapId);
+            return true;
+        }
     }
 
     /// <summary>
@@ -511,6 +608,7 @@ namespace GameServer
         private const int RankShown = 5;
         private const short BossStep = 8;           // the boss stands this east of the born point
         private const int SaveCopper = 0;           // ESaveAttrType: copper
+        private const short CmdRevive = 1125;       // EMessage.EM_C_RESUFFEREDIE, the resurrect panel's countdown
 
         public class Boss
         {
@@ -542,6 +640,7 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_task, OnScript);
             parts.OnMap(CmdDefine.c2r_dungeon, OnDungeon);
             parts.OnMap(CmdUseSkill, OnSkill);
+            parts.OnMap(CmdRevive, OnRevive);
         }
 
         private static string[] Row(List<string[]> table, int id)
@@ -843,6 +942,7 @@ namespace GameServer
             SendRank(boss);
             if (boss.m_hp > 0)
             {
+                StrikeBack(session, boss, inMap);
                 return true;
             }
             if (boss.m_team > 0)
@@ -894,5 +994,80 @@ namespace GameServer
                 s.Send(p);
             }
         }
+
+        // The world boss strikes back at the role that struck it, with its own skill (roleinfo's
+        // first, column 39) for a roll of its type's attack, seen by all in the map. The role's hit
+        // points (its own servant's most, as the client counts them) gone, the strike is its death
+        // (HIT_DEAD) and eR2C_Relive 0 opens its resurrect panel (worldBossResurrectPanel).
+        private static void StrikeBack(Session session, Boss boss, List<Session> inMap)
+        {
+            Role role = session.m_role;
+            if (boss.m_team > 0 || role.m_dead)
+            {
+                return;
+            }
+            if (role.m_struckBy != boss)
+            {
+                role.m_struckBy = boss;
+                role.m_hpLost = 0;
+            }
+            string[] info = Row(s_roles, boss.m_type);
+            int hp = SocialPart.LookAttrs(role)[0];
+            int damage = Math.Min(hp - role.m_hpLost, new Random().Next(int.Parse(info[14]), int.Parse(info[15]) + 1));
+            role.m_hpLost += damage;
+            role.m_dead = role.m_hpLost >= hp;
+            CG_CmdPacket p = Parts.NewPacket(CmdReplySkill);
+            p.WriteInt(BossIdBase + boss.m_map);
+            p.WriteShort(short.Parse(info[38]));
+            p.WriteByte((sbyte)1);
+            p.WriteByte((sbyte)1);
+            p.WriteInt(role.m_dataId);
+            p.WriteInt(damage);
+            p.WriteByte((sbyte)(role.m_dead ? CmdDefine.HIT_DEAD : CmdDefine.HIT_DAMAGE));
+            p.WriteByte((sbyte)0);
+            inMap.ForEach(s => s.Send(p));
+            if (role.m_dead)
+            {
+                CG_CmdPacket relive = Parts.NewPacket(CmdDefine.r2c_even);
+                relive.WriteByte((sbyte)eStaticR2CEven.eR2C_Relive);
+                relive.WriteShort(0);
+                session.Send(relive);
+            }
+        }
+
+        // 1125 sub 0, the resurrect panel's countdown: the dead role in a boss map rises where it
+        // fell at full hit points (RecvRelive 1), seen by all in the map.
+        private static bool OnRevive(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (packet.ReadSByte() != 0 || role.m_boss == null || !role.m_dead)
+            {
+                return false;
+            }
+            role.m_dead = false;
+            role.m_hpLost = 0;
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_relive);
+            p.WriteByte((sbyte)1);
+            p.WriteInt(role.m_dataId);
+            p.WriteInt(role.m_bossMap);
+            p.WriteShort(role.m_x);
+            p.WriteShort(role.m_z);
+            InMap(role.m_boss).ForEach(s => s.Send(p));
+            return true;
+        }
+    }
+
+    public partial class Role
+    {
+        /// <summary>
+        /// The boss that struck the role last, the hit points that its strikes took, and whether
+        /// they killed it (till its revival).
+        /// </summary>
+        [JsonIgnore]
+        public WorldBoss.Boss m_struckBy;
+        [JsonIgnore]
+        public int m_hpLost;
+        [JsonIgnore]
+        public bool m_dead;
     }
 }

@@ -107,6 +107,8 @@ namespace GameServer
         private const int RankTrial = 3;
         private const int SaveTrial = 10;           // CRoleDefine.SAVE_ATTR_LOU_INFO: the trial's best floor x 1000 + now
         private const int RankShown = 10;
+        private const sbyte PkFamous = -73;         // IcRankingPanelManage's 名人榜; -74 its 国战 and 跨服 tabs
+        private const sbyte PkCross = -74;
         private const short CmdGuildRet = 1103;     // net_l2c_guild_command, and net_r2c_guild_command on the map connection
         // Donations (IcGuildDataManage.AddGuildRes): the kind's cost as IsJuanXianMoneyEnough checks
         // it (copper, gems, gems), the contribution that it gives (one a gem, one a thousand copper),
@@ -155,6 +157,7 @@ namespace GameServer
             parts.OnLogin(CmdGuild, social.GuildRequest);
             parts.OnMap(CmdGuildCreate, social.GuildCreate);
             parts.OnMap(CmdDefine.c2r_guild_command, social.Donate);
+            parts.OnLogin(CmdDefine.c2l_pk_check_even, social.PkRank);
         }
 
         /// <summary>
@@ -880,7 +883,7 @@ namespace GameServer
         // CBaseCreature.CountAttr's max hit points, attack and defence (g_iCountAttrIndex 0 to 2)
         // of the role's own servant: RoleUp_{metier}'s row of its level at its star's rate, the
         // quality's share of the table's row 30, then roleinfo's hidden coefficient.
-        private static int[] LookAttrs(Role role)
+        internal static int[] LookAttrs(Role role)
         {
             Servant born = HeroesPart.BornServant(role);
             string[] info = Parts.Table("roleinfo").Find(r => r.Length > 34 && r[1] == role.m_typeId.ToString());
@@ -1449,6 +1452,43 @@ namespace GameServer
             {
                 return false;
             }
+        }
+
+        // 968 on the login connection, IcPkDataManage.SendUpdateCanPKPlayer: the list (-73 the
+        // famous, -74 the cross tabs), then the side (one server holds both). Its reply on 2004
+        // (-73 sub 23, -74 sub 24, RaadPkInfo): the list, my place, then the roles by power, each
+        // its name, power, temple (none kept), and its formation's servants' types and levels.
+        private bool PkRank(Session session, CG_CmdPacket packet)
+        {
+            Role me = Playing(session);
+            sbyte list = packet.ReadSByte();
+            if (me == null || (list != PkFamous && list != PkCross))
+            {
+                return false;
+            }
+            List<Role> ranked = new List<Role>(System.Linq.Enumerable.OrderByDescending(m_roles, r => HeroesPart.Power(r)));
+            CG_CmdPacket p = EvenPacket(list == PkFamous ? eStaticL2CTeam.eR2C_RedEnvelope_Use_CollectCard : eStaticL2CTeam.eR2C_RedEnvelope_Steal_Card);
+            p.WriteByte(list);
+            p.WriteInt(ranked.IndexOf(me) + 1);
+            int count = Math.Min(ranked.Count, RankShown);
+            p.WriteShort((short)count);
+            for (int i = 0; i < count; i++)
+            {
+                Role role = ranked[i];
+                p.WriteString(role.m_name);
+                p.WriteInt(HeroesPart.Power(role));
+                p.WriteInt(0);
+                List<Servant> zhen = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(System.Linq.Enumerable.Select(HeroesPart.Zhen(role), id => HeroesPart.FindServant(role, id)), s => s != null));
+                p.WriteByte((sbyte)zhen.Count);
+                foreach (Servant servant in zhen)
+                {
+                    // The born servant's level is the role's.
+                    p.WriteShort(servant.m_type);
+                    p.WriteShort(servant.m_id == role.m_bornServantId ? role.m_level : servant.m_level);
+                }
+            }
+            session.Send(p);
+            return true;
         }
     }
 }

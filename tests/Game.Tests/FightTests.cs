@@ -279,6 +279,65 @@ public class FightTests
         }
     }
 
+    [Fact]
+    public void LandsStarBoxIsTakenOnceForItsStars()
+    {
+        using (server::GameServer.StandInServer gameServer = StartServer())
+        {
+            EnterStage(gameServer, "boxer");
+            IcPlayer main = CGameWorld.MainRole();
+            ClearStage(1011);
+            // Stage 1011's three stars, short of the copper box's four (a third of land 1's twelve): refused.
+            CGameWorld.GetGameHandler().ParseText("/getmapbox 1 0");
+            MoveTests.Frames(() => Shown(Language.GetToClientMsg(EToClientMsg.Msg_Err_ChapterStar)));
+            OpenLand();
+            MoveTests.Click("worldmapui/m_worldLandUI/m_levels/1");
+            MoveTests.Click("worldmapui/m_mapInfoUI/m_fightButton");
+            ClearStage(1021);
+            // The land's copper box, then its get button: chapter_award.txt's 100 copper, once.
+            int copper = main.GetSaveAttr(0);
+            OpenLand();
+            MoveTests.Click("worldmapui/m_worldLandUI/m_tongBox");
+            MoveTests.Click("worldmapui/m_worldLandUI/m_treasureAwardUI/m_getButton");
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/worldmapui/m_worldLandUI/m_treasureAwardUI/m_hasGot") != null);
+            Assert.Equal(copper + 100, main.GetSaveAttr(0));
+            Assert.True(IcWorldMap.instance.IsGetChapterBox(1, 0));
+            CGameWorld.GetGameHandler().ParseText("/getmapbox 1 0");
+            MoveTests.Frames(() => Shown(Language.GetToClientMsg(EToClientMsg.Msg_Err_Already)));
+            Assert.Equal(copper + 100, main.GetSaveAttr(0));
+        }
+    }
+
+    [Fact]
+    public void TeamMapEnteredAloneTakesOneOfTheDaysTeamFights()
+    {
+        using (server::GameServer.StandInServer gameServer = StartServer())
+        {
+            MoveTests.EnterCity(gameServer, "loner");
+            IcPlayer main = CGameWorld.MainRole();
+            // The client's /into 3001 (1112 sub 3): the role alone in the team map, before its own boss, for one of
+            // the day's five team fights; back in the city from the fight window's return. None left: refused.
+            for (int left = 4; left >= 0; left--)
+            {
+                CGameWorld.GetGameHandler().ParseText("/into 3001");
+                MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 3001 && CGameWorld.GetRoleManager().GetRole(2000003001) != null);
+                Assert.Equal(left, main.GetDoEven(9, 6));
+                MoveTests.AutoFight();
+                MoveTests.Click("fightUI/m_pauseReturn");
+                MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 101 && CGameWorld.GetMap().IsLoaded());
+            }
+            CGameWorld.GetGameHandler().ParseText("/into 3001");
+            MoveTests.Frames(() => Shown(Language.GetToClientMsg(EToClientMsg.Msg_Err_DayNoNum)));
+            Assert.Equal(101, CGameWorld.GetMap().m_iId);
+        }
+    }
+
+    static bool Shown(string text)
+    {
+        GameObject queue = GameObject.Find("GameWorld/UI Root/messagequeue");
+        return queue != null && Array.Exists(queue.GetComponentsInChildren<UILabel>(), l => l.text == text);
+    }
+
     static server::GameServer.StandInServer StartServer()
     {
         server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort());

@@ -293,6 +293,38 @@ public class HeroServerTests
         }
     }
 
+    [Fact]
+    public void RankingsNationalTabAndFamousListShowTheRolesByPowerWithTheirServants()
+    {
+        using (server::GameServer.StandInServer gameServer = Start("Famous"))
+        {
+            MoveTests.EnterCity(gameServer, "Plain");
+            MoveTests.EnterCity(gameServer, "Famous");
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() >= 50);
+            // The national tab (国战, 968 sub -74): the stronger role first, with its born servant's level and its
+            // power; my place 1. The famous list (名人榜, -73) shows the power in the power tab's label.
+            MoveTests.Click("cityui/m_shrinkMenu/m_upButtons/3");
+            MoveTests.Click("rankingpanel/m_allButtons/6");
+            string[] names = PkRows("m_txt_zhanli_Guo");
+            Assert.Equal(new[] { "Famous", "Plain" }, names);
+            IcRankItem first = GameObject.Find("GameWorld/UI Root/rankingpanel/m_allRanks").GetComponentsInChildren<IcRankItem>()[0];
+            Assert.Equal(CGameWorld.MainRole().GetLevel().ToString(), first.transform.Find("m_txt_lvl").GetComponent<UILabel>().text);
+            Assert.Equal(string.Format(Language.Get("FormatMyRank"), 1), GameObject.Find("GameWorld/UI Root/rankingpanel/m_myRankGuoJia").GetComponent<UILabel>().text);
+            MoveTests.Click("rankingpanel/m_mingren");
+            Assert.Equal(names, PkRows("m_txt_zhanli"));
+        }
+    }
+
+    // The ranking's rows once each shows its power in the label.
+    static string[] PkRows(string power)
+    {
+        IcRankItem[] rows = null;
+        MoveTests.Frames(() => (rows = GameObject.Find("GameWorld/UI Root/rankingpanel/m_allRanks").GetComponentsInChildren<IcRankItem>()).Length == 2
+            && System.Array.TrueForAll(rows, r => r.transform.Find(power).GetComponent<UILabel>().text != string.Empty));
+        return System.Array.ConvertAll(rows, r => r.transform.Find("m_txt_name").GetComponent<UILabel>().text);
+    }
+
     static server::GameServer.StandInServer Start(params string[] gm)
     {
         server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), gm);

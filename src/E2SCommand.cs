@@ -3,5 +3,5 @@
 /// </summary>
 public enum E2SCommand
 {
-	CMD_Find = 1,
+	CMD_Find = CmdDefine.c2r_role_state,
 }

@@ -4,5 +4,5 @@
 public enum ECLICmdType
 {
 	ECMDT_NONE = 0,
-	ECMDT_C2G_ATTRCTRL = 1,
+	ECMDT_C2G_ATTRCTRL = CmdDefine.c2r_use_attrpoint,
 }

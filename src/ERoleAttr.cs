@@ -15,7 +15,7 @@ public static class ERoleAttr
     public const int ERA_LevelExp = CRoleDefine.ATTR_EXP_BASE;
     public const int ERA_FACTION = CRoleDefine.ATTR_PHYLE_BASE;
     public const int ERA_Metier = CRoleDefine.ATTR_METIER_BASE;
-    public const int ERA_SKILL_POINT = CRoleDefine.ATTR_SKILL_NUM;
+    public const int ERA_SKILL_POINT = CRoleDefine.ATTR_LEVEL_BASE;
     public const int ERA_ATTR = CRoleDefine.ATTR_ATTACK_ELEMENT;
     public const int ERA_PINZHI = CRoleDefine.ATTR_QUALITY_LVL;
     public const int ERA_MAX = CRoleDefine.ATTR_MAX;

@@ -3,5 +3,5 @@
 /// </summary>
 public enum G2C_MSG
 {
-	G2C_MSG_PLAYER_ACTION = 1,
+	G2C_MSG_PLAYER_ACTION = CmdDefine.c2r_attack_state,
 }

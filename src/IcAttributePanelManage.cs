@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 人物属性界面（attributepanel）：主角信息、进阶、升星、注魂结果
+/// 人物属性界面（attributepanel）：主角信息、技能、进阶、升星、注魂结果
 /// </summary>
 public class IcAttributePanelManage : MonoBehaviour
 {
@@ -14,6 +14,9 @@ public class IcAttributePanelManage : MonoBehaviour
 	//进阶：显示的英雄
 	[SerializeField]
 	IcAttributeJinjieUI m_jinjie;
+	//技能：出战英雄的技能升级
+	[SerializeField]
+	IcAttributeSkillUI m_skill;
 
 	void Awake()
 	{
@@ -43,6 +46,7 @@ public class IcAttributePanelManage : MonoBehaviour
 		}
 		if (m_name != null) m_name.text = role.GetName();
 		if (m_level != null) m_level.text = string.Format("Lv.{0}", role.GetLevel());
+		if (m_skill != null) m_skill.SetSkillInfo(CGameWorld.FightRole());
 	}
 
 	public void BeginWait()

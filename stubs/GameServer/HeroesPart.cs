@@ -162,6 +162,8 @@ namespace GameServer
         // IcArenaItem.ClickTiaoZhan: the arena's tries left today, digit 7 of the daily counters (save 9).
         private const int SaveArenaDaily = 9;
         private const int ArenaDigit = 10000000;
+        // IcArenaPanelManager.SendBuyPvpDownTime: the gems that end the tries' timer.
+        private const int PvpTimeGems = 10;
         // IcArenaDataManage: the opponents shown, the records kept.
         private const int ArenaShown = 4;
         private const int ArenaRecords = 10;
@@ -246,6 +248,8 @@ namespace GameServer
             parts.OnMap((short)EGameMsg.cmd_game, SkillUp);
             parts.OnMap(CmdDefine.c2r_chat, JunXianSkillUp);
             parts.OnMapLogin(SendJunXian);
+            parts.OnMap((short)ECLICmdType.ECMDT_C2G_ATTRCTRL, (session, packet) => packet.ReadSByte() == (sbyte)ECLIAttrCmd.EACMT_SKILLLVUP && UpSkill(session, packet));
+            parts.OnMap((short)ENetCmd.NETCMD_PLAYER_EX, BuyPvp);
         }
 
         public static int[] Zhen(Role role)
@@ -397,13 +401,15 @@ namespace GameServer
         // by the panel's rules: a skill it has, below 85, the servant's level at least the next
         // level, level x (level + 1) x the skill's exp (skill_lvl.txt) in copper and
         // 1 + level / 10 skill points (save value 2). Answered on eD2C_DestroyMap_User_Ret with
-        // the servant's id, the skill and its new level.
+        // the servant's id, the skill and its new level. The attribute panel's skill button
+        // (IcSkillButton) asks the same on ECMDT_C2G_ATTRCTRL EACMT_SKILLLVUP.
         private static bool SkillUp(Session session, CG_CmdPacket packet)
         {
-            if (packet.ReadSByte() != (sbyte)ECmdGame.eUpSkill)
-            {
-                return false;
-            }
+            return packet.ReadSByte() == (sbyte)ECmdGame.eUpSkill && UpSkill(session, packet);
+        }
+
+        private static bool UpSkill(Session session, CG_CmdPacket packet)
+        {
             Role role = session.m_role;
             Servant servant = FindServant(role, packet.ReadInt());
             short skill = packet.ReadShort();
@@ -839,6 +845,10 @@ namespace GameServer
                 {
                     role.m_save[SaveArenaDaily] -= ArenaDigit;
                     ItemsPart.SendSaveValue(arena.m_maps[role], SaveArenaDaily, role.m_save[SaveArenaDaily]);
+                    if (role.m_save[SaveArenaDaily] / ArenaDigit % 10 == 0)
+                    {
+                        SendPvpTime(arena.m_maps[role], role, (int)new DateTimeOffset(DateTime.Today.AddDays(1)).ToUnixTimeSeconds());
+                    }
                 }
                 session.Send(FightInfo(foe));
             }
@@ -1689,6 +1699,49 @@ namespace GameServer
         private static int Now()
         {
             return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
+        // 1023 PlayerExCmd_ADD_PVP_TIME, the arena panel's 10-gem prompt while the day's tries are
+        // used up (EPlayerTime_Pvp, set at the last try to the next day's refresh): the gems
+        // taken, the timer ended and a try more. Answered with the timer and the tries, then
+        // E_Dungeon_Update_Arena; too few gems with E_Dungeon_EnterFail.
+        private static bool BuyPvp(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)EPlayerExCmd.PlayerExCmd_ADD_PVP_TIME)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_dungeon);
+            if (role.m_gems < PvpTimeGems)
+            {
+                p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_EnterFail);
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_Gem);
+                session.Send(p);
+                return true;
+            }
+            ItemsPart.Consume(session, role, PvpTimeGems);
+            ItemsPart.SendGem(session, role);
+            SendPvpTime(session, role, 0);
+            if (role.m_save[SaveArenaDaily] / ArenaDigit % 10 < 9)
+            {
+                role.m_save[SaveArenaDaily] += ArenaDigit;
+                ItemsPart.SendSaveValue(session, SaveArenaDaily, role.m_save[SaveArenaDaily]);
+            }
+            p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_Update_Arena);
+            session.Send(p);
+            return true;
+        }
+
+        // eR2C_UPDATE_DOWNTIME_VALUE: the arena tries' timer, when it ends.
+        private static void SendPvpTime(Session session, Role role, int end)
+        {
+            role.m_downTimes[(int)EPlayerTime.EPlayerTime_Pvp] = end;
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_UPDATE_DOWNTIME_VALUE);
+            p.WriteByte((sbyte)EPlayerTime.EPlayerTime_Pvp);
+            p.WriteInt(end);
+            session.Send(p);
         }
     }
 }

@@ -1347,7 +1347,7 @@ namespace GameServer
         }
 
         // Gems spent count towards today's and the seven days' consume awards.
-        private static void Consume(Session session, Role role, int gems)
+        internal static void Consume(Session session, Role role, int gems)
         {
             Today(role);
             role.m_gems -= gems;

@@ -32,6 +32,11 @@ namespace GameServer
         /// </summary>
         public DateTime m_day = DateTime.Today;
         public int m_bornTime = RolesPart.Now();
+        /// <summary>
+        /// When the fight's quick heal may be used again.
+        /// </summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public int m_hpSkillEnd;
     }
 
     public static class RolesPart
@@ -47,6 +52,8 @@ namespace GameServer
         private const short CmdMove = (short)CS_Command.CMD_CS_VISIT;
         // The 7-day activity runs for the first 7 days of the role.
         private const int SevenDays = 7 * 24 * 3600;
+        // IcFightSkillHp.ResetAddHpTime: the quick heal's cool-down.
+        private const int HpSkillSeconds = 30;
 
         private static Dictionary<int, short[]> s_bornPoints;
 
@@ -54,6 +61,7 @@ namespace GameServer
         {
             parts.OnMapLogin(SendState);
             parts.OnMap(CmdMove, (session, packet) => Move(parts.World, session, packet));
+            parts.OnMap((short)G2C_MSG.G2C_MSG_PLAYER_ACTION, UseHpSkill);
         }
 
         public static int Now()
@@ -334,6 +342,30 @@ namespace GameServer
                     other.Send(p);
                 }
             }
+            return true;
+        }
+    
+
+        // G2C_MSG_PLAYER_ACTION EPA_USE_ITEM, the fight's quick heal (IcFightSkillHp): once in its
+        // 30 s, the role's own servant's max hit points x IcFightSkillHp.GetSkillHpRate's share
+        // for the VIP level. Answered on r2c_lifeskill eTGSC_HEROTEACH_TIME with the hit points.
+        private static bool UseHpSkill(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)E_PLAYER_ACTION.EPA_USE_ITEM)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            if (Now() < role.m_hpSkillEnd)
+            {
+                return true;
+            }
+            role.m_hpSkillEnd = Now() + HpSkillSeconds;
+            int rate = role.m_vipLevel >= 10 ? 30 : role.m_vipLevel >= 5 ? 20 : 15;
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_lifeskill);
+            p.WriteByte((sbyte)eStaticR2CLifeSkill.eTGSC_HEROTEACH_TIME);
+            p.WriteInt(SocialPart.LookAttrs(role)[0] * rate / 100);
+            session.Send(p);
             return true;
         }
     }

@@ -155,6 +155,7 @@ namespace GameServer
             parts.OnLogin(CmdGuild, social.GuildRequest);
             parts.OnMap(CmdGuildCreate, social.GuildCreate);
             parts.OnMap(CmdDefine.c2r_guild_command, social.Donate);
+            parts.OnMap((short)E2SCommand.CMD_Find, (session, packet) => packet.ReadSByte() == (sbyte)EFindMsgType.EFD_CheakEquip && social.ShowLook(session, packet));
         }
 
         /// <summary>
@@ -845,10 +846,13 @@ namespace GameServer
         // points, quality, star, power, and nine empty equipment parts).
         private bool Look(Session session, CG_CmdPacket packet)
         {
-            if (packet.ReadSByte() != LookSub)
-            {
-                return false;
-            }
+            return packet.ReadSByte() == LookSub && ShowLook(session, packet);
+        }
+
+        // The tapped role's panel (IcClickRoleSelectionManage.CheckEquip) asks the same on
+        // E2SCommand.CMD_Find, sub EFD_CheakEquip: the role's id.
+        private bool ShowLook(Session session, CG_CmdPacket packet)
+        {
             Role looked = FindRole(packet.ReadInt());
             if (looked == null)
             {
@@ -880,7 +884,7 @@ namespace GameServer
         // CBaseCreature.CountAttr's max hit points, attack and defence (g_iCountAttrIndex 0 to 2)
         // of the role's own servant: RoleUp_{metier}'s row of its level at its star's rate, the
         // quality's share of the table's row 30, then roleinfo's hidden coefficient.
-        private static int[] LookAttrs(Role role)
+        internal static int[] LookAttrs(Role role)
         {
             Servant born = HeroesPart.BornServant(role);
             string[] info = Parts.Table("roleinfo").Find(r => r.Length > 34 && r[1] == role.m_typeId.ToString());

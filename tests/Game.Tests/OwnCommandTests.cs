@@ -1,0 +1,118 @@
+extern alias server;
+using System;
+using UnityEngine;
+using Xunit;
+
+// The requests once written on the move's number, each on its own now, and the arena's tries bought, through the
+// city's windows against the stand-in server.
+public class OwnCommandTests
+{
+    static server::GameServer.StandInServer Start(string gm)
+    {
+        server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), gm);
+        gameServer.Start();
+        return gameServer;
+    }
+
+    static bool Shown(string text)
+    {
+        return Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == text);
+    }
+
+    [Fact]
+    public void SkillRaisedOnTheAttributePanelOnceTheServantsLevelAllows()
+    {
+        using (server::GameServer.StandInServer gameServer = Start("Skiller"))
+        {
+            MoveTests.EnterCity(gameServer, "Skiller");
+            IcPlayer main = CGameWorld.MainRole();
+            // The bag's jump opens the attribute panel: skill 1 at level 1 needs a level-2 servant.
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
+            MoveTests.Click("equippanel/m_jumpButton");
+            string skill = "attributepanel/m_skill/m_skillButtons/0/";
+            MoveTests.Click(skill + "m_shengjiButton");
+            float clicked = Time.realtimeSinceStartup;
+            MoveTests.Frames(() => Shown(Language.Get("TextServantLvl")));
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 100");
+            // The next click past CGameWorld.CanClick's interval.
+            MoveTests.Frames(() => main.GetLevel() >= 2 && Time.realtimeSinceStartup - clicked > 0.3f);
+            MoveTests.Click(skill + "m_shengjiButton");
+            UILabel level = GameObject.Find("GameWorld/UI Root/" + skill + "m_skillLvl").GetComponent<UILabel>();
+            MoveTests.Frames(() => level.text.EndsWith("LV.2"), "the skill's level stays");
+            Assert.Equal(9, main.GetSaveAttr((int)ESaveAttrType.ESAT_SKILLPOINT));
+        }
+    }
+
+    [Fact]
+    public void TappedRolesEquipmentLookOpensTheLookPanel()
+    {
+        using (server::GameServer.StandInServer gameServer = Start("Looker"))
+        {
+            MoveTests.EnterCity(gameServer, "Looked");
+            int lookedId = CGameWorld.MainRole().m_iDataId;
+            MoveTests.EnterCity(gameServer, "Looker");
+            // The tapped role's panel (IcRole.OnGesture), its look: the server's look at the role, by its id.
+            IcRole looked = CGameWorld.GetRoleManager().CreateRole(1001, lookedId);
+            looked.m_iDataId = lookedId;
+            IcCommonUIManager.Instance.ShowRoleFunSelection();
+            IcCommonUIManager.Instance.SetNPCRole(looked);
+            EngineLoop.Frame(0.05f);
+            GameObject.Find("GameWorld/UI Root/m_roleSelectedPanel(Clone)").SendMessage("CheckEquip");
+            MoveTests.Frames(() => CGameWorld.GetUIManager().IsHasWindow("lookpanel"));
+            Assert.Equal("Looked", CGameWorld.GetLookPlayerData().GetFirstRole().GetName());
+        }
+    }
+
+    [Fact]
+    public void QuickHealInTheWorldBossMapStartsItsCoolDown()
+    {
+        using (server::GameServer.StandInServer gameServer = Start("Healer"))
+        {
+            MoveTests.EnterCity(gameServer, "Healer");
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() >= 30);
+            CGameWorld.GetGameHandler().ServerRunScript(3, 501, 0);
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 501 && CGameWorld.GetMap().IsLoaded() && CGameWorld.FightRole().IsExist());
+            for (int i = 0; i < 40; i++) EngineLoop.Frame(0.05f);
+            IcRole fighter = CGameWorld.FightRole();
+            fighter.SetAttr(14, 1);
+            MoveTests.Click("fightUI/m_addHpSkill");
+            // 15% of the max hit points, and the 30 s cool-down shown.
+            MoveTests.Frames(() => fighter.GetAttr(14) > 1, "not healed");
+            Assert.Equal(1 + fighter.GetValidAttr(1) * 15 / 100, fighter.GetAttr(14));
+            EngineLoop.Frame(0.05f);
+            Assert.True(GameObject.Find("GameWorld/UI Root/fightUI/m_addHpSkill/m_coolTime").GetComponent<UILabel>().enabled);
+        }
+    }
+
+    [Fact]
+    public void ArenaTriesUsedUpAreBoughtForTenGems()
+    {
+        using (server::GameServer.StandInServer gameServer = Start("Buyer"))
+        {
+            MoveTests.EnterCity(gameServer, "Rival");
+            MoveTests.EnterCity(gameServer, "Buyer");
+            IcPlayer main = CGameWorld.MainRole();
+            IcArenaDataManage arena = CGameWorld.GetArenaDataManage();
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/5");
+            MoveTests.Frames(() => arena.m_pLookInfo[0] != null);
+            // The day's five tries, each fight's request taking one: the last starts the tries' timer.
+            for (int tries = 4; tries >= 0; tries--)
+            {
+                arena.SendFightPlayerByRank(arena.m_pLookInfo[0]);
+                MoveTests.Frames(() => main.GetDoEven(9, 7) == tries);
+            }
+            MoveTests.Frames(() => main.GetPlayerDownTime(EPlayerTime.EPlayerTime_Pvp) > 0);
+            // The fight given up: its wait ends in the city, where the arena's prompt takes 10 gems for a try.
+            arena.SendResetPvpRank(false);
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 101 && CGameWorld.GetMap().IsLoaded());
+            int gems = main.GetVipMoney();
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/5");
+            MoveTests.Click("arenapanel/m_SysBtns/10");
+            MoveTests.Click("messagebox/m_okButton");
+            MoveTests.Frames(() => main.GetDoEven(9, 7) == 1, "no try bought");
+            Assert.Equal(0, main.GetPlayerDownTime(EPlayerTime.EPlayerTime_Pvp));
+            Assert.Equal(gems - 10, main.GetVipMoney());
+        }
+    }
+}

@@ -20,6 +20,11 @@ namespace GameServer
         /// The skills raised above level 1, by skill id.
         /// </summary>
         public Dictionary<short, int> m_skillLevels = new Dictionary<short, int>();
+        /// <summary>
+        /// The favour level and its exp towards the next.
+        /// </summary>
+        public short m_favor;
+        public int m_favorExp;
     }
 
     public partial class Role
@@ -164,6 +169,12 @@ namespace GameServer
         private const int ArenaDigit = 10000000;
         // IcArenaPanelManager.SendBuyPvpDownTime: the gems that end the tries' timer.
         private const int PvpTimeGems = 10;
+        // EIsType.EIS_FAVOR: a favour item of is_potion.txt, its value (column 8) the favour exp;
+        // IcHeroFriendlyUi's top favour level.
+        private const string FavorItem = "79";
+        private const int MaxFavor = 90;
+        // CRoleDefine.ATTR_FAVOR_LVL, then ATTR_FAVOR_EXP.
+        private const int AttrFavor = 44;
         // IcArenaDataManage: the opponents shown, the records kept.
         private const int ArenaShown = 4;
         private const int ArenaRecords = 10;
@@ -250,6 +261,7 @@ namespace GameServer
             parts.OnMapLogin(SendJunXian);
             parts.OnMap((short)ECLICmdType.ECMDT_C2G_ATTRCTRL, (session, packet) => packet.ReadSByte() == (sbyte)ECLIAttrCmd.EACMT_SKILLLVUP && UpSkill(session, packet));
             parts.OnMap((short)ENetCmd.NETCMD_PLAYER_EX, BuyPvp);
+            parts.OnMap((short)NetCmdPackage.C2G_UPFAVOURITE, Favour);
         }
 
         public static int[] Zhen(Role role)
@@ -339,8 +351,8 @@ namespace GameServer
             p.WriteByte((sbyte)1);          // phyle: the role's side (IcRoleInfo: 1, monsters 3)
             p.WriteShort(servant.m_quality);
             p.WriteShort(servant.m_star);
-            p.WriteShort(0);                // favour level
-            p.WriteInt(0);                  // favour exp
+            p.WriteShort(servant.m_favor);
+            p.WriteInt(servant.m_favorExp);
             p.WriteShort(0);                // zhuhun level
             p.WriteByte(ZhenSlot(role, servant.m_id));
             p.WriteByte((sbyte)-1);         // helper slot: none
@@ -1741,6 +1753,64 @@ namespace GameServer
             p.WriteByte((sbyte)eStaticR2CEven.eR2C_UPDATE_DOWNTIME_VALUE);
             p.WriteByte((sbyte)EPlayerTime.EPlayerTime_Pvp);
             p.WriteInt(end);
+            session.Send(p);
+        }
+    
+
+        // 1123 E_ReqpUpFavourite (IcHeroFriendlyUi.AddFavor): the servant and the favour item the
+        // cultivation panel's slot holds. The item is used up for its favour exp; each full need
+        // of playlevelup.txt's favour column (the level's row) is a favour level, up to the
+        // servant's level and 90, which refuse it. The new level and exp as the servant's
+        // attributes, then eR2C_Favor_Ret: the code and, on success, the exp given.
+        private static bool Favour(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)EC2G_UpFavourite.E_ReqpUpFavourite)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            Servant servant = FindServant(role, packet.ReadInt());
+            int itemId = packet.ReadInt();
+            Item item = ItemsPart.Bag(role).Find(i => i.m_id == itemId);
+            string[] row = item == null ? null : Parts.Table("is_potion").Find(r => r[0] == item.m_typeId.ToString() && r[4] == FavorItem);
+            int level = servant == null ? 0 : servant == role.m_born ? role.m_level : servant.m_level;
+            EToClientMsg code = servant == null || row == null ? EToClientMsg.Msg_Err_Item
+                : servant.m_favor >= MaxFavor ? EToClientMsg.Msg_Err_MaxLvl
+                : servant.m_favor >= level ? EToClientMsg.Msg_Err_Lvl : EToClientMsg.Msg_OK;
+            CG_CmdPacket p = Parts.NewPacket(CmdNew2Even);
+            p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_Favor_Ret);
+            p.WriteByte((sbyte)code);
+            if (code == EToClientMsg.Msg_OK)
+            {
+                if (--item.m_count < 1)
+                {
+                    role.m_bag.Remove(item);
+                }
+                ItemsPart.SendBag(session, role);
+                int exp = int.Parse(row[8]);
+                List<string[]> needs = Parts.Table("playlevelup");
+                servant.m_favorExp += exp;
+                while (servant.m_favor < Math.Min(level, MaxFavor) && servant.m_favorExp >= int.Parse(needs[servant.m_favor][2]))
+                {
+                    servant.m_favorExp -= int.Parse(needs[servant.m_favor][2]);
+                    servant.m_favor++;
+                }
+                SendServantAttr(session, servant, AttrFavor, servant.m_favor);
+                SendServantAttr(session, servant, AttrFavor + 1, servant.m_favorExp);
+                p.WriteInt(exp);
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // eS2CSA_UPDATE_PET_ATTR: the servant, the attribute and its value.
+        private static void SendServantAttr(Session session, Servant servant, int attr, int value)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_attr);
+            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UPDATE_PET_ATTR);
+            p.WriteInt(servant.m_id);
+            p.WriteByte((sbyte)attr);
+            p.WriteInt(value);
             session.Send(p);
         }
     }

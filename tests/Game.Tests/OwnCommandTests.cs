@@ -115,4 +115,43 @@ public class OwnCommandTests
             Assert.Equal(gems - 10, main.GetVipMoney());
         }
     }
+
+    [Fact]
+    public void FavourItemOfTheCultivationPanelRaisesTheServantsFavourUpToItsLevel()
+    {
+        using (server::GameServer.StandInServer gameServer = Start("Fond"))
+        {
+            MoveTests.EnterCity(gameServer, "Fond");
+            // The make menu's cultivation, its favour part (the prefab's wiring), with no favour gift: its
+            // shop button, where two are bought (vipshop.txt's row 7).
+            CIsContainer bag = CGameWorld.MainRole().GetBackPack();
+            string part = "peiyangpanel/m_oAllUi/0/";
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/2");
+            MoveTests.Click("cityui/m_shrinkMenu/m_makeButtons/1");
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/peiyangpanel") != null);
+            GameObject.Find("GameWorld/UI Root/peiyangpanel").SendMessage("ClickShowFriendly");
+            MoveTests.Click(part + "m_mallButton");
+            EngineLoop.Frame(0.05f);
+            for (int i = 1; i <= 2; i++)
+            {
+                ViewTests.ClickGates();
+                MoveTests.Click("shoppanel/m_allShopItems/m_shopItemTemplate(Clone)#6/m_BuyButton");
+                ViewTests.ClickGates();
+                MoveTests.Click("shoppanel/m_BuySelect/m_buyButtons/4");
+                MoveTests.Frames(() => bag.Count(12003) == i);
+            }
+            MoveTests.Click("shoppanel/m_closeButton");
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/2");
+            MoveTests.Click("cityui/m_shrinkMenu/m_makeButtons/1");
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/peiyangpanel") != null);
+            GameObject.Find("GameWorld/UI Root/peiyangpanel").SendMessage("ClickShowFriendly");
+            MoveTests.Click(part + "m_itemPanel/m_templateSlot(Clone)");
+            // Its 50 exp is playlevelup.txt's first favour need: favour 1, as high as the level-1 servant's.
+            UILabel favour = GameObject.Find("GameWorld/UI Root/" + part + "m_favorValue").GetComponent<UILabel>();
+            MoveTests.Frames(() => favour.text.EndsWith("1"), "no favour");
+            Assert.Equal("0/100", GameObject.Find("GameWorld/UI Root/" + part + "m_favorExp").GetComponent<UILabel>().text);
+            MoveTests.Click(part + "m_itemPanel/m_templateSlot(Clone)");
+            MoveTests.Frames(() => Shown(Language.Get("Favor_Level_Limit")));
+        }
+    }
 }

@@ -103,7 +103,9 @@ public class OwnCommandTests
                 MoveTests.Frames(() => main.GetDoEven(9, 7) == tries);
             }
             MoveTests.Frames(() => main.GetPlayerDownTime(EPlayerTime.EPlayerTime_Pvp) > 0);
-            // The fight given up: its wait ends in the city, where the arena's prompt takes 10 gems for a try.
+            // The fight, once its foe stands, given up: its wait ends in the city, where the arena's prompt
+            // takes 10 gems for a try.
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 2031 && arena.m_pTarServant[0] != null && arena.NowFightRole != null);
             arena.SendResetPvpRank(false);
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 101 && CGameWorld.GetMap().IsLoaded());
             int gems = main.GetVipMoney();

@@ -20,6 +20,11 @@ namespace GameServer
         /// The skills raised above level 1, by skill id.
         /// </summary>
         public Dictionary<short, int> m_skillLevels = new Dictionary<short, int>();
+        /// <summary>
+        /// The favour level and its exp towards the next.
+        /// </summary>
+        public short m_favor;
+        public int m_favorExp;
     }
 
     public partial class Role
@@ -162,6 +167,14 @@ namespace GameServer
         // IcArenaItem.ClickTiaoZhan: the arena's tries left today, digit 7 of the daily counters (save 9).
         private const int SaveArenaDaily = 9;
         private const int ArenaDigit = 10000000;
+        // IcArenaPanelManager.SendBuyPvpDownTime: the gems that end the tries' timer.
+        private const int PvpTimeGems = 10;
+        // EIsType.EIS_FAVOR: a favour item of is_potion.txt, its value (column 8) the favour exp;
+        // IcHeroFriendlyUi's top favour level.
+        private const string FavorItem = "79";
+        private const int MaxFavor = 90;
+        // CRoleDefine.ATTR_FAVOR_LVL, then ATTR_FAVOR_EXP.
+        private const int AttrFavor = 44;
         // IcArenaDataManage: the opponents shown, the records kept.
         private const int ArenaShown = 4;
         private const int ArenaRecords = 10;
@@ -246,6 +259,9 @@ namespace GameServer
             parts.OnMap((short)EGameMsg.cmd_game, SkillUp);
             parts.OnMap(CmdDefine.c2r_chat, JunXianSkillUp);
             parts.OnMapLogin(SendJunXian);
+            parts.OnMap((short)ECLICmdType.ECMDT_C2G_ATTRCTRL, (session, packet) => packet.ReadSByte() == (sbyte)ECLIAttrCmd.EACMT_SKILLLVUP && UpSkill(session, packet));
+            parts.OnMap((short)ENetCmd.NETCMD_PLAYER_EX, BuyPvp);
+            parts.OnMap((short)NetCmdPackage.C2G_UPFAVOURITE, Favour);
         }
 
         public static int[] Zhen(Role role)
@@ -335,8 +351,8 @@ namespace GameServer
             p.WriteByte((sbyte)1);          // phyle: the role's side (IcRoleInfo: 1, monsters 3)
             p.WriteShort(servant.m_quality);
             p.WriteShort(servant.m_star);
-            p.WriteShort(0);                // favour level
-            p.WriteInt(0);                  // favour exp
+            p.WriteShort(servant.m_favor);
+            p.WriteInt(servant.m_favorExp);
             p.WriteShort(0);                // zhuhun level
             p.WriteByte(ZhenSlot(role, servant.m_id));
             p.WriteByte((sbyte)-1);         // helper slot: none
@@ -397,13 +413,15 @@ namespace GameServer
         // by the panel's rules: a skill it has, below 85, the servant's level at least the next
         // level, level x (level + 1) x the skill's exp (skill_lvl.txt) in copper and
         // 1 + level / 10 skill points (save value 2). Answered on eD2C_DestroyMap_User_Ret with
-        // the servant's id, the skill and its new level.
+        // the servant's id, the skill and its new level. The attribute panel's skill button
+        // (IcSkillButton) asks the same on ECMDT_C2G_ATTRCTRL EACMT_SKILLLVUP.
         private static bool SkillUp(Session session, CG_CmdPacket packet)
         {
-            if (packet.ReadSByte() != (sbyte)ECmdGame.eUpSkill)
-            {
-                return false;
-            }
+            return packet.ReadSByte() == (sbyte)ECmdGame.eUpSkill && UpSkill(session, packet);
+        }
+
+        private static bool UpSkill(Session session, CG_CmdPacket packet)
+        {
             Role role = session.m_role;
             Servant servant = FindServant(role, packet.ReadInt());
             short skill = packet.ReadShort();
@@ -839,6 +857,10 @@ namespace GameServer
                 {
                     role.m_save[SaveArenaDaily] -= ArenaDigit;
                     ItemsPart.SendSaveValue(arena.m_maps[role], SaveArenaDaily, role.m_save[SaveArenaDaily]);
+                    if (role.m_save[SaveArenaDaily] / ArenaDigit % 10 == 0)
+                    {
+                        SendPvpTime(arena.m_maps[role], role, (int)new DateTimeOffset(DateTime.Today.AddDays(1)).ToUnixTimeSeconds());
+                    }
                 }
                 session.Send(FightInfo(foe));
             }
@@ -1677,10 +1699,10 @@ namespace GameServer
             p.WriteShort(servant.m_type);
             p.WriteString(born ? owner.m_name : info != null ? info[0] : string.Empty);
             p.WriteByte((sbyte)(born ? owner.m_level : servant.m_level));
-            // As WriteServantInfo: the quality, the star, the favour and zhuhun levels (none kept).
+            // As WriteServantInfo: the quality, the star, the favour level and the zhuhun's (none kept).
             p.WriteByte((sbyte)servant.m_quality);
             p.WriteByte((sbyte)servant.m_star);
-            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)servant.m_favor);
             p.WriteByte((sbyte)0);
             List<short> skills = Skills(owner, servant);
             p.WriteByte((sbyte)skills.Count);
@@ -1697,7 +1719,108 @@ namespace GameServer
             else
             {
                 p.WriteShort(0);
+        }
+
             }
+        // 1023 PlayerExCmd_ADD_PVP_TIME, the arena panel's 10-gem prompt while the day's tries are
+        // used up (EPlayerTime_Pvp, set at the last try to the next day's refresh): the gems
+        // taken, the timer ended and a try more. Answered with the timer and the tries, then
+        // E_Dungeon_Update_Arena; too few gems with E_Dungeon_EnterFail.
+        private static bool BuyPvp(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)EPlayerExCmd.PlayerExCmd_ADD_PVP_TIME)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_dungeon);
+            if (role.m_gems < PvpTimeGems)
+            {
+                p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_EnterFail);
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_Gem);
+                session.Send(p);
+                return true;
+            }
+            ItemsPart.Consume(session, role, PvpTimeGems);
+            ItemsPart.SendGem(session, role);
+            SendPvpTime(session, role, 0);
+            if (role.m_save[SaveArenaDaily] / ArenaDigit % 10 < 9)
+            {
+                role.m_save[SaveArenaDaily] += ArenaDigit;
+                ItemsPart.SendSaveValue(session, SaveArenaDaily, role.m_save[SaveArenaDaily]);
+            }
+            p.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_Update_Arena);
+            session.Send(p);
+            return true;
+        }
+
+        // eR2C_UPDATE_DOWNTIME_VALUE: the arena tries' timer, when it ends.
+        private static void SendPvpTime(Session session, Role role, int end)
+        {
+            role.m_downTimes[(int)EPlayerTime.EPlayerTime_Pvp] = end;
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_UPDATE_DOWNTIME_VALUE);
+            p.WriteByte((sbyte)EPlayerTime.EPlayerTime_Pvp);
+            p.WriteInt(end);
+            session.Send(p);
+        }
+    
+
+        // 1123 E_ReqpUpFavourite (IcHeroFriendlyUi.AddFavor): the servant and the favour item the
+        // cultivation panel's slot holds. The item is used up for its favour exp; each full need
+        // of playlevelup.txt's favour column (the level's row) is a favour level, up to the
+        // servant's level and 90, which refuse it. The new level and exp as the servant's
+        // attributes, then eR2C_Favor_Ret: the code and, on success, the exp given.
+        private static bool Favour(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != (sbyte)EC2G_UpFavourite.E_ReqpUpFavourite)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            Servant servant = FindServant(role, packet.ReadInt());
+            int itemId = packet.ReadInt();
+            Item item = ItemsPart.Bag(role).Find(i => i.m_id == itemId);
+            string[] row = item == null ? null : Parts.Table("is_potion").Find(r => r[0] == item.m_typeId.ToString() && r[4] == FavorItem);
+            int level = servant == null ? 0 : servant == role.m_born ? role.m_level : servant.m_level;
+            EToClientMsg code = servant == null || row == null ? EToClientMsg.Msg_Err_Item
+                : servant.m_favor >= MaxFavor ? EToClientMsg.Msg_Err_MaxLvl
+                : servant.m_favor >= level ? EToClientMsg.Msg_Err_Lvl : EToClientMsg.Msg_OK;
+            CG_CmdPacket p = Parts.NewPacket(CmdNew2Even);
+            p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_Favor_Ret);
+            p.WriteByte((sbyte)code);
+            if (code == EToClientMsg.Msg_OK)
+            {
+                if (--item.m_count < 1)
+                {
+                    role.m_bag.Remove(item);
+                }
+                ItemsPart.SendBag(session, role);
+                int exp = int.Parse(row[8]);
+                List<string[]> needs = Parts.Table("playlevelup");
+                servant.m_favorExp += exp;
+                while (servant.m_favor < Math.Min(level, MaxFavor) && servant.m_favorExp >= int.Parse(needs[servant.m_favor][2]))
+                {
+                    servant.m_favorExp -= int.Parse(needs[servant.m_favor][2]);
+                    servant.m_favor++;
+                }
+                SendServantAttr(session, servant, AttrFavor, servant.m_favor);
+                SendServantAttr(session, servant, AttrFavor + 1, servant.m_favorExp);
+                p.WriteInt(exp);
+            }
+            session.Send(p);
+            return true;
+        }
+
+        // eS2CSA_UPDATE_PET_ATTR: the servant, the attribute and its value.
+        private static void SendServantAttr(Session session, Servant servant, int attr, int value)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_attr);
+            p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UPDATE_PET_ATTR);
+            p.WriteInt(servant.m_id);
+            p.WriteByte((sbyte)attr);
+            p.WriteInt(value);
+            session.Send(p);
         }
     }
 }

@@ -192,6 +192,7 @@ namespace GameServer
             parts.OnMap(CmdGuildCreate, social.MercenaryRequest);
             parts.OnLogin((short)ClientMsgType.Cmd_GuildFight, social.CityInvite);
             parts.OnLogin(CmdDefine.c2l_pk_check_even, social.PkRank);
+            parts.OnMap((short)E2SCommand.CMD_Find, (session, packet) => packet.ReadSByte() == (sbyte)EFindMsgType.EFD_CheakEquip && social.ShowLook(session, packet));
         }
 
         /// <summary>
@@ -926,10 +927,13 @@ namespace GameServer
         // points, quality, star, power, and nine empty equipment parts).
         private bool Look(Session session, CG_CmdPacket packet)
         {
-            if (packet.ReadSByte() != LookSub)
-            {
-                return false;
-            }
+            return packet.ReadSByte() == LookSub && ShowLook(session, packet);
+        }
+
+        // The tapped role's panel (IcClickRoleSelectionManage.CheckEquip) asks the same on
+        // E2SCommand.CMD_Find, sub EFD_CheakEquip: the role's id.
+        private bool ShowLook(Session session, CG_CmdPacket packet)
+        {
             Role looked = FindRole(packet.ReadInt());
             if (looked == null)
             {

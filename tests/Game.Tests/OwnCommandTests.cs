@@ -125,11 +125,11 @@ public class OwnCommandTests
         {
             MoveTests.EnterCity(gameServer, "Fond");
             // The make menu's cultivation, its favour part (the prefab's wiring), with no favour gift: its
-            // shop button, where two are bought (vipshop.txt's row 7).
+            // shop button, where two are bought (vipshop.txt's row 22).
             CIsContainer bag = CGameWorld.MainRole().GetBackPack();
             string part = "peiyangpanel/m_oAllUi/0/";
             MoveTests.Click("cityui/m_shrinkMenu/m_buttons/2");
-            MoveTests.Click("cityui/m_shrinkMenu/m_makeButtons/1");
+            MoveTests.Click("cityui/m_shrinkMenu/m_strengthFortyLvlParent/m_makeButtons/1");
             MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/peiyangpanel") != null);
             GameObject.Find("GameWorld/UI Root/peiyangpanel").SendMessage("ClickShowFriendly");
             MoveTests.Click(part + "m_mallButton");
@@ -143,8 +143,8 @@ public class OwnCommandTests
                 MoveTests.Frames(() => bag.Count(12003) == i);
             }
             MoveTests.Click("shoppanel/m_closeButton");
-            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/2");
-            MoveTests.Click("cityui/m_shrinkMenu/m_makeButtons/1");
+            // The make group stays shown.
+            MoveTests.Click("cityui/m_shrinkMenu/m_strengthFortyLvlParent/m_makeButtons/1");
             MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/peiyangpanel") != null);
             GameObject.Find("GameWorld/UI Root/peiyangpanel").SendMessage("ClickShowFriendly");
             MoveTests.Click(part + "m_itemPanel/m_templateSlot(Clone)");

@@ -74,8 +74,7 @@ public class ActivityServerTests
                 MoveTests.Click("opActivity/m_mallQuotaParent/m_mallQuotaPrefab(Clone)#0");
                 MoveTests.Click("opActivity/m_parent/m_propChild(Clone)/m_buyButton");
                 MoveTests.Click("messagebox/m_okButton");
-                MoveTests.Frames(() => role.GetBackPack().Count(13002) == stones + 5 * i);
-                Assert.Equal(gems - 10 * i, role.GetVipMoney());
+                MoveTests.Frames(() => role.GetBackPack().Count(13002) == stones + 5 * i && role.GetVipMoney() == gems - 10 * i, "no row bought for its gems");
             }
             // The day's two bought: the row is sold out.
             MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/opActivity/m_mallQuotaParent/m_mallQuotaPrefab(Clone)/m_soldFlag") != null);
@@ -143,9 +142,8 @@ public class ActivityServerTests
             OpenTab(8);
             // The archer's login task (activities.txt: 10 of its debris) is done by the day's login.
             MoveTests.Click("opActivity/m_classifyPanel/8/m_huoyueItems/m_templateItem(Clone)#0/m_getAward");
-            MoveTests.Frames(() => CGameWorld.GetDebrisManage().GetDebrisCount(15002) == 30);
-            Assert.False(CGameWorld.GetHuoYueData().IsHaveHeroHuoYueAward());
-            Assert.NotNull(GameObject.Find("GameWorld/UI Root/GetAwardInst"));
+            MoveTests.Frames(() => CGameWorld.GetDebrisManage().GetDebrisCount(15002) == 30 && !CGameWorld.GetHuoYueData().IsHaveHeroHuoYueAward()
+                && GameObject.Find("GameWorld/UI Root/GetAwardInst") != null, "no login award paid once");
             // 500 gems summon the archer; the new role's 100 are refused.
             MoveTests.Click("opActivity/m_classifyPanel/8/m_zhaoHuanButton");
             MoveTests.Click("messagebox/m_okButton");

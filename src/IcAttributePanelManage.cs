@@ -14,6 +14,9 @@ public class IcAttributePanelManage : MonoBehaviour
 	//进阶：显示的英雄
 	[SerializeField]
 	IcAttributeJinjieUI m_jinjie;
+	//返回装备界面
+	[SerializeField]
+	GameObject m_jumpButton;
 
 	void Awake()
 	{
@@ -24,6 +27,14 @@ public class IcAttributePanelManage : MonoBehaviour
 	{
 		RefreshPlayerInfo();
 		if (m_jinjie != null) m_jinjie.SetRole(CGameWorld.FightRole());
+		if (m_jumpButton != null) UIEventListener.Get(m_jumpButton).onClick = TriggerBackButton;
+	}
+
+	//跳回装备界面，如装备界面跳来
+	void TriggerBackButton(GameObject go)
+	{
+		IcCommonUIManager.Instance.DeleteWindow(WindName.attributepanel);
+		IcCommonUIManager.Instance.ShowWindow(WindName.equippanel);
 	}
 
 	void OnDestroy()

@@ -21,7 +21,6 @@ namespace GameServer
         public string m_name;
         public short m_typeId;
         public short m_level = 1;
-        public int m_hp = 100;
         public short m_mapId = StartMap;
         /// <summary>
         /// Where the role stands, in server units: at first its map's born point, then where it
@@ -34,6 +33,14 @@ namespace GameServer
         /// The data id of the role's born servant, its own fighting body of the role's type.
         /// </summary>
         public int m_bornServantId;
+
+        /// <summary>
+        /// The role's hit points: full, as the client counts them (its own servant's most).
+        /// </summary>
+        public int Hp()
+        {
+            return SocialPart.LookAttrs(this)[0];
+        }
     }
 
     public class Account

@@ -733,16 +733,7 @@ namespace GameServer
             p.WriteByte((sbyte)0);
             p.WriteByte((sbyte)0);
             session.Send(p);
-            p = MapService.Snapshot(role, 1);
-            p.WriteInt(BossIdBase + boss.m_map);
-            p.WriteInt(boss.m_hp);
-            p.WriteByte((sbyte)0);
-            for (int i = 0; i < 2; i++)
-            {
-                p.WriteShort((short)(boss.m_x + BossStep));
-                p.WriteShort(boss.m_z);
-            }
-            session.Send(p);
+            session.Send(BossSnapshot(role, boss));
             foreach (Session other in InMap(boss))
             {
                 if (other != session)
@@ -752,6 +743,22 @@ namespace GameServer
                 }
             }
             SendRank(boss);
+        }
+
+        // The viewer's snapshot, then the boss's hit points now (the hud's bar and the fight
+        // window's read them), where it stands and goes.
+        private static CG_CmdPacket BossSnapshot(Role viewer, Boss boss)
+        {
+            CG_CmdPacket p = MapService.Snapshot(viewer, 1);
+            p.WriteInt(BossIdBase + boss.m_map);
+            p.WriteInt(boss.m_hp);
+            p.WriteByte((sbyte)0);
+            for (int i = 0; i < 2; i++)
+            {
+                p.WriteShort((short)(boss.m_x + BossStep));
+                p.WriteShort(boss.m_z);
+            }
+            return p;
         }
 
         private static List<Session> InMap(Boss boss)
@@ -839,7 +846,7 @@ namespace GameServer
             p.WriteByte((sbyte)(boss.m_hp > 0 ? CmdDefine.HIT_DAMAGE : CmdDefine.HIT_DEAD));
             p.WriteByte((sbyte)0);
             List<Session> inMap = InMap(boss);
-            inMap.ForEach(s => s.Send(p));
+            inMap.ForEach(s => { s.Send(BossSnapshot(s.m_role, boss)); s.Send(p); });
             SendRank(boss);
             if (boss.m_hp > 0)
             {

@@ -207,6 +207,8 @@ namespace GameServer
             public readonly Dictionary<Role, ChallengeMatch> m_matches = new Dictionary<Role, ChallengeMatch>();
             public Dictionary<int, int> m_challengeWins;
             public List<Session> m_online;
+            // The roles back from an arena fight, whose list the return to the city renews.
+            public readonly HashSet<Role> m_back = new HashSet<Role>();
         }
 
         /// <summary>
@@ -246,6 +248,7 @@ namespace GameServer
             parts.OnMap((short)EGameMsg.cmd_game, SkillUp);
             parts.OnMap(CmdDefine.c2r_chat, JunXianSkillUp);
             parts.OnMapLogin(SendJunXian);
+            parts.OnMap(CmdDefine.c2r_dungeon, (session, packet) => ArenaBack(arena, session, packet));
         }
 
         public static int[] Zhen(Role role)
@@ -876,10 +879,11 @@ namespace GameServer
                     }
                 }
                 // The record alone: the client's wait (IcArenaDataManage.SendResetPvpRank) then ends
-                // in its return to the city, where the arena's refresh asks for the list again.
+                // in its return to the city, which renews the arena's list (ArenaBack).
                 ArenaRecord sent = AddRecord(role, foe, win, change);
                 sent.m_sentTo = session;
                 session.Send(RecordPacket(eStaticL2CTeam.eR2C_PvpChengDan_Info_Ret, sent));
+                arena.m_back.Add(role);
                 AddRecord(foe, role, !win, -change);
             }
             else if (sub == (sbyte)ETodbSubCmd.TODBSUBCMD_ARENA_PVP_GET_AWARD)
@@ -1689,6 +1693,19 @@ namespace GameServer
         private static int Now()
         {
             return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
+        // 1112 from an arena fight's map (ChangeToMapServer back to the city, 4): the arena's list
+        // and rank now (eR2C_QUERY_PLAYER_INFO_RET, which the panel shows till renewed); the
+        // fights part takes the role back.
+        private static bool ArenaBack(ArenaState arena, Session session, CG_CmdPacket packet)
+        {
+            Session login;
+            if (packet.ReadSByte() == 4 && arena.m_back.Remove(session.m_role) && arena.m_logins.TryGetValue(session.m_role.m_owner, out login))
+            {
+                login.Send(ArenaList(arena.m_arena, session.m_role));
+            }
+            return false;
         }
     }
 }

@@ -123,7 +123,7 @@ namespace GameServer
         {
             CG_CmdPacket p = Parts.NewPacket(CmdSnapshot);
             p.WriteInt(viewer.m_dataId);
-            p.WriteInt(viewer.m_hp);
+            p.WriteInt(viewer.Hp());
             p.WriteInt(viewer.m_gems);
             p.WriteShort(viewer.m_x);
             p.WriteShort(viewer.m_z);

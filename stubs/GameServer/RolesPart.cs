@@ -180,7 +180,7 @@ namespace GameServer
         {
             CG_CmdPacket p = Parts.NewPacket(CmdAttr);
             p.WriteByte((sbyte)eStaticR2CSnapShotType.eS2CSA_UpdarteLevel);
-            p.WriteInt(role.m_hp);
+            p.WriteInt(role.Hp());
             p.WriteShort(role.m_level);
             p.WriteInt(role.m_exp);
             p.WriteByte((sbyte)1);
@@ -270,7 +270,7 @@ namespace GameServer
             p.WriteShort(role.m_x);
             p.WriteShort(role.m_z);
             p.WriteByte((sbyte)1);
-            p.WriteInt(role.m_hp);
+            p.WriteInt(role.Hp());
             p.WriteByte((sbyte)0);
             p.WriteInt(0);
             p.WriteByte((sbyte)0);
@@ -325,7 +325,7 @@ namespace GameServer
                     // hit points, no optional fields, where it stands and where it goes).
                     CG_CmdPacket p = MapService.Snapshot(other.m_role, 1);
                     p.WriteInt(role.m_dataId);
-                    p.WriteInt(role.m_hp);
+                    p.WriteInt(role.Hp());
                     p.WriteByte((sbyte)0);
                     p.WriteShort(fromX);
                     p.WriteShort(fromZ);

@@ -375,6 +375,7 @@ namespace GameServer
                             session.Send(Sub(27));
                             return true;
                         }
+                        DropGifts(me, friend);
                         CG_CmdPacket p = Sub(11);
                         p.WriteInt(friend.m_dataId);
                         session.Send(p);
@@ -401,6 +402,7 @@ namespace GameServer
                         {
                             me.m_blacklist.Add(black);
                         }
+                        DropGifts(me, black);
                         CG_CmdPacket p = Sub(sub);
                         WriteFriend(p, black, State(me, black));
                         session.Send(p);
@@ -880,7 +882,7 @@ namespace GameServer
         // CBaseCreature.CountAttr's max hit points, attack and defence (g_iCountAttrIndex 0 to 2)
         // of the role's own servant: RoleUp_{metier}'s row of its level at its star's rate, the
         // quality's share of the table's row 30, then roleinfo's hidden coefficient.
-        private static int[] LookAttrs(Role role)
+        internal static int[] LookAttrs(Role role)
         {
             Servant born = HeroesPart.BornServant(role);
             string[] info = Parts.Table("roleinfo").Find(r => r.Length > 34 && r[1] == role.m_typeId.ToString());
@@ -1449,6 +1451,13 @@ namespace GameServer
             {
                 return false;
             }
+        }
+
+        // The stamina gifts waiting between two roles that stop being friends (deleted, blacklisted).
+        private static void DropGifts(Role a, Role b)
+        {
+            a.m_tiLiGifts.Remove(b);
+            b.m_tiLiGifts.Remove(a);
         }
     }
 }

@@ -87,4 +87,35 @@ public class ArenaTests
             Assert.False(arena.m_pAllJiLu[0].m_bWin);
         }
     }
+
+    [Fact]
+    public void ArenaReopenedAfterAWinShowsTheNewRankAndList()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Climber"))
+        {
+            gameServer.Start();
+            MoveTests.EnterCity(gameServer, "Sitter");
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/5");
+            MoveTests.Frames(() => CGameWorld.GetArenaDataManage().m_iMyRank == 1);
+
+            // The stronger second beats the first from the list; back in the city, its arena shows it first.
+            MoveTests.EnterCity(gameServer, "Climber");
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() == 51);
+            IcArenaDataManage arena = CGameWorld.GetArenaDataManage();
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/5");
+            MoveTests.Frames(() => arena.m_iMyRank == 2);
+            MoveTests.Click("arenapanel/m_allPlayer/m_templateArenaItem(Clone)#0/m_pButton");
+            MoveTests.Frames(() => arena.m_pAllJiLu.Count > 0, "no record");
+            Assert.True(arena.m_pAllJiLu[0].m_bWin);
+            // The wait's 15 s, then the city.
+            for (int i = 0; i < 300; i++) EngineLoop.Frame(0.05f);
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 101 && CGameWorld.GetMap().IsLoaded() && CGameWorld.FightRole().IsExist());
+            for (int i = 0; i < 40; i++) EngineLoop.Frame(0.05f);
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/5");
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/arenapanel/m_allPlayer/m_templateArenaItem(Clone)") != null);
+            Assert.Equal(1, arena.m_iMyRank);
+            Assert.Equal(2, arena.m_pLookInfo[0].m_iRank);
+        }
+    }
 }

@@ -193,15 +193,18 @@ public class SocialServerTests : IDisposable
     [Fact]
     public void StaminaGivenAndClaimedInTheFriendWindowAndTheBlacklistRowGivesTheFriendBack()
     {
-        EngineLoop.Reset();
-        Start(true);
+        m_server.Start();
+        m_world = MoveTests.EnterCity(m_server, "Alice01");
+        LoginB();
         IcSocialityData friends = CGameWorld.GetSocialityData();
         friends.SendQingQiuAdd("Bob01", string.Empty);
         int aId = Get(m_bLogin, 1104, p => p.ReadSByte() == 5).ReadInt();
         m_bLogin.Send((short)1090, (sbyte)7, aId);
         NetworkTests.Pump(m_world, () => friends.FindFriendByName("Bob01") != null);
-        IcCommonUIManager.Instance.ShowWindow("socialitypanel", EWindowOpenType.EWT_None);
+        // The city's social button opens the window, the friend's info hidden.
+        MoveTests.Click("cityui/m_shrinkMenu/m_buttons/8");
         Func<string, GameObject> find = path => GameObject.Find("GameWorld/UI Root/socialitypanel/" + path);
+        Assert.Null(find("m_FriendInfoUi"));
 
         // A's row gives B stamina: B is told (43), A's row and count change; the row hides its blacklist button.
         MoveTests.Click("socialitypanel/m_allButtons/0");
@@ -224,13 +227,63 @@ public class SocialServerTests : IDisposable
         // The friend's info blacklists B; the blacklist row's button takes B off, and the friendship ends on both sides.
         MoveTests.Click("socialitypanel/m_allButtons/0");
         MoveTests.Click("socialitypanel/m_myFriendpanel/m_friendPrefab(Clone)/m_JiaoLiu");
-        MoveTests.Click("socialitypanel/m_InfoAddBlackList");
+        MoveTests.Click("socialitypanel/m_FriendInfoUi/m_InfoAddBlackList");
         MoveTests.Frames(() => friends.GetFriendList(false).Count == 1);
+        Assert.Null(find("m_FriendInfoUi"));
         MoveTests.Click("socialitypanel/m_allButtons/3");
         MoveTests.Click("socialitypanel/m_blacklistPanel/m_friendPrefab(Clone)/m_removeBlackListButton");
         Assert.Equal(aId, Get(m_bLogin, 1104, p => p.ReadSByte() == 11).ReadInt());
         MoveTests.Frames(() => find("m_friendNum").GetComponent<UILabel>().text == string.Format("{0}:\n{1}/{2}", Language.Get("TextFriendBlackNum"), 0, 10));
         Assert.Null(friends.FindFriendByName("Bob01"));
+    }
+
+    [Fact]
+    public void GiftWaitingForAFriendDeletedIsGoneAtItsNextLoginWhereANewRequestShows()
+    {
+        m_server.Start();
+        m_world = MoveTests.EnterCity(m_server, "Alice01");
+        LoginB();
+        IcSocialityData friends = CGameWorld.GetSocialityData();
+        friends.SendQingQiuAdd("Bob01", string.Empty);
+        int aId = Get(m_bLogin, 1104, p => p.ReadSByte() == 5).ReadInt();
+        m_bLogin.Send((short)1090, (sbyte)7, aId);
+        NetworkTests.Pump(m_world, () => friends.FindFriendByName("Bob01") != null);
+        // B gives A stamina; A deletes B from the friend's info, unclaimed.
+        m_bLogin.Send((short)1090, (sbyte)42, aId);
+        MoveTests.Frames(() => friends.IsFriendMsgByType(43));
+        MoveTests.Click("cityui/m_shrinkMenu/m_buttons/8");
+        MoveTests.Click("socialitypanel/m_allButtons/0");
+        MoveTests.Click("socialitypanel/m_myFriendpanel/m_friendPrefab(Clone)/m_JiaoLiu");
+        MoveTests.Click("socialitypanel/m_FriendInfoUi/m_InfoDelete");
+        MoveTests.Frames(() => friends.FindFriendByName("Bob01") == null);
+
+        // A's next login brings no gift, and B's new request shows.
+        m_world.LoginNet.OnClose(false);
+        m_world.MapNet.OnClose(false);
+        EngineLoop.Reset();
+        m_world = NetworkTests.Connect(m_server, "Alice01");
+        Assert.True(CGameWorld.GetGameHandler().SelectRole(0));
+        MoveTests.Frames(() => CGameWorld.GetMap() != null && CGameWorld.GetMap().IsLoaded() && CGameWorld.FightRole().IsExist());
+        friends = CGameWorld.GetSocialityData();
+        m_bLogin.Send((short)1090, (sbyte)5, 0, string.Empty, "Alice01");
+        MoveTests.Frames(() => friends.IsFriendMsgByType(5));
+        Assert.False(friends.IsFriendMsgByType(43));
+    }
+
+    [Fact]
+    public void AnothersWalkLeavesEveryHitPointBarFull()
+    {
+        m_server.Start();
+        m_world = MoveTests.EnterCity(m_server, "Alice01");
+        LoginB();
+        Func<string, UISlider> bar = name => GameObject.Find("GameWorld/Managers/m_hudRoot/" + name + "/hpBar/HpBar(Clone)")?.GetComponent<UISlider>();
+        MoveTests.Frames(() => bar("Bob01") != null);
+        IcRole bob = CGameWorld.GetRoleManager().GetRole(m_bId);
+        Vector3 from = bob.GetPosition();
+        m_bMap.Send((short)CS_Command.CMD_CS_VISIT, (short)(bob.m_serverPositionX + 4), (short)bob.m_serverPositionZ);
+        MoveTests.Frames(() => bob.GetPosition() != from);
+        Assert.Equal(1f, bar("Alice01").sliderValue);
+        Assert.Equal(1f, bar("Bob01").sliderValue);
     }
 
     [Fact]

@@ -184,6 +184,23 @@ public class ViewTests
 	}
 
 	[Fact]
+	public void AttributePanelFromTheBagJumpsBackToTheBagWhoseCloseShowsTheCity()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			MoveTests.EnterCity(gameServer, "jumper");
+			MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
+			MoveTests.Click("equippanel/m_jumpButton");
+			MoveTests.Click("attributepanel/m_jumpButton");
+			MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/attributepanel") == null);
+			// The bag's close (its prefab's message) shows the city again.
+			GameObject.Find("GameWorld/UI Root/equippanel").SendMessage("ClosePanel");
+			MoveTests.Click("cityui/m_shrinkMenu/m_buttons/8");
+		}
+	}
+
+	[Fact]
 	public void PolishTabShowsTheWornSwordsExtraAttributeAndPolishesWithTheChosenStone()
 	{
 		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))

@@ -23,6 +23,10 @@ public class WorldBossServerTests
             // Auto-fight strikes the boss until its 1000 hit points are gone: the only striker
             // ranks first and gets map 501's 500 copper.
             MoveTests.AutoFight();
+            // Its bars, the fight window's and its hud's, go down as it is struck.
+            UISlider bar = UnityEngine.GameObject.Find("GameWorld/UI Root/fightUI/m_bossSlider").GetComponent<UISlider>();
+            UISlider hud = UnityEngine.GameObject.Find("GameWorld/Managers/m_hudRoot/一世魔王/hpBar/HpBar(Clone)").GetComponent<UISlider>();
+            MoveTests.Frames(() => bar.sliderValue < 1f && hud.sliderValue < 1f, "the boss's bars stay full");
             MoveTests.Frames(() => CGameWorld.GetItemCollection().GetWorldBossItem().itemCount == 1);
             WorldBossData award = CGameWorld.GetItemCollection().GetWorldBossItem();
             Assert.Equal(1, award.rank);

@@ -413,6 +413,7 @@ namespace GameServer
                             session.Send(Sub(27));
                             return true;
                         }
+                        DropGifts(me, friend);
                         CG_CmdPacket p = Sub(11);
                         p.WriteInt(friend.m_dataId);
                         session.Send(p);
@@ -439,6 +440,7 @@ namespace GameServer
                         {
                             me.m_blacklist.Add(black);
                         }
+                        DropGifts(me, black);
                         CG_CmdPacket p = Sub(sub);
                         WriteFriend(p, black, State(me, black));
                         session.Send(p);
@@ -1882,6 +1884,7 @@ namespace GameServer
         {
             return bossId == 5 ? 1000 : TeamDigit;
         }
+
         // 968 on the login connection, IcPkDataManage.SendUpdateCanPKPlayer: the list (-73 the
         // famous, -74 the cross tabs), then the side (one server holds both). Its reply on 2004
         // (-73 sub 23, -74 sub 24, RaadPkInfo): the list, my place, then the roles by power, each
@@ -1917,6 +1920,13 @@ namespace GameServer
             }
             session.Send(p);
             return true;
+        }
+
+        // The stamina gifts waiting between two roles that stop being friends (deleted, blacklisted).
+        private static void DropGifts(Role a, Role b)
+        {
+            a.m_tiLiGifts.Remove(b);
+            b.m_tiLiGifts.Remove(a);
         }
     }
 }

@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// 人物属性界面（attributepanel）：主角信息、技能、进阶、升星、注魂结果
+/// 人物属性界面（attributepanel）：主角信息、技能、进阶、升星、注魂；伙伴列表选显示的英雄
 /// </summary>
-public class IcAttributePanelManage : MonoBehaviour
+public class IcAttributePanelManage : IcFightServantUI
 {
 	[SerializeField]
 	UILabel m_name;
@@ -17,6 +17,9 @@ public class IcAttributePanelManage : MonoBehaviour
 	//技能：出战英雄的技能升级
 	[SerializeField]
 	IcAttributeSkillUI m_skill;
+	//注魂：显示的英雄
+	[SerializeField]
+	IcHeroZhuHunUi m_zhuhun;
 
 	void Awake()
 	{
@@ -26,11 +29,33 @@ public class IcAttributePanelManage : MonoBehaviour
 	void Start()
 	{
 		RefreshPlayerInfo();
-		if (m_jinjie != null) m_jinjie.SetRole(CGameWorld.FightRole());
+		IcCommonUIManager.Instance.OnSlotSelected += SetClickSlot;
+		InitServant();
+		SetClickEffect(CGameWorld.FightRole());
+	}
+
+	//伙伴列表的选择：进阶与注魂显示该英雄
+	void SetClickSlot(GameObject go, object role)
+	{
+		if (role is IcRole)
+		{
+			SetClickEffect(go, role as IcRole);
+		}
+	}
+
+	public override void SetClickEffect(GameObject go, IcRole role)
+	{
+		base.SetClickEffect(go, role);
+		if (m_jinjie != null) m_jinjie.SetRole(role);
+		if (m_zhuhun != null) m_zhuhun.UpdateRole(role);
 	}
 
 	void OnDestroy()
 	{
+		if (IcCommonUIManager.Instance != null)
+		{
+			IcCommonUIManager.Instance.OnSlotSelected -= SetClickSlot;
+		}
 		if (IcCommonUIManager.Instance != null && IcCommonUIManager.Instance.AttributePanelManage == this)
 		{
 			IcCommonUIManager.Instance.AttributePanelManage = null;
@@ -89,6 +114,11 @@ public class IcAttributePanelManage : MonoBehaviour
 		CloseWait();
 		IcMessageQueue.PushMessage(Language.Get(bSucceed ? "ZhuHunSucceed" : "ZhuHunFail"));
 		RefreshPlayerInfo();
+		if (m_zhuhun != null)
+		{
+			m_zhuhun.UpdateRoleInfo(bSucceed);
+			if (bSucceed) m_zhuhun.ScrollDisplay();
+		}
 	}
 
 	public void SetSkillDetail(bool isPress, CBaseSkill skill)

@@ -25,6 +25,11 @@ namespace GameServer
         /// </summary>
         public short m_favor;
         public int m_favorExp;
+        /// <summary>
+        /// The zhuhun level and the failures since the last level.
+        /// </summary>
+        public short m_zhuhun;
+        public sbyte m_zhuhunFail;
     }
 
     public partial class Role
@@ -175,6 +180,9 @@ namespace GameServer
         private const int MaxFavor = 90;
         // CRoleDefine.ATTR_FAVOR_LVL, then ATTR_FAVOR_EXP.
         private const int AttrFavor = 44;
+        // IcZhuHunDisplay: 977 sub 96 infuses; IcHeroZhuHunUi: ten failures make the next sure.
+        private const sbyte SubZhuHun = 96;
+        private const int ZhuHunSure = 10;
         // IcArenaDataManage: the opponents shown, the records kept.
         private const int ArenaShown = 4;
         private const int ArenaRecords = 10;
@@ -198,7 +206,7 @@ namespace GameServer
         // zhaomu.txt: servant type and its debris item id.
         internal static readonly Dictionary<short, short> s_debrisOf = new Dictionary<short, short>
         {
-            { 3001, 15001 }, { 3002, 15002 }, { 3003, 15003 },
+            { 3001, 15001 }, { 3002, 15002 }, { 3003, 15003 }, { 1211, 15004 }, { 1212, 15005 }, { 1213, 15006 },
         };
         internal static int s_lastServantId = 1000000;
 
@@ -262,6 +270,7 @@ namespace GameServer
             parts.OnMap((short)ECLICmdType.ECMDT_C2G_ATTRCTRL, (session, packet) => packet.ReadSByte() == (sbyte)ECLIAttrCmd.EACMT_SKILLLVUP && UpSkill(session, packet));
             parts.OnMap((short)ENetCmd.NETCMD_PLAYER_EX, BuyPvp);
             parts.OnMap((short)NetCmdPackage.C2G_UPFAVOURITE, Favour);
+            parts.OnMap(CmdDefine.c2r_new_2_even, ZhuHun);
         }
 
         public static int[] Zhen(Role role)
@@ -353,12 +362,12 @@ namespace GameServer
             p.WriteShort(servant.m_star);
             p.WriteShort(servant.m_favor);
             p.WriteInt(servant.m_favorExp);
-            p.WriteShort(0);                // zhuhun level
+            p.WriteShort(servant.m_zhuhun);
             p.WriteByte(ZhenSlot(role, servant.m_id));
             p.WriteByte((sbyte)-1);         // helper slot: none
             p.WriteInt(0);                  // day state
             p.WriteByte((sbyte)100);        // expedition hp percentage
-            p.WriteByte((sbyte)0);          // zhuhun failures
+            p.WriteByte(servant.m_zhuhunFail);
             List<short> skills = Skills(role, servant);
             p.WriteByte((sbyte)skills.Count);
             foreach (short skill in skills)
@@ -1699,11 +1708,11 @@ namespace GameServer
             p.WriteShort(servant.m_type);
             p.WriteString(born ? owner.m_name : info != null ? info[0] : string.Empty);
             p.WriteByte((sbyte)(born ? owner.m_level : servant.m_level));
-            // As WriteServantInfo: the quality, the star, the favour level and the zhuhun's (none kept).
+            // As WriteServantInfo: the quality, the star, the favour level and the zhuhun's.
             p.WriteByte((sbyte)servant.m_quality);
             p.WriteByte((sbyte)servant.m_star);
             p.WriteByte((sbyte)servant.m_favor);
-            p.WriteByte((sbyte)0);
+            p.WriteByte((sbyte)servant.m_zhuhun);
             List<short> skills = Skills(owner, servant);
             p.WriteByte((sbyte)skills.Count);
             foreach (short skill in skills)
@@ -1821,6 +1830,66 @@ namespace GameServer
             p.WriteByte((sbyte)attr);
             p.WriteInt(value);
             session.Send(p);
+        }
+
+        // 977 sub 96 (IcZhuHunDisplay.OnClickActivate): the servant's zhuhun a level up for
+        // zhuhun_up.txt's debris of its kind (zhaomu.txt's; the born servant 1001-1003 shares
+        // 1211-1213's) and copper, refused by the display's rules: too few debris or copper, a
+        // zhuhun as high as the servant's level (or 90). Taken, it succeeds at the row's rate, or
+        // surely after ten failures. Answered by eR2C_Machinate_Machinate_Ret: the code, the
+        // servant, its zhuhun level, whether it rose and the failures.
+        private static bool ZhuHun(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != SubZhuHun)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            Servant servant = FindServant(role, packet.ReadInt());
+            short item = 0;
+            short have = 0;
+            short type = servant == null ? (short)0 : servant.m_type >= 1001 && servant.m_type <= 1003 ? (short)(servant.m_type + 210) : servant.m_type;
+            List<string[]> rows = Parts.Table("zhuhun_up");
+            string[] row = servant == null || servant.m_zhuhun >= rows.Count ? null : rows[servant.m_zhuhun];
+            EToClientMsg code = EToClientMsg.Msg_OK;
+            if (servant == null)
+            {
+                code = EToClientMsg.Msg_Fail;
+            }
+            else if (row == null)
+            {
+                code = EToClientMsg.Msg_Err_MaxLvl;
+            }
+            else if (!s_debrisOf.TryGetValue(type, out item) || !Debris(role).TryGetValue(item, out have) || have < short.Parse(row[1]))
+            {
+                code = EToClientMsg.Msg_Err_NoDebris;
+            }
+            else if (role.m_save[SaveGold] < int.Parse(row[2]))
+            {
+                code = EToClientMsg.Msg_Err_Gold;
+            }
+            else if (servant.m_zhuhun >= (servant == role.m_born ? role.m_level : servant.m_level))
+            {
+                code = EToClientMsg.Msg_Err_MaxLvl;
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdNew2Even);
+            p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_Machinate_Machinate_Ret);
+            p.WriteByte((sbyte)code);
+            if (code == EToClientMsg.Msg_OK)
+            {
+                TakeDebris(session, role, item, short.Parse(row[1]));
+                role.m_save[SaveGold] -= int.Parse(row[2]);
+                ItemsPart.SendGold(session, role);
+                bool up = servant.m_zhuhunFail >= ZhuHunSure || Random.Shared.Next(100) < int.Parse(row[3]);
+                servant.m_zhuhun += (short)(up ? 1 : 0);
+                servant.m_zhuhunFail = up ? (sbyte)0 : (sbyte)(servant.m_zhuhunFail + 1);
+                p.WriteInt(servant.m_id);
+                p.WriteByte((sbyte)servant.m_zhuhun);
+                p.WriteByte((sbyte)(up ? 1 : 0));
+                p.WriteByte(servant.m_zhuhunFail);
+            }
+            session.Send(p);
+            return true;
         }
     }
 }

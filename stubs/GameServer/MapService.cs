@@ -166,12 +166,12 @@ namespace GameServer
             m_reply.WriteShort(HeroesPart.BornServant(role).m_star);
             m_reply.WriteShort(0);          // favour level
             m_reply.WriteInt(0);            // favour exp
-            m_reply.WriteShort(0);          // zhuhun level
+            m_reply.WriteShort(HeroesPart.BornServant(role).m_zhuhun);
             m_reply.WriteByte(HeroesPart.ZhenSlot(role, role.m_bornServantId));    // formation slot
             m_reply.WriteByte((sbyte)-1);   // helper slot: none
             m_reply.WriteInt(0);            // day state
             m_reply.WriteByte((sbyte)100);  // expedition hp percentage
-            m_reply.WriteByte((sbyte)0);    // zhuhun failures
+            m_reply.WriteByte(HeroesPart.BornServant(role).m_zhuhunFail);
             List<short> skills = FightsPart.BornSkills(role.m_typeId);
             m_reply.WriteByte((sbyte)skills.Count);     // skills: id, level
             foreach (short skill in skills)

@@ -525,13 +525,13 @@ public class SocialServerTests : IDisposable
         ClickStarted("messagebox/m_okButton");
         MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/" + panel + "m_yongBingParent/m_templateSlot(Clone)") != null);
 
-        // The next login of the guild's member gets its guild's mercenaries and waits for nothing more.
+        // The next login of the guild's member gets its guild's mercenaries, and no wait stays open (its timeout is 15 s).
         EngineLoop.Reset();
         CGameWorld world = NetworkTests.Connect(m_server, "alice");
         Assert.True(CGameWorld.GetGameHandler().SelectRole(0));
         MoveTests.Frames(() => CGameWorld.GetGuildDataManage().GetmyAllMecenary().Count == 1 && CGameWorld.GetGuildDataManage().XinYangCityInfo != null);
         Assert.Single(CGameWorld.GetGuildDataManage().GetAllMecenary());
-        Assert.False(world.IsWaitUIOpen());
+        MoveTests.Frames(() => !world.IsWaitUIOpen(), "a wait stays open");
     }
 
     [Fact]

@@ -9,6 +9,8 @@ public class IcActivityYuanZhengShopUI : MonoBehaviour
 	GameObject m_itemPrefab;
 	[SerializeField]
 	UILabel m_selectInfo;
+	[SerializeField]
+	GameObject m_propChild;
 
 	List<IcActivityYZShopItemUI> m_items = new List<IcActivityYZShopItemUI>();
 
@@ -47,6 +49,15 @@ public class IcActivityYuanZhengShopUI : MonoBehaviour
 		if (m_selectInfo != null && item != null && data != null)
 		{
 			m_selectInfo.text = string.Format("{0} X{1} {2}", item.QualityName, data.m_iItemNum, data.m_iPrice);
+		}
+		// The row's buy window: IcPropItemUI sends the buy of the shop's row by its index.
+		if (m_propChild != null && item != null && data != null)
+		{
+			IcPropItemUI propItemUI = CUtil.AddChild(gameObject, m_propChild).GetComponent<IcPropItemUI>();
+			if (propItemUI != null)
+			{
+				propItemUI.SetInfo(item, data.m_iItemNum, eType, index, data);
+			}
 		}
 	}
 }

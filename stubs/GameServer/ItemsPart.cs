@@ -55,6 +55,11 @@ namespace GameServer
         /// The born servant's gem slots opened for gems (IcGemSlotItem), a bit a slot.
         /// </summary>
         public int m_gemOpen;
+        /// <summary>
+        /// The black shop's rows bought today (blackshop.txt's rows, by index) and that day.
+        /// </summary>
+        public int[] m_blackShopBought;
+        public int m_blackShopDay;
     }
 
     /// <summary>
@@ -258,6 +263,8 @@ namespace GameServer
             parts.OnMap(CmdDefine.c2r_lifeskill, OpenGemSlot);
             parts.OnMap(CmdDefine.c2r_run_script, VipGift);
             parts.OnMap(CmdDefine.c2r_even, (session, packet) => Rename(parts.World, session, packet));
+            parts.OnMapLogin(SendBlackShop);
+            parts.OnMap(CmdDefine.c2r_even, BlackShopBuy);
         }
 
         /// <summary>
@@ -2044,6 +2051,90 @@ namespace GameServer
             {
                 SendBag(session, role);
             }
+            return true;
+        }
+
+        // blackshop.txt: the shop's EHeiShiType and the save value that pays, then its rows (table
+        // id, count, price, buys a day).
+        private static List<string[]> BlackShop()
+        {
+            List<string[]> lines = new List<string[]>();
+            foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "blackshop.txt")))
+            {
+                if (line.StartsWith("shop ") || line.StartsWith("item "))
+                {
+                    lines.Add(line.Split(' '));
+                }
+            }
+            return lines;
+        }
+
+        // Today's buys of the black shop's rows, cleared on a new day.
+        private static int[] BlackShopBought(Role role, int rows)
+        {
+            int today = (int)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / Day);
+            if (role.m_blackShopBought == null || role.m_blackShopBought.Length != rows || role.m_blackShopDay != today)
+            {
+                role.m_blackShopBought = new int[rows];
+                role.m_blackShopDay = today;
+            }
+            return role.m_blackShopBought;
+        }
+
+        // The map login's black shop (eR2C_UPDATE_BLACK_SHOP, IcYuanZhengShopDataManager.ReadUpdateYZShop):
+        // the shop, the seconds to its refresh (the next day), the rows with today's buys.
+        private static void SendBlackShop(Session session, Role role)
+        {
+            List<string[]> shop = BlackShop();
+            int[] bought = BlackShopBought(role, shop.Count - 1);
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_UPDATE_BLACK_SHOP);
+            p.WriteShort(short.Parse(shop[0][1]));
+            p.WriteInt((int)(Day - DateTimeOffset.UtcNow.ToUnixTimeSeconds() % Day));
+            p.WriteByte((sbyte)bought.Length);
+            for (int i = 0; i < bought.Length; i++)
+            {
+                p.WriteShort(short.Parse(shop[i + 1][1]));
+                p.WriteShort(short.Parse(shop[i + 1][2]));
+                p.WriteInt(int.Parse(shop[i + 1][3]));
+                p.WriteByte(sbyte.Parse(shop[i + 1][4]));
+                p.WriteByte((sbyte)bought[i]);
+            }
+            session.Send(p);
+        }
+
+        // c2r_even CSL_EVEN_BUY_HEISHI (IcPropItemUI.BuyButton): the shop's type and the row's index;
+        // the row's price paid from the shop's save value, within its buys a day. Answered with
+        // eR2C_BUY_BLACK_SHOP: BUY_HEISHI_OK, the index and its buys today, or the refusal.
+        private static bool BlackShopBuy(Session session, CG_CmdPacket packet)
+        {
+            Role role = session.m_role;
+            if (packet.ReadSByte() != CmdDefine.CSL_EVEN_BUY_HEISHI)
+            {
+                return false;
+            }
+            short type = packet.ReadShort();
+            int index = packet.ReadByte();
+            List<string[]> shop = BlackShop();
+            int[] bought = BlackShopBought(role, shop.Count - 1);
+            int save = int.Parse(shop[0][2]);
+            string[] row = type.ToString() == shop[0][1] && index < bought.Length ? shop[index + 1] : null;
+            sbyte result = row == null ? CmdDefine.BUY_HEISHI_ERROR
+                : bought[index] >= int.Parse(row[4]) ? CmdDefine.BUY_HEISHI_NONUM
+                : role.m_save[save] < int.Parse(row[3]) ? CmdDefine.BUY_HEISHI_NORES : CmdDefine.BUY_HEISHI_OK;
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_BUY_BLACK_SHOP);
+            p.WriteByte(result);
+            if (result == CmdDefine.BUY_HEISHI_OK)
+            {
+                role.m_save[save] -= int.Parse(row[3]);
+                Add(role, short.Parse(row[1]), int.Parse(row[2]));
+                p.WriteByte((sbyte)index);
+                p.WriteByte((sbyte)++bought[index]);
+                SendSaveValue(session, save, role.m_save[save]);
+                SendBag(session, role);
+            }
+            session.Send(p);
             return true;
         }
     }

@@ -340,4 +340,58 @@ public class HeroServerTests
         begin.WriteByte(stage);
         world.MapNet.Send(begin);
     }
+
+    [Fact]
+    public void CourageShopRowOpensItsBuyWindowAndIsBoughtWithTheCoins()
+    {
+        using (server::GameServer.StandInServer gameServer = Start("Trader"))
+        {
+            MoveTests.EnterCity(gameServer, "Trader");
+            IcPlayer main = CGameWorld.MainRole();
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            MoveTests.Frames(() => main.GetLevel() >= 30);
+            // update.txt's switch, which the player's start fetches.
+            IcOpActivityManager.AddActivityUIState(EActivityUIType.EYongQiZhiHai, 1);
+            // The courage sea's shop (blackshop.txt's rows); its first row, 铁矿石 X2 for 10 courage
+            // coins once a day, refused on the client with none.
+            string sea = "activitypanel/m_activityParent/m_couragePrefab(Clone)/";
+            string shop = sea + "m_pShopUI/";
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/7");
+            MoveTests.Click("activitypanel/m_selButtons/4");
+            MoveTests.Click("activitypanel/m_courageReadActivitys/0");
+            MoveTests.Click(sea + "m_buttons/1");
+            MoveTests.Click(shop + "m_itemParent/m_itemPrefab(Clone)#0");
+            MoveTests.Click(shop + "m_propChild(Clone)/m_buyButton");
+            MoveTests.Click("messagebox/m_okButton");
+            MoveTests.Frames(() => Labels("messagequeue").Contains("勇气币不足"));
+            // Stage 1 from the courage sea's map, with the born hero; its win pays 10 courage coins
+            // and its return opens the courage sea again.
+            MoveTests.Click(sea + "m_allItems/m_templateItem(Clone)");
+            MoveTests.Click(sea + "m_pGuanUI/m_chuZhengButton");
+            MoveTests.Click(sea + "m_pSelectUI/m_allServants/m_templateServant(Clone)");
+            MoveTests.Click(sea + "m_pSelectUI/m_buttons/2");
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 2050 && CGameWorld.GetMap().HasMonster());
+            MoveTests.AutoFight();
+            MoveTests.Frames(() => main.GetSaveAttr(37) == 10);
+            MoveTests.Click("combatsettlement/m_cardObjs/0");
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/combatsettlement/m_goBack") != null);
+            MoveTests.Click("combatsettlement/m_goBack");
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/activitypanel") != null);
+            ViewTests.ClickGates();
+            MoveTests.Click("activitypanel/m_courageReadActivitys/0");
+            MoveTests.Click(sea + "m_buttons/1");
+            int ore = main.GetBackPack().Count(13001);
+            MoveTests.Click(shop + "m_itemParent/m_itemPrefab(Clone)#0");
+            MoveTests.Click(shop + "m_propChild(Clone)/m_buyButton");
+            MoveTests.Click("messagebox/m_okButton");
+            MoveTests.Frames(() => Labels(shop + "m_itemParent").Contains("无") && main.GetBackPack().Count(13001) == ore + 2);
+            Assert.Equal(0, main.GetSaveAttr(37));
+        }
+    }
+
+    // The texts of the labels under the object at the path under UI Root.
+    static List<string> Labels(string path)
+    {
+        return new List<string>(System.Array.ConvertAll(GameObject.Find("GameWorld/UI Root/" + path).GetComponentsInChildren<UILabel>(), l => l.text));
+    }
 }

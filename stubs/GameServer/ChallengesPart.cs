@@ -70,6 +70,7 @@ namespace GameServer
             parts.OnLogin(CmdTodb, (session, packet) => PlunderList(parts.World, logins, playing, session, packet));
             parts.OnMap(CmdPlunder, (session, packet) => PlunderFight(parts.World, logins, session, packet));
             parts.OnMap(CmdPlunder, PlunderAward);
+            parts.OnMap(CmdDefine.c2r_new_2_even, HeroTrialEnd);
         }
 
         // ESPE_RestartTrial: back to floor 0, for gem_use.txt's price of the day's next reset,
@@ -332,6 +333,67 @@ namespace GameServer
             p.WriteShort(item);
             p.WriteShort(count);
             p.WriteByte((sbyte)0);
+            session.Send(p);
+            return true;
+        }
+
+        // IcPlayer.SendShiLianEnd: 977 sub 107, a hero trial's stage (shilian.txt's id) won,
+        // answered with eR2C_GetAward_ShiLian: its map's copper and exp (mapList.txt) and one of
+        // each of its award items, for one of the day's tries of its kind (save value 8, digit
+        // CRoleDefine.EVEN_WUGONG_MIANYI + the kind), refused when none is left.
+        private const sbyte SubHeroTrialEnd = 107;
+        private const int SaveDayEven = 8;
+        private const int HeroTrialDigit = 4;
+
+        private static bool HeroTrialEnd(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != SubHeroTrialEnd)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            short id = packet.ReadShort();
+            bool win = packet.ReadSByte() != 0;
+            string[] row = Parts.Table("shilian").Find(r => r[0] == id.ToString());
+            int digit = row == null ? 0 : (int)Math.Pow(10, HeroTrialDigit + int.Parse(row[1]));
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_new_2_even);
+            p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_GetAward_ShiLian);
+            if (row == null || !win)
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
+                session.Send(p);
+                return true;
+            }
+            if (role.m_save[SaveDayEven] / digit % 10 < 1)
+            {
+                p.WriteByte((sbyte)EToClientMsg.Msg_Err_DayNoNum);
+                session.Send(p);
+                return true;
+            }
+            role.m_save[SaveDayEven] -= digit;
+            ItemsPart.SendSaveValue(session, SaveDayEven, role.m_save[SaveDayEven]);
+            string[] map = Array.Find(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "mapList.txt")), l => l.StartsWith(row[4] + "\t")).Split('\t');
+            int exp = int.Parse(map[13]);
+            int money = int.Parse(map[14]);
+            role.m_save[SaveCopper] += money;
+            FightsPart.AddExp(session, role, exp);
+            bool items = false;
+            p.WriteByte((sbyte)EToClientMsg.Msg_OK);
+            p.WriteShort(id);
+            p.WriteInt(money);
+            p.WriteInt(exp);
+            p.WriteByte((sbyte)4);
+            foreach (string item in map[26..30])
+            {
+                items |= GiveItem(session, role, short.Parse(item), 1);
+                p.WriteShort(short.Parse(item));
+                p.WriteShort((short)1);
+            }
+            if (items)
+            {
+                ItemsPart.SendBag(session, role);
+            }
+            RolesPart.SendSave(session, role);
             session.Send(p);
             return true;
         }

@@ -87,4 +87,49 @@ public class ChallengeServerTests
             Assert.Equal(copper + 100, main.GetSaveAttr(0));
         }
     }
+
+    [Fact]
+    public void HeroTrialOpensOnItsWeekdaysAndItsWonStagePaysItsMapsAwardForOneOfTheDaysTries()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = MoveTests.EnterCity(gameServer, "Warrior");
+            IcPlayer main = CGameWorld.MainRole();
+            int copper = main.GetSaveAttr(0);
+            int stones = main.GetBackPack().Count(13002);
+            // The activities' hero trial 铁血沙场 (shilian.txt's kind 0): its day's tries, and its button
+            // refused on a Tuesday by the server's time, taken on a Monday.
+            System.DateTime monday = System.DateTime.Today.AddDays((8 - (int)System.DateTime.Today.DayOfWeek) % 7).AddHours(12);
+            world.serverTime = (int)new System.DateTimeOffset(monday.AddDays(1)).ToUnixTimeSeconds();
+            string hero = "activitypanel/m_activityParent/m_tieXuePrefab(Clone)/";
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/7");
+            ViewTests.ClickGates();
+            MoveTests.Click("activitypanel/m_selButtons/2");
+            MoveTests.Click("activitypanel/m_shiLianActivitys/0");
+            Assert.Equal("今日剩余次数：5", Text(hero + "m_leftNum"));
+            ViewTests.ClickGates();
+            MoveTests.Click(hero + "m_chuZhengButton");
+            MoveTests.Frames(() => System.Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == "每周一、三、五开放"));
+            Assert.Null(GameObject.Find("GameWorld/UI Root/" + hero + "m_selectUI"));
+            world.serverTime = (int)new System.DateTimeOffset(monday).ToUnixTimeSeconds();
+            ViewTests.ClickGates();
+            MoveTests.Click(hero + "m_chuZhengButton");
+            // The select window's servant, then its map 2301, whose boss's fall ends the stage: the map's 200
+            // copper and 50 exp and one of each award item, shown in fightSuccessPanel, for one of the tries.
+            MoveTests.Click(hero + "m_selectUI/m_servants/m_tempalteServant(Clone)/m_servants/0");
+            MoveTests.Click(hero + "m_selectUI/m_chuZhengButton");
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 2301 && CGameWorld.GetMap().HasMonster());
+            MoveTests.AutoFight();
+            MoveTests.Frames(() => Text("fightSuccessPanel/m_itemParent/m_itemSlot(Clone)/m_slotNum") == "200", "not won");
+            Assert.Equal(copper + 200, main.GetSaveAttr(0));
+            Assert.Equal(stones + 1, main.GetBackPack().Count(13002));
+            // Its next button returns to the city's activities, where the trial shows the tries left.
+            MoveTests.Click("fightSuccessPanel/m_nextButton");
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 101 && GameObject.Find("GameWorld/UI Root/activitypanel") != null);
+            ViewTests.ClickGates();
+            MoveTests.Click("activitypanel/m_shiLianActivitys/0");
+            MoveTests.Frames(() => Text(hero + "m_leftNum") == "今日剩余次数：4", Text(hero + "m_leftNum"));
+        }
+    }
 }

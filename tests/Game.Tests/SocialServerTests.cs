@@ -534,6 +534,55 @@ public class SocialServerTests : IDisposable
         Get(m_bMap, (short)CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_UPDATE_EXSAVE_VALUE && p.ReadSByte() == 0 && p.ReadInt() == 150 + 4200);
     }
 
+    [Fact]
+    public void MercenaryHiredForTheHeroTrialJoinsItsFighters()
+    {
+        EngineLoop.Reset();
+        Start(true);
+        IcPlayer me = CGameWorld.MainRole();
+        MakeGuildAndTakeB();
+        // B's recruit lent to the guild at level 20, as for the expedition.
+        m_bMap.Send((short)1013, (sbyte)32, (short)3001);
+        CG_CmdPacket recruited = Get(m_bMap, (short)CmdDefine.r2c_pet_command, p => p.ReadSByte() == (sbyte)eStaticR2CInteractiveType.eD2C_ZhaoHuan_Ret);
+        recruited.ReadSByte();
+        int lent = recruited.ReadInt();
+        m_bMap.Send((short)1013, (sbyte)EPlayerCmd.EPlayerCmd_ZhenServant, lent, (sbyte)-1);
+        m_bMap.Send((short)999, (sbyte)EMChatChannel.C_Channel_System, "/exp 2000", (sbyte)0, string.Empty);
+        m_bMap.Send((short)1127, (sbyte)ClientGuildCreateCmdType.MecenaryCmdType_AddMy, lent);
+        Assert.Equal(0, Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_RetBuyMecenaryRet).ReadSByte());
+        // A's level and the level awards' copper for the fee (twice its power, 2100), on a Monday (the trial's day).
+        CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+        MoveTests.Frames(() => me.GetLevel() >= 50);
+        IcCommonUIManager.Instance.ShowWindow("libaopanel", EWindowOpenType.EWT_None);
+        IcLibaoPanelManager awards = null;
+        MoveTests.Frames(() => (awards = UnityEngine.Object.FindObjectOfType<IcLibaoPanelManager>()) != null);
+        for (short i = 0; i <= 12; i++)
+        {
+            awards.SendGetLvlAward(i);
+        }
+        MoveTests.Frames(() => me.GetSaveAttr(0) == 9250);
+        IcCommonUIManager.Instance.DeleteWindow("libaopanel");
+        System.DateTime monday = System.DateTime.Today.AddDays((8 - (int)System.DateTime.Today.DayOfWeek) % 7).AddHours(12);
+        m_world.serverTime = (int)new System.DateTimeOffset(monday).ToUnixTimeSeconds();
+        string hero = "activitypanel/m_activityParent/m_tieXuePrefab(Clone)/";
+        // The hero trial's select window: its mercenary button, the guild's row and the message box hire it
+        // for the trial (save value 34) and pay its fee.
+        IcCommonUIManager.Instance.ShowWindow("activitypanel", EWindowOpenType.EWT_None);
+        ViewTests.ClickGates();
+        MoveTests.Click("activitypanel/m_selButtons/2");
+        MoveTests.Click("activitypanel/m_shiLianActivitys/0");
+        ViewTests.ClickGates();
+        MoveTests.Click(hero + "m_chuZhengButton");
+        MoveTests.Click(hero + "m_selectUI/m_yongBingButton");
+        ClickStarted(hero + "m_selectUI/m_selectServantParent/m_selectServantPrefab(Clone)/m_list/m_templateList(Clone)/m_button");
+        ClickStarted("messagebox/m_okButton");
+        MoveTests.Frames(() => CGameWorld.GetGuildDataManage().m_pShiLianMecenary != null);
+        Assert.Equal(lent, me.GetSaveAttr(34));
+        Assert.Equal(9250 - 4200, me.GetSaveAttr(0));
+        // It stands among the select window's fighters.
+        MoveTests.Frames(() => System.Array.Exists(GameObject.Find("GameWorld/UI Root/" + hero + "m_selectUI/m_yzServants").GetComponentsInChildren<UILabel>(), l => l.text == CGameWorld.GetGuildDataManage().m_pShiLianMecenary.GetName()));
+    }
+
     // The message queue shows the text.
     static void Shown(string text)
     {

@@ -87,6 +87,10 @@ namespace GameServer
         private const int FightSlots = 3;
         // CBaseCreature.LevelUp stops at level 90.
         private const int MaxLevel = 90;
+        // A 秘境's five fights (stMiJingData.iFightId) and the stamina that its look takes
+        // (IcPlayer.SendLookMijing).
+        private const int MiJingFights = 5;
+        private const int MiJingStamina = 2;
 
         /// <summary>
         /// A stage of the client's map table (mapList.txt): its type, stamina cost and award.
@@ -115,6 +119,8 @@ namespace GameServer
             WorldBoss.Register(parts);
             parts.OnMap(CmdDungeon, OnChapterBox);
             parts.OnMap(CmdDungeon, OnTeamMap);
+            parts.OnMap(CmdNew2Even, OnMiJing);
+            parts.OnMapLogin(SendMiJing);
         }
 
         /// <summary>
@@ -583,6 +589,128 @@ namespace GameServer
             RolesPart.SendSave(session, role);
             WorldBoss.TeamFight(new List<Session> { session }, mapId);
             return true;
+        }
+
+        // IcPlayer.SendLookMijing and SendFightWinMijing, 977 sub 106 (CSL_2E_EVEN_MIJING), then
+        // the look (MIJING_LOOK) or the fight's win (MIJING_FIGHT_WIN) and the mijing.txt row:
+        // answered on eR2C_MiJing_Ret. The look, for 2 stamina once the land's stages hold the
+        // row's stars, gives the next fight not won (its index among the row's five); the win
+        // marks it (bit i the i-th), pays the fight map's copper and exp (mapList.txt's) and the
+        // row's two awards, told as ReadMiJingAward reads them.
+        private static bool OnMiJing(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != CmdDefine.CSL_2E_EVEN_MIJING)
+            {
+                return false;
+            }
+            Role role = session.m_role;
+            sbyte sub = packet.ReadSByte();
+            if (sub != CmdDefine.MIJING_LOOK && sub != CmdDefine.MIJING_FIGHT_WIN)
+            {
+                return false;
+            }
+            short id = packet.ReadShort();
+            string[] row = Parts.Table("mijing").Find(r => r[0] == id.ToString());
+            short state;
+            role.m_miJing.TryGetValue(id, out state);
+            sbyte fight = 0;
+            while (fight < MiJingFights && (state & (1 << fight)) != 0)
+            {
+                fight++;
+            }
+            EToClientMsg result = EToClientMsg.Msg_OK;
+            if (row == null || (sub == CmdDefine.MIJING_FIGHT_WIN && id != role.m_miJingNow))
+            {
+                result = EToClientMsg.Msg_Fail;
+            }
+            else if (sub == CmdDefine.MIJING_LOOK && LandStars(role, row[2]) < int.Parse(row[3]))
+            {
+                result = EToClientMsg.Msg_Err_ChapterStar;
+            }
+            else if (sub == CmdDefine.MIJING_LOOK && fight >= MiJingFights)
+            {
+                result = EToClientMsg.Msg_Err_Mijng_All_End;
+            }
+            else if (sub == CmdDefine.MIJING_LOOK && role.m_save[SaveStamina] < MiJingStamina)
+            {
+                result = EToClientMsg.Msg_Err_TiLi;
+            }
+            CG_CmdPacket p = Parts.NewPacket(CmdNew2Even);
+            p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_MiJing_Ret);
+            p.WriteByte(sub);
+            p.WriteByte((sbyte)result);
+            if (result != EToClientMsg.Msg_OK)
+            {
+                session.Send(p);
+                return true;
+            }
+            if (sub == CmdDefine.MIJING_LOOK)
+            {
+                role.m_save[SaveStamina] -= MiJingStamina;
+                role.m_miJingNow = id;
+                role.m_miJingFight = fight;
+                RolesPart.SendSave(session, role);
+                p.WriteByte(fight);
+                session.Send(p);
+                return true;
+            }
+            short bit = (short)(1 << role.m_miJingFight);
+            role.m_miJing[id] = (short)(state | bit);
+            role.m_miJingNow = 0;
+            p.WriteShort(id);
+            p.WriteShort(bit);
+            session.Send(p);
+
+            Stage stage = FindStage(short.Parse(row[5 + role.m_miJingFight * 2]));
+            role.m_save[SaveCopper] += stage.m_money;
+            AddExp(session, role, stage.m_exp);
+            CG_CmdPacket award = Parts.NewPacket(CmdNew2Even);
+            award.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_MiJing_Ret);
+            award.WriteByte(CmdDefine.MIJING_FIGHT_AWARD);
+            award.WriteShort(id);
+            award.WriteByte((sbyte)0);
+            award.WriteInt(stage.m_money);
+            award.WriteInt(stage.m_exp);
+            award.WriteByte((sbyte)2);
+            for (int i = 14; i < 18; i += 2)
+            {
+                ItemsPart.Add(role, short.Parse(row[i]), int.Parse(row[i + 1]));
+                award.WriteShort(short.Parse(row[i]));
+                award.WriteShort(short.Parse(row[i + 1]));
+            }
+            award.WriteByte((sbyte)0);
+            ItemsPart.SendBag(session, role);
+            RolesPart.SendSave(session, role);
+            session.Send(award);
+            return true;
+        }
+
+        // The stars that the role holds on the stages of a land (levelTrace.txt's row).
+        private static int LandStars(Role role, string landId)
+        {
+            string[] land = Parts.Table("levelTrace").Find(r => r[1] == landId);
+            int stars = 0;
+            for (int i = 0; land != null && i < int.Parse(land[4]); i++)
+            {
+                sbyte got;
+                role.m_stars.TryGetValue(short.Parse(land[5 + i]), out got);
+                stars += got;
+            }
+            return stars;
+        }
+
+        // At the map login: the fights won of each 秘境 (eR2C_SyncMiJingInfo, IcPlayer.ReadUpdateMijng).
+        private static void SendMiJing(Session session, Role role)
+        {
+            CG_CmdPacket p = Parts.NewPacket(CmdNew2Even);
+            p.WriteByte((sbyte)eStaticR2CNew2Even.eR2C_SyncMiJingInfo);
+            p.WriteShort((short)role.m_miJing.Count);
+            foreach (KeyValuePair<short, short> miJing in role.m_miJing)
+            {
+                p.WriteShort(miJing.Key);
+                p.WriteShort(miJing.Value);
+            }
+            session.Send(p);
         }
     }
 
@@ -1069,5 +1197,18 @@ namespace GameServer
         public int m_hpLost;
         [JsonIgnore]
         public bool m_dead;
+    }
+
+    public partial class Role
+    {
+        /// <summary>
+        /// The fights won of each 秘境 by its mijing.txt id, bit i the i-th; the one looked at, to
+        /// be won, and its fight (0: none).
+        /// </summary>
+        public Dictionary<short, short> m_miJing = new Dictionary<short, short>();
+        [JsonIgnore]
+        public short m_miJingNow;
+        [JsonIgnore]
+        public sbyte m_miJingFight;
     }
 }

@@ -76,6 +76,7 @@ public class OwnCommandTests
             for (int i = 0; i < 40; i++) EngineLoop.Frame(0.05f);
             IcRole fighter = CGameWorld.FightRole();
             fighter.SetAttr(14, 1);
+            ViewTests.ClickGates();
             MoveTests.Click("fightUI/m_addHpSkill");
             // 15% of the max hit points, and the 30 s cool-down shown.
             MoveTests.Frames(() => fighter.GetAttr(14) > 1, "not healed");
@@ -96,11 +97,12 @@ public class OwnCommandTests
             IcArenaDataManage arena = CGameWorld.GetArenaDataManage();
             MoveTests.Click("cityui/m_shrinkMenu/m_buttons/5");
             MoveTests.Frames(() => arena.m_pLookInfo[0] != null);
-            // The day's five tries, each fight's request taking one: the last starts the tries' timer.
+            // The day's five tries, each fight's request taking one: the last starts the tries' timer. Each
+            // request's foe (whose reply clears the fight and enters the arena) is in before the next is sent.
             for (int tries = 4; tries >= 0; tries--)
             {
                 arena.SendFightPlayerByRank(arena.m_pLookInfo[0]);
-                MoveTests.Frames(() => main.GetDoEven(9, 7) == tries);
+                MoveTests.Frames(() => main.GetDoEven(9, 7) == tries && !CGameWorld.GetApp().IsWaitUIOpen() && CGameWorld.GetMap().m_iId == 2031 && CGameWorld.GetMap().IsLoaded() && arena.m_pTarServant[0] != null);
             }
             MoveTests.Frames(() => main.GetPlayerDownTime(EPlayerTime.EPlayerTime_Pvp) > 0);
             // The fight, once its foe stands, given up: its wait ends in the city, where the arena's prompt

@@ -221,8 +221,7 @@ public class SocialServerTests : IDisposable
         int stamina = CGameWorld.MainRole().GetSaveAttr(1);
         MoveTests.Click("socialitypanel/m_allButtons/2");
         MoveTests.Click("socialitypanel/m_acceptTiLiPanel/m_friendPrefab(Clone)/m_SendGetTiLi");
-        MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr(1) == stamina + 5);
-        Assert.Equal(string.Format(Language.Get("FormatDaySruplusGet"), 2), find("m_shengYuLingQuNum").GetComponent<UILabel>().text);
+        MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr(1) == stamina + 5 && find("m_shengYuLingQuNum").GetComponent<UILabel>().text == string.Format(Language.Get("FormatDaySruplusGet"), 2));
 
         // The friend's info blacklists B; the blacklist row's button takes B off, and the friendship ends on both sides.
         MoveTests.Click("socialitypanel/m_allButtons/0");
@@ -529,9 +528,11 @@ public class SocialServerTests : IDisposable
         EngineLoop.Reset();
         CGameWorld world = NetworkTests.Connect(m_server, "alice");
         Assert.True(CGameWorld.GetGameHandler().SelectRole(0));
-        MoveTests.Frames(() => CGameWorld.GetGuildDataManage().GetmyAllMecenary().Count == 1 && CGameWorld.GetGuildDataManage().XinYangCityInfo != null);
+        // Its waits (and the city's own look at the guild city, from 20:00) are answered, not ended by the wait's 15 s.
+        float login = Time.time;
+        MoveTests.Frames(() => CGameWorld.GetGuildDataManage().GetmyAllMecenary().Count == 1 && CGameWorld.GetGuildDataManage().XinYangCityInfo != null && !world.IsWaitUIOpen());
         Assert.Single(CGameWorld.GetGuildDataManage().GetAllMecenary());
-        Assert.False(world.IsWaitUIOpen());
+        Assert.True(Time.time - login < 15f);
     }
 
     [Fact]
@@ -551,7 +552,7 @@ public class SocialServerTests : IDisposable
         m_bMap.Send((short)1127, (sbyte)ClientGuildCreateCmdType.MecenaryCmdType_AddMy, lent);
         Assert.Equal(0, Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_RetBuyMecenaryRet).ReadSByte());
         CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
-        MoveTests.Frames(() => me.GetLevel() >= 50);
+        MoveTests.Frames(() => me.GetLevel() >= 50 && CityLookAnswered());
 
         // The expedition's stage 1, its mercenary button and the guild's row: the fee (twice its power, 2100)
         // is more than A's copper, refused; with the level awards' copper it is hired and paid to B.
@@ -585,6 +586,14 @@ public class SocialServerTests : IDisposable
         Assert.Equal(9250 - 4200, me.GetSaveAttr(0));
         // B's copper with the fee.
         Get(m_bMap, (short)CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_UPDATE_EXSAVE_VALUE && p.ReadSByte() == 0 && p.ReadInt() == 150 + 4200);
+    }
+
+    // The city's one look at the guild city (IcCommonUIManager.SetTimeTip, from 20:00 by the server's clock) is
+    // answered on the one UI callback (OnCallBack), which a click's own callback then waits on: its answer is in.
+    static bool CityLookAnswered()
+    {
+        Func<string, object> field = name => typeof(IcCommonUIManager).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(IcCommonUIManager.Instance);
+        return field("m_tuanZhanInfo") != null && (!(bool)field("m_bGuildDuoCheng") || CGameWorld.GetGuildDataManage().XinYangCityInfo != null);
     }
 
     // The message queue shows the text.

@@ -221,8 +221,7 @@ public class SocialServerTests : IDisposable
         int stamina = CGameWorld.MainRole().GetSaveAttr(1);
         MoveTests.Click("socialitypanel/m_allButtons/2");
         MoveTests.Click("socialitypanel/m_acceptTiLiPanel/m_friendPrefab(Clone)/m_SendGetTiLi");
-        MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr(1) == stamina + 5);
-        Assert.Equal(string.Format(Language.Get("FormatDaySruplusGet"), 2), find("m_shengYuLingQuNum").GetComponent<UILabel>().text);
+        MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr(1) == stamina + 5 && find("m_shengYuLingQuNum").GetComponent<UILabel>().text == string.Format(Language.Get("FormatDaySruplusGet"), 2));
 
         // The friend's info blacklists B; the blacklist row's button takes B off, and the friendship ends on both sides.
         MoveTests.Click("socialitypanel/m_allButtons/0");
@@ -525,13 +524,15 @@ public class SocialServerTests : IDisposable
         ClickStarted("messagebox/m_okButton");
         MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/" + panel + "m_yongBingParent/m_templateSlot(Clone)") != null);
 
-        // The next login of the guild's member gets its guild's mercenaries, and no wait stays open (its timeout is 15 s).
+        // The next login of the guild's member gets its guild's mercenaries and waits for nothing more.
         EngineLoop.Reset();
         CGameWorld world = NetworkTests.Connect(m_server, "alice");
         Assert.True(CGameWorld.GetGameHandler().SelectRole(0));
-        MoveTests.Frames(() => CGameWorld.GetGuildDataManage().GetmyAllMecenary().Count == 1 && CGameWorld.GetGuildDataManage().XinYangCityInfo != null);
+        // Its waits (and the city's own look at the guild city, from 20:00) are answered, not ended by the wait's 15 s.
+        float login = Time.time;
+        MoveTests.Frames(() => CGameWorld.GetGuildDataManage().GetmyAllMecenary().Count == 1 && CGameWorld.GetGuildDataManage().XinYangCityInfo != null && !world.IsWaitUIOpen());
         Assert.Single(CGameWorld.GetGuildDataManage().GetAllMecenary());
-        MoveTests.Frames(() => !world.IsWaitUIOpen(), "a wait stays open");
+        Assert.True(Time.time - login < 15f);
     }
 
     [Fact]
@@ -540,18 +541,7 @@ public class SocialServerTests : IDisposable
         EngineLoop.Reset();
         Start(true);
         IcPlayer me = CGameWorld.MainRole();
-        MakeGuildAndTakeB();
-        // B's recruit, in B's formation for the GM's exp to level 20, lent to the guild.
-        m_bMap.Send((short)1013, (sbyte)32, (short)3001);
-        CG_CmdPacket recruited = Get(m_bMap, (short)CmdDefine.r2c_pet_command, p => p.ReadSByte() == (sbyte)eStaticR2CInteractiveType.eD2C_ZhaoHuan_Ret);
-        recruited.ReadSByte();
-        int lent = recruited.ReadInt();
-        m_bMap.Send((short)1013, (sbyte)EPlayerCmd.EPlayerCmd_ZhenServant, lent, (sbyte)-1);
-        m_bMap.Send((short)999, (sbyte)EMChatChannel.C_Channel_System, "/exp 2000", (sbyte)0, string.Empty);
-        m_bMap.Send((short)1127, (sbyte)ClientGuildCreateCmdType.MecenaryCmdType_AddMy, lent);
-        Assert.Equal(0, Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_RetBuyMecenaryRet).ReadSByte());
-        CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
-        MoveTests.Frames(() => me.GetLevel() >= 50);
+        int lent = LendBsRecruitAndRaiseA();
 
         // The expedition's stage 1, its mercenary button and the guild's row: the fee (twice its power, 2100)
         // is more than A's copper, refused; with the level awards' copper it is hired and paid to B.
@@ -593,19 +583,8 @@ public class SocialServerTests : IDisposable
         EngineLoop.Reset();
         Start(true);
         IcPlayer me = CGameWorld.MainRole();
-        MakeGuildAndTakeB();
-        // B's recruit lent to the guild at level 20, as for the expedition.
-        m_bMap.Send((short)1013, (sbyte)32, (short)3001);
-        CG_CmdPacket recruited = Get(m_bMap, (short)CmdDefine.r2c_pet_command, p => p.ReadSByte() == (sbyte)eStaticR2CInteractiveType.eD2C_ZhaoHuan_Ret);
-        recruited.ReadSByte();
-        int lent = recruited.ReadInt();
-        m_bMap.Send((short)1013, (sbyte)EPlayerCmd.EPlayerCmd_ZhenServant, lent, (sbyte)-1);
-        m_bMap.Send((short)999, (sbyte)EMChatChannel.C_Channel_System, "/exp 2000", (sbyte)0, string.Empty);
-        m_bMap.Send((short)1127, (sbyte)ClientGuildCreateCmdType.MecenaryCmdType_AddMy, lent);
-        Assert.Equal(0, Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_RetBuyMecenaryRet).ReadSByte());
-        // A's level and the level awards' copper for the fee (twice its power, 2100), on a Monday (the trial's day).
-        CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
-        MoveTests.Frames(() => me.GetLevel() >= 50);
+        int lent = LendBsRecruitAndRaiseA();
+        // The level awards' copper for the fee (twice its power, 2100), on a Monday (the trial's day).
         IcCommonUIManager.Instance.ShowWindow("libaopanel", EWindowOpenType.EWT_None);
         IcLibaoPanelManager awards = null;
         MoveTests.Frames(() => (awards = UnityEngine.Object.FindObjectOfType<IcLibaoPanelManager>()) != null);
@@ -634,6 +613,32 @@ public class SocialServerTests : IDisposable
         Assert.Equal(9250 - 4200, me.GetSaveAttr(0));
         // It stands among the select window's fighters.
         MoveTests.Frames(() => System.Array.Exists(GameObject.Find("GameWorld/UI Root/" + hero + "m_selectUI/m_yzServants").GetComponentsInChildren<UILabel>(), l => l.text == CGameWorld.GetGuildDataManage().m_pShiLianMecenary.GetName()));
+    }
+
+    // A's guild, which B joins; B's recruit, in B's formation for the GM's exp to level 20, lent to the guild;
+    // A at level 50 (its look at the guild city answered). The lent servant's id.
+    int LendBsRecruitAndRaiseA()
+    {
+        MakeGuildAndTakeB();
+        m_bMap.Send((short)1013, (sbyte)32, (short)3001);
+        CG_CmdPacket recruited = Get(m_bMap, (short)CmdDefine.r2c_pet_command, p => p.ReadSByte() == (sbyte)eStaticR2CInteractiveType.eD2C_ZhaoHuan_Ret);
+        recruited.ReadSByte();
+        int lent = recruited.ReadInt();
+        m_bMap.Send((short)1013, (sbyte)EPlayerCmd.EPlayerCmd_ZhenServant, lent, (sbyte)-1);
+        m_bMap.Send((short)999, (sbyte)EMChatChannel.C_Channel_System, "/exp 2000", (sbyte)0, string.Empty);
+        m_bMap.Send((short)1127, (sbyte)ClientGuildCreateCmdType.MecenaryCmdType_AddMy, lent);
+        Assert.Equal(0, Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_RetBuyMecenaryRet).ReadSByte());
+        CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+        MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() >= 50 && CityLookAnswered());
+        return lent;
+    }
+
+    // The city's one look at the guild city (IcCommonUIManager.SetTimeTip, from 20:00 by the server's clock) is
+    // answered on the one UI callback (OnCallBack), which a click's own callback then waits on: its answer is in.
+    static bool CityLookAnswered()
+    {
+        Func<string, object> field = name => typeof(IcCommonUIManager).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(IcCommonUIManager.Instance);
+        return field("m_tuanZhanInfo") != null && (!(bool)field("m_bGuildDuoCheng") || CGameWorld.GetGuildDataManage().XinYangCityInfo != null);
     }
 
     // The message queue shows the text.

@@ -237,7 +237,9 @@ public enum EBeatenModel
 public enum EBigBossType
 {
 	Team,
-	NvShen
+	NvShen,
+	// The goddess's boss id in bigboss.txt, as IcTeamManager's reply takes it (boss 5 opens the goddess's panel).
+	ETBBT_ShouHuNvShen = 5
 }
 
 public enum EButtonGuide

@@ -714,10 +714,9 @@ public class IcActivityPanelManager : MonoBehaviour
 			return;
 		}
 		CBigBossBaseInfo pInfo = IcCommonUIManager.Instance.worldBoss;
-		// The goddess is bigboss.txt's boss 5 (of the type NvShen), as ReadAllBaoMingBigBoss takes it.
-		if(pInfo == null || pInfo.m_iId != 5)
+		if(pInfo == null || pInfo.m_iId != (int)EBigBossType.ETBBT_ShouHuNvShen)
 		{
-			CGameWorld.GetTeamManager().SendAddBigBoss(5,0);
+			CGameWorld.GetTeamManager().SendAddBigBoss((int)EBigBossType.ETBBT_ShouHuNvShen,0);
 			return;
 		}
 		ShowNvShenPanel(pInfo);

@@ -3309,7 +3309,31 @@ public class IcPlayer : IcRole
     /// </summary>
     public bool GiveServantJiang(int iServantId, sbyte iHelpIndex, bool bSend = false)
     {
-        return false;
+        if (iHelpIndex < 0 || iHelpIndex >= ConstantDefineManager.ZHEN_SERVANTS_MAX_COUT)
+        {
+            return false;
+        }
+        IcRole pRole = GetServantByDataId(iServantId);
+        if (null == pRole || pRole.m_iZhenIndex >= 0)
+        {
+            return false;
+        }
+        if (bSend)
+        {
+            return SendGiveServantJiang(iServantId, iHelpIndex);
+        }
+
+        // The servant leaves its old help slot and whoever stood in the new one is taken back
+        // before the link and the bonus are set.
+        if (pRole.m_iHelpIndex >= 0 && pRole.m_iHelpIndex < ConstantDefineManager.ZHEN_SERVANTS_MAX_COUT)
+        {
+            GetServantJiang(pRole.m_iHelpIndex);
+        }
+        GetServantJiang(iHelpIndex);
+        pRole.m_iHelpIndex = iHelpIndex;
+        m_pHelpServant[iHelpIndex] = pRole;
+        InitOneHelpJiang(iHelpIndex, true);
+        return true;
     }
 
     /// <summary>

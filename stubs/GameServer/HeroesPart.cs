@@ -30,6 +30,10 @@ namespace GameServer
         /// </summary>
         public short m_zhuhun;
         public sbyte m_zhuhunFail;
+        /// <summary>
+        /// The helper slot (将) the servant stands in, -1 for none.
+        /// </summary>
+        public sbyte m_help = -1;
     }
 
     public partial class Role
@@ -274,6 +278,7 @@ namespace GameServer
             parts.OnMap((short)NetCmdPackage.C2G_UPFAVOURITE, Favour);
             parts.OnMap(CmdDefine.c2r_dungeon, (session, packet) => ArenaBack(arena, session, packet));
             parts.OnMap(CmdDefine.c2r_new_2_even, ZhuHun);
+            parts.OnMap(CmdPet, HelpServant);
         }
 
         public static int[] Zhen(Role role)
@@ -367,7 +372,7 @@ namespace GameServer
             p.WriteInt(servant.m_favorExp);
             p.WriteShort(servant.m_zhuhun);
             p.WriteByte(ZhenSlot(role, servant.m_id));
-            p.WriteByte((sbyte)-1);         // helper slot: none
+            p.WriteByte(servant.m_help);
             p.WriteInt(0);                  // day state
             p.WriteByte((sbyte)100);        // expedition hp percentage
             p.WriteByte(servant.m_zhuhunFail);
@@ -767,6 +772,7 @@ namespace GameServer
                     return true;
                 }
                 zhen[slot] = id;
+                FindServant(role, id).m_help = -1;
                 p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_SetFight_Ret);
                 p.WriteInt(id);
                 p.WriteByte((sbyte)slot);
@@ -1904,6 +1910,51 @@ namespace GameServer
                 p.WriteByte((sbyte)servant.m_zhuhun);
                 p.WriteByte((sbyte)(up ? 1 : 0));
                 p.WriteByte(servant.m_zhuhunFail);
+            }
+            session.Send(p);
+            return true;
+        }
+    
+        // 1013 EPlayerCmd_GiveServantJiang (servant id, helper slot) answered by
+        // eD2C_GiveServantJiang_Ret (the servant, the slot), the one that stood there freed; a
+        // servant unknown or in the formation, or a slot out of range, is refused unanswered.
+        // EPlayerCmd_ChangeServantJiang (slot) takes the slot's helper back:
+        // eD2C_GetServantJiang_Ret (the slot).
+        private static bool HelpServant(Session session, CG_CmdPacket packet)
+        {
+            sbyte sub = packet.ReadSByte();
+            Role role = session.m_role;
+            CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
+            if (sub == (sbyte)EPlayerCmd.EPlayerCmd_GiveServantJiang)
+            {
+                int id = packet.ReadInt();
+                sbyte slot = packet.ReadSByte();
+                Servant servant = FindServant(role, id);
+                if (slot < 0 || slot >= ZhenSlots || servant == null || ZhenSlot(role, id) >= 0)
+                {
+                    return true;
+                }
+                role.m_servants.ForEach(s => s.m_help = s.m_help == slot ? (sbyte)-1 : s.m_help);
+                servant.m_help = slot;
+                p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_GiveServantJiang_Ret);
+                p.WriteInt(id);
+                p.WriteByte(slot);
+            }
+            else if (sub == (sbyte)EPlayerCmd.EPlayerCmd_ChangeServantJiang)
+            {
+                sbyte slot = packet.ReadSByte();
+                Servant servant = role.m_servants.Find(s => s.m_help == slot);
+                if (slot < 0 || servant == null)
+                {
+                    return true;
+                }
+                servant.m_help = -1;
+                p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_GetServantJiang_Ret);
+                p.WriteByte(slot);
+            }
+            else
+            {
+                return false;
             }
             session.Send(p);
             return true;

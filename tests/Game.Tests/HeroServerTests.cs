@@ -394,4 +394,43 @@ public class HeroServerTests
     {
         return new List<string>(System.Array.ConvertAll(GameObject.Find("GameWorld/UI Root/" + path).GetComponentsInChildren<UILabel>(), l => l.text));
     }
+
+    [Fact]
+    public void HelperHeroPlacedTakenBackAndKeptForTheNextLogin()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Helper"))
+        {
+            gameServer.Start();
+            MoveTests.EnterCity(gameServer, "Helper");
+            IcPlayer main = CGameWorld.MainRole();
+            // The heroes' window recruits the guardian for born.txt's debris.
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/0");
+            MoveTests.Click("zhaohuanpanel/m_servantParent/守卫");
+            MoveTests.Frames(() => main.FindServantByTypeId(3001) != null);
+            IcRole guard = main.FindServantByTypeId(3001);
+            GameObject.Find("GameWorld/UI Root/zhaohuanpanel").SendMessage("TriggerCloseButton", null);
+            MoveTests.Click("cityui/m_shrinkMenu/m_anchorBottomLeft/m_chatButton");
+            Say("/addhelp 3001 0");
+            MoveTests.Frames(() => main.m_pHelpServant[0] == guard, "no helper placed");
+            Assert.Same(main.GetZhenServant(0), guard.m_pHoster);
+            Say("/deletehelp 0");
+            MoveTests.Frames(() => main.m_pHelpServant[0] == null && guard.m_pHoster == null);
+            Say("/addhelp 3001 2");
+            MoveTests.Frames(() => main.m_pHelpServant[2] == guard);
+
+            MoveTests.EnterCity(gameServer, "Helper");
+            Assert.Equal(3001, CGameWorld.MainRole().m_pHelpServant[2].GetTypeId());
+        }
+    }
+
+    // The city chat's line: a slash command the client runs (IcGameHandler.ExecClientCommand), then sent on,
+    // the world channel's 5 s apart.
+    static void Say(string text)
+    {
+        MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/citychat/m_input") != null);
+        GameObject.Find("GameWorld/UI Root/citychat/m_input").GetComponent<UIInput>().text = text;
+        float start = Time.time;
+        MoveTests.Frames(() => Time.time > start + 5.1f);
+        MoveTests.Click("citychat/m_sendButton");
+    }
 }

@@ -190,17 +190,24 @@ public class SocialServerTests : IDisposable
         Assert.Equal(string.Empty, members().text);
     }
 
-    [Fact]
-    public void StaminaGivenAndClaimedInTheFriendWindowAndTheBlacklistRowGivesTheFriendBack()
+    // A enters the city, as a player does, and B, asked by A, agrees: A's id.
+    int EnterCityFriendOfB()
     {
         m_server.Start();
         m_world = MoveTests.EnterCity(m_server, "Alice01");
         LoginB();
-        IcSocialityData friends = CGameWorld.GetSocialityData();
-        friends.SendQingQiuAdd("Bob01", string.Empty);
+        CGameWorld.GetSocialityData().SendQingQiuAdd("Bob01", string.Empty);
         int aId = Get(m_bLogin, 1104, p => p.ReadSByte() == 5).ReadInt();
         m_bLogin.Send((short)1090, (sbyte)7, aId);
-        NetworkTests.Pump(m_world, () => friends.FindFriendByName("Bob01") != null);
+        NetworkTests.Pump(m_world, () => CGameWorld.GetSocialityData().FindFriendByName("Bob01") != null);
+        return aId;
+    }
+
+    [Fact]
+    public void StaminaGivenAndClaimedInTheFriendWindowAndTheBlacklistRowGivesTheFriendBack()
+    {
+        int aId = EnterCityFriendOfB();
+        IcSocialityData friends = CGameWorld.GetSocialityData();
         // The city's social button opens the window, the friend's info hidden.
         MoveTests.Click("cityui/m_shrinkMenu/m_buttons/8");
         Func<string, GameObject> find = path => GameObject.Find("GameWorld/UI Root/socialitypanel/" + path);
@@ -239,14 +246,8 @@ public class SocialServerTests : IDisposable
     [Fact]
     public void GiftWaitingForAFriendDeletedIsGoneAtItsNextLoginWhereANewRequestShows()
     {
-        m_server.Start();
-        m_world = MoveTests.EnterCity(m_server, "Alice01");
-        LoginB();
+        int aId = EnterCityFriendOfB();
         IcSocialityData friends = CGameWorld.GetSocialityData();
-        friends.SendQingQiuAdd("Bob01", string.Empty);
-        int aId = Get(m_bLogin, 1104, p => p.ReadSByte() == 5).ReadInt();
-        m_bLogin.Send((short)1090, (sbyte)7, aId);
-        NetworkTests.Pump(m_world, () => friends.FindFriendByName("Bob01") != null);
         // B gives A stamina; A deletes B from the friend's info, unclaimed.
         m_bLogin.Send((short)1090, (sbyte)42, aId);
         MoveTests.Frames(() => friends.IsFriendMsgByType(43));

@@ -817,7 +817,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The fight power: each formation servant's level, quality and star.
+        /// The fight power: the formation servants' ServantPower (IcPlayer.GetAllZhanLi).
         /// </summary>
         public static int Power(Role role)
         {
@@ -833,9 +833,28 @@ namespace GameServer
             return power;
         }
 
+        // CBaseCreature.GetZhanLi as the client counts it (zhanli.txt's weights all 1): a tenth of each
+        // positive attribute, the count ones (g_iCountAttrIndex, with 14 the full HP and 21 as 20),
+        // roleinfo's copied columns (IcRoleInfo's load) and the servant's own fields.
+        private static readonly int[] InfoColumns = { 21, 22, 23, 24, 26, 27, 28, 29, 30, 31, 32, 35 };
+
         public static int ServantPower(Role role, Servant servant)
         {
-            return ((servant == role.m_born ? role.m_level : servant.m_level) + servant.m_quality + servant.m_star) * 100;
+            bool born = servant == BornServant(role);
+            int[] counted = SocialPart.ServantAttrs(role, servant);
+            string[] info = SocialPart.RoleInfo(role, servant);
+            List<int> attrs = new List<int>(counted);
+            attrs.Add(counted[0]);
+            attrs.Add(counted[1]);
+            foreach (int column in InfoColumns)
+            {
+                attrs.Add(int.Parse(info[column]) * (column == 21 ? 2 : 1));
+            }
+            attrs.AddRange(new int[] { born ? role.m_level : servant.m_level, born ? role.m_exp : FightsPart.Exp(role, servant.m_id),
+                1, int.Parse(info[7]), servant.m_quality, servant.m_star, servant.m_favor, servant.m_favorExp, servant.m_zhuhun });
+            int power = 0;
+            attrs.ForEach(a => power += a > 0 ? a / 10 : 0);
+            return power;
         }
 
         // 1113 on the login connection, ETodbSubCmd: 0 the opponents, 1 an opponent's fight data,

@@ -969,20 +969,32 @@ namespace GameServer
         // quality's share of the table's row 30, then roleinfo's hidden coefficient.
         internal static int[] LookAttrs(Role role)
         {
-            Servant born = HeroesPart.BornServant(role);
-            string[] info = Parts.Table("roleinfo").Find(r => r.Length > 34 && r[1] == role.m_typeId.ToString());
+            return ServantAttrs(role, HeroesPart.BornServant(role));
+        }
+
+        // The same for any of the role's servants, all seven of g_iCountAttrIndex.
+        internal static int[] ServantAttrs(Role role, Servant servant)
+        {
+            bool born = servant == HeroesPart.BornServant(role);
+            string[] info = RoleInfo(role, servant);
             List<string[]> levels = Parts.Table("RoleUp_" + info[7]);
-            string[] row = levels[Math.Min(Math.Max((int)role.m_level, 1), levels.Count) - 1];
-            int rate = 100 + (born.m_star + 3) * born.m_star * 10;
-            float quality = born.m_quality < 0 || born.m_quality > 50 ? 0 : born.m_quality / 5f;
+            string[] row = levels[Math.Min(Math.Max((int)(born ? role.m_level : servant.m_level), 1), levels.Count) - 1];
+            int rate = 100 + (servant.m_star + 3) * servant.m_star * 10;
+            float quality = servant.m_quality < 0 || servant.m_quality > 50 ? 0 : servant.m_quality / 5f;
             int hidden = int.Parse(info[34]);
-            int[] attrs = new int[3];
-            for (int i = 0; i < 3; i++)
+            int[] attrs = new int[7];
+            for (int i = 0; i < 7; i++)
             {
                 attrs[i] = int.Parse(row[1 + i]) * rate / 100 + (int)(int.Parse(levels[29][1 + i]) * quality * (quality * 3 + 10) / 100f);
                 attrs[i] += hidden != 100 ? attrs[i] * (hidden - 100) / 100 : 0;
             }
             return attrs;
+        }
+
+        internal static string[] RoleInfo(Role role, Servant servant)
+        {
+            string type = (servant == HeroesPart.BornServant(role) ? role.m_typeId : servant.m_type).ToString();
+            return Parts.Table("roleinfo").Find(r => r.Length > 34 && r[1] == type);
         }
 
         // 1102 sub 0 on the login connection (IcPlayer.SendLookPlayerInfo: a ranking row's or an

@@ -118,4 +118,26 @@ public class ArenaTests
             Assert.Equal(2, arena.m_pLookInfo[0].m_iRank);
         }
     }
+
+    [Fact]
+    public void ArenaListShowsARivalsPowerAsItsOwnClientCountsIt()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Rival"))
+        {
+            gameServer.Start();
+            MoveTests.EnterCity(gameServer, "Rival");
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() == 51);
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/5");
+            MoveTests.Frames(() => CGameWorld.GetArenaDataManage().m_iMyRank == 1);
+            int power = CGameWorld.MainRole().GetAllZhanLi();
+
+            MoveTests.EnterCity(gameServer, "Seer");
+            IcArenaDataManage arena = CGameWorld.GetArenaDataManage();
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/5");
+            MoveTests.Frames(() => arena.m_pLookInfo[0] != null);
+            Assert.Equal("Rival", arena.m_pLookInfo[0].m_szName);
+            Assert.Equal(power, arena.m_pLookInfo[0].m_iZhanLi);
+        }
+    }
 }

@@ -544,7 +544,7 @@ public class SocialServerTests : IDisposable
         IcPlayer me = CGameWorld.MainRole();
         int lent = LendBsRecruitAndRaiseA();
 
-        // The expedition's stage 1, its mercenary button and the guild's row: the fee (twice its power, 2100)
+        // The expedition's stage 1, its mercenary button and the guild's row: the fee (twice its power, 480)
         // is more than A's copper, refused; with the level awards' copper it is hired and paid to B.
         string yuanZheng = "activitypanel/m_activityParent/m_yuanZhengPrefab(Clone)/";
         Action hire = () =>
@@ -573,9 +573,9 @@ public class SocialServerTests : IDisposable
         hire();
         MoveTests.Frames(() => CGameWorld.GetGuildDataManage().m_pYuanZhengMecenary != null);
         Assert.Equal(lent * 1000 + 100, me.GetSaveAttr(32));
-        Assert.Equal(9250 - 4200, me.GetSaveAttr(0));
+        Assert.Equal(9250 - 960, me.GetSaveAttr(0));
         // B's copper with the fee.
-        Get(m_bMap, (short)CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_UPDATE_EXSAVE_VALUE && p.ReadSByte() == 0 && p.ReadInt() == 150 + 4200);
+        Get(m_bMap, (short)CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_UPDATE_EXSAVE_VALUE && p.ReadSByte() == 0 && p.ReadInt() == 150 + 960);
     }
 
     [Fact]
@@ -585,7 +585,7 @@ public class SocialServerTests : IDisposable
         Start(true);
         IcPlayer me = CGameWorld.MainRole();
         int lent = LendBsRecruitAndRaiseA();
-        // The level awards' copper for the fee (twice its power, 2100), on a Monday (the trial's day).
+        // The level awards' copper for the fee (twice its power, 480), on a Monday (the trial's day).
         IcCommonUIManager.Instance.ShowWindow("libaopanel", EWindowOpenType.EWT_None);
         IcLibaoPanelManager awards = null;
         MoveTests.Frames(() => (awards = UnityEngine.Object.FindObjectOfType<IcLibaoPanelManager>()) != null);
@@ -611,7 +611,7 @@ public class SocialServerTests : IDisposable
         ClickStarted("messagebox/m_okButton");
         MoveTests.Frames(() => CGameWorld.GetGuildDataManage().m_pShiLianMecenary != null);
         Assert.Equal(lent, me.GetSaveAttr(34));
-        Assert.Equal(9250 - 4200, me.GetSaveAttr(0));
+        Assert.Equal(9250 - 960, me.GetSaveAttr(0));
         // It stands among the select window's fighters.
         MoveTests.Frames(() => System.Array.Exists(GameObject.Find("GameWorld/UI Root/" + hero + "m_selectUI/m_yzServants").GetComponentsInChildren<UILabel>(), l => l.text == CGameWorld.GetGuildDataManage().m_pShiLianMecenary.GetName()));
     }

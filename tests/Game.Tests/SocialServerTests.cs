@@ -561,15 +561,7 @@ public class SocialServerTests : IDisposable
         hire();
         MoveTests.Frames(() => Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == "金币不足"));
         IcCommonUIManager.Instance.DeleteWindow("activitypanel");
-        IcCommonUIManager.Instance.ShowWindow("libaopanel", EWindowOpenType.EWT_None);
-        IcLibaoPanelManager awards = null;
-        MoveTests.Frames(() => (awards = UnityEngine.Object.FindObjectOfType<IcLibaoPanelManager>()) != null);
-        for (short i = 0; i <= 12; i++)
-        {
-            awards.SendGetLvlAward(i);
-        }
-        MoveTests.Frames(() => me.GetSaveAttr(0) == 9250);
-        IcCommonUIManager.Instance.DeleteWindow("libaopanel");
+        TakeLevelAwards();
         hire();
         MoveTests.Frames(() => CGameWorld.GetGuildDataManage().m_pYuanZhengMecenary != null);
         Assert.Equal(lent * 1000 + 100, me.GetSaveAttr(32));
@@ -586,15 +578,7 @@ public class SocialServerTests : IDisposable
         IcPlayer me = CGameWorld.MainRole();
         int lent = LendBsRecruitAndRaiseA();
         // The level awards' copper for the fee (twice its power, 480), on a Monday (the trial's day).
-        IcCommonUIManager.Instance.ShowWindow("libaopanel", EWindowOpenType.EWT_None);
-        IcLibaoPanelManager awards = null;
-        MoveTests.Frames(() => (awards = UnityEngine.Object.FindObjectOfType<IcLibaoPanelManager>()) != null);
-        for (short i = 0; i <= 12; i++)
-        {
-            awards.SendGetLvlAward(i);
-        }
-        MoveTests.Frames(() => me.GetSaveAttr(0) == 9250);
-        IcCommonUIManager.Instance.DeleteWindow("libaopanel");
+        TakeLevelAwards();
         System.DateTime monday = System.DateTime.Today.AddDays((8 - (int)System.DateTime.Today.DayOfWeek) % 7).AddHours(12);
         m_world.serverTime = (int)new System.DateTimeOffset(monday).ToUnixTimeSeconds();
         string hero = "activitypanel/m_activityParent/m_tieXuePrefab(Clone)/";
@@ -632,6 +616,20 @@ public class SocialServerTests : IDisposable
         CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
         MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() >= 50 && CityLookAnswered());
         return lent;
+    }
+
+    // The level awards' window takes the 50 levels' awards: A's copper 9250.
+    static void TakeLevelAwards()
+    {
+        IcCommonUIManager.Instance.ShowWindow("libaopanel", EWindowOpenType.EWT_None);
+        IcLibaoPanelManager awards = null;
+        MoveTests.Frames(() => (awards = UnityEngine.Object.FindObjectOfType<IcLibaoPanelManager>()) != null);
+        for (short i = 0; i <= 12; i++)
+        {
+            awards.SendGetLvlAward(i);
+        }
+        MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr(0) == 9250);
+        IcCommonUIManager.Instance.DeleteWindow("libaopanel");
     }
 
     // The city's one look at the guild city (IcCommonUIManager.SetTimeTip, from 20:00 by the server's clock) is

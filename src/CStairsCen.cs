@@ -300,6 +300,9 @@ public class CStairsCen : MonoBehaviour
             m_pMainNpc.RefreshView();
         }
         m_bFightEnd = bFightEnd;
+        // The hero is placed anew, so a walk left from the last visit (Back on the way to a
+        // fight) ends here and does not call its old callback.
+        m_bFightMove = false;
         // After a battle the hero starts at the battle spot (-24) so that InitMainMove can walk it
         // back.
         m_pStartPos.transform.localPosition = new Vector3(m_pStartPos.transform.localPosition.x, m_pStartPos.transform.localPosition.y, m_bFightEnd ? -24.0f : m_initMainZ);

@@ -135,6 +135,9 @@ public class IcArenaTower : MonoBehaviour
 	}
 	public void Close()
 	{
+		// The guards come with the open reply, also when its Open() was skipped (the tower still
+		// active from its load), so they go whether or not the tower shows.
+		ClearAllMonsters();
 		if (isOpen)
 		{
 			CGameWorld.GetCameraManager().mainCamera.enabled = true;
@@ -143,7 +146,6 @@ public class IcArenaTower : MonoBehaviour
 			map.RestoreMapSettings(false);
 			IcJoystick.instance.enable = true;
 			CGameWorld.GetGestureHandler().RestoreRayCaster();
-			ClearAllMonsters();
 			
 			CBaseMap map1 = CGameWorld.GetMap();
 			if(map1 != null)

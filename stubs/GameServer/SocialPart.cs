@@ -640,28 +640,12 @@ namespace GameServer
                             session.Send(p);
                             return true;
                         }
-                        CG_CmdPacket added = EvenPacket(eStaticL2CTeam.eL2C_P_BIGBOSS_ADD_RET);
-                        added.WriteByte((sbyte)slot);
-                        WriteTeamPlayer(added, me);
-                        foreach (Role member in team.Members)
-                        {
-                            Push(member, added);
-                        }
-                        team.m_slots[slot] = me;
-                        me.m_team = team;
+                        Seat(team, slot, me);
                         p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
                         p.WriteShort(team.m_bossId);
                         p.WriteInt(me.m_dataId);
                         p.WriteInt(team.m_slots[0].m_dataId);
-                        foreach (Role member in team.m_slots)
-                        {
-                            if (member == null)
-                            {
-                                p.WriteInt(0);
-                                continue;
-                            }
-                            WriteTeamPlayer(p, member);
-                        }
+                        WriteTeamSlots(p, team);
                         session.Send(p);
                     }
                     return true;
@@ -724,27 +708,11 @@ namespace GameServer
                         }
                         Team team = holder != null ? holder.m_team : new Team { m_id = ++m_lastTeamId, m_bossId = bossId, m_quick = true };
                         int slot = Array.IndexOf(team.m_slots, null);
-                        CG_CmdPacket added = EvenPacket(eStaticL2CTeam.eL2C_P_BIGBOSS_ADD_RET);
-                        added.WriteByte((sbyte)slot);
-                        WriteTeamPlayer(added, me);
-                        foreach (Role member in team.Members)
-                        {
-                            Push(member, added);
-                        }
-                        team.m_slots[slot] = me;
-                        me.m_team = team;
+                        Seat(team, slot, me);
                         p.WriteByte((sbyte)EToClientMsg.Msg_Succes);
                         p.WriteShort(bossId);
                         p.WriteInt(me.m_dataId);
-                        foreach (Role member in team.m_slots)
-                        {
-                            if (member == null)
-                            {
-                                p.WriteInt(0);
-                                continue;
-                            }
-                            WriteTeamPlayer(p, member);
-                        }
+                        WriteTeamSlots(p, team);
                         session.Send(p);
                     }
                     return true;
@@ -861,6 +829,34 @@ namespace GameServer
             p.WriteShort(role.m_level);
             p.WriteInt(0);
             p.WriteString(role.m_name);
+        }
+
+        // A join: told to the team (eL2C_P_BIGBOSS_ADD_RET: the slot, the joiner), then the joiner seated.
+        private void Seat(Team team, int slot, Role me)
+        {
+            CG_CmdPacket added = EvenPacket(eStaticL2CTeam.eL2C_P_BIGBOSS_ADD_RET);
+            added.WriteByte((sbyte)slot);
+            WriteTeamPlayer(added, me);
+            foreach (Role member in team.Members)
+            {
+                Push(member, added);
+            }
+            team.m_slots[slot] = me;
+            me.m_team = team;
+        }
+
+        // The team's three slots, 0 for an empty one.
+        private static void WriteTeamSlots(CG_CmdPacket p, Team team)
+        {
+            foreach (Role member in team.m_slots)
+            {
+                if (member == null)
+                {
+                    p.WriteInt(0);
+                    continue;
+                }
+                WriteTeamPlayer(p, member);
+            }
         }
 
         private static CG_CmdPacket EvenPacket(eStaticL2CTeam sub)

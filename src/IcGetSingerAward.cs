@@ -15,7 +15,9 @@ public class IcGetSingerAward : MonoBehaviour
 		}
 		GameObject go = new GameObject("getsingeraward");
 		CUtil.AddChild(ui.transform, go.transform, false);
-		return go.AddComponent<IcGetSingerAward>();
+		IcGetSingerAward award = go.AddComponent<IcGetSingerAward>();
+		award.m_text = go.AddComponent<UILabel>();
+		return award;
 	}
 
 	//awardType 为 EAwardType；物品时 value 为负的物品编号

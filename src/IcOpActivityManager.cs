@@ -190,6 +190,7 @@ public class IcOpActivityManager : MonoBehaviour
                 {
                     UpdateDiamond();
                     UpdateChance();
+                    SendLookWheel();
                 }
                 break;
             case eOperatingActivity.DailyConsume:    // 每日消费
@@ -707,11 +708,11 @@ public class IcOpActivityManager : MonoBehaviour
                         {
                             slot.SetScale(0.7f);
                             slot.ShowName(false);
-                            // Negative item ids map to award type 3; non-negative ids are negated
-                            // to become the award type passed to SetAward.
+                            // Negative item ids are copper (eAward_Money); non-negative ids are
+                            // negated to become the award type passed to SetAward.
                             if (id < 0)
                             {
-                                id = 3;
+                                id = (int)EAwardType.eAward_Money;
                             }
                             else
                             {
@@ -780,6 +781,25 @@ public class IcOpActivityManager : MonoBehaviour
             net.Send(packet);
             // The client waits for the server reply, which arrives in OnReceivePlayFortuneResult.
             CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeFortuneWheel);
+        }
+    }
+
+    // The wheel's prizes: a black shop's list of HeiShiType (EHS_HeiShi_ZhuanPan, set at the wheel's
+    // tab), answered by eR2C_UPDATE_BLACK_SHOP, which IcYuanZhengShopDataManager hands to ShowWheelItems.
+    void SendLookWheel()
+    {
+        CNet net = CGameWorld.GetApp().MapNet;
+        if (net != null)
+        {
+            CG_CmdPacket packet = net.BeginWrite();
+            if (packet != null)
+            {
+                packet.WriteShort(1030);
+                packet.WriteByte(CmdDefine.CSL_EVEN_LOOK_HEISHI);
+                packet.WriteShort((short)CGameWorld.GetUIDataManager().HeiShiType);
+                net.Send(packet);
+                CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeLookHeiShi);
+            }
         }
     }
 
@@ -865,12 +885,12 @@ public class IcOpActivityManager : MonoBehaviour
                 IcGetSingerAward getAward = IcGetSingerAward.CreateInstance();
                 if (getAward != null)
                 {
-                    // A negative item id is shown as award type 3; any other id is negated before
-                    // use, the same mapping ShowWheelItems applies.
+                    // A negative item id is shown as copper; any other id is negated before use,
+                    // the same mapping ShowWheelItems applies.
                     int iItemId = pData.m_iItemId;
                     if (iItemId < 0)
                     {
-                        iItemId = 3;// 修正铜钱
+                        iItemId = (int)EAwardType.eAward_Money;// 修正铜钱
                     }
                     else
                     {
@@ -932,7 +952,7 @@ public class IcOpActivityManager : MonoBehaviour
                             int iItemId = pData.m_iItemId;
                             if (iItemId < 0)
                             {
-                                iItemId = 3; // 修正铜钱
+                                iItemId = (int)EAwardType.eAward_Money; // 修正铜钱
                             }
                             else
                             {

@@ -12,11 +12,15 @@ public class IcYuanZhengShopDataManager
 
     public void ReadUpdateYZShop(CG_CmdPacket pPacket)
     {
-        // Cleared before reading, so each update replaces the whole list rather than appending to
-        // it.
-        m_oAllYuanZhengShopData.Clear();
         int iHeiShiId = pPacket.ReadShort();
         int iRestTimeS = pPacket.ReadInt();
+        // The fortune wheel's prizes (EHS_HeiShi_ZhuanPan, which its tab asks for) go to its slots
+        // and leave the shops' list as it was.
+        bool bWheel = iHeiShiId == (int)EHeiShiType.EHS_HeiShi_ZhuanPan;
+        List<stYuanZhengShopData> list = bWheel ? new List<stYuanZhengShopData>() : m_oAllYuanZhengShopData;
+        // Cleared before reading, so each update replaces the whole list rather than appending to
+        // it.
+        list.Clear();
         // Count is a signed byte: a negative value yields an empty list, and at most 127 items are
         // read.
         sbyte num = pPacket.ReadSByte();
@@ -24,7 +28,15 @@ public class IcYuanZhengShopDataManager
         {
             stYuanZhengShopData tempData = new stYuanZhengShopData();
             tempData.ReadData(pPacket);
-            m_oAllYuanZhengShopData.Add(tempData);
+            list.Add(tempData);
+        }
+        if (bWheel)
+        {
+            if (IcCommonUIManager.Instance.OpActivityManage != null)
+            {
+                IcCommonUIManager.Instance.OpActivityManage.ShowWheelItems(list);
+            }
+            return;
         }
         m_leftTime = iRestTimeS;
         stHeiShiConfig rHeiShiData = CGameWorld.GetItemManager().GetHeiShi(iHeiShiId);

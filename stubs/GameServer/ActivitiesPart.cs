@@ -34,6 +34,8 @@ namespace GameServer
         // (IcOpActivityCollectingItem); c2r_chengjiu's summon; IC_CMD_SYSTEM_0x13's hero award;
         // c2r_pet_command's free stamina (CRoleManager.SendGetFreeTiLi).
         private const sbyte WheelSub = -69;
+        // EHeiShiType.EHS_HeiShi_ZhuanPan: the black shop whose list is the wheel's slots.
+        private const short WheelShop = 5;
         private const sbyte WishSub = 0;
         private const sbyte QuotaListSub = CmdDefine.SHOP_UPDATEVIPSHOP;
         private const sbyte QuotaBuySub = CmdDefine.SHOP_VIPBUY;
@@ -62,6 +64,7 @@ namespace GameServer
         {
             parts.OnMapLogin(Login);
             parts.OnMap(CmdDefine.c2r_even, Wheel);
+            parts.OnMap(CmdDefine.c2r_even, WheelList);
             parts.OnMap(CmdDefine.c2r_even, Wish);
             parts.OnMap(CmdDefine.c2r_shop_item, Quota);
             parts.OnMap(CmdDefine.c2r_libao, LianGou);
@@ -155,6 +158,34 @@ namespace GameServer
             Refresh(session, role);
             p.WriteByte((sbyte)EToClientMsg.Msg_OK);
             p.WriteShort((short)slot);
+            session.Send(p);
+            return true;
+        }
+
+        // c2r_even CSL_EVEN_LOOK_HEISHI of the wheel's shop (IcOpActivityManager.SendLookWheel): the wheel's
+        // slots as eR2C_UPDATE_BLACK_SHOP's rows (stYuanZhengShopData), from the rows that Wheel pays: an
+        // item's id, or -1 for copper (ShowWheelItems: a negative id is copper), and the count.
+        private static bool WheelList(Session session, CG_CmdPacket packet)
+        {
+            if (packet.ReadSByte() != CmdDefine.CSL_EVEN_LOOK_HEISHI || packet.ReadShort() != WheelShop)
+            {
+                return false;
+            }
+            List<string[]> slots = Values("wheel");
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
+            p.WriteByte((sbyte)eStaticR2CEven.eR2C_UPDATE_BLACK_SHOP);
+            p.WriteShort(WheelShop);
+            p.WriteInt(0);
+            p.WriteByte((sbyte)slots.Count);
+            foreach (string[] slot in slots)
+            {
+                int type = int.Parse(slot[1]);
+                p.WriteShort((short)(type < 0 ? -type : -1));
+                p.WriteShort(short.Parse(slot[2]));
+                p.WriteInt(0);
+                p.WriteByte((sbyte)0);
+                p.WriteByte((sbyte)0);
+            }
             session.Send(p);
             return true;
         }

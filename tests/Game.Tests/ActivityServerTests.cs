@@ -57,11 +57,11 @@ public class ActivityServerTests
             MoveTests.EnterCity(gameServer, "wheeler");
             IcPlayer role = CGameWorld.MainRole();
             MoveTests.Frames(() => role.GetVipMoney() == 100);
-            // The wheel: a spin for 20 gems, the gems shown after (a slot may pay 10 or 30 of them back).
+            // The wheel: a spin for 20 gems, the gems shown after.
             OpenTab(1);
             MoveTests.Click("opActivity/m_startButton");
             MoveTests.Frames(() => Text("opActivity/m_remainDiamond") != "100");
-            Assert.Contains(role.GetVipMoney(), new[] { 80, 90, 110 });
+            Assert.Equal(80, role.GetVipMoney());
             Assert.Equal(role.GetVipMoney().ToString(), Text("opActivity/m_remainDiamond"));
 
             // The mall quota's first row: 5 polishing stones for 10 gems, two a day.
@@ -206,6 +206,35 @@ public class ActivityServerTests
             MoveTests.Frames(() => CGameWorld.GetDebrisManage().GetDebrisCount(15001) == 1);
             MoveTests.Frames(() => Text(wish + "m_qiYuanNum") == string.Format(Language.Get("FormatQiYuanCount"), 1, 3));
             Assert.Equal(300100 + 11, role.GetSaveAttr(12));
+        }
+    }
+
+    [Fact]
+    public void WheelShowsItsSlotsFromTheServerAndItsAwardIsThePrizePaid()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            SwitchOn();
+            MoveTests.EnterCity(gameServer, "spinner");
+            IcPlayer role = CGameWorld.MainRole();
+            MoveTests.Frames(() => role.GetVipMoney() == 100);
+            // The wheel's tab shows activities.txt's ten slots, the first 500 copper.
+            OpenTab(1);
+            Transform slots = GameObject.Find("GameWorld/UI Root/opActivity/m_itemRoot").transform;
+            MoveTests.Frames(() => slots.childCount == 10, "no wheel slots");
+            Assert.Equal("500", slots.GetChild(0).Find("m_slotNum").GetComponent<UILabel>().text);
+            int copper = role.GetSaveAttr(0);
+            int[] items = { 12001, 12002, 13001, 13002, 20019 };
+            int[] counts = Array.ConvertAll(items, id => role.GetBackPack().Count(id));
+            MoveTests.Click("opActivity/m_startButton");
+            // After the turn, the award shown is what the server paid.
+            GameObject award = null;
+            MoveTests.Frames(() => (award = GameObject.Find("GameWorld/UI Root/getsingeraward")) != null, "no award shown");
+            int item = Array.FindIndex(items, id => role.GetBackPack().Count(id) != counts[Array.IndexOf(items, id)]);
+            string paid = item < 0 ? Language.Get("AwardType_1") + " X" + (role.GetSaveAttr(0) - copper)
+                : CGameWorld.GetItemManager().Search(items[item]).QualityName + " X" + (role.GetBackPack().Count(items[item]) - counts[item]);
+            Assert.Equal(paid, award.GetComponent<UILabel>().text);
         }
     }
 }

@@ -534,4 +534,17 @@ public class IcActivityQiYuanUI : MonoBehaviour
             }
         }
     }
+
+    //翻牌3秒后退出许愿面板, 清除卡片奖励
+    void ReturnToCity()
+    {
+        if (null != m_qiYuanPanel)
+        {
+            m_qiYuanPanel.SetActive(false);
+        }
+        for (int i = 0; i < MAX_CARD_NUM; i++)
+        {
+            CUtil.DeleteAllChildren(m_cardSlots[i]);
+        }
+    }
 }

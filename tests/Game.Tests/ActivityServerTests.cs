@@ -206,6 +206,13 @@ public class ActivityServerTests
             MoveTests.Frames(() => CGameWorld.GetDebrisManage().GetDebrisCount(15001) == 1);
             MoveTests.Frames(() => Text(wish + "m_qiYuanNum") == string.Format(Language.Get("FormatQiYuanCount"), 1, 3));
             Assert.Equal(300100 + 11, role.GetSaveAttr(12));
+            // 3 s after the turn the cards close and their prize goes: the next wish's card holds its own alone.
+            Func<int> prizes = () => GameObject.Find("GameWorld/UI Root/" + wish + "m_cardSlots/0").transform.childCount;
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/" + wish + "m_qiYuanPanel") == null && prizes() == 0);
+            ViewTests.ClickGates();
+            MoveTests.Click(wish + "m_allButtons/1");
+            MoveTests.Click(wish + "m_allButtons/7");
+            MoveTests.Frames(() => CGameWorld.GetDebrisManage().GetDebrisCount(15001) == 2 && prizes() == 1);
         }
     }
 }

@@ -1434,7 +1434,14 @@ class CNetReceiver
                     IcMessageQueue.PushMessage(Language.Get("TextChangeNameSucess"));
                     // The new name is present only on success, so it is read inside this branch.
                     string newName = pPacket.ReadString();
-                    CGameWorld.MainRole().SetName(newName + "mmnn");
+                    CGameWorld.MainRole().SetName(newName);
+                    // The city shows the born servant's name (over the role, the city's m_heroName).
+                    IcRole bornServant = CGameWorld.MainRole().GetBornServant();
+                    if (bornServant != null)
+                    {
+                        bornServant.SetName(newName);
+                        bornServant.UpdateTitle();
+                    }
                 }
                 else
                 {

@@ -120,7 +120,8 @@ public class MakeShopTests
 				MoveTests.Click("messagebox/m_okButton");
 				MoveTests.Frames(() => player.IsVipAward(0) && player.GetVipMoney() == 50 && player.GetSaveAttr(0) == 1150 && player.GetBackPack().Count(12001) == 5);
 			}
-			Assert.False(GameObject.Find(Root + "chargepanel/m_vipItems/m_vipItemTemplate(Clone)/m_button").GetComponent<UIButton>().isEnabled);
+			// The clicked button is the one that the bought gift turns off.
+			Assert.False(GameObject.Find(Root + "chargepanel/m_vipItems/m_vipItemTemplate(Clone)/m_buttonGo").GetComponent<UIButton>().isEnabled);
 			MoveTests.Click("chargepanel/m_closeButton");
 
 			// The shop's rename card (50 gems), used from the bag's item tab: the settings' rename.
@@ -148,7 +149,11 @@ public class MakeShopTests
 				}
 				MoveTests.Click("messagebox/m_okButton");
 			}
-			MoveTests.Frames(() => player.GetName().StartsWith("Renamed") && player.GetBackPack().Count(23214) == 0);
+			// The new name as typed, in the city's label and over the role.
+			MoveTests.Frames(() => player.GetName() == "Renamed" && player.GetBackPack().Count(23214) == 0);
+			MoveTests.Click("systempanel/m_closeMe");
+			MoveTests.Frames(() => GameObject.Find(Root + "cityui/m_heroName").GetComponent<UILabel>().text == "Renamed");
+			Assert.Contains("Renamed", GameObject.Find("GameWorld/Managers/m_hudRoot/vipper/title/hudTitle(Clone)").GetComponent<IcRichText>().text);
 		}
 	}
 }

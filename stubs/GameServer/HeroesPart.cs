@@ -142,6 +142,8 @@ namespace GameServer
         private const int JunXianMoney = 3 + 27;
         private const int MaxJunXian = 16;
         private const int MaxSkillLevel = 85;
+        // skill_lvl.txt's copper a servant's skill level takes (SATTR_NEED_MONEY, IcSkillButton's EProp).
+        private const int SkillMoney = 3 + 27;
         private const short CmdArena = CmdDefine.c2r_challenge;     // 1113 on the login connection (ENetCmd.NETCMD_TODB)
         private const short CmdLoginEven = CmdDefine.l2c_even;      // 2004
         private const short CmdTower = (short)EClientMapCmd.EMC_ArenaTower;  // 1120, answered on 977
@@ -428,7 +430,7 @@ namespace GameServer
 
         // cmd_game eUpSkill (IcHeroSkillUi.LearnSkill): the servant's skill a level up, refused
         // by the panel's rules: a skill it has, below 85, the servant's level at least the next
-        // level, level x (level + 1) x the skill's exp (skill_lvl.txt) in copper and
+        // level, level x (level + 1) x the skill's money (skill_lvl.txt) in copper and
         // 1 + level / 10 skill points (save value 2). Answered on eD2C_DestroyMap_User_Ret with
         // the servant's id, the skill and its new level. The attribute panel's skill button
         // (IcSkillButton) asks the same on ECMDT_C2G_ATTRCTRL EACMT_SKILLLVUP.
@@ -452,7 +454,7 @@ namespace GameServer
                 return true;
             }
             int level = SkillLevel(servant, skill);
-            int cost = level * (level + 1) * int.Parse(row[4]);
+            int cost = level * (level + 1) * int.Parse(row[SkillMoney]);
             int points = 1 + level / 10;
             EToClientMsg code = EToClientMsg.Msg_OK;
             if (level >= MaxSkillLevel)
@@ -1876,10 +1878,12 @@ namespace GameServer
 
         // 977 sub 96 (IcZhuHunDisplay.OnClickActivate): the servant's zhuhun a level up for
         // zhuhun_up.txt's debris of its kind (zhaomu.txt's; the born servant 1001-1003 shares
-        // 1211-1213's) and copper, refused by the display's rules: too few debris or copper, a
-        // zhuhun as high as the servant's level (or 90). Taken, it succeeds at the row's rate, or
-        // surely after ten failures. Answered by eR2C_Machinate_Machinate_Ret: the code, the
-        // servant, its zhuhun level, whether it rose and the failures.
+        // 1211-1213's) and copper, both of the display's level, the zhuhun + 1 (0 past the table, as
+        // IcAffectManger's getters give), refused by the display's rules: too few debris or copper, a
+        // zhuhun as high as the servant's level (or 90). Taken, it succeeds at the zhuhun's row's
+        // rate (the panel's shown one), or surely after ten failures. Answered by
+        // eR2C_Machinate_Machinate_Ret: the code, the servant, its zhuhun level, whether it rose and
+        // the failures.
         private static bool ZhuHun(Session session, CG_CmdPacket packet)
         {
             if (packet.ReadSByte() != SubZhuHun)
@@ -1893,6 +1897,7 @@ namespace GameServer
             short type = servant == null ? (short)0 : servant.m_type >= 1001 && servant.m_type <= 1003 ? (short)(servant.m_type + 210) : servant.m_type;
             List<string[]> rows = Parts.Table("zhuhun_up");
             string[] row = servant == null || servant.m_zhuhun >= rows.Count ? null : rows[servant.m_zhuhun];
+            string[] need = row == null || servant.m_zhuhun + 1 >= rows.Count ? new[] { "", "0", "0" } : rows[servant.m_zhuhun + 1];
             EToClientMsg code = EToClientMsg.Msg_OK;
             if (servant == null)
             {
@@ -1902,11 +1907,11 @@ namespace GameServer
             {
                 code = EToClientMsg.Msg_Err_MaxLvl;
             }
-            else if (!s_debrisOf.TryGetValue(type, out item) || !Debris(role).TryGetValue(item, out have) || have < short.Parse(row[1]))
+            else if (!s_debrisOf.TryGetValue(type, out item) || !Debris(role).TryGetValue(item, out have) || have < short.Parse(need[1]))
             {
                 code = EToClientMsg.Msg_Err_NoDebris;
             }
-            else if (role.m_save[SaveGold] < int.Parse(row[2]))
+            else if (role.m_save[SaveGold] < int.Parse(need[2]))
             {
                 code = EToClientMsg.Msg_Err_Gold;
             }
@@ -1919,8 +1924,8 @@ namespace GameServer
             p.WriteByte((sbyte)code);
             if (code == EToClientMsg.Msg_OK)
             {
-                TakeDebris(session, role, item, short.Parse(row[1]));
-                role.m_save[SaveGold] -= int.Parse(row[2]);
+                TakeDebris(session, role, item, short.Parse(need[1]));
+                role.m_save[SaveGold] -= int.Parse(need[2]);
                 ItemsPart.SendGold(session, role);
                 bool up = servant.m_zhuhunFail >= ZhuHunSure || Random.Shared.Next(100) < int.Parse(row[3]);
                 servant.m_zhuhun += (short)(up ? 1 : 0);

@@ -1179,13 +1179,15 @@ namespace GameServer
             session.Send(p);
         }
 
-        // c2r_even (1030) CSL_RAND_JIANG, kind 1 (IcLotteryUI.CheckRandItem): one or ten items drawn
-        // by weight from lottery.txt's pool for its gems, answered with eR2C_SOUL_HOST
-        // (IcLotteryAwardUI.ReadRandItem): the result, the draw, the items.
+        // c2r_even (1030) CSL_RAND_JIANG (IcLotteryUI.SendRand): one or ten draws for lottery.txt's
+        // gems. Kind 1 (CheckRandItem): items by weight from its pool, answered with eR2C_SOUL_HOST
+        // (IcLotteryAwardUI.ReadRandItem): the result, the draw, the items. Kind 0 (CheckRandJiang):
+        // heroes (DrawHero), answered with eR2C_RAND_JIANG (ReadRandJiang) in the same form.
         private static bool Lottery(Session session, CG_CmdPacket packet)
         {
             Role role = session.m_role;
-            if (packet.ReadSByte() != CmdDefine.CSL_RAND_JIANG || packet.ReadSByte() != 1)
+            sbyte kind = packet.ReadSByte() == CmdDefine.CSL_RAND_JIANG ? packet.ReadSByte() : (sbyte)-1;
+            if (kind != 0 && kind != 1)
             {
                 return false;
             }
@@ -1207,7 +1209,7 @@ namespace GameServer
                 }
             }
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_even);
-            p.WriteByte((sbyte)eStaticR2CEven.eR2C_SOUL_HOST);
+            p.WriteByte((sbyte)(kind == 0 ? eStaticR2CEven.eR2C_RAND_JIANG : eStaticR2CEven.eR2C_SOUL_HOST));
             if (cost < 1 || cost > role.m_gems)
             {
                 p.WriteByte((sbyte)(cost < 1 ? EToClientMsg.Msg_Fail : EToClientMsg.Msg_Err_Gem));
@@ -1219,6 +1221,11 @@ namespace GameServer
             p.WriteByte(type);
             for (int i = type == 1 ? 10 : 1; i > 0; i--)
             {
+                if (kind == 0)
+                {
+                    p.WriteShort(DrawHero(session, role));
+                    continue;
+                }
                 int pick = Random.Shared.Next(total);
                 foreach (string[] v in pool)
                 {
@@ -1234,6 +1241,25 @@ namespace GameServer
             SendBag(session, role);
             SendGem(session, role);
             return true;
+        }
+
+        // A hero drawn from zhaomu.txt's (HeroesPart.s_debrisOf): a servant when the role has none of
+        // its type, else what the award shows it turned into, item 20100 (将魂) by its recruit's
+        // debris count; its type, or its debris item's id negated, as
+        // IcLotteryAwardUI.ReadRandJiangResult reads it.
+        private static short DrawHero(Session session, Role role)
+        {
+            List<short> heroes = new List<short>(HeroesPart.s_debrisOf.Keys);
+            short type = heroes[Random.Shared.Next(heroes.Count)];
+            if (role.m_servants.Exists(s => s.m_type == type))
+            {
+                Add(role, 20100, HeroesPart.RecruitDebris);
+                return (short)-HeroesPart.s_debrisOf[type];
+            }
+            Servant servant = new Servant { m_id = ++HeroesPart.s_lastServantId, m_type = type, m_star = 1 };
+            role.m_servants.Add(servant);
+            session.Send(HeroesPart.ServantPacket(role, servant));
+            return type;
         }
 
         // c2r_even (1030) EActivityCmd_BuyAwardLimit (IcBuyTypeUI.AgreeBuy, IcPlayer.SendGemBuyType):

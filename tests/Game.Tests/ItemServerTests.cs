@@ -199,4 +199,38 @@ public class ItemServerTests
         p.WriteShort(1);
         world.MapNet.Send(p);
     }
+    [Fact]
+    public void HeroDrawTakesTheShownGemsForANewServantAndIsRefusedWhenShort()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "heroDrawer"))
+        {
+            gameServer.Start();
+            MoveTests.EnterCity(gameServer, "heroDrawer");
+            IcPlayer main = CGameWorld.MainRole();
+            // The GM's exp to level 20, whose first six level awards' 10 gems each (the window's rows) make
+            // the born 100 the 160 that one hero's draw takes.
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            MoveTests.Frames(() => main.GetLevel() >= 20);
+            MoveTests.Click("cityui/m_shrinkMenu/m_upButtons/7");
+            MoveTests.Click("libaopanel/m_classifyButtons/2");
+            for (int i = 0; i < 6; i++)
+            {
+                ViewTests.ClickGates();
+                MoveTests.Click("libaopanel/m_lvlItems/m_lvlTemplate(Clone)#" + i + "/m_button");
+                MoveTests.Frames(() => main.GetVipMoney() == 110 + 10 * i && !CGameWorld.GetApp().IsWaitUIOpen());
+            }
+            MoveTests.Click("libaopanel/m_closeButton");
+            // The lottery's hero page: one draw, a hero of zhaomu.txt's that the role lacked, now its
+            // servant, shown by the award panel; the next is refused (元宝不足).
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/6");
+            MoveTests.Click("lotterypanel/m_jiangOne");
+            UILabel shown = GameObject.Find("GameWorld/UI Root/lotterypanel/m_awardUI/m_modeInfo").GetComponent<UILabel>();
+            MoveTests.Frames(() => main.GetVipMoney() == 0 && shown.text != "", "no hero drawn");
+            Assert.Contains(new short[] { 3001, 3002, 3003, 1211, 1212, 1213 }, t => main.FindServantByTypeId(t) != null);
+            ViewTests.ClickGates();
+            MoveTests.Click("lotterypanel/m_jiangOne");
+            string refused = Language.GetToClientMsg(EToClientMsg.Msg_Err_Gem);
+            MoveTests.Frames(() => System.Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == refused) && !CGameWorld.GetApp().IsWaitUIOpen());
+        }
+    }
 }

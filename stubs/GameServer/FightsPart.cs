@@ -972,11 +972,18 @@ namespace GameServer
             SendRank(boss);
         }
 
-        // The viewer's snapshot, then the boss's hit points now (the hud's bar and the fight
-        // window's read them), where it stands and goes.
-        private static CG_CmdPacket BossSnapshot(Role viewer, Boss boss)
+        // The viewer's snapshot with its hit points now (its most less what this boss's strikes
+        // took), then the boss's hit points now (the hud's bar and the fight window's read them),
+        // where it stands and goes.
+        internal static CG_CmdPacket BossSnapshot(Role viewer, Boss boss)
         {
-            CG_CmdPacket p = MapService.Snapshot(viewer, 1);
+            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_snapshot);
+            p.WriteInt(viewer.m_dataId);
+            p.WriteInt(viewer.Hp() - (viewer.m_struckBy == boss ? viewer.m_hpLost : 0));
+            p.WriteInt(viewer.m_gems);
+            p.WriteShort(viewer.m_x);
+            p.WriteShort(viewer.m_z);
+            p.WriteShort(1);
             p.WriteInt(BossIdBase + boss.m_map);
             p.WriteInt(boss.m_hp);
             p.WriteByte((sbyte)0);
@@ -1133,7 +1140,8 @@ namespace GameServer
         // The world boss strikes back at the role that struck it, with its own skill (roleinfo's
         // first, column 39) for a roll of its type's attack, seen by all in the map. The role's hit
         // points (its own servant's most, as the client counts them) gone, the strike is its death
-        // (HIT_DEAD) and eR2C_Relive 0 opens its resurrect panel (worldBossResurrectPanel).
+        // (HIT_DEAD) and eR2C_Relive 0 opens its resurrect panel (worldBossResurrectPanel). Its
+        // snapshot then sets its hit points left, as the boss's are set.
         private static void StrikeBack(Session session, Boss boss, List<Session> inMap)
         {
             Role role = session.m_role;
@@ -1161,6 +1169,7 @@ namespace GameServer
             p.WriteByte((sbyte)(role.m_dead ? CmdDefine.HIT_DEAD : CmdDefine.HIT_DAMAGE));
             p.WriteByte((sbyte)0);
             inMap.ForEach(s => s.Send(p));
+            session.Send(BossSnapshot(role, boss));
             if (role.m_dead)
             {
                 CG_CmdPacket relive = Parts.NewPacket(CmdDefine.r2c_even);

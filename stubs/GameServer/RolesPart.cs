@@ -348,7 +348,8 @@ namespace GameServer
 
         // G2C_MSG_PLAYER_ACTION EPA_USE_ITEM, the fight's quick heal (IcFightSkillHp): once in its
         // 30 s, the role's own servant's max hit points x IcFightSkillHp.GetSkillHpRate's share
-        // for the VIP level. Answered on r2c_lifeskill eTGSC_HEROTEACH_TIME with the hit points.
+        // for the VIP level. Answered on r2c_lifeskill eTGSC_HEROTEACH_TIME with the hit points,
+        // which make up for the world boss's strikes (in its map, its snapshot shows the role's new ones).
         private static bool UseHpSkill(Session session, CG_CmdPacket packet)
         {
             if (packet.ReadSByte() != (sbyte)E_PLAYER_ACTION.EPA_USE_ITEM)
@@ -364,8 +365,14 @@ namespace GameServer
             int rate = role.m_vipLevel >= 10 ? 30 : role.m_vipLevel >= 5 ? 20 : 15;
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_lifeskill);
             p.WriteByte((sbyte)eStaticR2CLifeSkill.eTGSC_HEROTEACH_TIME);
-            p.WriteInt(SocialPart.LookAttrs(role)[0] * rate / 100);
+            int heal = SocialPart.LookAttrs(role)[0] * rate / 100;
+            p.WriteInt(heal);
             session.Send(p);
+            role.m_hpLost = Math.Max(0, role.m_hpLost - heal);
+            if (role.m_boss != null)
+            {
+                session.Send(WorldBoss.BossSnapshot(role, role.m_boss));
+            }
             return true;
         }
     }

@@ -72,4 +72,29 @@ public class WorldBossServerTests
             Assert.Equal(501, CGameWorld.GetMap().m_iId);
         }
     }
+
+    [Fact]
+    public void HeroStruckByTheWorldBossLosesHitPointsOnItsBarAndTheQuickHealGivesThemBack()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Struck"))
+        {
+            gameServer.Start();
+            MoveTests.EnterCity(gameServer, "Struck");
+            IcPlayer main = CGameWorld.MainRole();
+            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+            MoveTests.Frames(() => main.GetLevel() >= 30);
+            CGameWorld.GetGameHandler().ServerRunScript(3, 501, 0);
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 501 && CGameWorld.GetRoleManager().GetRole(2000000501) != null);
+
+            // The boss's strikes back take the hero's hit points: its snapshot lowers the hud's bar before its death.
+            MoveTests.AutoFight();
+            UISlider hud = GameObject.Find("GameWorld/Managers/m_hudRoot/Struck/hpBar/HpBar(Clone)").GetComponent<UISlider>();
+            MoveTests.Frames(() => hud.sliderValue > 0f && hud.sliderValue < 1f, "the hero's bar stays full");
+            MoveTests.Click("fightUI/m_autoFightButton");
+            // The quick heal makes up for them on the server too: its snapshot raises the role's hit points.
+            int struck = main.GetAttr(14);
+            MoveTests.Click("fightUI/m_addHpSkill");
+            MoveTests.Frames(() => main.GetAttr(14) > struck, "the heal is not counted");
+        }
+    }
 }

@@ -609,9 +609,9 @@ namespace GameServer
                         short bossId = packet.ReadShort();
                         // CreateBigBossFriend: the result, the boss, the team, its maker.
                         CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eL2C_CREATE_BIGBOSS_FRIEND);
-                        if (me.m_team != null)
+                        if (me.m_team != null || BelowBoss(me, bossId))
                         {
-                            p.WriteByte((sbyte)EToClientMsg.Msg_Err_IsBaoMing);
+                            p.WriteByte((sbyte)(me.m_team != null ? EToClientMsg.Msg_Err_IsBaoMing : EToClientMsg.Msg_Err_Lvl));
                             session.Send(p);
                             return true;
                         }
@@ -632,11 +632,12 @@ namespace GameServer
                         Team team = friend != null ? friend.m_team : null;
                         int slot = team != null && team.m_id == teamId && team.m_countdown < 0 ? Array.IndexOf(team.m_slots, null) : -1;
                         // ReadAllFriendBigBoss: the result, the boss, the joiner, the maker, the three slots.
-                        // Refused, as the client's own joins (SendAddBigBoss), without a team fight left today.
+                        // Refused, as the client's own joins (SendAddBigBoss), below the boss's level or without a team fight left today.
                         CG_CmdPacket p = Sub(59);
-                        if (me.m_team != null || slot < 0 || me.m_save[SaveDaily] / TeamDigit % 10 < 1)
+                        if (me.m_team != null || slot < 0 || BelowBoss(me, team.m_bossId) || me.m_save[SaveDaily] / TeamDigit % 10 < 1)
                         {
-                            p.WriteByte((sbyte)(me.m_team != null ? EToClientMsg.Msg_Err_IsBaoMing : slot < 0 ? EToClientMsg.Msg_Err_NoObject : EToClientMsg.Msg_Err_DayNoNum));
+                            p.WriteByte((sbyte)(me.m_team != null ? EToClientMsg.Msg_Err_IsBaoMing : slot < 0 ? EToClientMsg.Msg_Err_NoObject
+                                : BelowBoss(me, team.m_bossId) ? EToClientMsg.Msg_Err_Lvl : EToClientMsg.Msg_Err_DayNoNum));
                             session.Send(p);
                             return true;
                         }
@@ -692,17 +693,18 @@ namespace GameServer
                     {
                         // SendAddBigBoss, the quick match (the team panel's, the goddess's, a chat log's boss
                         // link): the boss (negative from a link), the linked team. The role joins that team,
-                        // else an open quick team for the boss, else makes one; refused in a team or without
-                        // the boss's team fight left today.
+                        // else an open quick team for the boss, else makes one; refused in a team, below the
+                        // boss's level (bigboss.txt's) or without the boss's team fight left today.
                         short bossId = Math.Abs(packet.ReadShort());
                         int teamId = packet.ReadInt();
                         Role holder = m_roles.Find(r => r.m_team != null && r.m_team.m_bossId == bossId && r.m_team.m_countdown < 0
                             && (teamId != 0 ? r.m_team.m_id == teamId : r.m_team.m_quick) && Array.IndexOf(r.m_team.m_slots, null) >= 0);
                         // ReadAllBaoMingBigBoss: the result, the boss, the joiner, the three slots.
                         CG_CmdPacket p = EvenPacket(eStaticL2CTeam.eL2C_BIGBOSS_BAOMING_RET);
-                        if (me.m_team != null || me.m_save[SaveDaily] / TeamDigits(bossId) % 10 < 1)
+                        if (me.m_team != null || BelowBoss(me, bossId) || me.m_save[SaveDaily] / TeamDigits(bossId) % 10 < 1)
                         {
-                            p.WriteByte((sbyte)(me.m_team != null ? EToClientMsg.Msg_Err_IsBaoMing : EToClientMsg.Msg_Err_DayNoNum));
+                            p.WriteByte((sbyte)(me.m_team != null ? EToClientMsg.Msg_Err_IsBaoMing
+                                : BelowBoss(me, bossId) ? EToClientMsg.Msg_Err_Lvl : EToClientMsg.Msg_Err_DayNoNum));
                             session.Send(p);
                             return true;
                         }
@@ -1884,6 +1886,13 @@ namespace GameServer
                 guild.m_logTimes.RemoveAt(0);
                 guild.m_log.RemoveAt(0);
             }
+        }
+
+        // Below the level of bigboss.txt's row for the boss (SendAddBigBoss's own check, 等级不足).
+        private static bool BelowBoss(Role role, short bossId)
+        {
+            string[] boss = Parts.Table("bigboss").Find(r => r[0] == bossId.ToString());
+            return boss != null && role.m_level < int.Parse(boss[4]);
         }
 
         // The digit of the boss's team fights left today in save value 9 (SendAddBigBoss): 3 for the

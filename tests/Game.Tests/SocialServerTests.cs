@@ -732,6 +732,7 @@ public class SocialServerTests : IDisposable
         IcOpActivityManager.AddActivityUIState(EActivityUIType.EShouHuNvSheng, 1);
         CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
         NetworkTests.Pump(m_world, () => CGameWorld.MainRole().GetLevel() == 51);
+        LevelB();
         // The activities' goddess (boss 5) opens its window with A; B's quick match for it joins A.
         IcCommonUIManager.Instance.ShowWindow("activitypanel", EWindowOpenType.EWT_None);
         ViewTests.ClickGates();
@@ -756,11 +757,10 @@ public class SocialServerTests : IDisposable
     {
         EngineLoop.Reset();
         Start(true);
-        // Switched on as update.txt's [setup] does.
-        IcOpActivityManager.AddActivityUIState(EActivityUIType.EDuoRenXunBao_LV55, 1);
-        IcOpActivityManager.AddActivityUIState(EActivityUIType.EDuoRenXunBao_LV65, 1);
+        OpenTreasureHunts();
         CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 17000");
         NetworkTests.Pump(m_world, () => CGameWorld.MainRole().GetLevel() == 58);
+        LevelB();
         // The team window lists bigboss.txt's three; level 65's quick match is refused at 58, level 55's made.
         IcCommonUIManager.Instance.ShowWindow("activitypanel", EWindowOpenType.EWT_None);
         ViewTests.ClickGates();
@@ -777,5 +777,40 @@ public class SocialServerTests : IDisposable
         // B's quick match for boss 2 joins A's team.
         m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AddBigBoss, (short)2, 0);
         MoveTests.Frames(() => members() == "Alice01\nBob01\n");
+    }
+
+    [Fact]
+    public void TreasureHuntsTeamRefusedBelowItsLevel()
+    {
+        EngineLoop.Reset();
+        Start(true);
+        OpenTreasureHunts();
+        // A, at level 1, makes a team for the level-65 hunt from the team window: refused, as its quick match is.
+        IcCommonUIManager.Instance.ShowWindow("activitypanel", EWindowOpenType.EWT_None);
+        ViewTests.ClickGates();
+        MoveTests.Click("activitypanel/m_tuanZhanActivitys/0");
+        string team = "activitypanel/m_activityParent/m_teamPrefab(Clone)";
+        MoveTests.Click(team + "/m_bossLevels/m_bossLevel(Clone)#2");
+        MoveTests.Click(team + "/m_selectDungeonMap/m_createTeamButton");
+        Shown(Language.GetToClientMsg(EToClientMsg.Msg_Err_Lvl));
+        Assert.Null(CGameWorld.GetTeamManager().GetNowBigBoss());
+        // B's own quick match for it is refused by the server too.
+        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AddBigBoss, (short)3, 0);
+        Assert.Equal((sbyte)EToClientMsg.Msg_Err_Lvl, Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_BIGBOSS_BAOMING_RET).ReadSByte());
+    }
+
+    // Switched on as update.txt's [setup] does.
+    static void OpenTreasureHunts()
+    {
+        IcOpActivityManager.ClearActivityUIState();
+        IcOpActivityManager.AddActivityUIState(EActivityUIType.EDuoRenXunBao_LV55, 1);
+        IcOpActivityManager.AddActivityUIState(EActivityUIType.EDuoRenXunBao_LV65, 1);
+    }
+
+    // B's GM exp: level 58, past the treasure hunts' and the goddess's levels.
+    void LevelB()
+    {
+        m_bMap.Send((short)999, (sbyte)EMChatChannel.C_Channel_System, "/exp 17000", (sbyte)0, string.Empty);
+        Get(m_bMap, CmdDefine.r2c_update_attr, p => p.ReadSByte() == (sbyte)eStaticR2CSnapShotType.eS2CSA_UpdarteLevel && p.ReadInt() > 0 && p.ReadShort() == 58);
     }
 }

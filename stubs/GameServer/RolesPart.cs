@@ -349,7 +349,7 @@ namespace GameServer
         // G2C_MSG_PLAYER_ACTION EPA_USE_ITEM, the fight's quick heal (IcFightSkillHp): once in its
         // 30 s, the role's own servant's max hit points x IcFightSkillHp.GetSkillHpRate's share
         // for the VIP level. Answered on r2c_lifeskill eTGSC_HEROTEACH_TIME with the hit points,
-        // which make up for the world boss's strikes (in its map, its snapshot shows the role's new ones).
+        // which make up for the world boss's strikes in its map (its snapshot shows the role's new ones).
         private static bool UseHpSkill(Session session, CG_CmdPacket packet)
         {
             if (packet.ReadSByte() != (sbyte)E_PLAYER_ACTION.EPA_USE_ITEM)
@@ -368,9 +368,9 @@ namespace GameServer
             int heal = SocialPart.LookAttrs(role)[0] * rate / 100;
             p.WriteInt(heal);
             session.Send(p);
-            role.m_hpLost = Math.Max(0, role.m_hpLost - heal);
-            if (role.m_boss != null)
+            if (role.m_hpLost > 0 && role.m_boss != null && role.m_struckBy == role.m_boss)
             {
+                role.m_hpLost = Math.Max(0, role.m_hpLost - heal);
                 session.Send(WorldBoss.BossSnapshot(role, role.m_boss));
             }
             return true;

@@ -172,8 +172,8 @@ public class CStairsCen : MonoBehaviour
         m_bUp = false;
         m_pMainNpc.PlayAnimation(eAnimatorState.await);
         m_pStartPos.transform.localPosition = new Vector3(m_pStartPos.transform.localPosition.x, m_pStartPos.transform.localPosition.y, m_initMainZ);
-        int iMode = m_iNowCenNum % MAX_TEMP_GEN_NUM;
-        if (iMode >= MAX_TEMP_GEN_NUM)
+        int iMode = GetModeCeng(m_iNowCenNum);
+        if (iMode >= MAX_TEMP_GEN_NUM - 1)
         {
             iMode = 1;
         }

@@ -27,8 +27,11 @@ public class IcCoroutine
 		m_coroutine = host.StartCoroutine(Wrap());
 	}
 
+	// The routine's first step waits for the host's next run, so it starts after the constructor
+	// returns and a caller's field already holds this coroutine.
 	IEnumerator Wrap()
 	{
+		yield return null;
 		yield return m_routine;
 		m_bRunning = false;
 	}

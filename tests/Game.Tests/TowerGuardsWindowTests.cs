@@ -78,4 +78,51 @@ public class TowerGuardsWindowTests
             Assert.Null(CGameWorld.GetRoleManager().GetRole(guard));
         }
     }
+
+    // The day's start, then each floor's challenge won and its Next, until the hero is back on the stairs, as a
+    // user climbs; what the game logged meanwhile.
+    static string Climb(string name, int floors)
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), name))
+        {
+            StartTheDay(gameServer, name);
+            // The hero's place on the stairs; the city's load after each fight makes the stairs anew.
+            System.Func<float> z = () => CStairsCen.Instance.transform.Find("m_pStartPos").localPosition.z;
+            float start = z();
+            System.IO.TextWriter stdout = System.Console.Out;
+            System.IO.StringWriter log = new System.IO.StringWriter();
+            System.Console.SetOut(log);
+            try
+            {
+                for (int i = 0; i < floors; i++)
+                {
+                    int floor = IcArenaTower.Instance.m_iNowCeng;
+                    Click("arenaTowerPanel/m_pMainUI/m_buttons/4");
+                    Click("arenaTowerPanel/m_pZhenUI/m_buttons/1");
+                    Click("arenaTowerPanel/m_pZhenUI/m_buttons/2");
+                    // The award's window once its buttons are wired (its Start, the frame after it comes).
+                    MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/fightSuccessPanel") != null, "no win on floor " + floor);
+                    Click("fightSuccessPanel/m_nextButton");
+                    // The hero is back at the fight's spot on the next floor's stairs; its walk back ends with the climb.
+                    MoveTests.Frames(() => IcArenaTower.Instance.m_iNowCeng == floor - 1 && z() < start - 1, "no return to floor " + floor);
+                    MoveTests.Frames(() => z() == start, "no climb from floor " + floor);
+                }
+            }
+            finally { System.Console.SetOut(stdout); }
+            return log.ToString();
+        }
+    }
+
+    [Fact]
+    public void TheWalkBackFromAFloorsFightFindsItsOwnCoroutine()
+    {
+        Assert.DoesNotContain("NullReferenceException", Climb("Walker", 1));
+    }
+
+    [Fact]
+    public void TheClimbFromTheSeventhFloorUpKeepsToTheStairsAnchors()
+    {
+        // The seventh floor won (44) is the climb from CStairsCen's eighth and last anchor.
+        Assert.DoesNotContain("IndexOutOfRangeException", Climb("Climber", 7));
+    }
 }

@@ -175,7 +175,8 @@ namespace GameServer
                     string[] f = lines[i].Split('\t');
                     if (f.Length > 15)
                     {
-                        stages[short.Parse(f[0])] = new Stage { m_type = int.Parse(f[2]), m_cost = int.Parse(f[10]), m_exp = int.Parse(f[13]), m_money = int.Parse(f[14]), m_cards = Array.ConvertAll(f[26..30], short.Parse) };
+                        // The plunder map's (2032) is its fight's endurance, taken at the fight's request (ChallengesPart).
+                        stages[short.Parse(f[0])] = new Stage { m_type = int.Parse(f[2]), m_cost = f[0] == "2032" ? 0 : int.Parse(f[10]), m_exp = int.Parse(f[13]), m_money = int.Parse(f[14]), m_cards = Array.ConvertAll(f[26..30], short.Parse) };
                     }
                 }
                 s_stages = stages;

@@ -333,6 +333,11 @@ namespace GameServer
             {
                 session.Send(ServantPacket(role, servant));
             }
+            // Begin-see type 18: the helpers' bonuses to the formation's servants, which the login's
+            // servants leave out (IcPlayer.SetZhenServant's reconnect), added once.
+            CG_CmdPacket helpers = Parts.NewPacket(CmdDefine.r2c_begin_see);
+            helpers.WriteByte((sbyte)18);
+            session.Send(helpers);
             Dictionary<short, short> debris = Debris(role);
             CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_update_item);
             p.WriteByte(ContainerDebris);

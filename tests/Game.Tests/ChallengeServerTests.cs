@@ -74,7 +74,7 @@ public class ChallengeServerTests
             MoveTests.Click("activitypanel/m_buJiActivitys/1");
             string plunder = "activitypanel/m_activityParent/m_lueduoPrefab(Clone)/";
             MoveTests.Click(plunder + "m_fuwenObjs/3");
-            MoveTests.Click(plunder + "m_qiangDuo");
+            MoveTests.Click(plunder + "m_crystalInfo/m_qiangDuo");
             string row = plunder + "m_lueDuo/m_selectLueDuo/m_templateLueDuoItem(Clone)/";
             MoveTests.Frames(() => Text(row + "m_lableNameLvl") == "Lv.1  Plundered");
             // Its formation fought in the plunder map (2032) for 2 endurance, and beaten: the map's copper and
@@ -130,6 +130,26 @@ public class ChallengeServerTests
             ViewTests.ClickGates();
             MoveTests.Click("activitypanel/m_shiLianActivitys/0");
             MoveTests.Frames(() => Text(hero + "m_leftNum") == "今日剩余次数：4", Text(hero + "m_leftNum"));
+        }
+    }
+
+    [Fact]
+    public void PlunderOpensOnAFragmentPageWithoutTheCrystalsPlunderButtonAndShowsTheMapsEndurance()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            MoveTests.EnterCity(gameServer, "Looter");
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/7");
+            ViewTests.ClickGates();
+            MoveTests.Click("activitypanel/m_buJiActivitys/1");
+            // Page 0's four fragments: no plunder button (it asks for the crystal page's row), and the map line's
+            // endurance is the list's 消耗耐力x2.
+            string plunder = "activitypanel/m_activityParent/m_lueduoPrefab(Clone)/";
+            MoveTests.Frames(() => Text(plunder + "m_mapConsumeTili") == "消耗耐力： 2", Text(plunder + "m_mapConsumeTili"));
+            Assert.DoesNotContain(GameObject.Find("GameWorld/UI Root/" + plunder).GetComponentsInChildren<Transform>(), t => t.name == "m_qiangDuo");
+            MoveTests.Click(plunder + "m_fuwenObjs/3");
+            Assert.NotNull(GameObject.Find("GameWorld/UI Root/" + plunder + "m_crystalInfo/m_qiangDuo"));
         }
     }
 }

@@ -1,6 +1,7 @@
 // The start, standing in for the engine player: makes the first scene's root object with CGameWorld, runs frames
 // at a fixed step through the engine stand-in, and reads typed lines that stand in for the touch screen:
-//   click PATH            NGUI's OnClick on the object at PATH (also reaches UIEventListener.onClick)
+//   click PATH [N]        NGUI's OnClick on the object at PATH (also reaches UIEventListener.onClick); N: a label's
+//                         N-th link (from 0), the first without it
 //   type PATH TEXT        sets the text of the UIInput at PATH
 //   send PATH METHOD [S]  SendMessage(METHOD [, S]) to the object at PATH
 //   drag PATH X Y         NGUI's press on the object at PATH, a drag by (X, Y) pixels, the release after the frames
@@ -51,8 +52,11 @@ static class Program
 					continue;
 				case "click":
 					{
-						GameObject go = Find(rest);
-						if (go != null) UICamera.Notify(go, "OnClick", null);
+						// "click PATH N": a label's N-th link (from 0), where PATH itself names no object.
+						int cut = rest.LastIndexOf(' '), link = 0;
+						bool linked = Lookup(rest) == null && cut > 0 && int.TryParse(rest.Substring(cut + 1), out link);
+						GameObject go = Find(linked ? rest.Substring(0, cut) : rest);
+						if (go != null) UICamera.Notify(go, "OnClick", linked ? (object)link : null);
 					}
 					break;
 				case "type":
@@ -102,7 +106,7 @@ static class Program
 					}
 					break;
 				default:
-					Console.WriteLine("commands: click PATH | type PATH TEXT | send PATH METHOD [ARG] | drag PATH X Y | tap X Y | print | frames N | quit");
+					Console.WriteLine("commands: click PATH [N] | type PATH TEXT | send PATH METHOD [ARG] | drag PATH X Y | tap X Y | print | frames N | quit");
 					continue;
 			}
 			Frames(FramesAfterCommand);

@@ -103,6 +103,28 @@ public class UILabel : UIWidget
 	{
 		get { return relativeSize.x * cachedTransform.localScale.x; }
 	}
+
+	// A click on a label with links ([u...] ... [U], a rich text's #u) tells the objects above it the label's
+	// mNameType (ProcessNameType) and the hit link's index among the label's links (ProcessNameIndex), as a chat
+	// row takes it. No glyph is laid out, so the click's value names the link: the first without one.
+	void OnClick()
+	{
+		OnClick(0);
+	}
+
+	void OnClick(int link)
+	{
+		int links = 0;
+		for (int i = (text ?? "").IndexOf("[u", System.StringComparison.Ordinal); i >= 0; i = text.IndexOf("[u", i + 2, System.StringComparison.Ordinal))
+		{
+			links++;
+		}
+		if (mNameType != null && link >= 0 && link < links)
+		{
+			gameObject.SendMessageUpwards("ProcessNameType", mNameType, SendMessageOptions.DontRequireReceiver);
+			gameObject.SendMessageUpwards("ProcessNameIndex", link, SendMessageOptions.DontRequireReceiver);
+		}
+	}
 }
 
 public class UISprite : UIWidget

@@ -6,7 +6,7 @@ public class IcChatUIData
 
 	List<LogData> m_oChatList = new List<LogData>();
 	List<LogData> m_oGuildChatList = new List<LogData>();
-	int m_iLogId = 0;
+	public int LogCount = 0;                   //记录总数，界面据此认出新记录
 
 	public bool IsFinishSend = false;          //有新记录待界面取走
 	public LogData CurrentLogData = null;      //最新一条记录
@@ -23,7 +23,7 @@ public class IcChatUIData
 
 	public void AddLog(LogData data)
 	{
-		data.m_id = ++m_iLogId;
+		LogCount++;
 		Append(m_oChatList, data);
 		if (data.m_type == (int)EMChatChannel.C_Channel_Guild)
 		{
@@ -67,12 +67,13 @@ public class IcChatUIData
 		PushMessage(msg);
 	}
 
-	//收到聊天：频道、发送者、接收者、VIP等级、时间(秒)、内容
+	//收到聊天：频道、发送者、发送者角色ID、接收者、VIP等级、时间(秒)、内容
 	public void SetChatInfo(CG_CmdPacket pPacket)
 	{
 		LogData data = new LogData();
 		data.m_type = pPacket.ReadSByte();
 		data.m_sender = pPacket.ReadString();
+		data.m_id = pPacket.ReadInt();
 		data.m_target = pPacket.ReadString();
 		data.m_vipLvl = pPacket.ReadSByte();
 		data.m_time = CUtil.GetStringSystemTime(pPacket.ReadInt());

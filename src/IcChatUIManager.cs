@@ -30,7 +30,7 @@ public class IcChatUIManager : MonoBehaviour
 	IcChatlog m_logItem;                            //聊天记录行模板
 
 	List<GameObject> m_logRows = new List<GameObject>();
-	int m_shownLogId = -1;                          //已显示的最新记录
+	int m_shownLogCount = -1;                       //已显示的记录总数
 
 	public GameObject faceButton;                   //表情按钮
 	public int CurrentChannel = (int)EMChatChannel.C_Channel_World;
@@ -114,13 +114,13 @@ public class IcChatUIManager : MonoBehaviour
 	//每条记录一行（IcChatlog），自上而下排列
 	void ShowLog()
 	{
-		List<LogData> logs = CGameWorld.GetUIManager().GetChatUIData().GetChatList();
-		int lastId = logs.Count > 0 ? logs[logs.Count - 1].m_id : 0;
-		if (m_logList == null || m_logItem == null || lastId == m_shownLogId)
+		IcChatUIData data = CGameWorld.GetUIManager().GetChatUIData();
+		List<LogData> logs = data.GetChatList();
+		if (m_logList == null || m_logItem == null || data.LogCount == m_shownLogCount)
 		{
 			return;
 		}
-		m_shownLogId = lastId;
+		m_shownLogCount = data.LogCount;
 		foreach (GameObject row in m_logRows)
 		{
 			CUtil.Destroy(row);

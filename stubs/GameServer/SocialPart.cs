@@ -578,10 +578,11 @@ namespace GameServer
                 default:
                     return false;
             }
-            // SetChatInfo: channel, sender, target, vip level, time, text.
+            // SetChatInfo: channel, sender, the sender's role id, target, vip level, time, text.
             CG_CmdPacket p = Parts.NewPacket(CmdChat);
             p.WriteByte(channel);
             p.WriteString(me.m_name);
+            p.WriteInt(me.m_dataId);
             p.WriteString(target);
             p.WriteByte((sbyte)0);
             p.WriteInt(Now());

@@ -656,7 +656,7 @@ public class SocialServerTests : IDisposable
     }
 
     [Fact]
-    public void GuildLogShowsItsDeedsTheChatMenusInviteTakesTheInvitedAtItsJoinAndTheCityInviteIsAnswered()
+    public void GuildLogShowsItsDeedsTheChatNameMenuLooksBefriendsAndInvitesTheSenderAndTheCityInviteIsAnswered()
     {
         EngineLoop.Reset();
         Start(true);
@@ -677,13 +677,17 @@ public class SocialServerTests : IDisposable
         MoveTests.Click("citychat/m_operateUI/m_allButtons/3");
         Shown(Language.GetToClientMsg(EToClientMsg.Msg_Err_NoObject));
         // The menu goes with its use: the chat window opened again has it, from the click on B's name in B's line.
-        IcCommonUIManager.Instance.DeleteWindow("citychat");
-        IcCommonUIManager.Instance.ShowWindow("citychat", EWindowOpenType.EWT_None);
         m_bMap.Send((short)999, (sbyte)EMChatChannel.C_Channel_World, "hi", (sbyte)0, string.Empty);
-        UILabel name = null;
-        MoveTests.Frames(() => (name = Array.Find(GameObject.Find("GameWorld/UI Root/citychat/m_logList")?.GetComponentsInChildren<UILabel>() ?? new UILabel[0], l => l.text.Contains("Bob01[-][U]"))) != null);
-        UICamera.Notify(name.gameObject, "OnClick", null);
-        MoveTests.Click("citychat/m_operateUI/m_allButtons/3");
+        Action<int> byName = button =>
+        {
+            IcCommonUIManager.Instance.DeleteWindow("citychat");
+            IcCommonUIManager.Instance.ShowWindow("citychat", EWindowOpenType.EWT_None);
+            UILabel name = null;
+            MoveTests.Frames(() => (name = Array.Find(GameObject.Find("GameWorld/UI Root/citychat/m_logList")?.GetComponentsInChildren<UILabel>() ?? new UILabel[0], l => l.text.Contains("Bob01[-][U]"))) != null);
+            UICamera.Notify(name.gameObject, "OnClick", null);
+            MoveTests.Click("citychat/m_operateUI/m_allButtons/" + button);
+        };
+        byName(3);
         CG_CmdPacket invite = Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_NOTICE_FRIEND_WEIXIN_KOULING);
         int guildId = invite.ReadInt();
         Assert.Equal("Knights", invite.ReadString());
@@ -691,6 +695,11 @@ public class SocialServerTests : IDisposable
         Shown(string.Format(Language.Get("GuildYaoQingAllowText"), "Bob01"));
         guilds.LookAllMember();
         NetworkTests.Pump(m_world, () => guilds.GetGuildMemberList().Count == 2);
+        // The menu's look and friend request go to B, by the id B's line carries.
+        byName(1);
+        MoveTests.Frames(() => CGameWorld.GetUIManager().IsHasWindow("lookpanel") && CGameWorld.GetLookPlayerData().GetFirstRole()?.GetName() == "Bob01");
+        byName(0);
+        Assert.Equal(CGameWorld.MainRole().m_iDataId, Get(m_bLogin, 1104, p => p.ReadSByte() == 5).ReadInt());
 
         // The city war's invite (its member list's row, which no window in the tree opens): an id of no
         // member is refused; B is told A's id, and A's reply names B.

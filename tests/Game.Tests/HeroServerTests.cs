@@ -284,11 +284,8 @@ public class HeroServerTests
             // The city's ranking button, then the window's power tab: the later but stronger role comes first.
             MoveTests.Click("cityui/m_shrinkMenu/m_upButtons/3");
             MoveTests.Click("rankingpanel/m_allButtons/1");
-            IcRankItem[] rows = null;
-            MoveTests.Frames(() => (rows = GameObject.Find("GameWorld/UI Root/rankingpanel/m_allRanks").GetComponentsInChildren<IcRankItem>()).Length == 2
-                && System.Array.TrueForAll(rows, r => r.transform.Find("m_txt_zhanli").GetComponent<UILabel>().text != string.Empty));
-            Assert.Equal(new[] { "Strong", "Weak" }, System.Array.ConvertAll(rows, r => r.transform.Find("m_txt_name").GetComponent<UILabel>().text));
-            int[] power = System.Array.ConvertAll(rows, r => int.Parse(r.transform.Find("m_txt_zhanli").GetComponent<UILabel>().text));
+            Assert.Equal(new[] { "Strong", "Weak" }, PkRows("m_txt_zhanli"));
+            int[] power = System.Array.ConvertAll(GameObject.Find("GameWorld/UI Root/rankingpanel/m_allRanks").GetComponentsInChildren<IcRankItem>(), r => int.Parse(r.transform.Find("m_txt_zhanli").GetComponent<UILabel>().text));
             Assert.True(power[0] > power[1]);
         }
     }

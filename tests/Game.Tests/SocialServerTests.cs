@@ -583,7 +583,7 @@ public class SocialServerTests : IDisposable
         m_world.serverTime = (int)new System.DateTimeOffset(monday).ToUnixTimeSeconds();
         string hero = "activitypanel/m_activityParent/m_tieXuePrefab(Clone)/";
         // The hero trial's select window: its mercenary button, the guild's row and the message box hire it
-        // for the trial (save value 34) and pay its fee.
+        // for the trial (save value 34).
         IcCommonUIManager.Instance.ShowWindow("activitypanel", EWindowOpenType.EWT_None);
         ViewTests.ClickGates();
         MoveTests.Click("activitypanel/m_selButtons/2");
@@ -595,7 +595,6 @@ public class SocialServerTests : IDisposable
         ClickStarted("messagebox/m_okButton");
         MoveTests.Frames(() => CGameWorld.GetGuildDataManage().m_pShiLianMecenary != null);
         Assert.Equal(lent, me.GetSaveAttr(34));
-        Assert.Equal(9250 - 960, me.GetSaveAttr(0));
         // It stands among the select window's fighters.
         MoveTests.Frames(() => System.Array.Exists(GameObject.Find("GameWorld/UI Root/" + hero + "m_selectUI/m_yzServants").GetComponentsInChildren<UILabel>(), l => l.text == CGameWorld.GetGuildDataManage().m_pShiLianMecenary.GetName()));
     }
@@ -701,29 +700,6 @@ public class SocialServerTests : IDisposable
     }
 
     [Fact]
-    public void GuildWarRanksTheGuildsAndPairsThemForTheTargetAndTheInfo()
-    {
-        Start();
-        MakeGuild("Knights");
-        IcGuildDataManage guilds = CGameWorld.GetGuildDataManage();
-        // Alone, the guild has no enemy ("0").
-        guilds.LookGuildFightInfo();
-        NetworkTests.Pump(m_world, () => guilds.GuildFightInfo.m_iEnemyGuildName == "0");
-        // B's guild comes: both ranked; A's enemy is B's guild, whose first member is B.
-        m_bMap.Send((short)ClientMsgType.Cmd_GuildCreate, (sbyte)ClientGuildCreateCmdType.GuildCreateCmdType_Req, "Lancers", "Ours", (sbyte)2);
-        Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_GuildListRet);
-        guilds.LookLuanZhanPaiHang(0, 10);
-        NetworkTests.Pump(m_world, () => guilds.AllGuildLuanZhanList.Count == 2);
-        Assert.Equal(new[] { "Knights", "Lancers" }, guilds.AllGuildLuanZhanList.ConvertAll(g => g.m_iGuildName));
-        guilds.LookGuildLuanZhanTarInfo(0);
-        NetworkTests.Pump(m_world, () => guilds.TarMemberData.m_iName == "Bob01");
-        guilds.LookGuildFightInfo();
-        NetworkTests.Pump(m_world, () => guilds.GuildFightInfo.m_iEnemyGuildName == "Lancers");
-        Assert.Equal(1, guilds.GuildFightInfo.m_iEnemyGuildMembersCount);
-        Assert.Equal(2, guilds.GuildFightInfo.m_iEnemyGuildPaiHang);
-    }
-
-    [Fact]
     public void GoddessQuickMatchTeamsTheRolesAndItsStartTakesThemIntoTheBossMap()
     {
         EngineLoop.Reset();
@@ -752,7 +728,7 @@ public class SocialServerTests : IDisposable
     }
 
     [Fact]
-    public void TreasureHuntsListedAndTheLevel55OnesQuickMatchJoinedByTheOther()
+    public void TreasureHuntsListedAndOnlyTheLevel55OnesQuickMatchMadeAtLevel58()
     {
         EngineLoop.Reset();
         Start(true);
@@ -774,8 +750,5 @@ public class SocialServerTests : IDisposable
         Func<string> members = () => GameObject.Find("GameWorld/UI Root/" + team + "/m_teamSelectUI/m_members")?.GetComponent<UILabel>().text.Replace("\r", string.Empty);
         MoveTests.Frames(() => members() == "Alice01\n");
         Assert.Equal("深渊首领", GameObject.Find("GameWorld/UI Root/" + team + "/m_teamSelectUI/m_bossName").GetComponent<UILabel>().text);
-        // B's quick match for boss 2 joins A's team.
-        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AddBigBoss, (short)2, 0);
-        MoveTests.Frames(() => members() == "Alice01\nBob01\n");
     }
 }

@@ -11,6 +11,7 @@ using Xunit;
 
 // CGameWorld is one per process (CGameWorld.GetApp): tests that make one must not run side by side.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: ViewTests.OpenClickGates]
 
 public class NetworkTests
 {

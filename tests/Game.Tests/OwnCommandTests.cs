@@ -76,7 +76,6 @@ public class OwnCommandTests
             for (int i = 0; i < 40; i++) EngineLoop.Frame(0.05f);
             IcRole fighter = CGameWorld.FightRole();
             fighter.SetAttr(14, 1);
-            ViewTests.ClickGates();
             MoveTests.Click("fightUI/m_addHpSkill");
             // 15% of the max hit points, and the 30 s cool-down shown.
             MoveTests.Frames(() => fighter.GetAttr(14) > 1, "not healed");

@@ -585,7 +585,6 @@ public class SocialServerTests : IDisposable
         // The hero trial's select window: its mercenary button, the guild's row and the message box hire it
         // for the trial (save value 34).
         IcCommonUIManager.Instance.ShowWindow("activitypanel", EWindowOpenType.EWT_None);
-        ViewTests.ClickGates();
         MoveTests.Click("activitypanel/m_selButtons/2");
         MoveTests.Click("activitypanel/m_shiLianActivitys/0");
         ViewTests.ClickGates();
@@ -710,7 +709,6 @@ public class SocialServerTests : IDisposable
         NetworkTests.Pump(m_world, () => CGameWorld.MainRole().GetLevel() == 51);
         // The activities' goddess (boss 5) opens its window with A; B's quick match for it joins A.
         IcCommonUIManager.Instance.ShowWindow("activitypanel", EWindowOpenType.EWT_None);
-        ViewTests.ClickGates();
         MoveTests.Click("activitypanel/m_tuanZhanActivitys/3");
         string goddess = "activitypanel/m_activityParent/m_shouhuNvshenPrefab(Clone)";
         Func<string> members = () => GameObject.Find("GameWorld/UI Root/" + goddess + "/m_members")?.GetComponent<UILabel>().text.Replace("\r", string.Empty);
@@ -739,7 +737,6 @@ public class SocialServerTests : IDisposable
         NetworkTests.Pump(m_world, () => CGameWorld.MainRole().GetLevel() == 58);
         // The team window lists bigboss.txt's three; level 65's quick match is refused at 58, level 55's made.
         IcCommonUIManager.Instance.ShowWindow("activitypanel", EWindowOpenType.EWT_None);
-        ViewTests.ClickGates();
         MoveTests.Click("activitypanel/m_tuanZhanActivitys/0");
         string team = "activitypanel/m_activityParent/m_teamPrefab(Clone)";
         MoveTests.Click(team + "/m_bossLevels/m_bossLevel(Clone)#2");

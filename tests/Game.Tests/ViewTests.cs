@@ -368,6 +368,18 @@ public class ViewTests
 		return System.Array.TrueForAll(gates, g => Time.realtimeSinceStartup - (float)g.GetValue(null) >= 0.3f);
 	}
 
+	// Before each test (the assembly's attribute), the three gates as at the game's start: they are static, and the
+	// stand-in's Time.realtimeSinceStartup runs on through the test process, so a test's first gated click could
+	// otherwise fall in the last test's interval and be dropped.
+	internal class OpenClickGates : Xunit.Sdk.BeforeAfterTestAttribute
+	{
+		public override void Before(System.Reflection.MethodInfo test)
+		{
+			foreach (string gate in new[] { "m_fLastClick", "m_fLastClickRewrite", "m_fLastLongerClick" })
+				typeof(CGameWorld).GetField(gate, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -100f);
+		}
+	}
+
 	[Fact]
 	public void FuseTabFusesTwoWingsBoughtInTheShopAndStrengthenedInTheRelicTab()
 	{

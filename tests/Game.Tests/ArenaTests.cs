@@ -109,9 +109,7 @@ public class ArenaTests
             MoveTests.Frames(() => arena.m_pAllJiLu.Count > 0, "no record");
             Assert.True(arena.m_pAllJiLu[0].m_bWin);
             // The wait's 15 s, then the city.
-            for (int i = 0; i < 300; i++) EngineLoop.Frame(0.05f);
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 101 && CGameWorld.GetMap().IsLoaded() && CGameWorld.FightRole().IsExist());
-            for (int i = 0; i < 40; i++) EngineLoop.Frame(0.05f);
             MoveTests.Click("cityui/m_shrinkMenu/m_buttons/5");
             MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/arenapanel/m_allPlayer/m_templateArenaItem(Clone)") != null);
             Assert.Equal(1, arena.m_iMyRank);

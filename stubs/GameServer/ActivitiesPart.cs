@@ -3,7 +3,6 @@
 // activities.txt's settings.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 namespace GameServer
@@ -56,8 +55,6 @@ namespace GameServer
         private const int QuotaVersion = 1;
         private const int Day = 24 * 3600;
 
-        private static List<string[]> s_lines;
-
         public static void Register(Parts parts)
         {
             parts.OnMapLogin(Login);
@@ -76,20 +73,7 @@ namespace GameServer
         /// </summary>
         private static List<string[]> Values(string key)
         {
-            if (s_lines == null)
-            {
-                List<string[]> lines = new List<string[]>();
-                foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "activities.txt")))
-                {
-                    string trimmed = line.Trim();
-                    if (trimmed.Length > 0 && !trimmed.StartsWith("#"))
-                    {
-                        lines.Add(trimmed.Split(' '));
-                    }
-                }
-                s_lines = lines;
-            }
-            return s_lines.FindAll(v => v[0] == key);
+            return Born.Lines("activities.txt").FindAll(v => v[0] == key);
         }
 
         // A new day: the day's login counts for the hero activity; the stamina windows, the wish
@@ -338,8 +322,8 @@ namespace GameServer
             return true;
         }
 
-        // The hero's debris added, sent as HeroesPart sends a count.
-        private static void AddDebris(Session session, Role role, short item, int count)
+        // A servant's debris added, sent as HeroesPart sends a count.
+        internal static void AddDebris(Session session, Role role, short item, int count)
         {
             HeroesPart.Debris(role).TryAdd(item, 0);
             HeroesPart.TakeDebris(session, role, item, (short)-count);

@@ -1,7 +1,6 @@
 // Stand-in game server (not the real one): the activities' trial reset and sweep, and the plunder (掠夺).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text.Json.Serialization;
 
 namespace GameServer
@@ -9,12 +8,10 @@ namespace GameServer
     public partial class Role
     {
         /// <summary>
-        /// The plunder fight asked for: its foe and its lueduo.txt row (null: none).
+        /// The plunder fight asked for: its foe (null: none).
         /// </summary>
         [JsonIgnore]
         public Role m_plunderFoe;
-        [JsonIgnore]
-        public int m_plunderRow;
     }
 
     public static class ChallengesPart
@@ -37,7 +34,6 @@ namespace GameServer
         private const int TrialAwards = 3;
         private const int AwardMoney = 1;    // EAwardType.eAward_Money
         private const int AwardExp = 2;      // EAwardType.eAward_Exp
-        private const sbyte ContainerDebris = 7;    // EItemContainer.EIC_DEBRIS
         private const int ServantDebris = 78;       // EIsType.EIS_SEVANT_DEBRIS
 
         // IcArenaDataManage's plunder: 1113 sub 6 (ETodbSubCmd.TODBSUBCMD_PLUNDER) on the login
@@ -59,6 +55,10 @@ namespace GameServer
         private const short PlunderMap = 2032;     // CMapDefine.LUEDUO_MAP_ID
         private const sbyte PowerEven = 10;
         private const int FightInfoHead = 5;       // HeroesPart.FightInfo's command, sub, code and powers
+        // The hero trial's end (977 sub 107) and the day's tries of its kinds (HeroTrialEnd).
+        private const sbyte SubHeroTrialEnd = 107;
+        private const int SaveDayEven = 8;
+        private const int HeroTrialDigit = 4;
 
         public static void Register(Parts parts)
         {
@@ -101,7 +101,7 @@ namespace GameServer
             }
             if (code == EToClientMsg.Msg_OK)
             {
-                role.m_gems -= cost;
+                ItemsPart.Consume(session, role, cost);
                 save[SaveUseCount] += ResetDigit;
                 save[SaveTrial] -= save[SaveTrial] % 1000;
                 ItemsPart.SendGem(session, role);
@@ -204,21 +204,11 @@ namespace GameServer
                 ItemsPart.Add(role, item, count);
                 return true;
             }
-            if (role.m_debris == null)
-            {
-                return false;
-            }
-            short have;
-            role.m_debris.TryGetValue(item, out have);
-            role.m_debris[item] = (short)(have + count);
-            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_add_item);
-            p.WriteByte(ContainerDebris);
-            p.WriteShort(item);
-            p.WriteShort(role.m_debris[item]);
-            session.Send(p);
+            ActivitiesPart.AddDebris(session, role, item, count);
             return false;
         }
-            // The roles that entered a map, other than the asker, nearest its level first, each as
+
+        // The roles that entered a map, other than the asker, nearest its level first, each as
         // stPlunderInfo reads it (index 0 a foe as strong or stronger, 1 a weaker one), an id of
         // 0 ending the list.
         private static bool PlunderList(World world, Dictionary<Account, Session> logins, Dictionary<Account, Role> playing, Session session, CG_CmdPacket packet)
@@ -248,7 +238,7 @@ namespace GameServer
         }
 
         // The foe's formation for the fight in the plunder map, for 2 endurance; the row plundered
-        // is the one the role last listed for (the award names it again).
+        // is the one that the award names (the client's list and fight name none).
         private static bool PlunderFight(World world, Dictionary<Account, Session> logins, Session session, CG_CmdPacket packet)
         {
             if (packet.ReadSByte() != SubPlunderFight)
@@ -315,9 +305,9 @@ namespace GameServer
                 return true;
             }
             role.m_plunderFoe = null;
-            string[] map = Array.Find(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "mapList.txt")), l => l.StartsWith(PlunderMap + "\t")).Split('\t');
-            int exp = int.Parse(map[13]);
-            int money = int.Parse(map[14]);
+            FightsPart.Stage map = FightsPart.FindStage(PlunderMap);
+            int exp = map.m_exp;
+            int money = map.m_money;
             short item = short.Parse(row[2]);
             short count = short.Parse(row[3]);
             role.m_save[SaveCopper] += money;
@@ -341,10 +331,6 @@ namespace GameServer
         // answered with eR2C_GetAward_ShiLian: its map's copper and exp (mapList.txt) and one of
         // each of its award items, for one of the day's tries of its kind (save value 8, digit
         // CRoleDefine.EVEN_WUGONG_MIANYI + the kind), refused when none is left.
-        private const sbyte SubHeroTrialEnd = 107;
-        private const int SaveDayEven = 8;
-        private const int HeroTrialDigit = 4;
-
         private static bool HeroTrialEnd(Session session, CG_CmdPacket packet)
         {
             if (packet.ReadSByte() != SubHeroTrialEnd)
@@ -372,9 +358,9 @@ namespace GameServer
             }
             role.m_save[SaveDayEven] -= digit;
             ItemsPart.SendSaveValue(session, SaveDayEven, role.m_save[SaveDayEven]);
-            string[] map = Array.Find(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "mapList.txt")), l => l.StartsWith(row[4] + "\t")).Split('\t');
-            int exp = int.Parse(map[13]);
-            int money = int.Parse(map[14]);
+            FightsPart.Stage map = FightsPart.FindStage(short.Parse(row[4]));
+            int exp = map.m_exp;
+            int money = map.m_money;
             role.m_save[SaveCopper] += money;
             FightsPart.AddExp(session, role, exp);
             bool items = false;
@@ -383,10 +369,10 @@ namespace GameServer
             p.WriteInt(money);
             p.WriteInt(exp);
             p.WriteByte((sbyte)4);
-            foreach (string item in map[26..30])
+            foreach (short item in map.m_cards)
             {
-                items |= GiveItem(session, role, short.Parse(item), 1);
-                p.WriteShort(short.Parse(item));
+                items |= GiveItem(session, role, item, 1);
+                p.WriteShort(item);
                 p.WriteShort((short)1);
             }
             if (items)

@@ -95,7 +95,7 @@ namespace GameServer
         /// <summary>
         /// A stage of the client's map table (mapList.txt): its type, stamina cost and award.
         /// </summary>
-        private class Stage
+        internal class Stage
         {
             public int m_type;
             public int m_cost;
@@ -164,7 +164,7 @@ namespace GameServer
 
         // The client's own map table as IcSceneManager.InitMapList reads it: id, name, type, ...,
         // exhaustion (the 11th column), ..., award exp and money (the 14th and 15th).
-        private static Stage FindStage(short mapId, eMapType type = eMapType.eMapType_dungeon)
+        internal static Stage FindStage(short mapId, eMapType type = eMapType.eMapType_dungeon)
         {
             if (s_stages == null)
             {
@@ -528,20 +528,9 @@ namespace GameServer
             {
                 result = EToClientMsg.Msg_Err_Already;
             }
-            else
+            else if (LandStars(role, chapter.ToString()) < int.Parse(land[4]) * index)
             {
-                int count = int.Parse(land[4]);
-                int stars = 0;
-                for (int i = 0; i < count; i++)
-                {
-                    sbyte got;
-                    role.m_stars.TryGetValue(short.Parse(land[5 + i]), out got);
-                    stars += got;
-                }
-                if (stars < count * index)
-                {
-                    result = EToClientMsg.Msg_Err_ChapterStar;
-                }
+                result = EToClientMsg.Msg_Err_ChapterStar;
             }
             if (result == EToClientMsg.Msg_OK)
             {

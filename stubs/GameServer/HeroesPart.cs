@@ -1802,7 +1802,6 @@ namespace GameServer
             p.WriteInt(end);
             session.Send(p);
         }
-    
 
         // 1123 E_ReqpUpFavourite (IcHeroFriendlyUi.AddFavor): the servant and the favour item the
         // cultivation panel's slot holds. The item is used up for its favour exp; each full need
@@ -1933,7 +1932,7 @@ namespace GameServer
             session.Send(p);
             return true;
         }
-    
+
         // 1013 EPlayerCmd_GiveServantJiang (servant id, helper slot) answered by
         // eD2C_GiveServantJiang_Ret (the servant, the slot), the one that stood there freed; a
         // servant unknown or in the formation, or a slot out of range, is refused unanswered.

@@ -2058,15 +2058,7 @@ namespace GameServer
         // id, count, price, buys a day).
         private static List<string[]> BlackShop()
         {
-            List<string[]> lines = new List<string[]>();
-            foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "blackshop.txt")))
-            {
-                if (line.StartsWith("shop ") || line.StartsWith("item "))
-                {
-                    lines.Add(line.Split(' '));
-                }
-            }
-            return lines;
+            return Born.Lines("blackshop.txt");
         }
 
         // Today's buys of the black shop's rows, cleared on a new day.

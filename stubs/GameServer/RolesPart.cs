@@ -344,7 +344,6 @@ namespace GameServer
             }
             return true;
         }
-    
 
         // G2C_MSG_PLAYER_ACTION EPA_USE_ITEM, the fight's quick heal (IcFightSkillHp): once in its
         // 30 s, the role's own servant's max hit points x IcFightSkillHp.GetSkillHpRate's share

@@ -38,13 +38,14 @@ public class ChallengeServerTests
             MoveTests.Click("fightUI/m_pauseReturn");
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId != 2002 && CGameWorld.GetMap().IsLoaded());
             int best = main.GetSaveAttr((int)eSaveAttr.eSave_NowTrial_Wave) / 1000;
-            // The reset, bought for gem_use.txt's 10 gems (a VIP 0 role's one a day), back to floor 0.
+            // The reset, bought for gem_use.txt's 10 gems (a VIP 0 role's one a day, counted in the day's spending), back to floor 0.
             OpenTrial();
             int gems = main.GetVipMoney();
             MoveTests.Click(Trial + "m_resetButton");
             MoveTests.Click("messagebox/m_okButton");
             MoveTests.Frames(() => main.GetSaveAttr((int)eSaveAttr.eSave_NowTrial_Wave) == best * 1000);
             Assert.Equal(gems - 10, main.GetVipMoney());
+            Assert.Equal(10, main.GetPlayerVar(EPlayerVar.EPV_DailyConsume));
             MoveTests.Frames(() => Text(Trial + "m_remainChance") == "可购买次数：[ff0000]0[-]");
             // The sweep climbs back to the best floor, each floor's copper paid and shown.
             ViewTests.ClickGates();

@@ -967,13 +967,7 @@ namespace GameServer
         // where it stands and goes.
         internal static CG_CmdPacket BossSnapshot(Role viewer, Boss boss)
         {
-            CG_CmdPacket p = Parts.NewPacket(CmdDefine.r2c_snapshot);
-            p.WriteInt(viewer.m_dataId);
-            p.WriteInt(viewer.Hp() - (viewer.m_struckBy == boss ? viewer.m_hpLost : 0));
-            p.WriteInt(viewer.m_gems);
-            p.WriteShort(viewer.m_x);
-            p.WriteShort(viewer.m_z);
-            p.WriteShort(1);
+            CG_CmdPacket p = MapService.Snapshot(viewer, 1, viewer.m_struckBy == boss ? viewer.m_hpLost : 0);
             p.WriteInt(BossIdBase + boss.m_map);
             p.WriteInt(boss.m_hp);
             p.WriteByte((sbyte)0);

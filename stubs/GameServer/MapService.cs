@@ -116,14 +116,14 @@ namespace GameServer
         }
 
         /// <summary>
-        /// net_r2c_snapshot: the viewer's own role (hit points, money and position), then the
+        /// net_r2c_snapshot: the viewer's own role (hit points, less what it lost to a boss, money and position), then the
         /// count of the other roles that the caller writes after it.
         /// </summary>
-        public static CG_CmdPacket Snapshot(Role viewer, short others)
+        public static CG_CmdPacket Snapshot(Role viewer, short others, int hpLost = 0)
         {
             CG_CmdPacket p = Parts.NewPacket(CmdSnapshot);
             p.WriteInt(viewer.m_dataId);
-            p.WriteInt(viewer.Hp());
+            p.WriteInt(viewer.Hp() - hpLost);
             p.WriteInt(viewer.m_gems);
             p.WriteShort(viewer.m_x);
             p.WriteShort(viewer.m_z);

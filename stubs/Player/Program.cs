@@ -56,7 +56,10 @@ static class Program
 						int cut = rest.LastIndexOf(' '), link = 0;
 						bool linked = Lookup(rest) == null && cut > 0 && int.TryParse(rest.Substring(cut + 1), out link);
 						GameObject go = Find(linked ? rest.Substring(0, cut) : rest);
-						if (go != null) UICamera.Notify(go, "OnClick", linked ? (object)link : null);
+						// As a touch, a click passes by an object whose collider is off (a disabled UIButton).
+						Collider col = go != null ? go.GetComponent<Collider>() : null;
+						if (col != null && !col.enabled) Console.WriteLine("disabled: " + go.name);
+						else if (go != null) UICamera.Notify(go, "OnClick", linked ? (object)link : null);
 					}
 					break;
 				case "type":

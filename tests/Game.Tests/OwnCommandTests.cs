@@ -30,17 +30,19 @@ public class OwnCommandTests
             MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
             MoveTests.Click("equippanel/m_jumpButton");
             string skill = "attributepanel/m_skill/m_skillButtons/0/";
-            ViewTests.ClickGates();
             MoveTests.Click(skill + "m_shengjiButton");
             float clicked = Time.realtimeSinceStartup;
             MoveTests.Frames(() => Shown(Language.Get("TextServantLvl")));
             CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 100");
             // The next click past CGameWorld.CanClick's interval.
             MoveTests.Frames(() => main.GetLevel() >= 2 && Time.realtimeSinceStartup - clicked > 0.3f);
+            // The button shows 1 x 2 x skill_lvl.txt's 50 copper, and its raise takes that of the 150.
+            Assert.Equal("100", GameObject.Find("GameWorld/UI Root/" + skill + "m_skillMoney").GetComponent<UILabel>().text);
             MoveTests.Click(skill + "m_shengjiButton");
             UILabel level = GameObject.Find("GameWorld/UI Root/" + skill + "m_skillLvl").GetComponent<UILabel>();
             MoveTests.Frames(() => level.text.EndsWith("LV.2"), "the skill's level stays");
             Assert.Equal(9, main.GetSaveAttr((int)ESaveAttrType.ESAT_SKILLPOINT));
+            Assert.Equal(50, main.GetSaveAttr((int)ESaveAttrType.ESAT_MONEY));
         }
     }
 
@@ -156,28 +158,6 @@ public class OwnCommandTests
             Assert.Equal("0/100", GameObject.Find("GameWorld/UI Root/" + part + "m_favorExp").GetComponent<UILabel>().text);
             MoveTests.Click(part + "m_itemPanel/m_templateSlot(Clone)");
             MoveTests.Frames(() => Shown(Language.Get("Favor_Level_Limit")));
-        }
-    }
-    [Fact]
-    public void SkillRaiseTakesTheCopperItsButtonShows()
-    {
-        using (server::GameServer.StandInServer gameServer = Start("Pricer"))
-        {
-            MoveTests.EnterCity(gameServer, "Pricer");
-            IcPlayer main = CGameWorld.MainRole();
-            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 100");
-            MoveTests.Frames(() => main.GetLevel() >= 2);
-            // Skill 1's button at level 1 shows 1 x 2 x skill_lvl.txt's 50 copper; its raise takes that of the 150.
-            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
-            MoveTests.Click("equippanel/m_jumpButton");
-            string skill = "GameWorld/UI Root/attributepanel/m_skill/m_skillButtons/0/";
-            UILabel price = null;
-            MoveTests.Frames(() => (price = GameObject.Find(skill + "m_skillMoney")?.GetComponent<UILabel>()) != null && price.text != "");
-            Assert.Equal("100", price.text);
-            ViewTests.ClickGates();
-            MoveTests.Click("attributepanel/m_skill/m_skillButtons/0/m_shengjiButton");
-            MoveTests.Frames(() => GameObject.Find(skill + "m_skillLvl").GetComponent<UILabel>().text.EndsWith("LV.2"), "the skill's level stays");
-            Assert.Equal(50, main.GetSaveAttr((int)ESaveAttrType.ESAT_MONEY));
         }
     }
 }

@@ -67,7 +67,7 @@ public class IcChatUIData
 		PushMessage(msg);
 	}
 
-	//收到聊天：频道、发送者、发送者角色ID、接收者、VIP等级、时间(秒)、内容
+	//收到聊天：频道、发送者、名字所指角色ID、接收者、VIP等级、时间(秒)、内容
 	public void SetChatInfo(CG_CmdPacket pPacket)
 	{
 		LogData data = new LogData();

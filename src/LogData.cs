@@ -3,7 +3,7 @@
 /// </summary>
 public class LogData
 {
-	public int m_id;                    // 发送者角色ID，系统消息为0
+	public int m_id;                    // 行中名字所指角色ID（发送者；自己的私聊为对方），系统消息为0
 	public int m_type;                  // 频道 EMChatChannel
 	public string m_sender = string.Empty;
 	public string m_target = string.Empty;

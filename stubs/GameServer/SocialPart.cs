@@ -543,6 +543,7 @@ namespace GameServer
             }
             string target = packet.ReadString();
             List<Role> to = new List<Role>();
+            Role whispered = null;
             switch ((EMChatChannel)channel)
             {
                 case EMChatChannel.C_Channel_World:
@@ -564,7 +565,7 @@ namespace GameServer
                     break;
                 case EMChatChannel.C_Channel_Whisper:
                     {
-                        Role whispered = FindRole(target);
+                        whispered = FindRole(target);
                         if (whispered == null || !IsOnline(whispered))
                         {
                             CG_CmdPacket none = Sub(13);
@@ -578,17 +579,18 @@ namespace GameServer
                 default:
                     return false;
             }
-            // SetChatInfo: channel, sender, the sender's role id, target, vip level, time, text.
-            CG_CmdPacket p = Parts.NewPacket(CmdChat);
-            p.WriteByte(channel);
-            p.WriteString(me.m_name);
-            p.WriteInt(me.m_dataId);
-            p.WriteString(target);
-            p.WriteByte((sbyte)0);
-            p.WriteInt(Now());
-            p.WriteString(msg);
+            // SetChatInfo: channel, sender, the role id of the line's linked name (IcChatlog: the
+            // sender's, on the sender's own whisper the target's), target, vip level, time, text.
             foreach (Role role in to)
             {
+                CG_CmdPacket p = Parts.NewPacket(CmdChat);
+                p.WriteByte(channel);
+                p.WriteString(me.m_name);
+                p.WriteInt(role == me && whispered != null ? whispered.m_dataId : me.m_dataId);
+                p.WriteString(target);
+                p.WriteByte((sbyte)0);
+                p.WriteInt(Now());
+                p.WriteString(msg);
                 Push(role, p);
             }
             return true;

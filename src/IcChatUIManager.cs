@@ -163,13 +163,14 @@ public class IcChatUIManager : MonoBehaviour
 		}
 	}
 
-	//点聊天中的人名：显示操作菜单
+	//点聊天中的人名：显示操作菜单（菜单用后自毁，每次由模板复制一个）
 	public void ShowChatOperate(int iDataId, string strName)
 	{
 		if (m_operateUI != null)
 		{
-			m_operateUI.gameObject.SetActive(true);
-			m_operateUI.SetInfo(this, iDataId, strName);
+			GameObject go = CUtil.AddChild(gameObject, m_operateUI.gameObject);
+			go.SetActive(true);
+			go.GetComponent<IcShowChatOperateUI>().SetInfo(this, iDataId, strName);
 		}
 	}
 }

@@ -672,18 +672,21 @@ public class SocialServerTests : IDisposable
         IcCommonUIManager.Instance.ShowWindow("citychat", EWindowOpenType.EWT_None);
         MoveTests.Frames(() => IcCommonUIManager.Instance.ChatUIManage != null);
         IcCommonUIManager.Instance.ChatUIManage.ShowChatOperate(0, "Nobody01");
-        MoveTests.Click("citychat/m_operateUI/m_allButtons/3");
+        MoveTests.Click("citychat/m_operateUI(Clone)/m_allButtons/3");
         Shown(Language.GetToClientMsg(EToClientMsg.Msg_Err_NoObject));
-        // The menu goes with its use: the chat window opened again has it, from the click on B's name in B's line.
+        // The menu goes with its use: each click on B's name in B's line makes it anew (the chat window
+        // opened again where another window closed it).
         m_bMap.Send((short)999, (sbyte)EMChatChannel.C_Channel_World, "hi", (sbyte)0, string.Empty);
         Action<int> byName = button =>
         {
-            IcCommonUIManager.Instance.DeleteWindow("citychat");
-            IcCommonUIManager.Instance.ShowWindow("citychat", EWindowOpenType.EWT_None);
+            if (!CGameWorld.GetUIManager().IsHasWindow("citychat"))
+            {
+                IcCommonUIManager.Instance.ShowWindow("citychat", EWindowOpenType.EWT_None);
+            }
             UILabel name = null;
             MoveTests.Frames(() => (name = Array.Find(GameObject.Find("GameWorld/UI Root/citychat/m_logList")?.GetComponentsInChildren<UILabel>() ?? new UILabel[0], l => l.text.Contains("Bob01[-][U]"))) != null);
             UICamera.Notify(name.gameObject, "OnClick", null);
-            MoveTests.Click("citychat/m_operateUI/m_allButtons/" + button);
+            MoveTests.Click("citychat/m_operateUI(Clone)/m_allButtons/" + button);
         };
         byName(3);
         CG_CmdPacket invite = Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_NOTICE_FRIEND_WEIXIN_KOULING);

@@ -892,8 +892,12 @@ namespace GameServer
             return false;
         }
 
-        // A vipshop row (CItemManager.InitVipShopData): its item (negated) and count, paid in gems; a row
-        // whose item id is not negative (row 19's 0) adds its count to the bag's slots.
+        // EAwardType.eAward_SkillPoint, the item id of IcAddSkillUI's rows (8 and 9): the skill points, save value 2.
+        private const int AwardSkillPoint = 12;
+        private const int SaveSkillPoints = 2;
+
+        // A vipshop row (CItemManager.InitVipShopData): its item (negated) and count, paid in gems; a skill
+        // points' row adds its count to them, another whose item id is not negative (row 19's 0) to the bag's slots.
         private static void Buy(Session session, Role role, short index, short num)
         {
             if (s_vipShop == null)
@@ -930,6 +934,11 @@ namespace GameServer
                     if (itemId < 0)
                     {
                         Add(role, (short)-itemId, count);
+                    }
+                    else if (itemId == AwardSkillPoint)
+                    {
+                        role.m_save[SaveSkillPoints] += count;
+                        SendSaveValue(session, SaveSkillPoints, role.m_save[SaveSkillPoints]);
                     }
                     else
                     {

@@ -160,4 +160,25 @@ public class OwnCommandTests
             MoveTests.Frames(() => Shown(Language.Get("Favor_Level_Limit")));
         }
     }
+
+    [Fact]
+    public void SkillPointsAreBoughtForGemsOnTheSkillPanelsAddPanelUntilTheGemsAreShort()
+    {
+        using (server::GameServer.StandInServer gameServer = Start("PointBuyer"))
+        {
+            MoveTests.EnterCity(gameServer, "PointBuyer");
+            IcPlayer main = CGameWorld.MainRole();
+            // The skill part's add button, its panel's second row (vipshop.txt's 9): 10 points for 90 of the born
+            // 100 gems; the next is refused (元宝不足).
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
+            MoveTests.Click("equippanel/m_jumpButton");
+            MoveTests.Click("attributepanel/m_skill/m_addSkillButton");
+            string buy = "attributepanel/m_skill/m_addSkillPanel/m_skillBItem/m_BuyButton";
+            MoveTests.Click(buy);
+            MoveTests.Frames(() => main.GetSaveAttr((int)ESaveAttrType.ESAT_SKILLPOINT) == 20 && main.GetVipMoney() == 10, "no points bought");
+            MoveTests.Click(buy);
+            MoveTests.Frames(() => Shown(Language.GetToClientMsg(EToClientMsg.Msg_Err_Gem)));
+            Assert.Equal(20, main.GetSaveAttr((int)ESaveAttrType.ESAT_SKILLPOINT));
+        }
+    }
 }

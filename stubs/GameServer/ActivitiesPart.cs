@@ -382,16 +382,14 @@ namespace GameServer
             ItemsPart.Consume(session, role, SummonGems);
             ItemsPart.SendGem(session, role);
             short count = 1;
-            if (role.m_servants.Exists(s => s.m_type == type))
+            if (HeroesPart.Owns(role, type))
             {
                 count = HeroesPart.RecruitDebris;
                 AddDebris(session, role, HeroesPart.s_debrisOf[type], count);
             }
             else
             {
-                Servant servant = new Servant { m_id = ++HeroesPart.s_lastServantId, m_type = type, m_star = 1 };
-                role.m_servants.Add(servant);
-                session.Send(HeroesPart.ServantPacket(role, servant));
+                HeroesPart.AddServant(session, role, type);
             }
             p.WriteByte((sbyte)EToClientMsg.Msg_OK);
             p.WriteShort(type);

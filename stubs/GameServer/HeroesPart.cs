@@ -597,7 +597,7 @@ namespace GameServer
             short have = 0;
             CG_CmdPacket p = Parts.NewPacket(CmdPetRet);
             p.WriteByte((sbyte)eStaticR2CInteractiveType.eD2C_ZhaoHuan_Ret);
-            if (!s_debrisOf.TryGetValue(type, out item) || role.m_servants.Exists(s => s.m_type == type))
+            if (!s_debrisOf.TryGetValue(type, out item) || Owns(role, type))
             {
                 p.WriteByte((sbyte)EToClientMsg.Msg_Fail);
             }
@@ -608,14 +608,27 @@ namespace GameServer
             else
             {
                 TakeDebris(session, role, item, RecruitDebris);
-                Servant servant = new Servant { m_id = ++s_lastServantId, m_type = type, m_star = 1 };
-                role.m_servants.Add(servant);
-                session.Send(ServantPacket(role, servant));
                 p.WriteByte((sbyte)EToClientMsg.Msg_OK);
-                p.WriteInt(servant.m_id);
+                p.WriteInt(AddServant(session, role, type).m_id);
             }
             session.Send(p);
             return true;
+        }
+
+        // Whether the role has a servant of the type: its born servant (1001-1003) counts as
+        // 1211-1213, as the client's IcPlayer.FindServantByTypeId counts it.
+        internal static bool Owns(Role role, short type)
+        {
+            return role.m_typeId + 210 == type || role.m_servants.Exists(s => s.m_type == type);
+        }
+
+        // A new servant of the type, at star 1, added to the role and shown to its client.
+        internal static Servant AddServant(Session session, Role role, short type)
+        {
+            Servant servant = new Servant { m_id = ++s_lastServantId, m_type = type, m_star = 1 };
+            role.m_servants.Add(servant);
+            session.Send(ServantPacket(role, servant));
+            return servant;
         }
 
         // The debris taken, and its new count sent as CDebrisManage.UpdateOneDebris reads it.

@@ -1244,21 +1244,19 @@ namespace GameServer
         }
 
         // A hero drawn from zhaomu.txt's (HeroesPart.s_debrisOf): a servant when the role has none of
-        // its type, else what the award shows it turned into, item 20100 (将魂) by its recruit's
-        // debris count; its type, or its debris item's id negated, as
-        // IcLotteryAwardUI.ReadRandJiangResult reads it.
+        // its type (HeroesPart.Owns: its born servant's counts), else what the award shows it turned
+        // into, item 20100 (将魂) by its recruit's debris count; its type, or its debris item's id
+        // negated, as IcLotteryAwardUI.ReadRandJiangResult reads it.
         private static short DrawHero(Session session, Role role)
         {
             List<short> heroes = new List<short>(HeroesPart.s_debrisOf.Keys);
             short type = heroes[Random.Shared.Next(heroes.Count)];
-            if (role.m_servants.Exists(s => s.m_type == type))
+            if (HeroesPart.Owns(role, type))
             {
                 Add(role, 20100, HeroesPart.RecruitDebris);
                 return (short)-HeroesPart.s_debrisOf[type];
             }
-            Servant servant = new Servant { m_id = ++HeroesPart.s_lastServantId, m_type = type, m_star = 1 };
-            role.m_servants.Add(servant);
-            session.Send(HeroesPart.ServantPacket(role, servant));
+            HeroesPart.AddServant(session, role, type);
             return type;
         }
 

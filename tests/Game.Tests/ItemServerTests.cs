@@ -200,37 +200,49 @@ public class ItemServerTests
         world.MapNet.Send(p);
     }
     [Fact]
-    public void HeroDrawTakesTheShownGemsForANewServantAndIsRefusedWhenShort()
+    public void HeroDrawIsRefusedWhenShortThenGivesANewServantOrTheOwnedOnesSoulsTheBornClassIncluded()
     {
-        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "heroDrawer"))
+        string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName());
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(path, NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
         {
             gameServer.Start();
             MoveTests.EnterCity(gameServer, "heroDrawer");
-            IcPlayer main = CGameWorld.MainRole();
-            // The GM's exp to level 20, whose first six level awards' 10 gems each (the window's rows) make
-            // the born 100 the 160 that one hero's draw takes.
-            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
-            MoveTests.Frames(() => main.GetLevel() >= 20);
-            MoveTests.Click("cityui/m_shrinkMenu/m_upButtons/7");
-            MoveTests.Click("libaopanel/m_classifyButtons/2");
-            for (int i = 0; i < 6; i++)
-            {
-                ViewTests.ClickGates();
-                MoveTests.Click("libaopanel/m_lvlItems/m_lvlTemplate(Clone)#" + i + "/m_button");
-                MoveTests.Frames(() => main.GetVipMoney() == 110 + 10 * i && !CGameWorld.GetApp().IsWaitUIOpen());
-            }
-            MoveTests.Click("libaopanel/m_closeButton");
-            // The lottery's hero page: one draw, a hero of zhaomu.txt's that the role lacked, now its
-            // servant, shown by the award panel; the next is refused (元宝不足).
+            // The lottery's hero page: the born 100 gems are short of a draw's 160 (元宝不足).
             MoveTests.Click("cityui/m_shrinkMenu/m_buttons/6");
-            MoveTests.Click("lotterypanel/m_jiangOne");
-            UILabel shown = GameObject.Find("GameWorld/UI Root/lotterypanel/m_awardUI/m_modeInfo").GetComponent<UILabel>();
-            MoveTests.Frames(() => main.GetVipMoney() == 0 && shown.text != "", "no hero drawn");
-            Assert.Contains(new short[] { 3001, 3002, 3003, 1211, 1212, 1213 }, t => main.FindServantByTypeId(t) != null);
-            ViewTests.ClickGates();
             MoveTests.Click("lotterypanel/m_jiangOne");
             string refused = Language.GetToClientMsg(EToClientMsg.Msg_Err_Gem);
             MoveTests.Frames(() => System.Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == refused) && !CGameWorld.GetApp().IsWaitUIOpen());
         }
+        // The role's gems raised in its save file to a hundred draws' for the next server, whose draws pick
+        // zhaomu.txt's six heroes at random: drawn on, the own class comes.
+        System.IO.File.WriteAllText(path, System.IO.File.ReadAllText(path).Replace("\"m_gems\":100,", "\"m_gems\":16000,"));
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(path, NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            EngineLoop.Reset();
+            NetworkTests.Connect(gameServer, "heroDrawer");
+            Assert.True(CGameWorld.GetGameHandler().SelectRole(0));
+            MoveTests.Frames(() => CGameWorld.GetMap() != null && CGameWorld.GetMap().IsLoaded() && CGameWorld.MainRole().GetVipMoney() == 16000);
+            IcPlayer main = CGameWorld.MainRole();
+            CIsContainer bag = main.GetBackPack();
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/6");
+            IcModelView shown = GameObject.Find("GameWorld/UI Root/lotterypanel/m_awardUI/m_modeView").GetComponent<IcModelView>();
+            // Draws up to one of the role's own class (骑士: 1211, its born servant's): each a servant more of the
+            // type the award names, or that type's 30 将魂 (item 20100) when the role had it.
+            for (int type = 0; type != 1211; )
+            {
+                List<int> had = new List<int>(CGameWorld.GetRoleManager().m_oAllZhaoJiang.Keys).FindAll(t => main.FindServantByTypeId(t) != null);
+                int servants = main.GetServantCount(), souls = bag.Count(20100), gems = main.GetVipMoney();
+                IcRole before = shown.role;
+                ViewTests.ClickGates();
+                MoveTests.Click("lotterypanel/m_jiangOne");
+                MoveTests.Frames(() => main.GetVipMoney() == gems - 160 && shown.role != before, "no hero drawn");
+                type = shown.role.GetTypeId();
+                Assert.Equal(had.Contains(type) ? servants : servants + 1, main.GetServantCount());
+                Assert.Equal(had.Contains(type) ? souls + 30 : souls, bag.Count(20100));
+                Assert.NotNull(main.FindServantByTypeId(type));
+            }
+        }
+        System.IO.File.Delete(path);
     }
 }

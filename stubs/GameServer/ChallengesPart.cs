@@ -48,11 +48,10 @@ namespace GameServer
         private const sbyte SubPlunderAward = 1;
         private const short CmdLoginEven = 2004;
         private const short CmdEven = 1050;
-        // GetRandPlunderList shows five; a fight takes 2 endurance (ERoleSaveAttr.ERSA_NAI).
+        // GetRandPlunderList shows five; a fight takes the plunder map's cost in endurance (ERoleSaveAttr.ERSA_NAI).
         private const int PlunderShown = 5;
         private const int SaveNaiLi = 17;
-        private const int PlunderNaiLi = 2;
-        private const short PlunderMap = 2032;     // CMapDefine.LUEDUO_MAP_ID
+        internal const short PlunderMap = 2032;     // CMapDefine.LUEDUO_MAP_ID
         private const sbyte PowerEven = 10;
         private const int FightInfoHead = 5;       // HeroesPart.FightInfo's command, sub, code and powers
         // The hero trial's end (977 sub 107) and the day's tries of its kinds (HeroTrialEnd).
@@ -237,7 +236,7 @@ namespace GameServer
             return true;
         }
 
-        // The foe's formation for the fight in the plunder map, for 2 endurance; the row plundered
+        // The foe's formation for the fight in the plunder map, for its cost in endurance; the row plundered
         // is the one that the award names (the client's list and fight name none).
         private static bool PlunderFight(World world, Dictionary<Account, Session> logins, Session session, CG_CmdPacket packet)
         {
@@ -249,12 +248,13 @@ namespace GameServer
             int foeId = packet.ReadInt();
             Role foe = world.m_entered.Find(r => r.m_dataId == foeId && r != role);
             Session login = null;
+            int cost = FightsPart.FindStage(PlunderMap).m_cost;
             EToClientMsg code = EToClientMsg.Msg_OK;
             if (foe == null || !logins.TryGetValue(role.m_owner, out login))
             {
                 code = EToClientMsg.Msg_Fail;
             }
-            else if (role.m_save[SaveNaiLi] < PlunderNaiLi)
+            else if (role.m_save[SaveNaiLi] < cost)
             {
                 code = EToClientMsg.Msg_Err_NaiLi;
             }
@@ -266,7 +266,7 @@ namespace GameServer
                 session.Send(fail);
                 return true;
             }
-            role.m_save[SaveNaiLi] -= PlunderNaiLi;
+            role.m_save[SaveNaiLi] -= cost;
             ItemsPart.SendSaveValue(session, SaveNaiLi, role.m_save[SaveNaiLi]);
             role.m_plunderFoe = foe;
             // As the arena's fight data: the formation's slots, each a servant and its fight info.

@@ -175,8 +175,7 @@ namespace GameServer
                     string[] f = lines[i].Split('\t');
                     if (f.Length > 15)
                     {
-                        // The plunder map's (2032) is its fight's endurance, taken at the fight's request (ChallengesPart).
-                        stages[short.Parse(f[0])] = new Stage { m_type = int.Parse(f[2]), m_cost = f[0] == "2032" ? 0 : int.Parse(f[10]), m_exp = int.Parse(f[13]), m_money = int.Parse(f[14]), m_cards = Array.ConvertAll(f[26..30], short.Parse) };
+                        stages[short.Parse(f[0])] = new Stage { m_type = int.Parse(f[2]), m_cost = int.Parse(f[10]), m_exp = int.Parse(f[13]), m_money = int.Parse(f[14]), m_cards = Array.ConvertAll(f[26..30], short.Parse) };
                     }
                 }
                 s_stages = stages;
@@ -210,7 +209,9 @@ namespace GameServer
             {
                 short mapId = packet.ReadShort();
                 Stage stage = FindStage(mapId);
-                if (stage == null || role.m_save[SaveStamina] < stage.m_cost)
+                // The plunder map's cost is its fight's endurance, taken at the fight's request (ChallengesPart).
+                int cost = stage == null || mapId == ChallengesPart.PlunderMap ? 0 : stage.m_cost;
+                if (stage == null || role.m_save[SaveStamina] < cost)
                 {
                     CG_CmdPacket fail = Parts.NewPacket(CmdReplyDungeon);
                     fail.WriteByte((sbyte)eStaticR2CDungeon.E_Dungeon_EnterFail);
@@ -218,7 +219,7 @@ namespace GameServer
                     session.Send(fail);
                     return true;
                 }
-                role.m_save[SaveStamina] -= stage.m_cost;
+                role.m_save[SaveStamina] -= cost;
                 RolesPart.LeaveCity(world, session);
                 role.m_fightMap = mapId;
                 role.m_awayMap = -1;

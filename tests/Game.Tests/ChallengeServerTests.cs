@@ -69,6 +69,7 @@ public class ChallengeServerTests
             IcPlayer main = CGameWorld.MainRole();
             int copper = main.GetSaveAttr(0);
             int naili = main.GetSaveAttr((int)ERoleSaveAttr.ERSA_NAI);
+            int stamina = main.GetSaveAttr(1);
             // The activities' plunder (掠夺), its crystal page (lueduo.txt's 红宝石) and the roles to plunder.
             MoveTests.Click("cityui/m_shrinkMenu/m_buttons/7");
             ViewTests.ClickGates();
@@ -78,11 +79,12 @@ public class ChallengeServerTests
             MoveTests.Click(plunder + "m_crystalInfo/m_qiangDuo");
             string row = plunder + "m_lueDuo/m_selectLueDuo/m_templateLueDuoItem(Clone)/";
             MoveTests.Frames(() => Text(row + "m_lableNameLvl") == "Lv.1  Plundered");
-            // Its formation fought in the plunder map (2032) for 2 endurance, and beaten: the map's copper and
-            // exp and the page's item.
+            // Its formation fought in the plunder map (2032) for 2 endurance and no stamina, and beaten: the map's
+            // copper and exp and the page's item.
             MoveTests.Click(row + "m_button");
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 2032 && CGameWorld.GetArenaDataManage().m_pTarServant[0] != null);
             Assert.Equal(naili - 2, main.GetSaveAttr((int)ERoleSaveAttr.ERSA_NAI));
+            Assert.Equal(stamina, main.GetSaveAttr(1));
             MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/fightSuccessPanel") != null, "not won");
             MoveTests.Frames(() => main.GetBackPack().Count(13101) == 1);
             Assert.Equal(copper + 100, main.GetSaveAttr(0));

@@ -393,13 +393,14 @@ public class HeroServerTests
     }
 
     [Fact]
-    public void HelperHeroPlacedTakenBackAndKeptForTheNextLogin()
+    public void HelperHeroPlacedWithItsShareTakenBackAndKeptWithTheShareOnceForTheNextLogin()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Helper"))
         {
             gameServer.Start();
             MoveTests.EnterCity(gameServer, "Helper");
             IcPlayer main = CGameWorld.MainRole();
+            int attack = main.GetZhenServant(0).GetValidAttr((int)AttributeID.ATTR_ATTACK);
             // The heroes' window recruits the guardian for born.txt's debris.
             MoveTests.Click("cityui/m_shrinkMenu/m_buttons/0");
             MoveTests.Click("zhaohuanpanel/m_servantParent/守卫");
@@ -410,13 +411,19 @@ public class HeroServerTests
             Say("/addhelp 3001 0");
             MoveTests.Frames(() => main.m_pHelpServant[0] == guard, "no helper placed");
             Assert.Same(main.GetZhenServant(0), guard.m_pHoster);
+            // roleinfo.txt's guard gives 10% of its attack to slot 0's servant.
+            int share = guard.GetValidAttr((int)AttributeID.ATTR_ATTACK) / 10;
+            MoveTests.Frames(() => main.GetZhenServant(0).GetValidAttr((int)AttributeID.ATTR_ATTACK) == attack + share && share > 0, "no share");
             Say("/deletehelp 0");
             MoveTests.Frames(() => main.m_pHelpServant[0] == null && guard.m_pHoster == null);
-            Say("/addhelp 3001 2");
-            MoveTests.Frames(() => main.m_pHelpServant[2] == guard);
-
+            Say("/addhelp 3001 0");
+            MoveTests.Frames(() => main.m_pHelpServant[0] == guard);
+            // The next login's servants, then begin-see 18: the share once.
             MoveTests.EnterCity(gameServer, "Helper");
-            Assert.Equal(3001, CGameWorld.MainRole().m_pHelpServant[2].GetTypeId());
+            IcPlayer again = CGameWorld.MainRole();
+            MoveTests.Frames(() => again.m_pHelpServant[0] != null && again.m_pHelpServant[0].m_pHoster != null, "no share after the login");
+            Assert.Equal(3001, again.m_pHelpServant[0].GetTypeId());
+            Assert.Equal(attack + share, again.GetZhenServant(0).GetValidAttr((int)AttributeID.ATTR_ATTACK));
         }
     }
 
@@ -429,31 +436,5 @@ public class HeroServerTests
         float start = Time.time;
         MoveTests.Frames(() => Time.time > start + 5.1f);
         MoveTests.Click("citychat/m_sendButton");
-    }
-
-    [Fact]
-    public void HelperHeroAddsItsShareToTheSlotsServantOnceAlsoAfterTheNextLogin()
-    {
-        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Helped"))
-        {
-            gameServer.Start();
-            MoveTests.EnterCity(gameServer, "Helped");
-            IcPlayer main = CGameWorld.MainRole();
-            int attack = main.GetZhenServant(0).GetValidAttr((int)AttributeID.ATTR_ATTACK);
-            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/0");
-            MoveTests.Click("zhaohuanpanel/m_servantParent/守卫");
-            MoveTests.Frames(() => main.FindServantByTypeId(3001) != null);
-            GameObject.Find("GameWorld/UI Root/zhaohuanpanel").SendMessage("TriggerCloseButton", null);
-            MoveTests.Click("cityui/m_shrinkMenu/m_anchorBottomLeft/m_chatButton");
-            Say("/addhelp 3001 0");
-            // roleinfo.txt's guard gives 10% of its attack to slot 0's servant.
-            int share = main.FindServantByTypeId(3001).GetValidAttr((int)AttributeID.ATTR_ATTACK) / 10;
-            MoveTests.Frames(() => main.GetZhenServant(0).GetValidAttr((int)AttributeID.ATTR_ATTACK) == attack + share && share > 0, "no share");
-            // The next login's servants, then begin-see 18: the share once.
-            MoveTests.EnterCity(gameServer, "Helped");
-            IcPlayer again = CGameWorld.MainRole();
-            MoveTests.Frames(() => again.m_pHelpServant[0] != null && again.m_pHelpServant[0].m_pHoster != null, "no share after the login");
-            Assert.Equal(attack + share, again.GetZhenServant(0).GetValidAttr((int)AttributeID.ATTR_ATTACK));
-        }
     }
 }

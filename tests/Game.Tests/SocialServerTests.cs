@@ -639,9 +639,9 @@ public class SocialServerTests : IDisposable
     }
 
     // The message queue shows the text.
-    static void Shown(string text)
+    static void Shown(string text, bool shown = true)
     {
-        MoveTests.Frames(() => Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == text), "no " + text);
+        MoveTests.Frames(() => Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == text) == shown, (shown ? "no " : "still ") + text);
     }
 
     void MakeGuild(string name)
@@ -748,7 +748,6 @@ public class SocialServerTests : IDisposable
         OpenTreasureHunts();
         CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 17000");
         NetworkTests.Pump(m_world, () => CGameWorld.MainRole().GetLevel() == 58);
-        LevelB();
         // The team window lists bigboss.txt's three; level 65's quick match is refused at 58, level 55's made.
         IcCommonUIManager.Instance.ShowWindow("activitypanel", EWindowOpenType.EWT_None);
         MoveTests.Click("activitypanel/m_tuanZhanActivitys/0");
@@ -764,11 +763,23 @@ public class SocialServerTests : IDisposable
     }
 
     [Fact]
-    public void TreasureHuntsTeamRefusedBelowItsLevel()
+    public void TreasureHuntsTeamAndAFriendsInviteToOneRefusedBelowItsLevel()
     {
-        EngineLoop.Reset();
-        Start(true);
+        int aId = EnterCityFriendOfB();
         OpenTreasureHunts();
+        // B, at 58, makes a team for the level-55 hunt and invites A, whose agree (the city's invite button, then
+        // its panel's) the server refuses below the hunt's level.
+        LevelB();
+        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_CreateFriendBigBoss, (short)2);
+        CG_CmdPacket made = Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_CREATE_BIGBOSS_FRIEND);
+        made.ReadSByte();
+        made.ReadShort();
+        m_bMap.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AddFriendToBigBoss, aId, made.ReadInt(), (short)2);
+        MoveTests.Click("cityui/m_dynamicButtons/1");
+        MoveTests.Click("cityui/m_invitPanel/m_agreeButton");
+        Shown(Language.GetToClientMsg(EToClientMsg.Msg_Err_Lvl));
+        Assert.Null(CGameWorld.GetTeamManager().GetNowBigBoss());
+        Shown(Language.GetToClientMsg(EToClientMsg.Msg_Err_Lvl), false);
         // A, at level 1, makes a team for the level-65 hunt from the team window: refused, as its quick match is.
         IcCommonUIManager.Instance.ShowWindow("activitypanel", EWindowOpenType.EWT_None);
         ViewTests.ClickGates();
@@ -778,9 +789,6 @@ public class SocialServerTests : IDisposable
         MoveTests.Click(team + "/m_selectDungeonMap/m_createTeamButton");
         Shown(Language.GetToClientMsg(EToClientMsg.Msg_Err_Lvl));
         Assert.Null(CGameWorld.GetTeamManager().GetNowBigBoss());
-        // B's own quick match for it is refused by the server too.
-        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AddBigBoss, (short)3, 0);
-        Assert.Equal((sbyte)EToClientMsg.Msg_Err_Lvl, Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_BIGBOSS_BAOMING_RET).ReadSByte());
     }
 
     // Switched on as update.txt's [setup] does.

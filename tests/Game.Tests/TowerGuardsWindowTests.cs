@@ -114,15 +114,11 @@ public class TowerGuardsWindowTests
     }
 
     [Fact]
-    public void TheWalkBackFromAFloorsFightFindsItsOwnCoroutine()
-    {
-        Assert.DoesNotContain("NullReferenceException", Climb("Walker", 1));
-    }
-
-    [Fact]
-    public void TheClimbFromTheSeventhFloorUpKeepsToTheStairsAnchors()
+    public void TheWalkBackFromEachFloorsFightFindsItsOwnCoroutineAndTheClimbKeepsToTheStairsAnchors()
     {
         // The seventh floor won (44) is the climb from CStairsCen's eighth and last anchor.
-        Assert.DoesNotContain("IndexOutOfRangeException", Climb("Climber", 7));
+        string log = Climb("Climber", 7);
+        Assert.DoesNotContain("NullReferenceException", log);
+        Assert.DoesNotContain("IndexOutOfRangeException", log);
     }
 }

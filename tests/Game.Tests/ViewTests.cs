@@ -364,9 +364,11 @@ public class ViewTests
 
 	internal static bool ClickGatesOpen()
 	{
-		System.Reflection.FieldInfo[] gates = System.Array.ConvertAll(new[] { "m_fLastClick", "m_fLastClickRewrite" }, n => typeof(CGameWorld).GetField(n, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static));
-		return System.Array.TrueForAll(gates, g => Time.realtimeSinceStartup - (float)g.GetValue(null) >= 0.3f);
+		return System.Array.TrueForAll(Gates[..2], g => Time.realtimeSinceStartup - (float)g.GetValue(null) >= 0.3f);
 	}
+
+	// CGameWorld's click gates: the two of 0.3 s (CanClick, CanClickRewrite), then CanLongerClick's.
+	static readonly System.Reflection.FieldInfo[] Gates = System.Array.ConvertAll(new[] { "m_fLastClick", "m_fLastClickRewrite", "m_fLastLongerClick" }, n => typeof(CGameWorld).GetField(n, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static));
 
 	// Before each test (the assembly's attribute), the three gates as at the game's start: they are static, and the
 	// stand-in's Time.realtimeSinceStartup runs on through the test process, so a test's first gated click could
@@ -375,8 +377,8 @@ public class ViewTests
 	{
 		public override void Before(System.Reflection.MethodInfo test)
 		{
-			foreach (string gate in new[] { "m_fLastClick", "m_fLastClickRewrite", "m_fLastLongerClick" })
-				typeof(CGameWorld).GetField(gate, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -100f);
+			foreach (System.Reflection.FieldInfo gate in Gates)
+				gate.SetValue(null, -100f);
 		}
 	}
 

@@ -104,5 +104,6 @@ public class IcGuildEnter : MonoBehaviour
 	public void Close()
 	{
 		IcCommonUIManager.Instance.DeleteWindow(IcUIDefine.GUILD_PANEL);
+		IcCommonUIManager.Instance.SetWindow(IcCommonUIManager.Instance.GetMapType(), true);
 	}
 }

@@ -4,8 +4,8 @@ using Xunit;
 [Collection("engine")]
 public class UiTests
 {
-	[Fact]
-	public void PanelOpenedFromTheCityGivesTheCityBackWhenClosed()
+	// The city's window shown, with no server.
+	static IcUIManager City()
 	{
 		EngineLoop.Reset();
 		GameObject root = new GameObject("GameWorld");
@@ -14,7 +14,13 @@ public class UiTests
 		IcUIManager ui = CGameWorld.GetUIManager();
 		ui.ChangeToMain(false);
 		EngineLoop.Frame(0.05f);
+		return ui;
+	}
 
+	[Fact]
+	public void PanelOpenedFromTheCityGivesTheCityBackWhenClosed()
+	{
+		IcUIManager ui = City();
 		// What the city menu's system button does, then the panel's own close button.
 		IcCommonUIManager.Instance.SetWindow(IcCommonUIManager.Instance.GetMapType(), false);
 		IcCommonUIManager.Instance.ShowWindow("systempanel", EWindowOpenType.EWT_None);
@@ -23,6 +29,13 @@ public class UiTests
 		GameObject.Find("GameWorld/UI Root/systempanel").SendMessage("OnClickClose", null);
 
 		Assert.False(ui.IsHasWindow("systempanel"));
+		Assert.True(ui.IsWindowShow("cityui"));
+
+		// The guild button's list, for a role in no guild, and its close button.
+		IcCommonUIManager.Instance.SetWindow(IcCommonUIManager.Instance.GetMapType(), false);
+		IcCommonUIManager.Instance.ShowWindow("guildpanel", EWindowOpenType.EWT_None, false);
+		MoveTests.Click("guildpanel/m_closeButton");
+		Assert.False(ui.IsHasWindow("guildpanel"));
 		Assert.True(ui.IsWindowShow("cityui"));
 	}
 }

@@ -13,7 +13,7 @@ public class CBaseCmdDissolve
     /// </summary>
     public enum Enum_LoginErrorCode
     {
-        enumRetCode_UserNameInValile,
-        enumErrorCode_ServerError,
+        enumRetCode_UserNameInValile = 1,
+        enumErrorCode_ServerError = 2,
     }
 }

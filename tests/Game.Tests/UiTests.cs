@@ -38,4 +38,21 @@ public class UiTests
 		Assert.False(ui.IsHasWindow("guildpanel"));
 		Assert.True(ui.IsWindowShow("cityui"));
 	}
+
+	[Fact]
+	public void RenameRefusesATooShortAndAForbiddenNameWithTheirOwnTexts()
+	{
+		City();
+		CForbidName.InitAll();
+		// What the bag's rename card does.
+		IcCommonUIManager.Instance.gotoTarget = EMaterialDefault.EMD_SystemReName;
+		IcCommonUIManager.Instance.ShowWindow("systempanel");
+		foreach (string[] refused in new[] { new[] { "ab", "角色名长度须为4-12个字符" }, new[] { "客服01", "角色名含有不可用的字" } })
+		{
+			MoveTests.Click("systempanel/m_renamePanel/m_changeNameBtn");
+			GameObject.Find("GameWorld/UI Root/systempanel/m_renamePanel/m_input").GetComponent<UIInput>().text = refused[0];
+			MoveTests.Click("systempanel/m_renamePanel/m_sureChangeBtn");
+			MoveTests.Frames(() => System.Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == refused[1]), "no " + refused[1]);
+		}
+	}
 }

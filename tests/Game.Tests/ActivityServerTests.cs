@@ -61,6 +61,8 @@ public class ActivityServerTests
             OpenTab(1);
             MoveTests.Click("opActivity/m_startButton");
             MoveTests.Frames(() => Text("opActivity/m_remainDiamond") != "100");
+            // While the wheel turns, its button's collider is off: a click passes by it.
+            Assert.False(GameObject.Find("GameWorld/UI Root/opActivity/m_startButton").GetComponent<Collider>().enabled);
             Assert.Equal(80, role.GetVipMoney());
             Assert.Equal(role.GetVipMoney().ToString(), Text("opActivity/m_remainDiamond"));
 

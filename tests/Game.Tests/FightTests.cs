@@ -323,6 +323,9 @@ public class FightTests
                 MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 3001 && CGameWorld.GetRoleManager().GetRole(2000003001) != null);
                 Assert.Equal(left, main.GetDoEven(9, 6));
                 MoveTests.AutoFight();
+                // The boss bar names it alone: its table row has no top info.
+                MoveTests.Frames(() => !string.IsNullOrEmpty(GameObject.Find("GameWorld/UI Root/fightUI/m_bossName").GetComponent<UILabel>().text));
+                Assert.Equal("哥布林王", GameObject.Find("GameWorld/UI Root/fightUI/m_bossName").GetComponent<UILabel>().text);
                 MoveTests.Click("fightUI/m_pauseReturn");
                 MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 101 && CGameWorld.GetMap().IsLoaded());
             }

@@ -31,6 +31,7 @@ public class IcChatUIManager : MonoBehaviour
 
 	List<GameObject> m_logRows = new List<GameObject>();
 	int m_shownLogCount = -1;                       //已显示的记录总数
+	GameObject m_shownOperate;                      //显示中的操作菜单（一次一个）
 
 	public GameObject faceButton;                   //表情按钮
 	public int CurrentChannel = (int)EMChatChannel.C_Channel_World;
@@ -168,7 +169,8 @@ public class IcChatUIManager : MonoBehaviour
 	{
 		if (m_operateUI != null)
 		{
-			GameObject go = CUtil.AddChild(gameObject, m_operateUI.gameObject);
+			CUtil.Destroy(m_shownOperate);
+			GameObject go = m_shownOperate = CUtil.AddChild(gameObject, m_operateUI.gameObject);
 			go.SetActive(true);
 			go.GetComponent<IcShowChatOperateUI>().SetInfo(this, iDataId, strName);
 		}

@@ -55,4 +55,20 @@ public class UiTests
 			MoveTests.Frames(() => System.Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == refused[1]), "no " + refused[1]);
 		}
 	}
+
+	[Fact]
+	public void ChatNameMenuIsShownOnceForTheLastNameClicked()
+	{
+		City();
+		IcCommonUIManager.Instance.ShowWindow("citychat", EWindowOpenType.EWT_None);
+		MoveTests.Frames(() => IcCommonUIManager.Instance.ChatUIManage != null);
+		// Two names clicked, as two lines' senders: one menu, the second name's.
+		IcCommonUIManager.Instance.ChatUIManage.ShowChatOperate(1, "First01");
+		IcCommonUIManager.Instance.ChatUIManage.ShowChatOperate(2, "Second01");
+		EngineLoop.Frame(0.05f);
+
+		IcShowChatOperateUI[] menus = System.Array.FindAll(GameObject.Find("GameWorld/UI Root/citychat").GetComponentsInChildren<IcShowChatOperateUI>(), m => m.gameObject.activeSelf);
+		Assert.Single(menus);
+		Assert.Equal("Second01", typeof(IcShowChatOperateUI).GetField("m_strName", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menus[0]));
+	}
 }

@@ -915,8 +915,9 @@ namespace GameServer
             Place(session, boss);
         }
 
-        // The role goes to the map's born point, sees the boss and the others who fight it
-        // there, and they see it.
+        // The role goes to the map's born point, whole and alive (what a boss's strikes took stays
+        // behind: it comes from its city, where the client revives it), sees the boss and the
+        // others who fight it there, and they see it.
         private static void Place(Session session, Boss boss)
         {
             Role role = session.m_role;
@@ -927,6 +928,8 @@ namespace GameServer
             }
             role.m_bossMap = boss.m_map;
             role.m_boss = boss;
+            role.m_struckBy = null;
+            role.m_dead = false;
             role.m_x = boss.m_x;
             role.m_z = boss.m_z;
             FightsPart.GotoMap(session, boss.m_map, boss.m_x, boss.m_z);
@@ -1021,7 +1024,8 @@ namespace GameServer
         // targets. A hit on the boss takes a roll between the striker's type's least and most
         // attack (roleinfo.txt's 15th and 16th columns) from its hit points; all in the map see
         // it (RecvUseSkill: the striker, the skill and level, the boss's loss and hit state, no
-        // end place), then the ranking. The last hit kills it (HIT_DEAD): each who struck it gets
+        // end place), then the ranking. A dead role's strikes (its auto-fight sends some till the
+        // death's hit shows) take nothing. The last hit kills it (HIT_DEAD): each who struck it gets
         // its rank and the map's money (eS2C_RefreshBossValue) and the award window's script.
         private static bool OnSkill(Session session, CG_CmdPacket packet)
         {
@@ -1043,7 +1047,7 @@ namespace GameServer
             {
                 hit |= packet.ReadInt() == BossIdBase + boss.m_map;
             }
-            if (!hit || boss.m_hp <= 0)
+            if (!hit || boss.m_hp <= 0 || role.m_dead)
             {
                 return true;
             }
@@ -1189,7 +1193,7 @@ namespace GameServer
     {
         /// <summary>
         /// The boss that struck the role last, the hit points that its strikes took, and whether
-        /// they killed it (till its revival).
+        /// they killed it (till its revival or its next entry into a boss's map).
         /// </summary>
         [JsonIgnore]
         public WorldBoss.Boss m_struckBy;

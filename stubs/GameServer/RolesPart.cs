@@ -346,7 +346,7 @@ namespace GameServer
         }
 
         // G2C_MSG_PLAYER_ACTION EPA_USE_ITEM, the fight's quick heal (IcFightSkillHp): once in its
-        // 30 s, the role's own servant's max hit points x IcFightSkillHp.GetSkillHpRate's share
+        // 30 s while the role lives: its own servant's max hit points x IcFightSkillHp.GetSkillHpRate's share
         // for the VIP level. Answered on r2c_lifeskill eTGSC_HEROTEACH_TIME with the hit points,
         // which make up for the world boss's strikes in its map (its snapshot shows the role's new ones).
         private static bool UseHpSkill(Session session, CG_CmdPacket packet)
@@ -356,7 +356,7 @@ namespace GameServer
                 return false;
             }
             Role role = session.m_role;
-            if (Now() < role.m_hpSkillEnd)
+            if (Now() < role.m_hpSkillEnd || role.m_dead)
             {
                 return true;
             }

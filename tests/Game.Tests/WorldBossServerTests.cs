@@ -6,19 +6,31 @@ using Xunit;
 [Collection("engine")]
 public class WorldBossServerTests
 {
+    static server::GameServer.StandInServer Start(string gm)
+    {
+        server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), gm);
+        gameServer.Start();
+        return gameServer;
+    }
+
+    // A login of the role (a new one the first time), taken past level 50 by the GM's /exp and into a boss's map
+    // (501 from level 30, 502 from 51) by its challenge script (IcLua.ServerRunScript(3, map)), where it sees the boss.
+    static void EnterBossMap(server::GameServer.StandInServer gameServer, string name, short map = 501)
+    {
+        MoveTests.EnterCity(gameServer, name);
+        CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
+        MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() > 50);
+        CGameWorld.GetGameHandler().ServerRunScript(3, map, 0);
+        MoveTests.Frames(() => CGameWorld.GetMap().m_iId == map && CGameWorld.GetRoleManager().GetRole(2000000000 + map) != null);
+    }
+
     [Fact]
     public void WorldBossMapEnteredAndItsKillPaysTheRankedAward()
     {
-        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Slayer"))
+        using (server::GameServer.StandInServer gameServer = Start("Slayer"))
         {
-            gameServer.Start();
-            MoveTests.EnterCity(gameServer, "Slayer");
+            EnterBossMap(gameServer, "Slayer");
             IcPlayer main = CGameWorld.MainRole();
-            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
-            MoveTests.Frames(() => main.GetLevel() >= 30);
-            // Boss 1's challenge script (IcLua.ServerRunScript(3, 501)) takes the role into map 501.
-            CGameWorld.GetGameHandler().ServerRunScript(3, 501, 0);
-            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 501 && CGameWorld.GetRoleManager().GetRole(2000000501) != null);
             int copper = main.GetSaveAttr(0);
 
             // Auto-fight strikes the boss until its 1000 hit points are gone: the only striker
@@ -47,14 +59,9 @@ public class WorldBossServerTests
     [Fact]
     public void RoleKilledByTheWorldBossIsRevivedWhereItFellAfterThePanelsCountdown()
     {
-        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Fallen"))
+        using (server::GameServer.StandInServer gameServer = Start("Fallen"))
         {
-            gameServer.Start();
-            MoveTests.EnterCity(gameServer, "Fallen");
-            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
-            MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() >= 30);
-            CGameWorld.GetGameHandler().ServerRunScript(3, 501, 0);
-            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 501 && CGameWorld.GetRoleManager().GetRole(2000000501) != null);
+            EnterBossMap(gameServer, "Fallen");
 
             // The boss strikes back at its striker for its type's attack (20 to 30) till the role's hit points are
             // gone; the death opens the boss map's resurrect panel, whose buttons of gold and gems do nothing.
@@ -74,17 +81,40 @@ public class WorldBossServerTests
     }
 
     [Fact]
+    public void DeadRoleStrikesNothingAndGoneBeforeItsRevivalEntersTheBossMapAgainWholeAndIsStruck()
+    {
+        using (server::GameServer.StandInServer gameServer = Start("Gone"))
+        {
+            // Map 502's boss, which no other test strikes.
+            EnterBossMap(gameServer, "Gone", 502);
+            MoveTests.AutoFight();
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/worldBossResurrectPanel") != null);
+            // The auto-fight's strikes that the client still sends after the death take nothing from the boss.
+            IcRole boss = CGameWorld.GetRoleManager().GetRole(2000000502);
+            int bossHp = boss.GetAttr(14);
+            float start = Time.time;
+            MoveTests.Frames(() => Time.time > start + 3f);
+            Assert.Equal(bossHp, boss.GetAttr(14));
+
+            // Its Player quits before the countdown's revival (the engine's quit closes the connections); at its next login it
+            // enters again whole, and the boss strikes it again.
+            CGameWorld.GetApp().SendMessage("OnApplicationQuit");
+            EnterBossMap(gameServer, "Gone", 502);
+            Assert.Equal(bossHp, CGameWorld.GetRoleManager().GetRole(2000000502).GetAttr(14));
+            MoveTests.AutoFight();
+            UISlider hud = GameObject.Find("GameWorld/Managers/m_hudRoot/Gone/hpBar/HpBar(Clone)").GetComponent<UISlider>();
+            MoveTests.Frames(() => hud.sliderValue < 1f, "not struck");
+            Assert.True(hud.sliderValue > 0.9f, "not whole");
+        }
+    }
+
+    [Fact]
     public void HeroStruckByTheWorldBossLosesHitPointsOnItsBarAndTheQuickHealGivesThemBack()
     {
-        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Struck"))
+        using (server::GameServer.StandInServer gameServer = Start("Struck"))
         {
-            gameServer.Start();
-            MoveTests.EnterCity(gameServer, "Struck");
+            EnterBossMap(gameServer, "Struck");
             IcPlayer main = CGameWorld.MainRole();
-            CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
-            MoveTests.Frames(() => main.GetLevel() >= 30);
-            CGameWorld.GetGameHandler().ServerRunScript(3, 501, 0);
-            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 501 && CGameWorld.GetRoleManager().GetRole(2000000501) != null);
 
             // The boss's strikes back take the hero's hit points: its snapshot lowers the hud's bar before its death.
             MoveTests.AutoFight();

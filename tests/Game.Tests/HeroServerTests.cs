@@ -322,7 +322,7 @@ public class HeroServerTests
         return System.Array.ConvertAll(rows, r => r.transform.Find("m_txt_name").GetComponent<UILabel>().text);
     }
 
-    static server::GameServer.StandInServer Start(params string[] gm)
+    internal static server::GameServer.StandInServer Start(params string[] gm)
     {
         server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), gm);
         gameServer.Start();

@@ -6,13 +6,6 @@ using Xunit;
 [Collection("engine")]
 public class WorldBossServerTests
 {
-    static server::GameServer.StandInServer Start(string gm)
-    {
-        server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), gm);
-        gameServer.Start();
-        return gameServer;
-    }
-
     // A login of the role (a new one the first time), taken past level 50 by the GM's /exp and into a boss's map
     // (501 from level 30, 502 from 51) by its challenge script (IcLua.ServerRunScript(3, map)), where it sees the boss.
     static void EnterBossMap(server::GameServer.StandInServer gameServer, string name, short map = 501)
@@ -27,7 +20,7 @@ public class WorldBossServerTests
     [Fact]
     public void WorldBossMapEnteredAndItsKillPaysTheRankedAward()
     {
-        using (server::GameServer.StandInServer gameServer = Start("Slayer"))
+        using (server::GameServer.StandInServer gameServer = HeroServerTests.Start("Slayer"))
         {
             EnterBossMap(gameServer, "Slayer");
             IcPlayer main = CGameWorld.MainRole();
@@ -59,7 +52,7 @@ public class WorldBossServerTests
     [Fact]
     public void RoleKilledByTheWorldBossIsRevivedWhereItFellAfterThePanelsCountdown()
     {
-        using (server::GameServer.StandInServer gameServer = Start("Fallen"))
+        using (server::GameServer.StandInServer gameServer = HeroServerTests.Start("Fallen"))
         {
             EnterBossMap(gameServer, "Fallen");
 
@@ -83,7 +76,7 @@ public class WorldBossServerTests
     [Fact]
     public void DeadRoleStrikesNothingAndGoneBeforeItsRevivalEntersTheBossMapAgainWholeAndIsStruck()
     {
-        using (server::GameServer.StandInServer gameServer = Start("Gone"))
+        using (server::GameServer.StandInServer gameServer = HeroServerTests.Start("Gone"))
         {
             // Map 502's boss, which no other test strikes.
             EnterBossMap(gameServer, "Gone", 502);
@@ -111,7 +104,7 @@ public class WorldBossServerTests
     [Fact]
     public void HeroStruckByTheWorldBossLosesHitPointsOnItsBarAndTheQuickHealGivesThemBack()
     {
-        using (server::GameServer.StandInServer gameServer = Start("Struck"))
+        using (server::GameServer.StandInServer gameServer = HeroServerTests.Start("Struck"))
         {
             EnterBossMap(gameServer, "Struck");
             IcPlayer main = CGameWorld.MainRole();

@@ -1096,7 +1096,8 @@ namespace GameServer
                     return true;
                 case ClientGuildCmdType.GuildCmdType_AddMe_Request:
                     {
-                        Guild asked = m_guilds.Find(g => g.m_id == packet.ReadInt());
+                        int id = packet.ReadInt();
+                        Guild asked = m_guilds.Find(g => g.m_id == id);
                         if (guild != null)
                         {
                             session.Send(GuildPacket(eStaticL2CGuild.eR2C_ALREADY_HAS_GUILD));

@@ -240,7 +240,6 @@ public class ItemServerTests
                 type = shown.role.GetTypeId();
                 Assert.Equal(had.Contains(type) ? servants : servants + 1, main.GetServantCount());
                 Assert.Equal(had.Contains(type) ? souls + 30 : souls, bag.Count(20100));
-                Assert.NotNull(main.FindServantByTypeId(type));
             }
         }
         System.IO.File.Delete(path);

@@ -78,17 +78,17 @@ public class SocialServerTests : IDisposable
         LoginB();
     }
 
-    // B's new role, logged in to the map.
-    void LoginB()
+    // B's new role, logged in to the map (or another account's, which takes B's place).
+    void LoginB(string account = "bob", string name = "Bob01")
     {
         m_bLogin = new Raw();
         m_bLogin.Connect("127.0.0.1", m_server.LoginPort);
         NetworkTests.Pump(m_world, () => { m_bLogin.Process(); return m_bLogin.GetState() == ENetState.NET_STATE_CONNECTED; });
-        m_bLogin.Send((short)1001, "bob", "pw", (sbyte)0, (sbyte)0);
+        m_bLogin.Send((short)1001, account, "pw", (sbyte)0, (sbyte)0);
         CG_CmdPacket login = Get(m_bLogin, 1001);
         login.ReadSByte();
         int token = login.ReadInt();
-        m_bLogin.Send((short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.REG_USER, (sbyte)0, "Bob01", (sbyte)1, (sbyte)0, (sbyte)0);
+        m_bLogin.Send((short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.REG_USER, (sbyte)0, name, (sbyte)1, (sbyte)0, (sbyte)0);
         Get(m_bLogin, 1100);
         m_bLogin.Send((short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.CHECK_SELECT_USER, (sbyte)0);
         CG_CmdPacket hand = Get(m_bLogin, 1001);
@@ -99,7 +99,7 @@ public class SocialServerTests : IDisposable
         m_bMap = new Raw();
         m_bMap.Connect("127.0.0.1", mapPort);
         NetworkTests.Pump(m_world, () => { m_bMap.Process(); return m_bMap.GetState() == ENetState.NET_STATE_CONNECTED; });
-        m_bMap.Send((short)1001, m_bId, "bob", token, 0, "Bob01");
+        m_bMap.Send((short)1001, m_bId, account, token, 0, name);
         Get(m_bMap, CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_LOGIN_INIT);
     }
 
@@ -314,9 +314,12 @@ public class SocialServerTests : IDisposable
     }
 
     [Fact]
-    public void GuildCreatedRefusesItsNameAndTakesAMemberTheLeaderAllows()
+    public void SecondGuildCreatedRefusesItsNameAndTakesAMemberTheLeaderAllows()
     {
         Start();
+        // B makes the server's first guild; A's is the second, which C asks to join in B's place.
+        m_bMap.Send((short)ClientMsgType.Cmd_GuildCreate, (sbyte)ClientGuildCreateCmdType.GuildCreateCmdType_Req, "Lions", "Ours", (sbyte)0);
+        Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_GuildListRet);
         // A: the name checked, then created from the info kept for it.
         stGuildCreateInfo info = stGuildCreateInfo.Default;
         info.strName = "Knights";
@@ -325,11 +328,12 @@ public class SocialServerTests : IDisposable
         Assert.True(guilds.Load());
         guilds.CheckGuildName(CGameWorld.MainRole().m_iDataId, "Knights");
         NetworkTests.Pump(m_world, () => CGameWorld.MainRole().m_iGuildId > 0);
+        LoginB("carol", "Carol01");
 
         m_bLogin.Send((short)1091, (sbyte)ClientGuildCmdType.GuildCmdType_DetermineNameReq, m_bId, "Knights");
         Assert.Equal(0, Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_CreateGuildRet).ReadSByte());
 
-        // B asks to join; A allows from the request list.
+        // C asks to join; A allows from the request list.
         m_bLogin.Send((short)1091, (sbyte)ClientGuildCmdType.GuildCmdType_AddMe_Request, CGameWorld.MainRole().m_iGuildId);
         NetworkTests.Pump(m_world, () => CGameWorld.GetUIDataManager().IsHasGuildRequestMsg);
         guilds.LookRequestList();

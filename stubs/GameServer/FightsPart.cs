@@ -968,10 +968,13 @@ namespace GameServer
 
         // The viewer's snapshot with its hit points now (its most less what this boss's strikes
         // took), then the boss's hit points now (the hud's bar and the fight window's read them),
-        // where it stands and goes.
-        internal static CG_CmdPacket BossSnapshot(Role viewer, Boss boss)
+        // where it stands and goes; for another viewer, then those of the role struck or healed,
+        // with (ReadSnapShot's bit 1) how far its most exceeds the client's count for a role that
+        // it sees (IcRole.ReadPlayerSeeInfo's CountAttr: the type's at level 1 and star 1).
+        internal static CG_CmdPacket BossSnapshot(Role viewer, Boss boss, Role struck = null)
         {
-            CG_CmdPacket p = MapService.Snapshot(viewer, 1, viewer.m_struckBy == boss ? viewer.m_hpLost : 0);
+            bool other = struck != null && struck != viewer;
+            CG_CmdPacket p = MapService.Snapshot(viewer, (short)(other ? 2 : 1), viewer.m_struckBy == boss ? viewer.m_hpLost : 0);
             p.WriteInt(BossIdBase + boss.m_map);
             p.WriteInt(boss.m_hp);
             p.WriteByte((sbyte)0);
@@ -980,10 +983,21 @@ namespace GameServer
                 p.WriteShort((short)(boss.m_x + BossStep));
                 p.WriteShort(boss.m_z);
             }
+            if (other)
+            {
+                p.WriteInt(struck.m_dataId);
+                p.WriteInt(struck.Hp() - struck.m_hpLost);
+                p.WriteByte((sbyte)1);
+                p.WriteInt(struck.Hp() - SocialPart.ServantAttrs(struck, new Servant { m_type = struck.m_typeId, m_star = 1 })[0]);
+                p.WriteShort(struck.m_x);
+                p.WriteShort(struck.m_z);
+                p.WriteShort(struck.m_x);
+                p.WriteShort(struck.m_z);
+            }
             return p;
         }
 
-        private static List<Session> InMap(Boss boss)
+        internal static List<Session> InMap(Boss boss)
         {
             return s_world.m_online.FindAll(s => s.m_role.m_boss == boss);
         }
@@ -1129,8 +1143,9 @@ namespace GameServer
         // The world boss strikes back at the role that struck it, with its own skill (roleinfo's
         // first, column 39) for a roll of its type's attack, seen by all in the map. The role's hit
         // points (its own servant's most, as the client counts them) gone, the strike is its death
-        // (HIT_DEAD) and eR2C_Relive 0 opens its resurrect panel (worldBossResurrectPanel). Its
-        // snapshot then sets its hit points left, as the boss's are set.
+        // (HIT_DEAD) and eR2C_Relive 0 opens its resurrect panel (worldBossResurrectPanel). The
+        // snapshots then set its hit points left, in its own client and in those of the others in
+        // the map, as the boss's are set.
         private static void StrikeBack(Session session, Boss boss, List<Session> inMap)
         {
             Role role = session.m_role;
@@ -1157,8 +1172,7 @@ namespace GameServer
             p.WriteInt(damage);
             p.WriteByte((sbyte)(role.m_dead ? CmdDefine.HIT_DEAD : CmdDefine.HIT_DAMAGE));
             p.WriteByte((sbyte)0);
-            inMap.ForEach(s => s.Send(p));
-            session.Send(BossSnapshot(role, boss));
+            inMap.ForEach(s => { s.Send(p); s.Send(BossSnapshot(s.m_role, boss, role)); });
             if (role.m_dead)
             {
                 CG_CmdPacket relive = Parts.NewPacket(CmdDefine.r2c_even);

@@ -348,7 +348,7 @@ namespace GameServer
         // G2C_MSG_PLAYER_ACTION EPA_USE_ITEM, the fight's quick heal (IcFightSkillHp): once in its
         // 30 s while the role lives: its own servant's max hit points x IcFightSkillHp.GetSkillHpRate's share
         // for the VIP level. Answered on r2c_lifeskill eTGSC_HEROTEACH_TIME with the hit points,
-        // which make up for the world boss's strikes in its map (its snapshot shows the role's new ones).
+        // which make up for the world boss's strikes in its map (its snapshot to all in the map shows the new ones).
         private static bool UseHpSkill(Session session, CG_CmdPacket packet)
         {
             if (packet.ReadSByte() != (sbyte)E_PLAYER_ACTION.EPA_USE_ITEM)
@@ -370,7 +370,7 @@ namespace GameServer
             if (role.m_hpLost > 0 && role.m_boss != null && role.m_struckBy == role.m_boss)
             {
                 role.m_hpLost = Math.Max(0, role.m_hpLost - heal);
-                session.Send(WorldBoss.BossSnapshot(role, role.m_boss));
+                WorldBoss.InMap(role.m_boss).ForEach(s => s.Send(WorldBoss.BossSnapshot(s.m_role, role.m_boss, role)));
             }
             return true;
         }

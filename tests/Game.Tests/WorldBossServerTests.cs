@@ -1,4 +1,5 @@
 extern alias server;
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,74 @@ public class WorldBossServerTests
         MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() > 50);
         CGameWorld.GetGameHandler().ServerRunScript(3, map, 0);
         MoveTests.Frames(() => CGameWorld.GetMap().m_iId == map && CGameWorld.GetRoleManager().GetRole(2000000000 + map) != null);
+    }
+
+    // The other role's packets, written through the client's own session and packet classes.
+    static void Send(CG_TCPSession raw, params object[] fields)
+    {
+        CG_CmdPacket p = new CG_CmdPacket();
+        p.BeginWrite();
+        foreach (object f in fields)
+        {
+            if (f is short s) p.WriteShort(s);
+            else if (f is sbyte b) p.WriteByte(b);
+            else if (f is int i) p.WriteInt(i);
+            else p.WriteString((string)f);
+        }
+        raw.SendPacket(p);
+    }
+
+    // The next packet of the command that the raw session gets, read past the command id (the others dropped); 0: its connection.
+    static CG_CmdPacket Get(CG_TCPSession raw, short cmd, Func<CG_CmdPacket, bool> also = null)
+    {
+        CG_CmdPacket p = new CG_CmdPacket();
+        MoveTests.Frames(() =>
+        {
+            if (raw.GetState() != ENetState.NET_STATE_CONNECTED)
+            {
+                raw.Process();
+                return cmd == 0 && raw.GetState() == ENetState.NET_STATE_CONNECTED;
+            }
+            raw.DefProc();
+            while (raw.GetPacket(p))
+            {
+                if (p.ReadShort() == cmd && (also == null || also(p)))
+                {
+                    return true;
+                }
+            }
+            return false;
+        });
+        return p;
+    }
+
+    // A second role, a GM account's new one, logged in by raw packets (as SocialServerTests' B) and taken into the boss's
+    // map 501 by /exp and the challenge script: its map session.
+    static CG_TCPSession EnterBossMapRaw(server::GameServer.StandInServer gameServer, string name)
+    {
+        CG_TCPSession login = new CG_TCPSession();
+        login.Connect("127.0.0.1", gameServer.LoginPort);
+        Get(login, 0);
+        Send(login, (short)1001, name, "pw", (sbyte)0, (sbyte)0);
+        CG_CmdPacket got = Get(login, 1001);
+        got.ReadSByte();
+        int token = got.ReadInt();
+        Send(login, (short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.REG_USER, (sbyte)0, name, (sbyte)1, (sbyte)0, (sbyte)0);
+        Get(login, 1100);
+        Send(login, (short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.CHECK_SELECT_USER, (sbyte)0);
+        got = Get(login, 1001);
+        got.ReadSByte();
+        got.ReadString();
+        short mapPort = got.ReadShort();
+        int id = got.ReadInt();
+        CG_TCPSession map = new CG_TCPSession();
+        map.Connect("127.0.0.1", mapPort);
+        Get(map, 0);
+        Send(map, (short)1001, id, name, token, 0, name);
+        Get(map, CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_LOGIN_INIT);
+        Send(map, CmdDefine.c2r_chat, (sbyte)EMChatChannel.C_Channel_System, "/exp 13000", (sbyte)0, "");
+        Send(map, CmdDefine.c2r_task, (sbyte)ServerRunScriptType.ERST_Client_ScriptSendCmd, (short)501);
+        return map;
     }
 
     [Fact]
@@ -118,6 +187,26 @@ public class WorldBossServerTests
             int struck = main.GetAttr(14);
             MoveTests.Click("fightUI/m_addHpSkill");
             MoveTests.Frames(() => main.GetAttr(14) > struck, "the heal is not counted");
+        }
+    }
+
+    [Fact]
+    public void OthersInTheBossMapSeeTheStruckRolesBarGoDownAndItsQuickHealRaiseIt()
+    {
+        using (server::GameServer.StandInServer gameServer = HeroServerTests.Start("Watcher", "Fighter"))
+        {
+            EnterBossMap(gameServer, "Watcher");
+            CG_TCPSession fighter = EnterBossMapRaw(gameServer, "Fighter");
+            UISlider bar = null;
+            MoveTests.Frames(() => (bar = GameObject.Find("GameWorld/Managers/m_hudRoot/Fighter/hpBar/HpBar(Clone)")?.GetComponent<UISlider>()) != null);
+
+            // The other role strikes the boss with its born skill and is struck back: the watcher's snapshot lowers its bar.
+            Send(fighter, CmdDefine.c2r_use_skill, (short)1101, (sbyte)1, 2000000501);
+            MoveTests.Frames(() => bar.sliderValue < 1f, "the struck role's bar stays full for the watcher");
+            Assert.True(bar.sliderValue > 0.9f, "not the struck role's share of its most hit points");
+            // Its quick heal gives them back, seen by the watcher too.
+            Send(fighter, (short)G2C_MSG.G2C_MSG_PLAYER_ACTION, (sbyte)E_PLAYER_ACTION.EPA_USE_ITEM);
+            MoveTests.Frames(() => bar.sliderValue == 1f, "the healed role's bar stays down for the watcher");
         }
     }
 }

@@ -471,6 +471,7 @@ public class IcHud : MonoBehaviour
             if (indictor != null)
             {
                 CUtil.Destroy(indictor.gameObject);
+                indictor = null;
             }
             return;
         }

@@ -745,6 +745,10 @@ public class SocialServerTests : IDisposable
     {
         EngineLoop.Reset();
         Start(true);
+        // The game's first frame opens its update check (IcUpdateAssistant) on the config's port, whose end,
+        // where that port answers, starts the game anew at the login window; Start has logged in: it goes.
+        EngineLoop.Frame(0.05f);
+        IcCommonUIManager.Instance.DeleteWindow(IcUIDefine.RESOURCE_UPDATE_PANEL);
         OpenTreasureHunts();
         CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 17000");
         NetworkTests.Pump(m_world, () => CGameWorld.MainRole().GetLevel() == 58);

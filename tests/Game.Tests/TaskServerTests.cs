@@ -146,6 +146,26 @@ public class TaskServerTests
     }
 
     [Fact]
+    public void MinersMarkerShowsTheNextTaskWhenTheHandInsReplyIsReadBeforeTheNextFrame()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = MoveTests.EnterCity(gameServer, "marked");
+            IcNewGuideManagerUI.Instance.IsInNewGuild = true;
+            IcNewGuideManagerUI.Instance.SetGuildId();
+            // Task 1 accepted at the elder, handed in at the miner: the click clears his marker, whose object goes at
+            // the next frame's end; the reply, read before that frame, offers task 2 at the miner in that frame.
+            GameObject.Find("GameWorld/UI Root/cityui").SendMessage("TriggerNormalTask");
+            TalkTo(0, 2);
+            TalkTo(1, 1);
+            NetworkTests.Pump(world, () => CGameWorld.GetTaskManager().IsTaskHistory(1));
+            IcHud hud = CGameWorld.GetRoleManager().GetTypeRole(4002).m_hud.hud;
+            MoveTests.Frames(() => hud.indictor != null && hud.indictor.type == eIndictor.Exclamation, "no marker over the miner");
+        }
+    }
+
+    [Fact]
     public void NewGuideSkippedStaysEndedAtTheNextLogin()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))

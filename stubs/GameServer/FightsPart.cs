@@ -1127,14 +1127,19 @@ namespace GameServer
         }
 
         // The world boss strikes back at the role that struck it, with its own skill (roleinfo's
-        // first, column 39) for a roll of its type's attack, seen by all in the map. The role's hit
+        // first, column 39) for a roll of its type's attack, seen by all in the map: at each of the
+        // role's strikes while it is the only striker alive there, at every n-th with n of them, so
+        // that the boss strikes no more often than at one (a client shows the boss's strikes one at
+        // a time, a second each, the others queued: the strike that kills a role would wait behind
+        // those at the others, its death showing only at its revival). The role's hit
         // points (its own servant's most, as the client counts them) gone, the strike is its death
         // (HIT_DEAD) and eR2C_Relive 0 opens its resurrect panel (worldBossResurrectPanel). Its
         // snapshot then sets its hit points left, as the boss's are set.
         private static void StrikeBack(Session session, Boss boss, List<Session> inMap)
         {
             Role role = session.m_role;
-            if (boss.m_team > 0 || role.m_dead)
+            int strikers = inMap.Count(s => !s.m_role.m_dead && boss.m_damage.ContainsKey(s.m_role));
+            if (boss.m_team > 0 || role.m_dead || ++role.m_strikes % strikers != 0)
             {
                 return;
             }
@@ -1194,7 +1199,8 @@ namespace GameServer
     {
         /// <summary>
         /// The boss that struck the role last, the hit points that its strikes took, and whether
-        /// they killed it (till its revival or its next entry into a boss's map).
+        /// they killed it (till its revival or its next entry into a boss's map); its strikes at
+        /// world bosses, of which every n-th is struck back.
         /// </summary>
         [JsonIgnore]
         public WorldBoss.Boss m_struckBy;
@@ -1202,6 +1208,8 @@ namespace GameServer
         public int m_hpLost;
         [JsonIgnore]
         public bool m_dead;
+        [JsonIgnore]
+        public int m_strikes;
     }
 
     public partial class Role

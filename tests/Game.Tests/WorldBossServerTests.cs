@@ -6,15 +6,89 @@ using Xunit;
 [Collection("engine")]
 public class WorldBossServerTests
 {
-    // A login of the role (a new one the first time), taken past level 50 by the GM's /exp and into a boss's map
-    // (501 from level 30, 502 from 51) by its challenge script (IcLua.ServerRunScript(3, map)), where it sees the boss.
+    // A login of the role (a new one the first time), taken past level 50 (70 for 503) by the GM's /exp and into a
+    // boss's map (501 from level 30, 502 from 51, 503 from 71) by its challenge script (IcLua.ServerRunScript(3, map)),
+    // where it sees the boss.
     static void EnterBossMap(server::GameServer.StandInServer gameServer, string name, short map = 501)
     {
         MoveTests.EnterCity(gameServer, name);
-        CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
-        MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() > 50);
+        CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, map == 503 ? "/exp 25000" : "/exp 13000");
+        MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() > (map == 503 ? 70 : 50));
         CGameWorld.GetGameHandler().ServerRunScript(3, map, 0);
         MoveTests.Frames(() => CGameWorld.GetMap().m_iId == map && CGameWorld.GetRoleManager().GetRole(2000000000 + map) != null);
+    }
+
+    // A second role, raw packets through the client's own session and packet classes: a GM account's new role,
+    // taken past level 70 by /exp and into the boss's map, where it strikes the boss when told; what it is sent
+    // is passed by.
+    class Striker
+    {
+        readonly CG_TCPSession m_login = new CG_TCPSession();
+        readonly CG_TCPSession m_map = new CG_TCPSession();
+        readonly short m_bossMap;
+
+        public Striker(server::GameServer.StandInServer gameServer, string name, short map)
+        {
+            m_bossMap = map;
+            Connect(m_login, gameServer.LoginPort);
+            Send(m_login, (short)1001, name, "pw", (sbyte)0, (sbyte)0);
+            CG_CmdPacket login = Next(m_login, 1001);
+            login.ReadSByte();
+            int token = login.ReadInt();
+            Send(m_login, (short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.REG_USER, (sbyte)0, name, (sbyte)1, (sbyte)0, (sbyte)0);
+            Next(m_login, 1100);
+            Send(m_login, (short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.CHECK_SELECT_USER, (sbyte)0);
+            CG_CmdPacket hand = Next(m_login, 1001);
+            hand.ReadSByte();
+            hand.ReadString();
+            short mapPort = hand.ReadShort();
+            int id = hand.ReadInt();
+            Connect(m_map, mapPort);
+            // The map server takes them in order: the login, the GM's /exp, the boss window's challenge.
+            Send(m_map, (short)1001, id, name, token, 0, name);
+            Send(m_map, (short)NetCmd.MSG_REQ_CHAT, (sbyte)EMChatChannel.C_Channel_System, "/exp 25000", (sbyte)0, string.Empty);
+            Send(m_map, CmdDefine.c2r_task, (sbyte)ServerRunScriptType.ERST_Client_ScriptSendCmd, map);
+        }
+
+        static void Connect(CG_TCPSession net, int port)
+        {
+            net.Connect("127.0.0.1", port);
+            MoveTests.Frames(() => { net.Process(); return net.GetState() == ENetState.NET_STATE_CONNECTED; });
+        }
+
+        static void Send(CG_TCPSession net, params object[] fields)
+        {
+            CG_CmdPacket p = new CG_CmdPacket();
+            p.BeginWrite();
+            foreach (object f in fields)
+            {
+                if (f is short s) p.WriteShort(s);
+                else if (f is sbyte b) p.WriteByte(b);
+                else if (f is int i) p.WriteInt(i);
+                else p.WriteString((string)f);
+            }
+            net.SendPacket(p);
+        }
+
+        // The next packet of the command, those before it passed by.
+        static CG_CmdPacket Next(CG_TCPSession net, short cmd)
+        {
+            CG_CmdPacket p = new CG_CmdPacket();
+            MoveTests.Frames(() => { net.DefProc(); while (net.GetPacket(p)) if (p.ReadShort() == cmd) return true; return false; });
+            return p;
+        }
+
+        // The packets that came passed by; then a strike at the boss with the knight's first skill.
+        public void Pass(bool strike = false)
+        {
+            CG_CmdPacket p = new CG_CmdPacket();
+            m_map.DefProc();
+            while (m_map.GetPacket(p)) { }
+            if (strike)
+            {
+                Send(m_map, CmdDefine.c2r_use_skill, (short)1101, (sbyte)1, 2000000000 + m_bossMap);
+            }
+        }
     }
 
     [Fact]
@@ -118,6 +192,37 @@ public class WorldBossServerTests
             int struck = main.GetAttr(14);
             MoveTests.Click("fightUI/m_addHpSkill");
             MoveTests.Frames(() => main.GetAttr(14) > struck, "the heal is not counted");
+        }
+    }
+
+    [Fact]
+    public void RoleKilledWhileAnotherStrikesTheBossDiesInTimeAndFindsItsFightWindowAfterItsRevival()
+    {
+        using (server::GameServer.StandInServer gameServer = HeroServerTests.Start("Felled", "Helper"))
+        {
+            // Map 503's boss, which no other test strikes.
+            EnterBossMap(gameServer, "Felled", 503);
+            Striker other = new Striker(gameServer, "Helper", 503);
+            MoveTests.Frames(() => { other.Pass(); return GameObject.Find("GameWorld/Managers/m_hudRoot/Helper") != null; });
+
+            // Alone, the role fights till the boss's strikes took most of its hit points; then the other strikes as
+            // often as it (each 22 frames). The boss strikes no more often than at one striker, so the strike that kills
+            // the role shows (its die state hides the fight window) before the resurrect panel's countdown revives it,
+            // whose close shows the window again.
+            MoveTests.AutoFight();
+            IcRole role = CGameWorld.FightRole();
+            UISlider hud = GameObject.Find("GameWorld/Managers/m_hudRoot/Felled/hpBar/HpBar(Clone)").GetComponent<UISlider>();
+            MoveTests.Frames(() => { other.Pass(); return hud.sliderValue < 0.3f; });
+            int frame = 0;
+            string panel = "GameWorld/UI Root/worldBossResurrectPanel";
+            MoveTests.Frames(() => { other.Pass(++frame % 22 == 0); return GameObject.Find(panel) != null; });
+            MoveTests.Frames(() => { other.Pass(++frame % 22 == 0); return role.IsAlive() && GameObject.Find(panel) == null; });
+            for (int i = 0; i < 60; i++)
+            {
+                EngineLoop.Frame(0.05f);
+                other.Pass();
+            }
+            Assert.True(GameObject.Find("GameWorld/UI Root/fightUI/m_autoFightButton") != null, "no fight window after the revival");
         }
     }
 }

@@ -14,7 +14,7 @@ public class SocialServerTests : IDisposable
     Raw m_bMap;
     int m_bId;
 
-    class Raw : CG_TCPSession
+    internal class Raw : CG_TCPSession
     {
         public readonly List<CG_CmdPacket> m_got = new List<CG_CmdPacket>();
 

@@ -1,5 +1,4 @@
 extern alias server;
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -7,83 +6,81 @@ using Xunit;
 [Collection("engine")]
 public class WorldBossServerTests
 {
-    // A login of the role (a new one the first time), taken past level 50 by the GM's /exp and into a boss's map
-    // (501 from level 30, 502 from 51) by its challenge script (IcLua.ServerRunScript(3, map)), where it sees the boss.
+    // A login of the role (a new one the first time), taken past level 50 (70 for 503) by the GM's /exp and into a
+    // boss's map (501 from level 30, 502 from 51, 503 from 71) by its challenge script (IcLua.ServerRunScript(3, map)),
+    // where it sees the boss.
     static void EnterBossMap(server::GameServer.StandInServer gameServer, string name, short map = 501)
     {
         MoveTests.EnterCity(gameServer, name);
-        CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
-        MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() > 50);
+        CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, map == 503 ? "/exp 25000" : "/exp 13000");
+        MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() > (map == 503 ? 70 : 50));
         CGameWorld.GetGameHandler().ServerRunScript(3, map, 0);
         MoveTests.Frames(() => CGameWorld.GetMap().m_iId == map && CGameWorld.GetRoleManager().GetRole(2000000000 + map) != null);
     }
 
-    // The other role's packets, written through the client's own session and packet classes.
-    static void Send(CG_TCPSession raw, params object[] fields)
+    // A second role, raw packets through the client's own session and packet classes: a GM account's new role,
+    // taken past level 70 by /exp and into the boss's map, where it strikes the boss when told; what it is sent
+    // is passed by.
+    class Striker
     {
-        CG_CmdPacket p = new CG_CmdPacket();
-        p.BeginWrite();
-        foreach (object f in fields)
+        readonly SocialServerTests.Raw m_login = new SocialServerTests.Raw();
+        readonly SocialServerTests.Raw m_map = new SocialServerTests.Raw();
+        readonly short m_bossMap;
+
+        public Striker(server::GameServer.StandInServer gameServer, string name, short map)
         {
-            if (f is short s) p.WriteShort(s);
-            else if (f is sbyte b) p.WriteByte(b);
-            else if (f is int i) p.WriteInt(i);
-            else p.WriteString((string)f);
+            m_bossMap = map;
+            Connect(m_login, gameServer.LoginPort);
+            m_login.Send((short)1001, name, "pw", (sbyte)0, (sbyte)0);
+            CG_CmdPacket login = Next(m_login, 1001);
+            login.ReadSByte();
+            int token = login.ReadInt();
+            m_login.Send((short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.REG_USER, (sbyte)0, name, (sbyte)1, (sbyte)0, (sbyte)0);
+            Next(m_login, 1100);
+            m_login.Send((short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.CHECK_SELECT_USER, (sbyte)0);
+            CG_CmdPacket hand = Next(m_login, 1001);
+            hand.ReadSByte();
+            hand.ReadString();
+            short mapPort = hand.ReadShort();
+            int id = hand.ReadInt();
+            Connect(m_map, mapPort);
+            // The map server takes them in order: the login, the GM's /exp, the boss window's challenge.
+            m_map.Send((short)1001, id, name, token, 0, name);
+            m_map.Send((short)NetCmd.MSG_REQ_CHAT, (sbyte)EMChatChannel.C_Channel_System, "/exp 25000", (sbyte)0, string.Empty);
+            m_map.Send(CmdDefine.c2r_task, (sbyte)ServerRunScriptType.ERST_Client_ScriptSendCmd, map);
         }
-        raw.SendPacket(p);
-    }
 
-    // The next packet of the command that the raw session gets, read past the command id (the others dropped); 0: its connection.
-    static CG_CmdPacket Get(CG_TCPSession raw, short cmd, Func<CG_CmdPacket, bool> also = null)
-    {
-        CG_CmdPacket p = new CG_CmdPacket();
-        MoveTests.Frames(() =>
+        static void Connect(CG_TCPSession net, int port)
         {
-            if (raw.GetState() != ENetState.NET_STATE_CONNECTED)
-            {
-                raw.Process();
-                return cmd == 0 && raw.GetState() == ENetState.NET_STATE_CONNECTED;
-            }
-            raw.DefProc();
-            while (raw.GetPacket(p))
-            {
-                if (p.ReadShort() == cmd && (also == null || also(p)))
-                {
-                    return true;
-                }
-            }
-            return false;
-        });
-        return p;
-    }
+            net.Connect("127.0.0.1", port);
+            MoveTests.Frames(() => { net.Process(); return net.GetState() == ENetState.NET_STATE_CONNECTED; });
+        }
 
-    // A second role, a GM account's new one, logged in by raw packets (as SocialServerTests' B) and taken into the boss's
-    // map 501 by /exp and the challenge script: its map session.
-    static CG_TCPSession EnterBossMapRaw(server::GameServer.StandInServer gameServer, string name)
-    {
-        CG_TCPSession login = new CG_TCPSession();
-        login.Connect("127.0.0.1", gameServer.LoginPort);
-        Get(login, 0);
-        Send(login, (short)1001, name, "pw", (sbyte)0, (sbyte)0);
-        CG_CmdPacket got = Get(login, 1001);
-        got.ReadSByte();
-        int token = got.ReadInt();
-        Send(login, (short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.REG_USER, (sbyte)0, name, (sbyte)1, (sbyte)0, (sbyte)0);
-        Get(login, 1100);
-        Send(login, (short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.CHECK_SELECT_USER, (sbyte)0);
-        got = Get(login, 1001);
-        got.ReadSByte();
-        got.ReadString();
-        short mapPort = got.ReadShort();
-        int id = got.ReadInt();
-        CG_TCPSession map = new CG_TCPSession();
-        map.Connect("127.0.0.1", mapPort);
-        Get(map, 0);
-        Send(map, (short)1001, id, name, token, 0, name);
-        Get(map, CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_LOGIN_INIT);
-        Send(map, CmdDefine.c2r_chat, (sbyte)EMChatChannel.C_Channel_System, "/exp 13000", (sbyte)0, "");
-        Send(map, CmdDefine.c2r_task, (sbyte)ServerRunScriptType.ERST_Client_ScriptSendCmd, (short)501);
-        return map;
+        // The next packet of the command, those before it passed by.
+        static CG_CmdPacket Next(CG_TCPSession net, short cmd)
+        {
+            CG_CmdPacket p = new CG_CmdPacket();
+            MoveTests.Frames(() => { net.DefProc(); while (net.GetPacket(p)) if (p.ReadShort() == cmd) return true; return false; });
+            return p;
+        }
+
+        // The packets that came passed by; then a strike at the boss with the knight's first skill.
+        public void Pass(bool strike = false)
+        {
+            CG_CmdPacket p = new CG_CmdPacket();
+            m_map.DefProc();
+            while (m_map.GetPacket(p)) { }
+            if (strike)
+            {
+                m_map.Send(CmdDefine.c2r_use_skill, (short)1101, (sbyte)1, 2000000000 + m_bossMap);
+            }
+        }
+
+        // The fight window's quick heal.
+        public void Heal()
+        {
+            m_map.Send((short)G2C_MSG.G2C_MSG_PLAYER_ACTION, (sbyte)E_PLAYER_ACTION.EPA_USE_ITEM);
+        }
     }
 
     [Fact]
@@ -191,22 +188,53 @@ public class WorldBossServerTests
     }
 
     [Fact]
+    public void RoleKilledWhileAnotherStrikesTheBossDiesInTimeAndFindsItsFightWindowAfterItsRevival()
+    {
+        using (server::GameServer.StandInServer gameServer = HeroServerTests.Start("Felled", "Helper"))
+        {
+            // Map 503's boss, which no other test strikes.
+            EnterBossMap(gameServer, "Felled", 503);
+            Striker other = new Striker(gameServer, "Helper", 503);
+            MoveTests.Frames(() => { other.Pass(); return GameObject.Find("GameWorld/Managers/m_hudRoot/Helper") != null; });
+
+            // Alone, the role fights till the boss's strikes took most of its hit points; then the other strikes as
+            // often as it (each 22 frames). The boss strikes no more often than at one striker, so the strike that kills
+            // the role shows (its die state hides the fight window) before the resurrect panel's countdown revives it,
+            // whose close shows the window again.
+            MoveTests.AutoFight();
+            IcRole role = CGameWorld.FightRole();
+            UISlider hud = GameObject.Find("GameWorld/Managers/m_hudRoot/Felled/hpBar/HpBar(Clone)").GetComponent<UISlider>();
+            MoveTests.Frames(() => { other.Pass(); return hud.sliderValue < 0.3f; });
+            int frame = 0;
+            string panel = "GameWorld/UI Root/worldBossResurrectPanel";
+            MoveTests.Frames(() => { other.Pass(++frame % 22 == 0); return GameObject.Find(panel) != null; });
+            MoveTests.Frames(() => { other.Pass(++frame % 22 == 0); return role.IsAlive() && GameObject.Find(panel) == null; });
+            for (int i = 0; i < 60; i++)
+            {
+                EngineLoop.Frame(0.05f);
+                other.Pass();
+            }
+            Assert.True(GameObject.Find("GameWorld/UI Root/fightUI/m_autoFightButton") != null, "no fight window after the revival");
+        }
+    }
+
+    [Fact]
     public void OthersInTheBossMapSeeTheStruckRolesBarGoDownAndItsQuickHealRaiseIt()
     {
         using (server::GameServer.StandInServer gameServer = HeroServerTests.Start("Watcher", "Fighter"))
         {
             EnterBossMap(gameServer, "Watcher");
-            CG_TCPSession fighter = EnterBossMapRaw(gameServer, "Fighter");
+            Striker fighter = new Striker(gameServer, "Fighter", 501);
             UISlider bar = null;
-            MoveTests.Frames(() => (bar = GameObject.Find("GameWorld/Managers/m_hudRoot/Fighter/hpBar/HpBar(Clone)")?.GetComponent<UISlider>()) != null);
+            MoveTests.Frames(() => { fighter.Pass(); return (bar = GameObject.Find("GameWorld/Managers/m_hudRoot/Fighter/hpBar/HpBar(Clone)")?.GetComponent<UISlider>()) != null; });
 
             // The other role strikes the boss with its born skill and is struck back: the watcher's snapshot lowers its bar.
-            Send(fighter, CmdDefine.c2r_use_skill, (short)1101, (sbyte)1, 2000000501);
-            MoveTests.Frames(() => bar.sliderValue < 1f, "the struck role's bar stays full for the watcher");
+            fighter.Pass(true);
+            MoveTests.Frames(() => { fighter.Pass(); return bar.sliderValue < 1f; }, "the struck role's bar stays full for the watcher");
             Assert.True(bar.sliderValue > 0.9f, "not the struck role's share of its most hit points");
             // Its quick heal gives them back, seen by the watcher too.
-            Send(fighter, (short)G2C_MSG.G2C_MSG_PLAYER_ACTION, (sbyte)E_PLAYER_ACTION.EPA_USE_ITEM);
-            MoveTests.Frames(() => bar.sliderValue == 1f, "the healed role's bar stays down for the watcher");
+            fighter.Heal();
+            MoveTests.Frames(() => { fighter.Pass(); return bar.sliderValue == 1f; }, "the healed role's bar stays down for the watcher");
         }
     }
 }

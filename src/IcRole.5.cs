@@ -542,6 +542,11 @@ public partial class IcRole : CBaseCreature
 		m_hitStateDeadForceDeleteTime = float.MaxValue;
 		m_bServerDead = false;
 		m_killedBy = null;
+		// A change of state asked before the revival (the die state waiting for its clip) does not land after it.
+		if (m_changeStateHandler != null)
+		{
+			m_changeStateHandler.Stop();
+		}
 		ResetStateMachine(false);
 		// A death leaves the fight AI idle (StopUseExtSkill) with no time set: a revival starts it again.
 		ResetAiPhase();

@@ -219,6 +219,29 @@ public class WorldBossServerTests
     }
 
     [Fact]
+    public void RoleRevivedWhileItsDieStateWaitsForItsClipStaysAliveWithItsFightWindow()
+    {
+        using (server::GameServer.StandInServer gameServer = HeroServerTests.Start("Waiting"))
+        {
+            // A death asked while the role's clip lags behind its state (a strike's) waits for the die state; the boss
+            // dead before its killing strike showed, that is the client's forced death, at the resurrect panel's
+            // countdown, whose revival (eR2C_Relive's ResurrectAll) comes before the clip has caught up.
+            EnterBossMap(gameServer, "Waiting");
+            MoveTests.AutoFight();
+            IcRole role = CGameWorld.FightRole();
+            MoveTests.Frames(() => role.TryChangeState(eAnimatorState.die) == 0);
+            role.Dead(true);
+            CGameWorld.MainRole().ResurrectAll();
+            for (int i = 0; i < 40; i++)
+            {
+                EngineLoop.Frame(0.05f);
+            }
+            Assert.False(role.IsInState(eAnimatorState.die), "the die state entered after the revival");
+            Assert.True(GameObject.Find("GameWorld/UI Root/fightUI/m_autoFightButton") != null, "no fight window after the revival");
+        }
+    }
+
+    [Fact]
     public void OthersInTheBossMapSeeTheStruckRolesBarGoDownAndItsQuickHealRaiseIt()
     {
         using (server::GameServer.StandInServer gameServer = HeroServerTests.Start("Watcher", "Fighter"))

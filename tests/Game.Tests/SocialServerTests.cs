@@ -40,6 +40,47 @@ public class SocialServerTests : IDisposable
             }
             SendPacket(p);
         }
+
+        // The next packet of the command that it gets, its read position after the command id; pump runs frames till then.
+        public CG_CmdPacket Get(Action<Func<bool>> pump, short cmd, Func<CG_CmdPacket, bool> also = null)
+        {
+            CG_CmdPacket found = null;
+            pump(() =>
+            {
+                Process();
+                found = m_got.Find(p => { p.m_nReadOffset = 0; return p.ReadShort() == cmd && (also == null || also(p)); });
+                m_got.Remove(found);
+                return found != null;
+            });
+            return found;
+        }
+
+        // The account's role (a new one the first time) logged in through the login server at the port to the map: its
+        // map session, its login session and its id.
+        public static Raw Login(Action<Func<bool>> pump, int loginPort, string account, string name, out Raw login, out int id)
+        {
+            Raw net = login = new Raw();
+            net.Connect("127.0.0.1", loginPort);
+            pump(() => { net.Process(); return net.GetState() == ENetState.NET_STATE_CONNECTED; });
+            net.Send((short)1001, account, "pw", (sbyte)0, (sbyte)0);
+            CG_CmdPacket got = net.Get(pump, 1001);
+            got.ReadSByte();
+            int token = got.ReadInt();
+            net.Send((short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.REG_USER, (sbyte)0, name, (sbyte)1, (sbyte)0, (sbyte)0);
+            net.Get(pump, 1100);
+            net.Send((short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.CHECK_SELECT_USER, (sbyte)0);
+            CG_CmdPacket hand = net.Get(pump, 1001);
+            hand.ReadSByte();
+            hand.ReadString();
+            short mapPort = hand.ReadShort();
+            id = hand.ReadInt();
+            Raw map = new Raw();
+            map.Connect("127.0.0.1", mapPort);
+            pump(() => { map.Process(); return map.GetState() == ENetState.NET_STATE_CONNECTED; });
+            map.Send((short)1001, id, account, token, 0, name);
+            map.Get(pump, CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_LOGIN_INIT);
+            return map;
+        }
     }
 
     public void Dispose()
@@ -50,15 +91,7 @@ public class SocialServerTests : IDisposable
     // The next packet of the command that B gets, its read position after the command id.
     CG_CmdPacket Get(Raw raw, short cmd, Func<CG_CmdPacket, bool> also = null)
     {
-        CG_CmdPacket found = null;
-        NetworkTests.Pump(m_world, () =>
-        {
-            raw.Process();
-            found = raw.m_got.Find(p => { p.m_nReadOffset = 0; return p.ReadShort() == cmd && (also == null || also(p)); });
-            raw.m_got.Remove(found);
-            return found != null;
-        });
-        return found;
+        return raw.Get(done => NetworkTests.Pump(m_world, done), cmd, also);
     }
 
     // With the tables loaded (the boss and map lists), as the game loads them.
@@ -81,26 +114,7 @@ public class SocialServerTests : IDisposable
     // B's new role, logged in to the map (or another account's, which takes B's place).
     void LoginB(string account = "bob", string name = "Bob01")
     {
-        m_bLogin = new Raw();
-        m_bLogin.Connect("127.0.0.1", m_server.LoginPort);
-        NetworkTests.Pump(m_world, () => { m_bLogin.Process(); return m_bLogin.GetState() == ENetState.NET_STATE_CONNECTED; });
-        m_bLogin.Send((short)1001, account, "pw", (sbyte)0, (sbyte)0);
-        CG_CmdPacket login = Get(m_bLogin, 1001);
-        login.ReadSByte();
-        int token = login.ReadInt();
-        m_bLogin.Send((short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.REG_USER, (sbyte)0, name, (sbyte)1, (sbyte)0, (sbyte)0);
-        Get(m_bLogin, 1100);
-        m_bLogin.Send((short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.CHECK_SELECT_USER, (sbyte)0);
-        CG_CmdPacket hand = Get(m_bLogin, 1001);
-        hand.ReadSByte();
-        hand.ReadString();
-        short mapPort = hand.ReadShort();
-        m_bId = hand.ReadInt();
-        m_bMap = new Raw();
-        m_bMap.Connect("127.0.0.1", mapPort);
-        NetworkTests.Pump(m_world, () => { m_bMap.Process(); return m_bMap.GetState() == ENetState.NET_STATE_CONNECTED; });
-        m_bMap.Send((short)1001, m_bId, account, token, 0, name);
-        Get(m_bMap, CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_LOGIN_INIT);
+        m_bMap = Raw.Login(done => NetworkTests.Pump(m_world, done), m_server.LoginPort, account, name, out m_bLogin, out m_bId);
     }
 
     [Fact]

@@ -23,53 +23,25 @@ public class WorldBossServerTests
     // is passed by.
     class Striker
     {
-        readonly SocialServerTests.Raw m_login = new SocialServerTests.Raw();
-        readonly SocialServerTests.Raw m_map = new SocialServerTests.Raw();
+        readonly SocialServerTests.Raw m_login;
+        readonly SocialServerTests.Raw m_map;
         readonly short m_bossMap;
 
         public Striker(server::GameServer.StandInServer gameServer, string name, short map)
         {
             m_bossMap = map;
-            Connect(m_login, gameServer.LoginPort);
-            m_login.Send((short)1001, name, "pw", (sbyte)0, (sbyte)0);
-            CG_CmdPacket login = Next(m_login, 1001);
-            login.ReadSByte();
-            int token = login.ReadInt();
-            m_login.Send((short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.REG_USER, (sbyte)0, name, (sbyte)1, (sbyte)0, (sbyte)0);
-            Next(m_login, 1100);
-            m_login.Send((short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.CHECK_SELECT_USER, (sbyte)0);
-            CG_CmdPacket hand = Next(m_login, 1001);
-            hand.ReadSByte();
-            hand.ReadString();
-            short mapPort = hand.ReadShort();
-            int id = hand.ReadInt();
-            Connect(m_map, mapPort);
-            // The map server takes them in order: the login, the GM's /exp, the boss window's challenge.
-            m_map.Send((short)1001, id, name, token, 0, name);
+            int id;
+            m_map = SocialServerTests.Raw.Login(done => MoveTests.Frames(done), gameServer.LoginPort, name, name, out m_login, out id);
+            // The GM's /exp, then the boss window's challenge.
             m_map.Send((short)NetCmd.MSG_REQ_CHAT, (sbyte)EMChatChannel.C_Channel_System, "/exp 25000", (sbyte)0, string.Empty);
             m_map.Send(CmdDefine.c2r_task, (sbyte)ServerRunScriptType.ERST_Client_ScriptSendCmd, map);
-        }
-
-        static void Connect(CG_TCPSession net, int port)
-        {
-            net.Connect("127.0.0.1", port);
-            MoveTests.Frames(() => { net.Process(); return net.GetState() == ENetState.NET_STATE_CONNECTED; });
-        }
-
-        // The next packet of the command, those before it passed by.
-        static CG_CmdPacket Next(CG_TCPSession net, short cmd)
-        {
-            CG_CmdPacket p = new CG_CmdPacket();
-            MoveTests.Frames(() => { net.DefProc(); while (net.GetPacket(p)) if (p.ReadShort() == cmd) return true; return false; });
-            return p;
         }
 
         // The packets that came passed by; then a strike at the boss with the knight's first skill.
         public void Pass(bool strike = false)
         {
-            CG_CmdPacket p = new CG_CmdPacket();
-            m_map.DefProc();
-            while (m_map.GetPacket(p)) { }
+            m_map.Process();
+            m_map.m_got.Clear();
             if (strike)
             {
                 m_map.Send(CmdDefine.c2r_use_skill, (short)1101, (sbyte)1, 2000000000 + m_bossMap);
@@ -208,6 +180,12 @@ public class WorldBossServerTests
             int frame = 0;
             string panel = "GameWorld/UI Root/worldBossResurrectPanel";
             MoveTests.Frames(() => { other.Pass(++frame % 22 == 0); return GameObject.Find(panel) != null; });
+            MoveTests.Frames(() =>
+            {
+                other.Pass(++frame % 22 == 0);
+                Assert.True(GameObject.Find(panel) != null, "the death not shown before the revival");
+                return role.IsInState(eAnimatorState.die);
+            });
             MoveTests.Frames(() => { other.Pass(++frame % 22 == 0); return role.IsAlive() && GameObject.Find(panel) == null; });
             for (int i = 0; i < 60; i++)
             {

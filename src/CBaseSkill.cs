@@ -401,9 +401,8 @@ public class CBaseSkill: IcSlotObject
             return false;
         }
 
-        // The role level is checked against the current level's requirement, not the requirement
-        // of the target level iLevel.
-        if (role.GetAttr((int)eCharacterAttr.CA_ROLELEVEL) < m_pAttrInfo.GetLevelInfo((int)m_iLevel, (int)eBufferAttr.BUFFER_LEVEL))
+        // The role level is checked against the requirement of the target level iLevel.
+        if (role.GetAttr((int)eCharacterAttr.CA_ROLELEVEL) < m_pAttrInfo.GetLevelInfo((int)iLevel, (int)eBufferAttr.BUFFER_LEVEL))
         {
             return false;
         }
@@ -845,7 +844,7 @@ public class CBaseSkill: IcSlotObject
                 int iValueRate = GetValidAttr((int)eBufferAttr.BUFFER_MIN_VALUE);  //攻击力
                 if (isClonedByPlayer)
                 {
-                    iValueRate = (int)(cloneAttrRate * iValueRate);
+                    iValueRate = (int)(cloneAttrRate * iValueRate / 100.0f);
                 }
                 newRole.SetAttr((int)eCharacterAttr.CA_CLONE_DAMAGE, iValueRate);
 
@@ -900,8 +899,7 @@ public class CBaseSkill: IcSlotObject
                 if (isClonedByPlayer)
                 {
                     // For player clones, the duration is also scaled by the percentage in
-                    // cloneAttrRate. The attack value is multiplied by cloneAttrRate as a raw
-                    // factor.
+                    // cloneAttrRate. The attack value is scaled by the same percentage.
                     iDuringTime = iDuringTime * cloneAttrRate / 100.0f;
                 }
 
@@ -1489,9 +1487,9 @@ public class CBaseSkill: IcSlotObject
 									CGameWorld.GetEffectManager().AddEffectFollow(effect, tagetTemp.GetNode(eActorNode.blood), tagetTemp, 0.0f);
 								}
 								
-								m_nhitstate = (iHpValue>=tagetTemp.GetValidAttr((int)eCharacterAttr.CA_HP) ? (int)IcSkillConstant.NHitState.Hit_Dead : (int)IcSkillConstant.NHitState.Hit_Normal);
+								int iReflectHitState = (iHpValue>=tagetTemp.GetValidAttr((int)eCharacterAttr.CA_HP) ? (int)IcSkillConstant.NHitState.Hit_Dead : (int)IcSkillConstant.NHitState.Hit_Normal);
 								
-								tagetTemp.AddHpEvent(eHpEventType.fangshang, m_nhitstate, -iHpValue, 0.0f, pTaget, pZhangZhen);
+								tagetTemp.AddHpEvent(eHpEventType.fangshang, iReflectHitState, -iHpValue, 0.0f, pTaget, pZhangZhen);
                                 
 								// 强制怪物被玩家砍中后响应。
 								if(tagetTemp.TryChangeState(eAnimatorState.beaten, false) == 1)

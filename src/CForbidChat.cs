@@ -49,12 +49,11 @@ public class CForbidChat
 		for(int i=0; i<m_oForbidChat.Length; i++)
 		{
 			string str = m_oForbidChat[i];
-			// Only the first matching pattern is replaced; later patterns are not applied to the
-			// result.
-			if(Regex.IsMatch(strSrc, str, RegexOptions.IgnoreCase))// 忽略大小写
+			// Every matching pattern is replaced; each pattern is applied to the result of the
+			// previous ones.
+			if(Regex.IsMatch(strTemp, str, RegexOptions.IgnoreCase))// 忽略大小写
 			{// 存在非法字符,替换字符
-				strTemp = Regex.Replace(strSrc, str, "$%^!^@?", RegexOptions.IgnoreCase);
-				break;
+				strTemp = Regex.Replace(strTemp, str, "$%^!^@?", RegexOptions.IgnoreCase);
 			}
 		}
 		

@@ -41,9 +41,9 @@ public class CG_NetSocket
             if (m_socket.Connected)
             {
                 m_socket.Shutdown(SocketShutdown.Both);
-                m_socket.Close();
-                Reset();
             }
+            m_socket.Close();
+            Reset();
         }
         catch (SocketException se)
         {
@@ -382,7 +382,7 @@ public class CG_NetSocket
             if (strIp != LOCALHOST)
             {
                 IPHostEntry hostInfo = Dns.GetHostEntry(strIp);
-                IPAddress ipAddress = hostInfo.AddressList[0];
+                IPAddress ipAddress = Array.Find(hostInfo.AddressList, a => a.AddressFamily == m_socket.AddressFamily);
                 localEP = new IPEndPoint(ipAddress, port);
             }
             else

@@ -52,6 +52,8 @@ public class CG_TCPSession
 
     private int m_rtt;
 
+    private volatile int m_connGen;
+
     public CG_TCPSession()
     {
         m_socket = new CG_NetSocket();
@@ -115,7 +117,8 @@ public class CG_TCPSession
         ENetState state = m_state;
         m_state = ENetState.NET_STATE_CONNECTING;
         m_connTime = System.DateTime.Now;
-        if (m_socket.BeginConnect(strRemote, port, ConnectCallback))
+        int gen = m_connGen;
+        if (m_socket.BeginConnect(strRemote, port, ar => { if (gen == m_connGen) ConnectCallback(ar); }))
         {
             return true;
         }
@@ -220,6 +223,7 @@ public class CG_TCPSession
 
         m_maxBufSize = MAX_BUFFER_SIZE;
 
+        m_connGen++;
         m_socket.Close();
         m_seedLen = 0;
 

@@ -12,6 +12,7 @@ public class CDebrisManage
     public void ClearAllDebris()
     {
         m_oAllDebris.Clear();
+        m_bIsCompareDebris = false;
     }
     public bool ReceAllDebris(CG_CmdPacket pPacket)
     {
@@ -41,6 +42,7 @@ public class CDebrisManage
         // When the key is absent, iOldValue stays 0, so a new stack shows its full count as the
         // change.
         m_oAllDebris.TryGetValue(iKey, out iOldValue);
+        m_bIsCompareDebris = false;
 
         // A count of zero or less removes the entry, so the table never holds empty stacks.
         if (iValue > 0)
@@ -70,8 +72,8 @@ public class CDebrisManage
 
     public List<CIsObject> GetItemDebrisList()
     {
-        // Calling this marks the combine check as computed; the flag is never reset here, so
-        // IsHasDebrisHeCheng keeps its cached answer until this is called again.
+        // Calling this marks the combine check as computed; a change of the debris resets the
+        // flag, so IsHasDebrisHeCheng computes it again.
         m_bIsCompareDebris = true;
         m_bIsCanCompound = false;
 

@@ -12,6 +12,7 @@ public class CGemStoneManage
     public void ClearAllDebris()
     {
         m_oAllGems.Clear();
+        m_bIsCompareDebris = false;
     }
    
     public bool getGemdata(int gem_oid)
@@ -24,6 +25,7 @@ public class CGemStoneManage
     {
         // Type 0 is a full reload, and type 22 updates the count of a gem already held; any other
         // type is ignored and still returns true.
+        m_bIsCompareDebris = false;
         if (updatetype == 0) //UR_GOOD_LIST 
         {
             ClearAllDebris();
@@ -83,6 +85,7 @@ public class CGemStoneManage
         if (!oids.ReadDataInfo(pPacket,(byte)0)) { return false;}	
         // Add throws if the key is already present, so this must only be used for new gems.
         m_oAllGems.Add(iKey, oids);
+        m_bIsCompareDebris = false;
         //宝石碎片数量变化
         if (oids != null)
         {
@@ -99,6 +102,7 @@ public class CGemStoneManage
         if (m_oAllGems.TryGetValue(iKey, out pItem))
         {
             m_oAllGems.Remove(iKey);
+            m_bIsCompareDebris = false;
             return true;
         }
         return false;
@@ -161,13 +165,13 @@ public class CGemStoneManage
         {
             return 1;
         }
-        // When counts are equal, the higher smithing level sorts first. Otherwise 1 is returned
-        // even for identical items, so this never reports equality.
+        // When counts are equal, the higher smithing level sorts first. Equal levels compare
+        // as equal.
         if (x.m_pItem.m_iSmithingLvl > y.m_pItem.m_iSmithingLvl)
         {
             return -1;
         }
-        return 1;
+        return x.m_pItem.m_iSmithingLvl < y.m_pItem.m_iSmithingLvl ? 1 : 0;
     }
 
     public int GetGemsCount(int iTypeId)

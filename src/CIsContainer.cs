@@ -95,9 +95,14 @@ public class CIsContainer
         // The int id is widened to long to match the dictionary key, so only items whose OID fits
         // in an int can be found through this overload.
         if (!m_oCon.TryGetValue(id,out tmp)) return null;
-		// When bGet is true the item leaves the dictionary but keeps its shortcut slot in
-		// m_oItems.
-		if(bGet) m_oCon.Remove(id);
+		// When bGet is true the item leaves the dictionary and its shortcut slot in
+		// m_oItems is freed.
+		if(bGet)
+		{
+			m_oCon.Remove(id);
+			int iSlot = GetItemSlot(tmp);
+			if (iSlot >= 0) m_oItems[iSlot] = null;
+		}
 		return tmp;
 	}
 
@@ -248,9 +253,10 @@ public class CIsContainer
         if (!m_oCon.ContainsKey(iId)) return null;
         CIsObject tmp = null;
         m_oCon.TryGetValue(iId,out tmp);
-        // Only the dictionary entry goes away. The object's reference in m_oItems stays where it
-        // is.
+        // The dictionary entry goes away and the object's slot in m_oItems is freed.
         m_oCon.Remove(iId);
+        int iSlot = GetItemSlot(tmp);
+        if (iSlot >= 0) m_oItems[iSlot] = null;
 
         return tmp;
     }
@@ -258,9 +264,10 @@ public class CIsContainer
     //无条件的删除容器内所有道具
     public void Clear()
     {
-        // Only the dictionary is emptied. Slot references in m_oItems are left untouched, so a
-        // full update that follows re-appends items into whatever slots are still null.
+        // The dictionary is emptied and every slot in m_oItems is set back to null, so a
+        // full update that follows re-appends items from the first slot.
         m_oCon.Clear();
+        for (int i = 0; i < m_oItems.Count; ++i) m_oItems[i] = null;
     }
 
     //获取道具的数量

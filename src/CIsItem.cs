@@ -224,6 +224,7 @@ public class CIsItem : IcSlotObject
         {
             return false;
         }
+        m_bLiKaiBeiBao = false;
         if (iTem == 1)
         {
             m_bLiKaiBeiBao = true;

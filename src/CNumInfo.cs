@@ -70,6 +70,18 @@ public class CNumInfo
 	}
 	
 	/// <summary>
+	/// Copy of x with a positive sign.
+	/// </summary>
+	static CNumInfo Positive(CNumInfo x)
+	{
+		CNumInfo c = new CNumInfo();
+		c.m_iInt = x.m_iInt;
+		c.m_iMol = x.m_iMol;
+		c.m_iDen = x.m_iDen;
+		return c;
+	}
+	
+	/// <summary>
 	/// Mixed-sign cases are turned into subtraction of the magnitude.
 	/// </summary>
 	public static CNumInfo operator +(CNumInfo a , CNumInfo b)
@@ -90,19 +102,19 @@ public class CNumInfo
 		} 
 		else if ( !a.m_bPlus && !b.m_bPlus )
 		{
-			a.m_bPlus = b.m_bPlus = true;
+			a = Positive(a); b = Positive(b);
 			CNumInfo c = a + b;
 			c.m_bPlus = false;
 			return c;
 		}
 		else if (!a.m_bPlus)
 		{
-			a.m_bPlus = true;
+			a = Positive(a);
 			return b - a;
 		}
 		else
 		{
-			b.m_bPlus = true;
+			b = Positive(b);
 			return a - b;
 		}
 	}
@@ -111,6 +123,13 @@ public class CNumInfo
 	{
 		if ( a.m_bPlus && b.m_bPlus )
 		{
+			if ( a.m_iInt < b.m_iInt || ( a.m_iInt == b.m_iInt && a.m_iMol*b.m_iDen < b.m_iMol*a.m_iDen ) )
+			{
+				// a is smaller than b, so the result is -(b - a).
+				CNumInfo r = b - a;
+				r.m_bPlus = false;
+				return r;
+			}
 			// If a's fraction is smaller, one whole unit of a is borrowed into its fraction.
 			if ( a.m_iMol*b.m_iDen < b.m_iMol*a.m_iDen )
 			{
@@ -138,19 +157,19 @@ public class CNumInfo
 		} 
 		else if ( !a.m_bPlus && !b.m_bPlus )
 		{
-			a.m_bPlus = b.m_bPlus = true;
+			a = Positive(a); b = Positive(b);
 			return b - a;
 		}
 		else if ( !a.m_bPlus )
 		{
-			a.m_bPlus = true;
+			a = Positive(a);
 			CNumInfo c = a + b;
 			c.m_bPlus =false;
 			return c;
 		}
 		else 
 		{ 
-			return a + b; 
+			return a + Positive(b); 
 		}
 	}
 	
@@ -175,12 +194,12 @@ public class CNumInfo
 		} 
 		else if ( !a.m_bPlus && !b.m_bPlus )
 		{
-			a.m_bPlus = b.m_bPlus = true;
+			a = Positive(a); b = Positive(b);
 			return a * b;
 		}
 		else 
 		{
-			a.m_bPlus = b.m_bPlus = true;
+			a = Positive(a); b = Positive(b);
 			CNumInfo c = a * b;
 			c.m_bPlus = false;
 			return c;
@@ -229,12 +248,12 @@ public class CNumInfo
 		} 
 		else if ( !a.m_bPlus && !b.m_bPlus )
 		{
-			a.m_bPlus = b.m_bPlus = true;
+			a = Positive(a); b = Positive(b);
 			return a / b;
 		}
 		else 
 		{
-			a.m_bPlus = b.m_bPlus = true;
+			a = Positive(a); b = Positive(b);
 			CNumInfo c = a / b;
 			c.m_bPlus = false;
 			return c;

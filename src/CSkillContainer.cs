@@ -409,8 +409,8 @@ public class CSkillContainer
         for (int i = m_loopSkill.Count - 1; i >= 0; i--)
         {
             CBaseSkill skill = m_loopSkill[i];
-            // The argument is not used; the match always tests SKILL_OTHER_EVEN_JUDGE.
-            if (skill != null && skill.IsOtherEven(CSkillDefine.SKILL_OTHER_EVEN_JUDGE))
+            // Matches the newest loop skill carrying the requested flag.
+            if (skill != null && skill.IsOtherEven(otherEven))
                 return skill;
         }
         return null;
@@ -422,7 +422,7 @@ public class CSkillContainer
         for (int i = m_loopSkill.Count - 1; i >= 0; i--)
         {
             CBaseSkill skill = m_loopSkill[i];
-            if (skill != null && skill.IsOtherEven(CSkillDefine.SKILL_OTHER_EVEN_JUDGE))
+            if (skill != null && skill.IsOtherEven(otherEven))
             {
                 if (array == null)
                     array = new List<CBaseSkill>();

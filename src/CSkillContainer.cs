@@ -160,7 +160,7 @@ public class CSkillContainer
 
         CBaseSkill pThisSkill = null;
         pThisSkill = CGameWorld.GetSkillManager().GetNewSkill(pSkill.m_eClassType, pSkill.IsPathSkill());
-        if (!pThisSkill.Copy(pSkill))
+        if (pThisSkill == null || !pThisSkill.Copy(pSkill))
             return false;
 
         if (!Append(pThisSkill))
@@ -186,7 +186,7 @@ public class CSkillContainer
 
         CBaseSkill pThisSkill = null;
         pThisSkill = CGameWorld.GetSkillManager().GetNewSkill(pSkill.m_eClassType, pSkill.IsPathSkill());
-        if (!pThisSkill.Copy(pSkill))
+        if (pThisSkill == null || !pThisSkill.Copy(pSkill))
             return false;
 
         if (m_oSkill.ContainsKey(pThisSkill.m_iTypeId))

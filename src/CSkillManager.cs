@@ -315,7 +315,7 @@ public class CSkillManager
         CBaseSkill pSkill = null;
         pSkill = CGameWorld.GetSkillManager().GetNewSkill(pOldSkill.m_eClassType, pOldSkill.IsPathSkill());
 
-        if (!pSkill.Copy(pOldSkill))
+        if (pSkill == null || !pSkill.Copy(pOldSkill))
         {
             return null;
         }

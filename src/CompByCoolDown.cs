@@ -9,7 +9,7 @@ public class CompByCoolDown : IComparer<CBaseSkill>
     {
         if (a == null)
         {
-            return 1;
+            return b == null ? 0 : 1;
         }
         else if (b == null)
         {

@@ -80,8 +80,8 @@ public class IcEquipEffect : MonoBehaviour
         if (assetClone != null)
         {
             CUtil.AddChild(mCachedTransform, assetClone.transform, false);
-            mCachedTransform.position = Vector3.zero;
-            mCachedTransform.localScale = localScale;
+            assetClone.transform.localPosition = Vector3.zero;
+            assetClone.transform.localScale = localScale;
         }
         else
         {

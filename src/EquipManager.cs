@@ -148,6 +148,8 @@ public class IcEquipManager
             return false;
         }
 
+        RemoveEquipment(part);
+
         GameObject gameObject = new GameObject(assetPath);
         IcSkinnedEquipment equipment = gameObject.AddComponent<IcSkinnedEquipment>();
         if (equipment == null)

@@ -185,19 +185,20 @@ public class Ic7DayConsumeAwardItem : MonoBehaviour
 
             SetVipMoney(iNeedConsume);
 
-            // Each tier shows up to three rewards. A new slot is created only while every earlier
-            // reward filled its slot. Slot i sits at x = 100 + i*150, so slot 2 is at x = 400.
+            // Each tier shows up to three rewards. A new slot is created after each filled one; a
+            // rejected reward hides its slot for the next to reuse. Filled slot n sits at
+            // x = 100 + n*150, so slot 2 is at x = 400.
             for (int i = 0; i < 3; ++i)
             {
                 iId = stData.iAwardId[i];
                 iNum = stData.iAwardNum[i];
 
-                if(i == si)
+                if(null == getGo || getGo.activeSelf)
                 {
                     getGo = CUtil.AddChild(m_items, m_templateSlot);
                     if(null != getGo)
                     {
-                        getGo.transform.localPosition = new Vector3(100 + i * 150, -78, 0);
+                        getGo.transform.localPosition = new Vector3(100 + si * 150, -78, 0);
                         slot = getGo.GetComponent<IcSlot>();
                     }
                 }
@@ -205,6 +206,7 @@ public class Ic7DayConsumeAwardItem : MonoBehaviour
                 slot.SetFont(20f, UILabel.Effect.Outline);
                 if (slot.SetAwardSlot((EAwardType)iId, iNum, true))
                 {
+                    getGo.SetActive(true);
                     si++;
                 }
                 else

@@ -48,6 +48,7 @@ public class Ic7DayHotSellingBonus : MonoBehaviour
 
             GameObject getGo = null;
             IcSlot slot = null;
+            bool needSlot = true;
 
             CUtil.DeleteAllChildren(m_items);
 
@@ -58,12 +59,13 @@ public class Ic7DayHotSellingBonus : MonoBehaviour
                 iId = stData.iAwardId[i];
                 iNum = stData.iAwardNum[i];
 
-                if (i == si)
+                if (needSlot)
                 {
                     getGo = CUtil.AddChild(m_items, m_templateSlot);
+                    needSlot = false;
                     if (null != getGo)
                     {
-                        getGo.transform.localPosition = new Vector3(100 + i * 150, -78, 0);
+                        getGo.transform.localPosition = new Vector3(100 + si * 150, -78, 0);
                         getGo.transform.localScale = Vector3.one * 0.9f;
                         slot = getGo.GetComponent<IcSlot>();
                     }
@@ -72,6 +74,8 @@ public class Ic7DayHotSellingBonus : MonoBehaviour
                 if (slot.SetAwardSlot((EAwardType)iId, iNum,false))
                 {
                     si++;
+                    needSlot = true;
+                    getGo.SetActive(true);
                 }
                 else
                 {

@@ -586,9 +586,8 @@ public class IcActivityHeroUI : MonoBehaviour
             // A difficulty with no list entry keeps its previous look and collider state.
             if (m_diffButton[i] != null && m_diffCollider != null)
             {
-                // Indexes the list up to the maximum difficulty, so it assumes the list holds at
-                // least that many entries.
-                if (m_allShiLian[i] != null)
+                // Indexes the list only as far as it holds entries.
+                if (i < m_allShiLian.Count && m_allShiLian[i] != null)
                 {
                     if (m_allShiLian[i].m_iOpenLvl <= iRoleLvl)
                     {

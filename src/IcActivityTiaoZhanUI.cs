@@ -536,9 +536,9 @@ public class IcActivityTiaoZhanUI : MonoBehaviour {
                                                         IcColorDB.GetColorFormatStr(Color.white, needNum.ToString()));
                 
                 int itemId = itemTemp.m_iVNum0;
-                iss.Name = string.Format("{0} [ff0000]x{1}", CGameWorld.GetItemManager().Search(itemId).QualityName, CGameWorld.GetDebrisManage().GetDebrisCount(itemId));
+                iss.Name = string.Format("{0} [ff0000]x{1}", CGameWorld.GetItemManager().Search(itemId).QualityName, CGameWorld.MainRole().GetBackPack().Count(itemId));
             }else{
-                iss.NumStr = CGameWorld.GetDebrisManage().GetDebrisCount(oldCry.m_iItemId).ToString();
+                iss.NumStr = CGameWorld.MainRole().GetBackPack().Count(oldCry.m_iItemId).ToString();
             }
         }
 

@@ -161,6 +161,17 @@ public class IcActivityYuanZhengServantUI : MonoBehaviour
         this.Clear();
         if (pCre == null)
         {
+            if (!bIsUp)
+            {
+                if (this.m_fightHeroData != null)
+                {
+                    this.m_fightHeroData.SetActive(false);
+                }
+                if (this.m_fightHeroNoData != null)
+                {
+                    this.m_fightHeroNoData.SetActive(true);
+                }
+            }
             return;
         }
         this.m_pCre = pCre;

@@ -176,6 +176,7 @@ public class IcAddSelectionUI : MonoBehaviour
 	
 	void HandleInfo()
 	{
+		m_item = null;
 		ClearInfo();
 		if(m_backHasObj == null || m_backNoneObj == null)
 			return;
@@ -209,7 +210,7 @@ public class IcAddSelectionUI : MonoBehaviour
                 else
                 {
                     // With no item in the backpack, only the generic resource name is shown and
-                    // m_item keeps its earlier value.
+                    // m_item stays null.
                     m_backNoneObj.SetActive(true);
                     ItemName = Language.Get("TILI");
                 }

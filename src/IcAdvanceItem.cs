@@ -58,6 +58,12 @@ public class IcAdvanceItem : MonoBehaviour
 
     public void SetInfo(IcRole role, CIsObject cobj)
     {
+        // The success effect is turned off only when the item shown changes, so the refreshes that
+        // follow an advance keep it on.
+        if (null == cobj || cobj != m_selCobj)
+        {
+            m_Effect.SetActive(false);
+        }
         // Clear runs before the null check, so a null role or item leaves an empty panel and no
         // stale selection.
         Clear();
@@ -181,7 +187,6 @@ public class IcAdvanceItem : MonoBehaviour
         m_lableAttrValue1.text = string.Empty;
         m_lableMaterialNum.text = string.Empty;
         m_doingObj.SetActive(false);
-        m_Effect.SetActive(false);
         CUtil.DeleteAllChildren(m_selectItem);
     }
 

@@ -113,8 +113,8 @@ public class IcAnimator : MonoBehaviour
 			IcLog.LogError(string.Format("{0} SetState failed, m_animator is null.", role_name));
 			return;
 		}
-		// Skipping the current state avoids re-setting the parameter it already drives.
-		if(eState == m_curAnimatorState)	return;
+		// Skipping a state the parameter already holds avoids re-setting it.
+		if((int)eState == m_animator.GetInteger( IcAnimatorState.state ))	return;
 
 		m_animator.SetInteger( IcAnimatorState.state, ((int)eState));
 	}

@@ -55,6 +55,7 @@ namespace UnityEngine
 		internal string[] m_stateTags;
 		internal string m_entryState;
 		public void SetInteger(string name, int v) { SetInteger(StringToHash(name), v); }
+		public int GetInteger(int id) { object v; return m_params.TryGetValue(id, out v) && v is int ? (int)v : 0; }
 		public void SetInteger(int id, int v)
 		{
 			m_params[id] = v;

@@ -73,11 +73,19 @@ public class IcArenaItem : MonoBehaviour
     /// </summary>
     void OnClick()
     {
+        if (m_pManage == null || m_pData == null)
+        {
+            return;
+        }
         m_pManage.ClickOnePlayer(m_pData);
     }
     
     void ClickTiaoZhan(GameObject go)
     {
+        if (m_pData == null)
+        {
+            return;
+        }
         // When GetDoEven(9, 7) is below 1, a try has to be bought before fighting. Otherwise the
         // fight request goes out directly.
         if (CGameWorld.MainRole().GetDoEven(9, 7) < 1)

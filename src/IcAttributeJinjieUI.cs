@@ -558,6 +558,8 @@ public class IcAttributeJinjieUI : MonoBehaviour
 		if (m_leftPart == null || m_rightPart == null || m_downPart == null)
 			yield break;
 
+		int[] addAttrs = (int[])m_addAttrs.Clone ();
+
 		iTween.MoveTo (m_leftPart, iTween.Hash ("x", -630, "time", m_durTime, "islocal", true));
 		iTween.MoveTo (m_rightPart, iTween.Hash ("x", 630, "time", m_durTime, "islocal", true));
 		iTween.MoveTo (m_downPart, iTween.Hash ("y", -130, "time", m_durTime, "islocal", true));
@@ -566,7 +568,10 @@ public class IcAttributeJinjieUI : MonoBehaviour
 
 		JinJieSuccess = true;
 
+		int[] nextAttrs = m_addAttrs;
+		m_addAttrs = addAttrs;
 		SetAttrEffect ();
+		m_addAttrs = nextAttrs;
 
 		if (m_yanhuaClone != null) 
 		{

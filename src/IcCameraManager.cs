@@ -428,14 +428,18 @@ public class IcCameraManager : MonoBehaviour
         CacheCameraInfo();
 
         // Fov and rotation changes run on the global coroutine manager, so StopAllCoroutines here
-        // cannot cancel them. CamMoveCoroutine still starts for them but leaves right away, except
-        // when args is empty.
+        // cannot cancel them. CamMoveCoroutine still starts for them and leaves right away.
         if (style != CameraMoveStyle.SetFov && style != CameraMoveStyle.SetRotation)
         {
             SetCameraFollow(false);
             // Stops any move that is running. That move never reaches ResetCamera, so its running
             // count is released just below.
             StopAllCoroutines();
+            if (currentCpba != null)
+            {
+                currentCpba.AnimationFinished -= ResetCameraIncludeFov;
+                CUtil.Destroy(currentCpba.gameObject);
+            }
         }
         else
         {
@@ -443,7 +447,7 @@ public class IcCameraManager : MonoBehaviour
                 SetParamCoroutine(style, args));
         }
         // when the camera is being moved, release the interrupted command.
-        if (isMovingCamera)
+        if (isMovingCamera && style != CameraMoveStyle.SetFov && style != CameraMoveStyle.SetRotation)
         {
             // This releases the count of the move that was interrupted. It relies on
             // isMovingCamera still being true from that move.
@@ -455,9 +459,10 @@ public class IcCameraManager : MonoBehaviour
 
     private System.Collections.IEnumerator CamMoveCoroutine(CameraMoveStyle style, params object[] args)
     {
-        // Returns with no args and without ResetCamera, so no running count is released.
+        // With no args the camera is reset at once, which also releases the running count.
         if (args == null || args.Length < 1)
         {
+            ResetCamera();
             yield break;
         }
 
@@ -646,8 +651,7 @@ public class IcCameraManager : MonoBehaviour
 
                         bool follow = (bool)args[4];
                         IcRole role = CGameWorld.GetRoleManager().GetRoleByHandleId(roleHandle);
-                        // A missing role only logs and never calls ResetCamera, so follow stays
-                        // off and isMovingCamera stays true.
+                        // A missing role is logged and the camera is reset.
                         if (role != null && role.IsExist())
                         {
                             Transform targetTrans = role.GetGameObject().transform;
@@ -748,6 +752,7 @@ public class IcCameraManager : MonoBehaviour
                         else
                         {
                             IcLog.LogError(string.Format("The role whose handle id = {0} does not exist or has not been loaded yet!", roleHandle));
+                            ResetCamera();
                         }
                     }
                     else
@@ -765,6 +770,7 @@ public class IcCameraManager : MonoBehaviour
                     if (args.Length == 1 && args[0] is string)
                     {
                         string pathFile = (string)args[0];
+                        bool played = false;
                         Object obj = CGameWorld.GetResources().GetPrefab(pathFile);
                         if (obj != null)
                         {
@@ -782,12 +788,18 @@ public class IcCameraManager : MonoBehaviour
 
                                     // The handler is added to a freshly made instance, so it fires
                                     // once when that path finishes. A missing prefab or animator
-                                    // falls through without a reset.
+                                    // resets the camera below.
                                     cpba.AnimationFinished += ResetCameraIncludeFov;
 
                                     cpba.Play();
+                                    played = true;
                                 }
                             }
+                        }
+
+                        if (!played)
+                        {
+                            ResetCamera();
                         }
                     }
                     else

@@ -16,8 +16,8 @@ public class IcCardDrag : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Returns true when the drag direction is close enough to straight up, comparing the angle
-		/// from up with the cosine of the limit.
+		/// Returns true when the drag direction is close enough to straight up, comparing the cosine
+		/// of the angle from up with the cosine of the limit.
 		/// </summary>
 		public bool GetDrag (Vector2 delta)
 		{
@@ -25,7 +25,7 @@ public class IcCardDrag : MonoBehaviour
 				// The dot product of a unit vector with up is the cosine of the angle between
 				// them.
 				_ang = Vector3.Dot (_vec, Vector3.up);
-				if (Mathf.Acos (_ang) <= Mathf.Cos (angle))
+				if (_ang >= Mathf.Cos (angle))
 						return true;
 				return false;
 

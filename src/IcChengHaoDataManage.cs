@@ -144,9 +144,10 @@ public class IcChengHaoDataManage
     public void ReadOwnChengHao(CG_CmdPacket pPacket)
     {
         int iNum = pPacket.ReadInt();
-        // An empty list leaves the previous owned titles in place but still notifies the UI.
+        // An empty list clears the previous owned titles and still notifies the UI.
         if (iNum < 1)
         {
+            m_ownChengHaos.Clear();
             CGameWorld.GetUIDataManager().OnCallBack(Delegate_Type.DT_Normal);
             return;
         }

@@ -686,6 +686,8 @@ public class IcCityUIManager : MonoBehaviour
 	void UpdateExp()
 	{
 		m_fightRole = CGameWorld.FightRole();
+		if (m_fightRole == null)
+			return;
 		int level = m_fightRole.GetAttr((int)ERoleAttr.ERA_LEVEL);
 		int lvlExp = m_fightRole.GetAttr((int)ERoleAttr.ERA_EXPERIENCE);
 		// Skips the update when the level's required experience is zero, avoiding a division by

@@ -235,7 +235,7 @@ public class IcClickRoleSelectionManage : MonoBehaviour
 		ChatVector = new Vector3(104, -60, 0);
 		TeamVector = new Vector3(0, -120, 0);
 		AddFriendVector = new Vector3(-104, -60, 0);
-		CheckEquipVector = new Vector3(0, 120, 0);
+		CheckEquipVector = new Vector3(-104, 60, 0);
 
 		if (null != m_addFriendButton)
 		{

@@ -102,7 +102,7 @@ public class IcCmdParser : MonoBehaviour
 	public void Excecute(IcCommand cmd)
 	{
 		// Only one command may run at a time. currentCmd stays set until its last statement
-		// completes.
+		// completes or a stop ends it.
 		if (currentCmd != null)
 		{
 			IcLog.LogError("Another command is running!");
@@ -168,9 +168,9 @@ public class IcCmdParser : MonoBehaviour
 		currentCmd 	  = cmd;
 		running 	  = true;
 		pause 		  = false;
-		stop		  = false;
+		mStop		  = false;
 	
-		// The role AI flag is saved here and restored only when the command completes normally.
+		// The role AI flag is saved here and restored when the command ends.
 		bool globalAI = CGameWorld.GetApp().m_updateRoleAI;
 		CGameWorld.GetApp().m_updateRoleAI = false;
 
@@ -190,7 +190,7 @@ public class IcCmdParser : MonoBehaviour
 			{
 				mStop = false;
 				ResetRunningCount();
-				yield break;
+				break;
 			}
 
 			bool bNext = true;

@@ -424,6 +424,7 @@ public class IcCombatSettlementUI : MonoBehaviour
 
         if (null != m_result)
         {
+            m_result.spriteName = win_res;
             iTween.ScaleFrom(m_result.gameObject, iTween.Hash("scale", new Vector3(404, 108, 1), "time", 0.1f, "easetype", iTween.EaseType.easeInCubic));
         }
 

@@ -165,7 +165,7 @@ public class IcCrystalFightUI : MonoBehaviour
         }
         if (UnityEngine.Input.GetKeyDown(KeyCode.Z))
         {
-            SendToServer(1);
+            CollectCrystal();
         }
     }
     //DoType 1采集圣晶, 2提升品质

@@ -327,12 +327,12 @@ public class IcDailyChargeAwardItem
                 itemType = consumeAward.iAwardId[i];
                 itemNum = consumeAward.iAwardNum[i];
 
-                if (i == itemIndex)
+                if (itemGo == null || itemGo.activeSelf)
                 {
                     itemGo = CUtil.AddChild(m_items, m_templateSlot);
                     if (null != itemGo)
                     {
-                        itemGo.transform.localPosition = new Vector3(100 + i * 150, -78, 0);
+                        itemGo.transform.localPosition = new Vector3(100 + itemIndex * 150, -78, 0);
                         itemSlot = itemGo.GetComponent<IcSlot>();
                     }
                 }
@@ -340,6 +340,7 @@ public class IcDailyChargeAwardItem
                 itemSlot.SetFont(20f, UILabel.Effect.Outline);
                 if (itemSlot.SetAwardSlot((EAwardType)itemType, itemNum))
                 {
+                    itemGo.SetActive(true);
                     itemIndex++;
                 }               
                 else

@@ -39,6 +39,7 @@ public class IcDynamicObstacle : MonoBehaviour
 
         // The transform is set before the collider is added, so the local center and size are
         // applied under the saved scale.
+        m_group = data.group;
         var trans = this.transform;
         trans.position = data.position;
         trans.rotation = data.rotation;

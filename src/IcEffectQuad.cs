@@ -78,7 +78,7 @@ public class IcEffectQuad : IcEffectBase
 
     protected override void UpdatePosition()
     {
-        if (Mathf.Abs(rotateSpeed) > 0)
+        if (quadTrans != null && Mathf.Abs(rotateSpeed) > 0)
         {
             Rotate();
         }

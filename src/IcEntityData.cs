@@ -100,7 +100,7 @@ public class IcEntityData
         {
             try
             {
-                ret = float.Parse(v);
+                ret = float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (Exception e)
             {

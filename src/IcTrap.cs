@@ -92,7 +92,7 @@ public class IcTrap : IcRole
             float floatValue = 0;
             for (int i = 0; i < items.Length; ++i)
             {
-                if (float.TryParse(items[i], out floatValue))
+                if (float.TryParse(items[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out floatValue))
                     param.Add(floatValue);
                 else
                     return false;

@@ -340,6 +340,8 @@ public class IcEquipDataManage
             else
             {
                 int key = this.GetEquipAttrShowKey(itemTypeId, itemAttr, itemLevel);
+                this.m_equipShowDict[key] = new TEquipAttrShow();
+                this.m_equipShowDict[key].effectList = new List<int>();
                 this.m_equipShowDict[key].itemAttr = itemAttr;
                 this.m_equipShowDict[key].itemLevel = itemLevel;
                 this.m_equipShowDict[key].itemTypeId = itemTypeId;
@@ -451,6 +453,7 @@ public class IcEquipDataManage
                 return false;
             }
 
+            m_shiZhuangDict[key] = new TShiZhuang();
             m_shiZhuangDict[key].id = key;
 
             // Each outfit row has exactly seven values after its id, stored into typeTable slots 0
@@ -581,6 +584,12 @@ public class IcEquipDataManage
             equipSub.attr = attr;
 
             // Rows sharing an id are appended in file order to the same sub-list.
+            if (!m_equipSubList.ContainsKey(id))
+            {
+                m_equipSubList[id] = new TEquipSubList();
+                m_equipSubList[id].subList = new List<TEquipSub>();
+            }
+
             m_equipSubList[id].subList.Add(equipSub);
             csvFile.NextLine();
         }

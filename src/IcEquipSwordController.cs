@@ -226,7 +226,7 @@ public class IcEquipSwordController : MonoBehaviour
     /// <summary>
     /// args[0] is the chase speed value passed to BindChase, args[1] the temp effect id, args[2]
     /// the spread angle and args[3] the travel distance. SplitShot needs all four, the other styles
-    /// need two. LinearChase also requires at least one target.
+    /// need two. LinearChase and RotateAround also require at least one target.
     /// </summary>
     bool couldLaunch(AttackStyle style, Vector3[] target, params float[] args)
     {
@@ -234,8 +234,8 @@ public class IcEquipSwordController : MonoBehaviour
             return false;
         switch (style)
         {
-            // RotateAround indexes target just like LinearChase but is not checked here, so a null
-            // or empty target array reaches its final chase loop.
+            // RotateAround indexes target just like LinearChase, so it needs the same check.
+            case AttackStyle.RotateAround:
             case AttackStyle.LinearChase:
                 if (target == null || target.Length < 1)
                     return false;
@@ -256,6 +256,7 @@ public class IcEquipSwordController : MonoBehaviour
             return false;
         switch (style)
         {
+            case AttackStyle.RotateAround:
             case AttackStyle.LinearChase:
                 if (target == null || target.Length < 1)
                     return false;
@@ -497,13 +498,19 @@ public class IcEquipSwordController : MonoBehaviour
 
     IEnumerator RotateAround(Vector3[] target, params float[] args)
     {
-        // An attack that leaves here or at any early yield break never calls ResetSwords, so
-        // launched stays true.
+        // An attack that leaves here or at any early yield break calls ResetSwords first, so
+        // launched is cleared.
         if (mOwner == null || !mOwner.IsExist() || mSwords.Length < 1)
+        {
+            ResetSwords();
             yield break;
+        }
         GameObject go = mOwner.GetNode(eActorNode.blood);
         if (go == null)
+        {
+            ResetSwords();
             yield break;
+        }
         Transform trans = mOwner.GetGameObject().transform;
         Vector3 forward = trans.forward;
 
@@ -524,7 +531,10 @@ public class IcEquipSwordController : MonoBehaviour
                 // A sword already in flight aborts the whole attack. Swords earlier in the array
                 // have by then been unparented and marked launched.
                 if (sw.launched)
+                {
+                    ResetSwords();
                     yield break;
+                }
                 sw.cachedTransform.parent = null;
                 sw.launched = true;
                 srcPos[i] = sw.cachedTransform.position;
@@ -602,10 +612,16 @@ public class IcEquipSwordController : MonoBehaviour
     IEnumerator RotateAround(Transform[] target, params float[] args)
     {
         if (mOwner == null || !mOwner.IsExist() || mSwords.Length < 1)
+        {
+            ResetSwords();
             yield break;
+        }
         GameObject go = mOwner.GetNode(eActorNode.blood);
         if (go == null)
+        {
+            ResetSwords();
             yield break;
+        }
         Transform trans = mOwner.GetGameObject().transform;
         Vector3 forward = trans.forward;
 
@@ -624,7 +640,10 @@ public class IcEquipSwordController : MonoBehaviour
             if (sw != null)
             {
                 if (sw.launched)
+                {
+                    ResetSwords();
                     yield break;
+                }
                 sw.cachedTransform.parent = null;
                 sw.launched = true;
                 srcPos[i] = sw.cachedTransform.position;

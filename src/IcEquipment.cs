@@ -26,6 +26,8 @@ public class IcEquipment : MonoBehaviour
 
     private Renderer[] mRenderer;
 
+    private Coroutine mLoadRoutine;
+
     public float m_lossyScale = 1.0f;
 
     public IcRole owner
@@ -56,8 +58,11 @@ public class IcEquipment : MonoBehaviour
     public void Set(string assetPath)
     {
         mAssetPath = assetPath;
+        if (mLoadRoutine != null)
+            StopCoroutine(mLoadRoutine);
         CUtil.DeleteAllChildren(gameObject);
-        StartCoroutine(LoadAsset(assetPath));
+        mRenderer = null;
+        mLoadRoutine = StartCoroutine(LoadAsset(assetPath));
     }
 
     protected virtual void Loaded(Object asset)
@@ -97,8 +102,7 @@ public class IcEquipment : MonoBehaviour
             }
         }
         mLoaded = true;
-        // Renderers are collected only once, after the first load. Renderers from later loads are
-        // not in the cached array.
+        // Renderers are collected after each load, since Set clears the cached array.
         if (mRenderer == null )
         {
             mRenderer = GetComponentsInChildren<Renderer>();

@@ -151,6 +151,7 @@ public class IcFenJieUI : MonoBehaviour
     {
         if (m_selServant.Count == 0)
         {
+            m_iAddItem = 0;
             m_seledObj.SetActive(false);
             m_noneSeledObj.SetActive(true);
         }

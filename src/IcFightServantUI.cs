@@ -103,9 +103,15 @@ public class IcFightServantUI : MonoBehaviour
             uiGrid.Reposition();
         }
 
-        // SelIndex must be a valid index here, so an empty list cannot reach this line without
-        // failing.
-        SetClickEffect(m_servantObjs[SelIndex], m_list[SelIndex]);   
+        // An out-of-range SelIndex falls back to the first slot; an empty list places no marker.
+        if (SelIndex < 0 || SelIndex >= m_list.Count)
+        {
+            SelIndex = 0;
+        }
+        if (m_list.Count > 0)
+        {
+            SetClickEffect(m_servantObjs[SelIndex], m_list[SelIndex]);
+        }
     }
 
     public virtual void SetClickEffect(GameObject go, IcRole role)
@@ -138,6 +144,11 @@ public class IcFightServantUI : MonoBehaviour
                     break;
                 }
             }
+        }
+
+        if (SelIndex >= m_servantObjs.Length || m_servantObjs[SelIndex] == null)
+        {
+            return;
         }
 
         SetClickEffect(m_servantObjs[SelIndex], role);
@@ -258,10 +269,13 @@ public class IcFightServantUI : MonoBehaviour
 
     public void RefreshUseExpItem()
     {
-        // Every entry of m_servantObjs is dereferenced, so this expects no slot to have been
-        // removed by SetNewRole.
+        // Entries of m_servantObjs emptied by SetNewRole are skipped.
         for (int i = 0; i < m_servantObjs.Length; ++i)
         {
+            if (m_servantObjs[i] == null)
+            {
+                continue;
+            }
             IcSlot slotComp = m_servantObjs[i].GetComponent<IcSlot>();
             if (null != slotComp && m_servantRoles[i] != null)
             {

@@ -249,9 +249,9 @@ public static class IcGUILayout
             }
             else
             {
-                // This rect starts at drawY and reaches upward, so it lies above the draw point,
-                // though drawY still moves down by increment.
-                Rect r = new Rect(mCurBlock.drawX, mCurBlock.drawY, 0, increment);
+                // The filler sits below the current draw point, so AddRect moves drawY down by
+                // increment.
+                Rect r = new Rect(mCurBlock.drawX, mCurBlock.drawY - increment, 0, increment);
                 mCurBlock.AddRect(r);
             }
         }
@@ -477,7 +477,7 @@ public static class IcGUILayout
                 label.transform.localScale = scaleVal;
 
                 Vector2 size = label.relativeSize;
-                int fs = font.size;
+                int fs = fontSize;
                 size *= fs;
 
                 // With no fixed size, the background is 1.5 times the label size; for example a 60
@@ -505,9 +505,8 @@ public static class IcGUILayout
                 bgHeight = 40;
             }
 
-            // The visible background uses this fixed scale no matter what bgWidth and bgHeight
-            // were worked out.
-            sprite.transform.localScale = new Vector3(120, 45, 1);
+            // The visible background is scaled to the bgWidth and bgHeight worked out above.
+            sprite.transform.localScale = new Vector3(bgWidth, bgHeight, 1);
 
             Rect r = new Rect(mCurBlock.drawX - bgWidth / 2, mCurBlock.drawY - bgHeight / 2, bgWidth, bgHeight);
             // The button is centred on the draw point, so only half its size moves the cursor; for
@@ -545,8 +544,7 @@ public static class IcGUILayout
 
     public static UIButton DrawButton(UIAtlas atlas, string spriteName, UIFont font, string labelText)
     {
-        // font.size is read before the null check in the main overload, so a null font throws
-        // here.
-        return DrawButton(atlas, spriteName, font, font.size, labelText, 0, 0, true, false, false);
+        // With a null font the button is drawn without a label, as in the main overload.
+        return DrawButton(atlas, spriteName, font, font != null ? font.size : 0, labelText, 0, 0, true, false, false);
     }
 }

@@ -128,7 +128,7 @@ public abstract class IcEffectBase : MonoBehaviour
         {
             // IsAlive() is polled only after Init(), so the subclasses' duration clocks count from
             // initialization, not from the load request.
-            if ((forceDelete == true) || (IsAlive() == false))
+            if (!mIsFading && ((forceDelete == true) || (IsAlive() == false)))
             {
                 Clear();
             }
@@ -296,14 +296,14 @@ public abstract class IcEffectBase : MonoBehaviour
         }
         else if (mEffectInstances != null)
         {
+            mIsFading = true;
             foreach (Transform trans in mEffectInstances)
             {
-                mIsFading = true;
                 if (trans != null)
                 {
-                    // FadeFrom animates from alpha 0 back to the current alpha over fadeTime;
+                    // FadeTo animates from the current alpha down to 0 over fadeTime;
                     // Terminate then removes the object when the tween ends.
-                    iTween.FadeFrom(trans.gameObject, 0, fadeTime);
+                    iTween.FadeTo(trans.gameObject, 0, fadeTime);
                 }
             }
 
@@ -322,12 +322,15 @@ public abstract class IcEffectBase : MonoBehaviour
     protected void Terminate()
     {
         // Before teardown, each instance's final position is passed on under consequenceId so a
-        // follow-up effect can spawn there; this reads every entry, so none may be destroyed
-        // first.
+        // follow-up effect can spawn there; entries already destroyed are skipped.
         if (consequenceId > 0)
         {
             for (int i = 0; i < mEffectInstances.Count; i++)
             {
+                if (mEffectInstances[i] == null)
+                {
+                    continue;
+                }
                 Vector3 pos = mEffectInstances[i].position;
                 CGameWorld.GetEffectManager().AddEffectPosition(consequenceId, pos);
             }
@@ -560,7 +563,10 @@ public class IcEffectChain : IcEffectBase
                 }
             }
 
-            materail.mainTextureScale = new Vector2(tilingX, tilingY);
+            if (materail != null)
+            {
+                materail.mainTextureScale = new Vector2(tilingX, tilingY);
+            }
 
             Vector3[] vertices = new Vector3[4];
             Matrix4x4 matrix = mCachedTransform.worldToLocalMatrix;
@@ -573,10 +579,12 @@ public class IcEffectChain : IcEffectBase
             vertices[3] = matrix.MultiplyPoint(targetPos + adjust);
             mesh.vertices = vertices;
 
-            // This offset is set fresh each frame, not added up, so it follows the frame time
-            // rather than moving steadily.
-            float delta = Time.deltaTime * scrollSpeed;
-            materail.mainTextureOffset = new Vector2(0, delta);
+            // This offset is computed each frame from the time since Init, so it moves steadily.
+            float delta = (Time.time - mStartTime) * scrollSpeed;
+            if (materail != null)
+            {
+                materail.mainTextureOffset = new Vector2(0, delta);
+            }
         }
     }
 }

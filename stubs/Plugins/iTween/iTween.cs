@@ -37,7 +37,7 @@ public class iTween : MonoBehaviour
 	public static void RotateBy(GameObject target, Hashtable args) { Launch(target, "rotateby", args); }
 	public static void ValueTo(GameObject target, Hashtable args) { Launch(target, "value", args); }
 	public static void ColorTo(GameObject target, Hashtable args) { Launch(target, "color", args); }
-	public static void FadeFrom(GameObject target, float alpha, float time) { Launch(target, "fadefrom", Hash("alpha", alpha, "time", time)); }
+	public static void FadeTo(GameObject target, float alpha, float time) { Launch(target, "fadeto", Hash("alpha", alpha, "time", time)); }
 
 	public static void Stop()
 	{
@@ -80,7 +80,7 @@ public class iTween : MonoBehaviour
 		{
 			tween.m_ease = (EaseType)lower["easetype"];
 		}
-		if (kind == "scalefrom" || kind == "fadefrom")
+		if (kind == "scalefrom")
 		{
 			tween.Begin();
 		}
@@ -126,11 +126,10 @@ public class iTween : MonoBehaviour
 				if (m_args.ContainsKey("b")) m_toColor.b = System.Convert.ToSingle(m_args["b"]);
 				if (m_args.ContainsKey("a")) m_toColor.a = System.Convert.ToSingle(m_args["a"]);
 				break;
-			case "fadefrom":
-				m_toColor = CurrentColor();
-				m_fromColor = m_toColor;
-				m_fromColor.a = System.Convert.ToSingle(m_args["alpha"]);
-				ApplyColor(m_fromColor);
+			case "fadeto":
+				m_fromColor = CurrentColor();
+				m_toColor = m_fromColor;
+				m_toColor.a = System.Convert.ToSingle(m_args["alpha"]);
 				break;
 		}
 	}
@@ -219,7 +218,7 @@ public class iTween : MonoBehaviour
 				if (m_local) t.localEulerAngles = Vector3.LerpUnclamped(m_from, m_to, f); else t.eulerAngles = Vector3.LerpUnclamped(m_from, m_to, f);
 				break;
 			case "color":
-			case "fadefrom":
+			case "fadeto":
 				ApplyColor(Color.Lerp(m_fromColor, m_toColor, f));
 				break;
 		}

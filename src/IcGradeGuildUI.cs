@@ -234,7 +234,9 @@ public class IcGradeGuildUI : MonoBehaviour {
         {
             m_intoButton.transform.localPosition = new Vector3(-100f, 0f, 0f);
             m_xiLianButton.transform.localPosition = new Vector3(100f, 0f, 0f);
+            m_xiLianButton.SetActive(true);
         }
+        m_guild = null;
         IntoLab = Language.Get("TextGuideTipSell");
         Tip = tip;
         m_panel = panel;

@@ -325,9 +325,9 @@ public class IcGrowthPlanAwardItem
                 bCanGot = true;
             }
             // 不满足条件则领取按钮不可点击
-            if (!bCanGot && m_button != null)
+            if (m_button != null)
             {
-                m_button.isEnabled = false;
+                m_button.isEnabled = bCanGot;
             }
         }
     }

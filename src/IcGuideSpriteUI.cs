@@ -99,7 +99,7 @@ public class IcGuideSpriteUI : MonoBehaviour
 	// 相当于一个数据发生改变，通知其它地方
 	private void SetGuild()
 	{
-		if (IcCommonUIManager.Instance.OnGuide != null)
+		if (null != IcCommonUIManager.Instance && IcCommonUIManager.Instance.OnGuide != null)
 		{
 			IcCommonUIManager.Instance.OnGuide(m_guideStep, GetWorldPos());
 		}

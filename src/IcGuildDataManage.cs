@@ -2004,10 +2004,12 @@ public class IcGuildDataManage
                 IcLog.LogError(string.Format("pvp servant count is error! count={0}", iServantCount));
                 return;
             }
+            System.Array.Clear(m_pTarServant, 0, m_pTarServant.Length);
+            m_pLeader = null;
             for (int i = 0; i < iServantCount; ++i)
             {
                 // A role id below 1 skips that slot without reading a fight block, so the server
-                // sends no body for it. The slot keeps whatever role it held before.
+                // sends no body for it. The slot stays empty.
                 short iRoleId = pPacket.ReadShort();
                 if (iRoleId < 1)
                 {

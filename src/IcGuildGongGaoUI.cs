@@ -300,13 +300,12 @@ public class IcGuildGongGaoUI : MonoBehaviour
             IcMessageQueue.PushMessage(Language.Get("GuildTextInputGongGao"));
             return false;
         }
-        // The text is encoded with the platform default, decoded as GB2312, then measured in
-        // default-encoding bytes against 64; the message reports 32, as in two bytes per
-        // character.
+        // The text is encoded as GB2312, then measured in GB2312 bytes against 64; the message
+        // reports 32, as in two bytes per character.
         Encoding gb2312 = Encoding.GetEncoding("gb2312");
-        byte[] bytes = Encoding.Default.GetBytes(str);
+        byte[] bytes = gb2312.GetBytes(str);
         string text = gb2312.GetString(bytes);
-        if(Encoding.Default.GetByteCount(text) > 64)
+        if(gb2312.GetByteCount(text) > 64)
         {
             IcMessageQueue.PushMessage(string.Format(Language.Get("GuildTextNumOver"), 32));
             return false;

@@ -229,7 +229,7 @@ public class IcGuildGuanLiUI : MonoBehaviour
             {
                 count--;
                 CUtil.Destroy(m_guanliItemUIs[i].gameObject);
-                break;
+                continue;
             }
         }
         // Clears the pending request marker once no rows are counted as left.

@@ -375,13 +375,12 @@ public class IcHeightMapData
             {
                 r = currentColumn;
             }
-            // Each pass offsets the first row by factor times r. This places rows correctly only
-            // while r is equal to resScale; a short final step falls at factor times that short
-            // step.
+            // Each pass offsets the first row by the distance covered so far, including this
+            // step, so a short final step lands exactly on the far edge.
             for (int index = 0; index < allCount; index++)
             {
                 Vector2 v2 = (allVerts.buffer[index]);
-                v2 += factor * r * column; 
+                v2 += (height - currentColumn + r) * column; 
 
                 allVerts.Add(v2);
             }

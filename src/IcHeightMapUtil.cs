@@ -162,7 +162,7 @@ public static class IcHeightMapUtil
 
         try
         {
-            fs = new System.IO.FileStream(heightMapPath, System.IO.FileMode.Open);
+            fs = new System.IO.FileStream(heightMapPath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             br = new BinaryReader(fs);
 
             resultData = new IcHeightMapData();

@@ -168,6 +168,7 @@ public class IcHeroFriendlyUi : MonoBehaviour
         if (pRole != m_selectRole)
         {
             m_selectRole = pRole;
+            EleAttValue = string.Empty;
 
             // 头像为空
             if (pRole == null)

@@ -77,5 +77,7 @@ public class IcHitCounter
     {
         m_hit = 0;
         IcCommonUIManager.Instance.RemoveScreenText(screenText);
+        screenText = null;
+        scTextTrans = null;
     }
 }

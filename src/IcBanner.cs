@@ -47,7 +47,10 @@ public class IcBanner : MonoBehaviour
 	}
 	void OnDestroy()
 	{
-		mInstance = null;
+		if (mInstance == this)
+		{
+			mInstance = null;
+		}
 	}
 	void Start()
 	{

@@ -194,7 +194,10 @@ public class IcBillboard : MonoBehaviour
 	/// </summary>
 	void OnDestroy()
 	{
-		mInstance = null;
+		if (mInstance == this)
+		{
+			mInstance = null;
+		}
 	}
 	
 	// Use this for initialization

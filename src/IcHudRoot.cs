@@ -34,7 +34,7 @@ public class IcHudRoot : MonoBehaviour
     /// </summary>
     void Awake() { mInstance = this; }
 
-    void OnDestroy() { mInstance = null; }
+    void OnDestroy() { if (mInstance == this) mInstance = null; }
 
     /// <summary>
     /// 返回管理类的唯一的一个实例

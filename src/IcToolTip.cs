@@ -41,7 +41,7 @@ public class IcToolTip : MonoBehaviour
 
     void Awake() { mInstance = this; }
 
-    void OnDestroy() { mInstance = null; }
+    void OnDestroy() { if (mInstance == this) mInstance = null; }
 
     void Start()
     {

@@ -67,6 +67,7 @@ public class IcIniFile {
                 if (c != -1)
                 {
                     line = line.Remove(c);
+                    line = line.TrimEnd(trimChars);
                 }
 
                 if (string.IsNullOrEmpty(line))

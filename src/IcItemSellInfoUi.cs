@@ -31,6 +31,8 @@ public class IcItemSellInfoUi : MonoBehaviour
     private Dictionary<EIsQuality, int> m_oSellItem = new Dictionary<EIsQuality, int>();    //售出物品
     private Dictionary<int, int>        m_oItemConsume = new Dictionary<int, int>();       //售出物品消耗的材料
     private int                         m_index = -1;
+    private bool                        m_getInfoBaseSet = false;   //是否已记录信息行初始位置
+    private float                       m_getInfoBaseX;             //信息行初始本地x
 
     // Use this for initialization
     private void Start()
@@ -228,9 +230,14 @@ public class IcItemSellInfoUi : MonoBehaviour
 
         UpdateMaterialItem();
         // The info row is shifted left by half the combined width of the price and material
-        // labels. It reads the world x but writes the local position.
+        // labels, measured from its first recorded local x.
         float width = m_sellingPrice.wight + m_material.wight;
-        float posX = m_GetInfo.transform.position.x - width / 2;
+        if (!m_getInfoBaseSet)
+        {
+            m_getInfoBaseX = m_GetInfo.transform.localPosition.x;
+            m_getInfoBaseSet = true;
+        }
+        float posX = m_getInfoBaseX - width / 2;
         m_GetInfo.transform.localPosition = new Vector3(posX, 0, 0);
     }
 

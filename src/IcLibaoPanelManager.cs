@@ -173,7 +173,7 @@ public class IcLibaoPanelManager : MonoBehaviour
                 this.OnTriggerHuoYueButton(this.m_classifyButtons[0]);
                 break;
             case EMaterialDefault.EMD_DengJi:
-                this.OnTriggerDengLuButton(this.m_classifyButtons[2]);
+                this.OnTriggerLiBaoButton(this.m_classifyButtons[2]);
                 break;
             default:
                 this.OnTriggerHuoYueButton(this.m_classifyButtons[0]);

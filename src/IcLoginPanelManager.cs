@@ -707,7 +707,7 @@ public class IcLoginPanelManager : MonoBehaviour
 			    UserServerPort != 0)
 			{
 				AccountData data = new AccountData();
-				data.username = userName;
+				data.username = UserName;
 				data.password = token;
 				data.serverIp = UserServer;
 				data.Id = UserServerId;

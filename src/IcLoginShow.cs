@@ -152,6 +152,9 @@ public class IcLoginShow : MonoBehaviour
 
     void OnDestroy()
     {
-        mInstance = null;
+        if (mInstance == this)
+        {
+            mInstance = null;
+        }
     }
 }

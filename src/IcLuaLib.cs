@@ -443,7 +443,7 @@ public static class IcLuaLib
 		{
 			int roleNpcId = IcLuaEngine.GetLuaIntNum(0);
 			int gestureId = IcLuaEngine.GetLuaIntNum(1);
-			IcRole role = CGameWorld.GetRoleManager().GetRole(roleNpcId);
+			IcRole role = CGameWorld.GetRoleManager().GetRoleByHandleId(roleNpcId);
 			// Any integer is cast; only none and global are filtered out.
 			eAnimatorState animState = (eAnimatorState)gestureId;
 

@@ -83,18 +83,23 @@ public class IcLvlAwardItem : MonoBehaviour
             if (awardType == 0 || awardValue == 0)
                 continue;
 
-            // A new slot is created only while itemPos equals i, that is while every earlier entry
-            // filled a slot. Otherwise the last slot is reused.
-            if (i == itemPos)
+            // A new slot is created unless the last slot was hidden, in which case that slot is
+            // shown again and reused.
+            if (null == go || go.activeSelf)
             {
+                itemSlot = null;
                 go = CUtil.AddChild(m_items, m_templateSlot);
                 if (null != go)
                 {
                     // Slots sit 150 apart starting at x=100, so x is 100, 250 or 400.
-                    go.transform.localPosition = new Vector3(100 + i * 150, -80, 0);
+                    go.transform.localPosition = new Vector3(100 + itemPos * 150, -80, 0);
 
                     itemSlot = go.GetComponent<IcSlot>();
                 }
+            }
+            else
+            {
+                go.SetActive(true);
             }
             if (null == itemSlot)
                 continue;

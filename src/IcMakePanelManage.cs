@@ -497,11 +497,11 @@ public class IcMakePanelManage : MonoBehaviour {
                 // SetRoleEquipList uses the same mapping, so the slots and the default item agree.
                 CIsObject obj = m_selRole.GetEquipBox().m_PetItem[(int)CItemDefine.GetPartByType(CItemDefine.AdvanceEquipType[i])];
                 if (null != obj && CItemDefine.IsAdvanceType(obj.QueryItem().m_eType)) {
-                    // If the first advance type's item is found while its activity is closed, null
-                    // is returned at once, so no later advance slot is tried as a fallback.
+                    // If the first advance type's item is found while its activity is closed, it is
+                    // skipped, so a later advance slot is tried as a fallback.
                     if (obj.QueryItem().m_eType == CItemDefine.AdvanceEquipType[0]
                         && !IcOpActivityManager.IsOpenUI(EActivityUIType.EZhuanShuWuQiJingJie)) {
-                        return null;
+                        continue;
                     }
                     return obj;
                 }

@@ -124,14 +124,16 @@ public class IcMapDungeonUI : MonoBehaviour {
 
 	//设置当前副本是推进的哪一个副本
 	private void SetSelectedMode() {
-		// This overwrites any id passed to InitDungeon with the manager's current DungeonId.
-		m_dungeonId = IcCommonUIManager.Instance.DungeonId;
+		// Falls back to the manager's current DungeonId when no id was passed to InitDungeon.
+		if (m_dungeonId == 0) {
+			m_dungeonId = IcCommonUIManager.Instance.DungeonId;
+		}
 
 		int mapId = IcCommonUIManager.Instance.TaskMapId;
 		IcMapSetting currMapSetting = CGameWorld.GetSceneManager().GetMapSetting(mapId);
 		if ( null != currMapSetting ) {
 			// The task map belongs to another dungeon, so there is no progress tab to pick.
-			if ( currMapSetting.dungeonId != IcCommonUIManager.Instance.DungeonId ) {
+			if ( currMapSetting.dungeonId != m_dungeonId ) {
 				//说明副本Id不是主线副本，应该显示普通副本
 				TriggerModeGeneralEvent(null);
 				return;

@@ -263,6 +263,7 @@ public class IcMapPanelManager : MonoBehaviour
 		{
 			return;
 		}
+		InitRoleTaskIndictor();
 		int fCount = m_npcList.Count;
 
 		for (int i = 0; i < fCount; i++)

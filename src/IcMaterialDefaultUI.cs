@@ -113,6 +113,10 @@ public class IcMaterialDefaultUI : MonoBehaviour
 
                 m_mallButton.transform.localPosition = m_centerVector;
             }
+            else
+            {
+                m_mallButton.SetActive(false);
+            }
         }
     }
 

@@ -80,12 +80,12 @@ public class IcMeiRiDengLuItem : MonoBehaviour {
             // A new slot is made only when the previous one was filled; a rejected award reuses
             // the same hidden slot. Example: awards A, bad, C give slot 0 for A, slot 1 hidden and
             // then reused for C, so C sits at x=250.
-            if (i == _Count)
+            if (null == Template || Template.activeSelf)
             {
                 Template = CUtil.AddChild(m_items, m_templateSlot);
                 if (null != Template)
                 {
-                    Template.transform.localPosition = new Vector3(100 + i * 150, -76, 0);
+                    Template.transform.localPosition = new Vector3(100 + _Count * 150, -76, 0);
                     slot = Template.GetComponent<IcSlot>();
                 }
             }
@@ -93,6 +93,7 @@ public class IcMeiRiDengLuItem : MonoBehaviour {
             slot.SetFont(20, UILabel.Effect.Outline);
             if (slot.SetAwardSlot((EAwardType)_Type, _Value))
             {
+                Template.SetActive(true);
                 _Count++;
             }
             else

@@ -75,10 +75,10 @@ public class IcMotion : MonoBehaviour
         if (constraint == eMotionConstraint.ConstraintSpeed)
         {
             // A zero or negative speed would divide into an infinite or negative time, so the
-            // motion is marked arrived at once.
+            // motion arrives on the first update.
             if (speed < float.Epsilon)
             {
-                mArrive = true;
+                time = 0;
                 return;
             }
 
@@ -86,10 +86,10 @@ public class IcMotion : MonoBehaviour
         }
 
         // A near-zero time would make the progress ratio divide by almost nothing, so the motion
-        // is treated as already arrived.
+        // arrives on the first update.
         if (time < float.Epsilon)
         {
-            mArrive = true;
+            time = 0;
             return;
         }
     }

@@ -24,7 +24,7 @@ public class IcMotionSpline : IcMotion
         {
             if (speed < 0.05f)
             {
-                mArrive = true;
+                time = 0;
                 return;
             }
 
@@ -33,7 +33,7 @@ public class IcMotionSpline : IcMotion
 
         if (time < 0.05f)
         {
-            mArrive = true;
+            time = 0;
             return;
         }
         
@@ -66,7 +66,7 @@ public class IcMotionSpline : IcMotion
         Vector3 newPosition = mSource + moveDist;
 
         // high curve
-        float nheight = IcMathUtil.Interp(heightPath, delta);
+        float nheight = heightPath != null ? IcMathUtil.Interp(heightPath, delta) : dest.y;
 
         // 让抛物线描述的抛物线基于dest的位置
         float deltaY = dest.y - mSourceDest.y;

@@ -157,9 +157,9 @@ public class IcMotionBinder : MonoBehaviour
                 yield break;
             }
             moveDir.Normalize();
-            // b is fixed from the start-time target height; later height changes are added
-            // separately as deltaY.
-            float b = (target.position.y - source.y) / distance - a * distance;
+            // b makes the curve return to the start height at x = distance; the current height
+            // difference is blended in separately as deltaY.
+            float b = -a * distance;
 
             float startTime = Time.time;
             float deltaTime = 0f;
@@ -181,10 +181,9 @@ public class IcMotionBinder : MonoBehaviour
                 float curveY = moveLength * (a * moveLength + b);
 
                 // 需要修正高度差额
-                float deltaY = target.position.y - source.y;
+                float deltaY = ratio * (target.position.y - source.y);
 
-                // The curve already rises to the initial height difference, and deltaY adds the
-                // current one again on top.
+                // The curve gives the arc, and deltaY blends in the current height difference.
                 position.y = source.y + curveY + deltaY;
 
                 // 移动目标
@@ -429,9 +428,8 @@ public class IcMotionBinder : MonoBehaviour
             deltaTime = 0f;
             float dot = -1f;
             float remainDist = 0f;
-            // The target transform is read every frame; it must stay alive for the whole homing
-            // leg.
-            while ((remainDist = Vector3.Distance(objectTrans.position, target.position)) > 0.5f)
+            // The target transform is read every frame; homing ends if it is destroyed.
+            while (target != null && (remainDist = Vector3.Distance(objectTrans.position, target.position)) > 0.5f)
             {
                 Vector3 dir = target.position - objectTrans.position;
                 dir = dir.normalized;

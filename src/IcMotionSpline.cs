@@ -13,10 +13,11 @@ public class IcMotionSpline : IcMotion
         Vector2 sourcePt = new Vector2(mSource.x, mSource.z);
         Vector2 dest = new Vector2(mSourceDest.x, mSourceDest.z);
         mSourceDist = Vector2.Distance(sourcePt, dest);
-        // With no horizontal distance heightPath stays null, and CalculatePosition would then
-        // interpolate a null path.
+        // With no horizontal distance heightPath stays null, so the motion arrives on the first
+        // update.
         if (Mathf.Approximately(mSourceDist, 0f))
         {
+            time = 0;
             return;
         }
 

@@ -629,16 +629,15 @@ public class IcMyGuildPanelManage : MonoBehaviour {
 
         stGuildPowerData guildPowerData = CGameWorld.GetGuildDataManage().GetGuildPowerData(iZhiwei);
 
-        // This assumes a power entry exists for the player's rank. Unlike BT_GuanLi, no null check
-        // is made here.
-        GuildGuanLiOrTuiChu = guildPowerData.m_bZhaoShou ? "icon_012" : "icon_015";
+        // As in BT_GuanLi, a rank with no power entry is treated as having no permissions.
+        GuildGuanLiOrTuiChu = (guildPowerData != null && guildPowerData.m_bZhaoShou) ? "icon_012" : "icon_015";
 
         //显示总panel宣言旁边的修改按钮
         if (m_allButtons[15] != null)
         {
             // The edit-motto button (BT_ModifyGongGao, 15) is visible only to ranks with notice
             // permission.
-            m_allButtons[15].SetActive(guildPowerData.m_bGongGao ? true : false);
+            m_allButtons[15].SetActive((guildPowerData != null && guildPowerData.m_bGongGao) ? true : false);
         }
     }
 

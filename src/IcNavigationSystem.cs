@@ -15,7 +15,7 @@ public class IcNavigationSystem
     /// </summary>
     private LinkedList<NavData> mNavList = new LinkedList<NavData>();
     /// <summary>
-    /// Teleport NPC type ids found while planning, consumed from the end as each portal stop is
+    /// Teleport NPC type ids found while planning, consumed from the front as each portal stop is
     /// reached.
     /// </summary>
     private List<int> mIntList = new List<int>();
@@ -244,7 +244,7 @@ public class IcNavigationSystem
         }
         else if (!instance.mContinue  && role.TargetReached() && instance.mNavList.Count > 1)
         {
-            // Portal leg: on arrival, interact with the most recently added teleport NPC; Continue
+            // Portal leg: on arrival, interact with the earliest added teleport NPC; Continue
             // is expected to pop the waypoint afterwards.
             int roleId = instance.mIntList.Count - 1;
             if (roleId > -1)
@@ -255,7 +255,7 @@ public class IcNavigationSystem
                     Stop();
                     return;
                 }
-                IcCommonUIManager.Instance.ExecLua(instance.mIntList[roleId]);
+                IcCommonUIManager.Instance.ExecLua(instance.mIntList[0]);
                 instance.mContinue = true;
             }
         }
@@ -489,7 +489,7 @@ public class IcNavigationSystem
             int roleId = instance.mIntList.Count - 1;
             if (roleId > -1)
             {
-                instance.mIntList.RemoveAt(instance.mIntList.Count - 1);
+                instance.mIntList.RemoveAt(0);
             }
         }
 

@@ -202,8 +202,8 @@ public class IcNewGuideFightUI : MonoBehaviour
         if (go != null)
         {
             m_guideEffect = CUtil.AddChild(go, m_effectPrefab);
-            // The selection component is read from the target object, not from the new effect.
-            IcSelectedIdentificationUI selectEffect = go.GetComponent<IcSelectedIdentificationUI>();
+            // The selection component is read from the new effect.
+            IcSelectedIdentificationUI selectEffect = m_guideEffect.GetComponent<IcSelectedIdentificationUI>();
             selectEffect.SetEffect((int)size.x, (int)size.y,1);
             currentGuideIndex++;
         }

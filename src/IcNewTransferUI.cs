@@ -317,7 +317,7 @@ public class IcNewTransferUI : MonoBehaviour
     //设置属性信息显示
 	void SetItemInfo()
 	{
-		if(m_selRole == null || m_selCobj == null)
+		if(m_selCobj == null)
 		{
 			return;
 		}

@@ -177,12 +177,12 @@ public class IcOnlineGiftItem
                 itemType = onlineGift.iAwardId[i];
                 itemNum = onlineGift.iAwardNum[i];
 
-                if (i == itemIndex)
+                if (itemGo == null || itemGo.activeSelf)
                 {
                     itemGo = CUtil.AddChild(m_items, m_templateSlot);
                     if (null != itemGo)
                     {
-                        itemGo.transform.localPosition = new Vector3(100 + i * 150, -78, 0);
+                        itemGo.transform.localPosition = new Vector3(100 + itemIndex * 150, -78, 0);
                         itemSlot = itemGo.GetComponent<IcSlot>();
                     }
                 }
@@ -190,6 +190,7 @@ public class IcOnlineGiftItem
                 itemSlot.SetFont(20f, UILabel.Effect.Outline);
                 if (itemSlot.SetAwardSlot((EAwardType)itemType, itemNum))
                 {
+                    itemGo.SetActive(true);
                     itemIndex++;
                 }
                 else

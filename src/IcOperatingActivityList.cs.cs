@@ -16,6 +16,7 @@ public class IcOpActivityCollectingItem : MonoBehaviour
     GameObject m_slotPrefab;
 
     stCollExchangeInfo m_colInfo = null;
+    GameObject m_giveSlot = null;
 
     private void CacheAtlas()
     {
@@ -172,6 +173,11 @@ public class IcOpActivityCollectingItem : MonoBehaviour
         }
 
         // 交换物品
+        if (null != m_giveSlot)
+        {
+            Destroy(m_giveSlot);
+            m_giveSlot = null;
+        }
         int giveId = m_colInfo.iGiveItemId;
         CIsItem pGiveItem = CGameWorld.GetItemManager().Search(giveId);
         if (pGiveItem != null)
@@ -179,6 +185,7 @@ public class IcOpActivityCollectingItem : MonoBehaviour
             // The reward slot is added under the exchange button itself, so the button shows what
             // it gives.
             GameObject go = CUtil.AddChild(m_exchangeButton, m_slotPrefab);
+            m_giveSlot = go;
             if (null != go)
             {
                 go.transform.localPosition = new Vector3(-3, 3, 0);

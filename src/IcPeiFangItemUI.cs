@@ -171,9 +171,9 @@ public class IcPeiFangItemUI : MonoBehaviour
     private string GetPinStringBaseCategory(int iPin)
     {
 
-        // The level is shown one-based. An m_iVNum0 of 2 is formatted as the Chinese numeral for
-        // 3.
-        string strPin = CUtil.GetChinaNumber(iPin + 1);
+        // The level is shown as stored. An m_iVNum0 of 2 is formatted as the Chinese numeral for
+        // 2.
+        string strPin = CUtil.GetChinaNumber(iPin);
         strPin = string.Format(Language.Get("TextRecipeLevel"), strPin);
         return strPin;
     }

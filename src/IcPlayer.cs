@@ -1297,9 +1297,9 @@ public class IcPlayer : IcRole
         for (int i = 0, loopCount = m_fightServants.Count; i < loopCount; i = i + 1)
         {
             IcRole fightServant = m_fightServants[i];
-            // With alive false, every list entry is counted, including nulls and other positions.
-            // Only when alive is true are the null, dead and position filters applied.
-            if (!alive || (null != fightServant && fightServant.IsAlive() && fightServant.GetFightPosition() == fp))
+            // Nulls and other positions are never counted; with alive true, dead servants are
+            // skipped as well.
+            if (null != fightServant && fightServant.GetFightPosition() == fp && (!alive || fightServant.IsAlive()))
             {
                 result += 1;
             }

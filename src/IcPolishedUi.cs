@@ -197,6 +197,7 @@ public class IcPolishedUi : MonoBehaviour {
         }
         stPolishedInfo pInfo = pItemManager.GetPolishedInfo( pObj.QueryItem().m_ePart,pObj.QueryItem().m_eQLvl);
         if ( pInfo == null ) {
+            m_iMsg = EToClientMsg.Msg_Fail;
             return;
         }
         IcPlayer pPlayer = CGameWorld.MainRole();

@@ -125,8 +125,7 @@ public class IcPreparingHelpServantUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Only one state is switched on per call. In the unreached state, the open and data parts are
-    /// not turned off here.
+    /// Only one state is switched on per call. The parts of the other states are turned off.
     /// </summary>
     private void SetPartEnable(int index)
     {
@@ -145,8 +144,20 @@ public class IcPreparingHelpServantUI : MonoBehaviour
                 {
                     m_unOpenPart.SetActive(true);
                 }
+                if (m_openPart.activeSelf)
+                {
+                    m_openPart.SetActive(false);
+                }
+                if (m_dataPart.activeSelf)
+                {
+                    m_dataPart.SetActive(false);
+                }
                 break;
             case REACH_LEVEL_UNDATA_INDEX:
+                if (m_unOpenPart.activeSelf)
+                {
+                    m_unOpenPart.SetActive(false);
+                }
                 if (!m_openPart.activeSelf)
                 {
                     m_openPart.SetActive(true);
@@ -157,6 +168,10 @@ public class IcPreparingHelpServantUI : MonoBehaviour
                 }
                 break;
             default:
+                if (m_unOpenPart.activeSelf)
+                {
+                    m_unOpenPart.SetActive(false);
+                }
                 if (!m_dataPart.activeSelf)
                 {
                     m_dataPart.SetActive(true);

@@ -446,6 +446,7 @@ public class IcRankingPanelManage : MonoBehaviour
 		{
 			m_myRankGuoJia.enabled = false;
 		}
+		m_myRank.enabled = true;
 	}
 	/// <summary>
 	/// Cross-server counterpart: swaps which window, header and rank label are visible.

@@ -537,6 +537,7 @@ public class IcRedEnvelopePanelManage : MonoBehaviour
         if (www.error != null)
         {
             IcLog.LogWarning("WWWAwardCdKey error is :" + www.error);
+            CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWeb);
             yield break;
         }
         CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWeb);

@@ -124,7 +124,7 @@ public class IcResourceLoader
         }
 
         string fullpath;
-        if (Application.platform == RuntimePlatform.WindowsEditor)
+        if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer)
         {
 			fullpath = m_fileUri.ToString().Replace("file:///", string.Empty);
         }
@@ -268,9 +268,10 @@ public class IcResourceLoader
         }
         else
         {
-            // A missing asset is only logged; the loader stays neither failed nor succeeded, so it
-            // remains in the loading list.
+            // A missing asset is logged and the loader is marked as failed, so it leaves the
+            // loading list.
             IcLog.LogWarning(string.Format("resource {0} not found in {1}.",m_assetName,m_relativePath));
+            m_failed = true;
         }
     }
 

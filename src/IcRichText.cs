@@ -821,7 +821,7 @@ public class IcRichText : MonoBehaviour
 	void OnLoopChanged()
 	{
 		mLoopChanged = false;
-		for(int i=0, imax = mGraphs.Count; i<imax; i++)
+		for(int i=0, imax = Mathf.Min(mGraphs.Count, mSprites.size); i<imax; i++)
 		{
 			UISprite sp =  mSprites.buffer[i];
 			UISpriteAnimation anim = sp.gameObject.GetComponent<UISpriteAnimation>();

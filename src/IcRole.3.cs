@@ -460,7 +460,7 @@ public partial class IcRole : CBaseCreature
                 // and 240 degrees.
                 float angleOffset = 360f / needCount;
 
-                for (int i = 0; i < needCount; ++i)
+                for (int i = 0; i < m_vipEffects.Count; ++i)
                 {
                     // 设置翅膀两层旋转角度
                     IcEffectFollow e = CGameWorld.GetEffectManager().GetEffect(m_vipEffects[i]) as IcEffectFollow;
@@ -542,7 +542,7 @@ public partial class IcRole : CBaseCreature
         // 360/0 gives infinity for an angle that is never used.
         float angleOffset = 360f / needCount;
 
-        for (int i = 0; i < needCount; ++i)
+        for (int i = 0; i < m_vipEffects.Count; ++i)
         {
             // 设置翅膀两层旋转角度
             IcEffectFollow e = CGameWorld.GetEffectManager().GetEffect(m_vipEffects[i]) as IcEffectFollow;

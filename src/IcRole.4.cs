@@ -1370,11 +1370,10 @@ public partial class IcRole  : CBaseCreature
         if (CGameWorld.GetApp().m_useNavMesh)
         {
             NavMeshPath path = new NavMeshPath();
-            if (navmeshAgent != null && navmeshAgent.navmeshAgent.CalculatePath(destination, path) && path.corners.Length > 0)
+            if (navmeshAgent != null && navmeshAgent.navmeshAgent.CalculatePath(destination, path) && path.corners.Length > 1)
             {
                 // Reads corners[1], so it needs a path with at least two corners. The check above
-                // only guarantees one, and a one-corner path would index past the end of the
-                // array.
+                // guarantees that.
                 Vector3 lastCorner = path.corners[1] - path.corners[0];
                 return lastCorner;
             }

@@ -419,9 +419,9 @@ public partial class IcRole : CBaseCreature
         if (IsExist())
         {
             IcRide ride = GetRide();
-            // When a ride exists, only the renderers under the ride's object are toggled, not
-            // those under m_gameObject.
-            GameObject go = ride != null ? ride.gameObject : m_gameObject;
+            // When a loaded ride exists, only the renderers under the ride's object are toggled,
+            // not those under m_gameObject.
+            GameObject go = (ride != null && ride.loaded) ? ride.gameObject : m_gameObject;
 
             if (go != null)
             {

@@ -123,6 +123,13 @@ public class IcRoleAction : MonoBehaviour
                 // one frame.
                 t += Time.deltaTime / duration;
             }
+            
+            for (int i = 0; i < renderers.Length; i++)
+            {
+                Color col = renderers[i].material.color;
+                col.a = end;
+                renderers[i].material.color = col;
+            }
         }
         
         if (callback != null)

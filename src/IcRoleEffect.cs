@@ -17,6 +17,11 @@ public class IcRoleEffect : MonoBehaviour
     private Dictionary<Renderer, Material> RmDict = new Dictionary<Renderer, Material>();
     private Color mColor = Color.white;
     private bool mColored;
+    private Coroutine mColorCo;
+    private Coroutine mHLCo;
+    private Coroutine mTransCo;
+    private Coroutine mScaleCo;
+    private Coroutine mTurnCo;
     
     public bool isOutline
     {
@@ -192,12 +197,13 @@ public class IcRoleEffect : MonoBehaviour
     
     public void SetColor(Color color, float time)
     {
-        // Stops by name, but these coroutines are started by IEnumerator, so these calls may not
-        // stop them.
-        StopCoroutine("HLCoroutine");
-        StopCoroutine("ColorCoroutine");
+        // Stops any running highlight or tint before starting the new one.
+        if (mHLCo != null)
+            StopCoroutine(mHLCo);
+        if (mColorCo != null)
+            StopCoroutine(mColorCo);
         
-        StartCoroutine(ColorCoroutine(color, time));
+        mColorCo = StartCoroutine(ColorCoroutine(color, time));
     }
     
     IEnumerator ColorCoroutine(Color color, float time)
@@ -248,6 +254,7 @@ public class IcRoleEffect : MonoBehaviour
         // Stops every running tint, fade, scale and turn effect on this component, not only
         // outline work.
         StopAllCoroutines();
+        mColored = false;
 
         isOutline = bLine;
 
@@ -289,9 +296,10 @@ public class IcRoleEffect : MonoBehaviour
         // Highlight is ignored while a timed colour tint is running.
         if (!mColored)
         {
-            StopCoroutine("HLCoroutine");
+            if (mHLCo != null)
+                StopCoroutine(mHLCo);
 
-            StartCoroutine(HLCoroutine(color, time));
+            mHLCo = StartCoroutine(HLCoroutine(color, time));
         }
     }
 
@@ -330,10 +338,12 @@ public class IcRoleEffect : MonoBehaviour
     /// </summary>
     public void SetAlpha(float alpha, float time, bool dynamicRenderer)
     {
-        StopCoroutine("HLCoroutine");
-        StopCoroutine("TransCoroutine");
+        if (mHLCo != null)
+            StopCoroutine(mHLCo);
+        if (mTransCo != null)
+            StopCoroutine(mTransCo);
         
-        StartCoroutine(TransCoroutine(alpha, time, dynamicRenderer));
+        mTransCo = StartCoroutine(TransCoroutine(alpha, time, dynamicRenderer));
     }
     
     IEnumerator TransCoroutine(float alpha, float time, bool dynamicRenderer)
@@ -511,7 +521,7 @@ public class IcRoleEffect : MonoBehaviour
         float acTime = 0f;
         if (dynamicRenderer)
         {
-            while (acTime < time)
+            while (acTime <= time)
             {
                 Renderer[] renderers = effectTrans.GetComponentsInChildren<Renderer>();
                 if (renderers != null && renderers.Length > 0)
@@ -549,9 +559,11 @@ public class IcRoleEffect : MonoBehaviour
                 }
                 
                 // Writes the first frame at progress 0 before waiting, so the fade shows its start
-                // value at once. The last frame stops short of `to` unless restore reverts it.
+                // value at once. The last frame writes `to`.
+                if (acTime >= time)
+                    break;
                 yield return null;
-                acTime += Time.deltaTime;
+                acTime = Mathf.Min(acTime + Time.deltaTime, time);
             }
         }
         else
@@ -569,7 +581,7 @@ public class IcRoleEffect : MonoBehaviour
                     CheckRenderer(r, true);
                 }
                 
-                while (acTime < time)
+                while (acTime <= time)
                 {
                     for (int i = 0; i < count; ++i)
                     {
@@ -596,8 +608,10 @@ public class IcRoleEffect : MonoBehaviour
                         r.material = mat;
                     }
                     
+                    if (acTime >= time)
+                        break;
                     yield return null;
-                    acTime += Time.deltaTime;
+                    acTime = Mathf.Min(acTime + Time.deltaTime, time);
                 }
             }
         }
@@ -614,9 +628,10 @@ public class IcRoleEffect : MonoBehaviour
     /// </summary>
     public void ChangeScale(float scale, float time = 0f)
     {
-        StopCoroutine("DoChangeScale");
+        if (mScaleCo != null)
+            StopCoroutine(mScaleCo);
 
-        StartCoroutine(DoChangeScale(scale, time));
+        mScaleCo = StartCoroutine(DoChangeScale(scale, time));
     }
 
     /// <summary>变换角色的模型的比例
@@ -659,9 +674,10 @@ public class IcRoleEffect : MonoBehaviour
     /// </summary>
     public void TurnTo(Vector3 dir, float turningSpeed)
     {
-        StopCoroutine("DoTurnTo");
+        if (mTurnCo != null)
+            StopCoroutine(mTurnCo);
 
-        StartCoroutine(DoTurnTo(dir, turningSpeed));
+        mTurnCo = StartCoroutine(DoTurnTo(dir, turningSpeed));
     }
 
     /// <summary>让角色渐变转向目标

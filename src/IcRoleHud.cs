@@ -37,7 +37,7 @@ public class IcRoleHud
     {
         if (hud != null)
         {
-            hud.ShowHealthBar(true);
+            hud.ShowHealthBar(bShow);
         }
     }
 
@@ -45,7 +45,7 @@ public class IcRoleHud
     {
         if (hud != null)
         {
-            hud.ShowTitle(true);
+            hud.ShowTitle(bShow);
         }
     }
 
@@ -54,7 +54,7 @@ public class IcRoleHud
     {
         if (hud != null)
         {
-            hud.shouldAdjustHeight = true;
+            hud.shouldAdjustHeight = value;
         }
     }
 

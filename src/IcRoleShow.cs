@@ -72,8 +72,7 @@ public class IcRoleShow
 		{
 			CUtil.Destroy(m_goShow.gameObject);
 			m_goShow = null;
-			// Clearing the holder only here means a copy coroutine stopped before it finished
-			// leaves m_gameObject set, so CreateShow will skip until a show exists.
+			// The holder is cleared here; a holder with no show yet is destroyed below.
 			m_gameObject = null;
 		}
 		
@@ -81,6 +80,12 @@ public class IcRoleShow
 		{
 			m_copyShowHandler.Stop();
 			m_copyShowHandler = null;
+		}
+
+		if (m_gameObject != null)
+		{
+			CUtil.Destroy(m_gameObject);
+			m_gameObject = null;
 		}
 	}
 	

@@ -172,13 +172,12 @@ public class IcRole_SensoryMemory {
     /// <returns></returns>
     public Vector3 GetLastRecordedPositionOfOpponent(int roleId)
     {
-        IcMemoryRecord info = GetRecord(roleId);
-        if (info != null)
+        IcMemoryRecord info;
+        if (m_records.TryGetValue(roleId, out info) && info != null)
         {
             return info.vLastSensedPosition;
         }
-        // Sentinel for an unknown opponent; with GetRecord always creating a record, this return
-        // is not reached.
+        // Sentinel for an unknown opponent.
         return new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
     }
 

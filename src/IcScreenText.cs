@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// Floating text made of atlas sprites; content comes as "type_interval_padding_number", e.g.
@@ -85,7 +86,8 @@ public class IcScreenText : MonoBehaviour
 		float interval, padding;
 		int num;
 		if (strs != null && strs.Length == 4 && int.TryParse(strs[0], out type) 
-			&& float.TryParse(strs[1], out interval) && float.TryParse(strs[2], out padding)
+			&& float.TryParse(strs[1], NumberStyles.Float, CultureInfo.InvariantCulture, out interval)
+			&& float.TryParse(strs[2], NumberStyles.Float, CultureInfo.InvariantCulture, out padding)
 			&& int.TryParse(strs[3], out num))
 		{
 			result.type = (eScreenText)type;
@@ -134,6 +136,11 @@ public class IcScreenText : MonoBehaviour
 					backTrans = background.cachedTransform;
 				}
 				backTrans.localPosition = rootTrans.localPosition + new Vector3(numberWidth * 0.5f, 0f, 0f);
+				background.gameObject.SetActive(true);
+			}
+			else if (background != null)
+			{
+				background.gameObject.SetActive(false);
 			}
 		}
 	}
@@ -217,7 +224,10 @@ public class IcScreenText : MonoBehaviour
 				sb.Length = 0;
 				// Signed types show a leading "+" or "-", so the array holds one more slot than
 				// the digits.
-				sb.Append(num < 0 ? "-" : "+");
+				if (num >= 0)
+				{
+					sb.Append("+");
+				}
 				sb.Append(num);
 				string strNum = sb.ToString();
 				if (strNum != null && strNum.Length > 0)

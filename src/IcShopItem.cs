@@ -300,6 +300,11 @@ public class IcShopItem : MonoBehaviour
         AddDesc = string.Empty;
         AddLeftTime = string.Empty;
 
+        if (null != m_BuyButton)
+        {
+            m_BuyButton.GetComponent<UIButton>().isEnabled = true;
+        }
+
         // Slot children are created on every update, so they must be destroyed here to avoid
         // stacking rewards.
         CUtil.DeleteAllChildren(m_slot);

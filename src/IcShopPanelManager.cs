@@ -637,7 +637,7 @@ public class IcShopPanelManager : MonoBehaviour
         }
         // The slot count is rewritten only when the total differs from the single-pack default.
         // For example, 3 packs of 5 shows 15.
-        if (m_iNowBuyNum > 1 || m_pNowData.m_iNum > 1)
+        if ((m_iNowBuyNum > 1 || m_pNowData.m_iNum > 1) && m_pNowData.m_iItemId != (int)EAwardType.eAward_Hero)
         {
             if (null != m_nowBuyItem)
             {

@@ -643,8 +643,9 @@ public class IcShrinkMenu : MonoBehaviour
             }
             // When gathered, the system button sits one row height up, which is the same y that
             // OnTriggerMain tweens it to.
-            m_systemButton.transform.localPosition =
-                new Vector3(mainPosition.x, m_intervalYDistance, mainPosition.z);
+            if (m_systemButton != null)
+                m_systemButton.transform.localPosition =
+                    new Vector3(mainPosition.x, m_intervalYDistance, mainPosition.z);
 
             if (m_anchorCenter != null)
             {
@@ -682,8 +683,9 @@ public class IcShrinkMenu : MonoBehaviour
                         new Vector3(mainPosition.x, mainPosition.y + Mathf.Abs(MAX_BUTTON_NUM - i) * m_intervalYDistance, mainPosition.z);
                 }
             }
-            m_systemButton.transform.localPosition =
-                new Vector3(mainPosition.x, mainPosition.y, mainPosition.z);
+            if (m_systemButton != null)
+                m_systemButton.transform.localPosition =
+                    new Vector3(mainPosition.x, mainPosition.y, mainPosition.z);
 
             m_chatButton.transform.parent = m_anchorBottomLeft;
             float sizeX = m_chatButtonSizeX;

@@ -24,6 +24,8 @@ public class IcSkillAppend : MonoBehaviour
 
     private bool m_IsClickOrNot = false;
 
+    private bool m_delayShowPending = false;
+
     private List<eAnimatorState> m_lists = new List<eAnimatorState>();
 
     private List<eAnimatorState> m_changeList = new List<eAnimatorState>();
@@ -41,6 +43,7 @@ public class IcSkillAppend : MonoBehaviour
 
     private void OnDisable()
     {
+        m_delayShowPending = false;
    
     }
 
@@ -94,21 +97,21 @@ public class IcSkillAppend : MonoBehaviour
     }
 
     /// <summary>
-    /// m_startTime is the hide deadline; once it passes, every frame with a non-zero m_collider
-    /// clears the buttons and starts DelayShow.
+    /// m_startTime is the hide deadline; once it passes, a frame with a non-zero m_collider
+    /// clears the buttons and starts DelayShow unless one is already pending.
     /// </summary>
     private void Update()
     {
         m_endTime = Time.timeSinceLevelLoad;
 
-        // Because DelayShow waits 0.5 s before zeroing the collider, this branch can run and start
-        // DelayShow again on each frame of that wait.
+        // DelayShow waits 0.5 s before zeroing the collider, so only one is started for that wait.
         if (m_endTime > m_startTime)
         {
-            if (m_collider != null && m_collider.size != Vector3.zero)
+            if (m_collider != null && m_collider.size != Vector3.zero && !m_delayShowPending)
             {
                 ReJudgeSkill();
 
+                m_delayShowPending = true;
                 StartCoroutine("DelayShow");
             }
 
@@ -123,6 +126,9 @@ public class IcSkillAppend : MonoBehaviour
     /// </summary>
     private void InitializeButton()
     {
+        StopCoroutine("DelayShow");
+        m_delayShowPending = false;
+
         m_changeList.Clear();
 
         CUtil.DeleteAllChildren(this.gameObject);
@@ -290,6 +296,7 @@ public class IcSkillAppend : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
 
+        m_delayShowPending = false;
         ReAdjustCollider();
     }
 

@@ -10,6 +10,8 @@ using UnityEngine;
 public class IcSkillBuf: CBaseSkill
 {
 
+    private bool m_bAttrApplied = false;
+
     public IcSkillBuf()
     {
     }
@@ -92,6 +94,7 @@ public class IcSkillBuf: CBaseSkill
 
             //变大变小处理
             ChangeModelScale();
+            m_bAttrApplied = true;
 
             AddLifeMpFirst( pPlayer, pTagetPlayer ); //first加血
 
@@ -119,11 +122,15 @@ public class IcSkillBuf: CBaseSkill
             DecRoleState();
             RestoreAppearance(); //还变
         }
-        DecRoleAttr(null); //去除被动应用角色属性
-        m_bEffectWork = false;
+        if (m_bAttrApplied)
+        {
+            DecRoleAttr(null); //去除被动应用角色属性
 
-        //还原变大变小
-        InvertChangeModelScale();
+            //还原变大变小
+            InvertChangeModelScale();
+        }
+        m_bAttrApplied = false;
+        m_bEffectWork = false;
 
         //结束锁定某人
         if (GetSkillInfo().IsEven((int)eActionState.EAS_SD) && m_owner as CBaseCreature)

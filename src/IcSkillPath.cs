@@ -97,7 +97,7 @@ public class IcSkillPath : CBaseSkill
 			
 			List<Vector3> positions = pEff.GetAttackPositions();
 			
-			for(int i=0; i<positions.Count; i++)
+			for(int i=positions.Count-1; i>=0; i--)
 			{
 				Vector3 pos = positions[i];
 				
@@ -113,8 +113,8 @@ public class IcSkillPath : CBaseSkill
 					UseSkillTaget(m_owner, pRole, false);
 					m_hitRole.Add(pRole.GetId());
 					
-					// Removes the instance that hit so it cannot strike again. The loop keeps
-					// counting up after the removal, so the index stays tied to the positions list
+					// Removes the instance that hit so it cannot strike again. The loop counts
+					// down, so a removal leaves the lower indices still tied to the positions list
 					// read before it.
 					pEff.RemoveInstance(i);
 				}

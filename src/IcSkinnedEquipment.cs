@@ -24,12 +24,12 @@ public class IcSkinnedEquipment : IcEquipment
                 Transform[] resBones = res.bones;
                 Transform[] dstBones = skinnedMeshRenderer.bones;
                 boneList.Clear();
-                // For each source bone, every destination bone with the same name is added, in
-                // source order. A missing name shifts later indices, and a duplicate name adds two
-                // entries.
+                // For each source bone, the first destination bone with the same name is added, in
+                // source order. A missing name adds null, so later indices stay aligned.
                 for (int i = 0; i < resBones.Length; ++i)
                 {
                     Transform resBone = resBones[i];
+                    Transform match = null;
                     if (resBone != null)
                     {
                         string resBoneName = resBone.name;
@@ -42,11 +42,13 @@ public class IcSkinnedEquipment : IcEquipment
                                     continue;
                                 else
                                 {
-                                    boneList.Add(dstBone);
+                                    match = dstBone;
+                                    break;
                                 }
                             }
                         }
                     }
+                    boneList.Add(match);
                 }
                 skinnedMeshRenderer.sharedMesh = res.sharedMesh;
                 skinnedMeshRenderer.bones = boneList.ToArray();

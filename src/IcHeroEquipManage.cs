@@ -1074,9 +1074,9 @@ public class IcHeroEquipManage : IcFightServantUI
 								itemIds[i] = string.Empty;
 						}
 						int metier = CGameWorld.MainRole().GetAttr((int)EItemAttr.EIA_Job);
-						if ((metier - 1) >= 0 && (metier - 1) < itemIds.Length)
+						int itemid;
+						if ((metier - 1) >= 0 && (metier - 1) < itemIds.Length && int.TryParse(itemIds[metier - 1], out itemid))
 						{
-							int itemid = int.Parse(itemIds[metier - 1]);
 							CIsItem item = CGameWorld.GetItemManager().Search(itemid);
 							if (item != null)
 							{

@@ -857,7 +857,8 @@ public class IcShopPanelManager : MonoBehaviour
                         {
                             break;
                         }
-                        int id = int.Parse(levelTwoItems[type]);
+                        int id;
+                        int.TryParse(levelTwoItems[type], out id);
                         CIsItem it = CGameWorld.GetItemManager().Search(id);
                         if (it != null)
                         {

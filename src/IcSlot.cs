@@ -899,6 +899,7 @@ public class IcSlot : MonoBehaviour{
                         if (pUI != null)
                         {
                             CUtil.Destroy(pUI);
+                            pUI = null;
                         }
 
                         if (CItemDefine.IsEquipType(pItem.m_eType))
@@ -934,13 +935,12 @@ public class IcSlot : MonoBehaviour{
                                         equipstring[i] = string.Empty; ;
                                 }
 
-                                // Camp 1 to 3 selects entries 0 to 2. An index of 3 passes this
-                                // check but points past the three entries, and an empty entry
-                                // makes int.Parse throw.
+                                // Camp 1 to 3 selects entries 0 to 2. Entries that are empty or
+                                // not numeric open no panel.
                                 int equipindex = CGameWorld.MainRole().GetAttr((int)EIcRoleDataType.EIRT_Camp) - 1;
-                                if (equipindex >= 0 && equipindex <= 3)
+                                int itemindex;
+                                if (equipindex >= 0 && equipindex < 3 && int.TryParse(equipstring[equipindex], out itemindex))
                                 {
-                                    int itemindex = int.Parse(equipstring[equipindex]);
                                     CIsItem item = CGameWorld.GetItemManager().Search(itemindex);
                                     if (item != null)
                                     {
@@ -952,13 +952,16 @@ public class IcSlot : MonoBehaviour{
                             }
                         }
                         //-400 400.
-                        if (CGameWorld.GetUIManager().IsHasWindow("worldmapui"))
+                        if (pUI != null)
                         {
-                            pUI.transform.localPosition = new Vector3(0, 0, -500);
-                        }
-                        else
-                        {
-                            pUI.transform.localPosition = new Vector3(0, 0, -490);
+                            if (CGameWorld.GetUIManager().IsHasWindow("worldmapui"))
+                            {
+                                pUI.transform.localPosition = new Vector3(0, 0, -500);
+                            }
+                            else
+                            {
+                                pUI.transform.localPosition = new Vector3(0, 0, -490);
+                            }
                         }
                         CGameWorld.GetUIDataManager().GameSlot= pUI;
                     }

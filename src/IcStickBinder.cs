@@ -45,7 +45,10 @@ public class IcStickBinder : MonoBehaviour
 
     private void OnDestroy()
     {
-        sInstance = null;
+        if (sInstance == this)
+        {
+            sInstance = null;
+        }
     }
 
     public IcFightSkillUI skill0;

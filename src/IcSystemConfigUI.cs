@@ -607,6 +607,7 @@ public class IcSystemConfigUI : MonoBehaviour
 
         if (www.error != null)
         {
+            CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeWeb);
             IcLog.LogWarning("WWWGiftKey error is :" + www.error);
         }
         else

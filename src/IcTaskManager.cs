@@ -1147,7 +1147,7 @@ public class IcTaskManager
         for (int i = 0; i < (int)ETaskIndex.TaskIndexMax; ++i)
         {
             IcTask task = m_nowTasks[i];
-            if (task != null && CheckFinished(task.m_id))
+            if (task != null && task.m_endNpc == npcId && CheckFinished(task.m_id))
             {
                 taskList.Add(task);
             }

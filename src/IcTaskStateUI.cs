@@ -188,9 +188,9 @@ public class IcTaskStateUI : MonoBehaviour {
 
     void OnFinishedTweenPos(UITweener tween)
     {
-        if (m_taskFinishedEffect != null)
+        if (tween != null)
         {
-            CUtil.Destroy(m_taskFinishedEffect);
+            CUtil.Destroy(tween.gameObject);
         }
     }
 

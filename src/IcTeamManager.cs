@@ -265,6 +265,7 @@ public class IcTeamManager
             Language.ShowToClientMsg((EToClientMsg)iCout);
             m_pNowFightBaoMing = null;
             m_pNowFightFriend = null;
+            m_block = false;
         }
         if (IcCommonUIManager.Instance.TeamSelectedUIManage)
         {
@@ -285,6 +286,7 @@ public class IcTeamManager
 	{
 		m_pNowFightBaoMing = null;
         m_pNowFightFriend = null;
+        m_block = false;
 	}
 
     /// <summary>
@@ -625,7 +627,7 @@ public class IcTeamManager
         int iSecond = pPacket.ReadShort();
         //策划需求牵入后不允许退出战斗了
         m_block = true;
-		if (m_pNowFightBaoMing != null || m_pNowFightFriend != null)
+		if ((m_pNowFightBaoMing != null || m_pNowFightFriend != null) && IcCommonUIManager.Instance.TeamSelectedUIManage)
         {
             IcCommonUIManager.Instance.TeamSelectedUIManage.UpdateCoolDown(iSecond);
         }

@@ -490,9 +490,9 @@ public class IcActivityHeroUI : MonoBehaviour
         }
 
 
-        // This pass walks only the first iItemNum ids; an unknown id among them is skipped and a
-        // valid one after it is not drawn, while that slot position stays empty.
-        for (int i = 0; i < iItemNum; ++i)
+        // This pass walks every id and places each existing item in the next slot position.
+        int iIndex = 0;
+        for (int i = 0; i < VisualDefine.MAX_DROP_ITEM_IN_MAP; ++i)
         {
             int iItemId = pSetting.m_awardItemId[i];
             CIsItem pItem = CGameWorld.GetItemManager().Search(iItemId);
@@ -506,13 +506,14 @@ public class IcActivityHeroUI : MonoBehaviour
             if (iItemNum % 2 != 0)              //奇数个道具
             {
                 // Odd count centres the middle slot at 0: with 3 items x is -150, 0, 150.
-                go.transform.localPosition = new Vector3((i - iItemNum / 2) * DISTANCE_X, 0, 0);
+                go.transform.localPosition = new Vector3((iIndex - iItemNum / 2) * DISTANCE_X, 0, 0);
             }
             else                                 //偶数个道具
             {
                 // Even count shifts by half a step: with 2 items x is -75, 75.
-                go.transform.localPosition = new Vector3((i - iItemNum / 2) * DISTANCE_X + 75, 0, 0);
+                go.transform.localPosition = new Vector3((iIndex - iItemNum / 2) * DISTANCE_X + 75, 0, 0);
             }
+            iIndex++;
             IcSlot pSlot = go.GetComponent<IcSlot>();
             pSlot.ServedObj = pItem;
             pSlot.Name = pItem.QualityName;

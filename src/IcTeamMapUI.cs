@@ -167,9 +167,7 @@ public class IcTeamMapUI : MonoBehaviour
         CUtil.DeleteAllChildren(m_slotParent);
 
         // The first loop counts how many of the four award ids resolve to an item. The second loop
-        // then only walks the first `count` ids. For example, ids [valid, invalid, valid, valid]
-        // give a count of 3, so only indices 0 to 2 are shown, and the third valid item is
-        // skipped.
+        // walks all four ids and places each resolved item in the next slot position.
         int count = 0;
         for (int i = 0; i < 4; i++)
         {
@@ -180,7 +178,8 @@ public class IcTeamMapUI : MonoBehaviour
             count++;
         }
 
-        for (int i = 0; i < count; ++i)
+        int index = 0;
+        for (int i = 0; i < 4; ++i)
         {
             int itemId = mapSetting.m_awardItemId[i];//副本展示
             CIsItem item = CGameWorld.GetItemManager().Search(itemId);
@@ -196,12 +195,13 @@ public class IcTeamMapUI : MonoBehaviour
             // the positions are -60 and 60.
             if (count % 2 != 0)
             {
-                obj.transform.localPosition = new Vector3((i - (count / 2)) * DISTANCE_X, 0, 0);
+                obj.transform.localPosition = new Vector3((index - (count / 2)) * DISTANCE_X, 0, 0);
             }
             else
             {
-                obj.transform.localPosition = new Vector3((i - (count / 2)) * DISTANCE_X + (DISTANCE_X / 2), 0, 0);
+                obj.transform.localPosition = new Vector3((index - (count / 2)) * DISTANCE_X + (DISTANCE_X / 2), 0, 0);
             }
+            index++;
             IcSlot slot = obj.GetComponent<IcSlot>();
             // This assumes the slot prefab carries an IcSlot component. A prefab without one
             // throws here.

@@ -19,6 +19,9 @@ public class IcTitle : MonoBehaviour
 
     Camera mainCamera;
 
+    Material mOwnMaterial;
+    bool mOwnTop;
+
     string tempStr;
 
     IcAssetRequest m_assetRequest;
@@ -67,8 +70,14 @@ public class IcTitle : MonoBehaviour
                     return;
                 }
             }
+            if (!singleMaterial && mOwnMaterial != null && mOwnTop == topmost)
+            {
+                if (rLabel.material != mOwnMaterial)
+                    rLabel.material = mOwnMaterial;
+                return;
+            }
             Material rMat = rLabel.material;
-            // Runs every frame, so with singleMaterial off a new Material is made each Update.
+            // With singleMaterial off, a new Material is made only when the topmost state changes.
             string rShaderName = topmost ? "Custom/Dynamic Font" : "Unlit/Dynamic Font";
             Shader rShader = Shader.Find(rShaderName);
             if(rShader != null)
@@ -86,6 +95,13 @@ public class IcTitle : MonoBehaviour
                     else
                         sharedMaterial = rNew;
                 }
+                else
+                {
+                    if (mOwnMaterial != null)
+                        Destroy(mOwnMaterial);
+                    mOwnMaterial = rNew;
+                    mOwnTop = topmost;
+                }
             }
         }
     }
@@ -93,6 +109,13 @@ public class IcTitle : MonoBehaviour
     public bool loaded
     {
         get { return mLoaded; }
+    }
+
+    void OnDestroy()
+    {
+        if (mOwnMaterial != null)
+            Destroy(mOwnMaterial);
+        mOwnMaterial = null;
     }
 
     void Start()

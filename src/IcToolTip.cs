@@ -262,15 +262,13 @@ public class IcToolTip : MonoBehaviour
         mInstance.ClearTipSlotObject();
         mInstance.mLastTipSlotObject = obj;
 
-        // Wrapped objects skip the layout begun below and go straight to ItemTip.
+        IcGUILayout.BeginLayout(mInstance.tipRoot, 10, -10);
+        // Wrapped objects go straight to ItemTip inside the layout.
         if (obj is IcWrappedObject)
         {
             ItemTip(obj);
-            return;
         }
-
-        IcGUILayout.BeginLayout(mInstance.tipRoot, 10, -10);
-        switch (obj.Type)
+        else switch (obj.Type)
         {
             case eSlotType.Hero:
                 HeroTip(obj);

@@ -20,8 +20,8 @@ public class IcToolsTwinkling : MonoBehaviour
         }
         else
         {
-            // iTween.Stop with no arguments stops all tweens in the scene, not only this blink.
-            iTween.Stop();
+            // Stops only the tweens on this object.
+            iTween.Stop(gameObject);
         }
     }
 
@@ -48,7 +48,7 @@ public class IcToolsTwinkling : MonoBehaviour
     {
         // Each half-cycle ends here and starts the opposite one. At alpha 0 it fades back to 1;
         // otherwise it fades to 0.
-        iTween.Stop();
+        iTween.Stop(gameObject);
         m_alpha = 0;
         m_val = GetComponent<UISprite>().color.a;
         if (Mathf.Approximately(m_alpha, m_val))

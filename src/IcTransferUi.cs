@@ -193,6 +193,7 @@ public class IcTransferUi : MonoBehaviour
         }
 
         // The material slot is rebuilt on every reply so the backpack count stays current.
+        CUtil.DeleteAllChildren(m_needItem);
         UpdateCaiLiao();
     }
     //清除数据

@@ -79,7 +79,10 @@ public class IcTrialAward : MonoBehaviour
     
 	private void OnDestroy()
     {
-        sInstance = null;
+        if (sInstance == this)
+        {
+            sInstance = null;
+        }
     }
 	
     public void Set(int curLvl)

@@ -552,9 +552,9 @@ public class IcTrialMain : IcMoneyInfoUI
             }
             else
             {
-                // With five floors or fewer the highlight slot equals the saved floor index, with
-                // the window starting at zero.
-                effectIndex = newWaveIndex;
+                // With five floors or fewer the highlight slot equals the saved floor index, capped
+                // at the last floor, with the window starting at zero.
+                effectIndex = nowShiLiWave - 1;
             }
             // Slots are 180 units apart starting at -360, so slot 0 is at -360 and slot 4 at 360.
             CurrectTrialEffectV3 = new Vector3(-360 + effectIndex * 180, 160, 0);

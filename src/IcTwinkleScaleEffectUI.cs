@@ -22,8 +22,6 @@ public class IcTwinkleScaleEffectUI : MonoBehaviour
 	
 	void Start()
 	{
-		RecalculateHash();
-		
 		if(twinkle != null)
 		{
 			// Resets alpha so every restart begins from the source state.
@@ -32,21 +30,30 @@ public class IcTwinkleScaleEffectUI : MonoBehaviour
 			//保存大小
 			twinkleScale = twinkle.cachedTransform.localScale;
 			
+			RecalculateHash();
+			
 			AlphaToDes();
 		}
 	}
 	
 	public Vector3 TwinkleScale
 	{
-		// Stops the running tweens, then reruns Start, so the hashes are rebuilt from the new
+		// Stops the running tweens, then restarts them, so the hashes are rebuilt from the new
 		// base.
 		set
 		{
 			twinkleScale = value;
 			//停止动画
 			iTween.Stop(gameObject);
+			if(twinkle != null)
+				iTween.Stop(twinkle.gameObject);
 			//重新开始动画
-			Start();
+			RecalculateHash();
+			if(twinkle != null)
+			{
+				twinkle.alpha = souAlpha;
+				AlphaToDes();
+			}
 		}
 		
 		get

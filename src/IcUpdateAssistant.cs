@@ -232,26 +232,31 @@ using System.IO;
 
                     if (csv == null)
                     {
+                        SetPhase(UpdatePhase.Failed);
                         yield break;
                     }
 
                     if (!csv.SkipToKeyWord("yinku", IcCSVFile.NEXTWORD))
                     {
+                        SetPhase(UpdatePhase.Failed);
                         yield break;
                     }
 
                     if (!csv.TextGetInt(out iCount, IcCSVFile.NEXTWORD))
                     {
+                        SetPhase(UpdatePhase.Failed);
                         yield break;
                     }
 
                     if (!csv.TextGetInt(out iLines, IcCSVFile.NEXTWORD))
                     {
+                        SetPhase(UpdatePhase.Failed);
                         yield break;
                     }
 
                     if (!csv.TextGetInt(out iInnerCopy, IcCSVFile.NEXTWORD))
                     {
+                        SetPhase(UpdatePhase.Failed);
                         yield break;
                     }
 
@@ -302,6 +307,10 @@ using System.IO;
                 CIniSection copyRightSec = iniFile.GetSection("copyright");
                 if (!ParseCopyRight(copyRightSec))
                 { 
+                    if (copyRightSec == null || CGameWorld.GetGameConfig().GetCurConfig() == null)
+                    {
+                        SetPhase(UpdatePhase.Failed);
+                    }
                     yield break;
                 }
 

@@ -121,18 +121,19 @@ public class IcVipLibaoItem : MonoBehaviour {
             {
                 _Type = pkg.m_iItemType[i];
                 _Value = pkg.m_iItemValue[i];
-                if (i == _Count)
+                if (null == Template || Template.activeSelf)
                 {
                     Template = CUtil.AddChild(m_items, m_templateSlot);
                     if (null != Template)
                     {
-                        Template.transform.localPosition = new Vector3(60 + i * 110, -78, 0);
+                        Template.transform.localPosition = new Vector3(60 + _Count * 110, -78, 0);
                         slot = Template.GetComponent<IcSlot>();
                     }
                 }
                 slot.SetFont(20, UILabel.Effect.Outline);
                 if (slot.SetAwardSlot((EAwardType)_Type, _Value))
                 {
+                    Template.SetActive(true);
                     _Count++;
                 }
                 else

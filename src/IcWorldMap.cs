@@ -811,7 +811,10 @@ public class IcWorldMap : MonoBehaviour {
                 GameObject go = levelNode.gameObject;
                 // Hidden levels go into the pool that GetLevel reuses, while staying in nodeSet,
                 // so SearchLevel can still find them.
-                levelDatabase.AddLast(go);
+                if (!levelDatabase.Contains(go))
+                {
+                    levelDatabase.AddLast(go);
+                }
 
                 go.SetActive(false);
             }

@@ -241,7 +241,7 @@ public class IcWorldMapUI : MonoBehaviour {
 
     void TriggerZhuHunButton(GameObject go)
     {
-        IcCommonUIManager.Instance.DeleteWindow("worldmapui");
+        CGameWorld.GetUIDataManager().DeleteShowPanel(IcUIDefine.WORLD_MAP_PANEL);
         IcWorldMap.instance.Close();
         IcCommonUIManager.Instance.ShowWindow(IcUIDefine.ROLEPANEL, EWindowOpenType.EWT_None);
     }

@@ -21,12 +21,13 @@ public class IcZhenChange : MonoBehaviour
     public void UpdateInfo(IcRole pRole, int iIndex = -1)
     {
         Clear();
+        if (iIndex >= 0)
+            m_iIndex = iIndex;
 
         if (pRole == null)
             return;
 
         m_pNowRole = pRole;
-        m_iIndex = iIndex;
         m_have.SetActive(true);
         m_nohave.SetActive(false);
 

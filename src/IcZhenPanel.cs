@@ -77,7 +77,7 @@ public class IcZhenPanel : MonoBehaviour
 		{
             // A button's index is the slot number minus one, so button i stands for slot i + 1.
             pRole = pPlayer.GetZhenServant(i + 1);
-            if (m_buttons[i] != null && pRole != null)
+            if (m_buttons[i] != null)
             {
                 m_buttons[i].UpdateInfo(pRole, i + 1);
             }

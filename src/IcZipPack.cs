@@ -68,7 +68,7 @@ public static class IcZipPack
                 string directoryName = Path.GetDirectoryName(NameFilt);
                 string fileName = Path.GetFileName(NameFilt);
 
-                if (directoryName != " ")
+                if (directoryName != String.Empty)
                 {
                     rootDir = string.Format("{0}/{1}", fileDir, directoryName);
                     if (!Directory.Exists(rootDir))
@@ -76,9 +76,13 @@ public static class IcZipPack
                         Directory.CreateDirectory(rootDir);
                     }
                 }
-                else if (directoryName == " " && fileName != String.Empty)
+                else if (directoryName == String.Empty && fileName != String.Empty)
                 {
                     rootDir = fileDir;
+                    if (!Directory.Exists(string.Format("{0}/", fileDir)))
+                    {
+                        Directory.CreateDirectory(string.Format("{0}/", fileDir));
+                    }
                     debugPath = fileName;
                 }
                 else if (directoryName != " " && fileName != String.Empty && directoryName.IndexOf('/') > 0)

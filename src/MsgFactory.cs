@@ -216,6 +216,7 @@ public class MsgFactory : MonoBehaviour
         {
             GameObject.DestroyImmediate(t.gameObject);
         }
+        p2pUnUsedList.Clear();
         mMsgCount = 0;
     }
 

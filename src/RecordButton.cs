@@ -259,7 +259,7 @@ public class RecordButton : MonoBehaviour
 		else
 		{
 			// Release over the button finishes only from Pressed. A release elsewhere resets state
-			// without cancelRecord being called.
+			// and cancels any recording in progress.
 			if(UICamera.currentTouch.current == this.gameObject)
 			{
 				if(mState == State.Pressed)
@@ -269,8 +269,15 @@ public class RecordButton : MonoBehaviour
 			}
 			else
 			{
+				bool wasRecording = mState != State.Normal;
 				SetState(State.WaitForCanceled);
 				UnsubscribeEvent();
+				if(wasRecording)
+				{
+					canceled = true;
+					isCanceling = false;
+					PlatformScript.Instance.cancelRecord();
+				}
 				SetState(State.Normal);
 			}
 			

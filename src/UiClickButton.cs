@@ -49,6 +49,7 @@ public class UiClickButton : MonoBehaviour
 	public void AddOnClick(OnClickBtn pOnClick, int iIndex = -1)
 	{
 		mListener = UIEventListener.Get(m_BtnObj);
+		mListener.onClick -= OnUiClickBtn;
 		mListener.onClick += OnUiClickBtn;
 				
 		if(pOnClick != null)

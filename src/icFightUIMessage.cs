@@ -1455,13 +1455,16 @@ public class IcFightUIMessage : MonoBehaviour
     }
 
     /// <summary>
-    /// The first call always toggles, and a second call runs only if the state still differs. So
-    /// the flag ends equal to bAutoFight, and the toggle side effects always run at least once.
+    /// The first call toggles unless auto fight is already off and off is asked for, and a second
+    /// call runs only if the state still differs. So the flag ends equal to bAutoFight.
     /// Passing null leaves the saved setting unchanged.
     /// </summary>
     public void SetAutoFight(bool bAutoFight)
     {        
-        TriggerAutoFightButton(null);
+        if (bAutoFight || m_autoFight)
+        {
+            TriggerAutoFightButton(null);
+        }
         if (bAutoFight != m_autoFight)
         {
             TriggerAutoFightButton(null);

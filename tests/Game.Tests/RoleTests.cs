@@ -41,6 +41,23 @@ public class RoleTests
 	}
 
 	[Fact]
+	public void AnimatorPlaysTheStateAskedLastWhenAskedBackBeforeTheFrameReadsIt()
+	{
+		EngineLoop.Reset();
+		GameObject knight = (GameObject)Object.Instantiate(Resources.Load("role/knight"));
+		IcAnimator animator = knight.AddComponent<IcAnimator>();
+		Assert.True(animator.InitAnimator());
+		EngineLoop.Frame(0.05f);
+		Assert.Equal(eAnimatorState.await, animator.GetState());
+
+		// An attack asked and called off in one frame leaves the role idle.
+		animator.SetState(eAnimatorState.atk0);
+		animator.SetState(eAnimatorState.await);
+		EngineLoop.Frame(0.05f);
+		Assert.Equal(eAnimatorState.await, animator.GetState());
+	}
+
+	[Fact]
 	public void RoleStateChangesOnlyIntoRegisteredStates()
 	{
 		IcRole role = new IcRole();

@@ -199,6 +199,22 @@ public class FightTests
     }
 
     [Fact]
+    public void ThrowWithNoFlightTimeLandsAtOnce()
+    {
+        using (server::GameServer.StandInServer gameServer = StartServer())
+        {
+            MoveTests.EnterCity(gameServer, "thrower");
+            IcRole fighter = CGameWorld.FightRole();
+            // A throw skill's flight time is its speed / 1000: at 0 the thrown object lands (and goes) at once, both
+            // thrown straight (no height) and in an arc.
+            Vector3 target = fighter.GetPosition() + fighter.GetForward() * 3f;
+            IcMotion straight = fighter.ThrowAt(eActorNode.blood, target, 0, 0f, 0f, 0f, 0);
+            IcMotion arc = fighter.ThrowAt(eActorNode.blood, target, 0, 2f, 0f, 0f, 0);
+            MoveTests.Frames(() => straight == null && arc == null, "the throw never lands");
+        }
+    }
+
+    [Fact]
     public void HealthBarsOverTheRolesFollowTheirHitPoints()
     {
         using (server::GameServer.StandInServer gameServer = StartServer())

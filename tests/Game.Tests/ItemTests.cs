@@ -32,6 +32,19 @@ public class ItemTests
     }
 
     [Fact]
+    public void RemovedItemFreesItsSlotForTheNextItem()
+    {
+        // As a sold item's removal from the server, then a new item.
+        CIsContainer bag = new CIsContainer(2, 2, null);
+        Assert.True(bag.Append(MakeObject(1, EIsType.EIS_Potion, 100, 1)));
+        bag.RemoveItem(1);
+        CIsObject next = MakeObject(2, EIsType.EIS_Potion, 101, 1);
+        Assert.True(bag.Append(next));
+
+        Assert.Same(next, bag.GetItem(0));
+    }
+
+    [Fact]
     public void FullBagAndRepeatedObjectAreRefused()
     {
         CIsContainer bag = new CIsContainer(2, 2, null);

@@ -57,6 +57,15 @@ public class UiTests
 	}
 
 	[Fact]
+	public void ChatLineHidesEveryForbiddenWordItHolds()
+	{
+		City();
+		CForbidChat.InitAll();
+		// What SendChat does to the typed line: each word of attrres/forbid_chat.txt replaced.
+		Assert.Equal("$%^!^@? and $%^!^@?", CForbidChat.CheckForbidChat("fuck and shit"));
+	}
+
+	[Fact]
 	public void ChatNameMenuIsShownOnceForTheLastNameClicked()
 	{
 		City();

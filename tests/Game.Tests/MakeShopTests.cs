@@ -51,6 +51,8 @@ public class MakeShopTests
 			MoveTests.Frames(() => servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Necklace).QueryItem().m_iItemID == 11202 && player.GetSaveAttr(0) == 50);
 			Assert.Equal(2, player.GetBackPack().Count(13001));
 			Assert.Equal(Language.Get("TextIsAdvanceFull"), GameObject.Find(Root + "makenewpanel/m_allPanels/3/m_lableNameAfter").GetComponent<UILabel>().text);
+			// The success effect stays on through the refreshes that follow the reply.
+			Assert.NotNull(GameObject.Find(Root + "makenewpanel/m_allPanels/3/m_Effect"));
 		}
 	}
 

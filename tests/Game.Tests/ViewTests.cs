@@ -201,6 +201,27 @@ public class ViewTests
 	}
 
 	[Fact]
+	public void AttributePanelsAdvanceShowsTheGainsItPreviewed()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			MoveTests.EnterCity(gameServer, "qualifier");
+			MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
+			MoveTests.Click("equippanel/m_jumpButton");
+			string jinjie = "GameWorld/UI Root/attributepanel/m_jinjie/";
+			MoveTests.Frames(() => GameObject.Find(jinjie + "m_afterAttrLabl/0").GetComponent<UILabel>().text != "");
+			int gain = int.Parse(GameObject.Find(jinjie + "m_afterAttrLabl/0").GetComponent<UILabel>().text) - int.Parse(GameObject.Find(jinjie + "m_beforAttrLable/0").GetComponent<UILabel>().text);
+			ClickGates();
+			MoveTests.Click("attributepanel/m_jinjie/m_allButtons/0");
+			// The success text, once the panels have slid out, shows this advance's gains, not the next one's.
+			string text = "GameWorld/UI Root/textEffect/UILabel";
+			MoveTests.Frames(() => GameObject.Find(text) != null);
+			Assert.Equal(string.Format("[00ff00]{0}: +{1}[-]", CRoleDefine.GetRoleAttrString(CRoleDefine.g_iCountAttrIndex[0]), gain), GameObject.Find(text).GetComponent<UILabel>().text);
+		}
+	}
+
+	[Fact]
 	public void PolishTabShowsTheWornSwordsExtraAttributeAndPolishesWithTheChosenStone()
 	{
 		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))

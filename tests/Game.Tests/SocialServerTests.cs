@@ -204,6 +204,28 @@ public class SocialServerTests : IDisposable
         Assert.Equal(string.Empty, members().text);
     }
 
+    [Fact]
+    public void TeamEndedByItsMakerInTheCountdownLeavesTheNextTeamFreeToLeave()
+    {
+        EngineLoop.Reset();
+        Start(true);
+        // B's quick team for boss 1, which A joins; B's start locks it, then B's leave ends it for A.
+        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AddBigBoss, (short)1, 0);
+        Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_BIGBOSS_BAOMING_RET);
+        IcTeamManager team = CGameWorld.GetTeamManager();
+        Assert.True(team.SendAddBigBoss(1));
+        NetworkTests.Pump(m_world, () => team.GetNowBigBoss() != null);
+        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_LockBigBossFighting, (sbyte)1);
+        Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_BIGBOSS_LOCK_RET);
+        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_RemoveBigBoss);
+        NetworkTests.Pump(m_world, () => team.GetNowBigBoss() == null);
+        // A's own next team is left as any unlocked one.
+        Assert.True(team.SendCreateFriendBigBoss(1));
+        NetworkTests.Pump(m_world, () => team.GetNowBigBoss() != null);
+        Assert.True(team.SendLeaveBigBoss());
+        NetworkTests.Pump(m_world, () => team.GetNowBigBoss() == null);
+    }
+
     // A enters the city, as a player does, and B, asked by A, agrees: A's id.
     int EnterCityFriendOfB()
     {

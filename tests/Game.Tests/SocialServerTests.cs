@@ -694,6 +694,23 @@ public class SocialServerTests : IDisposable
     }
 
     [Fact]
+    public void GuildNoticeOfTwentyTwoChineseCharactersIsTaken()
+    {
+        EngineLoop.Reset();
+        Start(true);
+        MakeGuild("Knights");
+        // The notice's edit and its submit: 44 bytes in the server's GBK, within its 64.
+        IcCommonUIManager.Instance.ShowWindow("myguildpanel", EWindowOpenType.EWT_None);
+        MoveTests.Click("myguildpanel/m_allButtons/8");
+        string edit = "myguildpanel/m_levelTwoParent/8(Clone)/";
+        MoveTests.Click(edit + "m_allButtons/0");
+        string text = "欢迎来到我们的公会大家一起努力打怪升级吧好运";
+        GameObject.Find("GameWorld/UI Root/" + edit + "m_input").GetComponent<UIInput>().text = text;
+        MoveTests.Click(edit + "m_allButtons/2");
+        MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/myguildpanel/m_guildGonggao").GetComponent<UILabel>().text == text);
+    }
+
+    [Fact]
     public void GuildLogShowsItsDeedsTheChatNameMenuLooksBefriendsAndInvitesTheSenderAndTheCityInviteIsAnswered()
     {
         EngineLoop.Reset();

@@ -310,6 +310,11 @@ public class HeroServerTests
             Assert.Equal(string.Format(Language.Get("FormatMyRank"), 1), GameObject.Find("GameWorld/UI Root/rankingpanel/m_myRankGuoJia").GetComponent<UILabel>().text);
             MoveTests.Click("rankingpanel/m_mingren");
             Assert.Equal(names, PkRows("m_txt_zhanli"));
+            // The level tab then shows my place in its own label again.
+            MoveTests.Click("rankingpanel/m_allButtons/0");
+            UILabel myRank = GameObject.Find("GameWorld/UI Root/rankingpanel/m_myRank").GetComponent<UILabel>();
+            MoveTests.Frames(() => myRank.text != string.Empty);
+            Assert.True(myRank.enabled);
         }
     }
 

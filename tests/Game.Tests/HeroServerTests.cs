@@ -62,6 +62,28 @@ public class HeroServerTests
     }
 
     [Fact]
+    public void FormationsEmptySecondSlotButtonPutsTheServantInThatSlot()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            MoveTests.EnterCity(gameServer, "Placer");
+            IcPlayer main = CGameWorld.MainRole();
+            MoveTests.Frames(() => CGameWorld.GetDebrisManage().GetDebrisCount(15001) == 30);
+            CGameWorld.GetRoleManager().SendAddServant(3001);
+            MoveTests.Frames(() => main.FindServantByTypeId(3001) != null);
+            // Slot 1 empty, the button of slot 2 (m_buttons/1) opens its list, whose row goes into slot 2.
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/3");
+            MoveTests.Click("zhenpanel/m_buttons/1");
+            ViewTests.ClickGates();
+            MoveTests.Click("zhenpanel/m_selectServant/m_list/m_templateList(Clone)/m_button");
+            MoveTests.Frames(() => main.GetZhenServant(1) != null || main.GetZhenServant(2) != null);
+            Assert.Null(main.GetZhenServant(1));
+            Assert.Equal(3001, main.GetZhenServant(2).GetTypeId());
+        }
+    }
+
+    [Fact]
     public void ArenaListsTheOtherAccountsRoleAndAWinTakesItsRankWithARecord()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))

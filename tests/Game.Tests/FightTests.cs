@@ -97,11 +97,12 @@ public class FightTests
         TakeCard();
     }
 
-    // The settlement's card, once it can be clicked, returns to the city.
+    // The settlement's card, once it can be clicked, returns to the city; the settlement shows the win's icon.
     static void TakeCard()
     {
         GameObject card = null;
         MoveTests.Frames(() => (card = GameObject.Find("GameWorld/UI Root/combatsettlement/m_cardObjs/0")) != null && card.GetComponent<IcCombatSettlementCardUI>().m_bCanClick);
+        Assert.Equal("combat_icon_win", GameObject.Find("GameWorld/UI Root/combatsettlement/m_result").GetComponent<UISprite>().spriteName);
         ViewTests.ClickGates();
         MoveTests.Click("combatsettlement/m_cardObjs/0");
         MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 101);

@@ -272,6 +272,25 @@ public class HeroServerTests
     }
 
     [Fact]
+    public void LevelAwardRowWithAnEmptyFirstRewardShowsItsOtherTwo()
+    {
+        using (server::GameServer.StandInServer gameServer = Start())
+        {
+            MoveTests.EnterCity(gameServer, "Newcomer");
+            // lvlaward.txt's 1级 row with its first reward left empty: the other two still get their slots.
+            CGameWorld.GetItemManager().m_pLvlAwardList[0].m_iAwardType[0] = 0;
+            MoveTests.Click("cityui/m_shrinkMenu/m_upButtons/7");
+            MoveTests.Click("libaopanel/m_classifyButtons/2");
+            int shown = 0;
+            foreach (Transform slot in GameObject.Find("GameWorld/UI Root/libaopanel/m_lvlItems/m_lvlTemplate(Clone)/m_items").transform)
+            {
+                shown += slot.gameObject.activeSelf ? 1 : 0;
+            }
+            Assert.Equal(2, shown);
+        }
+    }
+
+    [Fact]
     public void CourageStageWonByTheFightDealsItsCards()
     {
         using (server::GameServer.StandInServer gameServer = Start("Sailor"))

@@ -129,6 +129,28 @@ public class ItemServerTests
     }
 
     [Fact]
+    public void SignInDayWithAnEmptyFirstAwardShowsEachOfTheOthers()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            MoveTests.EnterCity(gameServer, "signer");
+            // Day 1's awards as an empty one, the coin pouch and 50 gold: the pouch and the gold get a slot each.
+            stDayAward day = CGameWorld.GetItemManager().GetDayAward(1);
+            day.m_iAwardType = new[] { 0, -12001, 1 };
+            day.m_iAwardValue = new[] { 0, 1, 50 };
+            MoveTests.Click("cityui/m_shrinkMenu/m_upButtons/1");
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/libaopanel/m_meiRiItems/m_meiRiTemplate(Clone)/m_items") != null);
+            int shown = 0;
+            foreach (Transform slot in GameObject.Find("GameWorld/UI Root/libaopanel/m_meiRiItems/m_meiRiTemplate(Clone)/m_items").transform)
+            {
+                shown += slot.gameObject.activeSelf ? 1 : 0;
+            }
+            Assert.Equal(2, shown);
+        }
+    }
+
+    [Fact]
     public void ConsumeAwardIsTakenForGemsSpentThenSevenDaySignIn()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))

@@ -2,7 +2,7 @@ extern alias server;
 using UnityEngine;
 using Xunit;
 
-// Making, items and shops through the city's windows against the stand-in server (issue 52).
+// Making, items and shops through the city's windows against the stand-in server.
 public class MakeShopTests
 {
 	const string Root = "GameWorld/UI Root/";

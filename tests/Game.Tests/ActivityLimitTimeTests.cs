@@ -5,7 +5,7 @@ using Xunit;
 
 // Starts the game world for its server clock, so it runs with the other engine tests.
 [Collection("engine")]
-public class Slips0Tests
+public class ActivityLimitTimeTests
 {
 	[Fact]
 	public void AfterTheWindowTheWaitRunsToTomorrowsStart()

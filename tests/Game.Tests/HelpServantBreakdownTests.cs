@@ -3,7 +3,7 @@ using Xunit;
 
 // Starts the game world for its main role, so it runs with the other engine tests.
 [Collection("engine")]
-public class Slips2Tests
+public class HelpServantBreakdownTests
 {
 	[Fact]
 	public void AHeroLentAsHelpIsNotOfferedForBreakdown()

@@ -4,7 +4,7 @@ using Xunit;
 
 // Starts the game world for its main role and tables, so it runs with the other engine tests.
 [Collection("engine")]
-public class Slips1Tests
+public class ChallengeChargeAndAdvanceTests
 {
 	static IcRole Fighter(int dataId, int attack)
 	{

@@ -1,6 +1,6 @@
 using Xunit;
 
-public class Slips3Tests
+public class AwardPacketAndCallbackTests
 {
 	[Fact]
 	public void AwardEntryOfTypeZeroKeepsTheNextEntryAligned()

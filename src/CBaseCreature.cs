@@ -1360,7 +1360,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		SetAttr(42, pPacket.ReadSByte());
 		SetAttr(43, pPacket.ReadSByte());
 		LookFightingCapacity = pPacket.ReadInt();
-		GetEquipBox().WriteLookItem(pPacket);
+		GetEquipBox().ReadLookItem(pPacket);
 		return true;
 	}
 

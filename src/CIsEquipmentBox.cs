@@ -714,10 +714,10 @@ public class CIsEquipmentBox : CIsContainer
     }
 
     /// <summary>
-    /// Despite the name, this reads from the packet: each slot has a short header, and a value
-    /// above 0 means item data of that size follows. A failed read leaves the slot empty.
+    /// Each slot has a short header, and a value above 0 means item data of that size follows.
+    /// A failed read leaves the slot empty.
     /// </summary>
-    public void WriteLookItem( CG_CmdPacket pPacket)
+    public void ReadLookItem( CG_CmdPacket pPacket)
     {
         CIsObject obj = null;
         short Head = 0;

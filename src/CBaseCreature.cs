@@ -210,9 +210,9 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		// string. The string is updated separately from m_attr.
 		if (idx == 14)
 		{
-			int num = GetAttr(idx);
-			num += add;
-			m_hpStr = num.ToString();
+			int hp = GetAttr(idx);
+			hp += add;
+			m_hpStr = hp.ToString();
 		}
 	}
 
@@ -263,8 +263,8 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 
 	public bool IsStateAttr(long v)
 	{
-		long num = v & m_StateAttr;
-		return num != 0;
+		long bits = v & m_StateAttr;
+		return bits != 0;
 	}
 
 	/// <summary>
@@ -306,15 +306,15 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	/// </summary>
 	public int TryAddHp(int num)
 	{
-		int num2 = GetAttr(14) + num;
+		int hp = GetAttr(14) + num;
 		if (num < 0)
 		{
-			if (num2 <= 0)
+			if (hp <= 0)
 			{
 				return 0;
 			}
 		}
-		else if (num2 >= GetValidAttr(1))
+		else if (hp >= GetValidAttr(1))
 		{
 			return 1;
 		}
@@ -329,16 +329,16 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	public int AddHp(int num)
 	{
 		AddAttr(14, num);
-		int attr = GetAttr(14);
+		int hp = GetAttr(14);
 		if (num < 0)
 		{
-			if (attr <= 0)
+			if (hp <= 0)
 			{
 				SetAttr(14, 0);
 				return 0;
 			}
 		}
-		else if (attr >= GetValidAttr(1))
+		else if (hp >= GetValidAttr(1))
 		{
 			SetAttr(14, GetValidAttr(1));
 			return 1;
@@ -384,32 +384,32 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	/// </summary>
 	public void CountAttr()
 	{
-		int attr = GetAttr(26) - 1;
-		if (attr < 0 || attr >= 3)
+		int metierIndex = GetAttr(26) - 1;
+		if (metierIndex < 0 || metierIndex >= 3)
 		{
 			return;
 		}
-		int attr2 = GetAttr(22) - 1;
-		if (attr2 < 0 || attr2 >= 90)
+		int levelIndex = GetAttr(22) - 1;
+		if (levelIndex < 0 || levelIndex >= 90)
 		{
 			return;
 		}
-		int attr3 = GetAttr(43);
-		if (attr3 < 0)
+		int star = GetAttr(43);
+		if (star < 0)
 		{
-			attr3 = 0;
+			star = 0;
 		}
 		// This is the star multiplier in percent, where the star is attr 43 clamped to at least 0.
 		// Star 0 gives 100, star 2 gives 100 + 5*2*10 = 200, and star 4 gives 100 + 7*4*10 = 380.
-		int num = 100 + (attr3 + 3) * attr3 * 10;
+		int starRate = 100 + (star + 3) * star * 10;
 		float qualityAddCoef = CRoleManager.GetQualityAddCoef(GetAttr(42));
 		int hiddenCoefficient = GetHiddenCoefficient();
 		for (int i = 0; i < 7; i++)
 		{
-			SetAttr(CRoleDefine.g_iCountAttrIndex[i], CRoleManager.g_LevelAttr[attr][attr2][i] * num / 100);
+			SetAttr(CRoleDefine.g_iCountAttrIndex[i], CRoleManager.g_LevelAttr[metierIndex][levelIndex][i] * starRate / 100);
 			// Row 29 of the level table is the quality-bonus row. It is scaled by the quality
 			// coefficient for attr 42, then divided by 100.
-			AddAttr(CRoleDefine.g_iCountAttrIndex[i], (int)(CRoleManager.g_LevelAttr[attr][29][i] * qualityAddCoef / 100f));
+			AddAttr(CRoleDefine.g_iCountAttrIndex[i], (int)(CRoleManager.g_LevelAttr[metierIndex][29][i] * qualityAddCoef / 100f));
 			if (hiddenCoefficient != 100)
 			{
 				// A hidden coefficient of 100 means no change. For example, 120 adds 20% of the
@@ -419,35 +419,35 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		}
 		// Attr 21 mirrors attr 20, and the later bonuses add to both of them.
 		SetAttr(21, GetAttr(20));
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = 0;
-		int num5 = 0;
-		int num6 = 0;
-		int attr4 = GetAttr(44);
-		if (attr4 > 0)
+		int eleAtt = 0;
+		int fireFastness = 0;
+		int iceFastness = 0;
+		int duFastness = 0;
+		int leiFastness = 0;
+		int favorLvl = GetAttr(44);
+		if (favorLvl > 0)
 		{
-			stAffect favorAffect = CGameWorld.GetAffectManger().GetFavorAffect(attr + 1, attr4);
-			stAffect favorAffect2 = new stAffect();
-			if (attr4 > 1)
+			stAffect favorAffect = CGameWorld.GetAffectManger().GetFavorAffect(metierIndex + 1, favorLvl);
+			stAffect prevFavorAffect = new stAffect();
+			if (favorLvl > 1)
 			{
-				favorAffect2 = CGameWorld.GetAffectManger().GetFavorAffect(attr + 1, attr4 - 1);
+				prevFavorAffect = CGameWorld.GetAffectManger().GetFavorAffect(metierIndex + 1, favorLvl - 1);
 			}
-			// favorAffect2 is only looked up, never added. It just has to exist for the current
+			// prevFavorAffect is only looked up, never added. It just has to exist for the current
 			// favor level's bonus to apply.
-			if (favorAffect != null && favorAffect2 != null)
+			if (favorAffect != null && prevFavorAffect != null)
 			{
-				num2 += favorAffect.iEleAtt;
-				num3 += favorAffect.iFireFastness;
-				num4 += favorAffect.iIceFastness;
-				num5 += favorAffect.iDuFastness;
-				num6 += favorAffect.iLeiFastness;
+				eleAtt += favorAffect.iEleAtt;
+				fireFastness += favorAffect.iFireFastness;
+				iceFastness += favorAffect.iIceFastness;
+				duFastness += favorAffect.iDuFastness;
+				leiFastness += favorAffect.iLeiFastness;
 			}
 		}
-		int attr5 = GetAttr(46);
-		if (attr5 > 0)
+		int zhuHun = GetAttr(46);
+		if (zhuHun > 0)
 		{
-			stAffect zhuHunAffect = CGameWorld.GetAffectManger().GetZhuHunAffect(attr + 1, attr5);
+			stAffect zhuHunAffect = CGameWorld.GetAffectManger().GetZhuHunAffect(metierIndex + 1, zhuHun);
 			if (zhuHunAffect != null)
 			{
 				AddAttr(20, zhuHunAffect.iAttackAugm);
@@ -457,18 +457,18 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 				AddAttr(1, zhuHunAffect.iHpAugm);
 			}
 		}
-		int attr6 = GetAttr(29);
-		int eleAttIndex = CRoleDefine.GetEleAttIndex(attr6);
+		int attackElement = GetAttr(29);
+		int eleAttIndex = CRoleDefine.GetEleAttIndex(attackElement);
 		// An index of 0 means no elemental-attack slot for this element, so the favor element
 		// bonus is dropped.
 		if (eleAttIndex != 0)
 		{
-			SetAttr(eleAttIndex, num2);
+			SetAttr(eleAttIndex, eleAtt);
 		}
-		SetAttr(6, num3);
-		SetAttr(7, num4);
-		SetAttr(8, num5);
-		SetAttr(9, num6);
+		SetAttr(6, fireFastness);
+		SetAttr(7, iceFastness);
+		SetAttr(8, duFastness);
+		SetAttr(9, leiFastness);
 		// Current HP is reset to full max HP after every recount.
 		SetAttr(14, GetValidAttr(1));
 	}
@@ -515,12 +515,12 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	/// </summary>
 	public int GetDefine()
 	{
-		int attr = GetAttr(26);
-		if (attr <= 0 || attr >= 4)
+		int metier = GetAttr(26);
+		if (metier <= 0 || metier >= 4)
 		{
 			return 0;
 		}
-		if (3 == attr)
+		if (3 == metier)
 		{
 			return GetValidAttr(5);
 		}
@@ -577,13 +577,13 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	/// </summary>
 	public int GetHpRate()
 	{
-		float num = 100f;
+		float rate = 100f;
 		int validAttr = GetValidAttr(1);
 		if (validAttr > 0)
 		{
-			num = (float)GetAttr(14) / (float)validAttr * 100f;
+			rate = (float)GetAttr(14) / (float)validAttr * 100f;
 		}
-		return (int)num;
+		return (int)rate;
 	}
 
 	public bool IsDeadSkill(int skillId)
@@ -720,12 +720,12 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			return false;
 		}
-		int attr = GetAttr(24);
+		int phyle = GetAttr(24);
 		int bornTypeId = m_iBornTypeId;
 		string name = m_name;
 		ERoleType playerType = m_PlayerType;
 		Init(pTmp);
-		SetAttr(24, attr);
+		SetAttr(24, phyle);
 		m_iBornTypeId = bornTypeId;
 		m_name = name;
 		m_PlayerType = playerType;
@@ -804,13 +804,13 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		}
 		// The first two signed bytes are the container id and the update sub-type. Any other
 		// container id leaves the rest of the payload unread.
-		int num = pPacket.ReadSByte();
-		int num2 = pPacket.ReadSByte();
-		CIsContainer itemContainer = GetItemContainer((EItemContainer)num);
+		int container = pPacket.ReadSByte();
+		int type = pPacket.ReadSByte();
+		CIsContainer itemContainer = GetItemContainer((EItemContainer)container);
 		if (itemContainer != null)
 		{
-			itemContainer.ReadUpdate(num2, pPacket);
-			switch ((EItemContainer)num)
+			itemContainer.ReadUpdate(type, pPacket);
+			switch ((EItemContainer)container)
 			{
 			case EItemContainer.ITEM_EQUIP:
 				// Equipment changes affect stats, so a recount follows.
@@ -867,12 +867,12 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 
 	public eGCError LearnSkill(int skillId, int skillLvl)
 	{
-		bool flag = false;
+		bool learned = false;
 		if (m_pSkillpack != null && m_pSkillpack.TryLearnSkill(skillId, skillLvl))
 		{
-			flag = m_pSkillpack.LearnSkill(skillId, skillLvl);
+			learned = m_pSkillpack.LearnSkill(skillId, skillLvl);
 		}
-		if (!flag)
+		if (!learned)
 		{
 			IcLog.LogWarning(string.Format("{0} LearnSkill {1} failed.", GetLogName(), skillId), null);
 			return eGCError.egc_NULL;
@@ -1164,10 +1164,10 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 				}
 				else
 				{
-					IcRole icRole2 = this as IcRole;
-					if (icRole2 != null)
+					IcRole icRole = this as IcRole;
+					if (icRole != null)
 					{
-						icRole2.UpdateTitle();
+						icRole.UpdateTitle();
 					}
 				}
 			}
@@ -1196,24 +1196,24 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		m_serverPosition = m_initPosition;
 		m_serverDestinationEndX = m_serverPositionX;
 		m_serverDestinationEndZ = m_serverPositionZ;
-		int num = 0;
-		num = pPacket.ReadSByte();
-		SetAttr(24, num);
-		num = pPacket.ReadInt();
-		SetAttr(1, num);
-		int num2 = pPacket.ReadSByte();
-		// Bit flags in num2 say which optional fields follow. The value under bit 16 is read only
+		int value = 0;
+		value = pPacket.ReadSByte();
+		SetAttr(24, value);
+		value = pPacket.ReadInt();
+		SetAttr(1, value);
+		int flags = pPacket.ReadSByte();
+		// Bits in flags say which optional fields follow. The value under bit 16 is read only
 		// to advance the stream.
-		if (CUtil.IsBitSet(num2, 4))
+		if (CUtil.IsBitSet(flags, 4))
 		{
-			num = pPacket.ReadSByte();
-			SetTmpAttr(22, num);
+			value = pPacket.ReadSByte();
+			SetTmpAttr(22, value);
 		}
-		if (CUtil.IsBitSet(num2, 16))
+		if (CUtil.IsBitSet(flags, 16))
 		{
-			num = pPacket.ReadShort();
+			value = pPacket.ReadShort();
 		}
-		if (CUtil.IsBitSet(num2, 32))
+		if (CUtil.IsBitSet(flags, 32))
 		{
 			m_iHandleId = pPacket.ReadShort();
 			CBaseMap map = CGameWorld.GetMap();
@@ -1237,12 +1237,12 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		}
 		if (GetPlayerType() != ERoleType.EROLE_PLAYER)
 		{
-			num2 = pPacket.ReadSByte();
-			if (CUtil.IsBitSet(num2, 2))
+			flags = pPacket.ReadSByte();
+			if (CUtil.IsBitSet(flags, 2))
 			{
 				m_iGuildId = pPacket.ReadInt();
 			}
-			if (CUtil.IsBitSet(num2, 8))
+			if (CUtil.IsBitSet(flags, 8))
 			{
 				m_iEnemyGuildId = pPacket.ReadInt();
 			}
@@ -1251,8 +1251,8 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 		case ERoleType.EROLE_PET:
 		{
-			int num3 = pPacket.ReadShort();
-			SetAttr(22, num3);
+			int level = pPacket.ReadShort();
+			SetAttr(22, level);
 			CountAttr();
 			break;
 		}
@@ -1261,8 +1261,8 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 			break;
 		case ERoleType.EROLE_NPC:
 		{
-			int num3 = pPacket.ReadShort();
-			m_initRotation = Quaternion.AngleAxis(num3, Vector3.up);
+			int angle = pPacket.ReadShort();
+			m_initRotation = Quaternion.AngleAxis(angle, Vector3.up);
 			switch (GetAttackMode())
 			{
 			case EAttackModel.EAM_XINYANG_JUDIAN:
@@ -1301,8 +1301,8 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		}
 		// This is a full overwrite of the state mask, read as a 32-bit int.
 		m_StateAttr = pPacket.ReadInt();
-		int num4 = pPacket.ReadSByte();
-		for (int i = 0; i < num4; i++)
+		int count = pPacket.ReadSByte();
+		for (int i = 0; i < count; i++)
 		{
 			int typeId = pPacket.ReadShort();
 			int lvl = pPacket.ReadSByte();
@@ -1311,15 +1311,15 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 			int roleState = pPacket.ReadInt();
 			AddServerBufSkill(typeId, lvl, remainMilliSeconds, skillId, roleState);
 		}
-		num4 = pPacket.ReadSByte();
-		for (int j = 0; j < num4; j++)
+		count = pPacket.ReadSByte();
+		for (int j = 0; j < count; j++)
 		{
-			int typeId2 = pPacket.ReadShort();
-			int lvl2 = pPacket.ReadSByte();
-			int remainMilliSeconds2 = pPacket.ReadInt();
-			int skillId2 = pPacket.ReadInt();
-			int roleState2 = pPacket.ReadInt();
-			AddServerBufSkill(typeId2, lvl2, remainMilliSeconds2, skillId2, roleState2);
+			int typeId = pPacket.ReadShort();
+			int lvl = pPacket.ReadSByte();
+			int remainMilliSeconds = pPacket.ReadInt();
+			int skillId = pPacket.ReadInt();
+			int roleState = pPacket.ReadInt();
+			AddServerBufSkill(typeId, lvl, remainMilliSeconds, skillId, roleState);
 		}
 		return true;
 	}
@@ -1330,8 +1330,8 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			return false;
 		}
-		int num = pPacket.ReadSByte();
-		if (num == 1)
+		int kind = pPacket.ReadSByte();
+		if (kind == 1)
 		{
 			// Only attr 34 is kept. The other values are consumed so the stream stays aligned.
 			int num2 = pPacket.ReadShort();
@@ -1340,10 +1340,10 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 				pPacket.ReadShort();
 				pPacket.ReadSByte();
 			}
-			int num3 = pPacket.ReadShort();
-			SetAttr(34, num3);
+			int range = pPacket.ReadShort();
+			SetAttr(34, range);
 		}
-		else if (num == 2)
+		else if (kind == 2)
 		{
 			pPacket.ReadShort();
 		}
@@ -1372,8 +1372,8 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		}
 		string name = pPacket.ReadString();
 		SetName(name);
-		int num = pPacket.ReadSByte();
-		SetAttr(22, num);
+		int level = pPacket.ReadSByte();
+		SetAttr(22, level);
 		// CountAttr runs first to set up derived stats. Then the server values for attrs 0 to 15,
 		// 20 and 21 overwrite them.
 		CountAttr();
@@ -1414,7 +1414,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 			return false;
 		}
 		// Current HP is saved so a reconnect can restore it instead of refilling to max.
-		int attr = GetAttr(14);
+		int hp = GetAttr(14);
 		m_name = pPacket.ReadString();
 		SetAttr(23, pPacket.ReadInt());
 		SetAttr(22, pPacket.ReadShort());
@@ -1434,16 +1434,16 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			ClearAllSkill();
 		}
-		int num = pPacket.ReadSByte();
-		for (int i = 0; i < num; i++)
+		int count = pPacket.ReadSByte();
+		for (int i = 0; i < count; i++)
 		{
-			int num2 = pPacket.ReadShort();
+			int skillId = pPacket.ReadShort();
 			int iLevel = pPacket.ReadSByte();
 			// On reconnect, skill entries are still read from the packet to keep it aligned, but
 			// they are not re-learned.
-			if (num2 != 0 && !bReconnect)
+			if (skillId != 0 && !bReconnect)
 			{
-				LearnSkill(num2, iLevel);
+				LearnSkill(skillId, iLevel);
 			}
 		}
 		if (m_pEquipment != null)
@@ -1457,7 +1457,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		}
 		else
 		{
-			SetAttr(14, attr);
+			SetAttr(14, hp);
 		}
 		return true;
 	}
@@ -1472,16 +1472,16 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 			gemInfo.TryGetValue((EEquipPart)i, out value);
 			for (int j = 0; j < 4; j++)
 			{
-				int num = pPacket.ReadShort();
+				int gemId = pPacket.ReadShort();
 				int num2 = pPacket.ReadSByte();
-				if (num < 1)
+				if (gemId < 1)
 				{
-					gemInfo[(EEquipPart)i].equipInfo[j].state = (GemSlotState)num;
+					gemInfo[(EEquipPart)i].equipInfo[j].state = (GemSlotState)gemId;
 					continue;
 				}
 				gemInfo[(EEquipPart)i].equipInfo[j].state = GemSlotState.GemSlotState_equipped;
-				gemInfo[(EEquipPart)i].equipInfo[j].gemID = num;
-				CIsItem cIsItem = CGameWorld.GetItemManager().Search(num);
+				gemInfo[(EEquipPart)i].equipInfo[j].gemID = gemId;
+				CIsItem cIsItem = CGameWorld.GetItemManager().Search(gemId);
 				// Gem bonuses are added only on the first read. Later reads just refresh slot
 				// state, so tmp attrs are not counted twice.
 				if (cIsItem != null && !hasInitGemInfo)
@@ -1524,28 +1524,28 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	/// </summary>
 	public int TryShowDamage()
 	{
-		int num = GetAttr(14);
+		int hp = GetAttr(14);
 		int validAttr = GetValidAttr(1);
 		for (int i = 0; i < m_hpEvents.Count; i++)
 		{
 			IcHpEvent icHpEvent = m_hpEvents[i];
 			if (icHpEvent != null)
 			{
-				int num2 = icHpEvent.num;
-				num += num2;
-				if (num > validAttr)
+				int delta = icHpEvent.num;
+				hp += delta;
+				if (hp > validAttr)
 				{
-					num = validAttr;
+					hp = validAttr;
 					continue;
 				}
-				if (num <= 0)
+				if (hp <= 0)
 				{
-					num = 0;
+					hp = 0;
 					break;
 				}
 			}
 		}
-		return num;
+		return hp;
 	}
 
 	public bool ReadSnapShot(CG_CmdPacket pPacket)
@@ -1554,25 +1554,25 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			return false;
 		}
-		int num = pPacket.ReadInt();
-		SetAttr(14, num);
-		int num2 = pPacket.ReadSByte();
-		if (CUtil.IsBitSet(num2, 2))
+		int value = pPacket.ReadInt();
+		SetAttr(14, value);
+		int flags = pPacket.ReadSByte();
+		if (CUtil.IsBitSet(flags, 2))
 		{
-			num = pPacket.ReadShort();
-			SetTmpAttr(17, num);
+			value = pPacket.ReadShort();
+			SetTmpAttr(17, value);
 		}
-		if (CUtil.IsBitSet(num2, 4))
+		if (CUtil.IsBitSet(flags, 4))
 		{
-			num = pPacket.ReadShort();
-			SetTmpAttr(18, num);
+			value = pPacket.ReadShort();
+			SetTmpAttr(18, value);
 		}
-		if (CUtil.IsBitSet(num2, 1))
+		if (CUtil.IsBitSet(flags, 1))
 		{
-			num = pPacket.ReadInt();
-			SetTmpAttr(1, num);
+			value = pPacket.ReadInt();
+			SetTmpAttr(1, value);
 		}
-		if (CUtil.IsBitSet(num2, 8))
+		if (CUtil.IsBitSet(flags, 8))
 		{
 			int num3 = pPacket.ReadInt();
 		}
@@ -1622,14 +1622,14 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	{
 		// Speed attrs are stored times 100. For example, attr 17 = 350 gives 3.5, then the speed
 		// rate is applied.
-		float num = (float)GetValidAttr(17) / 100f;
-		return num * m_roleSpeedRate + m_extraSpeed;
+		float speed = (float)GetValidAttr(17) / 100f;
+		return speed * m_roleSpeedRate + m_extraSpeed;
 	}
 
 	public float GetSpeed()
 	{
-		float num = (float)GetValidAttr(17) / 100f;
-		return num * m_roleSpeedRate;
+		float speed = (float)GetValidAttr(17) / 100f;
+		return speed * m_roleSpeedRate;
 	}
 
 	/// <summary>
@@ -1638,56 +1638,56 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	/// </summary>
 	public void AddSpeedBase(float diff)
 	{
-		float num = diff;
-		AddTmpAttr(17, (int)(num * 100f));
+		float delta = diff;
+		AddTmpAttr(17, (int)(delta * 100f));
 	}
 
 	public float GetTurningSpeedRun()
 	{
-		float num = 12f;
+		float speed = 12f;
 		if (GetRoleShowData() != null)
 		{
 			float runTurnTime = GetRoleShowData().runTurnTime;
 			if (runTurnTime > 0f)
 			{
-				num = 1f / runTurnTime;
+				speed = 1f / runTurnTime;
 			}
 		}
-		num *= m_roleSpeedRate;
-		return num;
+		speed *= m_roleSpeedRate;
+		return speed;
 	}
 
 	public float GetTurningTimeAttack()
 	{
-		float num = 0.05f;
+		float time = 0.05f;
 		if (GetRoleShowData() != null)
 		{
-			num = GetRoleShowData().attackTurnTime;
+			time = GetRoleShowData().attackTurnTime;
 		}
-		num *= m_roleSpeedRate;
-		return num;
+		time *= m_roleSpeedRate;
+		return time;
 	}
 
 	protected float GetCoolDown()
 	{
 		int validAttr = GetValidAttr(16);
 		// Attr 16 is in thousandths. For example, 1500 gives 1.5.
-		float num = (float)validAttr / 1000f;
-		return num;
+		float coolDown = (float)validAttr / 1000f;
+		return coolDown;
 	}
 
 	public float GetAttackSpeed()
 	{
-		float num = 1f;
+		float speed = 1f;
 		if (GetRoleShowData() != null)
 		{
-			num = GetRoleShowData().animationSpeedRate;
+			speed = GetRoleShowData().animationSpeedRate;
 		}
 		int validAttr = GetValidAttr(18);
-		float num2 = (float)validAttr / 100f;
-		num *= num2;
-		num *= m_roleSpeedRate;
-		return num;
+		float rate = (float)validAttr / 100f;
+		speed *= rate;
+		speed *= m_roleSpeedRate;
+		return speed;
 	}
 
 	public float GetDefaultAnimationSpeed()
@@ -1736,18 +1736,18 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			return;
 		}
-		foreach (CBaseSkill value in m_effectList.Values)
+		foreach (CBaseSkill skill in m_effectList.Values)
 		{
-			if (value != null && value.IsInGroup(iBigGroup))
+			if (skill != null && skill.IsInGroup(iBigGroup))
 			{
-				value.SetSkill_StartTime(0f);
+				skill.SetSkill_StartTime(0f);
 			}
 		}
-		foreach (CBaseSkill value2 in m_effectListNew.Values)
+		foreach (CBaseSkill skill in m_effectListNew.Values)
 		{
-			if (value2 != null && value2.IsInGroup(iBigGroup))
+			if (skill != null && skill.IsInGroup(iBigGroup))
 			{
-				value2.SetSkill_StartTime(0f);
+				skill.SetSkill_StartTime(0f);
 			}
 		}
 	}
@@ -1770,10 +1770,10 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		m_name = pPacket.ReadString();
 		for (int i = 0; i < 52; i++)
 		{
-			int num = pPacket.ReadInt();
-			int num2 = pPacket.ReadInt();
-			SetAttr(i, num);
-			SetTmpAttr(i, num2);
+			int value = pPacket.ReadInt();
+			int tmpValue = pPacket.ReadInt();
+			SetAttr(i, value);
+			SetTmpAttr(i, tmpValue);
 		}
 		m_StateAttr = pPacket.ReadInt();
 		return true;
@@ -1862,22 +1862,22 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	/// </summary>
 	public int GetZhanLi()
 	{
-		int num = 0;
-		int num2 = 0;
+		int zhanLi = 0;
+		int attr = 0;
 		for (int i = 0; i < 52; i++)
 		{
-			num2 = GetValidAttr(i);
-			if (num2 > 0)
+			attr = GetValidAttr(i);
+			if (attr > 0)
 			{
-				int num3 = num2 * CRoleManager.g_oZhanLiFen[i] / 10;
-				num += num3;
+				int part = attr * CRoleManager.g_oZhanLiFen[i] / 10;
+				zhanLi += part;
 			}
 		}
 		if (m_pSkillpack != null)
 		{
-			num += m_pSkillpack.GetZhanLi();
+			zhanLi += m_pSkillpack.GetZhanLi();
 		}
-		return num;
+		return zhanLi;
 	}
 
 	public bool AttachOrDetachServant(bool bAdd, CBaseCreature pServant)
@@ -1902,14 +1902,14 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		}
 		else
 		{
-			int newEvenNum2 = pServant.GetNewEvenNum(0);
-			AddTmpAttr(1, -(pServant.GetValidAttr(1) * newEvenNum2) / 100);
-			newEvenNum2 = pServant.GetNewEvenNum(1);
-			AddTmpAttr(4, -(pServant.GetValidAttr(4) * newEvenNum2) / 100);
-			AddTmpAttr(5, -(pServant.GetValidAttr(5) * newEvenNum2) / 100);
-			newEvenNum2 = pServant.GetNewEvenNum(2);
-			AddTmpAttr(20, -(pServant.GetValidAttr(20) * newEvenNum2) / 100);
-			AddTmpAttr(21, -(pServant.GetValidAttr(21) * newEvenNum2) / 100);
+			int newEvenNum = pServant.GetNewEvenNum(0);
+			AddTmpAttr(1, -(pServant.GetValidAttr(1) * newEvenNum) / 100);
+			newEvenNum = pServant.GetNewEvenNum(1);
+			AddTmpAttr(4, -(pServant.GetValidAttr(4) * newEvenNum) / 100);
+			AddTmpAttr(5, -(pServant.GetValidAttr(5) * newEvenNum) / 100);
+			newEvenNum = pServant.GetNewEvenNum(2);
+			AddTmpAttr(20, -(pServant.GetValidAttr(20) * newEvenNum) / 100);
+			AddTmpAttr(21, -(pServant.GetValidAttr(21) * newEvenNum) / 100);
 		}
 		return true;
 	}
@@ -2029,11 +2029,11 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			return string.Empty;
 		}
-		int num = GetBackPack().Count(iItemId);
-		string text = string.Format("({0}/{1})", num, iNeedNum);
+		int count = GetBackPack().Count(iItemId);
+		string text = string.Format("({0}/{1})", count, iNeedNum);
 		// Green needs strictly more than the required count, so having exactly the needed number
 		// shows red.
-		return (num > iNeedNum) ? IcColorDB.GetColorFormatStr(IcColorDB.green, text) : IcColorDB.GetColorFormatStr(IcColorDB.red, text);
+		return (count > iNeedNum) ? IcColorDB.GetColorFormatStr(IcColorDB.green, text) : IcColorDB.GetColorFormatStr(IcColorDB.red, text);
 	}
 
 	public void SendYinDaoData(int iNum)
@@ -2060,8 +2060,8 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			return false;
 		}
-		int num = (int)iType;
-		return 0 != (num & m_iDayState);
+		int bit = (int)iType;
+		return 0 != (bit & m_iDayState);
 	}
 
 	public void SetDayState(int iNum)
@@ -2075,15 +2075,15 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			return false;
 		}
-		int num = (int)iType;
+		int bit = (int)iType;
 		if (bClear)
 		{
-			int num2 = ~num;
-			m_iDayState &= num2;
+			int mask = ~bit;
+			m_iDayState &= mask;
 		}
 		else
 		{
-			m_iDayState |= num;
+			m_iDayState |= bit;
 		}
 		return true;
 	}
@@ -2159,10 +2159,10 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 				CBaseSkill cBaseSkill = m_roleInfo.GetUseSkill(i);
 				if (cBaseSkill != null)
 				{
-					CBaseSkill cBaseSkill2 = cBaseSkill.CreateCopy();
-					if (cBaseSkill2 != null)
+					CBaseSkill copy = cBaseSkill.CreateCopy();
+					if (copy != null)
 					{
-						m_oUseSkill.Add(cBaseSkill2);
+						m_oUseSkill.Add(copy);
 					}
 				}
 			}
@@ -2208,13 +2208,13 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 
 	public int GetServantTypeId()
 	{
-		int num = m_iTypeId;
+		int typeId = m_iTypeId;
 		// Type ids 1001 to 1003 map to servant ids offset by 210. For example, 1002 becomes 1212.
 		if (m_iTypeId >= 1001 && m_iTypeId <= 1003)
 		{
-			num += 210;
+			typeId += 210;
 		}
-		return num;
+		return typeId;
 	}
 
 	public eFightPosition GetFightPosition()
@@ -2566,17 +2566,17 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 
 	public int GetShowQuality()
 	{
-		int attr = GetAttr(42);
-		int attr2 = GetAttr(43);
+		int qualityLvl = GetAttr(42);
+		int star = GetAttr(43);
 		// Quality is the last digit of attr 42, plus 10 once attr 42 reaches the next star
 		// threshold. For example, with quality 23 and star 1, the threshold is 20, so the result
 		// is 13.
-		int num = attr % 10;
-		if (attr >= (attr2 + 1) * 10)
+		int quality = qualityLvl % 10;
+		if (qualityLvl >= (star + 1) * 10)
 		{
-			return num + 10;
+			return quality + 10;
 		}
-		return num;
+		return quality;
 	}
 
 	public float GetCompoundNum()
@@ -2629,24 +2629,24 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 
 	public bool IsCanZhuHun()
 	{
-		int attr = GetAttr(43);
-		if (attr < 4)
+		int star = GetAttr(43);
+		if (star < 4)
 		{
 			return false;
 		}
-		int attr2 = GetAttr(46);
-		if (attr2 >= GetAttr(22))
+		int zhuHun = GetAttr(46);
+		if (zhuHun >= GetAttr(22))
 		{
 			return false;
 		}
 		int debrisCount = CGameWorld.GetDebrisManage().GetDebrisCount(GetRoleInfo().GetNeedDebrisTypeId());
-		int zhuHunNeedCount = CGameWorld.GetAffectManger().GetZhuHunNeedCount(attr2);
+		int zhuHunNeedCount = CGameWorld.GetAffectManger().GetZhuHunNeedCount(zhuHun);
 		if (debrisCount < zhuHunNeedCount)
 		{
 			return false;
 		}
 		debrisCount = CGameWorld.MainRole().GetSaveAttr(0);
-		zhuHunNeedCount = CGameWorld.GetAffectManger().GetZhuHunNeedMoney(attr2);
+		zhuHunNeedCount = CGameWorld.GetAffectManger().GetZhuHunNeedMoney(zhuHun);
 		// Money must be strictly greater than the cost, not equal to it.
 		return debrisCount > zhuHunNeedCount;
 	}
@@ -2670,14 +2670,14 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		IcRoleInfo monLvl = CGameWorld.GetRoleManager().GetMonLvl(GetMonlvlIndex(), iLvl);
 		if (monLvl != null)
 		{
-			int num = 0;
+			int i = 0;
 			int num2 = 0;
-			num = 0;
-			while (num < 10)
+			i = 0;
+			while (i < 10)
 			{
-				int num3 = CRoleDefine.g_iFuBenMonAttrIndex[num];
-				SetAttr(num3, monLvl.GetAttr(num3));
-				num++;
+				int attr = CRoleDefine.g_iFuBenMonAttrIndex[i];
+				SetAttr(attr, monLvl.GetAttr(attr));
+				i++;
 			}
 			SetAttr(14, GetValidAttr(1));
 		}
@@ -2707,23 +2707,23 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	/// </summary>
 	public int getGemAverageLevel()
 	{
-		int num = 10;
-		foreach (EquipPartGemInfo value in gemInfo.Values)
+		int minLevel = 10;
+		foreach (EquipPartGemInfo part in gemInfo.Values)
 		{
-			foreach (RoleGemSlotInfo value2 in value.equipInfo.Values)
+			foreach (RoleGemSlotInfo slot in part.equipInfo.Values)
 			{
-				if (value2.gemID <= 0)
+				if (slot.gemID <= 0)
 				{
 					return 0;
 				}
-				CIsItem cIsItem = CGameWorld.GetItemManager().Search(value2.gemID);
-				if (cIsItem != null && cIsItem.m_iSmithingLvl < num)
+				CIsItem cIsItem = CGameWorld.GetItemManager().Search(slot.gemID);
+				if (cIsItem != null && cIsItem.m_iSmithingLvl < minLevel)
 				{
-					num = cIsItem.m_iSmithingLvl;
+					minLevel = cIsItem.m_iSmithingLvl;
 				}
 			}
 		}
-		return num;
+		return minLevel;
 	}
 
 	public bool EquipGem(EEquipPart part, int index, int id)
@@ -2762,27 +2762,27 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 
 	private void updateAddAttr(bool addorsub)
 	{
-		int num = getGemAverageLevel();
+		int gemTier = getGemAverageLevel();
 		List<stGemExtraAttr> sortExtraList = CGameWorld.GetItemManager().getSortExtraList();
-		int num2 = (!addorsub) ? (-1) : 1;
+		int sign = (!addorsub) ? (-1) : 1;
 		// Every extra-attr entry whose required level the tier meets is applied, not just the
 		// highest one.
-		for (int num3 = sortExtraList.Count - 1; num3 >= 0; num3--)
+		for (int i = sortExtraList.Count - 1; i >= 0; i--)
 		{
-			if (num < sortExtraList[num3].neeedlvl)
+			if (gemTier < sortExtraList[i].neeedlvl)
 			{
 				continue;
 			}
-			foreach (int key in sortExtraList[num3].addAttr.Keys)
+			foreach (int key in sortExtraList[i].addAttr.Keys)
 			{
 				if (key == 20 || key == 21)
 				{
-					AddTmpAttr(21, sortExtraList[num3].addAttr[key] * num2);
-					AddTmpAttr(20, sortExtraList[num3].addAttr[key] * num2);
+					AddTmpAttr(21, sortExtraList[i].addAttr[key] * sign);
+					AddTmpAttr(20, sortExtraList[i].addAttr[key] * sign);
 				}
 				else
 				{
-					AddTmpAttr(key, sortExtraList[num3].addAttr[key] * num2);
+					AddTmpAttr(key, sortExtraList[i].addAttr[key] * sign);
 				}
 			}
 		}
@@ -2793,15 +2793,15 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		CIsItem cIsItem = CGameWorld.GetItemManager().Search(itemid);
 		if (cIsItem != null)
 		{
-			int num = (!addOrSub) ? (-cIsItem.m_iVNum2) : cIsItem.m_iVNum2;
+			int value = (!addOrSub) ? (-cIsItem.m_iVNum2) : cIsItem.m_iVNum2;
 			if (cIsItem.m_iVNum1 == 20 || cIsItem.m_iVNum1 == 21)
 			{
-				AddTmpAttr(21, num);
-				AddTmpAttr(20, num);
+				AddTmpAttr(21, value);
+				AddTmpAttr(20, value);
 			}
 			else
 			{
-				AddTmpAttr(cIsItem.m_iVNum1, num);
+				AddTmpAttr(cIsItem.m_iVNum1, value);
 			}
 		}
 	}

@@ -1196,8 +1196,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		m_serverPosition = m_initPosition;
 		m_serverDestinationEndX = m_serverPositionX;
 		m_serverDestinationEndZ = m_serverPositionZ;
-		int value = 0;
-		value = pPacket.ReadSByte();
+		int value = pPacket.ReadSByte();
 		SetAttr(24, value);
 		value = pPacket.ReadInt();
 		SetAttr(1, value);
@@ -1334,7 +1333,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		if (kind == 1)
 		{
 			// Only attr 34 is kept. The other values are consumed so the stream stays aligned.
-			int num2 = pPacket.ReadShort();
+			pPacket.ReadShort();
 			for (int i = 0; i < 7; i++)
 			{
 				pPacket.ReadShort();
@@ -1473,7 +1472,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 			for (int j = 0; j < 4; j++)
 			{
 				int gemId = pPacket.ReadShort();
-				int num2 = pPacket.ReadSByte();
+				pPacket.ReadSByte();
 				if (gemId < 1)
 				{
 					gemInfo[(EEquipPart)i].equipInfo[j].state = (GemSlotState)gemId;
@@ -1574,7 +1573,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		}
 		if (CUtil.IsBitSet(flags, 8))
 		{
-			int num3 = pPacket.ReadInt();
+			pPacket.ReadInt();
 		}
 		m_serverPositionX = pPacket.ReadShort();
 		m_serverPositionZ = pPacket.ReadShort();
@@ -2671,8 +2670,6 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		if (monLvl != null)
 		{
 			int i = 0;
-			int num2 = 0;
-			i = 0;
 			while (i < 10)
 			{
 				int attr = CRoleDefine.g_iFuBenMonAttrIndex[i];

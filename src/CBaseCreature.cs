@@ -187,7 +187,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		int result = m_attr[idx];
 		// Index 14 holds current HP, and it reads from m_hpStr, not m_attr. Every HP write must go
 		// through SetAttr or AddAttr so the string stays in step.
-		if (idx == 14)
+		if (idx == CRoleDefine.ATTR_HP)
 		{
 			result = CUtil.ParseInt(m_hpStr);
 		}
@@ -197,7 +197,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	public void SetAttr(int idx, int value)
 	{
 		m_attr[idx] = value;
-		if (idx == 14)
+		if (idx == CRoleDefine.ATTR_HP)
 		{
 			m_hpStr = value.ToString();
 		}
@@ -208,7 +208,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		m_attr[idx] += add;
 		// By this point m_attr[14] already includes add, but GetAttr(14) still reads the old
 		// string. The string is updated separately from m_attr.
-		if (idx == 14)
+		if (idx == CRoleDefine.ATTR_HP)
 		{
 			int hp = GetAttr(idx);
 			hp += add;
@@ -306,7 +306,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	/// </summary>
 	public int TryAddHp(int num)
 	{
-		int hp = GetAttr(14) + num;
+		int hp = GetAttr(CRoleDefine.ATTR_HP) + num;
 		if (num < 0)
 		{
 			if (hp <= 0)
@@ -314,7 +314,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 				return 0;
 			}
 		}
-		else if (hp >= GetValidAttr(1))
+		else if (hp >= GetValidAttr(CRoleDefine.ATTR_MAX_HP))
 		{
 			return 1;
 		}
@@ -328,19 +328,19 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	/// </summary>
 	public int AddHp(int num)
 	{
-		AddAttr(14, num);
-		int hp = GetAttr(14);
+		AddAttr(CRoleDefine.ATTR_HP, num);
+		int hp = GetAttr(CRoleDefine.ATTR_HP);
 		if (num < 0)
 		{
 			if (hp <= 0)
 			{
-				SetAttr(14, 0);
+				SetAttr(CRoleDefine.ATTR_HP, 0);
 				return 0;
 			}
 		}
-		else if (hp >= GetValidAttr(1))
+		else if (hp >= GetValidAttr(CRoleDefine.ATTR_MAX_HP))
 		{
-			SetAttr(14, GetValidAttr(1));
+			SetAttr(CRoleDefine.ATTR_HP, GetValidAttr(CRoleDefine.ATTR_MAX_HP));
 			return 1;
 		}
 		return 2;
@@ -352,11 +352,11 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	/// </summary>
 	public virtual bool LevelUp(int iAddlvl = 1)
 	{
-		if (GetAttr(22) >= 90)
+		if (GetAttr(CRoleDefine.ATTR_LEVEL_BASE) >= 90)
 		{
 			return false;
 		}
-		AddAttr(22, iAddlvl);
+		AddAttr(CRoleDefine.ATTR_LEVEL_BASE, iAddlvl);
 		// A helper servant contributes a share of its stats to its host through tmp attrs. The old
 		// share must be detached before recounting and attached again after. Otherwise the host
 		// keeps the bonus computed from the old stats.
@@ -370,7 +370,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			CountAttr();
 		}
-		SetAttr(23, 0);
+		SetAttr(CRoleDefine.ATTR_EXP_BASE, 0);
 		if (m_iDataId == CGameWorld.MainRole().m_iBornServantDataId)
 		{
 			IcCommonUIManager.Instance.IsRoleLevelUp = true;
@@ -384,17 +384,17 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	/// </summary>
 	public void CountAttr()
 	{
-		int metierIndex = GetAttr(26) - 1;
+		int metierIndex = GetAttr(CRoleDefine.ATTR_METIER_BASE) - 1;
 		if (metierIndex < 0 || metierIndex >= 3)
 		{
 			return;
 		}
-		int levelIndex = GetAttr(22) - 1;
+		int levelIndex = GetAttr(CRoleDefine.ATTR_LEVEL_BASE) - 1;
 		if (levelIndex < 0 || levelIndex >= 90)
 		{
 			return;
 		}
-		int star = GetAttr(43);
+		int star = GetAttr(CRoleDefine.ATTR_START_LVL);
 		if (star < 0)
 		{
 			star = 0;
@@ -402,7 +402,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		// This is the star multiplier in percent, where the star is attr 43 clamped to at least 0.
 		// Star 0 gives 100, star 2 gives 100 + 5*2*10 = 200, and star 4 gives 100 + 7*4*10 = 380.
 		int starRate = 100 + (star + 3) * star * 10;
-		float qualityAddCoef = CRoleManager.GetQualityAddCoef(GetAttr(42));
+		float qualityAddCoef = CRoleManager.GetQualityAddCoef(GetAttr(CRoleDefine.ATTR_QUALITY_LVL));
 		int hiddenCoefficient = GetHiddenCoefficient();
 		for (int i = 0; i < 7; i++)
 		{
@@ -418,13 +418,13 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 			}
 		}
 		// Attr 21 mirrors attr 20, and the later bonuses add to both of them.
-		SetAttr(21, GetAttr(20));
+		SetAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX, GetAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN));
 		int eleAtt = 0;
 		int fireFastness = 0;
 		int iceFastness = 0;
 		int duFastness = 0;
 		int leiFastness = 0;
-		int favorLvl = GetAttr(44);
+		int favorLvl = GetAttr(CRoleDefine.ATTR_FAVOR_LVL);
 		if (favorLvl > 0)
 		{
 			stAffect favorAffect = CGameWorld.GetAffectManger().GetFavorAffect(metierIndex + 1, favorLvl);
@@ -444,20 +444,20 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 				leiFastness += favorAffect.iLeiFastness;
 			}
 		}
-		int zhuHun = GetAttr(46);
+		int zhuHun = GetAttr(CRoleDefine.ATTR_ZHUHUN);
 		if (zhuHun > 0)
 		{
 			stAffect zhuHunAffect = CGameWorld.GetAffectManger().GetZhuHunAffect(metierIndex + 1, zhuHun);
 			if (zhuHunAffect != null)
 			{
-				AddAttr(20, zhuHunAffect.iAttackAugm);
-				AddAttr(21, zhuHunAffect.iAttackAugm);
-				AddAttr(4, zhuHunAffect.iDefAugm);
-				AddAttr(5, zhuHunAffect.iMagicDefen);
-				AddAttr(1, zhuHunAffect.iHpAugm);
+				AddAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN, zhuHunAffect.iAttackAugm);
+				AddAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX, zhuHunAffect.iAttackAugm);
+				AddAttr(CRoleDefine.ATTR_RECOVERY, zhuHunAffect.iDefAugm);
+				AddAttr(CRoleDefine.ATTR_MAGIC_RECOVERY, zhuHunAffect.iMagicDefen);
+				AddAttr(CRoleDefine.ATTR_MAX_HP, zhuHunAffect.iHpAugm);
 			}
 		}
-		int attackElement = GetAttr(29);
+		int attackElement = GetAttr(CRoleDefine.ATTR_ATTACK_ELEMENT);
 		int eleAttIndex = CRoleDefine.GetEleAttIndex(attackElement);
 		// An index of 0 means no elemental-attack slot for this element, so the favor element
 		// bonus is dropped.
@@ -465,12 +465,12 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			SetAttr(eleAttIndex, eleAtt);
 		}
-		SetAttr(6, fireFastness);
-		SetAttr(7, iceFastness);
-		SetAttr(8, duFastness);
-		SetAttr(9, leiFastness);
+		SetAttr(CRoleDefine.ATTR_FIRE_FASTNESS, fireFastness);
+		SetAttr(CRoleDefine.ATTR_ICE_FASTNESS, iceFastness);
+		SetAttr(CRoleDefine.ATTR_DU_FASTNESS, duFastness);
+		SetAttr(CRoleDefine.ATTR_LEI_FASTNESS, leiFastness);
 		// Current HP is reset to full max HP after every recount.
-		SetAttr(14, GetValidAttr(1));
+		SetAttr(CRoleDefine.ATTR_HP, GetValidAttr(CRoleDefine.ATTR_MAX_HP));
 	}
 
 	/// <summary>
@@ -484,11 +484,11 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 			SetAttr(CRoleDefine.g_iCountAttrIndex[i], (int)((float)GetAttr(CRoleDefine.g_iCountAttrIndex[i]) * iMultiple));
 			SetTmpAttr(CRoleDefine.g_iCountAttrIndex[i], (int)((float)GetTmpAttr(CRoleDefine.g_iCountAttrIndex[i]) * iMultiple));
 		}
-		SetAttr(21, (int)((float)GetAttr(20) * iMultiple));
-		SetTmpAttr(21, (int)((float)GetTmpAttr(20) * iMultiple));
-		SetAttr(1, (int)((float)GetAttr(1) * iMultiple));
-		SetTmpAttr(1, (int)((float)GetTmpAttr(1) * iMultiple));
-		SetAttr(14, Mathf.Max(100, GetValidAttr(1)));
+		SetAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX, (int)((float)GetAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN) * iMultiple));
+		SetTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX, (int)((float)GetTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN) * iMultiple));
+		SetAttr(CRoleDefine.ATTR_MAX_HP, (int)((float)GetAttr(CRoleDefine.ATTR_MAX_HP) * iMultiple));
+		SetTmpAttr(CRoleDefine.ATTR_MAX_HP, (int)((float)GetTmpAttr(CRoleDefine.ATTR_MAX_HP) * iMultiple));
+		SetAttr(CRoleDefine.ATTR_HP, Mathf.Max(100, GetValidAttr(CRoleDefine.ATTR_MAX_HP)));
 		CBaseSkill cBaseSkill = null;
 		for (int j = 0; j < m_oUseSkill.Count; j++)
 		{
@@ -515,16 +515,16 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	/// </summary>
 	public int GetDefine()
 	{
-		int metier = GetAttr(26);
+		int metier = GetAttr(CRoleDefine.ATTR_METIER_BASE);
 		if (metier <= 0 || metier >= 4)
 		{
 			return 0;
 		}
 		if (3 == metier)
 		{
-			return GetValidAttr(5);
+			return GetValidAttr(CRoleDefine.ATTR_MAGIC_RECOVERY);
 		}
-		return GetValidAttr(4);
+		return GetValidAttr(CRoleDefine.ATTR_RECOVERY);
 	}
 
 	public string GetName()
@@ -578,10 +578,10 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	public int GetHpRate()
 	{
 		float rate = 100f;
-		int validAttr = GetValidAttr(1);
+		int validAttr = GetValidAttr(CRoleDefine.ATTR_MAX_HP);
 		if (validAttr > 0)
 		{
-			rate = (float)GetAttr(14) / (float)validAttr * 100f;
+			rate = (float)GetAttr(CRoleDefine.ATTR_HP) / (float)validAttr * 100f;
 		}
 		return (int)rate;
 	}
@@ -670,11 +670,11 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		}
 		// The skill's required level comes from GetLevelInfo(1, 0). A metier of 0 on the skill
 		// means any metier can learn it.
-		if (GetAttr(22) < cBaseSkill.m_pAttrInfo.GetLevelInfo(1, 0))
+		if (GetAttr(CRoleDefine.ATTR_LEVEL_BASE) < cBaseSkill.m_pAttrInfo.GetLevelInfo(1, 0))
 		{
 			return null;
 		}
-		if (cBaseSkill.m_pAttrInfo.m_iMetier != 0 && cBaseSkill.m_pAttrInfo.m_iMetier != GetAttr(26))
+		if (cBaseSkill.m_pAttrInfo.m_iMetier != 0 && cBaseSkill.m_pAttrInfo.m_iMetier != GetAttr(CRoleDefine.ATTR_METIER_BASE))
 		{
 			return null;
 		}
@@ -720,12 +720,12 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			return false;
 		}
-		int phyle = GetAttr(24);
+		int phyle = GetAttr(CRoleDefine.ATTR_PHYLE_BASE);
 		int bornTypeId = m_iBornTypeId;
 		string name = m_name;
 		ERoleType playerType = m_PlayerType;
 		Init(pTmp);
-		SetAttr(24, phyle);
+		SetAttr(CRoleDefine.ATTR_PHYLE_BASE, phyle);
 		m_iBornTypeId = bornTypeId;
 		m_name = name;
 		m_PlayerType = playerType;
@@ -754,7 +754,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		}
 		Buffer.BlockCopy(pTmp.GetAttr(), 0, m_attr, 0, 208);
 		Buffer.BlockCopy(pTmp.GetTmpAttr(), 0, m_tmpAttr, 0, 208);
-		m_hpStr = m_attr[14].ToString();
+		m_hpStr = m_attr[CRoleDefine.ATTR_HP].ToString();
 		return true;
 	}
 
@@ -1013,7 +1013,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		}
 		// Local HP only decides death offline or in client-run dungeon maps. Otherwise it is left
 		// to server state, so 0 HP alone does not make the role dead.
-		if ((!CGameWorld.IsGameOnline() || (CGameWorld.GetMap() != null && CGameWorld.GetMap().IsClientDungeonMap())) && GetAttr(14) <= 0)
+		if ((!CGameWorld.IsGameOnline() || (CGameWorld.GetMap() != null && CGameWorld.GetMap().IsClientDungeonMap())) && GetAttr(CRoleDefine.ATTR_HP) <= 0)
 		{
 			return false;
 		}
@@ -1197,16 +1197,16 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		m_serverDestinationEndX = m_serverPositionX;
 		m_serverDestinationEndZ = m_serverPositionZ;
 		int value = pPacket.ReadSByte();
-		SetAttr(24, value);
+		SetAttr(CRoleDefine.ATTR_PHYLE_BASE, value);
 		value = pPacket.ReadInt();
-		SetAttr(1, value);
+		SetAttr(CRoleDefine.ATTR_MAX_HP, value);
 		int flags = pPacket.ReadSByte();
 		// Bits in flags say which optional fields follow. The value under bit 16 is read only
 		// to advance the stream.
 		if (CUtil.IsBitSet(flags, 4))
 		{
 			value = pPacket.ReadSByte();
-			SetTmpAttr(22, value);
+			SetTmpAttr(CRoleDefine.ATTR_LEVEL_BASE, value);
 		}
 		if (CUtil.IsBitSet(flags, 16))
 		{
@@ -1251,7 +1251,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		case ERoleType.EROLE_PET:
 		{
 			int level = pPacket.ReadShort();
-			SetAttr(22, level);
+			SetAttr(CRoleDefine.ATTR_LEVEL_BASE, level);
 			CountAttr();
 			break;
 		}
@@ -1340,7 +1340,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 				pPacket.ReadSByte();
 			}
 			int range = pPacket.ReadShort();
-			SetAttr(34, range);
+			SetAttr(CRoleDefine.ATTR_ATTACK_RANGE, range);
 		}
 		else if (kind == 2)
 		{
@@ -1352,12 +1352,12 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	public bool ReadLookItem(CG_CmdPacket pPacket)
 	{
 		m_name = pPacket.ReadString();
-		SetAttr(22, pPacket.ReadSByte());
-		SetAttr(20, pPacket.ReadInt());
-		SetAttr(4, pPacket.ReadInt());
-		SetAttr(1, pPacket.ReadInt());
-		SetAttr(42, pPacket.ReadSByte());
-		SetAttr(43, pPacket.ReadSByte());
+		SetAttr(CRoleDefine.ATTR_LEVEL_BASE, pPacket.ReadSByte());
+		SetAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN, pPacket.ReadInt());
+		SetAttr(CRoleDefine.ATTR_RECOVERY, pPacket.ReadInt());
+		SetAttr(CRoleDefine.ATTR_MAX_HP, pPacket.ReadInt());
+		SetAttr(CRoleDefine.ATTR_QUALITY_LVL, pPacket.ReadSByte());
+		SetAttr(CRoleDefine.ATTR_START_LVL, pPacket.ReadSByte());
 		LookFightingCapacity = pPacket.ReadInt();
 		GetEquipBox().ReadLookItem(pPacket);
 		return true;
@@ -1372,7 +1372,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		string name = pPacket.ReadString();
 		SetName(name);
 		int level = pPacket.ReadSByte();
-		SetAttr(22, level);
+		SetAttr(CRoleDefine.ATTR_LEVEL_BASE, level);
 		// CountAttr runs first to set up derived stats. Then the server values for attrs 0 to 15,
 		// 20 and 21 overwrite them.
 		CountAttr();
@@ -1381,10 +1381,10 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 			SetAttr(i, pPacket.ReadInt());
 			SetTmpAttr(i, pPacket.ReadInt());
 		}
-		SetAttr(20, pPacket.ReadInt());
-		SetTmpAttr(20, pPacket.ReadInt());
-		SetAttr(21, pPacket.ReadInt());
-		SetTmpAttr(21, pPacket.ReadInt());
+		SetAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN, pPacket.ReadInt());
+		SetTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN, pPacket.ReadInt());
+		SetAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX, pPacket.ReadInt());
+		SetTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX, pPacket.ReadInt());
 		return true;
 	}
 
@@ -1399,10 +1399,10 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 			SetAttr(i, pTmp.GetAttr(i));
 			SetTmpAttr(i, pTmp.GetTmpAttr(i));
 		}
-		SetAttr(20, pTmp.GetAttr(20));
-		SetTmpAttr(20, pTmp.GetTmpAttr(20));
-		SetAttr(21, pTmp.GetAttr(21));
-		SetTmpAttr(21, pTmp.GetTmpAttr(21));
+		SetAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN, pTmp.GetAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN));
+		SetTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN, pTmp.GetTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN));
+		SetAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX, pTmp.GetAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX));
+		SetTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX, pTmp.GetTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX));
 		return true;
 	}
 
@@ -1413,16 +1413,16 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 			return false;
 		}
 		// Current HP is saved so a reconnect can restore it instead of refilling to max.
-		int hp = GetAttr(14);
+		int hp = GetAttr(CRoleDefine.ATTR_HP);
 		m_name = pPacket.ReadString();
-		SetAttr(23, pPacket.ReadInt());
-		SetAttr(22, pPacket.ReadShort());
-		SetAttr(24, pPacket.ReadByte());
-		SetAttr(42, pPacket.ReadShort());
-		SetAttr(43, pPacket.ReadShort());
-		SetAttr(44, pPacket.ReadShort());
-		SetAttr(45, pPacket.ReadInt());
-		SetAttr(46, pPacket.ReadShort());
+		SetAttr(CRoleDefine.ATTR_EXP_BASE, pPacket.ReadInt());
+		SetAttr(CRoleDefine.ATTR_LEVEL_BASE, pPacket.ReadShort());
+		SetAttr(CRoleDefine.ATTR_PHYLE_BASE, pPacket.ReadByte());
+		SetAttr(CRoleDefine.ATTR_QUALITY_LVL, pPacket.ReadShort());
+		SetAttr(CRoleDefine.ATTR_START_LVL, pPacket.ReadShort());
+		SetAttr(CRoleDefine.ATTR_FAVOR_LVL, pPacket.ReadShort());
+		SetAttr(CRoleDefine.ATTR_FAVOR_EXP, pPacket.ReadInt());
+		SetAttr(CRoleDefine.ATTR_ZHUHUN, pPacket.ReadShort());
 		m_iZhenIndex = pPacket.ReadSByte();
 		m_iHelpIndex = pPacket.ReadSByte();
 		m_iDayState = pPacket.ReadInt();
@@ -1452,11 +1452,11 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		ReadServantGemSlotInfo(pPacket, bReconnect);
 		if (!bReconnect)
 		{
-			SetAttr(14, GetValidAttr(1));
+			SetAttr(CRoleDefine.ATTR_HP, GetValidAttr(CRoleDefine.ATTR_MAX_HP));
 		}
 		else
 		{
-			SetAttr(14, hp);
+			SetAttr(CRoleDefine.ATTR_HP, hp);
 		}
 		return true;
 	}
@@ -1487,10 +1487,10 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 				{
 					// A gem that boosts attr 20 or 21 raises both, keeping the two attack values
 					// paired.
-					if (cIsItem.m_iVNum1 == 20 || cIsItem.m_iVNum1 == 21)
+					if (cIsItem.m_iVNum1 == CRoleDefine.ATTR_FINAL_DAMAGE_MIN || cIsItem.m_iVNum1 == CRoleDefine.ATTR_FINAL_DAMAGE_MAX)
 					{
-						AddTmpAttr(21, cIsItem.m_iVNum2);
-						AddTmpAttr(20, cIsItem.m_iVNum2);
+						AddTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX, cIsItem.m_iVNum2);
+						AddTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN, cIsItem.m_iVNum2);
 					}
 					else
 					{
@@ -1503,7 +1503,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			updateAddAttr(true);
 		}
-		SetAttr(14, GetValidAttr(1));
+		SetAttr(CRoleDefine.ATTR_HP, GetValidAttr(CRoleDefine.ATTR_MAX_HP));
 		hasInitGemInfo = true;
 		return true;
 	}
@@ -1523,8 +1523,8 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	/// </summary>
 	public int TryShowDamage()
 	{
-		int hp = GetAttr(14);
-		int validAttr = GetValidAttr(1);
+		int hp = GetAttr(CRoleDefine.ATTR_HP);
+		int validAttr = GetValidAttr(CRoleDefine.ATTR_MAX_HP);
 		for (int i = 0; i < m_hpEvents.Count; i++)
 		{
 			IcHpEvent icHpEvent = m_hpEvents[i];
@@ -1554,22 +1554,22 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 			return false;
 		}
 		int value = pPacket.ReadInt();
-		SetAttr(14, value);
+		SetAttr(CRoleDefine.ATTR_HP, value);
 		int flags = pPacket.ReadSByte();
 		if (CUtil.IsBitSet(flags, 2))
 		{
 			value = pPacket.ReadShort();
-			SetTmpAttr(17, value);
+			SetTmpAttr(CRoleDefine.ATTR_MOVE_SPEED, value);
 		}
 		if (CUtil.IsBitSet(flags, 4))
 		{
 			value = pPacket.ReadShort();
-			SetTmpAttr(18, value);
+			SetTmpAttr(CRoleDefine.ATTR_ATTACK_SPEED, value);
 		}
 		if (CUtil.IsBitSet(flags, 1))
 		{
 			value = pPacket.ReadInt();
-			SetTmpAttr(1, value);
+			SetTmpAttr(CRoleDefine.ATTR_MAX_HP, value);
 		}
 		if (CUtil.IsBitSet(flags, 8))
 		{
@@ -1621,13 +1621,13 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	{
 		// Speed attrs are stored times 100. For example, attr 17 = 350 gives 3.5, then the speed
 		// rate is applied.
-		float speed = (float)GetValidAttr(17) / 100f;
+		float speed = (float)GetValidAttr(CRoleDefine.ATTR_MOVE_SPEED) / 100f;
 		return speed * m_roleSpeedRate + m_extraSpeed;
 	}
 
 	public float GetSpeed()
 	{
-		float speed = (float)GetValidAttr(17) / 100f;
+		float speed = (float)GetValidAttr(CRoleDefine.ATTR_MOVE_SPEED) / 100f;
 		return speed * m_roleSpeedRate;
 	}
 
@@ -1638,7 +1638,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	public void AddSpeedBase(float diff)
 	{
 		float delta = diff;
-		AddTmpAttr(17, (int)(delta * 100f));
+		AddTmpAttr(CRoleDefine.ATTR_MOVE_SPEED, (int)(delta * 100f));
 	}
 
 	public float GetTurningSpeedRun()
@@ -1669,7 +1669,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 
 	protected float GetCoolDown()
 	{
-		int validAttr = GetValidAttr(16);
+		int validAttr = GetValidAttr(CRoleDefine.ATTR_SKILL_SPEED);
 		// Attr 16 is in thousandths. For example, 1500 gives 1.5.
 		float coolDown = (float)validAttr / 1000f;
 		return coolDown;
@@ -1682,7 +1682,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			speed = GetRoleShowData().animationSpeedRate;
 		}
-		int validAttr = GetValidAttr(18);
+		int validAttr = GetValidAttr(CRoleDefine.ATTR_ATTACK_SPEED);
 		float rate = (float)validAttr / 100f;
 		speed *= rate;
 		speed *= m_roleSpeedRate;
@@ -1709,24 +1709,24 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			return;
 		}
-		role.SetAttr(24, GetAttr(24));
-		role.SetAttr(20, GetValidAttr(20));
-		role.SetTmpAttr(20, 0);
-		role.SetAttr(21, GetValidAttr(21));
-		role.SetTmpAttr(21, 0);
+		role.SetAttr(CRoleDefine.ATTR_PHYLE_BASE, GetAttr(CRoleDefine.ATTR_PHYLE_BASE));
+		role.SetAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN, GetValidAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN));
+		role.SetTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN, 0);
+		role.SetAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX, GetValidAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX));
+		role.SetTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX, 0);
 		for (int i = 10; i <= 13; i++)
 		{
 			role.SetAttr(i, GetValidAttr(i));
 			role.SetTmpAttr(i, 0);
 		}
-		role.SetAttr(30, GetValidAttr(30));
-		role.SetTmpAttr(30, 0);
-		role.SetTmpAttr(35, GetTmpAttr(35));
-		role.SetAttr(22, GetAttr(22));
-		role.SetAttr(2, GetValidAttr(2));
-		role.SetTmpAttr(2, 0);
-		role.SetAttr(1, GetValidAttr(1));
-		role.SetAttr(14, GetValidAttr(14));
+		role.SetAttr(CRoleDefine.ATTR_ATTACK_ZHIMING, GetValidAttr(CRoleDefine.ATTR_ATTACK_ZHIMING));
+		role.SetTmpAttr(CRoleDefine.ATTR_ATTACK_ZHIMING, 0);
+		role.SetTmpAttr(CRoleDefine.ATTR_GONGJI_ADD_RATE, GetTmpAttr(CRoleDefine.ATTR_GONGJI_ADD_RATE));
+		role.SetAttr(CRoleDefine.ATTR_LEVEL_BASE, GetAttr(CRoleDefine.ATTR_LEVEL_BASE));
+		role.SetAttr(CRoleDefine.ATTR_NICETY, GetValidAttr(CRoleDefine.ATTR_NICETY));
+		role.SetTmpAttr(CRoleDefine.ATTR_NICETY, 0);
+		role.SetAttr(CRoleDefine.ATTR_MAX_HP, GetValidAttr(CRoleDefine.ATTR_MAX_HP));
+		role.SetAttr(CRoleDefine.ATTR_HP, GetValidAttr(CRoleDefine.ATTR_HP));
 	}
 
 	public void RemoveEffectGroup(int iBigGroup)
@@ -1891,24 +1891,24 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		if (bAdd)
 		{
 			int newEvenNum = pServant.GetNewEvenNum(0);
-			AddTmpAttr(1, pServant.GetValidAttr(1) * newEvenNum / 100);
+			AddTmpAttr(CRoleDefine.ATTR_MAX_HP, pServant.GetValidAttr(CRoleDefine.ATTR_MAX_HP) * newEvenNum / 100);
 			newEvenNum = pServant.GetNewEvenNum(1);
-			AddTmpAttr(4, pServant.GetValidAttr(4) * newEvenNum / 100);
-			AddTmpAttr(5, pServant.GetValidAttr(5) * newEvenNum / 100);
+			AddTmpAttr(CRoleDefine.ATTR_RECOVERY, pServant.GetValidAttr(CRoleDefine.ATTR_RECOVERY) * newEvenNum / 100);
+			AddTmpAttr(CRoleDefine.ATTR_MAGIC_RECOVERY, pServant.GetValidAttr(CRoleDefine.ATTR_MAGIC_RECOVERY) * newEvenNum / 100);
 			newEvenNum = pServant.GetNewEvenNum(2);
-			AddTmpAttr(20, pServant.GetValidAttr(20) * newEvenNum / 100);
-			AddTmpAttr(21, pServant.GetValidAttr(21) * newEvenNum / 100);
+			AddTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN, pServant.GetValidAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN) * newEvenNum / 100);
+			AddTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX, pServant.GetValidAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX) * newEvenNum / 100);
 		}
 		else
 		{
 			int newEvenNum = pServant.GetNewEvenNum(0);
-			AddTmpAttr(1, -(pServant.GetValidAttr(1) * newEvenNum) / 100);
+			AddTmpAttr(CRoleDefine.ATTR_MAX_HP, -(pServant.GetValidAttr(CRoleDefine.ATTR_MAX_HP) * newEvenNum) / 100);
 			newEvenNum = pServant.GetNewEvenNum(1);
-			AddTmpAttr(4, -(pServant.GetValidAttr(4) * newEvenNum) / 100);
-			AddTmpAttr(5, -(pServant.GetValidAttr(5) * newEvenNum) / 100);
+			AddTmpAttr(CRoleDefine.ATTR_RECOVERY, -(pServant.GetValidAttr(CRoleDefine.ATTR_RECOVERY) * newEvenNum) / 100);
+			AddTmpAttr(CRoleDefine.ATTR_MAGIC_RECOVERY, -(pServant.GetValidAttr(CRoleDefine.ATTR_MAGIC_RECOVERY) * newEvenNum) / 100);
 			newEvenNum = pServant.GetNewEvenNum(2);
-			AddTmpAttr(20, -(pServant.GetValidAttr(20) * newEvenNum) / 100);
-			AddTmpAttr(21, -(pServant.GetValidAttr(21) * newEvenNum) / 100);
+			AddTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN, -(pServant.GetValidAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN) * newEvenNum) / 100);
+			AddTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX, -(pServant.GetValidAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX) * newEvenNum) / 100);
 		}
 		return true;
 	}
@@ -2133,7 +2133,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		m_footStep = info.GetFootStep();
 		Buffer.BlockCopy(info.GetAttr(), 0, m_attr, 0, 208);
 		Buffer.BlockCopy(info.GetTmpAttr(), 0, m_tmpAttr, 0, 208);
-		m_hpStr = m_attr[14].ToString();
+		m_hpStr = m_attr[CRoleDefine.ATTR_HP].ToString();
 		return true;
 	}
 
@@ -2565,8 +2565,8 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 
 	public int GetShowQuality()
 	{
-		int qualityLvl = GetAttr(42);
-		int star = GetAttr(43);
+		int qualityLvl = GetAttr(CRoleDefine.ATTR_QUALITY_LVL);
+		int star = GetAttr(CRoleDefine.ATTR_START_LVL);
 		// Quality is the last digit of attr 42, plus 10 once attr 42 reaches the next star
 		// threshold. For example, with quality 23 and star 1, the threshold is 20, so the result
 		// is 13.
@@ -2590,7 +2590,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			// An argument of -1 asks for the unstarred requirement. Without role info, a huge
 			// count makes star-ups impossible.
-			return m_roleInfo.GetNeedDebrisNumByStar((!bHave) ? (-1) : GetAttr(43));
+			return m_roleInfo.GetNeedDebrisNumByStar((!bHave) ? (-1) : GetAttr(CRoleDefine.ATTR_START_LVL));
 		}
 		return 999999999;
 	}
@@ -2606,11 +2606,11 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 			return false;
 		}
 		// Star is capped at 4. Quality must also reach (star + 1) * 10 before the next star.
-		if (GetAttr(43) >= 4)
+		if (GetAttr(CRoleDefine.ATTR_START_LVL) >= 4)
 		{
 			return false;
 		}
-		if (GetAttr(42) < (GetAttr(43) + 1) * 10)
+		if (GetAttr(CRoleDefine.ATTR_QUALITY_LVL) < (GetAttr(CRoleDefine.ATTR_START_LVL) + 1) * 10)
 		{
 			return false;
 		}
@@ -2621,20 +2621,20 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	{
 		if (iStar < 5)
 		{
-			SetAttr(43, iStar);
+			SetAttr(CRoleDefine.ATTR_START_LVL, iStar);
 			CountAttr();
 		}
 	}
 
 	public bool IsCanZhuHun()
 	{
-		int star = GetAttr(43);
+		int star = GetAttr(CRoleDefine.ATTR_START_LVL);
 		if (star < 4)
 		{
 			return false;
 		}
-		int zhuHun = GetAttr(46);
-		if (zhuHun >= GetAttr(22))
+		int zhuHun = GetAttr(CRoleDefine.ATTR_ZHUHUN);
+		if (zhuHun >= GetAttr(CRoleDefine.ATTR_LEVEL_BASE))
 		{
 			return false;
 		}
@@ -2644,7 +2644,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		{
 			return false;
 		}
-		debrisCount = CGameWorld.MainRole().GetSaveAttr(0);
+		debrisCount = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
 		zhuHunNeedCount = CGameWorld.GetAffectManger().GetZhuHunNeedMoney(zhuHun);
 		// Money must be strictly greater than the cost, not equal to it.
 		return debrisCount > zhuHunNeedCount;
@@ -2665,7 +2665,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 
 	public void SetMonAttrByLvl(int iLvl)
 	{
-		SetAttr(22, iLvl);
+		SetAttr(CRoleDefine.ATTR_LEVEL_BASE, iLvl);
 		IcRoleInfo monLvl = CGameWorld.GetRoleManager().GetMonLvl(GetMonlvlIndex(), iLvl);
 		if (monLvl != null)
 		{
@@ -2676,7 +2676,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 				SetAttr(attr, monLvl.GetAttr(attr));
 				i++;
 			}
-			SetAttr(14, GetValidAttr(1));
+			SetAttr(CRoleDefine.ATTR_HP, GetValidAttr(CRoleDefine.ATTR_MAX_HP));
 		}
 	}
 
@@ -2753,7 +2753,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 			updateGemAttr(value.equipInfo[index].gemID, true);
 		}
 		updateAddAttr(true);
-		SetAttr(14, GetValidAttr(1));
+		SetAttr(CRoleDefine.ATTR_HP, GetValidAttr(CRoleDefine.ATTR_MAX_HP));
 		return true;
 	}
 
@@ -2772,10 +2772,10 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 			}
 			foreach (int key in sortExtraList[i].addAttr.Keys)
 			{
-				if (key == 20 || key == 21)
+				if (key == CRoleDefine.ATTR_FINAL_DAMAGE_MIN || key == CRoleDefine.ATTR_FINAL_DAMAGE_MAX)
 				{
-					AddTmpAttr(21, sortExtraList[i].addAttr[key] * sign);
-					AddTmpAttr(20, sortExtraList[i].addAttr[key] * sign);
+					AddTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX, sortExtraList[i].addAttr[key] * sign);
+					AddTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN, sortExtraList[i].addAttr[key] * sign);
 				}
 				else
 				{
@@ -2791,10 +2791,10 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 		if (cIsItem != null)
 		{
 			int value = (!addOrSub) ? (-cIsItem.m_iVNum2) : cIsItem.m_iVNum2;
-			if (cIsItem.m_iVNum1 == 20 || cIsItem.m_iVNum1 == 21)
+			if (cIsItem.m_iVNum1 == CRoleDefine.ATTR_FINAL_DAMAGE_MIN || cIsItem.m_iVNum1 == CRoleDefine.ATTR_FINAL_DAMAGE_MAX)
 			{
-				AddTmpAttr(21, value);
-				AddTmpAttr(20, value);
+				AddTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MAX, value);
+				AddTmpAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN, value);
 			}
 			else
 			{

@@ -56,8 +56,8 @@ public class IcGridGraph
 		{
 			return false;
 		}
-		int num = bytes.Length;
-		if (num < 4)
+		int length = bytes.Length;
+		if (length < 4)
 		{
 			return false;
 		}
@@ -94,8 +94,8 @@ public class IcGridGraph
 		{
 			return false;
 		}
-		int num = z * this.m_width + x;
-		return this.m_blockData[num] == 0;
+		int tile = z * this.m_width + x;
+		return this.m_blockData[tile] == 0;
 	}
 
 	public bool IsInBound(int x, int y)
@@ -125,8 +125,8 @@ public class IcGridGraph
 	{
 		if (x >= 0 && x < this.m_width && y >= 0 && y < this.m_depth)
 		{
-			int num = y * this.m_width + x;
-			if (this.m_blockData[num] == 0 && this.CheckNonBlockRound(x, y))
+			int tile = y * this.m_width + x;
+			if (this.m_blockData[tile] == 0 && this.CheckNonBlockRound(x, y))
 			{
 				return true;
 			}
@@ -152,42 +152,42 @@ public class IcGridGraph
 		}
 		for (int i = 1; i <= iRound; i++)
 		{
-			int num = y - i;
+			int top = y - i;
 			for (int j = x - i; j < x + i; j++)
 			{
-				if (this.FreeTile(j, num))
+				if (this.FreeTile(j, top))
 				{
 					x = j;
-					y = num;
+					y = top;
 					return true;
 				}
 			}
-			int num2 = x + i;
+			int right = x + i;
 			for (int k = y - i; k < y + i; k++)
 			{
-				if (this.FreeTile(num2, k))
+				if (this.FreeTile(right, k))
 				{
-					x = num2;
+					x = right;
 					y = k;
 					return true;
 				}
 			}
-			int num3 = y + i;
+			int bottom = y + i;
 			for (int l = x + i; l > x - i; l--)
 			{
-				if (this.FreeTile(l, num3))
+				if (this.FreeTile(l, bottom))
 				{
 					x = l;
-					y = num3;
+					y = bottom;
 					return true;
 				}
 			}
-			int num4 = x - i;
+			int left = x - i;
 			for (int m = y + i; m > y - i; m--)
 			{
-				if (this.FreeTile(num4, m))
+				if (this.FreeTile(left, m))
 				{
-					x = num4;
+					x = left;
 					y = m;
 					return true;
 				}
@@ -212,17 +212,17 @@ public class IcGridGraph
 			}
 			// Reuses lineCache, so the returned list is overwritten by the next call and must not
 			// be kept.
-			List<Vector2> list = this.BresenhamLine(x0, y0, x1, y1, true, this.lineCache);
-			if (list != null)
+			List<Vector2> line = this.BresenhamLine(x0, y0, x1, y1, true, this.lineCache);
+			if (line != null)
 			{
-				for (int i = 0; i < list.Count; i++)
+				for (int i = 0; i < line.Count; i++)
 				{
-					int num = (int)list[i].x;
-					int num2 = (int)list[i].y;
-					if (this.FreeTile(num, num2))
+					int tx = (int)line[i].x;
+					int ty = (int)line[i].y;
+					if (this.FreeTile(tx, ty))
 					{
-						x0 = num;
-						y0 = num2;
+						x0 = tx;
+						y0 = ty;
 						return true;
 					}
 				}
@@ -230,24 +230,24 @@ public class IcGridGraph
 		}
 		else if (this.FreeTile(x1, y1))
 		{
-			List<Vector2> list2 = this.BresenhamLine(x1, y1, x0, y0, true, this.lineCache);
-			if (list2 != null)
+			List<Vector2> line = this.BresenhamLine(x1, y1, x0, y0, true, this.lineCache);
+			if (line != null)
 			{
-				int num3 = x1;
-				int num4 = y1;
-				for (int j = 0; j < list2.Count; j++)
+				int lastFreeX = x1;
+				int lastFreeY = y1;
+				for (int j = 0; j < line.Count; j++)
 				{
-					int num5 = (int)list2[j].x;
-					int num6 = (int)list2[j].y;
-					if (this.FreeTile(num5, num6))
+					int tx = (int)line[j].x;
+					int ty = (int)line[j].y;
+					if (this.FreeTile(tx, ty))
 					{
-						num3 = num5;
-						num4 = num6;
+						lastFreeX = tx;
+						lastFreeY = ty;
 					}
 					else
 					{
-						x0 = num3;
-						y0 = num4;
+						x0 = lastFreeX;
+						y0 = lastFreeY;
 						return true;
 					}
 				}
@@ -273,8 +273,8 @@ public class IcGridGraph
 		}
 		// Standard Bresenham: steep lines swap axes so x steps once per iteration and every tile
 		// on the line is tested.
-		bool flag = Math.Abs(y1 - y0) > Math.Abs(x1 - x0);
-		if (flag)
+		bool steep = Math.Abs(y1 - y0) > Math.Abs(x1 - x0);
+		if (steep)
 		{
 			this.Swap<int>(ref x0, ref y0);
 			this.Swap<int>(ref x1, ref y1);
@@ -284,37 +284,37 @@ public class IcGridGraph
 			this.Swap<int>(ref x0, ref x1);
 			this.Swap<int>(ref y0, ref y1);
 		}
-		int num = x1 - x0;
-		int num2 = Math.Abs(y1 - y0);
-		int num3 = 0;
-		int num4;
+		int dx = x1 - x0;
+		int dy = Math.Abs(y1 - y0);
+		int error = 0;
+		int yStep;
 		if (y0 < y1)
 		{
-			num4 = 1;
+			yStep = 1;
 		}
 		else
 		{
-			num4 = -1;
+			yStep = -1;
 		}
-		int num5 = y0;
+		int y = y0;
 		for (int i = x0; i <= x1; i++)
 		{
-			if (flag)
+			if (steep)
 			{
-				if (!this.FreeTile(num5, i))
+				if (!this.FreeTile(y, i))
 				{
 					return false;
 				}
 			}
-			else if (!this.FreeTile(i, num5))
+			else if (!this.FreeTile(i, y))
 			{
 				return false;
 			}
-			num3 += num2;
-			if (2 * num3 >= num)
+			error += dy;
+			if (2 * error >= dx)
 			{
-				num5 += num4;
-				num3 -= num;
+				y += yStep;
+				error -= dx;
 			}
 		}
 		return true;
@@ -331,8 +331,8 @@ public class IcGridGraph
 		{
 			return true;
 		}
-		bool flag = Math.Abs(y1 - y0) > Math.Abs(x1 - x0);
-		if (flag)
+		bool steep = Math.Abs(y1 - y0) > Math.Abs(x1 - x0);
+		if (steep)
 		{
 			this.Swap<int>(ref x0, ref y0);
 			this.Swap<int>(ref x1, ref y1);
@@ -342,46 +342,46 @@ public class IcGridGraph
 			this.Swap<int>(ref x0, ref x1);
 			this.Swap<int>(ref y0, ref y1);
 		}
-		int num = x1 - x0;
-		int num2 = Math.Abs(y1 - y0);
-		int num3 = 0;
-		int num4;
+		int dx = x1 - x0;
+		int dy = Math.Abs(y1 - y0);
+		int error = 0;
+		int yStep;
 		if (y0 < y1)
 		{
-			num4 = 1;
+			yStep = 1;
 		}
 		else
 		{
-			num4 = -1;
+			yStep = -1;
 		}
-		int num5 = y0;
-		int num6 = x0;
-		while (num6 <= x1)
+		int y = y0;
+		int x = x0;
+		while (x <= x1)
 		{
-			if (num6 >= x0 + 2)
+			if (x >= x0 + 2)
 			{
-				if (num6 <= x1 - 2)
+				if (x <= x1 - 2)
 				{
-					if (flag)
+					if (steep)
 					{
-						if (!this.FreeTile(num5, num6))
+						if (!this.FreeTile(y, x))
 						{
 							return false;
 						}
 					}
-					else if (!this.FreeTile(num6, num5))
+					else if (!this.FreeTile(x, y))
 					{
 						return false;
 					}
 				}
 			}
-			num3 += num2;
-			if (2 * num3 >= num)
+			error += dy;
+			if (2 * error >= dx)
 			{
-				num5 += num4;
-				num3 -= num;
+				y += yStep;
+				error -= dx;
 			}
-			num6++;
+			x++;
 		}
 		return true;
 	}
@@ -401,50 +401,50 @@ public class IcGridGraph
 		{
 			result.Clear();
 		}
-		bool flag = Math.Abs(y1 - y0) > Math.Abs(x1 - x0);
-		bool flag2 = false;
-		if (flag)
+		bool steep = Math.Abs(y1 - y0) > Math.Abs(x1 - x0);
+		bool reversed = false;
+		if (steep)
 		{
 			this.Swap<int>(ref x0, ref y0);
 			this.Swap<int>(ref x1, ref y1);
 		}
 		if (x0 > x1)
 		{
-			flag2 = true;
+			reversed = true;
 			this.Swap<int>(ref x0, ref x1);
 			this.Swap<int>(ref y0, ref y1);
 		}
-		int num = x1 - x0;
-		int num2 = Math.Abs(y1 - y0);
-		int num3 = 0;
-		int num4;
+		int dx = x1 - x0;
+		int dy = Math.Abs(y1 - y0);
+		int error = 0;
+		int yStep;
 		if (y0 < y1)
 		{
-			num4 = 1;
+			yStep = 1;
 		}
 		else
 		{
-			num4 = -1;
+			yStep = -1;
 		}
-		int num5 = y0;
+		int y = y0;
 		for (int i = x0; i <= x1; i++)
 		{
-			if (flag)
+			if (steep)
 			{
-				result.Add(new Vector2((float)num5, (float)i));
+				result.Add(new Vector2((float)y, (float)i));
 			}
 			else
 			{
-				result.Add(new Vector2((float)i, (float)num5));
+				result.Add(new Vector2((float)i, (float)y));
 			}
-			num3 += num2;
-			if (2 * num3 >= num)
+			error += dy;
+			if (2 * error >= dx)
 			{
-				num5 += num4;
-				num3 -= num;
+				y += yStep;
+				error -= dx;
 			}
 		}
-		if (flag2)
+		if (reversed)
 		{
 			if (bKeepStartEndOrder)
 			{
@@ -468,7 +468,7 @@ public class IcGridGraph
 		{
 			for (int j = 0; j < this.m_width; j++)
 			{
-				bool flag = this.FreeTile(j, i);
+				bool free = this.FreeTile(j, i);
 				Vector3 position = this.GetPosition(j, i);
 				position.y = 100f;
 				RaycastHit raycastHit;
@@ -482,65 +482,65 @@ public class IcGridGraph
 				{
 					position.y = 0f;
 				}
-				if (!flag)
+				if (!free)
 				{
 					Gizmos.color = IcDebugGizmos.UnwalkableNode;
 					Gizmos.DrawCube(position, (Vector3.one * 0.3f));
 				}
 				else
 				{
-					int num = 1;
-					int num2 = i - num;
-					int k = j - num;
-					while (k < j + num)
+					int step = 1;
+					int nz = i - step;
+					int k = j - step;
+					while (k < j + step)
 					{
-						if (this.FreeTile(k, num2))
+						if (this.FreeTile(k, nz))
 						{
-							Vector3 position2 = this.GetPosition(k, num2);
-							position2.y = position.y;
+							Vector3 neighbour = this.GetPosition(k, nz);
+							neighbour.y = position.y;
 							Gizmos.color = IcDebugGizmos.WalkableNode;
-							Gizmos.DrawLine(position, position2);
+							Gizmos.DrawLine(position, neighbour);
 						}
 						k++;
 					}
-					int num3 = j + num;
-					num2 = i - num;
-					while (num2 < i + num)
+					int nx = j + step;
+					nz = i - step;
+					while (nz < i + step)
 					{
-						if (this.FreeTile(num3, num2))
+						if (this.FreeTile(nx, nz))
 						{
-							Vector3 position3 = this.GetPosition(num3, num2);
-							position3.y = position.y;
+							Vector3 neighbour = this.GetPosition(nx, nz);
+							neighbour.y = position.y;
 							Gizmos.color = IcDebugGizmos.WalkableNode;
-							Gizmos.DrawLine(position, position3);
+							Gizmos.DrawLine(position, neighbour);
 						}
-						num2++;
+						nz++;
 					}
-					num2 = i + num;
-					num3 = j + num;
-					while (num3 > j - num)
+					nz = i + step;
+					nx = j + step;
+					while (nx > j - step)
 					{
-						if (this.FreeTile(num3, num2))
+						if (this.FreeTile(nx, nz))
 						{
-							Vector3 position4 = this.GetPosition(num3, num2);
-							position4.y = position.y;
+							Vector3 neighbour = this.GetPosition(nx, nz);
+							neighbour.y = position.y;
 							Gizmos.color = IcDebugGizmos.WalkableNode;
-							Gizmos.DrawLine(position, position4);
+							Gizmos.DrawLine(position, neighbour);
 						}
-						num3--;
+						nx--;
 					}
-					num3 = j - num;
-					num2 = i + num;
-					while (num2 > i - num)
+					nx = j - step;
+					nz = i + step;
+					while (nz > i - step)
 					{
-						if (this.FreeTile(num3, num2))
+						if (this.FreeTile(nx, nz))
 						{
-							Vector3 position5 = this.GetPosition(num3, num2);
-							position5.y = position.y;
+							Vector3 neighbour = this.GetPosition(nx, nz);
+							neighbour.y = position.y;
 							Gizmos.color = IcDebugGizmos.WalkableNode;
-							Gizmos.DrawLine(position, position5);
+							Gizmos.DrawLine(position, neighbour);
 						}
-						num2--;
+						nz--;
 					}
 				}
 			}
@@ -612,30 +612,30 @@ public class IcGridGraph
 		{
 			return;
 		}
-		int num;
-		int num2;
-		int num3;
-		int num4;
-		this.ConvertDynamicBlockBounds(worldbounds, out num, out num2, out num3, out num4);
+		int minX;
+		int minZ;
+		int maxX;
+		int maxZ;
+		this.ConvertDynamicBlockBounds(worldbounds, out minX, out minZ, out maxX, out maxZ);
 		// Scans only the tiles covered by the world AABB, then keeps tile centres that fall inside
 		// the local box in XZ.
-		for (int i = num2; i < num4; i++)
+		for (int i = minZ; i < maxZ; i++)
 		{
-			for (int j = num; j < num3; j++)
+			for (int j = minX; j < maxX; j++)
 			{
 				Vector3 point = new Vector3((float)j * 0.5f, 0f, (float)i * 0.5f);
-				Vector3 vector = wlm.MultiplyPoint3x4(point);
-				if (vector.x >= localBounds.min.x)
+				Vector3 local = wlm.MultiplyPoint3x4(point);
+				if (local.x >= localBounds.min.x)
 				{
-					if (vector.z >= localBounds.min.z)
+					if (local.z >= localBounds.min.z)
 					{
-						if (vector.x <= localBounds.max.x)
+						if (local.x <= localBounds.max.x)
 						{
-							if (vector.z <= localBounds.max.z)
+							if (local.z <= localBounds.max.z)
 							{
-								int num5 = i * this.m_width + j;
-								byte b = (byte)(1 << group);
-								this.m_blockData[num5] |= b;
+								int tile = i * this.m_width + j;
+								byte bit = (byte)(1 << group);
+								this.m_blockData[tile] |= bit;
 							}
 						}
 					}
@@ -650,22 +650,22 @@ public class IcGridGraph
 		{
 			return;
 		}
-		int num;
-		int num2;
-		int num3;
-		int num4;
-		this.ConvertDynamicBlockBounds(worldbounds, out num, out num2, out num3, out num4);
-		for (int i = num2; i < num4; i++)
+		int minX;
+		int minZ;
+		int maxX;
+		int maxZ;
+		this.ConvertDynamicBlockBounds(worldbounds, out minX, out minZ, out maxX, out maxZ);
+		for (int i = minZ; i < maxZ; i++)
 		{
-			for (int j = num; j < num3; j++)
+			for (int j = minX; j < maxX; j++)
 			{
 				Vector3 point = new Vector3((float)j * 0.5f, 0f, (float)i * 0.5f);
-				Vector3 vector = wlm.MultiplyPoint3x4(point);
-				if (IcMathUtil.SqrMagnitudeXZ(center, vector) <= sqrRadius)
+				Vector3 local = wlm.MultiplyPoint3x4(point);
+				if (IcMathUtil.SqrMagnitudeXZ(center, local) <= sqrRadius)
 				{
-					int num5 = i * this.m_width + j;
-					byte b = (byte)(1 << group);
-					this.m_blockData[num5] |= b;
+					int tile = i * this.m_width + j;
+					byte bit = (byte)(1 << group);
+					this.m_blockData[tile] |= bit;
 				}
 			}
 		}
@@ -703,8 +703,8 @@ public class IcGridGraph
 		}
 		for (int i = 0; i < this.m_width * this.m_depth; i++)
 		{
-			byte b = (byte)(~(1 << group));
-			this.m_blockData[i] &= b;
+			byte mask = (byte)(~(1 << group));
+			this.m_blockData[i] &= mask;
 		}
 	}
 
@@ -714,18 +714,18 @@ public class IcGridGraph
 		{
 			return;
 		}
-		int num;
-		int num2;
-		int num3;
-		int num4;
-		this.ConvertDynamicBlockBounds(worldbounds, out num, out num2, out num3, out num4);
-		for (int i = num2; i < num4; i++)
+		int minX;
+		int minZ;
+		int maxX;
+		int maxZ;
+		this.ConvertDynamicBlockBounds(worldbounds, out minX, out minZ, out maxX, out maxZ);
+		for (int i = minZ; i < maxZ; i++)
 		{
-			for (int j = num; j < num3; j++)
+			for (int j = minX; j < maxX; j++)
 			{
-				int num5 = i * this.m_width + j;
-				byte b = (byte)(~(1 << group));
-				this.m_blockData[num5] &= b;
+				int tile = i * this.m_width + j;
+				byte mask = (byte)(~(1 << group));
+				this.m_blockData[tile] &= mask;
 			}
 		}
 	}
@@ -738,40 +738,40 @@ public class IcGridGraph
 	/// </summary>
 	public Vector3 CalcSlideColliderTarget(Vector3 curPos, Vector3 dir3d, float distance)
 	{
-		Vector3 vector = curPos + dir3d * distance;
-		int num;
-		int num2;
-		this.GetGridPosition(vector, out num, out num2);
-		if (!this.FreeTile(num, num2))
+		Vector3 target = curPos + dir3d * distance;
+		int targetX;
+		int targetZ;
+		this.GetGridPosition(target, out targetX, out targetZ);
+		if (!this.FreeTile(targetX, targetZ))
 		{
-			int num3;
-			int num4;
-			this.GetGridPosition(curPos, out num3, out num4);
-			if (this.FreeTile(num3, num4))
+			int curX;
+			int curZ;
+			this.GetGridPosition(curPos, out curX, out curZ);
+			if (this.FreeTile(curX, curZ))
 			{
-				bool nonBlockDir = this.GetNonBlockDir(ref num, ref num2, num3, num4, true);
+				bool nonBlockDir = this.GetNonBlockDir(ref targetX, ref targetZ, curX, curZ, true);
 				if (nonBlockDir)
 				{
-					vector = CGameWorld.GetSceneManager().GetPosition(num, num2);
+					target = CGameWorld.GetSceneManager().GetPosition(targetX, targetZ);
 				}
 				else
 				{
-					vector = curPos;
+					target = curPos;
 				}
 			}
 			else
 			{
-				bool nonBlockRound = this.GetNonBlockRound(ref num3, ref num4, -1);
+				bool nonBlockRound = this.GetNonBlockRound(ref curX, ref curZ, -1);
 				if (nonBlockRound)
 				{
-					vector = CGameWorld.GetSceneManager().GetPosition(num3, num4);
+					target = CGameWorld.GetSceneManager().GetPosition(curX, curZ);
 				}
 				else
 				{
-					vector = curPos;
+					target = curPos;
 				}
 			}
 		}
-		return vector;
+		return target;
 	}
 }

@@ -749,8 +749,7 @@ public class IcGridGraph
 			this.GetGridPosition(curPos, out curX, out curZ);
 			if (this.FreeTile(curX, curZ))
 			{
-				bool nonBlockDir = this.GetNonBlockDir(ref targetX, ref targetZ, curX, curZ, true);
-				if (nonBlockDir)
+				if (this.GetNonBlockDir(ref targetX, ref targetZ, curX, curZ, true))
 				{
 					target = CGameWorld.GetSceneManager().GetPosition(targetX, targetZ);
 				}
@@ -761,8 +760,7 @@ public class IcGridGraph
 			}
 			else
 			{
-				bool nonBlockRound = this.GetNonBlockRound(ref curX, ref curZ, -1);
-				if (nonBlockRound)
+				if (this.GetNonBlockRound(ref curX, ref curZ, -1))
 				{
 					target = CGameWorld.GetSceneManager().GetPosition(curX, curZ);
 				}

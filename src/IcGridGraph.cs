@@ -61,8 +61,8 @@ public class IcGridGraph
 		{
 			return false;
 		}
-		this.m_width = (int)BitConverter.ToInt16(bytes, bytes.Length - 4);
-		this.m_depth = (int)BitConverter.ToInt16(bytes, bytes.Length - 2);
+		this.m_width = BitConverter.ToInt16(bytes, bytes.Length - 4);
+		this.m_depth = BitConverter.ToInt16(bytes, bytes.Length - 2);
 		if (this.m_width > 1024 || this.m_depth > 1024)
 		{
 			return false;
@@ -431,11 +431,11 @@ public class IcGridGraph
 		{
 			if (steep)
 			{
-				result.Add(new Vector2((float)y, (float)i));
+				result.Add(new Vector2(y, i));
 			}
 			else
 			{
-				result.Add(new Vector2((float)i, (float)y));
+				result.Add(new Vector2(i, y));
 			}
 			error += dy;
 			if (2 * error >= dx)
@@ -553,9 +553,9 @@ public class IcGridGraph
 	private Vector3 GetPosition(int serverX, int serverZ)
 	{
 		return new Vector3(
-			(float)serverX * 0.5f,
+			serverX * 0.5f,
 			0f,
-			(float)serverZ * 0.5f);
+			serverZ * 0.5f);
 	}
 
 	/// <summary>
@@ -623,7 +623,7 @@ public class IcGridGraph
 		{
 			for (int j = minX; j < maxX; j++)
 			{
-				Vector3 point = new Vector3((float)j * 0.5f, 0f, (float)i * 0.5f);
+				Vector3 point = new Vector3(j * 0.5f, 0f, i * 0.5f);
 				Vector3 local = wlm.MultiplyPoint3x4(point);
 				if (local.x >= localBounds.min.x)
 				{
@@ -659,7 +659,7 @@ public class IcGridGraph
 		{
 			for (int j = minX; j < maxX; j++)
 			{
-				Vector3 point = new Vector3((float)j * 0.5f, 0f, (float)i * 0.5f);
+				Vector3 point = new Vector3(j * 0.5f, 0f, i * 0.5f);
 				Vector3 local = wlm.MultiplyPoint3x4(point);
 				if (IcMathUtil.SqrMagnitudeXZ(center, local) <= sqrRadius)
 				{

@@ -51,24 +51,24 @@ public class IcGridGraphBuilder
 		{
 			for (int j = 0; j < this.m_maxX; j++)
 			{
-				IcGridGraphBuilderNode icGridGraphBuilderNode = new IcGridGraphBuilderNode();
-				this.m_nodes[j, i] = icGridGraphBuilderNode;
-				icGridGraphBuilderNode.x = j;
-				icGridGraphBuilderNode.z = i;
-				icGridGraphBuilderNode.position.x = (float)j * 0.5f;
-				icGridGraphBuilderNode.position.z = (float)i * 0.5f;
-				icGridGraphBuilderNode.position.y = 100f;
+				IcGridGraphBuilderNode node = new IcGridGraphBuilderNode();
+				this.m_nodes[j, i] = node;
+				node.x = j;
+				node.z = i;
+				node.position.x = (float)j * 0.5f;
+				node.position.z = (float)i * 0.5f;
+				node.position.y = 100f;
 				RaycastHit raycastHit;
 				float maxDistance = 200f;
-				Ray ray = new Ray(icGridGraphBuilderNode.position, -Vector3.up);
+				Ray ray = new Ray(node.position, -Vector3.up);
 				if (Physics.SphereCast(ray, this.m_radius, out raycastHit, maxDistance, CUtil.GroundLayer))
 				{
-					icGridGraphBuilderNode.position.y = raycastHit.point.y;
-					icGridGraphBuilderNode.rayCastHit = true;
+					node.position.y = raycastHit.point.y;
+					node.rayCastHit = true;
 				}
 				else
 				{
-					icGridGraphBuilderNode.rayCastHit = false;
+					node.rayCastHit = false;
 				}
 			}
 		}
@@ -77,12 +77,12 @@ public class IcGridGraphBuilder
 		this.Enqueue(this.m_nodes[this.m_seedX, this.m_seedZ]);
 		for (;;)
 		{
-			IcGridGraphBuilderNode icGridGraphBuilderNode2 = this.Dequeue();
-			if (icGridGraphBuilderNode2 == null)
+			IcGridGraphBuilderNode node = this.Dequeue();
+			if (node == null)
 			{
 				break;
 			}
-			this.FilterByMaxClimb(icGridGraphBuilderNode2);
+			this.FilterByMaxClimb(node);
 		}
 		MemoryStream memoryStream = new MemoryStream();
 		BinaryWriter binaryWriter = new BinaryWriter(memoryStream);
@@ -90,10 +90,10 @@ public class IcGridGraphBuilder
 		{
 			for (int l = 0; l < this.m_maxX; l++)
 			{
-				IcGridGraphBuilderNode icGridGraphBuilderNode3 = this.m_nodes[l, k];
+				IcGridGraphBuilderNode node = this.m_nodes[l, k];
 				// A tile is free only if it was reached by the fill and had ground below it;
 				// everything else is written as 1.
-				if (icGridGraphBuilderNode3 == null || !icGridGraphBuilderNode3.rayCastHit || !icGridGraphBuilderNode3.walkable)
+				if (node == null || !node.rayCastHit || !node.walkable)
 				{
 					binaryWriter.Write((byte)1);
 				}
@@ -135,9 +135,9 @@ public class IcGridGraphBuilder
 		{
 			return null;
 		}
-		IcGridGraphBuilderNode icGridGraphBuilderNode = this.m_openQueue.Dequeue();
-		icGridGraphBuilderNode.inOpen = false;
-		return icGridGraphBuilderNode;
+		IcGridGraphBuilderNode node = this.m_openQueue.Dequeue();
+		node.inOpen = false;
+		return node;
 	}
 
 	/// <summary>
@@ -151,29 +151,29 @@ public class IcGridGraphBuilder
 		{
 			return null;
 		}
-		IcGridGraphBuilderNode icGridGraphBuilderNode = this.m_nodes[x, y];
-		if (icGridGraphBuilderNode.isChecked)
+		IcGridGraphBuilderNode neighbor = this.m_nodes[x, y];
+		if (neighbor.isChecked)
 		{
 			return null;
 		}
-		icGridGraphBuilderNode.isChecked = true;
-		if (icGridGraphBuilderNode.position.y - myNode.position.y > this.m_maxClimb)
+		neighbor.isChecked = true;
+		if (neighbor.position.y - myNode.position.y > this.m_maxClimb)
 		{
 			return null;
 		}
-		Vector3 vector = myNode.position;
+		Vector3 origin = myNode.position;
 		// Casts at least half the agent height above the floor so low steps within maxClimb do not
 		// count as obstacles.
-		vector.y += Math.Max(this.m_height / 2f, this.m_maxClimb);
-		Vector3 position = icGridGraphBuilderNode.position;
-		position.y = vector.y;
-		Vector3 vector2 = position - vector;
-		float magnitude = vector2.magnitude;
-		Ray ray = new Ray(vector, vector2);
+		origin.y += Math.Max(this.m_height / 2f, this.m_maxClimb);
+		Vector3 position = neighbor.position;
+		position.y = origin.y;
+		Vector3 dir = position - origin;
+		float magnitude = dir.magnitude;
+		Ray ray = new Ray(origin, dir);
 		if (!Physics.SphereCast(ray, this.m_radius, magnitude, CUtil.ObstaclesLayer))
 		{
-			icGridGraphBuilderNode.walkable = true;
-			return icGridGraphBuilderNode;
+			neighbor.walkable = true;
+			return neighbor;
 		}
 		return null;
 	}
@@ -182,50 +182,50 @@ public class IcGridGraphBuilder
 	{
 		int x = node.x;
 		int z = node.z;
-		int num = 1;
-		int num2 = z - num;
-		int i = x - num;
-		while (i < x + num)
+		int step = 1;
+		int nz = z - step;
+		int i = x - step;
+		while (i < x + step)
 		{
-			IcGridGraphBuilderNode icGridGraphBuilderNode = this.CheckNeighbor(node, i, num2);
-			if (icGridGraphBuilderNode != null)
+			IcGridGraphBuilderNode neighbor = this.CheckNeighbor(node, i, nz);
+			if (neighbor != null)
 			{
-				this.Enqueue(icGridGraphBuilderNode);
+				this.Enqueue(neighbor);
 			}
 			i++;
 		}
-		int num3 = x + num;
-		num2 = z - num;
-		while (num2 < z + num)
+		int nx = x + step;
+		nz = z - step;
+		while (nz < z + step)
 		{
-			IcGridGraphBuilderNode icGridGraphBuilderNode2 = this.CheckNeighbor(node, num3, num2);
-			if (icGridGraphBuilderNode2 != null)
+			IcGridGraphBuilderNode neighbor = this.CheckNeighbor(node, nx, nz);
+			if (neighbor != null)
 			{
-				this.Enqueue(icGridGraphBuilderNode2);
+				this.Enqueue(neighbor);
 			}
-			num2++;
+			nz++;
 		}
-		num2 = z + num;
-		num3 = x + num;
-		while (num3 > x - num)
+		nz = z + step;
+		nx = x + step;
+		while (nx > x - step)
 		{
-			IcGridGraphBuilderNode icGridGraphBuilderNode3 = this.CheckNeighbor(node, num3, num2);
-			if (icGridGraphBuilderNode3 != null)
+			IcGridGraphBuilderNode neighbor = this.CheckNeighbor(node, nx, nz);
+			if (neighbor != null)
 			{
-				this.Enqueue(icGridGraphBuilderNode3);
+				this.Enqueue(neighbor);
 			}
-			num3--;
+			nx--;
 		}
-		num3 = x - num;
-		num2 = z + num;
-		while (num2 > z - num)
+		nx = x - step;
+		nz = z + step;
+		while (nz > z - step)
 		{
-			IcGridGraphBuilderNode icGridGraphBuilderNode4 = this.CheckNeighbor(node, num3, num2);
-			if (icGridGraphBuilderNode4 != null)
+			IcGridGraphBuilderNode neighbor = this.CheckNeighbor(node, nx, nz);
+			if (neighbor != null)
 			{
-				this.Enqueue(icGridGraphBuilderNode4);
+				this.Enqueue(neighbor);
 			}
-			num2--;
+			nz--;
 		}
 	}
 
@@ -260,10 +260,10 @@ public class IcGridGraphBuilder
 		{
 			return false;
 		}
-		GameObject gameObject = CUtil.FindInChildren(this.m_sceneGo, "bornpoint0", true);
-		if (gameObject != null)
+		GameObject bornpoint = CUtil.FindInChildren(this.m_sceneGo, "bornpoint0", true);
+		if (bornpoint != null)
 		{
-			Vector3 position = gameObject.transform.position;
+			Vector3 position = bornpoint.transform.position;
 			this.GetGridPosition(position, out this.m_seedX, out this.m_seedZ);
 			return true;
 		}
@@ -277,13 +277,13 @@ public class IcGridGraphBuilder
 	private GameObject GetSceneRoot()
 	{
 		GameObject result = null;
-		int num = 0;
-		Transform[] array = UnityEngine.Object.FindObjectsOfType(typeof(Transform)) as Transform[];
-		if (array != null && array.Length > 0)
+		int rootCount = 0;
+		Transform[] transforms = UnityEngine.Object.FindObjectsOfType(typeof(Transform)) as Transform[];
+		if (transforms != null && transforms.Length > 0)
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < transforms.Length; i++)
 			{
-				Transform transform = array[i];
+				Transform transform = transforms[i];
 				if (!(transform == null))
 				{
 					if (!(transform.parent != null))
@@ -292,13 +292,13 @@ public class IcGridGraphBuilder
 						{
 							continue;
 						}
-						num++;
+						rootCount++;
 						result = transform.gameObject;
 					}
 				}
 			}
 		}
-		if (num == 1)
+		if (rootCount == 1)
 		{
 			if (result != null)
 			{
@@ -315,27 +315,27 @@ public class IcGridGraphBuilder
 	{
 		this.m_maxX = 0;
 		this.m_maxZ = 0;
-		int num = 0;
-		int num2 = 0;
-		MeshCollider[] array = UnityEngine.Object.FindObjectsOfType(typeof(MeshCollider)) as MeshCollider[];
-		if (array != null && array.Length > 0)
+		int maxX = 0;
+		int maxZ = 0;
+		MeshCollider[] colliders = UnityEngine.Object.FindObjectsOfType(typeof(MeshCollider)) as MeshCollider[];
+		if (colliders != null && colliders.Length > 0)
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < colliders.Length; i++)
 			{
-				MeshCollider meshCollider = array[i];
+				MeshCollider meshCollider = colliders[i];
 				if (meshCollider != null)
 				{
 					if (meshCollider.gameObject.layer == CUtil.GroundLayer_0_31)
 					{
-						num = Mathf.CeilToInt(meshCollider.bounds.max.x * 2f);
-						num2 = Mathf.CeilToInt(meshCollider.bounds.max.z * 2f);
-						if (num > this.m_maxX)
+						maxX = Mathf.CeilToInt(meshCollider.bounds.max.x * 2f);
+						maxZ = Mathf.CeilToInt(meshCollider.bounds.max.z * 2f);
+						if (maxX > this.m_maxX)
 						{
-							this.m_maxX = num;
+							this.m_maxX = maxX;
 						}
-						if (num2 > this.m_maxZ)
+						if (maxZ > this.m_maxZ)
 						{
-							this.m_maxZ = num2;
+							this.m_maxZ = maxZ;
 						}
 					}
 				}

@@ -55,8 +55,8 @@ public class IcGridGraphBuilder
 				this.m_nodes[j, i] = node;
 				node.x = j;
 				node.z = i;
-				node.position.x = (float)j * 0.5f;
-				node.position.z = (float)i * 0.5f;
+				node.position.x = j * 0.5f;
+				node.position.z = i * 0.5f;
 				node.position.y = 100f;
 				RaycastHit raycastHit;
 				float maxDistance = 200f;

@@ -48,12 +48,12 @@ public static class IcRichTextUtil
 			}
 			// Digits are capped by IcRichText.textBit, so a longer run stops early and the rest
 			// stays plain text.
-			int num = ParseInteger(text, index + 2, IcRichText.textBit, out integer);
-			if (num <= 0)
+			int digits = ParseInteger(text, index + 2, IcRichText.textBit, out integer);
+			if (digits <= 0)
 			{
 				return result;
 			}
-			return num + 2;
+			return digits + 2;
 		}
 		case 'f':
 		case 'F':
@@ -66,12 +66,12 @@ public static class IcRichTextUtil
 			{
 				return result;
 			}
-			int num = ParseInteger(text, index + 2, IcRichText.faceBit, out integer);
-			if (num <= 0)
+			int digits = ParseInteger(text, index + 2, IcRichText.faceBit, out integer);
+			if (digits <= 0)
 			{
 				return result;
 			}
-			return num + 2;
+			return digits + 2;
 		}
 		case 'u':
 		case 'U':
@@ -84,12 +84,12 @@ public static class IcRichTextUtil
 			{
 				return result;
 			}
-			int num = ParseInteger(text, index + 2, IcRichText.linkBit, out integer);
-			if (num <= 0)
+			int digits = ParseInteger(text, index + 2, IcRichText.linkBit, out integer);
+			if (digits <= 0)
 			{
 				return result;
 			}
-			return num + 2;
+			return digits + 2;
 		}
 		default:
 		{
@@ -107,10 +107,10 @@ public static class IcRichTextUtil
 		int result = 0;
 		int length = text.Length;
 		decimalVal = 0;
-		int num2;
-		for (num2 = index; num2 < length && num2 - index < maxBit; num2++)
+		int i;
+		for (i = index; i < length && i - index < maxBit; i++)
 		{
-			char c = text[num2];
+			char c = text[i];
 			if (c >= '0' && c <= '9')
 			{
 				decimalVal = decimalVal * 10 + int.Parse(c.ToString());
@@ -121,7 +121,7 @@ public static class IcRichTextUtil
 				break;
 			}
 		}
-		if (num2 == index)
+		if (i == index)
 		{
 			decimalVal = -1;
 		}
@@ -139,24 +139,24 @@ public static class IcRichTextUtil
 			int length = text.Length;
 			if (index >= 0 && index < length)
 			{
-				int decimalVal = 0;
-				int decimalVal2 = 0;
-				int num = ParseInteger(text, index, 4, out decimalVal);
-				if (num > 0)
+				int width = 0;
+				int height = 0;
+				int digits = ParseInteger(text, index, 4, out width);
+				if (digits > 0)
 				{
-					int num2 = int.Parse(text.Substring(index, num));
-					if (decimalVal == num2)
+					int parsedWidth = int.Parse(text.Substring(index, digits));
+					if (width == parsedWidth)
 					{
-						index += num;
+						index += digits;
 						if (index < length && text[index] == ',')
 						{
-							num = ParseInteger(text, ++index, 4, out decimalVal2);
-							if (num > 0)
+							digits = ParseInteger(text, ++index, 4, out height);
+							if (digits > 0)
 							{
-								int num3 = int.Parse(text.Substring(index, num));
-								if (decimalVal2 == num3)
+								int parsedHeight = int.Parse(text.Substring(index, digits));
+								if (height == parsedHeight)
 								{
-									return new Vector2((float)decimalVal, (float)decimalVal2);
+									return new Vector2((float)width, (float)height);
 								}
 							}
 						}
@@ -175,27 +175,27 @@ public static class IcRichTextUtil
 	{
 		int size = symbols.size;
 		string text = sb.ToString();
-		for (int num = size - 1; num >= 0; num--)
+		for (int i = size - 1; i >= 0; i--)
 		{
-			IcRichText.Symbol symbol = symbols.buffer[num];
+			IcRichText.Symbol symbol = symbols.buffer[i];
 			Vector2 location = symbol.location;
-			int num2 = (int)location.x;
-			int num3 = (int)location.y;
+			int start = (int)location.x;
+			int length = (int)location.y;
 			// location holds (start, length), not (start, end).
-			string oldValue = text.Substring(num2, num3);
-			sb = sb.Replace(oldValue, symbol.replacer, num2, num3);
+			string oldValue = text.Substring(start, length);
+			sb = sb.Replace(oldValue, symbol.replacer, start, length);
 		}
 	}
 
 	public static void RecodeSymbol(StringBuilder sb, IcRichText.Symbol symbol)
 	{
-		string @string = sb.ToString();
+		string text = sb.ToString();
 		IcRichText.Symbol symbol2 = symbol;
 		Vector2 location = symbol2.location;
-		int num = (int)location.x;
-		int num2 = (int)location.y;
-		string oldValue = @string.Substring(num, num2);
-		sb = sb.Replace(oldValue, symbol2.replacer, num, num2);
+		int start = (int)location.x;
+		int length = (int)location.y;
+		string oldValue = text.Substring(start, length);
+		sb = sb.Replace(oldValue, symbol2.replacer, start, length);
 	}
 
 	/// <summary>
@@ -208,44 +208,44 @@ public static class IcRichTextUtil
 		{
 			return Vector2.zero;
 		}
-		string text2 = text;
-		int length = text2.Length;
-		int num = -1;
-		int num2 = 0;
+		string rest = text;
+		int length = rest.Length;
+		int linkStart = -1;
+		int tagLength = 0;
 		while (length > 0)
 		{
-			int num3 = text2.LastIndexOf("#u", StringComparison.OrdinalIgnoreCase);
-			if (num3 < 0)
+			int tagIndex = rest.LastIndexOf("#u", StringComparison.OrdinalIgnoreCase);
+			if (tagIndex < 0)
 			{
 				return Vector2.zero;
 			}
 			int integer = 0;
-			num2 = ParseSymbol(text2, num3, out integer);
-			if (num2 >= 3 && IcColorDB.isValidColor(integer))
+			tagLength = ParseSymbol(rest, tagIndex, out integer);
+			if (tagLength >= 3 && IcColorDB.isValidColor(integer))
 			{
-				num = num3;
+				linkStart = tagIndex;
 				break;
 			}
 			// Cuts the text before the rejected "#u" and searches again so the next earlier tag is
 			// tried.
-			text2 = text.Substring(0, num3);
-			length = text2.Length;
+			rest = text.Substring(0, tagIndex);
+			length = rest.Length;
 		}
-		if (num < 0)
+		if (linkStart < 0)
 		{
 			return Vector2.zero;
 		}
-		int num4 = num + num2;
-		if (num4 < text.Length)
+		int afterTag = linkStart + tagLength;
+		if (afterTag < text.Length)
 		{
-			text2 = text.Substring(num4, text.Length - 1 - num4);
-			int num5 = text2.IndexOf("/u", StringComparison.OrdinalIgnoreCase);
-			if (num5 >= 0)
+			rest = text.Substring(afterTag, text.Length - 1 - afterTag);
+			int closeIndex = rest.IndexOf("/u", StringComparison.OrdinalIgnoreCase);
+			if (closeIndex >= 0)
 			{
-				return new Vector2(num, num2 + num5 + 2);
+				return new Vector2(linkStart, tagLength + closeIndex + 2);
 			}
 		}
-		return new Vector2(num, text.Length - 1 - num);
+		return new Vector2(linkStart, text.Length - 1 - linkStart);
 	}
 
 	/// <summary>
@@ -259,49 +259,49 @@ public static class IcRichTextUtil
 			return text;
 		}
 		char[] anyOf = new char[2] { '#', '/' };
-		int num = text.LastIndexOfAny(anyOf);
-		if (num >= 0)
+		int tagIndex = text.LastIndexOfAny(anyOf);
+		if (tagIndex >= 0)
 		{
 			int length = text.Length;
 			int integer = 0;
-			int num2 = ParseSymbol(text, num, out integer);
-			if (num2 < 2)
+			int tagLength = ParseSymbol(text, tagIndex, out integer);
+			if (tagLength < 2)
 			{
 				return text;
 			}
-			if (num + num2 == length)
+			if (tagIndex + tagLength == length)
 			{
-				char c = text[num + 1];
+				char c = text[tagIndex + 1];
 				if (c == 'f' || c == 'F')
 				{
-					return text.Substring(0, num);
+					return text.Substring(0, tagIndex);
 				}
 				if (c == 'c' || c == 'C')
 				{
 					if (IcColorDB.isValidColor(integer))
 					{
-						text = text.Substring(0, num);
+						text = text.Substring(0, tagIndex);
 						text = TrimTailSymbol(text);
 					}
 				}
 			}
-			else if (text[num] == '/' && (text[num + 1] == 'u' || text[num + 1] == 'U'))
+			else if (text[tagIndex] == '/' && (text[tagIndex + 1] == 'u' || text[tagIndex + 1] == 'U'))
 			{
 				return text;
 			}
-			Vector2 vector = FindLastHyperLink(text);
-			if (vector.Equals(Vector2.zero))
+			Vector2 link = FindLastHyperLink(text);
+			if (link.Equals(Vector2.zero))
 			{
 				return text;
 			}
-			int num3 = (int)vector.x;
-			int num4 = (int)vector.y;
+			int linkStart = (int)link.x;
+			int linkLength = (int)link.y;
 			// Trims only when the last link reaches the end of the text.
-			if (num3 + num4 < length - 1)
+			if (linkStart + linkLength < length - 1)
 			{
 				return text;
 			}
-			return text.Substring(0, num3);
+			return text.Substring(0, linkStart);
 		}
 		return text;
 	}
@@ -333,10 +333,10 @@ public static class IcRichTextUtil
 			{
 				for (int i = 0; i < list.size; i++)
 				{
-					UISprite uISprite = list.buffer[i];
-					if (uISprite != null)
+					UISprite sprite = list.buffer[i];
+					if (sprite != null)
 					{
-						CUtil.Destroy(uISprite.gameObject);
+						CUtil.Destroy(sprite.gameObject);
 					}
 				}
 			}
@@ -348,16 +348,16 @@ public static class IcRichTextUtil
 		{
 			return;
 		}
-		for (int num = size - 1; num > count - 1; num--)
+		for (int i = size - 1; i > count - 1; i--)
 		{
-			UISprite uISprite2 = list.buffer[num];
-			if (uISprite2 != null)
+			UISprite sprite = list.buffer[i];
+			if (sprite != null)
 			{
 				if (destroy)
 				{
-					CUtil.Destroy(uISprite2.gameObject);
+					CUtil.Destroy(sprite.gameObject);
 				}
-				list.RemoveAt(num);
+				list.RemoveAt(i);
 			}
 		}
 	}
@@ -375,21 +375,21 @@ public static class IcRichTextUtil
 		cornerDic.Clear();
 		if (list != null && startIndex % 4 == 0 && list.size >= startIndex + 4)
 		{
-			Vector3 vector = list.buffer[startIndex];
-			Vector3 vector2 = list.buffer[startIndex + 1];
-			Vector3 vector3 = list.buffer[startIndex + 2];
-			bool flag = vector.x > vector3.x;
-			bool flag2 = vector.y > vector3.y;
-			bool flag3 = ((!Mathf.Approximately(vector2.x, vector.x)) ? (!flag) : flag);
-			bool flag4 = ((!Mathf.Approximately(vector2.y, vector.y)) ? (!flag2) : flag2);
+			Vector3 v0 = list.buffer[startIndex];
+			Vector3 v1 = list.buffer[startIndex + 1];
+			Vector3 v2 = list.buffer[startIndex + 2];
+			bool right0 = v0.x > v2.x;
+			bool top0 = v0.y > v2.y;
+			bool right1 = ((!Mathf.Approximately(v1.x, v0.x)) ? (!right0) : right0);
+			bool top1 = ((!Mathf.Approximately(v1.y, v0.y)) ? (!top0) : top0);
 			// Key is 1 or 2 for left, 4 or 5 for right, matching Corner; 6 - key gives the
 			// diagonal corner.
-			int key = ((!flag) ? 0 : 3) + ((!flag2) ? 2 : 1);
-			int key2 = ((!flag3) ? 0 : 3) + ((!flag4) ? 2 : 1);
+			int key = ((!right0) ? 0 : 3) + ((!top0) ? 2 : 1);
+			int key1 = ((!right1) ? 0 : 3) + ((!top1) ? 2 : 1);
 			cornerDic.Add(key, 0);
-			cornerDic.Add(key2, 1);
+			cornerDic.Add(key1, 1);
 			cornerDic.Add(6 - key, 2);
-			cornerDic.Add(6 - key2, 3);
+			cornerDic.Add(6 - key1, 3);
 		}
 	}
 

@@ -190,12 +190,11 @@ public static class IcRichTextUtil
 	public static void RecodeSymbol(StringBuilder sb, IcRichText.Symbol symbol)
 	{
 		string text = sb.ToString();
-		IcRichText.Symbol symbol2 = symbol;
-		Vector2 location = symbol2.location;
+		Vector2 location = symbol.location;
 		int start = (int)location.x;
 		int length = (int)location.y;
 		string oldValue = text.Substring(start, length);
-		sb = sb.Replace(oldValue, symbol2.replacer, start, length);
+		sb = sb.Replace(oldValue, symbol.replacer, start, length);
 	}
 
 	/// <summary>

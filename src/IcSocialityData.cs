@@ -317,9 +317,9 @@ public class IcSocialityData
 		{
 			return false;
 		}
-		sbyte b = pPacket.ReadSByte();
-		IcLog.Log(string.Format("friend line = {0}", b), null);
-		return icFriendData.UpdateLine(b);
+		sbyte line = pPacket.ReadSByte();
+		IcLog.Log(string.Format("friend line = {0}", line), null);
+		return icFriendData.UpdateLine(line);
 	}
 
 	public bool RemoveFriend(int iId)
@@ -359,18 +359,18 @@ public class IcSocialityData
 
 	public int GetFriendCount(bool bFriend = true)
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < this.m_oListFriend.Count; i++)
 		{
 			if (this.m_oListFriend[i] != null)
 			{
 				if (bFriend != this.m_oListFriend[i].IsState(2))
 				{
-					num++;
+					count++;
 				}
 			}
 		}
-		return (num >= 0) ? num : 0;
+		return (count >= 0) ? count : 0;
 	}
 
 	/// <summary>
@@ -423,8 +423,8 @@ public class IcSocialityData
 		{
 			return false;
 		}
-		sbyte b = pPacket.ReadSByte();
-		switch (b)
+		sbyte command = pPacket.ReadSByte();
+		switch (command)
 		{
 		case 1:
 		case 3:
@@ -438,8 +438,8 @@ public class IcSocialityData
 			this.ClearAllFriend();
 			this.m_iAddTiLiNum = (int)pPacket.ReadSByte();
 			this.m_iGetTiLiNum = (int)pPacket.ReadSByte();
-			sbyte b2 = pPacket.ReadSByte();
-			for (sbyte b3 = 0; b3 < b2; b3 += 1)
+			sbyte count = pPacket.ReadSByte();
+			for (sbyte i = 0; i < count; i += 1)
 			{
 				IcFriendData icFriendData = new IcFriendData();
 				icFriendData.ReadCmd(pPacket, true);
@@ -458,8 +458,8 @@ public class IcSocialityData
 			break;
 		case 6:
 		{
-			short num = pPacket.ReadShort();
-			for (int i = 0; i < (int)num; i++)
+			short count = pPacket.ReadShort();
+			for (int i = 0; i < (int)count; i++)
 			{
 				// Batch of notices; each is prefixed by its own type byte. Stops on the first one
 				// DoMsg rejects, since the remaining fields can no longer be located reliably.
@@ -485,15 +485,15 @@ public class IcSocialityData
 		case 8:
 		{
 			string s = pPacket.ReadString();
-			string msg2 = string.Format(Language.Get("FormatUnAgreeAddFriend"), s);
-			IcMessageQueue.PushMessage(msg2);
+			string msg = string.Format(Language.Get("FormatUnAgreeAddFriend"), s);
+			IcMessageQueue.PushMessage(msg);
 			break;
 		}
 		case 10:
 		{
 			int dataid = pPacket.ReadInt();
 			// The short is read only to consume it.
-			int num2 = pPacket.ReadShort();
+			int unused = pPacket.ReadShort();
 			this.RemoveFriend(dataid);
 			// Flags that the next delete reply (case 11) comes from a blacklist removal, so case
 			// 11 refreshes the blacklist view instead of announcing a deleted friend.
@@ -503,19 +503,19 @@ public class IcSocialityData
 		}
 		case 11:
 		{
-			int num3 = pPacket.ReadInt();
+			int dataid = pPacket.ReadInt();
 			if (!CGameWorld.GetUIDataManager().BRemoveBlacklist)
 			{
-				IcFriendData icFriendData2 = this.FindFriend(num3);
+				IcFriendData icFriendData = this.FindFriend(dataid);
 				// The name is looked up before RemoveFriend, since it cannot be found afterwards.
-				string msg3 = string.Empty;
-				if (icFriendData2 != null)
+				string msg = string.Empty;
+				if (icFriendData != null)
 				{
-					msg3 = string.Format(Language.Get("FormatDeleteFriendOk"), icFriendData2.m_strName);
+					msg = string.Format(Language.Get("FormatDeleteFriendOk"), icFriendData.m_strName);
 				}
-				if (this.RemoveFriend(num3))
+				if (this.RemoveFriend(dataid))
 				{
-					IcMessageQueue.PushMessage(msg3);
+					IcMessageQueue.PushMessage(msg);
 					if (IcCommonUIManager.Instance.SocialityPanelManage)
 					{
 						IcCommonUIManager.Instance.SocialityPanelManage.InitTrigger();
@@ -542,14 +542,14 @@ public class IcSocialityData
 			break;
 		case 30:
 		{
-			int dataid2 = pPacket.ReadInt();
-			short num4 = pPacket.ReadShort();
-			IcFriendData icFriendData3 = this.FindFriend(dataid2);
-			if (icFriendData3 == null)
+			int dataid = pPacket.ReadInt();
+			short level = pPacket.ReadShort();
+			IcFriendData icFriendData = this.FindFriend(dataid);
+			if (icFriendData == null)
 			{
 				break;
 			}
-			icFriendData3.m_iLevel = num4;
+			icFriendData.m_iLevel = level;
 			break;
 		}
 		case 31:
@@ -575,14 +575,14 @@ public class IcSocialityData
 			{
 				IcCommonUIManager.Instance.SocialityPanelManage.InitTrigger();
 			}
-			string msg4 = string.Format(Language.Get("FormatAddBackFriendOk"), icFriendData.m_strName);
-			IcMessageQueue.PushMessage(msg4);
+			string msg = string.Format(Language.Get("FormatAddBackFriendOk"), icFriendData.m_strName);
+			IcMessageQueue.PushMessage(msg);
 			break;
 		}
 		case 32:
 		{
-			sbyte b4 = pPacket.ReadSByte();
-			if (b4 == 0)
+			sbyte found = pPacket.ReadSByte();
+			if (found == 0)
 			{
 				IcMessageBox.ShowMessage(Language.Get("TextNoPlayer"));
 			}
@@ -594,11 +594,11 @@ public class IcSocialityData
 				sbyte input3 = pPacket.ReadSByte();
 				short zhanli = pPacket.ReadShort();
 				string playername = pPacket.ReadString();
-				sbyte b5 = pPacket.ReadSByte();
-				if (b5 > 0)
+				sbyte extra = pPacket.ReadSByte();
+				if (extra > 0)
 				{
 					string text = pPacket.ReadString();
-					long num5 = (long)pPacket.ReadInt();
+					long unused = (long)pPacket.ReadInt();
 				}
 			}
 			break;
@@ -618,17 +618,17 @@ public class IcSocialityData
 			{
 				int iTarId = pPacket.ReadInt();
 				this.m_iAddTiLiNum = (int)pPacket.ReadSByte();
-				IcFriendData icFriendData4 = this.FindFriend(iTarId);
-				if (icFriendData4 != null)
+				IcFriendData icFriendData = this.FindFriend(iTarId);
+				if (icFriendData != null)
 				{
 					// Bit 8 is set before changeMessageState so that a pending notice from this
 					// friend is removed rather than only marked.
-					icFriendData4.SetState(8, true);
+					icFriendData.SetState(8, true);
 					IcSocialityPanelManage socialityPanelManage = IcCommonUIManager.Instance.SocialityPanelManage;
 					this.changeMessageState(iTarId, 2);
 					if (socialityPanelManage != null)
 					{
-						socialityPanelManage.AddTiLiSucces(icFriendData4, this.m_iAddTiLiNum);
+						socialityPanelManage.AddTiLiSucces(icFriendData, this.m_iAddTiLiNum);
 					}
 				}
 			}
@@ -639,39 +639,39 @@ public class IcSocialityData
 			break;
 		case 44:
 		{
-			EToClientMsg toClientMsg2 = (EToClientMsg)pPacket.ReadSByte();
-			if (toClientMsg2 != EToClientMsg.Msg_Succes)
+			EToClientMsg toClientMsg = (EToClientMsg)pPacket.ReadSByte();
+			if (toClientMsg != EToClientMsg.Msg_Succes)
 			{
-				Language.ShowToClientMsg(toClientMsg2, new object[0]);
+				Language.ShowToClientMsg(toClientMsg, new object[0]);
 			}
 			else
 			{
-				int num6 = pPacket.ReadInt();
+				int iTarId = pPacket.ReadInt();
 				// A positive id collected from one friend; otherwise all type 43 notices were
 				// collected at once.
-				if (num6 > 0)
+				if (iTarId > 0)
 				{
-					this.changeMessageState(num6, 1);
+					this.changeMessageState(iTarId, 1);
 				}
 				else
 				{
 					this.FreeAllQingQiuByTiLi();
 				}
 				this.m_iGetTiLiNum = (int)pPacket.ReadSByte();
-				IcSocialityPanelManage socialityPanelManage2 = IcCommonUIManager.Instance.SocialityPanelManage;
-				if (socialityPanelManage2 != null)
+				IcSocialityPanelManage socialityPanelManage = IcCommonUIManager.Instance.SocialityPanelManage;
+				if (socialityPanelManage != null)
 				{
-					socialityPanelManage2.ReadGetTiLi();
+					socialityPanelManage.ReadGetTiLi();
 				}
 			}
 			break;
 		}
 		case 55:
 		{
-			sbyte b6 = pPacket.ReadSByte();
-			if (b6 != 0)
+			sbyte whose = pPacket.ReadSByte();
+			if (whose != 0)
 			{
-				if (b6 == 1)
+				if (whose == 1)
 				{
 					IcMessageBox.ShowMessage(Language.Get("TextOtherFriendFull"));
 				}
@@ -696,19 +696,19 @@ public class IcSocialityData
 			break;
 		case 62:
 		{
-			IcSocialityPanelManage socialityPanelManage3 = IcCommonUIManager.Instance.SocialityPanelManage;
-			if (socialityPanelManage3 != null)
+			IcSocialityPanelManage socialityPanelManage = IcCommonUIManager.Instance.SocialityPanelManage;
+			if (socialityPanelManage != null)
 			{
-				socialityPanelManage3.ReadFriendSelect(pPacket, false);
+				socialityPanelManage.ReadFriendSelect(pPacket, false);
 			}
 			break;
 		}
 		case 63:
 		{
-			IcSocialityPanelManage socialityPanelManage4 = IcCommonUIManager.Instance.SocialityPanelManage;
-			if (socialityPanelManage4 != null)
+			IcSocialityPanelManage socialityPanelManage = IcCommonUIManager.Instance.SocialityPanelManage;
+			if (socialityPanelManage != null)
 			{
-				socialityPanelManage4.ReadFriendSelect(pPacket, true);
+				socialityPanelManage.ReadFriendSelect(pPacket, true);
 			}
 			break;
 		}
@@ -716,20 +716,20 @@ public class IcSocialityData
 		{
 			// Closes the wait started by SendAddZhuZhanFriend whether the call succeeded or not.
 			CGameWorld.GetApp().WaitClose(EWaitType.EWaitTypeZhuZhan);
-			EToClientMsg toClientMsg3 = (EToClientMsg)pPacket.ReadSByte();
-			if (toClientMsg3 != EToClientMsg.Msg_Succes)
+			EToClientMsg toClientMsg = (EToClientMsg)pPacket.ReadSByte();
+			if (toClientMsg != EToClientMsg.Msg_Succes)
 			{
-				Language.ShowToClientMsg(toClientMsg3, new object[0]);
+				Language.ShowToClientMsg(toClientMsg, new object[0]);
 			}
 			else
 			{
 				int iDataId = pPacket.ReadInt();
-				int num7 = pPacket.ReadShort();
-				IcFriendData icFriendData5 = this.FindFriend(iDataId);
-				if (icFriendData5 != null)
+				int iState = pPacket.ReadShort();
+				IcFriendData icFriendData = this.FindFriend(iDataId);
+				if (icFriendData != null)
 				{
 					// Overwrites the whole state word with the server value, not just one bit.
-					icFriendData5.m_iState = num7;
+					icFriendData.m_iState = iState;
 					IcWorldMapUI worldMapUIManage = IcCommonUIManager.Instance.WorldMapUIManage;
 					if (null != worldMapUIManage)
 					{
@@ -740,7 +740,7 @@ public class IcSocialityData
 			break;
 		}
 		default:
-			IcLog.LogError(string.Format("unhandled l2c_friend_command command= {0}", b), null);
+			IcLog.LogError(string.Format("unhandled l2c_friend_command command= {0}", command), null);
 			break;
 		}
 		return true;
@@ -826,12 +826,12 @@ public class IcSocialityData
 		{
 			return false;
 		}
-		string text2 = pPacket.ReadString();
-		if (string.IsNullOrEmpty(text2))
+		string content = pPacket.ReadString();
+		if (string.IsNullOrEmpty(content))
 		{
 			if (iType == 5)
 			{
-				text2 = string.Format("[00ffff]{0}[-] {1}", text, Language.Get("TextOtherAddFriend"));
+				content = string.Format("[00ffff]{0}[-] {1}", text, Language.Get("TextOtherAddFriend"));
 			}
 			else
 			{
@@ -840,11 +840,11 @@ public class IcSocialityData
 					return false;
 				}
 				// The stamina amount shown is always 5.
-				text2 = string.Format(Language.Get("FormatGiveYouTili"), text, 5);
+				content = string.Format(Language.Get("FormatGiveYouTili"), text, 5);
 			}
 		}
 		int iTime = pPacket.ReadInt();
-		this.AddFriendMsgEvent(iType, iTarId, text, text2, iTime);
+		this.AddFriendMsgEvent(iType, iTarId, text, content, iTime);
 		return true;
 	}
 
@@ -935,25 +935,25 @@ public class IcSocialityData
 
 	private void FreeAllQingQiuByTiLi()
 	{
-		int num = 0;
+		int i = 0;
 		// The index advances only when nothing is removed, so entries that shift into a removed
 		// slot are not skipped. Unlike other loops, this one assumes no null entries.
-		while (num < this.m_oFriendMsg.Count)
+		while (i < this.m_oFriendMsg.Count)
 		{
-			if (this.m_oFriendMsg[num].m_iType == 43)
+			if (this.m_oFriendMsg[i].m_iType == 43)
 			{
-				if (this.m_oFriendMsg[num].state == 0)
+				if (this.m_oFriendMsg[i].state == 0)
 				{
-					this.m_oFriendMsg[num].state = 1;
-					num++;
+					this.m_oFriendMsg[i].state = 1;
+					i++;
 					continue;
 				}
-				this.m_oFriendMsg.RemoveAt(num);
+				this.m_oFriendMsg.RemoveAt(i);
 				continue;
 			}
 			else
 			{
-				num++;
+				i++;
 			}
 		}
 	}
@@ -1024,13 +1024,13 @@ public class IcSocialityData
 			return true;
 		}
 		List<strFriendMsg> friendMsgList = this.GetFriendMsgList(43);
-		int num = 3 - this.m_iGetTiLiNum;
-		if (num <= 0)
+		int left = 3 - this.m_iGetTiLiNum;
+		if (left <= 0)
 		{
 			return false;
 		}
 		IcFriendData icFriendData = null;
-		int num2 = 0;
+		int pending = 0;
 		for (int i = 0; i < friendMsgList.Count; i++)
 		{
 			icFriendData = this.FindFriend(friendMsgList[i].m_iTarId);
@@ -1038,28 +1038,28 @@ public class IcSocialityData
 			{
 				if (friendMsgList[i].state == 0)
 				{
-					num2++;
+					pending++;
 				}
 			}
 		}
-		return num2 > 0;
+		return pending > 0;
 	}
 
 	public bool canSendTili()
 	{
-		int num = 10 - this.m_iAddTiLiNum;
+		int left = 10 - this.m_iAddTiLiNum;
 		List<IcFriendData> friendList = this.GetFriendList(true, false);
 		int count = friendList.Count;
-		int num2 = 0;
+		int giftable = 0;
 		for (int i = 0; i < count; i++)
 		{
 			if (!friendList[i].IsState(8))
 			{
-				num2++;
+				giftable++;
 				// One giftable friend is enough, so the loop stops early.
 				break;
 			}
 		}
-		return num2 > 0 && num > 0;
+		return giftable > 0 && left > 0;
 	}
 }

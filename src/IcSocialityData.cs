@@ -436,8 +436,8 @@ public class IcSocialityData
 			// counts and up to 127 entries (signed byte count). Entries beyond the cap of 60 are
 			// dropped.
 			this.ClearAllFriend();
-			this.m_iAddTiLiNum = (int)pPacket.ReadSByte();
-			this.m_iGetTiLiNum = (int)pPacket.ReadSByte();
+			this.m_iAddTiLiNum = pPacket.ReadSByte();
+			this.m_iGetTiLiNum = pPacket.ReadSByte();
 			sbyte count = pPacket.ReadSByte();
 			for (sbyte i = 0; i < count; i += 1)
 			{
@@ -459,7 +459,7 @@ public class IcSocialityData
 		case 6:
 		{
 			short count = pPacket.ReadShort();
-			for (int i = 0; i < (int)count; i++)
+			for (int i = 0; i < count; i++)
 			{
 				// Batch of notices; each is prefixed by its own type byte. Stops on the first one
 				// DoMsg rejects, since the remaining fields can no longer be located reliably.
@@ -617,7 +617,7 @@ public class IcSocialityData
 			else
 			{
 				int iTarId = pPacket.ReadInt();
-				this.m_iAddTiLiNum = (int)pPacket.ReadSByte();
+				this.m_iAddTiLiNum = pPacket.ReadSByte();
 				IcFriendData icFriendData = this.FindFriend(iTarId);
 				if (icFriendData != null)
 				{
@@ -657,7 +657,7 @@ public class IcSocialityData
 				{
 					this.FreeAllQingQiuByTiLi();
 				}
-				this.m_iGetTiLiNum = (int)pPacket.ReadSByte();
+				this.m_iGetTiLiNum = pPacket.ReadSByte();
 				IcSocialityPanelManage socialityPanelManage = IcCommonUIManager.Instance.SocialityPanelManage;
 				if (socialityPanelManage != null)
 				{

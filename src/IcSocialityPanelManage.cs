@@ -168,28 +168,28 @@ public class IcSocialityPanelManage : MonoBehaviour
 		{
 		case EMaterialDefault.EMD_Sociality:
 		{
-			GameObject gameObject2 = m_allButtons[1];
-			if (gameObject2 != null)
+			GameObject button = m_allButtons[1];
+			if (button != null)
 			{
-				TriggerButton(gameObject2, 1);
+				TriggerButton(button, 1);
 			}
 			break;
 		}
 		case EMaterialDefault.EMD_BlackList:
 		{
-			GameObject gameObject3 = m_allButtons[3];
-			if (gameObject3 != null)
+			GameObject button = m_allButtons[3];
+			if (button != null)
 			{
-				TriggerButton(gameObject3, 3);
+				TriggerButton(button, 3);
 			}
 			break;
 		}
 		default:
 		{
-			GameObject gameObject = m_allButtons[0];
-			if (gameObject != null)
+			GameObject button = m_allButtons[0];
+			if (button != null)
 			{
-				TriggerButton(gameObject, 0);
+				TriggerButton(button, 0);
 			}
 			break;
 		}
@@ -216,16 +216,16 @@ public class IcSocialityPanelManage : MonoBehaviour
 		for (int i = 0; i < m_friendList.Count; i++)
 		{
 			GameObject go = CUtil.AddChild(m_myFriendpanel, m_friendPrefab);
-			IcFriendItemUI component = go.GetComponent<IcFriendItemUI>();
-			if (component != null)
+			IcFriendItemUI item = go.GetComponent<IcFriendItemUI>();
+			if (item != null)
 			{
-				component.UpdateFriendInfo(this, m_friendList[i], m_buttonIndex);
+				item.UpdateFriendInfo(this, m_friendList[i], m_buttonIndex);
 			}
 		}
-		UIGrid component2 = m_myFriendpanel.GetComponent<UIGrid>();
-		if (component2 != null)
+		UIGrid grid = m_myFriendpanel.GetComponent<UIGrid>();
+		if (grid != null)
 		{
-			component2.Reposition();
+			grid.Reposition();
 		}
 	}
 
@@ -243,40 +243,40 @@ public class IcSocialityPanelManage : MonoBehaviour
 		CUtil.DeleteAllChildren(m_tuiJianPanel);
 		// Suggestions are shown five per page and m_iNowIndex is the zero-based page. With 12
 		// suggestions, page 0 shows items 0-4, page 1 shows 5-9 and page 2 shows 10-11. If the
-		// page lies past the end, num is zero or negative and no items are built.
-		int num = m_oListSelectFriend.Count - 5 * m_iNowIndex;
-		if (num > 5)
+		// page lies past the end, count is zero or negative and no items are built.
+		int count = m_oListSelectFriend.Count - 5 * m_iNowIndex;
+		if (count > 5)
 		{
-			num = 5;
+			count = 5;
 		}
-		int num2 = 5 * m_iNowIndex;
+		int index = 5 * m_iNowIndex;
 		m_allFriendItems.Clear();
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < count; i++)
 		{
-			// This guards the list index as well, since num2 only advances when the prefab has an
+			// This guards the list index as well, since index only advances when the prefab has an
 			// IcFriendItemUI. Without one, the same entry would be offered to the next slot.
-			if (num2 >= m_oListSelectFriend.Count)
+			if (index >= m_oListSelectFriend.Count)
 			{
 				break;
 			}
 			GameObject go = CUtil.AddChild(m_tuiJianPanel, m_friendPrefab);
-			IcFriendItemUI component = go.GetComponent<IcFriendItemUI>();
-			m_allFriendItems.Add(component);
-			if (component != null)
+			IcFriendItemUI item = go.GetComponent<IcFriendItemUI>();
+			m_allFriendItems.Add(item);
+			if (item != null)
 			{
-				component.UpdateFriendInfo(this, m_oListSelectFriend[num2], m_buttonIndex);
-				num2++;
+				item.UpdateFriendInfo(this, m_oListSelectFriend[index], m_buttonIndex);
+				index++;
 				// Only the first card of each page gets the add-friend guide hook.
 				if (i == 0)
 				{
-					component.GuideAddFriend();
+					item.GuideAddFriend();
 				}
 			}
 		}
-		UIGrid component2 = m_tuiJianPanel.GetComponent<UIGrid>();
-		if (component2 != null)
+		UIGrid grid = m_tuiJianPanel.GetComponent<UIGrid>();
+		if (grid != null)
 		{
-			component2.Reposition();
+			grid.Reposition();
 		}
 	}
 
@@ -286,16 +286,16 @@ public class IcSocialityPanelManage : MonoBehaviour
 		for (int i = 0; i < m_acceptTiLiList.Count; i++)
 		{
 			GameObject go = CUtil.AddChild(m_acceptTiLiPanel, m_friendPrefab);
-			IcFriendItemUI component = go.GetComponent<IcFriendItemUI>();
-			if (component != null)
+			IcFriendItemUI item = go.GetComponent<IcFriendItemUI>();
+			if (item != null)
 			{
-				component.UpdateFriendInfo(this, m_acceptTiLiList[i], m_buttonIndex);
+				item.UpdateFriendInfo(this, m_acceptTiLiList[i], m_buttonIndex);
 			}
 		}
-		UIGrid component2 = m_acceptTiLiPanel.GetComponent<UIGrid>();
-		if (component2 != null)
+		UIGrid grid = m_acceptTiLiPanel.GetComponent<UIGrid>();
+		if (grid != null)
 		{
-			component2.Reposition();
+			grid.Reposition();
 		}
 	}
 
@@ -309,16 +309,16 @@ public class IcSocialityPanelManage : MonoBehaviour
 		for (int i = 0; i < m_backlistList.Count; i++)
 		{
 			GameObject go = CUtil.AddChild(m_blacklistPanel, m_friendPrefab);
-			IcFriendItemUI component = go.GetComponent<IcFriendItemUI>();
-			if (component != null)
+			IcFriendItemUI item = go.GetComponent<IcFriendItemUI>();
+			if (item != null)
 			{
-				component.UpdateFriendInfo(this, m_backlistList[i], m_buttonIndex);
+				item.UpdateFriendInfo(this, m_backlistList[i], m_buttonIndex);
 			}
 		}
-		UIGrid component2 = m_blacklistPanel.GetComponent<UIGrid>();
-		if (component2 != null)
+		UIGrid grid = m_blacklistPanel.GetComponent<UIGrid>();
+		if (grid != null)
 		{
-			component2.Reposition();
+			grid.Reposition();
 		}
 	}
 
@@ -387,15 +387,15 @@ public class IcSocialityPanelManage : MonoBehaviour
 		case Button_Type.BT_RecommendFriend:
 		{
 			m_buttonIndex = iIndex;
-			CNet loginNet2 = CGameWorld.GetApp().LoginNet;
-			if (loginNet2 != null)
+			CNet loginNet = CGameWorld.GetApp().LoginNet;
+			if (loginNet != null)
 			{
-				CG_CmdPacket pPacket2 = loginNet2.BeginWrite();
-				if (pPacket2 != null)
+				CG_CmdPacket pPacket = loginNet.BeginWrite();
+				if (pPacket != null)
 				{
-					pPacket2.WriteShort(1090);
-					pPacket2.WriteByte(62);
-					if (loginNet2.Send(pPacket2))
+					pPacket.WriteShort(1090);
+					pPacket.WriteByte(62);
+					if (loginNet.Send(pPacket))
 					{
 						BeginWait();
 					}
@@ -436,23 +436,23 @@ public class IcSocialityPanelManage : MonoBehaviour
 	/// </summary>
 	public void EndWait()
 	{
-		GameObject gameObject = m_allButtons[0];
-		if (gameObject != null)
+		GameObject button = m_allButtons[0];
+		if (button != null)
 		{
-			TriggerButton(gameObject, 0);
+			TriggerButton(button, 0);
 		}
 	}
 
 	private void TriggerUpdateButton(GameObject go)
 	{
 		m_iNowIndex++;
-		int num = m_oListSelectFriend.Count - 5 * m_iNowIndex;
+		int left = m_oListSelectFriend.Count - 5 * m_iNowIndex;
 		// The page is advanced before the check. Once ten pages have been shown, or the next page
 		// would hold fewer than five entries, a fresh suggestion request is sent through
 		// InitTrigger instead. With 12 entries, going to page 1 leaves 7 and shows it, and going
 		// to page 2 leaves 2 and re-requests. Pages holding fewer than five entries are therefore
 		// never shown this way.
-		if (m_iNowIndex >= 10 || num < 5)
+		if (m_iNowIndex >= 10 || left < 5)
 		{
 			// InitTrigger reads gotoTarget to choose the Recommend tab, and it clears gotoTarget
 			// again afterwards.
@@ -566,15 +566,15 @@ public class IcSocialityPanelManage : MonoBehaviour
 			// can be smaller than the number received.
 			for (int i = 0; i < 50; i++)
 			{
-				IcFriendData icFriendData2 = new IcFriendData();
-				if (!icFriendData2.ReadCmd(pPacket))
+				IcFriendData icFriendData = new IcFriendData();
+				if (!icFriendData.ReadCmd(pPacket))
 				{
-					icFriendData2 = null;
+					icFriendData = null;
 					break;
 				}
-				if (socialityData.FindFriend(icFriendData2.m_iDataId) == null && name != icFriendData2.m_strName)
+				if (socialityData.FindFriend(icFriendData.m_iDataId) == null && name != icFriendData.m_strName)
 				{
-					AddSelectFriend(icFriendData2);
+					AddSelectFriend(icFriendData);
 				}
 			}
 		}
@@ -820,7 +820,7 @@ public class IcSocialityPanelManage : MonoBehaviour
 	{
 		List<strFriendMsg> friendMsgList = CGameWorld.GetSocialityData().GetFriendMsgList(43);
 		IcFriendData icFriendData = null;
-		int num = 0;
+		int gifts = 0;
 		int count = friendMsgList.Count;
 		for (int i = 0; i < count; i++)
 		{
@@ -831,15 +831,15 @@ public class IcSocialityPanelManage : MonoBehaviour
 				// 1 gift, but only while fewer than 10 gifts have been sent today.
 				if (friendMsgList[i].state == 0)
 				{
-					num++;
+					gifts++;
 				}
 				else if (friendMsgList[i].state == 1 && CGameWorld.GetSocialityData().m_iAddTiLiNum < 10)
 				{
-					num++;
+					gifts++;
 				}
 			}
 		}
-		AcceptlityTip = num > 0;
+		AcceptlityTip = gifts > 0;
 	}
 
 	public void ShowFriendInfoUi(IcFriendData pData)

@@ -137,7 +137,7 @@ public class IcActivityYuanZhengSelectUI : MonoBehaviour
 
     private void TriggerChuZhengButton(GameObject go)
     {
-        if (!this.IsEmptyRole())
+        if (!this.HasAnyRole())
         {
             IcMessageQueue.PushMessage(Language.Get("TextFightListEmpty"));
             return;
@@ -591,10 +591,9 @@ public class IcActivityYuanZhengSelectUI : MonoBehaviour
     }
 
     /// <summary>
-    /// This returns true when at least one slot is filled, despite the name. The start button
-    /// relies on that meaning.
+    /// True when at least one slot is filled.
     /// </summary>
-    private bool IsEmptyRole()
+    private bool HasAnyRole()
     {
         for (int i = 0; i < 6; i++)
         {

@@ -199,13 +199,13 @@ public class IcActivityYuanZhengSelectUI : MonoBehaviour
         }
         else
         {
-            int saveAttr2 = CGameWorld.MainRole().GetSaveAttr(32);
-            if (saveAttr2 > 0)
+            int mecenaryInfo = CGameWorld.MainRole().GetSaveAttr(32);
+            if (mecenaryInfo > 0)
             {
                 // The attribute packs two values: the mercenary id is the value divided by 1000,
                 // and the remainder is its health. For example, 5042 gives id 5 with 42 health,
                 // and 5000 counts as dead.
-                if (saveAttr2 % 1000 < 1)
+                if (mecenaryInfo % 1000 < 1)
                 {
                     IcMessageQueue.PushMessage(Language.Get("TextMecenaryIsDead"));
                     return;
@@ -218,7 +218,7 @@ public class IcActivityYuanZhengSelectUI : MonoBehaviour
                 IcRole yuanZhengMecenary = CGameWorld.GetGuildDataManage().m_pYuanZhengMecenary;
                 if (yuanZhengMecenary == null)
                 {
-                    CGameWorld.GetGuildDataManage().SendGetMecenaryInfo(saveAttr2 / 1000, ESelectMecenaryType.Type_YuanZheng);
+                    CGameWorld.GetGuildDataManage().SendGetMecenaryInfo(mecenaryInfo / 1000, ESelectMecenaryType.Type_YuanZheng);
                 }
                 else if (this.IsHaveRole(yuanZhengMecenary))
                 {
@@ -256,8 +256,8 @@ public class IcActivityYuanZhengSelectUI : MonoBehaviour
         {
             return;
         }
-        GameObject gameObject = CUtil.AddChild(this.m_selectServantParent, this.m_selectServantPrefab);
-        IcServantSelect component = gameObject.GetComponent<IcServantSelect>();
+        GameObject selectWindow = CUtil.AddChild(this.m_selectServantParent, this.m_selectServantPrefab);
+        IcServantSelect component = selectWindow.GetComponent<IcServantSelect>();
         if (component != null)
         {
             component.SelectType = EServantSelectType.Type_Mecenary;
@@ -368,13 +368,13 @@ public class IcActivityYuanZhengSelectUI : MonoBehaviour
                 component.ClearYuanZheng();
                 for (int j = 0; j < 3; j++)
                 {
-                    int num = i * 3 + j;
-                    if (num >= this.m_allServants.Count)
+                    int index = i * 3 + j;
+                    if (index >= this.m_allServants.Count)
                     {
                         break;
                     }
-                    component.UpdateYuanZhengInfo(this.m_allServants[num], j, true);
-                    this.m_noChuZhanServants[num] = component.GetYuanZhengServant(j);
+                    component.UpdateYuanZhengInfo(this.m_allServants[index], j, true);
+                    this.m_noChuZhanServants[index] = component.GetYuanZhengServant(j);
                 }
             }
         }
@@ -444,33 +444,33 @@ public class IcActivityYuanZhengSelectUI : MonoBehaviour
             {
                 return 1;
             }
-            bool flag = null == CGameWorld.GetGuildDataManage().FindMyMecenary(x.m_iDataId);
-            bool flag2 = null == CGameWorld.GetGuildDataManage().FindMyMecenary(y.m_iDataId);
-            if (flag && !flag2)
+            bool xKey = null == CGameWorld.GetGuildDataManage().FindMyMecenary(x.m_iDataId);
+            bool yKey = null == CGameWorld.GetGuildDataManage().FindMyMecenary(y.m_iDataId);
+            if (xKey && !yKey)
             {
                 return -1;
             }
-            if (!flag && flag2)
+            if (!xKey && yKey)
             {
                 return 1;
             }
-            flag = x.IsYuanZheng;
-            flag2 = y.IsYuanZheng;
-            if (!flag && flag2)
+            xKey = x.IsYuanZheng;
+            yKey = y.IsYuanZheng;
+            if (!xKey && yKey)
             {
                 return -1;
             }
-            if (flag && !flag2)
+            if (xKey && !yKey)
             {
                 return 1;
             }
-            int zhanLi = x.GetZhanLi();
-            int zhanLi2 = y.GetZhanLi();
-            if (zhanLi > zhanLi2)
+            int xZhanLi = x.GetZhanLi();
+            int yZhanLi = y.GetZhanLi();
+            if (xZhanLi > yZhanLi)
             {
                 return -1;
             }
-            if (zhanLi < zhanLi2)
+            if (xZhanLi < yZhanLi)
             {
                 return 1;
             }
@@ -488,7 +488,7 @@ public class IcActivityYuanZhengSelectUI : MonoBehaviour
 
     private void UpdateZhanLi()
     {
-        int num = 0;
+        int total = 0;
         for (int i = 0; i < this.m_yzServants.Length; i++)
         {
             if (null != this.m_yzServants[i])
@@ -498,11 +498,11 @@ public class IcActivityYuanZhengSelectUI : MonoBehaviour
                 this.m_yzServants[i].UpdateInfo(this.m_chuZhanRole[i], false, i, this.m_pNowShiLian == null);
                 if (this.m_chuZhanRole[i] != null)
                 {
-                    num += this.m_chuZhanRole[i].GetZhanLi();
+                    total += this.m_chuZhanRole[i].GetZhanLi();
                 }
             }
         }
-        this.AllFight = num.ToString();
+        this.AllFight = total.ToString();
     }
 
     public void UpdateNoChuZhanData(IcRole role, int index)
@@ -575,12 +575,12 @@ public class IcActivityYuanZhengSelectUI : MonoBehaviour
 
     private bool IsHasEmptyRole()
     {
-        int num = 6;
+        int slots = 6;
         if (this.m_pNowShiLian != null)
         {
-            num = 4;
+            slots = 4;
         }
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < slots; i++)
         {
             if (this.m_chuZhanRole[i] == null)
             {
@@ -663,19 +663,19 @@ public class IcActivityYuanZhengSelectUI : MonoBehaviour
                 component.ClearZhuZhan();
                 for (int j = 0; j < 3; j++)
                 {
-                    int num = i * 3 + j;
-                    if (num >= this.m_allServants.Count)
+                    int index = i * 3 + j;
+                    if (index >= this.m_allServants.Count)
                     {
                         break;
                     }
-                    component.UpdateYuanZhengInfo(this.m_allServants[num], j, false);
+                    component.UpdateYuanZhengInfo(this.m_allServants[index], j, false);
                     // The previous line-up for this trial type is restored in list order once all
                     // cards exist, so that the card lookups succeed.
-                    if (saveShiLianDataId.Contains(this.m_allServants[num].m_iDataId))
+                    if (saveShiLianDataId.Contains(this.m_allServants[index].m_iDataId))
                     {
-                        list.Add(this.m_allServants[num]);
+                        list.Add(this.m_allServants[index]);
                     }
-                    this.m_noChuZhanServants[num] = component.GetYuanZhengServant(j);
+                    this.m_noChuZhanServants[index] = component.GetYuanZhengServant(j);
                 }
             }
         }

@@ -136,16 +136,16 @@ public partial class IcRole : CBaseCreature
 
 	public GameObject GetNode(eActorNode eNode)
 	{
-		GameObject gameObject = null;
+		GameObject node = null;
 		if ((bool)m_actor)
 		{
-			gameObject = m_actor.GetNode(eNode);
+			node = m_actor.GetNode(eNode);
 		}
-		if (gameObject == null)
+		if (node == null)
 		{
-			gameObject = m_gameObject;
+			node = m_gameObject;
 		}
-		return gameObject;
+		return node;
 	}
 
 	public Vector3 GetNodePosition(eActorNode eNode)
@@ -181,17 +181,17 @@ public partial class IcRole : CBaseCreature
 		float result = 2f;
 		if (m_gameObject != null)
 		{
-			CharacterController componentInChildren = m_gameObject.GetComponentInChildren<CharacterController>();
-			if (componentInChildren != null)
+			CharacterController controller = m_gameObject.GetComponentInChildren<CharacterController>();
+			if (controller != null)
 			{
-				result = componentInChildren.height;
+				result = controller.height;
 			}
 			else
 			{
-				CapsuleCollider componentInChildren2 = m_gameObject.GetComponentInChildren<CapsuleCollider>();
-				if (componentInChildren2 != null)
+				CapsuleCollider capsule = m_gameObject.GetComponentInChildren<CapsuleCollider>();
+				if (capsule != null)
 				{
-					result = componentInChildren2.height;
+					result = capsule.height;
 				}
 			}
 		}
@@ -213,10 +213,10 @@ public partial class IcRole : CBaseCreature
 		{
 			return null;
 		}
-		GameObject gameObject = CGameWorld.GetResources().GetPrefab("effects/common/damagePrefab") as GameObject;
-		if (gameObject != null && m_gameObject != null)
+		GameObject prefab = CGameWorld.GetResources().GetPrefab("effects/common/damagePrefab") as GameObject;
+		if (prefab != null && m_gameObject != null)
 		{
-			Transform transform = PathologicalGames.PoolManager.Pools["Damage"].Spawn(gameObject.transform);
+			Transform transform = PathologicalGames.PoolManager.Pools["Damage"].Spawn(prefab.transform);
 			Transform damageRoot = CGameWorld.GetSceneManager().GetDamageRoot();
 			if (transform != null && damageRoot != null)
 			{
@@ -377,22 +377,22 @@ public partial class IcRole : CBaseCreature
 		{
 			// Actor node 0 of the equipment is tracked by the weapon trail. Node 1 is used for the
 			// shield trail.
-			GameObject gameObject = ((m_equipManager == null) ? null : m_equipManager.GetActorNode(0));
-			if (gameObject != null)
+			GameObject actorNode = ((m_equipManager == null) ? null : m_equipManager.GetActorNode(0));
+			if (actorNode != null)
 			{
 				Transform effectRoot = CGameWorld.GetSceneManager().GetEffectRoot();
 				UnityEngine.Object weaponTrailPrefab = CGameWorld.GetResources().WeaponTrailPrefab;
 				if (weaponTrailPrefab != null && m_gameObject != null)
 				{
-					GameObject gameObject2 = UnityEngine.Object.Instantiate(weaponTrailPrefab) as GameObject;
-					if (gameObject2 != null)
+					GameObject trail = UnityEngine.Object.Instantiate(weaponTrailPrefab) as GameObject;
+					if (trail != null)
 					{
-						gameObject2.name = GetLogName() + "(weaponTrail)";
-						CUtil.AddChild(effectRoot, gameObject2.transform);
-						m_weaponTrail = gameObject2.GetComponent<IcWeaponTrail>();
+						trail.name = GetLogName() + "(weaponTrail)";
+						CUtil.AddChild(effectRoot, trail.transform);
+						m_weaponTrail = trail.GetComponent<IcWeaponTrail>();
 						if (m_weaponTrail != null)
 						{
-							m_weaponTrail.target = gameObject.transform;
+							m_weaponTrail.target = actorNode.transform;
 						}
 					}
 				}
@@ -414,22 +414,22 @@ public partial class IcRole : CBaseCreature
 	{
 		if (m_shieldTrail == null)
 		{
-			GameObject gameObject = ((m_equipManager == null) ? null : m_equipManager.GetActorNode(1));
-			if (gameObject != null)
+			GameObject actorNode = ((m_equipManager == null) ? null : m_equipManager.GetActorNode(1));
+			if (actorNode != null)
 			{
 				Transform effectRoot = CGameWorld.GetSceneManager().GetEffectRoot();
 				UnityEngine.Object weaponTrailPrefab = CGameWorld.GetResources().WeaponTrailPrefab;
 				if (weaponTrailPrefab != null && m_gameObject != null)
 				{
-					GameObject gameObject2 = UnityEngine.Object.Instantiate(weaponTrailPrefab) as GameObject;
-					if (gameObject2 != null)
+					GameObject trail = UnityEngine.Object.Instantiate(weaponTrailPrefab) as GameObject;
+					if (trail != null)
 					{
-						gameObject2.name = GetLogName() + "(shieldTrail)";
-						CUtil.AddChild(effectRoot, gameObject2.transform);
-						m_shieldTrail = gameObject2.GetComponent<IcWeaponTrail>();
+						trail.name = GetLogName() + "(shieldTrail)";
+						CUtil.AddChild(effectRoot, trail.transform);
+						m_shieldTrail = trail.GetComponent<IcWeaponTrail>();
 						if (m_shieldTrail != null)
 						{
-							m_shieldTrail.target = gameObject.transform;
+							m_shieldTrail.target = actorNode.transform;
 						}
 					}
 				}

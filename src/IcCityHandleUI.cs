@@ -850,27 +850,27 @@ public class IcCityHandleUI : MonoBehaviour
 
     public void SetHuoYueTip( bool force = false )
     {
-        bool tmp1 = CGameWorld.GetHuoYueData().IsHasNoTakeHuoYue();
-        bool tmp2 = CGameWorld.MainRole().IsContainLevelTip();
-        bool tmp3 = CGameWorld.MainRole().IsContainDailyTip();
-        bool tmp4 = false;
+        bool hasHuoYue = CGameWorld.GetHuoYueData().IsHasNoTakeHuoYue();
+        bool hasLevelTip = CGameWorld.MainRole().IsContainLevelTip();
+        bool hasDailyTip = CGameWorld.MainRole().IsContainDailyTip();
+        bool hasChengJiu = false;
 
         // The achievement check runs at most once every five seconds (the regulator made in Start)
         // unless forced, since it may scan all achievements.
-        bool flag = m_chengjiuReg != null && m_chengjiuReg.IsReady();
+        bool chengjiuReady = m_chengjiuReg != null && m_chengjiuReg.IsReady();
 
-        if ( force || flag )
+        if ( force || chengjiuReady )
         {
-            tmp4 = CGameWorld.GetChengJiuData().IsHasFinishedChengJiu();
+            hasChengJiu = CGameWorld.GetChengJiuData().IsHasFinishedChengJiu();
         }
         
 
-        if ( tmp1 || tmp2 || tmp3 || tmp4 )
+        if ( hasHuoYue || hasLevelTip || hasDailyTip || hasChengJiu )
         {
             HuoYueTip = true;
         }
         else
-            if ( flag )
+            if ( chengjiuReady )
             {
                 HuoYueTip = false;
             }

@@ -381,45 +381,45 @@ public class CIsData
             m_attr[i] = pPacket.ReadInt(); //耐久感觉暂时用不上  //IsDurablity
         }
 
-        Int16 tmp1, tmp2;
+        Int16 iId, iValue;
         // Up to six pairs are read, but only the first four are added. A zero id ends the list and
         // has no value short after it.
         for (i = 0; i < 6; ++i)
         {
-            tmp1 = pPacket.ReadShort();
-            if (tmp1 == 0)
+            iId = pPacket.ReadShort();
+            if (iId == 0)
             {
                 break;
             }
-            tmp2 = pPacket.ReadShort();
+            iValue = pPacket.ReadShort();
             if (i >= 4)
             {
                 continue;
             }
-            CIsObjectAttr tmp = CGameWorld.GetItemManager().FindObjectAttr(tmp1);
+            CIsObjectAttr tmp = CGameWorld.GetItemManager().FindObjectAttr(iId);
             if (tmp == null) continue;
-            if (tmp1 < 0)
+            if (iId < 0)
             {
                 tmp.m_iId = (short)(-tmp.m_iId);
             }
-            AddEndAttr(tmp2, tmp);
+            AddEndAttr(iValue, tmp);
         }
 
         for (i = 0; i < 4; ++i)
         {
-            tmp1 = pPacket.ReadShort();
-            if (tmp1 == 0)
+            iId = pPacket.ReadShort();
+            if (iId == 0)
             {
                 break;
             }
-            tmp2 = pPacket.ReadShort();
-            CIsObjectAttr tmp = CGameWorld.GetItemManager().FindObjectAttr(tmp1);
+            iValue = pPacket.ReadShort();
+            CIsObjectAttr tmp = CGameWorld.GetItemManager().FindObjectAttr(iId);
             if (tmp == null) continue;
-            if (tmp1 < 0)
+            if (iId < 0)
             {
                 tmp.m_iId = (short)(-tmp.m_iId);
             }
-            AddInlayAttr(tmp2, tmp, tmp1);
+            AddInlayAttr(iValue, tmp, iId);
         }
 
 

@@ -242,7 +242,7 @@ public class CBaseSkill: IcSlotObject
         for (int i = 0; i < (int)eBufferAttr.EBUFFERATTRMAX; i++)
         {
 			szAttr = string.Format("GetAttr({0})", i);
-			v = m_pAttrInfo.GetLevelInfo((int)iLvl, i);
+			v = m_pAttrInfo.GetLevelInfo(iLvl, i);
 			v = Mathf.Abs(v);
 			
 			if(i == (int)eBufferAttr.BUFFER_MIN_VALUE || i == (int)eBufferAttr.BUFFER_MAX_VALUE){
@@ -402,7 +402,7 @@ public class CBaseSkill: IcSlotObject
         }
 
         // The role level is checked against the requirement of the target level iLevel.
-        if (role.GetAttr((int)eCharacterAttr.CA_ROLELEVEL) < m_pAttrInfo.GetLevelInfo((int)iLevel, (int)eBufferAttr.BUFFER_LEVEL))
+        if (role.GetAttr((int)eCharacterAttr.CA_ROLELEVEL) < m_pAttrInfo.GetLevelInfo(iLevel, (int)eBufferAttr.BUFFER_LEVEL))
         {
             return false;
         }
@@ -429,7 +429,7 @@ public class CBaseSkill: IcSlotObject
         //修改攻击，伤害，距离，冷却时间，等属性
         for (int i = 0; i < (int)eBufferAttr.EBUFFERATTRMAX; i++)
         {
-			SetAttr(i, m_pAttrInfo.GetLevelInfo((int)iLevel, i));
+			SetAttr(i, m_pAttrInfo.GetLevelInfo(iLevel, i));
 		}
 
 		UpdateValues();
@@ -446,8 +446,8 @@ public class CBaseSkill: IcSlotObject
 			
 			// The tmp CA_DISHANG_RATE holds the HP threshold and the base holds the return rate.
 			// SkillDamage reads them in that way.
-			m_owner.SetTmpAttr((int)eCharacterAttr.CA_DISHANG_RATE,(int)iValue1);
-			m_owner.SetAttr((int)eCharacterAttr.CA_DISHANG_RATE,(int)iValue2);
+			m_owner.SetTmpAttr((int)eCharacterAttr.CA_DISHANG_RATE,iValue1);
+			m_owner.SetAttr((int)eCharacterAttr.CA_DISHANG_RATE,iValue2);
 		}
 	}
 
@@ -473,7 +473,7 @@ public class CBaseSkill: IcSlotObject
         //修改攻击，伤害，距离，冷却时间，等属性
         for (int i = 0; i < (int)eBufferAttr.EBUFFERATTRMAX; i++)
         {
-            SetAttr(i, m_pAttrInfo.GetLevelInfo((int)iLevel, i));
+            SetAttr(i, m_pAttrInfo.GetLevelInfo(iLevel, i));
         }
 
         UpdateValues();

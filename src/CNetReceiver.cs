@@ -4408,7 +4408,7 @@ class CNetReceiver
                             break;
                         }
 
-                        stTuanZhanInfo stInfo = CGameWorld.GetSceneManager().FindTuanZhanInfo((int)nFieldMapId);
+                        stTuanZhanInfo stInfo = CGameWorld.GetSceneManager().FindTuanZhanInfo(nFieldMapId);
                         if (stInfo != null)
                         {
                             int iLeftTime = 0;
@@ -4416,7 +4416,7 @@ class CNetReceiver
                             // time left is shown.
                             if (CUtil.IsInLimitTime(stInfo.iBeginTime, stInfo.iEndTime, out iLeftTime))
                             {
-                                CGameWorld.GetSceneManager().IntoTuanZhan((int)nFieldMapId);
+                                CGameWorld.GetSceneManager().IntoTuanZhan(nFieldMapId);
                             }
                             else
                             {

@@ -78,7 +78,7 @@ public class IcActivityQiYuanUI : MonoBehaviour
     [SerializeField]
     GameObject m_templateSlot = null;                       //奖励模板
     [SerializeField]
-    GameObject[] m_cardSlots = new GameObject[(int)MAX_CARD_NUM];
+    GameObject[] m_cardSlots = new GameObject[MAX_CARD_NUM];
 
     void Start()
     {

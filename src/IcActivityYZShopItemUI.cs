@@ -252,7 +252,7 @@ public class IcActivityYZShopItemUI : MonoBehaviour
                 packet.WriteShort(1030);
                 packet.WriteByte((sbyte)(-71));
                 packet.WriteShort((short)m_heishiType);
-                packet.WriteByte((sbyte)m_index);
+                packet.WriteByte(m_index);
 
                 tNet.Send(packet);
             }

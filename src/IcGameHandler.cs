@@ -691,7 +691,7 @@ public class IcGameHandler : MonoBehaviour
             //受到伤害的角色
             case ServerRunScriptType.ERST_AttackRole:
                 {
-                    pPack.WriteInt((int)npcId);
+                    pPack.WriteInt(npcId);
                 }
                 break;
         }

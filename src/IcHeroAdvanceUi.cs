@@ -147,7 +147,7 @@ public class IcHeroAdvanceUi : MonoBehaviour
         for (i = 0; i < 7; ++i)
         {
             iAttr = CRoleDefine.g_iCountAttrIndex[i];
-            iValue = pRole.GetValidAttr((int)iAttr);
+            iValue = pRole.GetValidAttr(iAttr);
             m_beforAttrs[i] = iValue;
             if (m_bFull)
             {
@@ -159,8 +159,8 @@ public class IcHeroAdvanceUi : MonoBehaviour
             }
         }
         iAttr = 31;
-        iValue = pRole.GetValidAttr((int)iAttr);
-        float fOldHitProb = pRole.GetValidAttr((int)iAttr) / 10f;
+        iValue = pRole.GetValidAttr(iAttr);
+        float fOldHitProb = pRole.GetValidAttr(iAttr) / 10f;
         m_beforAttrs[7] = iValue;
         m_beforAttrLable[7].text = string.Format("{0}:{1}%", CRoleDefine.GetRoleAttrString(iAttr), fOldHitProb);
         for (i = 0; i < MAX_TYPE_NUM; i++)
@@ -192,8 +192,8 @@ public class IcHeroAdvanceUi : MonoBehaviour
             for (i = 0; i < 7; ++i)
             {
                 iAttr = CRoleDefine.g_iCountAttrIndex[i];
-                iValue = pRole.GetValidAttr((int)iAttr);
-                iNewAttr = baseCreature.GetValidAttr((int)iAttr);
+                iValue = pRole.GetValidAttr(iAttr);
+                iNewAttr = baseCreature.GetValidAttr(iAttr);
 
                 if (iNewAttr > iValue)
                 {
@@ -211,11 +211,11 @@ public class IcHeroAdvanceUi : MonoBehaviour
             baseCreature = null;
 
             iAttr = 31;
-            iValue = pRole.GetValidAttr((int)iAttr);
+            iValue = pRole.GetValidAttr(iAttr);
             // The hit chance is stored in tenths of a percent. A stored 155 shows as 15.5%. The
             // after value reads the real role, not the scratch copy, so it always equals the
             // before value.
-            float fNewHitProb = pRole.GetValidAttr((int)iAttr) / 10f;
+            float fNewHitProb = pRole.GetValidAttr(iAttr) / 10f;
             m_afterAttrs[7] = iValue;
             m_afterAttrLabl[7].text = string.Format("{0}:{1}%", CRoleDefine.GetRoleAttrString(iAttr), fNewHitProb);
 

@@ -431,7 +431,7 @@ public class IcLibaoPanelManager : MonoBehaviour
             {
                 packet.WriteShort((short)1009);
                 packet.WriteByte((sbyte)CMD_EC.CMD_EC_DAYLIBAO);
-                packet.WriteByte((sbyte)iDay);
+                packet.WriteByte(iDay);
             }
             if (Net.Send(packet))
                 CGameWorld.GetApp().WaitStart(EWaitType.EWaitTypeDailyAward);

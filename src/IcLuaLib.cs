@@ -482,7 +482,7 @@ public static class IcLuaLib
 			int scale2 = IcLuaEngine.GetLuaIntNum(3);//半径放大为真实战斗范围的2倍
 			int ttl = IcLuaEngine.GetLuaIntNum(4);
 			float scale = (float)scale2/100f;
-			float scaleDecal = (float)scale*2f;
+			float scaleDecal = scale*2f;
 			float timerLen = (float)ttl/1000f;
 			
 			//暂停自己的AI行为

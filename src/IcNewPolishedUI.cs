@@ -630,7 +630,7 @@ public class IcNewPolishedUI : MonoBehaviour
 
         if (null != m_slider)
         {
-            m_slider.sliderValue = (float)fValue;
+            m_slider.sliderValue = fValue;
         }
 
         m_polishedExp.text = string.Format("{0}/{1}", m_tmpMaterialExp, iMax);

@@ -74,7 +74,7 @@ public class IcNewTransferUI : MonoBehaviour
         {
             if (m_allButtons[i] != null)
             {
-                UIEventListener.Get(m_allButtons[i], (int)i).onClickIndex += OnTriggerButton;
+                UIEventListener.Get(m_allButtons[i], i).onClickIndex += OnTriggerButton;
             }
         }
     }
@@ -85,7 +85,7 @@ public class IcNewTransferUI : MonoBehaviour
         {
             if (m_allButtons[i] != null)
             {
-                UIEventListener.Get(m_allButtons[i], (int)i).onClickIndex -= OnTriggerButton;
+                UIEventListener.Get(m_allButtons[i], i).onClickIndex -= OnTriggerButton;
             }
         }
     }

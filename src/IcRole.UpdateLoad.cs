@@ -988,7 +988,7 @@ public partial class IcRole : CBaseCreature
             {
                 p.WriteShort((short)ECGType.ECG_PET);
                 p.WriteByte((sbyte)EPetProtoType.EPP_ASK_LOAD_PET_ITEM);
-                p.WriteInt((int)iPetId);
+                p.WriteInt(iPetId);
                 p.WriteInt((int)pObj.m_oId);
 
                 if (net.Send(p))
@@ -1013,7 +1013,7 @@ public partial class IcRole : CBaseCreature
             {
                 p.WriteShort((short)ECGType.ECG_PET);
                 p.WriteByte((sbyte)EPetProtoType.EPP_ASK_UNLOAD_PET_ITEM);
-                p.WriteInt((int)iPetId);
+                p.WriteInt(iPetId);
                 p.WriteByte((sbyte)iPort);
 
                 if (net.Send(p))

@@ -2210,15 +2210,13 @@ public class CBaseSkill: IcSlotObject
 	public float GetAttackRange()
 	{
 		int iRange 			= GetValidAttr((int)eBufferAttr.BUFFER_MAX_DISTANCE);
-		float 	fDistance	= 	iRange/100.0f;
-		return fDistance;
+		return iRange/100.0f;
 	}
 
     public float GetDamageRange()
     {
         int iRange = GetValidAttr((int)eBufferAttr.BUFFER_MIN_DISTANCE);
-        float fDistance = iRange / 100.0f;
-        return fDistance;
+        return iRange / 100.0f;
     }
 	
     public float GetAttackAngle(bool bAuto)
@@ -2229,22 +2227,19 @@ public class CBaseSkill: IcSlotObject
     public float GetCoolDown()
     {
         int iCoolDown = GetValidAttr((int)eBufferAttr.BUFFER_RESTORE_TIME);
-        float fCoolDown = iCoolDown / 1000.0f;
-        return fCoolDown;
+        return iCoolDown / 1000.0f;
     }
 
     public float GetLastTime()
     {
         int iLastTime = GetValidAttr((int)eBufferAttr.BUFFER_DURATION);
-        float fLastTime = iLastTime / 1000.0f;
-        return fLastTime;
+        return iLastTime / 1000.0f;
     }
 	
 	public float GetIntervalTime()
 	{
         int iIntervalTime = GetValidAttr((int)eBufferAttr.BUFFER_INTERVAL_TIME);
-        float fIntervalTime = iIntervalTime / 1000.0f;
-		return fIntervalTime;
+		return iIntervalTime / 1000.0f;
 	}
 	
     /// <summary>
@@ -2270,15 +2265,13 @@ public class CBaseSkill: IcSlotObject
     public float GetFlyTime()
     {
 		int iFlySpeed = GetValidAttr((int)eBufferAttr.BUFFER_SPEED);
-        float fFlySpeed = iFlySpeed / 1000.0f;
-		return fFlySpeed;
+		return iFlySpeed / 1000.0f;
     }
 
 	private float GetModelScale()
 	{
         int iScale = GetValidAttr((int)eBufferAttr.BUFFER_CHANGE_SCALE);
-        float fScale = iScale / 100.0f;
-		return fScale;
+		return iScale / 100.0f;
 	}
 
     public int GetTransformHint()

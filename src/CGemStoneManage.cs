@@ -177,9 +177,7 @@ public class CGemStoneManage
     public int GetGemsCount(int iTypeId)
     {
         
-        int iValue = 0;
-
-        return iValue;
+        return 0;
     }
 
     public bool IsHasDebrisHeCheng()

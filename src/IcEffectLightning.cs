@@ -78,8 +78,7 @@ public class IcEffectLightning : IcEffectBase
     {
         // Lifetime counts from Init. It does not depend on whether the endpoints still exist.
         float delt = Time.time - mStartTime;
-        bool result = delt < duration;
-        return result;
+        return delt < duration;
     }
 
     protected override void UpdatePosition()

@@ -45,8 +45,7 @@ public class IcEffectMissile : IcEffectBase
         float sqrDistance = (targetPosition - currentPos).sqrMagnitude;
         // Squared distances avoid a square root. The effect ends once it is within collisionDist
         // of the target.
-        bool result = sqrDistance > collisionDist * collisionDist;
-        return result;
+        return sqrDistance > collisionDist * collisionDist;
     }
 
     protected override void UpdatePosition()

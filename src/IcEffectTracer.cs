@@ -42,8 +42,7 @@ public class IcEffectTracer : IcEffectBase
         Vector3 targetPos = targetObject.position;
         Vector3 currentPos = mCachedTransform.position;
         float distance = (targetPos - currentPos).magnitude;
-        bool result = distance > collisionDist;
-        return result;
+        return distance > collisionDist;
     }
 
     protected override void UpdatePosition()

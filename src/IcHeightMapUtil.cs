@@ -14,8 +14,7 @@ public static class IcHeightMapUtil
         // Reads exactly four bytes; if the stream ends early ToSingle throws and the loaders below
         // return null.
         byte[] destination = br.ReadBytes(4);
-        float lTemp = BitConverter.ToSingle(destination, 0);
-        return lTemp;
+        return BitConverter.ToSingle(destination, 0);
     }
 
     /// <summary>

@@ -242,8 +242,7 @@ public class IcHeroInfoUi : MonoBehaviour {
                 m_iItemInfo[pAward.m_iItemId[i]] += pAward.m_iItemNum[i];
             }
         }
-        int k = m_iItemInfo.Count;
-        return k;
+        return m_iItemInfo.Count;
     }
 
     // 分解佣兵

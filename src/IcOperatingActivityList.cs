@@ -623,8 +623,7 @@ public static class IcOpActivityData
     }
     public static bool HasActivity(eOperatingActivity activity)
     {
-        bool ret = opActivities.Contains(activity);
-        return ret;
+        return opActivities.Contains(activity);
     }
     /// <summary>
     /// Out-of-range indexes return false and set the activity to Invalid.

@@ -3560,15 +3560,13 @@ public class IcPlayer : IcRole
         int iAccumDay = iValue / 1000000;
         // Subtracting the day part first leaves only the middle three digits before dividing by
         // 1000.
-        int iDailyChargeNum = (iValue - iAccumDay * 1000000) / 1000;
-        return iDailyChargeNum;
+        return (iValue - iAccumDay * 1000000) / 1000;
     }
 
     public int GetDailyChargeState()
     {
         int iValue = GetPlayerVar((int)eVarPlayer.eVar_DailyAccumGem);
-        int iState = iValue % 1000;
-        return iState;
+        return iValue % 1000;
     }
 
     public void GetDailyChargeVars(out int accumDay, out int chargeNum, out int state)

@@ -350,8 +350,7 @@ public class IcResources : MonoBehaviour
     public IcCSVFile GetCSVAsset(string szInfo)
     {
 
-        IcCSVFile file = new IcCSVFile(szInfo);
-        return file; 
+        return new IcCSVFile(szInfo);
         
     }
 

@@ -1380,8 +1380,7 @@ public partial class IcRole  : CBaseCreature
         }
         else
         {
-            Vector3 lastCorner = destination -GetPosition();
-            return lastCorner;
+            return destination -GetPosition();
         }
         return Vector3.zero;
     }

@@ -575,8 +575,7 @@ public partial class IcRole : CBaseCreature
 
     public IcAudioSource PlayMultiAudio(string fileName, Transform emitter, float volume, bool loop)
     {
-        IcAudioSource audioSource = IcAudioSystem.Instance.PlayEffect(fileName, emitter, volume, loop);        
-        return audioSource;
+        return IcAudioSystem.Instance.PlayEffect(fileName, emitter, volume, loop);
     }
 
     public eAnimatorState GetAnimatorState()

@@ -1286,8 +1286,7 @@ public class IcRoleFight
   private Vector3 CalcNeighborDir(Vector3 originalDir, int idx, int rangeStep)
   {
     float angle = ChaseIdxToAngle(idx, rangeStep);
-    var newDirection = (Quaternion.Euler(0, angle, 0) * originalDir).normalized;
-    return newDirection;
+    return (Quaternion.Euler(0, angle, 0) * originalDir).normalized;
   }
     
   //计划步长

@@ -70,9 +70,7 @@ public class IcSkillAppend : MonoBehaviour
     {
         //这里拿到的是下一个动作
 
-        List<eAnimatorState> lists = CGameWorld.FightRole().GetNextSklStateCandidate(eState);
-
-        return lists;
+        return CGameWorld.FightRole().GetNextSklStateCandidate(eState);
     }
 
     private void SetDifferentSkillButton(List<eAnimatorState> list)

@@ -396,8 +396,7 @@ public class CIsObject : IcSlotObject
 
             // Gives a ratio, not a count; 1 or more means one composite's worth is available. A
             // zero maximum gives infinity or NaN.
-            float Value = byte_0_CurrentValue / byte_0_MaxValue;
-            return Value;
+            return byte_0_CurrentValue / byte_0_MaxValue;
         }
 
         //获得成长评分

@@ -51,8 +51,6 @@ public class SZUIGridientLabel : UILabel
         Color c = co;
         // Multiplied by the label's and panel's alpha so the gradient fades with them.
         c.a *= alpha * mPanel.alpha;
-        Color32 col = (font != null && font.premultipliedAlpha) ? NGUITools.ApplyPMA(c) : c;
-
-        return col;
+        return (font != null && font.premultipliedAlpha) ? NGUITools.ApplyPMA(c) : c;
     }
 }

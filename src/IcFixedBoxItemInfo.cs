@@ -40,7 +40,7 @@ public class IcFixedBoxItemInfo : MonoBehaviour
         {
             return;
         }
-        SetInfo(cObj.QueryItem(), cObj.QueryData().GetAttr(0));
+        SetInfo(cObj.QueryItem(), cObj.QueryData().GetAttr(EDataAttr.EDA_PreUse));
     }
 
     public void SetInfo(CIsItem pItem, int num = 1)

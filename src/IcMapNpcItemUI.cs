@@ -24,9 +24,9 @@ public class IcMapNpcItemUI : MonoBehaviour
     [SerializeField]
     private UISprite m_icon;
     /// <summary>
-    /// Despite its name, this regulator only paces the task icon refresh to every 0.5 seconds.
+    /// Paces the task icon refresh to every 0.5 seconds.
     /// </summary>
-    private IcRegulator m_unloadUnusedBossHP;
+    private IcRegulator m_iconRegulator;
     private IcTaskForNpc taskForNpc;
 
     public void SetPlayerData(IcRole role)
@@ -56,7 +56,7 @@ public class IcMapNpcItemUI : MonoBehaviour
             // The icon stays hidden until RoleTaskIcon sets a known indicator.
             m_icon.enabled = false;
         }
-        m_unloadUnusedBossHP = new IcRegulator(0.5f);
+        m_iconRegulator = new IcRegulator(0.5f);
     }
 
     private string RoleName
@@ -200,7 +200,7 @@ public class IcMapNpcItemUI : MonoBehaviour
         }
 
         // 每过0.5秒更新下任务图标
-        if (m_unloadUnusedBossHP != null && m_unloadUnusedBossHP.IsReady())
+        if (m_iconRegulator != null && m_iconRegulator.IsReady())
         {
             if (m_data != null && m_data.role != null && taskForNpc != null)
             {

@@ -114,7 +114,7 @@ public class IcLibaoPanelManager : MonoBehaviour
     /// <summary>
     /// Throttle for refreshing the tab hint markers in Update.
     /// </summary>
-    private IcRegulator m_unloadUnusedBossHP;
+    private IcRegulator m_tipRegulator;
 
     public const int MEIRI_HUOYUE_INDEX = 0;
 
@@ -141,7 +141,7 @@ public class IcLibaoPanelManager : MonoBehaviour
         this.SetTip();
 
         // The hint markers are then refreshed in Update whenever this regulator reports ready.
-        m_unloadUnusedBossHP = new IcRegulator(0.6f);
+        m_tipRegulator = new IcRegulator(0.6f);
     }
 
     void OnDestroy()
@@ -907,7 +907,7 @@ public class IcLibaoPanelManager : MonoBehaviour
     void Update()
     {
         // Polls every hint marker at the regulator's pace instead of every frame.
-        if (m_unloadUnusedBossHP != null && m_unloadUnusedBossHP.IsReady())
+        if (m_tipRegulator != null && m_tipRegulator.IsReady())
         {
             this.SetTip();
         }

@@ -106,7 +106,7 @@ public class IcChargePanelManager : MonoBehaviour
 	#region 各分类 - 红点
 	[SerializeField]
 	UISprite[] m_chargetTips = new UISprite[MAX_CLASSIFY_NUM];
-	IcRegulator m_unloadUnusedBossHP;
+	IcRegulator m_tipRegulator;
 	#endregion
 
 	// Use this for initialization
@@ -116,7 +116,7 @@ public class IcChargePanelManager : MonoBehaviour
 		InitTrigger();
 		
 		// Throttles the red-dot and gem refresh in Update so it does not run every frame.
-		m_unloadUnusedBossHP = new IcRegulator( 0.6f );
+		m_tipRegulator = new IcRegulator( 0.6f );
 
 		IcCommonUIManager.Instance.OnSlotSelected += OnSelectedSlot;
 		IcCommonUIManager.Instance.ChargeManage = this;
@@ -796,7 +796,7 @@ public class IcChargePanelManager : MonoBehaviour
 
 	void Update()
 	{
-		if( null != m_unloadUnusedBossHP && m_unloadUnusedBossHP.IsReady() )
+		if( null != m_tipRegulator && m_tipRegulator.IsReady() )
 		{
 			SetTip();
 			UpdateGem ();

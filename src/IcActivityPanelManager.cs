@@ -54,7 +54,7 @@ public class IcActivityPanelManager : MonoBehaviour
 		
 		SetTipN();
 		IcCommonUIManager.Instance.onRole += OnObjDelegate;
-		m_unloadUnusedBossHP = new IcRegulator(1f);
+		m_tipRegulator = new IcRegulator(1f);
 	}
 	
 	/// <summary>
@@ -1071,14 +1071,14 @@ public class IcActivityPanelManager : MonoBehaviour
 			}
 		}
 	}
-	IcRegulator m_unloadUnusedBossHP;
+	IcRegulator m_tipRegulator;
 	/// <summary>
 	/// SetTipN runs whenever the regulator created in Start (constructed with 1f) reports ready,
 	/// which keeps the badges refreshed while the panel is open.
 	/// </summary>
 	void Update()
 	{
-		if(m_unloadUnusedBossHP!=null && m_unloadUnusedBossHP.IsReady())
+		if(m_tipRegulator!=null && m_tipRegulator.IsReady())
 		{
 			SetTipN();
 		}

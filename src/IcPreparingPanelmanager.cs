@@ -48,7 +48,7 @@ public class IcPreparingPanelmanager : MonoBehaviour
     [SerializeField]
     private UISprite m_recruitTip;
 
-    private IcRegulator m_unloadUnusedBossHP = null; 
+    private IcRegulator m_tipRegulator = null; 
     private void Start()
     {
         InitButtons();
@@ -58,7 +58,7 @@ public class IcPreparingPanelmanager : MonoBehaviour
         SetTip();
         // IcRegulator(0.6f) limits the recruit tip refresh in Update to its own interval, not
         // every frame.
-        m_unloadUnusedBossHP = new IcRegulator(0.6f);
+        m_tipRegulator = new IcRegulator(0.6f);
 
         IcCommonUIManager.Instance.PreparingPanelManager = this;
     }
@@ -278,7 +278,7 @@ public class IcPreparingPanelmanager : MonoBehaviour
 
     private void Update()
     {
-        if (m_unloadUnusedBossHP!=null && m_unloadUnusedBossHP.IsReady())
+        if (m_tipRegulator!=null && m_tipRegulator.IsReady())
         {
             SetTip();
         }

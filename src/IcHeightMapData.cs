@@ -367,7 +367,6 @@ public class IcHeightMapData
         //width count
         int allCount = allVerts.size;
         float currentColumn = height;
-        int factor = 1;
         while (currentColumn > 0)
         {
             float r = resolution;
@@ -385,7 +384,6 @@ public class IcHeightMapData
                 allVerts.Add(v2);
             }
             currentColumn -= r;
-            factor++;
         }
 
         //height count

@@ -102,7 +102,7 @@ public class ActivityServerTests
             MoveTests.Click("opActivity/m_classifyPanel/6/m_allItems/m_templateItem(Clone)#0/m_buttonBuy");
             MoveTests.Frames(() => role.GetVipMoney() == 70);
             MoveTests.Frames(() => Row(rows, 0, "m_spriteIsBuy").GetComponent<UISprite>().enabled);
-            Assert.Equal(650, role.GetSaveAttr(0));
+            Assert.Equal(650, role.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
             Assert.True(Row(rows, 1, "m_buttonBuy").GetComponent<UIButton>().isEnabled);
         }
     }
@@ -207,7 +207,7 @@ public class ActivityServerTests
             }
             MoveTests.Frames(() => CGameWorld.GetDebrisManage().GetDebrisCount(15001) == 1);
             MoveTests.Frames(() => Text(wish + "m_qiYuanNum") == string.Format(Language.Get("FormatQiYuanCount"), 1, 3));
-            Assert.Equal(300100 + 11, role.GetSaveAttr(12));
+            Assert.Equal(300100 + 11, role.GetSaveAttr(CRoleDefine.SAVE_ATTR_QIYUAN));
             // 3 s after the turn the cards close and their prize goes: the next wish's card holds its own alone.
             Func<int> prizes = () => GameObject.Find("GameWorld/UI Root/" + wish + "m_cardSlots/0").transform.childCount;
             MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/" + wish + "m_qiYuanPanel") == null && prizes() == 0);
@@ -233,7 +233,7 @@ public class ActivityServerTests
             Transform slots = GameObject.Find("GameWorld/UI Root/opActivity/m_itemRoot").transform;
             MoveTests.Frames(() => slots.childCount == 10, "no wheel slots");
             Assert.Equal("500", slots.GetChild(0).Find("m_slotNum").GetComponent<UILabel>().text);
-            int copper = role.GetSaveAttr(0);
+            int copper = role.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
             int[] items = { 12001, 12002, 13001, 13002, 20019 };
             int[] counts = Array.ConvertAll(items, id => role.GetBackPack().Count(id));
             MoveTests.Click("opActivity/m_startButton");
@@ -241,7 +241,7 @@ public class ActivityServerTests
             GameObject award = null;
             MoveTests.Frames(() => (award = GameObject.Find("GameWorld/UI Root/getsingeraward")) != null, "no award shown");
             int item = Array.FindIndex(items, id => role.GetBackPack().Count(id) != counts[Array.IndexOf(items, id)]);
-            string paid = item < 0 ? Language.Get("AwardType_1") + " X" + (role.GetSaveAttr(0) - copper)
+            string paid = item < 0 ? Language.Get("AwardType_1") + " X" + (role.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) - copper)
                 : CGameWorld.GetItemManager().Search(items[item]).QualityName + " X" + (role.GetBackPack().Count(items[item]) - counts[item]);
             Assert.Equal(paid, award.GetComponent<UILabel>().text);
         }

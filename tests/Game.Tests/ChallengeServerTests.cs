@@ -49,11 +49,11 @@ public class ChallengeServerTests
             MoveTests.Frames(() => Text(Trial + "m_remainChance") == "可购买次数：[ff0000]0[-]");
             // The sweep climbs back to the best floor, each floor's copper paid and shown.
             ViewTests.ClickGates();
-            int copper = main.GetSaveAttr(0);
+            int copper = main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
             MoveTests.Click(Trial + "m_fastButton");
             MoveTests.Frames(() => Text(Trial + "m_quickShiLian/m_saoDangParent/m_saoDangItemEnd(Clone)/m_gold") != null);
             Assert.Equal(best * 1001, main.GetSaveAttr((int)eSaveAttr.eSave_NowTrial_Wave));
-            Assert.Equal(copper + int.Parse(Text(Trial + "m_quickShiLian/m_saoDangParent/m_saoDangItemEnd(Clone)/m_gold")), main.GetSaveAttr(0));
+            Assert.Equal(copper + int.Parse(Text(Trial + "m_quickShiLian/m_saoDangParent/m_saoDangItemEnd(Clone)/m_gold")), main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
             Assert.Equal(best, GameObject.Find("GameWorld/UI Root/" + Trial + "m_quickShiLian/m_saoDangParent").transform.childCount - 1);
         }
     }
@@ -67,9 +67,9 @@ public class ChallengeServerTests
             MoveTests.EnterCity(gameServer, "Plundered");
             MoveTests.EnterCity(gameServer, "Plunderer");
             IcPlayer main = CGameWorld.MainRole();
-            int copper = main.GetSaveAttr(0);
+            int copper = main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
             int naili = main.GetSaveAttr((int)ERoleSaveAttr.ERSA_NAI);
-            int stamina = main.GetSaveAttr(1);
+            int stamina = main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI);
             // The activities' plunder (掠夺), its crystal page (lueduo.txt's 红宝石) and the roles to plunder.
             MoveTests.Click("cityui/m_shrinkMenu/m_buttons/7");
             ViewTests.ClickGates();
@@ -84,10 +84,10 @@ public class ChallengeServerTests
             MoveTests.Click(row + "m_button");
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 2032 && CGameWorld.GetArenaDataManage().m_pTarServant[0] != null);
             Assert.Equal(naili - 2, main.GetSaveAttr((int)ERoleSaveAttr.ERSA_NAI));
-            Assert.Equal(stamina, main.GetSaveAttr(1));
+            Assert.Equal(stamina, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI));
             MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/fightSuccessPanel") != null, "not won");
             MoveTests.Frames(() => main.GetBackPack().Count(13101) == 1);
-            Assert.Equal(copper + 100, main.GetSaveAttr(0));
+            Assert.Equal(copper + 100, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
         }
     }
 
@@ -99,7 +99,7 @@ public class ChallengeServerTests
             gameServer.Start();
             CGameWorld world = MoveTests.EnterCity(gameServer, "Warrior");
             IcPlayer main = CGameWorld.MainRole();
-            int copper = main.GetSaveAttr(0);
+            int copper = main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
             int stones = main.GetBackPack().Count(13002);
             // The activities' hero trial 铁血沙场 (shilian.txt's kind 0): its day's tries, and its button
             // refused on a Tuesday by the server's time, taken on a Monday.
@@ -125,7 +125,7 @@ public class ChallengeServerTests
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 2301 && CGameWorld.GetMap().HasMonster());
             MoveTests.AutoFight();
             MoveTests.Frames(() => Text("fightSuccessPanel/m_itemParent/m_itemSlot(Clone)/m_slotNum") == "200", "not won");
-            Assert.Equal(copper + 200, main.GetSaveAttr(0));
+            Assert.Equal(copper + 200, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
             Assert.Equal(stones + 1, main.GetBackPack().Count(13002));
             // Its next button returns to the city's activities, where the trial shows the tries left.
             MoveTests.Click("fightSuccessPanel/m_nextButton");

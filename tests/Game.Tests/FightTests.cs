@@ -19,18 +19,18 @@ public class FightTests
             CGameWorld.GetGuildDataManage().LookXinYangCityInfo();
             MoveTests.Frames(() => CGameWorld.GetGuildDataManage().XinYangCityInfo != null);
             // The stage's stamina is taken on entering, and the born servant fights with its class skills.
-            Assert.Equal(95, main.GetSaveAttr(1));
+            Assert.Equal(95, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI));
             Assert.NotNull(CGameWorld.FightRole().FindSkill(1101));
 
             // Auto-fight kills both waves; the boss's kill reports the stars the client counted, the third
             // (no hero dead) among them, then the save values with the stage's copper.
             CBaseMap map = CGameWorld.GetMap();
             CGameWorld.FightRole().SetAutoFight(true);
-            MoveTests.Frames(() => main.GetGuanStar(1011) > 0 && main.GetSaveAttr(0) != copper);
+            MoveTests.Frames(() => main.GetGuanStar(1011) > 0 && main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) != copper);
             Assert.False(map.IsHaveMonsterAlive());
             Assert.Equal(map.GetFinishedStarEventNum(), main.GetGuanStar(1011));
             Assert.Equal(3, main.GetGuanStar(1011));
-            Assert.Equal(copper + 100, main.GetSaveAttr(0));
+            Assert.Equal(copper + 100, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
             // Its exp fills level 1's need (playlevelup.txt): the born servant and the role rise to level 2.
             Assert.Equal(2, CGameWorld.FightRole().GetAttr(22));
             Assert.Equal(2, main.GetAttr(22));
@@ -40,15 +40,15 @@ public class FightTests
             // A cleared stage is swept for its cost each time, the sweep window's 消耗体力 (the world map's stage),
             // and refused when the stamina does not reach.
             SweepFirst(false, 5);
-            MoveTests.Frames(() => main.GetSaveAttr(1) == 90);
+            MoveTests.Frames(() => main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI) == 90);
             Sweep(world, 2);
-            MoveTests.Frames(() => main.GetSaveAttr(1) == 80);
-            Assert.Equal(copper + 400, main.GetSaveAttr(0));
+            MoveTests.Frames(() => main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI) == 80);
+            Assert.Equal(copper + 400, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
             Assert.Equal(3, main.GetAttr(22));
             Sweep(world, 17);
             string refused = Language.GetToClientMsg(EToClientMsg.Msg_Err_TiLi);
             MoveTests.Frames(() => Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == refused));
-            Assert.Equal(80, main.GetSaveAttr(1));
+            Assert.Equal(80, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI));
 
             // The land's last normal stage (1021) cleared, the world map's hard button opens 1012 (10 stamina),
             // whose monsters come, and which is cleared and swept for 10.
@@ -59,9 +59,9 @@ public class FightTests
             MoveTests.Click("worldmapui/m_worldLandUI/m_levels/0");
             MoveTests.Click("worldmapui/m_mapInfoUI/m_fightButton");
             ClearStage(1012);
-            Assert.Equal(65, main.GetSaveAttr(1));
+            Assert.Equal(65, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI));
             SweepFirst(true, 10);
-            MoveTests.Frames(() => main.GetSaveAttr(1) == 55);
+            MoveTests.Frames(() => main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI) == 55);
         }
     }
 
@@ -312,16 +312,16 @@ public class FightTests
             MoveTests.Click("worldmapui/m_mapInfoUI/m_fightButton");
             ClearStage(1021);
             // The land's copper box, then its get button: chapter_award.txt's 100 copper, once.
-            int copper = main.GetSaveAttr(0);
+            int copper = main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
             OpenLand();
             MoveTests.Click("worldmapui/m_worldLandUI/m_tongBox");
             MoveTests.Click("worldmapui/m_worldLandUI/m_treasureAwardUI/m_getButton");
             MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/worldmapui/m_worldLandUI/m_treasureAwardUI/m_hasGot") != null);
-            Assert.Equal(copper + 100, main.GetSaveAttr(0));
+            Assert.Equal(copper + 100, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
             Assert.True(IcWorldMap.instance.IsGetChapterBox(1, 0));
             CGameWorld.GetGameHandler().ParseText("/getmapbox 1 0");
             MoveTests.Frames(() => Shown(Language.GetToClientMsg(EToClientMsg.Msg_Err_Already)));
-            Assert.Equal(copper + 100, main.GetSaveAttr(0));
+            Assert.Equal(copper + 100, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
         }
     }
 
@@ -338,7 +338,7 @@ public class FightTests
             {
                 CGameWorld.GetGameHandler().ParseText("/into 3001");
                 MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 3001 && CGameWorld.GetRoleManager().GetRole(2000003001) != null);
-                Assert.Equal(left, main.GetDoEven(9, 6));
+                Assert.Equal(left, main.GetDoEven(CRoleDefine.SAVE_ATTR_ONEDAY_HUODONG, CRoleDefine.HUODONG_TEAM_MAP));
                 MoveTests.AutoFight();
                 // The boss bar names it alone: its table row has no top info.
                 MoveTests.Frames(() => !string.IsNullOrEmpty(GameObject.Find("GameWorld/UI Root/fightUI/m_bossName").GetComponent<UILabel>().text));

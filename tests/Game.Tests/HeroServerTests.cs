@@ -104,7 +104,7 @@ public class HeroServerTests
             NetworkTests.Pump(world, () => arena.m_pTarServant[0] != null);
             Assert.Equal("Rival", arena.m_pTarServant[0].GetName());
             // The fight takes one of the day's five tries.
-            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetDoEven(9, 7) == 4);
+            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetDoEven(CRoleDefine.SAVE_ATTR_ONEDAY_HUODONG, CRoleDefine.HUODONG_PVP) == 4);
             // The record comes alone (the wait then runs out to the city); the list and all the
             // records are asked again, which hold the fight once.
             arena.SendResetPvpRank(true);
@@ -148,7 +148,7 @@ public class HeroServerTests
             NetworkTests.Pump(world, () => tower.m_pAwardList.Count == 2);
             Assert.Equal(100, tower.m_pAwardList[0].m_iItemNum);
             // The courage coins shown are paid too (save value 37).
-            Assert.Equal(tower.m_pAwardList[1].m_iItemNum, CGameWorld.MainRole().GetSaveAttr(37));
+            Assert.Equal(tower.m_pAwardList[1].m_iItemNum, CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_COURAGE_MONEY));
             tower.OpenArenaTower();
             NetworkTests.Pump(world, () => tower.m_iNowCeng == 49);
         }
@@ -172,20 +172,20 @@ public class HeroServerTests
             Assert.Equal(2201, CGameWorld.GetTrialManager().GetYuanZhengMonsters(0).m_iMapId);
 
             main.AddYuanZhengHero(main.GetServantByDataId(main.m_iBornServantDataId));
-            int gold = main.GetSaveAttr(0);
+            int gold = main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
             main.SendYuanZhengEnd(0, true);
             // The win pays the row's award (1/100: copper, 2/50: exp) and shows it in the award popup.
             NetworkTests.Pump(world, () => CGameWorld.GetArenaDataManage().GetYuanZhengAwardData() != null);
             Assert.Equal(2, CGameWorld.GetArenaDataManage().GetYuanZhengAwardData().m_iItems.Count);
             Assert.Equal("[BF4CFF]经验[-]\\nx 50", IcGetAward.current.transform.Find("m_names/1").GetComponent<UILabel>().text);
-            Assert.Equal(gold + 100, main.GetSaveAttr(0));
-            Assert.True(main.m_iYuanZhengMoseHp[0] == 0 && main.GetSaveAttr(24) == 1);
+            Assert.Equal(gold + 100, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
+            Assert.True(main.m_iYuanZhengMoseHp[0] == 0 && main.GetSaveAttr(CRoleDefine.SAVE_ATTR_YUANZHENG) == 1);
             // Stages 1 and 2 won, stage 3 is asked from the list that the win's panel returns to (the
             // update list's state that EnterCity skips): its row's level, its three monsters.
             for (int stage = 1; stage < 3; stage++)
             {
                 main.SendYuanZhengEnd(stage, true);
-                MoveTests.Frames(() => main.GetSaveAttr(24) == stage + 1);
+                MoveTests.Frames(() => main.GetSaveAttr(CRoleDefine.SAVE_ATTR_YUANZHENG) == stage + 1);
             }
             IcOpActivityManager.ClearActivityUIState();
             IcOpActivityManager.AddActivityUIState(EActivityUIType.EYongChuangLianYu, 1);
@@ -233,21 +233,21 @@ public class HeroServerTests
             IcLibaoPanelManager awards = null;
             MoveTests.Frames(() => (awards = Object.FindObjectOfType<IcLibaoPanelManager>()) != null);
             awards.SendGetLvlAward(0);
-            MoveTests.Frames(() => main.m_iJunXianId == 1 && main.GetSaveAttr(14) == 100);
+            MoveTests.Frames(() => main.m_iJunXianId == 1 && main.GetSaveAttr(CRoleDefine.SAVE_ATTR_SHENGWANG) == 100);
             Assert.Equal(1, main.GetJunXianSkillLvl(0));
             // The GM's exp to level 4, whose award gives 100 war exploit; the rank window's raise
             // takes it and 50 copper (skill_lvl.txt's 2101 at level 1).
             CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 100");
             MoveTests.Frames(() => main.GetLevel() >= 4);
             awards.SendGetLvlAward(1);
-            MoveTests.Frames(() => main.GetSaveAttr(23) == 100);
-            int gold = main.GetSaveAttr(0);
+            MoveTests.Frames(() => main.GetSaveAttr(CRoleDefine.SAVE_ATTR_ZHAN_XUN) == 100);
+            int gold = main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
             IcCommonUIManager.Instance.ShowWindow("junxianPanel", EWindowOpenType.EWT_None, false);
             MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/junxianPanel/m_upButton") != null);
             MoveTests.Click("junxianPanel/m_upButton");
             MoveTests.Frames(() => main.GetJunXianSkillLvl(0) == 2);
-            Assert.Equal(0, main.GetSaveAttr(23));
-            Assert.Equal(gold - 50, main.GetSaveAttr(0));
+            Assert.Equal(0, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_ZHAN_XUN));
+            Assert.Equal(gold - 50, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
         }
     }
 
@@ -260,13 +260,13 @@ public class HeroServerTests
             IcPlayer main = CGameWorld.MainRole();
             CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
             MoveTests.Frames(() => main.GetLevel() >= 50);
-            int gold = main.GetSaveAttr(0);
+            int gold = main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
             // The city's award button, the level tab and the 40级 row (lvlaward.txt's 11th: 1100 copper).
             MoveTests.Click("cityui/m_shrinkMenu/m_upButtons/7");
             MoveTests.Click("libaopanel/m_classifyButtons/2");
             ViewTests.ClickGates();
             MoveTests.Click("libaopanel/m_lvlItems/m_lvlTemplate(Clone)#10/m_button");
-            MoveTests.Frames(() => main.GetSaveAttr(0) == gold + 1100);
+            MoveTests.Frames(() => main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == gold + 1100);
             Assert.True(main.IsLevelAward(10));
         }
     }
@@ -307,8 +307,8 @@ public class HeroServerTests
             Assert.True(CGameWorld.GetSceneManager().ChangeToMapServer(2050));
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 2050 && CGameWorld.GetMap().HasMonster());
             MoveTests.AutoFight();
-            MoveTests.Frames(() => main.GetSaveAttr(36) == 1001 && main.IsInitCourageSeaOk());
-            Assert.Equal(10, main.GetSaveAttr(37));
+            MoveTests.Frames(() => main.GetSaveAttr(CRoleDefine.SAVE_ATTR_COURAGE_SEA) == 1001 && main.IsInitCourageSeaOk());
+            Assert.Equal(10, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_COURAGE_MONEY));
             Assert.Equal(13001, main.m_pCourageCard[0].m_iItemId);
         }
     }
@@ -415,7 +415,7 @@ public class HeroServerTests
             MoveTests.Click(sea + "m_pSelectUI/m_buttons/2");
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 2050 && CGameWorld.GetMap().HasMonster());
             MoveTests.AutoFight();
-            MoveTests.Frames(() => main.GetSaveAttr(37) == 10);
+            MoveTests.Frames(() => main.GetSaveAttr(CRoleDefine.SAVE_ATTR_COURAGE_MONEY) == 10);
             MoveTests.Click("combatsettlement/m_cardObjs/0");
             MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/combatsettlement/m_goBack") != null);
             MoveTests.Click("combatsettlement/m_goBack");
@@ -428,7 +428,7 @@ public class HeroServerTests
             MoveTests.Click(shop + "m_propChild(Clone)/m_buyButton");
             MoveTests.Click("messagebox/m_okButton");
             MoveTests.Frames(() => Labels(shop + "m_itemParent").Contains("无") && main.GetBackPack().Count(13001) == ore + 2);
-            Assert.Equal(0, main.GetSaveAttr(37));
+            Assert.Equal(0, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_COURAGE_MONEY));
         }
     }
 

@@ -21,7 +21,7 @@ public class ItemServerTests
             CIsObject sword = bag.GetItemByIsType(EIsType.EIS_Weapon).Find(o => o.QueryData().m_iID == 10001);
             Assert.Equal("铁剑", sword.Name);
             Assert.Equal(3, bag.Count(12001));
-            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr(0) == 150 && CGameWorld.MainRole().GetVipMoney() == 100);
+            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == 150 && CGameWorld.MainRole().GetVipMoney() == 100);
 
             // A shop row bought for gems, counted in the day's purchases that its row shows (9 of 10
             // left).
@@ -38,13 +38,13 @@ public class ItemServerTests
             Assert.Equal(90, CGameWorld.MainRole().GetVipMoney());
             Assert.Equal(1, bag.Count(11002));
             Strengthen(world, sword, servant.m_iDataId);
-            NetworkTests.Pump(world, () => sword.QueryData().GetAttr(1) == 1 && CGameWorld.MainRole().GetSaveAttr(0) == 50);
+            NetworkTests.Pump(world, () => sword.QueryData().GetAttr(1) == 1 && CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == 50);
             CIsObject blade = bag.GetItemByIsType(EIsType.EIS_Weapon)[0];
             Strengthen(world, blade, 0);
             Assert.True(servant.GetPetItem(EEquipPart.EEP_Weapon, false));
             NetworkTests.Pump(world, () => bag.QueryItemId((int)sword.m_oId) == sword);
             Assert.Equal(0, blade.QueryData().GetAttr(1));
-            Assert.Equal(50, CGameWorld.MainRole().GetSaveAttr(0));
+            Assert.Equal(50, CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
 
             // A ruby from the gem bag set into the weapon's open slot and taken out again: the bag's
             // gem tab, the weapon's gem bar, its panel's first slot, the ruby's row (the first) and
@@ -89,7 +89,7 @@ public class ItemServerTests
                 string label = row + (i < 2 ? "m_itemSlot/m_templateSlot(Clone)/m_slotNum" : "m_itemName");
                 MoveTests.Frames(() => !world.IsWaitUIOpen() && GameObject.Find(label) is GameObject shownLabel && (shownLabel.GetComponent<UILabel>().text ?? "") == shown[i]);
             }
-            Assert.Equal(450, CGameWorld.MainRole().GetSaveAttr(0));
+            Assert.Equal(450, CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
         }
     }
 
@@ -117,12 +117,12 @@ public class ItemServerTests
             MoveTests.Click("cityui/m_shrinkMenu/m_upButtons/1");
             MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/libaopanel/m_meiRiItems/m_meiRiTemplate(Clone)/m_button") != null);
             MoveTests.Click("libaopanel/m_meiRiItems/m_meiRiTemplate(Clone)/m_button");
-            NetworkTests.Pump(world, () => CGameWorld.MainRole().IsDayAward(1) && CGameWorld.MainRole().GetSaveAttr(0) == 250);
+            NetworkTests.Pump(world, () => CGameWorld.MainRole().IsDayAward(1) && CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == 250);
             Assert.False(CGameWorld.MainRole().TryDayAward(1));
             CIsContainer bag = CGameWorld.MainRole().GetBackPack();
             Assert.True(CGameWorld.GetItemManager().UseItem(bag.GetItemByIsType(EIsType.EIS_USE_MONEY).Find(o => o.QueryData().m_iID == 12001)));
-            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr(0) != 250);
-            Assert.Equal(350, CGameWorld.MainRole().GetSaveAttr(0));
+            NetworkTests.Pump(world, () => CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) != 250);
+            Assert.Equal(350, CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
             Assert.Equal(3, bag.Count(12001));
             Assert.Equal(2, bag.Count(12002));
         }
@@ -163,7 +163,7 @@ public class ItemServerTests
             IcOpActivityManager.AddActivityUIState(EActivityUIType.EQiRiActivityQianDao, 1);
             CGameWorld world = MoveTests.EnterCity(gameServer, "spender");
             IcPlayer role = CGameWorld.MainRole();
-            Assert.True(role.GetVipMoney() == 100 && role.GetSaveAttr(0) == 150 && role.IsNew7Day());
+            Assert.True(role.GetVipMoney() == 100 && role.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == 150 && role.IsNew7Day());
 
             // 10 gems spent reach consumelibao's first row (200 gold).
             Assert.True(CGameWorld.GetItemManager().GetVipShopItem(1).SendBuyVipShopItem(1));
@@ -179,7 +179,7 @@ public class ItemServerTests
             MoveTests.Click("QiRiActivity/m_allBtns/2");
             MoveTests.Click("QiRiActivity/m_allPanels/2/m_allDays/m_templateDay(Clone)#0");
             MoveTests.Frames(() => role.IsHuoDongState(EHuoDongStateType.EHuoDongState_7_QianDao_Day_0));
-            Assert.Equal(450, role.GetSaveAttr(0));
+            Assert.Equal(450, role.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
         }
     }
 
@@ -203,7 +203,7 @@ public class ItemServerTests
             MoveTests.Click("QiRiActivity/m_allPanels/0/m_allItems/0/m_buttonObj");
             MoveTests.Frames(() => GameObject.Find(row + "m_spriteIsGet") != null);
             Assert.Null(GameObject.Find(row + "m_buttonObj"));
-            Assert.Equal(250, CGameWorld.MainRole().GetSaveAttr(0));
+            Assert.Equal(250, CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
             // The window's close button.
             MoveTests.Click("QiRiActivity/m_closeBtn");
             MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/QiRiActivity") == null);

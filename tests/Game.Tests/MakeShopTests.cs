@@ -48,7 +48,7 @@ public class MakeShopTests
 			ViewTests.ClickGates();
 			MoveTests.Click("makenewpanel/m_allPanels/3/m_advanceBtn");
 			// evolutionitem's row: three iron ores and 100 gold.
-			MoveTests.Frames(() => servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Necklace).QueryItem().m_iItemID == 11202 && player.GetSaveAttr(0) == 50);
+			MoveTests.Frames(() => servant.GetEquipBox().FindPetItemByPort(EEquipPart.EEP_Necklace).QueryItem().m_iItemID == 11202 && player.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == 50);
 			Assert.Equal(2, player.GetBackPack().Count(13001));
 			Assert.Equal(Language.Get("TextIsAdvanceFull"), GameObject.Find(Root + "makenewpanel/m_allPanels/3/m_lableNameAfter").GetComponent<UILabel>().text);
 			// The success effect stays on through the refreshes that follow the reply.
@@ -120,7 +120,7 @@ public class MakeShopTests
 				ViewTests.ClickGates();
 				MoveTests.Click("chargepanel/m_vipItems/m_vipItemTemplate(Clone)#0/m_buttonGo");
 				MoveTests.Click("messagebox/m_okButton");
-				MoveTests.Frames(() => player.IsVipAward(0) && player.GetVipMoney() == 50 && player.GetSaveAttr(0) == 1150 && player.GetBackPack().Count(12001) == 5);
+				MoveTests.Frames(() => player.IsVipAward(0) && player.GetVipMoney() == 50 && player.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == 1150 && player.GetBackPack().Count(12001) == 5);
 			}
 			// The clicked button is the one that the bought gift turns off.
 			Assert.False(GameObject.Find(Root + "chargepanel/m_vipItems/m_vipItemTemplate(Clone)/m_buttonGo").GetComponent<UIButton>().isEnabled);

@@ -37,14 +37,14 @@ public class MiJingTests
             OpenLand(1, false);
             MoveTests.Click("worldmapui/m_worldLandUI/m_miJing/0");
             Assert.Equal("秘境巡逻", GameObject.Find(Land + "m_miJingUI/m_fightNames/0").GetComponent<UILabel>().text);
-            int stamina = main.GetSaveAttr(1);
-            int copper = main.GetSaveAttr(0);
+            int stamina = main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI);
+            int copper = main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
             MoveTests.Click("worldmapui/m_worldLandUI/m_miJingUI/m_startButton");
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 2901 && CGameWorld.GetMap().HasMonster(), "no 秘境 fight");
-            Assert.Equal(stamina - 2, main.GetSaveAttr(1));
+            Assert.Equal(stamina - 2, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI));
             // Its win is kept (fight 0 done) and paid: the map's copper and exp, the row's two items.
             CGameWorld.FightRole().SetAutoFight(true);
-            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/fightSuccessPanel") != null && main.GetSaveAttr(0) == copper + 150);
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/fightSuccessPanel") != null && main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == copper + 150);
             Assert.True(main.FindMiJing(1).IsCheckEven(1));
             Assert.Equal(new[] { 1, 2, 13001, 13002 }, CGameWorld.GetArenaDataManage().m_pMiJingAward.Select(a => a.m_iItemId));
             // Again: back to the land's panel, the fight marked done, the next start the second fight's map.

@@ -104,7 +104,7 @@ public class OwnCommandTests
             for (int tries = 4; tries >= 0; tries--)
             {
                 arena.SendFightPlayerByRank(arena.m_pLookInfo[0]);
-                MoveTests.Frames(() => main.GetDoEven(9, 7) == tries && !CGameWorld.GetApp().IsWaitUIOpen() && CGameWorld.GetMap().m_iId == 2031 && CGameWorld.GetMap().IsLoaded() && arena.m_pTarServant[0] != null);
+                MoveTests.Frames(() => main.GetDoEven(CRoleDefine.SAVE_ATTR_ONEDAY_HUODONG, CRoleDefine.HUODONG_PVP) == tries && !CGameWorld.GetApp().IsWaitUIOpen() && CGameWorld.GetMap().m_iId == 2031 && CGameWorld.GetMap().IsLoaded() && arena.m_pTarServant[0] != null);
             }
             MoveTests.Frames(() => main.GetPlayerDownTime(EPlayerTime.EPlayerTime_Pvp) > 0);
             // The fight, once its foe stands, given up: its wait ends in the city, where the arena's prompt
@@ -116,7 +116,7 @@ public class OwnCommandTests
             MoveTests.Click("cityui/m_shrinkMenu/m_buttons/5");
             MoveTests.Click("arenapanel/m_SysBtns/10");
             MoveTests.Click("messagebox/m_okButton");
-            MoveTests.Frames(() => main.GetDoEven(9, 7) == 1, "no try bought");
+            MoveTests.Frames(() => main.GetDoEven(CRoleDefine.SAVE_ATTR_ONEDAY_HUODONG, CRoleDefine.HUODONG_PVP) == 1, "no try bought");
             Assert.Equal(0, main.GetPlayerDownTime(EPlayerTime.EPlayerTime_Pvp));
             Assert.Equal(gems - 10, main.GetVipMoney());
         }

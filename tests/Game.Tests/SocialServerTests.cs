@@ -175,7 +175,7 @@ public class SocialServerTests : IDisposable
         Assert.Equal(CUtil.GetFromTimeNum(3, false), coolDown.text);
         NetworkTests.Pump(m_world, () => CGameWorld.GetMap().m_iId == 3001 && CGameWorld.GetRoleManager().GetRole(2000003001) != null);
         Assert.Null(team.GetNowBigBoss());
-        Assert.Equal(4, CGameWorld.MainRole().GetDoEven(9, 6));
+        Assert.Equal(4, CGameWorld.MainRole().GetDoEven(CRoleDefine.SAVE_ATTR_ONEDAY_HUODONG, CRoleDefine.HUODONG_TEAM_MAP));
         Assert.Equal(new[] { "Alice01", "Bob01" }, Array.ConvertAll(CGameWorld.GetUIDataManager().m_teamRole, r => r == null ? null : r.m_szName)[..2]);
         CG_CmdPacket gone = Get(m_bMap, CmdDefine.r2c_change_scene);
         Assert.Equal((sbyte)eStaticR2CChangeScene.E_GotoWildMap, gone.ReadSByte());
@@ -261,10 +261,10 @@ public class SocialServerTests : IDisposable
         // B gives A stamina, which A's stamina tab claims: 5 more, 2 claims left today.
         m_bLogin.Send((short)1090, (sbyte)42, aId);
         MoveTests.Frames(() => friends.IsFriendMsgByType(43));
-        int stamina = CGameWorld.MainRole().GetSaveAttr(1);
+        int stamina = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI);
         MoveTests.Click("socialitypanel/m_allButtons/2");
         MoveTests.Click("socialitypanel/m_acceptTiLiPanel/m_friendPrefab(Clone)/m_SendGetTiLi");
-        MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr(1) == stamina + 5 && find("m_shengYuLingQuNum").GetComponent<UILabel>().text == string.Format(Language.Get("FormatDaySruplusGet"), 2));
+        MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI) == stamina + 5 && find("m_shengYuLingQuNum").GetComponent<UILabel>().text == string.Format(Language.Get("FormatDaySruplusGet"), 2));
 
         // The friend's info blacklists B; the blacklist row's button takes B off, and the friendship ends on both sides.
         MoveTests.Click("socialitypanel/m_allButtons/0");
@@ -424,13 +424,13 @@ public class SocialServerTests : IDisposable
         CGameWorld.GetGuildDataManage().CheckGuildName(CGameWorld.MainRole().m_iDataId, "Knights");
         NetworkTests.Pump(m_world, () => CGameWorld.MainRole().m_iGuildId > 0);
         IcPlayer me = CGameWorld.MainRole();
-        int copper = me.GetSaveAttr(0);
+        int copper = me.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
         int gems = me.GetVipMoney();
         // 100000 copper asked of a new role: refused; then 30 gems, taken for 30 contribution.
         CGameWorld.GetGuildDataManage().AddGuildRes(0);
         CGameWorld.GetGuildDataManage().AddGuildRes(1);
         NetworkTests.Pump(m_world, () => me.GetSaveAttr((int)EPrototypeAttribute.ePA_CorpsContribution) == 30);
-        Assert.Equal(copper, me.GetSaveAttr(0));
+        Assert.Equal(copper, me.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
         Assert.Equal(gems - 30, me.GetVipMoney());
     }
 
@@ -604,8 +604,8 @@ public class SocialServerTests : IDisposable
         TakeLevelAwards();
         hire();
         MoveTests.Frames(() => CGameWorld.GetGuildDataManage().m_pYuanZhengMecenary != null);
-        Assert.Equal(lent * 1000 + 100, me.GetSaveAttr(32));
-        Assert.Equal(9250 - 960, me.GetSaveAttr(0));
+        Assert.Equal(lent * 1000 + 100, me.GetSaveAttr(CRoleDefine.SAVE_ATTR_MECENARY_INFO));
+        Assert.Equal(9250 - 960, me.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
         // B's copper with the fee.
         Get(m_bMap, (short)CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_UPDATE_EXSAVE_VALUE && p.ReadSByte() == 0 && p.ReadInt() == 150 + 960);
     }
@@ -633,7 +633,7 @@ public class SocialServerTests : IDisposable
         ClickStarted(hero + "m_selectUI/m_selectServantParent/m_selectServantPrefab(Clone)/m_list/m_templateList(Clone)/m_button");
         ClickStarted("messagebox/m_okButton");
         MoveTests.Frames(() => CGameWorld.GetGuildDataManage().m_pShiLianMecenary != null);
-        Assert.Equal(lent, me.GetSaveAttr(34));
+        Assert.Equal(lent, me.GetSaveAttr(CRoleDefine.SAVE_ATTR_MECENARY_SHILIAN));
         // It stands among the select window's fighters.
         MoveTests.Frames(() => System.Array.Exists(GameObject.Find("GameWorld/UI Root/" + hero + "m_selectUI/m_yzServants").GetComponentsInChildren<UILabel>(), l => l.text == CGameWorld.GetGuildDataManage().m_pShiLianMecenary.GetName()));
     }
@@ -666,7 +666,7 @@ public class SocialServerTests : IDisposable
         {
             awards.SendGetLvlAward(i);
         }
-        MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr(0) == 9250);
+        MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == 9250);
         IcCommonUIManager.Instance.DeleteWindow("libaopanel");
     }
 
@@ -792,8 +792,8 @@ public class SocialServerTests : IDisposable
         // A's start: both go into map 3001, each for one of the day's goddess fights (digit 3).
         MoveTests.Click(goddess + "/m_startButton");
         MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 3001 && CGameWorld.GetRoleManager().GetRole(2000003001) != null);
-        Assert.Equal(4, CGameWorld.MainRole().GetDoEven(9, 3));
-        Assert.Equal(5, CGameWorld.MainRole().GetDoEven(9, 6));
+        Assert.Equal(4, CGameWorld.MainRole().GetDoEven(CRoleDefine.SAVE_ATTR_ONEDAY_HUODONG, 3));
+        Assert.Equal(5, CGameWorld.MainRole().GetDoEven(CRoleDefine.SAVE_ATTR_ONEDAY_HUODONG, CRoleDefine.HUODONG_TEAM_MAP));
         Get(m_bMap, CmdDefine.r2c_change_scene);
     }
 

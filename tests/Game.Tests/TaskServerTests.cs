@@ -15,13 +15,13 @@ public class TaskServerTests
             IcTaskManager tasks = CGameWorld.GetTaskManager();
             // The map login's task list: nothing held, the first task of the chain offered.
             NetworkTests.Pump(world, () => tasks.m_pNowDoTask[0] != null && tasks.m_pNowDoTask[0].m_id == 1);
-            int gold = CGameWorld.MainRole().GetSaveAttr(0);
+            int gold = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
 
             // The kill task waits for the first one; the first is accepted and handed in.
             Assert.False(tasks.TryAddTask(2, 4002));
             Accept(world, tasks, 1, 4001);
             Assert.True(tasks.AwardTask(1, 4002));
-            NetworkTests.Pump(world, () => tasks.IsTaskHistory(1) && CGameWorld.MainRole().GetSaveAttr(0) == gold + 100);
+            NetworkTests.Pump(world, () => tasks.IsTaskHistory(1) && CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == gold + 100);
 
             // The kill task, advanced by the client's kill reports from dungeon 1011.
             Accept(world, tasks, 2, 4002);
@@ -31,7 +31,7 @@ public class TaskServerTests
             NetworkTests.Pump(world, () => tasks.CheckFinished(2));
             Assert.True(tasks.AwardTask(2, 4002));
             // Their 150 exp raise the level 1 role through playlevelup's needs (10 to 50) to level 6.
-            NetworkTests.Pump(world, () => tasks.IsTaskHistory(2) && CGameWorld.MainRole().GetSaveAttr(0) == gold + 300 && CGameWorld.MainRole().GetAttr(22) == 6);
+            NetworkTests.Pump(world, () => tasks.IsTaskHistory(2) && CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == gold + 300 && CGameWorld.MainRole().GetAttr(22) == 6);
             Assert.Equal(3, tasks.m_pNowDoTask[0].m_id);
             // The kill task's hand-in earns its title; the achievements count the two tasks.
             NetworkTests.Pump(world, () => CGameWorld.GetChengHaoManage().IsExistChengHao(1));
@@ -106,7 +106,7 @@ public class TaskServerTests
             MoveTests.Frames(() => tasks.IsNowTask(301));
             CGameWorld.GetSceneManager().IntoTuanZhan(103, 0);
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 531 && CGameWorld.GetRoleManager().GetRole(1900002029) != null && IcCommonUIManager.Instance.CrystalFightUI != null);
-            int gold = main.GetSaveAttr(0), level = main.GetLevel();
+            int gold = main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI), level = main.GetLevel();
             // A tap on the crystal, once the role is out of its entering state, fills the collect bar, whose
             // end gives buff 291; the envoy takes it for task row 301's 10 gold by the level and the first
             // crystal's rate.
@@ -117,7 +117,7 @@ public class TaskServerTests
             MoveTests.Frames(() => CGameWorld.GetUIDataManager().IsHasCrystalBuffer());
             tasks.AwardTask(301, 1900002029);
             MoveTests.Frames(() => !tasks.IsNowTask(301) && !CGameWorld.GetUIDataManager().IsHasCrystalBuffer());
-            MoveTests.Frames(() => main.GetSaveAttr(0) == gold + 10 * level * 10);
+            MoveTests.Frames(() => main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == gold + 10 * level * 10);
             // The task label and the collect tip hide with their objects: the panel shows no text.
             MoveTests.Frames(() => System.Array.TrueForAll(IcCommonUIManager.Instance.CrystalFightUI.GetComponentsInChildren<UILabel>(), l => l.text.Length == 0));
         }
@@ -141,7 +141,7 @@ public class TaskServerTests
             TalkTo(1, 1);
             TalkTo(2, 1);
             // The tip goes at the mine's entry, the last step of new_guide.txt, and the server keeps guide 3, the end.
-            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 1011 && !tip.activeSelf && GameObject.Find("GameWorld/UI Root/newguide/m_skipButton") == null && CGameWorld.MainRole().GetSaveAttr(22) == 3);
+            MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 1011 && !tip.activeSelf && GameObject.Find("GameWorld/UI Root/newguide/m_skipButton") == null && CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_YIN_DAO) == 3);
         }
     }
 
@@ -176,7 +176,7 @@ public class TaskServerTests
             IcNewGuideManagerUI.Instance.SetGuildId();
             // The skip tells the server the guide's end, guide 3, as the guide's last step does.
             MoveTests.Click("newguide/m_skipButton");
-            MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr(22) == 3);
+            MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_YIN_DAO) == 3);
 
             // The next login's guide (the login window's login starts it) ends at the map's login init: no tip.
             EngineLoop.Reset();

@@ -149,7 +149,7 @@ public class ViewTests
 			MoveTests.Click("textEffect/m_addBuyPrefab(Clone)/m_buttons/0");
 			MoveTests.Click("messagebox/m_okButton");
 			MoveTests.Frames(() => GameObject.Find(price).GetComponent<UILabel>().text == "20");
-			Assert.Equal(1150, CGameWorld.MainRole().GetSaveAttr(0));
+			Assert.Equal(1150, CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
 			Assert.Equal(90, CGameWorld.MainRole().GetVipMoney());
 		}
 	}
@@ -283,7 +283,7 @@ public class ViewTests
 			MoveTests.Click("equippanel/m_levelTwoParent/4(Clone)/m_sellInfo/m_sureButton");
 			// The last of the three removals redraws the bag.
 			MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/equippanel/m_backCapacity").GetComponent<UILabel>().text == "7/50");
-			Assert.Equal(290, CGameWorld.MainRole().GetSaveAttr(0));
+			Assert.Equal(290, CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
 		}
 	}
 
@@ -372,7 +372,7 @@ public class ViewTests
 			EngineLoop.Frame(0.05f);
 			UICamera.Notify(GameObject.Find("GameWorld/UI Root/makenewpanel/m_allPanels/4/m_allButtons/1"), "OnClick", null);
 			NetworkTests.Pump(world, () => wing.QueryData().GetAttr(ERoleAttr.ERA_StrengthPoint) == 1);
-			Assert.Equal(150, CGameWorld.MainRole().GetSaveAttr(0));
+			Assert.Equal(150, CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
 		}
 	}
 

@@ -62,7 +62,7 @@ public class WorldBossServerTests
         {
             EnterBossMap(gameServer, "Slayer");
             IcPlayer main = CGameWorld.MainRole();
-            int copper = main.GetSaveAttr(0);
+            int copper = main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI);
 
             // Auto-fight strikes the boss until its 1000 hit points are gone: the only striker
             // ranks first and gets map 501's 500 copper.
@@ -83,7 +83,7 @@ public class WorldBossServerTests
             Assert.Equal(1, award.rank);
             Assert.Equal(10001, award.items[0].itemId);
             Assert.Equal(500, award.items[0].num);
-            MoveTests.Frames(() => main.GetSaveAttr(0) == copper + 500);
+            MoveTests.Frames(() => main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == copper + 500);
         }
     }
 

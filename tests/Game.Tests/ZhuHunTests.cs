@@ -27,14 +27,14 @@ public class ZhuHunTests
             MoveTests.Click("equippanel/m_itemOperateButtons/3");
             ViewTests.ClickGates();
             MoveTests.Click("equippanel/m_itemsParent/m_itemTemplate(Clone)#0/m_operateButton");
-            MoveTests.Frames(() => main.GetSaveAttr(0) == 250);
+            MoveTests.Frames(() => main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == 250);
             MoveTests.Click("equippanel/m_jumpButton");
             // The born servant's: one of its two souls and the display's 200 copper taken; the level
             // rose or a failure counted.
             string zhuhun = "attributepanel/m_zhuhun/";
             MoveTests.Click(zhuhun + "m_displayStart/m_displayTemplate(Clone)#0/m_activeTrigger");
             IcRole born = main.GetBornServant();
-            MoveTests.Frames(() => !world.IsWaitUIOpen() && main.GetSaveAttr(0) == 50 && Text(zhuhun + "m_nowDebris") == "1");
+            MoveTests.Frames(() => !world.IsWaitUIOpen() && main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == 50 && Text(zhuhun + "m_nowDebris") == "1");
             Assert.Equal(1, born.GetAttr(46) + born.m_iZhuHunFail);
             Assert.Equal(born.m_iZhuHunFail + "/10", Text(zhuhun + "m_failCount"));
             // The recruit, chosen in the panel's list, has none of its debris left: refused before a request.

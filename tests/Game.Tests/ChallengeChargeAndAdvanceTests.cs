@@ -10,8 +10,8 @@ public class ChallengeChargeAndAdvanceTests
 	{
 		IcRole role = new IcRole();
 		role.m_iDataId = dataId;
-		role.SetAttr(14, 100);
-		role.SetAttr(20, attack);
+		role.SetAttr(CRoleDefine.ATTR_HP, 100);
+		role.SetAttr(CRoleDefine.ATTR_FINAL_DAMAGE_MIN, attack);
 		return role;
 	}
 

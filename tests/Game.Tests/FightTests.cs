@@ -32,8 +32,8 @@ public class FightTests
             Assert.Equal(3, main.GetGuanStar(1011));
             Assert.Equal(copper + 100, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
             // Its exp fills level 1's need (playlevelup.txt): the born servant and the role rise to level 2.
-            Assert.Equal(2, CGameWorld.FightRole().GetAttr(22));
-            Assert.Equal(2, main.GetAttr(22));
+            Assert.Equal(2, CGameWorld.FightRole().GetAttr(CRoleDefine.ATTR_LEVEL_BASE));
+            Assert.Equal(2, main.GetAttr(CRoleDefine.ATTR_LEVEL_BASE));
             // The settlement opens with them; its card returns to the city.
             TakeCard();
 
@@ -44,7 +44,7 @@ public class FightTests
             Sweep(world, 2);
             MoveTests.Frames(() => main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI) == 80);
             Assert.Equal(copper + 400, main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
-            Assert.Equal(3, main.GetAttr(22));
+            Assert.Equal(3, main.GetAttr(CRoleDefine.ATTR_LEVEL_BASE));
             Sweep(world, 17);
             string refused = Language.GetToClientMsg(EToClientMsg.Msg_Err_TiLi);
             MoveTests.Frames(() => Array.Exists(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text == refused));
@@ -144,7 +144,7 @@ public class FightTests
                 GameObject local = null;
                 MoveTests.Frames(() => (local = GameObject.Find("GameWorld/UI Root/resurrectpanel/m_bakcToLocalButton")) != null && UIEventListener.Get(local).onClick != null);
                 UICamera.Notify(local, "OnClick", null);
-                MoveTests.Frames(() => fighter.IsAlive() && fighter.GetAttr(14) < fighter.GetValidAttr(1));
+                MoveTests.Frames(() => fighter.IsAlive() && fighter.GetAttr(CRoleDefine.ATTR_HP) < fighter.GetValidAttr(CRoleDefine.ATTR_MAX_HP));
             }
             fighter.SetAutoFight(true);
             MoveTests.Frames(() => CGameWorld.MainRole().GetGuanStar(1011) > 0);
@@ -161,7 +161,7 @@ public class FightTests
             IcRole monster = null;
             MoveTests.Frames(() => (monster = CGameWorld.GetRoleManager().GetSceneRole().Find(r => r.GetTypeId() == 2001)) != null);
             CBaseSkill skill = fighter.FindSkill(1101);
-            int hp = monster.GetAttr(14);
+            int hp = monster.GetAttr(CRoleDefine.ATTR_HP);
             // A hit may miss; the first one that lands takes its damage off at the next shown hits.
             for (int i = 0; i < 100 && skill.GetLoseHp() == 0; i++)
             {
@@ -169,13 +169,13 @@ public class FightTests
             }
             Assert.NotEqual(0, skill.GetLoseHp());
             monster.ShowDamage();
-            Assert.Equal(Math.Max(0, hp - skill.GetLoseHp()), monster.GetAttr(14));
+            Assert.Equal(Math.Max(0, hp - skill.GetLoseHp()), monster.GetAttr(CRoleDefine.ATTR_HP));
             // The hit's number floats in the UI root's text layer.
             Assert.Contains(skill.GetLoseHp().ToString(), GameObject.Find("GameWorld/UI Root/UIText").GetComponentInChildren<SZUIGridientLabel>().text);
             // Hits of one frame that only together take the other goblin's HP kill it (each judged with those not yet shown).
             IcRole other = null;
             MoveTests.Frames(() => (other = CGameWorld.GetRoleManager().GetSceneRole().Find(r => r.GetTypeId() == 2001 && r.IsAlive())) != null);
-            other.SetAttr(14, 3 * skill.GetLoseHp());
+            other.SetAttr(CRoleDefine.ATTR_HP, 3 * skill.GetLoseHp());
             for (int i = 0; i < 1000 && other.TryShowDamage() > 0; i++)
             {
                 skill.UseSkillTaget(fighter, other);
@@ -244,7 +244,7 @@ public class FightTests
             CBaseSkill skill = fighter.FindSkill(1101);
             for (int i = 0; i < 100 && (i == 0 || skill.GetLoseHp() != 0); i++)
             {
-                fighter.SetAttr(14, fighter.GetAttr(1));
+                fighter.SetAttr(CRoleDefine.ATTR_HP, fighter.GetAttr(CRoleDefine.ATTR_MAX_HP));
                 skill.UseSkillTaget(monster, fighter);
                 fighter.ShowDamage();
             }

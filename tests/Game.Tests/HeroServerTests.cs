@@ -44,11 +44,11 @@ public class HeroServerTests
             // refused, so the recruit's removal comes back with the quality unchanged. The servant
             // is seen again with its new quality, a new object in its slot.
             roles.SendHeroLvlQuality(recruit);
-            NetworkTests.Pump(world, () => main.FindServantByTypeId(3001).GetAttr(42) == 1);
+            NetworkTests.Pump(world, () => main.FindServantByTypeId(3001).GetAttr(CRoleDefine.ATTR_QUALITY_LVL) == 1);
             roles.SendHeroLvlQuality(main.FindServantByTypeId(3001));
             Assert.True(main.SendRemoveZhenServant(1));
             NetworkTests.Pump(world, () => main.GetZhenServant(1) == null);
-            Assert.Equal(1, main.FindServantByTypeId(3001).GetAttr(42));
+            Assert.Equal(1, main.FindServantByTypeId(3001).GetAttr(CRoleDefine.ATTR_QUALITY_LVL));
 
             // Decomposed (IcFenJieUI's request) once out of the formation.
             CG_CmdPacket decompose = world.MapNet.BeginWrite();

@@ -59,7 +59,7 @@ public class ItemServerTests
             MoveTests.Click(panel + "slotItems/0");
             MoveTests.Click(panel + "m_gemsbag/m_itemgrid/m_gemEquipItemPrefab(Clone)/m_equipBtn");
             NetworkTests.Pump(world, () => slot.gemID == 13101 && rubies() == 4);
-            Assert.Equal(CRoleDefine.GetRoleAttrString(20) + " +10\n", GameObject.Find("GameWorld/UI Root/" + panel + "m_attrlbl").GetComponent<UILabel>().text);
+            Assert.Equal(CRoleDefine.GetRoleAttrString(CRoleDefine.ATTR_FINAL_DAMAGE_MIN) + " +10\n", GameObject.Find("GameWorld/UI Root/" + panel + "m_attrlbl").GetComponent<UILabel>().text);
             MoveTests.Click(panel + "slotItems/0");
             MoveTests.Click(panel + "m_unequipBtn");
             NetworkTests.Pump(world, () => slot.state == GemSlotState.GemSlotState_Open && rubies() == 5);

@@ -83,7 +83,7 @@ public class MakeShopTests
 			IcPlayer player = CGameWorld.MainRole();
 			IcRole servant = player.GetServantByDataId(player.m_iBornServantDataId);
 			CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
-			MoveTests.Frames(() => servant.GetAttr(22) >= 20);
+			MoveTests.Frames(() => servant.GetAttr(CRoleDefine.ATTR_LEVEL_BASE) >= 20);
 			MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
 			MoveTests.Click("equippanel/m_itemOperateButtons/5");
 			MoveTests.Click("equippanel/m_heroItem/m_gemView/0");

@@ -78,11 +78,11 @@ public class OwnCommandTests
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 501 && CGameWorld.GetMap().IsLoaded() && CGameWorld.FightRole().IsExist());
             for (int i = 0; i < 40; i++) EngineLoop.Frame(0.05f);
             IcRole fighter = CGameWorld.FightRole();
-            fighter.SetAttr(14, 1);
+            fighter.SetAttr(CRoleDefine.ATTR_HP, 1);
             MoveTests.Click("fightUI/m_addHpSkill");
             // 15% of the max hit points, and the 30 s cool-down shown.
-            MoveTests.Frames(() => fighter.GetAttr(14) > 1, "not healed");
-            Assert.Equal(1 + fighter.GetValidAttr(1) * 15 / 100, fighter.GetAttr(14));
+            MoveTests.Frames(() => fighter.GetAttr(CRoleDefine.ATTR_HP) > 1, "not healed");
+            Assert.Equal(1 + fighter.GetValidAttr(CRoleDefine.ATTR_MAX_HP) * 15 / 100, fighter.GetAttr(CRoleDefine.ATTR_HP));
             EngineLoop.Frame(0.05f);
             Assert.True(GameObject.Find("GameWorld/UI Root/fightUI/m_addHpSkill/m_coolTime").GetComponent<UILabel>().enabled);
         }

@@ -184,9 +184,9 @@ public class SocialServerTests : IDisposable
         // The maker's own auto-fight strikes the boss there (B only looks on).
         MoveTests.Frames(() => CGameWorld.GetMap().IsLoaded() && CGameWorld.FightRole().IsExist());
         IcRole boss = CGameWorld.GetRoleManager().GetRole(2000003001);
-        int hp = boss.GetValidAttr(14);
+        int hp = boss.GetValidAttr(CRoleDefine.ATTR_HP);
         MoveTests.AutoFight();
-        MoveTests.Frames(() => boss.GetValidAttr(14) < hp);
+        MoveTests.Frames(() => boss.GetValidAttr(CRoleDefine.ATTR_HP) < hp);
 
         // B makes a team and invites A, who agrees: the activity panel's team window lists it. B's leave
         // ends it, and A's list then holds no one (not the fight's members).

@@ -31,7 +31,7 @@ public class TaskServerTests
             NetworkTests.Pump(world, () => tasks.CheckFinished(2));
             Assert.True(tasks.AwardTask(2, 4002));
             // Their 150 exp raise the level 1 role through playlevelup's needs (10 to 50) to level 6.
-            NetworkTests.Pump(world, () => tasks.IsTaskHistory(2) && CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == gold + 300 && CGameWorld.MainRole().GetAttr(22) == 6);
+            NetworkTests.Pump(world, () => tasks.IsTaskHistory(2) && CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == gold + 300 && CGameWorld.MainRole().GetAttr(CRoleDefine.ATTR_LEVEL_BASE) == 6);
             Assert.Equal(3, tasks.m_pNowDoTask[0].m_id);
             // The kill task's hand-in earns its title; the achievements count the two tasks.
             NetworkTests.Pump(world, () => CGameWorld.GetChengHaoManage().IsExistChengHao(1));

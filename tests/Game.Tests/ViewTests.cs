@@ -242,11 +242,11 @@ public class ViewTests
 			IcCommonUIManager.Instance.ShowWindow("makenewpanel", EWindowOpenType.EWT_None, false);
 			EngineLoop.Frame(0.05f);
 			// The strengthening tab shows the sword's attack (is_weapon's attribute and value).
-			Assert.Equal(CRoleDefine.GetRoleAttrString(20) + "   10", GameObject.Find("GameWorld/UI Root/makenewpanel/m_allPanels/0/m_itemAttr").GetComponent<UILabel>().text);
+			Assert.Equal(CRoleDefine.GetRoleAttrString(CRoleDefine.ATTR_FINAL_DAMAGE_MIN) + "   10", GameObject.Find("GameWorld/UI Root/makenewpanel/m_allPanels/0/m_itemAttr").GetComponent<UILabel>().text);
 			UICamera.Notify(GameObject.Find("GameWorld/UI Root/makenewpanel/m_allButtons/1"), "OnClick", null);
 			EngineLoop.Frame(0.05f);
 			string polish = "GameWorld/UI Root/makenewpanel/m_allPanels/1/";
-			Assert.Equal(CRoleDefine.GetRoleAttrString(20) + ":10    [00ffff]MAX 100[-]", GameObject.Find(polish + "m_oRoleAttr/0").GetComponent<UILabel>().text);
+			Assert.Equal(CRoleDefine.GetRoleAttrString(CRoleDefine.ATTR_FINAL_DAMAGE_MIN) + ":10    [00ffff]MAX 100[-]", GameObject.Find(polish + "m_oRoleAttr/0").GetComponent<UILabel>().text);
 
 			// One stone chosen (25 exp of the bar's 1000) and polished: the stone is spent, the exp kept.
 			UICamera.Notify(GameObject.Find(polish + "m_allButtons/1"), "OnClick", null);

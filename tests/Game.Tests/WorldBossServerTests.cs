@@ -98,7 +98,7 @@ public class WorldBossServerTests
             // gone; the death opens the boss map's resurrect panel, whose buttons of gold and gems do nothing.
             MoveTests.AutoFight();
             IcRole role = CGameWorld.FightRole();
-            int hp = role.GetAttr(14);
+            int hp = role.GetAttr(CRoleDefine.ATTR_HP);
             MoveTests.Frames(() => !role.IsAlive() && GameObject.Find("GameWorld/UI Root/worldBossResurrectPanel") != null);
             MoveTests.Click("worldBossResurrectPanel/m_goldStrButton");
             MoveTests.Click("worldBossResurrectPanel/m_gemStrButton");
@@ -106,7 +106,7 @@ public class WorldBossServerTests
             Assert.Matches("^[1-5]s$", GameObject.Find("GameWorld/UI Root/worldBossResurrectPanel/m_cooldown").GetComponent<UILabel>().text);
             // Its countdown's end (1125) revives the role where it fell, at full hit points, in the boss's map.
             MoveTests.Frames(() => role.IsAlive() && GameObject.Find("GameWorld/UI Root/worldBossResurrectPanel") == null);
-            Assert.Equal(hp, role.GetAttr(14));
+            Assert.Equal(hp, role.GetAttr(CRoleDefine.ATTR_HP));
             Assert.Equal(501, CGameWorld.GetMap().m_iId);
         }
     }
@@ -122,16 +122,16 @@ public class WorldBossServerTests
             MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/worldBossResurrectPanel") != null);
             // The auto-fight's strikes that the client still sends after the death take nothing from the boss.
             IcRole boss = CGameWorld.GetRoleManager().GetRole(2000000502);
-            int bossHp = boss.GetAttr(14);
+            int bossHp = boss.GetAttr(CRoleDefine.ATTR_HP);
             float start = Time.time;
             MoveTests.Frames(() => Time.time > start + 3f);
-            Assert.Equal(bossHp, boss.GetAttr(14));
+            Assert.Equal(bossHp, boss.GetAttr(CRoleDefine.ATTR_HP));
 
             // Its Player quits before the countdown's revival (the engine's quit closes the connections); at its next login it
             // enters again whole, and the boss strikes it again.
             CGameWorld.GetApp().SendMessage("OnApplicationQuit");
             EnterBossMap(gameServer, "Gone", 502);
-            Assert.Equal(bossHp, CGameWorld.GetRoleManager().GetRole(2000000502).GetAttr(14));
+            Assert.Equal(bossHp, CGameWorld.GetRoleManager().GetRole(2000000502).GetAttr(CRoleDefine.ATTR_HP));
             MoveTests.AutoFight();
             UISlider hud = GameObject.Find("GameWorld/Managers/m_hudRoot/Gone/hpBar/HpBar(Clone)").GetComponent<UISlider>();
             MoveTests.Frames(() => hud.sliderValue < 1f, "not struck");
@@ -153,9 +153,9 @@ public class WorldBossServerTests
             MoveTests.Frames(() => hud.sliderValue > 0f && hud.sliderValue < 1f, "the hero's bar stays full");
             MoveTests.Click("fightUI/m_autoFightButton");
             // The quick heal makes up for them on the server too: its snapshot raises the role's hit points.
-            int struck = main.GetAttr(14);
+            int struck = main.GetAttr(CRoleDefine.ATTR_HP);
             MoveTests.Click("fightUI/m_addHpSkill");
-            MoveTests.Frames(() => main.GetAttr(14) > struck, "the heal is not counted");
+            MoveTests.Frames(() => main.GetAttr(CRoleDefine.ATTR_HP) > struck, "the heal is not counted");
         }
     }
 

@@ -35,7 +35,7 @@ public class ZhuHunTests
             MoveTests.Click(zhuhun + "m_displayStart/m_displayTemplate(Clone)#0/m_activeTrigger");
             IcRole born = main.GetBornServant();
             MoveTests.Frames(() => !world.IsWaitUIOpen() && main.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == 50 && Text(zhuhun + "m_nowDebris") == "1");
-            Assert.Equal(1, born.GetAttr(46) + born.m_iZhuHunFail);
+            Assert.Equal(1, born.GetAttr(CRoleDefine.ATTR_ZHUHUN) + born.m_iZhuHunFail);
             Assert.Equal(born.m_iZhuHunFail + "/10", Text(zhuhun + "m_failCount"));
             // The recruit, chosen in the panel's list, has none of its debris left: refused before a request.
             MoveTests.Click("attributepanel/m_servants/m_templateSlot(Clone)#1");

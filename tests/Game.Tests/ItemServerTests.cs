@@ -38,12 +38,12 @@ public class ItemServerTests
             Assert.Equal(90, CGameWorld.MainRole().GetVipMoney());
             Assert.Equal(1, bag.Count(11002));
             Strengthen(world, sword, servant.m_iDataId);
-            NetworkTests.Pump(world, () => sword.QueryData().GetAttr(1) == 1 && CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == 50);
+            NetworkTests.Pump(world, () => sword.QueryData().GetAttr(EDataAttr.EDA_Strength) == 1 && CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI) == 50);
             CIsObject blade = bag.GetItemByIsType(EIsType.EIS_Weapon)[0];
             Strengthen(world, blade, 0);
             Assert.True(servant.GetPetItem(EEquipPart.EEP_Weapon, false));
             NetworkTests.Pump(world, () => bag.QueryItemId((int)sword.m_oId) == sword);
-            Assert.Equal(0, blade.QueryData().GetAttr(1));
+            Assert.Equal(0, blade.QueryData().GetAttr(EDataAttr.EDA_Strength));
             Assert.Equal(50, CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
 
             // A ruby from the gem bag set into the weapon's open slot and taken out again: the bag's
@@ -51,7 +51,7 @@ public class ItemServerTests
             // the panel's take-out button.
             RoleGemSlotInfo slot = servant.gemInfo[EEquipPart.EEP_Weapon].equipInfo[0];
             Assert.Equal(GemSlotState.GemSlotState_Open, slot.state);
-            System.Func<int> rubies = () => CGameWorld.GetGemsManage().GetItemGemsList().Find(o => o.QueryData().m_iID == 13101).QueryData().GetAttr(0);
+            System.Func<int> rubies = () => CGameWorld.GetGemsManage().GetItemGemsList().Find(o => o.QueryData().m_iID == 13101).QueryData().GetAttr(EDataAttr.EDA_PreUse);
             IcCommonUIManager.Instance.ShowWindow("equippanel", EWindowOpenType.EWT_None, false);
             MoveTests.Click("equippanel/m_itemOperateButtons/5");
             MoveTests.Click("equippanel/m_heroItem/m_gemView/0");

@@ -9,7 +9,7 @@ public class ItemTests
         obj.m_pItem = new CIsItem();
         obj.m_pItem.m_iItemID = itemId;
         obj.m_pItem.m_eType = type;
-        obj.m_oData.SetAttr(0, num);
+        obj.m_oData.SetAttr(EDataAttr.EDA_PreUse, num);
         return obj;
     }
 

@@ -179,7 +179,7 @@ public class ViewTests
 			Assert.Equal("5/5", GameObject.Find(bag + "m_gemCombinepanel/m_hasNum").GetComponent<UILabel>().text);
 			UICamera.Notify(GameObject.Find(bag + "m_gemCombinepanel/m_combineBtn"), "OnClick", null);
 			NetworkTests.Pump(world, () => CGameWorld.GetGemsManage().GetItemGemsList().Count == 1);
-			Assert.Equal(2, CGameWorld.GetGemsManage().GetItemGemsList()[0].QueryData().GetAttr(0));
+			Assert.Equal(2, CGameWorld.GetGemsManage().GetItemGemsList()[0].QueryData().GetAttr(EDataAttr.EDA_PreUse));
 		}
 	}
 
@@ -464,7 +464,7 @@ public class ViewTests
 				ClickGates();
 				MoveTests.Click("makenewpanel/m_allPanels/4/m_allButtons/1");
 				MoveTests.Frames(() => wing.QueryData().GetAttr(ERoleAttr.ERA_StrengthPoint) == CGameWorld.MainRole().GetLevel());
-				Assert.Equal(10 + CGameWorld.MainRole().GetLevel(), wing.QueryData().GetAttr(2));
+				Assert.Equal(10 + CGameWorld.MainRole().GetLevel(), wing.QueryData().GetAttr(EDataAttr.EDA_HP));
 				// Its strengthening over the most, the role's level.
 				EngineLoop.Frame(0.05f);
 				Assert.Equal(CGameWorld.MainRole().GetLevel() + "/" + CGameWorld.MainRole().GetLevel(), GameObject.Find(make + "m_allPanels/4/m_itemStrengthLvl").GetComponent<UILabel>().text);

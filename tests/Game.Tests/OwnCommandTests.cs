@@ -74,7 +74,7 @@ public class OwnCommandTests
             MoveTests.EnterCity(gameServer, "Healer");
             CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
             MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() >= 30);
-            CGameWorld.GetGameHandler().ServerRunScript(3, 501, 0);
+            CGameWorld.GetGameHandler().ServerRunScript((int)ServerRunScriptType.ERST_Client_ScriptSendCmd, 501, 0);
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 501 && CGameWorld.GetMap().IsLoaded() && CGameWorld.FightRole().IsExist());
             for (int i = 0; i < 40; i++) EngineLoop.Frame(0.05f);
             IcRole fighter = CGameWorld.FightRole();

@@ -260,7 +260,7 @@ public class SocialServerTests : IDisposable
 
         // B gives A stamina, which A's stamina tab claims: 5 more, 2 claims left today.
         m_bLogin.Send((short)1090, (sbyte)42, aId);
-        MoveTests.Frames(() => friends.IsFriendMsgByType(43));
+        MoveTests.Frames(() => friends.IsFriendMsgByType(CmdDefine.FRINED_CMD_ADD_TILI_BEI));
         int stamina = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI);
         MoveTests.Click("socialitypanel/m_allButtons/2");
         MoveTests.Click("socialitypanel/m_acceptTiLiPanel/m_friendPrefab(Clone)/m_SendGetTiLi");
@@ -286,7 +286,7 @@ public class SocialServerTests : IDisposable
         IcSocialityData friends = CGameWorld.GetSocialityData();
         // B gives A stamina; A deletes B from the friend's info, unclaimed.
         m_bLogin.Send((short)1090, (sbyte)42, aId);
-        MoveTests.Frames(() => friends.IsFriendMsgByType(43));
+        MoveTests.Frames(() => friends.IsFriendMsgByType(CmdDefine.FRINED_CMD_ADD_TILI_BEI));
         MoveTests.Click("cityui/m_shrinkMenu/m_buttons/8");
         MoveTests.Click("socialitypanel/m_allButtons/0");
         MoveTests.Click("socialitypanel/m_myFriendpanel/m_friendPrefab(Clone)/m_JiaoLiu");
@@ -302,8 +302,8 @@ public class SocialServerTests : IDisposable
         MoveTests.Frames(() => CGameWorld.GetMap() != null && CGameWorld.GetMap().IsLoaded() && CGameWorld.FightRole().IsExist());
         friends = CGameWorld.GetSocialityData();
         m_bLogin.Send((short)1090, (sbyte)5, 0, string.Empty, "Alice01");
-        MoveTests.Frames(() => friends.IsFriendMsgByType(5));
-        Assert.False(friends.IsFriendMsgByType(43));
+        MoveTests.Frames(() => friends.IsFriendMsgByType(EFriendMsgType.FriendMsg_UnDo));
+        Assert.False(friends.IsFriendMsgByType(CmdDefine.FRINED_CMD_ADD_TILI_BEI));
     }
 
     [Fact]

@@ -14,7 +14,7 @@ public class WorldBossServerTests
         MoveTests.EnterCity(gameServer, name);
         CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, map == 503 ? "/exp 25000" : "/exp 13000");
         MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() > (map == 503 ? 70 : 50));
-        CGameWorld.GetGameHandler().ServerRunScript(3, map, 0);
+        CGameWorld.GetGameHandler().ServerRunScript((int)ServerRunScriptType.ERST_Client_ScriptSendCmd, map, 0);
         MoveTests.Frames(() => CGameWorld.GetMap().m_iId == map && CGameWorld.GetRoleManager().GetRole(2000000000 + map) != null);
     }
 

@@ -378,7 +378,7 @@ public class FightTests
     static void Sweep(CGameWorld world, int count)
     {
         CG_CmdPacket packet = world.MapNet.BeginWrite();
-        packet.WriteShort(1112);
+        packet.WriteShort(CmdDefine.c2r_dungeon);
         packet.WriteByte((sbyte)7);
         packet.WriteShort(1011);
         packet.WriteByte((sbyte)count);

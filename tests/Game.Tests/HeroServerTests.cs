@@ -52,7 +52,7 @@ public class HeroServerTests
 
             // Decomposed (IcFenJieUI's request) once out of the formation.
             CG_CmdPacket decompose = world.MapNet.BeginWrite();
-            decompose.WriteShort(1013);
+            decompose.WriteShort(CmdDefine.c2r_pet_command);
             decompose.WriteByte(CmdDefine.SERVANT_DECOMPOSE);
             decompose.WriteByte(1);
             decompose.WriteInt(recruit.m_iDataId);
@@ -378,7 +378,7 @@ public class HeroServerTests
     static void Begin(CGameWorld world, sbyte stage)
     {
         CG_CmdPacket begin = world.MapNet.BeginWrite();
-        begin.WriteShort(977);
+        begin.WriteShort(CmdDefine.c2r_new_2_even);
         begin.WriteByte(103);
         begin.WriteByte(stage);
         world.MapNet.Send(begin);

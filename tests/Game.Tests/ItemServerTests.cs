@@ -169,8 +169,8 @@ public class ItemServerTests
             Assert.True(CGameWorld.GetItemManager().GetVipShopItem(1).SendBuyVipShopItem(1));
             NetworkTests.Pump(world, () => role.GetPlayerVar(EPlayerVar.EPV_DailyConsume) == 10);
             CG_CmdPacket p = world.MapNet.BeginWrite();
-            p.WriteShort(1030);
-            p.WriteByte(-62);
+            p.WriteShort(CmdDefine.c2r_even);
+            p.WriteByte(CmdDefine.CSL_SERVANT_CONSUMEAWARD);
             p.WriteByte(0);
             world.MapNet.Send(p);
             NetworkTests.Pump(world, () => role.IsPlayerVar(EPlayerVar.EPV_DailyConsume_Geted, 1));
@@ -214,8 +214,8 @@ public class ItemServerTests
     static void Strengthen(CGameWorld world, CIsObject item, int servantId)
     {
         CG_CmdPacket p = world.MapNet.BeginWrite();
-        p.WriteShort(1006);
-        p.WriteByte(57);
+        p.WriteShort(CmdDefine.c2r_do_item);
+        p.WriteByte(CmdDefine.CMD_ITEM_ENHANCE);
         p.WriteInt((int)item.m_oId);
         p.WriteInt(servantId);
         p.WriteShort(1);

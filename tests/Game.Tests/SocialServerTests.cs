@@ -67,7 +67,7 @@ public class SocialServerTests : IDisposable
             got.ReadSByte();
             int token = got.ReadInt();
             net.Send((short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.REG_USER, (sbyte)0, name, (sbyte)1, (sbyte)0, (sbyte)0);
-            net.Get(pump, 1100);
+            net.Get(pump, CmdDefine.l2c_login_server);
             net.Send((short)NetCmd.MSG_ASK_LOGIN, (sbyte)C2RLoginAccount.CHECK_SELECT_USER, (sbyte)0);
             CG_CmdPacket hand = net.Get(pump, 1001);
             hand.ReadSByte();
@@ -77,7 +77,7 @@ public class SocialServerTests : IDisposable
             Raw map = new Raw();
             map.Connect("127.0.0.1", mapPort);
             pump(() => { map.Process(); return map.GetState() == ENetState.NET_STATE_CONNECTED; });
-            map.Send((short)1001, id, account, token, 0, name);
+            map.Send(CmdDefine.c2r_login, id, account, token, 0, name);
             map.Get(pump, CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_LOGIN_INIT);
             return map;
         }
@@ -125,19 +125,19 @@ public class SocialServerTests : IDisposable
         // A asks for a name nobody has: B gets nothing. Then for B, who agrees.
         friends.SendQingQiuAdd("Nobody01", string.Empty);
         friends.SendQingQiuAdd("Bob01", string.Empty);
-        CG_CmdPacket asked = Get(m_bLogin, 1104, p => p.ReadSByte() == 5);
+        CG_CmdPacket asked = Get(m_bLogin, CmdDefine.l2c_friend_command, p => p.ReadSByte() == CmdDefine.FRIEND_CMD_QINGQIU);
         int aId = asked.ReadInt();
         Assert.Equal("Alice01", asked.ReadString());
-        m_bLogin.Send((short)1090, (sbyte)7, aId);
-        CG_CmdPacket added = Get(m_bLogin, 1104, p => p.ReadSByte() == 7);
+        m_bLogin.Send(CmdDefine.c2l_friend_command, CmdDefine.FRIEND_CMD_ALLOW, aId);
+        CG_CmdPacket added = Get(m_bLogin, CmdDefine.l2c_friend_command, p => p.ReadSByte() == CmdDefine.FRIEND_CMD_ALLOW);
         Assert.Equal(aId, added.ReadInt());
         NetworkTests.Pump(m_world, () => friends.FindFriendByName("Bob01") != null);
 
         // B's world line reaches A's chat; A's whisper reaches B.
-        m_bMap.Send((short)999, (sbyte)EMChatChannel.C_Channel_World, "hello all", (sbyte)0, string.Empty);
+        m_bMap.Send(CmdDefine.c2r_chat, (sbyte)EMChatChannel.C_Channel_World, "hello all", (sbyte)0, string.Empty);
         NetworkTests.Pump(m_world, () => CGameWorld.GetUIManager().GetChatUIData().GetChatList().Exists(l => l.m_sender == "Bob01" && l.m_msg == "hello all"));
         CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_Whisper, "psst", "Bob01");
-        CG_CmdPacket whisper = Get(m_bLogin, 999, p => p.ReadSByte() == (sbyte)EMChatChannel.C_Channel_Whisper);
+        CG_CmdPacket whisper = Get(m_bLogin, CmdDefine.l2c_chat, p => p.ReadSByte() == (sbyte)EMChatChannel.C_Channel_Whisper);
         Assert.Equal("Alice01", whisper.ReadString());
     }
 
@@ -147,8 +147,8 @@ public class SocialServerTests : IDisposable
         EngineLoop.Reset();
         Start(true);
         CGameWorld.GetSocialityData().SendQingQiuAdd("Bob01", string.Empty);
-        int aId = Get(m_bLogin, 1104, p => p.ReadSByte() == 5).ReadInt();
-        m_bLogin.Send((short)1090, (sbyte)7, aId);
+        int aId = Get(m_bLogin, CmdDefine.l2c_friend_command, p => p.ReadSByte() == CmdDefine.FRIEND_CMD_QINGQIU).ReadInt();
+        m_bLogin.Send(CmdDefine.c2l_friend_command, CmdDefine.FRIEND_CMD_ALLOW, aId);
         NetworkTests.Pump(m_world, () => CGameWorld.GetSocialityData().FindFriendByName("Bob01") != null);
         // A makes the team for boss 1 from the team panel's window and invites B, who agrees.
         IcCommonUIManager.Instance.ShowWindow("teamPanel", EWindowOpenType.EWT_None);
@@ -160,9 +160,9 @@ public class SocialServerTests : IDisposable
         Assert.True(team.SendCreateFriendBigBoss(1));
         NetworkTests.Pump(m_world, () => team.GetNowBigBoss() != null);
         team.SendInviteFriendAddBigBoss(m_bId, 1);
-        CG_CmdPacket invite = Get(m_bLogin, 1104, p => p.ReadSByte() == 58);
+        CG_CmdPacket invite = Get(m_bLogin, CmdDefine.l2c_friend_command, p => p.ReadSByte() == 58);
         invite.ReadSByte();
-        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AgreeAddFriendToBigBoss, invite.ReadInt(), invite.ReadInt());
+        m_bLogin.Send(CmdDefine.c2l_friend_command, (sbyte)EToServerMsg.EToServerMsg_AgreeAddFriendToBigBoss, invite.ReadInt(), invite.ReadInt());
         NetworkTests.Pump(m_world, () => team.GetNowBigBoss().m_pPlayer[1] != null);
 
         // A's start button counts down, then both go into map 3001 for one of the day's team fights,
@@ -190,16 +190,16 @@ public class SocialServerTests : IDisposable
 
         // B makes a team and invites A, who agrees: the activity panel's team window lists it. B's leave
         // ends it, and A's list then holds no one (not the fight's members).
-        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_CreateFriendBigBoss, (short)1);
-        CG_CmdPacket made = Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_CREATE_BIGBOSS_FRIEND);
+        m_bLogin.Send(CmdDefine.c2l_friend_command, (sbyte)EToServerMsg.EToServerMsg_CreateFriendBigBoss, (short)1);
+        CG_CmdPacket made = Get(m_bLogin, CmdDefine.l2c_even, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_CREATE_BIGBOSS_FRIEND);
         made.ReadSByte();
         made.ReadShort();
-        m_bMap.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AddFriendToBigBoss, aId, made.ReadInt(), (short)1);
+        m_bMap.Send((short)ClientMapCmd.CMC_DETAIL_INFO, (sbyte)EToServerMsg.EToServerMsg_AddFriendToBigBoss, aId, made.ReadInt(), (short)1);
         NetworkTests.Pump(m_world, () => CGameWorld.GetTeamInvit().GetInvitData() != null);
         team.SendAgreeAddFriendBigBoss();
         Func<UILabel> members = () => GameObject.Find("GameWorld/UI Root/activitypanel/m_activityParent/m_teamPrefab(Clone)/m_teamSelectUI/m_members")?.GetComponent<UILabel>();
         MoveTests.Frames(() => members()?.text.Replace("\r", string.Empty) == "Bob01\nAlice01\n");
-        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_RemoveBigBoss);
+        m_bLogin.Send(CmdDefine.c2l_friend_command, (sbyte)EToServerMsg.EToServerMsg_RemoveBigBoss);
         NetworkTests.Pump(m_world, () => team.GetNowBigBoss() == null);
         Assert.Equal(string.Empty, members().text);
     }
@@ -210,14 +210,14 @@ public class SocialServerTests : IDisposable
         EngineLoop.Reset();
         Start(true);
         // B's quick team for boss 1, which A joins; B's start locks it, then B's leave ends it for A.
-        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AddBigBoss, (short)1, 0);
-        Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_BIGBOSS_BAOMING_RET);
+        m_bLogin.Send(CmdDefine.c2l_friend_command, (sbyte)EToServerMsg.EToServerMsg_AddBigBoss, (short)1, 0);
+        Get(m_bLogin, CmdDefine.l2c_even, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_BIGBOSS_BAOMING_RET);
         IcTeamManager team = CGameWorld.GetTeamManager();
         Assert.True(team.SendAddBigBoss(1));
         NetworkTests.Pump(m_world, () => team.GetNowBigBoss() != null);
-        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_LockBigBossFighting, (sbyte)1);
-        Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_BIGBOSS_LOCK_RET);
-        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_RemoveBigBoss);
+        m_bLogin.Send(CmdDefine.c2l_friend_command, (sbyte)EToServerMsg.EToServerMsg_LockBigBossFighting, (sbyte)1);
+        Get(m_bLogin, CmdDefine.l2c_even, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_BIGBOSS_LOCK_RET);
+        m_bLogin.Send(CmdDefine.c2l_friend_command, (sbyte)EToServerMsg.EToServerMsg_RemoveBigBoss);
         NetworkTests.Pump(m_world, () => team.GetNowBigBoss() == null);
         // A's own next team is left as any unlocked one.
         Assert.True(team.SendCreateFriendBigBoss(1));
@@ -233,8 +233,8 @@ public class SocialServerTests : IDisposable
         m_world = MoveTests.EnterCity(m_server, "Alice01");
         LoginB();
         CGameWorld.GetSocialityData().SendQingQiuAdd("Bob01", string.Empty);
-        int aId = Get(m_bLogin, 1104, p => p.ReadSByte() == 5).ReadInt();
-        m_bLogin.Send((short)1090, (sbyte)7, aId);
+        int aId = Get(m_bLogin, CmdDefine.l2c_friend_command, p => p.ReadSByte() == CmdDefine.FRIEND_CMD_QINGQIU).ReadInt();
+        m_bLogin.Send(CmdDefine.c2l_friend_command, CmdDefine.FRIEND_CMD_ALLOW, aId);
         NetworkTests.Pump(m_world, () => CGameWorld.GetSocialityData().FindFriendByName("Bob01") != null);
         return aId;
     }
@@ -255,11 +255,11 @@ public class SocialServerTests : IDisposable
         MoveTests.Frames(() => (row = find("m_myFriendpanel/m_friendPrefab(Clone)")) != null);
         Assert.False(row.transform.Find("m_removeBlackListButton").gameObject.activeSelf);
         MoveTests.Click("socialitypanel/m_myFriendpanel/m_friendPrefab(Clone)/m_SendTiLi");
-        Assert.Equal(aId, Get(m_bLogin, 1104, p => p.ReadSByte() == 43).ReadInt());
+        Assert.Equal(aId, Get(m_bLogin, CmdDefine.l2c_friend_command, p => p.ReadSByte() == CmdDefine.FRINED_CMD_ADD_TILI_BEI).ReadInt());
         MoveTests.Frames(() => find("m_sendFriendTiLiNum").GetComponent<UILabel>().text == string.Format(Language.Get("TextTipAddTiLi"), 9));
 
         // B gives A stamina, which A's stamina tab claims: 5 more, 2 claims left today.
-        m_bLogin.Send((short)1090, (sbyte)42, aId);
+        m_bLogin.Send(CmdDefine.c2l_friend_command, CmdDefine.FRINED_CMD_ADD_TILI, aId);
         MoveTests.Frames(() => friends.IsFriendMsgByType(CmdDefine.FRINED_CMD_ADD_TILI_BEI));
         int stamina = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI);
         MoveTests.Click("socialitypanel/m_allButtons/2");
@@ -274,7 +274,7 @@ public class SocialServerTests : IDisposable
         Assert.Null(find("m_FriendInfoUi"));
         MoveTests.Click("socialitypanel/m_allButtons/3");
         MoveTests.Click("socialitypanel/m_blacklistPanel/m_friendPrefab(Clone)/m_removeBlackListButton");
-        Assert.Equal(aId, Get(m_bLogin, 1104, p => p.ReadSByte() == 11).ReadInt());
+        Assert.Equal(aId, Get(m_bLogin, CmdDefine.l2c_friend_command, p => p.ReadSByte() == CmdDefine.FRIEND_CMD_DELETE).ReadInt());
         MoveTests.Frames(() => find("m_friendNum").GetComponent<UILabel>().text == string.Format("{0}:\n{1}/{2}", Language.Get("TextFriendBlackNum"), 0, 10));
         Assert.Null(friends.FindFriendByName("Bob01"));
     }
@@ -285,7 +285,7 @@ public class SocialServerTests : IDisposable
         int aId = EnterCityFriendOfB();
         IcSocialityData friends = CGameWorld.GetSocialityData();
         // B gives A stamina; A deletes B from the friend's info, unclaimed.
-        m_bLogin.Send((short)1090, (sbyte)42, aId);
+        m_bLogin.Send(CmdDefine.c2l_friend_command, CmdDefine.FRINED_CMD_ADD_TILI, aId);
         MoveTests.Frames(() => friends.IsFriendMsgByType(CmdDefine.FRINED_CMD_ADD_TILI_BEI));
         MoveTests.Click("cityui/m_shrinkMenu/m_buttons/8");
         MoveTests.Click("socialitypanel/m_allButtons/0");
@@ -301,7 +301,7 @@ public class SocialServerTests : IDisposable
         Assert.True(CGameWorld.GetGameHandler().SelectRole(0));
         MoveTests.Frames(() => CGameWorld.GetMap() != null && CGameWorld.GetMap().IsLoaded() && CGameWorld.FightRole().IsExist());
         friends = CGameWorld.GetSocialityData();
-        m_bLogin.Send((short)1090, (sbyte)5, 0, string.Empty, "Alice01");
+        m_bLogin.Send(CmdDefine.c2l_friend_command, CmdDefine.FRIEND_CMD_QINGQIU, 0, string.Empty, "Alice01");
         MoveTests.Frames(() => friends.IsFriendMsgByType(EFriendMsgType.FriendMsg_UnDo));
         Assert.False(friends.IsFriendMsgByType(CmdDefine.FRINED_CMD_ADD_TILI_BEI));
     }
@@ -330,16 +330,16 @@ public class SocialServerTests : IDisposable
         LoginB();
         // B makes its guild, earns the kill task's title (its tasks' packets as the task window's) and wears it.
         m_bMap.Send((short)ClientMsgType.Cmd_GuildCreate, (sbyte)ClientGuildCreateCmdType.GuildCreateCmdType_Req, "Knights", "Ours", (sbyte)0);
-        m_bMap.Send((short)1009, (sbyte)3, 4001, (short)1);
-        m_bMap.Send((short)1009, (sbyte)4, (sbyte)1, 4002, (short)1);
-        m_bMap.Send((short)1009, (sbyte)3, 4002, (short)2);
+        m_bMap.Send(CmdDefine.c2r_run_script, (sbyte)3, 4001, (short)1);
+        m_bMap.Send(CmdDefine.c2r_run_script, (sbyte)4, (sbyte)1, 4002, (short)1);
+        m_bMap.Send(CmdDefine.c2r_run_script, (sbyte)3, 4002, (short)2);
         for (int i = 0; i < 2; i++)
         {
             m_bMap.Send((short)NetCmd.MSG_FIGHT_ORDER, (sbyte)C2SFightOrder.C2S_DUNGEON_CLEAR_MONSTER, (short)1011, (sbyte)0, (short)2001, (short)0, (short)0);
         }
-        m_bMap.Send((short)1009, (sbyte)4, (sbyte)1, 4002, (short)2);
+        m_bMap.Send(CmdDefine.c2r_run_script, (sbyte)4, (sbyte)1, 4002, (short)2);
         Get(m_bMap, CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_ADD_TITLE);
-        m_bLogin.Send((short)1102, (sbyte)TarCommonMsg.TAR_COMMON_MSG.COMMON_MSG_USE_CHENGHAO, (short)1);
+        m_bLogin.Send(CmdDefine.c2l_even, (sbyte)TarCommonMsg.TAR_COMMON_MSG.COMMON_MSG_USE_CHENGHAO, (short)1);
 
         // A sees the title put on over B; seen again (after A's dropped connection), B shows its guild too.
         Func<string> hud = () => GameObject.Find("GameWorld/Managers/m_hudRoot/Bob01/title/hudTitle(Clone)")?.GetComponent<IcRichText>().text;
@@ -355,7 +355,7 @@ public class SocialServerTests : IDisposable
         Start();
         // B makes the server's first guild; A's is the second, which C asks to join in B's place.
         m_bMap.Send((short)ClientMsgType.Cmd_GuildCreate, (sbyte)ClientGuildCreateCmdType.GuildCreateCmdType_Req, "Lions", "Ours", (sbyte)0);
-        Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_GuildListRet);
+        Get(m_bLogin, CmdDefine.l2c_guild_command, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_GuildListRet);
         // A: the name checked, then created from the info kept for it.
         stGuildCreateInfo info = stGuildCreateInfo.Default;
         info.strName = "Knights";
@@ -366,16 +366,16 @@ public class SocialServerTests : IDisposable
         NetworkTests.Pump(m_world, () => CGameWorld.MainRole().m_iGuildId > 0);
         LoginB("carol", "Carol01");
 
-        m_bLogin.Send((short)1091, (sbyte)ClientGuildCmdType.GuildCmdType_DetermineNameReq, m_bId, "Knights");
-        Assert.Equal(0, Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_CreateGuildRet).ReadSByte());
+        m_bLogin.Send(CmdDefine.c2l_guild_command, (sbyte)ClientGuildCmdType.GuildCmdType_DetermineNameReq, m_bId, "Knights");
+        Assert.Equal(0, Get(m_bLogin, CmdDefine.l2c_guild_command, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_CreateGuildRet).ReadSByte());
 
         // C asks to join; A allows from the request list.
-        m_bLogin.Send((short)1091, (sbyte)ClientGuildCmdType.GuildCmdType_AddMe_Request, CGameWorld.MainRole().m_iGuildId);
+        m_bLogin.Send(CmdDefine.c2l_guild_command, (sbyte)ClientGuildCmdType.GuildCmdType_AddMe_Request, CGameWorld.MainRole().m_iGuildId);
         NetworkTests.Pump(m_world, () => CGameWorld.GetUIDataManager().IsHasGuildRequestMsg);
         guilds.LookRequestList();
         NetworkTests.Pump(m_world, () => guilds.GetGuildRequestList().Count == 1);
         guilds.RequestAllowAddGuild(guilds.GetGuildRequestList()[0]);
-        Get(m_bMap, 1103, p => p.ReadSByte() == (sbyte)eStaticR2CGuild.eR2C_UpdateGuildId);
+        Get(m_bMap, CmdDefine.r2c_guild_command, p => p.ReadSByte() == (sbyte)eStaticR2CGuild.eR2C_UpdateGuildId);
         guilds.LookAllMember();
         NetworkTests.Pump(m_world, () => guilds.GetGuildMemberList().Count == 2);
     }
@@ -387,13 +387,13 @@ public class SocialServerTests : IDisposable
         Start(true);
         // B makes the guild; A asks to join from the guild window's row, and B allows.
         m_bMap.Send((short)ClientMsgType.Cmd_GuildCreate, (sbyte)ClientGuildCreateCmdType.GuildCreateCmdType_Req, "Knights", "Ours", (sbyte)0);
-        Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_GuildListRet);
+        Get(m_bLogin, CmdDefine.l2c_guild_command, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_GuildListRet);
         IcCommonUIManager.Instance.ShowWindow("guildpanel", EWindowOpenType.EWT_None);
         string join = "guildpanel/m_guildList/m_guildItem(Clone)/m_joinButton";
         MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/" + join) != null);
         MoveTests.Click(join);
-        Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eR2C_NOTICE_NEW_REQUIST);
-        m_bLogin.Send((short)1091, (sbyte)ClientGuildCmdType.GuildCmdType_AddMe_ALLOW, CGameWorld.MainRole().m_iDataId);
+        Get(m_bLogin, CmdDefine.l2c_guild_command, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eR2C_NOTICE_NEW_REQUIST);
+        m_bLogin.Send(CmdDefine.c2l_guild_command, (sbyte)ClientGuildCmdType.GuildCmdType_AddMe_ALLOW, CGameWorld.MainRole().m_iDataId);
         MoveTests.Frames(() => CGameWorld.MainRole().m_iGuildId > 0);
 
         // A's own guild window shows the guild's name; after A's 30 gems the member rows end in each one's contribution.
@@ -439,7 +439,7 @@ public class SocialServerTests : IDisposable
     {
         Start();
         m_bLogin.Send(CmdDefine.c2l_rank, (sbyte)IcRankingPanelManage.PAIHANG_LVL);
-        CG_CmdPacket rank = Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eRetPaiHang);
+        CG_CmdPacket rank = Get(m_bLogin, CmdDefine.l2c_even, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eRetPaiHang);
         rank.ReadSByte();
         Assert.Equal(2, rank.ReadInt());
         Assert.Equal(2, rank.ReadShort());
@@ -447,7 +447,7 @@ public class SocialServerTests : IDisposable
         ranked.ForEach(r => r.ReadInfo(rank));
         Assert.Equal(new[] { "Alice01", "Bob01" }, ranked.ConvertAll(r => r.m_szName));
 
-        m_bMap.Send((short)1030, (sbyte)90, CGameWorld.MainRole().m_iDataId);
+        m_bMap.Send(CmdDefine.c2r_even, CmdDefine.CSL_EVEN_LOOK_PLAYER, CGameWorld.MainRole().m_iDataId);
         CG_CmdPacket look = Get(m_bMap, CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_LOOK_PlAYER);
         Assert.Equal(CGameWorld.MainRole().m_iDataId, look.ReadInt());
         Assert.Equal(CGameWorld.MainRole().GetTypeId(), look.ReadShort());
@@ -487,9 +487,9 @@ public class SocialServerTests : IDisposable
         // A sees B in the city; B's stage entry (IcSceneManager's request) takes B out of it, B's leave brings B back.
         string hud = "GameWorld/Managers/m_hudRoot/Bob01";
         MoveTests.Frames(() => GameObject.Find(hud) != null);
-        m_bMap.Send((short)1112, (sbyte)2, (short)1011);
+        m_bMap.Send(CmdDefine.c2r_dungeon, (sbyte)2, (short)1011);
         MoveTests.Frames(() => GameObject.Find(hud) == null);
-        m_bMap.Send((short)1112, (sbyte)4);
+        m_bMap.Send(CmdDefine.c2r_dungeon, (sbyte)4);
         MoveTests.Frames(() => GameObject.Find(hud) != null);
     }
 
@@ -509,8 +509,8 @@ public class SocialServerTests : IDisposable
             CGameWorld.GetSceneManager().ChangeToClientMap(2201, true, false);
             MoveTests.Frames(() => CGameWorld.GetMap().m_iId == 2201);
             m_bMap.Send((short)CS_Command.CMD_CS_VISIT, (short)20, (short)30);
-            m_bMap.Send((short)999, (sbyte)EMChatChannel.C_Channel_World, "walked", (sbyte)0, string.Empty);
-            Get(m_bLogin, 999);
+            m_bMap.Send(CmdDefine.c2r_chat, (sbyte)EMChatChannel.C_Channel_World, "walked", (sbyte)0, string.Empty);
+            Get(m_bLogin, CmdDefine.l2c_chat);
             // Back in the city (the fight window's return), A sees B where it went.
             CGameWorld.GetSceneManager().ReturnToCity();
             MoveTests.Frames(() => (b = CGameWorld.GetRoleManager().GetRole(m_bId)) != null && b.m_serverPositionX == 20);
@@ -538,12 +538,12 @@ public class SocialServerTests : IDisposable
         IcGuildDataManage guilds = CGameWorld.GetGuildDataManage();
         guilds.CheckGuildName(CGameWorld.MainRole().m_iDataId, "Knights");
         NetworkTests.Pump(m_world, () => CGameWorld.MainRole().m_iGuildId > 0);
-        m_bLogin.Send((short)1091, (sbyte)ClientGuildCmdType.GuildCmdType_AddMe_Request, CGameWorld.MainRole().m_iGuildId);
+        m_bLogin.Send(CmdDefine.c2l_guild_command, (sbyte)ClientGuildCmdType.GuildCmdType_AddMe_Request, CGameWorld.MainRole().m_iGuildId);
         NetworkTests.Pump(m_world, () => CGameWorld.GetUIDataManager().IsHasGuildRequestMsg);
         guilds.LookRequestList();
         NetworkTests.Pump(m_world, () => guilds.GetGuildRequestList().Count == 1);
         guilds.RequestAllowAddGuild(guilds.GetGuildRequestList()[0]);
-        Get(m_bMap, 1103, p => p.ReadSByte() == (sbyte)eStaticR2CGuild.eR2C_UpdateGuildId);
+        Get(m_bMap, CmdDefine.r2c_guild_command, p => p.ReadSByte() == (sbyte)eStaticR2CGuild.eR2C_UpdateGuildId);
     }
 
     [Fact]
@@ -643,14 +643,14 @@ public class SocialServerTests : IDisposable
     int LendBsRecruitAndRaiseA()
     {
         MakeGuildAndTakeB();
-        m_bMap.Send((short)1013, (sbyte)32, (short)3001);
+        m_bMap.Send(CmdDefine.c2r_pet_command, (sbyte)32, (short)3001);
         CG_CmdPacket recruited = Get(m_bMap, (short)CmdDefine.r2c_pet_command, p => p.ReadSByte() == (sbyte)eStaticR2CInteractiveType.eD2C_ZhaoHuan_Ret);
         recruited.ReadSByte();
         int lent = recruited.ReadInt();
-        m_bMap.Send((short)1013, (sbyte)EPlayerCmd.EPlayerCmd_ZhenServant, lent, (sbyte)-1);
-        m_bMap.Send((short)999, (sbyte)EMChatChannel.C_Channel_System, "/exp 2000", (sbyte)0, string.Empty);
-        m_bMap.Send((short)1127, (sbyte)ClientGuildCreateCmdType.MecenaryCmdType_AddMy, lent);
-        Assert.Equal(0, Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_RetBuyMecenaryRet).ReadSByte());
+        m_bMap.Send(CmdDefine.c2r_pet_command, (sbyte)EPlayerCmd.EPlayerCmd_ZhenServant, lent, (sbyte)-1);
+        m_bMap.Send(CmdDefine.c2r_chat, (sbyte)EMChatChannel.C_Channel_System, "/exp 2000", (sbyte)0, string.Empty);
+        m_bMap.Send((short)ClientMsgType.Cmd_GuildCreate, (sbyte)ClientGuildCreateCmdType.MecenaryCmdType_AddMy, lent);
+        Assert.Equal(0, Get(m_bLogin, CmdDefine.l2c_guild_command, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_RetBuyMecenaryRet).ReadSByte());
         CGameWorld.GetGameHandler().SendChat((sbyte)EMChatChannel.C_Channel_System, "/exp 13000");
         MoveTests.Frames(() => CGameWorld.MainRole().GetLevel() >= 50 && CityLookAnswered());
         return lent;
@@ -733,7 +733,7 @@ public class SocialServerTests : IDisposable
         Shown(Language.GetToClientMsg(EToClientMsg.Msg_Err_NoObject));
         // The menu goes with its use: each click on B's name in B's line makes it anew (the chat window
         // opened again where another window closed it).
-        m_bMap.Send((short)999, (sbyte)EMChatChannel.C_Channel_World, "hi", (sbyte)0, string.Empty);
+        m_bMap.Send(CmdDefine.c2r_chat, (sbyte)EMChatChannel.C_Channel_World, "hi", (sbyte)0, string.Empty);
         Action<int> byName = button =>
         {
             if (!CGameWorld.GetUIManager().IsHasWindow("citychat"))
@@ -746,10 +746,10 @@ public class SocialServerTests : IDisposable
             MoveTests.Click("citychat/m_operateUI(Clone)/m_allButtons/" + button);
         };
         byName(3);
-        CG_CmdPacket invite = Get(m_bLogin, 1103, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_NOTICE_FRIEND_WEIXIN_KOULING);
+        CG_CmdPacket invite = Get(m_bLogin, CmdDefine.l2c_guild_command, p => p.ReadSByte() == (sbyte)eStaticL2CGuild.eL2C_NOTICE_FRIEND_WEIXIN_KOULING);
         int guildId = invite.ReadInt();
         Assert.Equal("Knights", invite.ReadString());
-        m_bLogin.Send((short)1091, (sbyte)ClientGuildCmdType.GuildCmdType_AddMe_Request, guildId);
+        m_bLogin.Send(CmdDefine.c2l_guild_command, (sbyte)ClientGuildCmdType.GuildCmdType_AddMe_Request, guildId);
         Shown(string.Format(Language.Get("GuildYaoQingAllowText"), "Bob01"));
         guilds.LookAllMember();
         NetworkTests.Pump(m_world, () => guilds.GetGuildMemberList().Count == 2);
@@ -757,7 +757,7 @@ public class SocialServerTests : IDisposable
         byName(1);
         MoveTests.Frames(() => CGameWorld.GetUIManager().IsHasWindow("lookpanel") && CGameWorld.GetLookPlayerData().GetFirstRole()?.GetName() == "Bob01");
         byName(0);
-        Assert.Equal(CGameWorld.MainRole().m_iDataId, Get(m_bLogin, 1104, p => p.ReadSByte() == 5).ReadInt());
+        Assert.Equal(CGameWorld.MainRole().m_iDataId, Get(m_bLogin, CmdDefine.l2c_friend_command, p => p.ReadSByte() == CmdDefine.FRIEND_CMD_QINGQIU).ReadInt());
 
         // The city war's invite (its member list's row, which no window in the tree opens): an id of no
         // member is refused; B is told A's id, and A's reply names B.
@@ -786,8 +786,8 @@ public class SocialServerTests : IDisposable
         Func<string> members = () => GameObject.Find("GameWorld/UI Root/" + goddess + "/m_members")?.GetComponent<UILabel>().text.Replace("\r", string.Empty);
         MoveTests.Frames(() => members() == "Alice01\n");
         Assert.Equal("守护女神", GameObject.Find("GameWorld/UI Root/" + goddess + "/m_bossName").GetComponent<UILabel>().text);
-        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AddBigBoss, (short)5, 0);
-        Assert.Equal((sbyte)EToClientMsg.Msg_Succes, Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_BIGBOSS_BAOMING_RET).ReadSByte());
+        m_bLogin.Send(CmdDefine.c2l_friend_command, (sbyte)EToServerMsg.EToServerMsg_AddBigBoss, (short)5, 0);
+        Assert.Equal((sbyte)EToClientMsg.Msg_Succes, Get(m_bLogin, CmdDefine.l2c_even, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_BIGBOSS_BAOMING_RET).ReadSByte());
         MoveTests.Frames(() => members() == "Alice01\nBob01\n");
         // A's start: both go into map 3001, each for one of the day's goddess fights (digit 3).
         MoveTests.Click(goddess + "/m_startButton");
@@ -831,11 +831,11 @@ public class SocialServerTests : IDisposable
         // B, at 58, makes a team for the level-55 hunt and invites A, whose agree (the city's invite button, then
         // its panel's) the server refuses below the hunt's level.
         LevelB();
-        m_bLogin.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_CreateFriendBigBoss, (short)2);
-        CG_CmdPacket made = Get(m_bLogin, 2004, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_CREATE_BIGBOSS_FRIEND);
+        m_bLogin.Send(CmdDefine.c2l_friend_command, (sbyte)EToServerMsg.EToServerMsg_CreateFriendBigBoss, (short)2);
+        CG_CmdPacket made = Get(m_bLogin, CmdDefine.l2c_even, p => p.ReadSByte() == (sbyte)eStaticL2CTeam.eL2C_CREATE_BIGBOSS_FRIEND);
         made.ReadSByte();
         made.ReadShort();
-        m_bMap.Send((short)1090, (sbyte)EToServerMsg.EToServerMsg_AddFriendToBigBoss, aId, made.ReadInt(), (short)2);
+        m_bMap.Send((short)ClientMapCmd.CMC_DETAIL_INFO, (sbyte)EToServerMsg.EToServerMsg_AddFriendToBigBoss, aId, made.ReadInt(), (short)2);
         MoveTests.Click("cityui/m_dynamicButtons/1");
         MoveTests.Click("cityui/m_invitPanel/m_agreeButton");
         Shown(Language.GetToClientMsg(EToClientMsg.Msg_Err_Lvl));
@@ -863,7 +863,7 @@ public class SocialServerTests : IDisposable
     // B's GM exp: level 58, past the treasure hunts' and the goddess's levels.
     void LevelB()
     {
-        m_bMap.Send((short)999, (sbyte)EMChatChannel.C_Channel_System, "/exp 17000", (sbyte)0, string.Empty);
+        m_bMap.Send(CmdDefine.c2r_chat, (sbyte)EMChatChannel.C_Channel_System, "/exp 17000", (sbyte)0, string.Empty);
         Get(m_bMap, CmdDefine.r2c_update_attr, p => p.ReadSByte() == (sbyte)eStaticR2CSnapShotType.eS2CSA_UpdarteLevel && p.ReadInt() > 0 && p.ReadShort() == 58);
     }
 }

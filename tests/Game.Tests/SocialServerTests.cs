@@ -607,7 +607,7 @@ public class SocialServerTests : IDisposable
         Assert.Equal(lent * 1000 + 100, me.GetSaveAttr(CRoleDefine.SAVE_ATTR_MECENARY_INFO));
         Assert.Equal(9250 - 960, me.GetSaveAttr(CRoleDefine.SAVE_ATTR_TONGBI));
         // B's copper with the fee.
-        Get(m_bMap, (short)CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_UPDATE_EXSAVE_VALUE && p.ReadSByte() == 0 && p.ReadInt() == 150 + 960);
+        Get(m_bMap, CmdDefine.r2c_even, p => p.ReadSByte() == (sbyte)eStaticR2CEven.eR2C_UPDATE_EXSAVE_VALUE && p.ReadSByte() == 0 && p.ReadInt() == 150 + 960);
     }
 
     [Fact]
@@ -644,7 +644,7 @@ public class SocialServerTests : IDisposable
     {
         MakeGuildAndTakeB();
         m_bMap.Send(CmdDefine.c2r_pet_command, (sbyte)32, (short)3001);
-        CG_CmdPacket recruited = Get(m_bMap, (short)CmdDefine.r2c_pet_command, p => p.ReadSByte() == (sbyte)eStaticR2CInteractiveType.eD2C_ZhaoHuan_Ret);
+        CG_CmdPacket recruited = Get(m_bMap, CmdDefine.r2c_pet_command, p => p.ReadSByte() == (sbyte)eStaticR2CInteractiveType.eD2C_ZhaoHuan_Ret);
         recruited.ReadSByte();
         int lent = recruited.ReadInt();
         m_bMap.Send(CmdDefine.c2r_pet_command, (sbyte)EPlayerCmd.EPlayerCmd_ZhenServant, lent, (sbyte)-1);

@@ -1637,8 +1637,7 @@ public class CBaseCreature : IcBaseEntity, IcSlotObject
 	/// </summary>
 	public void AddSpeedBase(float diff)
 	{
-		float delta = diff;
-		AddTmpAttr(CRoleDefine.ATTR_MOVE_SPEED, (int)(delta * 100f));
+		AddTmpAttr(CRoleDefine.ATTR_MOVE_SPEED, (int)(diff * 100f));
 	}
 
 	public float GetTurningSpeedRun()

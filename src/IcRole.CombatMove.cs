@@ -1374,8 +1374,7 @@ public partial class IcRole  : CBaseCreature
             {
                 // Reads corners[1], so it needs a path with at least two corners. The check above
                 // guarantees that.
-                Vector3 lastCorner = path.corners[1] - path.corners[0];
-                return lastCorner;
+                return path.corners[1] - path.corners[0];
             }
         }
         else

@@ -356,13 +356,9 @@ public class CIsData
             // the stream.
             if (tmp == null) continue;
 
-            // A negative id marks the pair, and the id on the found attribute is flipped to
-            // negative. The object comes from the item manager lookup and is changed in place.
-            if (iId < 0)
-            {
-                tmp.m_iId = (short)(-tmp.m_iId);
-            }
-            AddEndAttr(iValue, tmp);
+            // A negative id marks the pair: the slot keeps the negative id, and the shared
+            // attribute from the item manager lookup is left unchanged.
+            AddEndAttr(iValue, tmp, iId);
         }
 
         return true;
@@ -398,11 +394,7 @@ public class CIsData
             }
             CIsObjectAttr tmp = CGameWorld.GetItemManager().FindObjectAttr(iId);
             if (tmp == null) continue;
-            if (iId < 0)
-            {
-                tmp.m_iId = (short)(-tmp.m_iId);
-            }
-            AddEndAttr(iValue, tmp);
+            AddEndAttr(iValue, tmp, iId);
         }
 
         for (i = 0; i < 4; ++i)
@@ -415,10 +407,6 @@ public class CIsData
             iValue = pPacket.ReadShort();
             CIsObjectAttr tmp = CGameWorld.GetItemManager().FindObjectAttr(iId);
             if (tmp == null) continue;
-            if (iId < 0)
-            {
-                tmp.m_iId = (short)(-tmp.m_iId);
-            }
             AddInlayAttr(iValue, tmp, iId);
         }
 

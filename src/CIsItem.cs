@@ -75,8 +75,8 @@ public class CIsItem : IcSlotObject
     // 如果已可以穿戴
     public bool TryEquip()
     {
-        // The part must already have been set by CountPart; EEP_NULL itself passes this check.
-        if (m_ePart < EEquipPart.EEP_NULL || m_ePart >= EEquipPart.EEP_Max)
+        // The part must already have been set by CountPart; EEP_NULL, no equipment slot, fails.
+        if (m_ePart <= EEquipPart.EEP_NULL || m_ePart >= EEquipPart.EEP_Max)
         {
             return false;
         }

@@ -55,4 +55,16 @@ public class ItemTests
         Assert.False(bag.TryAppendCount(1));
         Assert.Equal(2, bag.GetItemCount());
     }
+
+    [Fact]
+    public void OnlyAnItemWithAnEquipmentPartCanBeStrengthened()
+    {
+        CIsItem potion = MakeObject(1, EIsType.EIS_Potion, 100, 1).m_pItem;
+        CIsItem sword = MakeObject(2, EIsType.EIS_Weapon, 200, 900).m_pItem;
+        potion.CountPart();
+        sword.CountPart();
+
+        Assert.False(potion.TryEquip());
+        Assert.True(sword.TryEquip());
+    }
 }

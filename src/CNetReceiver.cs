@@ -663,11 +663,14 @@ class CNetReceiver
                             equip = role.GetEquipBox().FindPetItemById(nDataId);
                         }
                     }
-                    equip.QianghuaItem(count, role);
-
-                    if (null != IcCommonUIManager.Instance.MakePanelManage)
+                    if (equip != null)
                     {
-                        IcCommonUIManager.Instance.MakePanelManage.UpdateStrength(equip, count);
+                        equip.QianghuaItem(count, role);
+
+                        if (null != IcCommonUIManager.Instance.MakePanelManage)
+                        {
+                            IcCommonUIManager.Instance.MakePanelManage.UpdateStrength(equip, count);
+                        }
                     }
 
                     // This trailing count is shown only when it is above 0, together with the

@@ -3355,7 +3355,7 @@ public class CRoleManager
             // The content count comes from the file and sizes the array, so a negative count
             // throws.
             pInfo.iContents = new int[iValue];
-            for (int j = 0; j < iValue; ++j)
+            for (int j = 0; j < pInfo.iCount; ++j)
             {
                 if (!file.TextGetInt(out iValue))
                 {

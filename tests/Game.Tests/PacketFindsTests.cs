@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -36,5 +39,29 @@ public class PacketFindsTests
 
 		Assert.True(new MapNet().Handler(1010)(1010, packet));
 		Assert.Equal(packet.m_nLen, packet.m_nReadOffset);
+	}
+
+	[Fact]
+	public void GradeGuideRowsReadAsManyContentsAsTheirCount()
+	{
+		EngineLoop.Reset();
+		new GameObject("GameWorld").AddComponent<CGameWorld>();
+		EngineLoop.Frame(0.05f);
+
+		// attrres/grade_guild.txt with two rows: level, panel, name, child, the count, then that many contents.
+		string path = Path.Combine(AppContext.BaseDirectory, "Resources", "otherdata", "attrres", "grade_guild.txt");
+		byte[] shipped = File.ReadAllBytes(path);
+		try
+		{
+			File.WriteAllText(path, "dalratro\t2\n1\t17\tTask\t0\t2\t5\t3\n10\t18\tBag\t1\t0\n");
+			CRoleManager roles = new CRoleManager();
+			Assert.True((bool)typeof(CRoleManager).GetMethod("InitAllGradeGuild", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(roles, null));
+			Assert.Equal(new[] { 5, 3 }, roles.m_oAllGradeGuild[0].iContents);
+			Assert.Equal(10, roles.m_oAllGradeGuild[1].iLvl);
+		}
+		finally
+		{
+			File.WriteAllBytes(path, shipped);
+		}
 	}
 }

@@ -191,13 +191,19 @@ public class IcArenaDataManage
                 IcRole pTestRole = CGameWorld.GetRoleManager().CreateArenaOpponent(iServantId);
                 if (pTestRole != null)
                 {
-                    // The fight data is read only when the role could be created; if creation
-                    // fails, these bytes are left unread and the following reads go out of step.
                     pTestRole.ReadDbFightInfo(pPacket);
                     pTestRole.SetAttr((int)ERoleAttr.ERA_FACTION, (int)EFaction.EF_TWO);
                     m_pTarServant[i] = pTestRole;
                     if (i == 0)
                         m_pLeader = pTestRole;
+                }
+                else
+                {
+                    // A role that could not be created still has its fight data read, into a bare
+                    // role, so the following reads stay in step.
+                    pTestRole = new IcRole();
+                    pTestRole.InitContainer(false);
+                    pTestRole.ReadDbFightInfo(pPacket);
                 }
             }
 

@@ -21,6 +21,54 @@ public class ArenaTests
         packet.WriteInt(5000);
     }
 
+    // A foe's type and its fight data as IcRole.ReadDbFightInfo reads it: the name, the level, four values, a
+    // skill and, worn or not, one piece of equipment (CIsEquipmentBox.ReadDBEquipInfo's, as the stand-in's).
+    internal static void WriteFoe(CG_CmdPacket packet, short type, string name, bool worn)
+    {
+        packet.WriteShort(type);
+        packet.WriteString(name);
+        packet.WriteByte((sbyte)50);
+        for (int i = 0; i < 4; i++) packet.WriteByte((sbyte)0);
+        packet.WriteByte((sbyte)1);
+        packet.WriteShort(1101);
+        packet.WriteByte((sbyte)1);
+        packet.WriteShort((short)(worn ? 1 : 0));
+        if (!worn) return;
+        packet.WriteInt(1);
+        packet.WriteShort(0);
+        packet.WriteShort(10001);
+        packet.WriteShort(8);
+        foreach (int value in new[] { 10001, 0, 1, 0, 30, 0, 0, 0, 0, 0 }) packet.WriteInt(value);
+        packet.WriteShort(0);
+        packet.WriteShort(0);
+        packet.WriteShort(0);
+        packet.WriteByte((sbyte)0);
+    }
+
+    // A foe whose kind the client's tables lack (32000) still has its fight data read past, so the next foe is
+    // read whole.
+    [Fact]
+    public void FoeOfAnUnknownKindLeavesTheNextFoeInStep()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            MoveTests.EnterCity(gameServer, "Reader");
+            IcArenaDataManage arena = CGameWorld.GetArenaDataManage();
+            CG_CmdPacket packet = new CG_CmdPacket();
+            packet.BeginWrite();
+            packet.WriteByte((sbyte)EToClientMsg.Msg_None);
+            packet.WriteByte((sbyte)10);
+            packet.WriteByte((sbyte)2);
+            WriteFoe(packet, 32000, "Lost", true);
+            WriteFoe(packet, 3001, "Next", false);
+            packet.FromWrite2Read();
+            Assert.True(arena.ReadFightInfo(packet));
+            Assert.Null(arena.m_pTarServant[0]);
+            Assert.Equal("Next", arena.m_pTarServant[1].GetName());
+        }
+    }
+
     [Fact]
     public void ArenaPutsTheNewestFightRecordFirst()
     {

@@ -833,6 +833,12 @@ public class IcArenaDataManage
                 if (i == 0)
                     m_pLeader = pTestRole;
             }
+            else
+            {
+                pTestRole = new IcRole();
+                pTestRole.InitContainer(false);
+                pTestRole.ReadDbFightInfo(pPacket);
+            }
         }
 
         //战力差        +: 对方战力- 自己战力

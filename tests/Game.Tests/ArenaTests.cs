@@ -46,7 +46,7 @@ public class ArenaTests
     }
 
     // A foe whose kind the client's tables lack (32000) still has its fight data read past, so the next foe is
-    // read whole.
+    // read whole, in the arena's challenge and in the plunder.
     [Fact]
     public void FoeOfAnUnknownKindLeavesTheNextFoeInStep()
     {
@@ -64,6 +64,17 @@ public class ArenaTests
             WriteFoe(packet, 3001, "Next", false);
             packet.FromWrite2Read();
             Assert.True(arena.ReadFightInfo(packet));
+            Assert.Null(arena.m_pTarServant[0]);
+            Assert.Equal("Next", arena.m_pTarServant[1].GetName());
+
+            packet.BeginWrite();
+            packet.WriteByte((sbyte)3);
+            packet.WriteByte((sbyte)2);
+            WriteFoe(packet, 32000, "Lost", true);
+            WriteFoe(packet, 3001, "Next", false);
+            packet.WriteByte((sbyte)10);
+            packet.FromWrite2Read();
+            Assert.True(arena.ReadPlunderPlayerInfo(packet));
             Assert.Null(arena.m_pTarServant[0]);
             Assert.Equal("Next", arena.m_pTarServant[1].GetName());
         }

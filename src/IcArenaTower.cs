@@ -399,8 +399,8 @@ public class IcArenaTower : MonoBehaviour
 		m_iTarServantCount = 0;								//个数
 		m_iNowCeng = (int)pPacket.ReadSByte();				//当前自己所在的层数
 		m_pTarLeader = null;
-		// All ten slots are cleared and their ids read in order. Fight info follows only for ids
-		// of 1 or more that produced a role.
+		// All ten slots are cleared and their ids read in order. Fight info follows each id of 1 or
+		// more; one that produces no role is read into a bare role.
 		for(int i=0;i<MAX_ARENA_TOWER_SERVANT_NUM;i++)
 		{
 			m_pTarServants[i] = null;
@@ -422,6 +422,12 @@ public class IcArenaTower : MonoBehaviour
 				{
 					m_pTarLeader = pRole;
 				}
+			}
+			else
+			{
+				pRole = new IcRole();
+				pRole.InitContainer(false);
+				pRole.ReadDbFightInfo(pPacket);
 			}
 		}
 		// The servant list must be built before the scene change, because the arena scene reads it

@@ -79,6 +79,29 @@ public class TowerGuardsWindowTests
         }
     }
 
+    [Fact]
+    public void AGuardOfAnUnknownKindLeavesTheNextGuardInStep()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Unknown"))
+        {
+            StartTheDay(gameServer, "Unknown");
+            IcArenaTower tower = IcArenaTower.Instance;
+            MoveTests.Frames(() => IcArenaTowerPanel.Instance != null);
+            // A floor's challenge answered with a guard whose kind the client's tables lack (32000) before the
+            // next guard.
+            CG_CmdPacket packet = new CG_CmdPacket();
+            packet.BeginWrite();
+            packet.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+            packet.WriteByte((sbyte)50);
+            ArenaTests.WriteFoe(packet, 32000, "Lost", true);
+            ArenaTests.WriteFoe(packet, 3001, "Next", false);
+            for (int i = 2; i < IcArenaTower.MAX_ARENA_TOWER_SERVANT_NUM; i++) packet.WriteShort(0);
+            packet.FromWrite2Read();
+            tower.ChallengeArenaTowerRet(packet);
+            Assert.Equal("Next", tower.m_pTarLeader.GetName());
+        }
+    }
+
     // The day's start, then each floor's challenge won and its Next, until the hero is back on the stairs, as a
     // user climbs; what the game logged meanwhile.
     static string Climb(string name, int floors)

@@ -229,6 +229,14 @@ public class IcArenaTower : MonoBehaviour
 						CGameWorld.GetRoleManager().AddRole (pRole);
 						m_pNextRoles[i] = pRole;
 					}
+					else
+					{
+						// A role that could not be created still has its fight info read, into a
+						// bare role, so the following slots stay in step.
+						pRole = new IcRole();
+						pRole.InitContainer(false);
+						pRole.ReadDbFightInfo(pPacket);
+					}
 				}
 			}
 		}

@@ -87,8 +87,8 @@ public class TowerGuardsWindowTests
             StartTheDay(gameServer, "Unknown");
             IcArenaTower tower = IcArenaTower.Instance;
             MoveTests.Frames(() => IcArenaTowerPanel.Instance != null);
-            // A floor's challenge answered with a guard whose kind the client's tables lack (32000) before the
-            // next guard.
+            // A floor's challenge and the tower's open, each answered with a guard whose kind the client's
+            // tables lack (32000) before the next guard.
             CG_CmdPacket packet = new CG_CmdPacket();
             packet.BeginWrite();
             packet.WriteByte((sbyte)EToClientMsg.Msg_Succes);
@@ -99,6 +99,17 @@ public class TowerGuardsWindowTests
             packet.FromWrite2Read();
             tower.ChallengeArenaTowerRet(packet);
             Assert.Equal("Next", tower.m_pTarLeader.GetName());
+            // The challenge's answer closed the tower and took its guards.
+            packet.BeginWrite();
+            packet.WriteByte((sbyte)1);
+            packet.WriteByte((sbyte)50);
+            packet.WriteByte((sbyte)2);
+            ArenaTests.WriteFoe(packet, 32000, "Lost", true);
+            ArenaTests.WriteFoe(packet, 3001, "Next", false);
+            packet.FromWrite2Read();
+            tower.OpenArenaTowerRet(packet);
+            Assert.Null(tower.m_pNextRoles[0]);
+            Assert.Equal("Next", tower.m_pNextRoles[1].GetName());
         }
     }
 

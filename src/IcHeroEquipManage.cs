@@ -416,8 +416,12 @@ public class IcHeroEquipManage : IcFightServantUI
 	private void OnCallUpdate(GameObject go, int iIndex, params object[] args)
 	{
 		// args[0] is the bTother flag passed to UpdateInfo. Rows that are in m_selectedObj are
-		// drawn as selected.
+		// drawn as selected; a props row is kept by its index for the refresh after a use.
 		bool bTother = (bool)args[0];
+		if (bTother)
+		{
+			m_propsItems[iIndex] = go;
+		}
 		IcEquipItem oEquipItem = go.GetComponent<IcEquipItem>();
 		if (oEquipItem != null && m_NowRole != null)
 		{

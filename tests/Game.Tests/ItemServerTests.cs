@@ -94,6 +94,36 @@ public class ItemServerTests
     }
 
     [Fact]
+    public void PropsStackRemovedWhileItsKindHasUnitsLeftRedrawsItsRow()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            CGameWorld world = MoveTests.EnterCity(gameServer, "stacker");
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
+            MoveTests.Click("equippanel/m_itemOperateButtons/3");
+            // A second stack of born.txt's coin bags joins the props tab, then the first goes: the
+            // kind still has a unit, so the gone stack's row is redrawn in place.
+            CIsContainer bag = CGameWorld.MainRole().GetBackPack();
+            CIsObject first = bag.GetItemByIsType(EIsType.EIS_USE_MONEY).Find(o => o.QueryData().m_iID == 12001);
+            // r2c_add_item (the container, the data id, CIsObject's table id, mark, count and 0), then
+            // r2c_remove_item, as the map connection hands them to their handlers.
+            System.Func<short, System.Action<CG_CmdPacket>, object> receive = (cmd, write) =>
+            {
+                CG_CmdPacket p = new CG_CmdPacket();
+                p.BeginWrite();
+                p.WriteByte((sbyte)EItemContainer.ITEM_PACK);
+                write(p);
+                p.FromWrite2Read();
+                return typeof(CNet).GetMethod("DoCmd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(world.MapNet, new object[] { cmd, p });
+            };
+            Assert.Equal(true, receive(CmdDefine.r2c_add_item, p => { p.WriteInt(900); p.WriteShort(12001); p.WriteByte(0); p.WriteShort(1); p.WriteShort(0); }));
+            Assert.Equal(true, receive(CmdDefine.r2c_remove_item, p => p.WriteInt((int)first.m_oId)));
+            Assert.Equal(1, bag.Count(12001));
+        }
+    }
+
+    [Fact]
     public void NoticeMailAndSignInAwardAreTaken()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))

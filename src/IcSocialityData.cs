@@ -621,11 +621,11 @@ public class IcSocialityData
 				IcFriendData icFriendData = this.FindFriend(iTarId);
 				if (icFriendData != null)
 				{
-					// Bit 8 is set before changeMessageState so that a pending notice from this
-					// friend is removed rather than only marked.
-					icFriendData.SetState(8, true);
+					// Bit 8 is set after changeMessageState so that a pending notice from this
+					// friend is only marked, its stamina still to collect.
 					IcSocialityPanelManage socialityPanelManage = IcCommonUIManager.Instance.SocialityPanelManage;
 					this.changeMessageState(iTarId, 2);
+					icFriendData.SetState(8, true);
 					if (socialityPanelManage != null)
 					{
 						socialityPanelManage.AddTiLiSucces(icFriendData, this.m_iAddTiLiNum);

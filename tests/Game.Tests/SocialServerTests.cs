@@ -280,6 +280,27 @@ public class SocialServerTests : IDisposable
     }
 
     [Fact]
+    public void StaminaGivenToAFriendWhoseGiftWaitsLeavesThatGiftToClaim()
+    {
+        int aId = EnterCityFriendOfB();
+        IcSocialityData friends = CGameWorld.GetSocialityData();
+        // B gives A stamina; A, the gift unclaimed, gives B stamina from the friend's row.
+        m_bLogin.Send(CmdDefine.c2l_friend_command, CmdDefine.FRINED_CMD_ADD_TILI, aId);
+        MoveTests.Frames(() => friends.IsFriendMsgByType(CmdDefine.FRINED_CMD_ADD_TILI_BEI));
+        MoveTests.Click("cityui/m_shrinkMenu/m_buttons/8");
+        MoveTests.Click("socialitypanel/m_allButtons/0");
+        MoveTests.Click("socialitypanel/m_myFriendpanel/m_friendPrefab(Clone)/m_SendTiLi");
+        Get(m_bLogin, CmdDefine.l2c_friend_command, p => p.ReadSByte() == CmdDefine.FRINED_CMD_ADD_TILI_BEI);
+        MoveTests.Frames(() => friends.m_iAddTiLiNum == 1);
+
+        // B's gift is still claimed on the stamina tab.
+        int stamina = CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI);
+        MoveTests.Click("socialitypanel/m_allButtons/2");
+        MoveTests.Click("socialitypanel/m_acceptTiLiPanel/m_friendPrefab(Clone)/m_SendGetTiLi");
+        MoveTests.Frames(() => CGameWorld.MainRole().GetSaveAttr(CRoleDefine.SAVE_ATTR_TILI) == stamina + 5);
+    }
+
+    [Fact]
     public void GiftWaitingForAFriendDeletedIsGoneAtItsNextLoginWhereANewRequestShows()
     {
         int aId = EnterCityFriendOfB();

@@ -1672,12 +1672,13 @@ CGameWorld.MainRole().GetPlayerDownTime(EPlayerTime.EPlayerTime_Rand_Item) < 1)
 
         if (m_allGradeGuides.ContainsKey(iLvl))
         {
-            GradeGuideData gradeGuide = new GradeGuideData();
+            GradeGuideData gradeGuide;
             if (GetGradeGuide(iLvl, stepType, out gradeGuide))
             {
                 return;
             }
 
+            gradeGuide = new GradeGuideData();
             gradeGuide.go = go;
             gradeGuide.size = size;
             gradeGuide.stepType = stepType;

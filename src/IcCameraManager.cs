@@ -843,6 +843,11 @@ public class IcCameraManager : MonoBehaviour
                 }
                 break;
 
+            // Run by SetParamCoroutine: the camera is not moved, so nothing is reset here.
+            case CameraMoveStyle.SetFov:
+            case CameraMoveStyle.SetRotation:
+                break;
+
             default:
                 {
                     ResetCamera();

@@ -1,0 +1,31 @@
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class UiFindsTests
+{
+	// The game world's managers, with no server.
+	static void World()
+	{
+		EngineLoop.Reset();
+		new GameObject("GameWorld").AddComponent<CGameWorld>();
+		EngineLoop.Frame(0.05f);
+	}
+
+	[Fact]
+	public void FovChangeDuringACameraMoveLeavesTheMoveRunning()
+	{
+		World();
+		IcCameraManager cam = CGameWorld.GetCameraManager();
+		// A move 5 up at once, held there for 10 s, then a fov change of 0.5 s.
+		cam.MoveCamera(CameraMoveStyle.MoveBy, 0f, 5f, 0f, 0f, 10f, 0f);
+		EngineLoop.Frame(0.05f);
+		Vector3 moved = cam.GetMainCameraPosition();
+		cam.MoveCamera(CameraMoveStyle.SetFov, 30f, 0.5f);
+		for (int i = 0; i < 20; i++) EngineLoop.Frame(0.05f);
+
+		Assert.Equal(30f, cam.mainCamera.fieldOfView);
+		Assert.Equal(moved, cam.GetMainCameraPosition());
+		Assert.False(cam.IsCameraFollow());
+	}
+}

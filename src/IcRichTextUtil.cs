@@ -237,7 +237,7 @@ public static class IcRichTextUtil
 		int afterTag = linkStart + tagLength;
 		if (afterTag < text.Length)
 		{
-			rest = text.Substring(afterTag, text.Length - 1 - afterTag);
+			rest = text.Substring(afterTag);
 			int closeIndex = rest.IndexOf("/u", StringComparison.OrdinalIgnoreCase);
 			if (closeIndex >= 0)
 			{
@@ -268,7 +268,8 @@ public static class IcRichTextUtil
 			{
 				return text;
 			}
-			if (tagIndex + tagLength == length)
+			// Only an opener that ends the text is dangling; a closer there ends a complete tag.
+			if (tagIndex + tagLength == length && text[tagIndex] == '#')
 			{
 				char c = text[tagIndex + 1];
 				if (c == 'f' || c == 'F')

@@ -28,4 +28,15 @@ public class UiFindsTests
 		Assert.Equal(moved, cam.GetMainCameraPosition());
 		Assert.False(cam.IsCameraFollow());
 	}
+
+	[Fact]
+	public void TailTrimKeepsATextEndingInACompleteLinkOrColour()
+	{
+		// A chat line's sender link, closed by the text's last two characters.
+		Assert.Equal(new Vector2(2f, 11f), IcRichTextUtil.FindLastHyperLink("来自#u01Hero1/u"));
+		Assert.Equal("来自#u01Hero1/u", IcRichTextUtil.TrimTailSymbol("来自#u01Hero1/u"));
+		Assert.Equal("来自#c01Hero1/c", IcRichTextUtil.TrimTailSymbol("来自#c01Hero1/c"));
+		// A link cut before its closer still goes.
+		Assert.Equal("来自", IcRichTextUtil.TrimTailSymbol("来自#u01Her"));
+	}
 }

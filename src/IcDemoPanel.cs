@@ -274,16 +274,26 @@ public class IcDemoPanel : MonoBehaviour {
         if (m_lefDialogText != null)
         {
             LeftDialogText = text;
-            // A new TypewriterEffect is added on every line, so each line gets its own typing
-            // component and finish callback.
-            TypewriterEffect tr = m_lefDialogText.gameObject.AddComponent<TypewriterEffect>();
+            // The last line's typewriter goes first, so each line has one typing component and
+            // finish callback.
+            TypewriterEffect tr = m_lefDialogText.GetComponent<TypewriterEffect>();
+            if (tr != null)
+            {
+                DestroyImmediate(tr);
+            }
+            tr = m_lefDialogText.gameObject.AddComponent<TypewriterEffect>();
             tr.onWriteFinish = SetTypeFinished;
         }
 
         if (m_rightDialogText != null)
         {
             RightDialogText = text;
-            TypewriterEffect tr = m_rightDialogText.gameObject.AddComponent<TypewriterEffect>();
+            TypewriterEffect tr = m_rightDialogText.GetComponent<TypewriterEffect>();
+            if (tr != null)
+            {
+                DestroyImmediate(tr);
+            }
+            tr = m_rightDialogText.gameObject.AddComponent<TypewriterEffect>();
             tr.onWriteFinish = SetTypeFinished;
         }
     }

@@ -39,4 +39,20 @@ public class UiFindsTests
 		// A link cut before its closer still goes.
 		Assert.Equal("来自", IcRichTextUtil.TrimTailSymbol("来自#u01Her"));
 	}
+
+	[Fact]
+	public void DialogLineShownWhileTheLastIsTypingEndsWithItsOwnText()
+	{
+		World();
+		Assert.True(CGameWorld.GetApp().Init());
+		// The login window first, then the elder's long line, and his next while the first is still typing.
+		for (int i = 0; i < 10; i++) EngineLoop.Frame(0.05f);
+		IcDemoUIManage.Instance.OpenDemo(4001, new string('长', 100), EDemoDir.EDIR_LEFT);
+		UILabel left = null;
+		MoveTests.Frames(() => (left = GameObject.Find("GameWorld/UI Root/demopanel/m_lefDialogText")?.GetComponent<UILabel>()) != null && left.text.StartsWith("长") && left.text.Length < 100);
+		IcDemoUIManage.Instance.OpenDemo(4001, "我看守东门外的矿洞。", EDemoDir.EDIR_LEFT);
+		for (int i = 0; i < 80; i++) EngineLoop.Frame(0.05f);
+
+		Assert.Equal("我看守东门外的矿洞。", left.text);
+	}
 }

@@ -280,8 +280,8 @@ public class IcHud : MonoBehaviour
         }
         GameObject gTitle = discription.gameObject;
         if (gTitle.activeSelf != bShow){
-            UpdateHealthBarPosition();
             gTitle.SetActive(bShow);
+            UpdateHealthBarPosition();
         }
     }
 

@@ -1,3 +1,4 @@
+extern alias server;
 using UnityEngine;
 using Xunit;
 
@@ -54,5 +55,24 @@ public class UiFindsTests
 		for (int i = 0; i < 80; i++) EngineLoop.Frame(0.05f);
 
 		Assert.Equal("我看守东门外的矿洞。", left.text);
+	}
+
+	[Fact]
+	public void HudDescriptionShownOrHiddenMovesTheHealthBarWithIt()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			MoveTests.EnterCity(gameServer, "described");
+			IcHud hud = CGameWorld.FightRole().m_hud.hud;
+			// The bar stands on the description while it shows, on the ground once it is hidden, then on it again.
+			hud.ShowDiscription(true);
+			Vector3 raised = hud.healthBar.cachedTransform.localPosition;
+			Assert.NotEqual(Vector3.zero, raised);
+			hud.ShowDiscription(false);
+			Assert.Equal(Vector3.zero, hud.healthBar.cachedTransform.localPosition);
+			hud.ShowDiscription(true);
+			Assert.Equal(raised, hud.healthBar.cachedTransform.localPosition);
+		}
 	}
 }

@@ -126,9 +126,6 @@ public class IcActivityWorldBossResurrectUI : MonoBehaviour
         if (info == null)
         {
             IcLog.LogWarning(string.Format("TuanZhanInfo not found, id={0}.", localId));
-            // The packet is not sent and the panel stays open, so this runs again on every
-            // following frame.
-            return;
         }
 
         CNet net = CGameWorld.GetApp().MapNet;

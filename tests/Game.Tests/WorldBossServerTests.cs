@@ -112,6 +112,22 @@ public class WorldBossServerTests
     }
 
     [Fact]
+    public void RoleFallenInMap521WhoseCityHasNoEventRowIsRevivedAtThePanelsCountdown()
+    {
+        using (server::GameServer.StandInServer gameServer = HeroServerTests.Start("Fallen521"))
+        {
+            EnterBossMap(gameServer, "Fallen521");
+            MoveTests.AutoFight();
+            IcRole role = CGameWorld.FightRole();
+            MoveTests.Frames(() => !role.IsAlive() && GameObject.Find("GameWorld/UI Root/worldBossResurrectPanel") != null);
+            // Map 521's fallen return to city 510, which tuanzhan.txt has no row for: the countdown's end still
+            // sends the revival (1125) and closes the panel.
+            CGameWorld.GetMap().m_iId = 521;
+            MoveTests.Frames(() => role.IsAlive() && GameObject.Find("GameWorld/UI Root/worldBossResurrectPanel") == null);
+        }
+    }
+
+    [Fact]
     public void DeadRoleStrikesNothingAndGoneBeforeItsRevivalEntersTheBossMapAgainWholeAndIsStruck()
     {
         using (server::GameServer.StandInServer gameServer = HeroServerTests.Start("Gone"))

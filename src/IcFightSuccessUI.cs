@@ -34,8 +34,8 @@ public class IcFightSuccessUI : MonoBehaviour
         CGameWorld.GetUIDataManager().IsOpenUpdateUI = CGameWorld.GetApp().m_updateRoleAI;
         CGameWorld.GetApp().m_updateRoleAI = false;
         InitButtons();
-		InitData();			// 显示数据
 		this.Tip = Language.Get ("TextGetItem");	// 显示提示文字
+		InitData();			// 显示数据
     }
 	
 	/// <summary>

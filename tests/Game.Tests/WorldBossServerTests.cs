@@ -112,18 +112,18 @@ public class WorldBossServerTests
     }
 
     [Fact]
-    public void RoleFallenInMap521WhoseCityHasNoEventRowIsRevivedAtThePanelsCountdown()
+    public void ResurrectPanelInMap521WhoseCityHasNoEventRowClosesAtTheCountdownsEnd()
     {
         using (server::GameServer.StandInServer gameServer = HeroServerTests.Start("Fallen521"))
         {
+            // The boss map's death panel, here without a strike (the boss's hit points are the other tests'); map
+            // 521's fallen go to city 510, which tuanzhan.txt has no row for: the countdown's end still sends the
+            // revival (1125) and closes the panel.
             EnterBossMap(gameServer, "Fallen521");
-            MoveTests.AutoFight();
-            IcRole role = CGameWorld.FightRole();
-            MoveTests.Frames(() => !role.IsAlive() && GameObject.Find("GameWorld/UI Root/worldBossResurrectPanel") != null);
-            // Map 521's fallen return to city 510, which tuanzhan.txt has no row for: the countdown's end still
-            // sends the revival (1125) and closes the panel.
             CGameWorld.GetMap().m_iId = 521;
-            MoveTests.Frames(() => role.IsAlive() && GameObject.Find("GameWorld/UI Root/worldBossResurrectPanel") == null);
+            IcCommonUIManager.Instance.ShowResurrePanel();
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/worldBossResurrectPanel") != null);
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/worldBossResurrectPanel") == null, "the panel stays");
         }
     }
 

@@ -112,6 +112,22 @@ public class WorldBossServerTests
     }
 
     [Fact]
+    public void ResurrectPanelInMap521WhoseCityHasNoEventRowClosesAtTheCountdownsEnd()
+    {
+        using (server::GameServer.StandInServer gameServer = HeroServerTests.Start("Fallen521"))
+        {
+            // The boss map's death panel, here without a strike (the boss's hit points are the other tests'); map
+            // 521's fallen go to city 510, which tuanzhan.txt has no row for: the countdown's end still sends the
+            // revival (1125) and closes the panel.
+            EnterBossMap(gameServer, "Fallen521");
+            CGameWorld.GetMap().m_iId = 521;
+            IcCommonUIManager.Instance.ShowResurrePanel();
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/worldBossResurrectPanel") != null);
+            MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/worldBossResurrectPanel") == null, "the panel stays");
+        }
+    }
+
+    [Fact]
     public void DeadRoleStrikesNothingAndGoneBeforeItsRevivalEntersTheBossMapAgainWholeAndIsStruck()
     {
         using (server::GameServer.StandInServer gameServer = HeroServerTests.Start("Gone"))

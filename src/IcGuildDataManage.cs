@@ -2027,6 +2027,14 @@ public class IcGuildDataManage
                         m_pLeader = pRole;
                     }
                 }
+                else
+                {
+                    // A role that could not be created still has its fight data read, into a bare
+                    // role, so the following slots stay in step.
+                    pRole = new IcRole();
+                    pRole.InitContainer(false);
+                    pRole.ReadDbFightInfo(pPacket);
+                }
             }
             ///根据不同的活动类型修改对手的属性
             if (eType != (sbyte)ActionType.GuildDefense)

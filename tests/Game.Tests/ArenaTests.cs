@@ -46,7 +46,7 @@ public class ArenaTests
     }
 
     // A foe whose kind the client's tables lack (32000) still has its fight data read past, so the next foe is
-    // read whole, in the arena's challenge and in the plunder.
+    // read whole, in the arena's challenge, in the plunder and in the guild's defence.
     [Fact]
     public void FoeOfAnUnknownKindLeavesTheNextFoeInStep()
     {
@@ -77,6 +77,19 @@ public class ArenaTests
             Assert.True(arena.ReadPlunderPlayerInfo(packet));
             Assert.Null(arena.m_pTarServant[0]);
             Assert.Equal("Next", arena.m_pTarServant[1].GetName());
+
+            // The guild's defence foes likewise.
+            packet.BeginWrite();
+            packet.WriteByte((sbyte)EToClientMsg.Msg_Succes);
+            packet.WriteByte((sbyte)ActionType.GuildDefense);
+            packet.WriteByte((sbyte)2);
+            WriteFoe(packet, 32000, "Lost", true);
+            WriteFoe(packet, 3001, "Next", false);
+            packet.FromWrite2Read();
+            IcGuildDataManage guilds = CGameWorld.GetGuildDataManage();
+            guilds.ReadGuildFight(packet);
+            Assert.Null(guilds.m_pTarServant[0]);
+            Assert.Equal("Next", guilds.m_pTarServant[1].GetName());
         }
     }
 

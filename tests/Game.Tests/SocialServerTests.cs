@@ -711,7 +711,9 @@ public class SocialServerTests : IDisposable
         info.strName = name;
         CGameWorld.GetUIDataManager().GuildCreateInfo = info;
         CGameWorld.GetGuildDataManage().CheckGuildName(CGameWorld.MainRole().m_iDataId, name);
-        NetworkTests.Pump(m_world, () => CGameWorld.MainRole().m_iGuildId > 0);
+        // The creation ends with the login server's reply, which opens the guild window anew; the map server's
+        // guild id may come before it, and a window opened in between would be replaced.
+        NetworkTests.Pump(m_world, () => CGameWorld.MainRole().m_iGuildId > 0 && CGameWorld.GetUIManager().IsHasWindow("myguildpanel"));
     }
 
     [Fact]

@@ -138,7 +138,6 @@ public class IcClickRoleSelectionManage : MonoBehaviour
 		}
 
 		CGameWorld.GetSocialityData().SendBlackFriend(Role.GetName(),Role.m_iDataId, true);
-		IcMessageQueue.PushMessage(string.Format(Language.Get("FormatIsCopy"), Role.GetName()));
 		ClosePanel();
 	}
 

@@ -344,6 +344,24 @@ public class SocialServerTests : IDisposable
     }
 
     [Fact]
+    public void TappedPlayerBlockedFromTheSelectionPanelIsConfirmedOnceAsBlocked()
+    {
+        m_server.Start();
+        m_world = MoveTests.EnterCity(m_server, "Alice01");
+        LoginB();
+        IcRole bob = null;
+        MoveTests.Frames(() => (bob = CGameWorld.GetRoleManager().GetRole(m_bId)) != null);
+        // What a tap on B does, then the panel's block button: the server's reply confirms it, with no copy notice.
+        IcCommonUIManager.Instance.ShowRoleFunSelection();
+        IcCommonUIManager.Instance.SetNPCRole(bob);
+        EngineLoop.Frame(0.05f);
+        GameObject.Find("GameWorld/UI Root/m_roleSelectedPanel(Clone)").SendMessage("PingBi");
+        Func<string[]> shown = () => Array.ConvertAll(GameObject.Find("GameWorld/UI Root/messagequeue").GetComponentsInChildren<UILabel>(), l => l.text);
+        MoveTests.Frames(() => Array.IndexOf(shown(), string.Format(Language.Get("FormatAddBackFriendOk"), "Bob01")) >= 0);
+        Assert.DoesNotContain(string.Format(Language.Get("FormatIsCopy"), "Bob01"), shown());
+    }
+
+    [Fact]
     public void OthersSeeTheRolesGuildAndTheTitleItWears()
     {
         m_server.Start();

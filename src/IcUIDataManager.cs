@@ -48,7 +48,7 @@ public class IcUIDataManager
     public bool IsNewGuide
     {
         get { return m_isNewGuide; }
-        set { m_isNewGuide = true; }
+        set { m_isNewGuide = value; }
     }
 
     /// <summary>

@@ -11,8 +11,8 @@ public class IcDemoPanel : MonoBehaviour {
     private bool m_rightTween = false;
 
     /// <summary>
-    /// Set by the typewriter's finish callback and never reset to false here, so once any line
-    /// finishes typing it stays true.
+    /// Set by the typewriter's finish callback and reset when a new line starts typing, so it tells
+    /// whether the line now shown has finished.
     /// </summary>
     public bool typeFinish {
         get;
@@ -271,6 +271,7 @@ public class IcDemoPanel : MonoBehaviour {
             m_rightDialogIcon.cachedTransform.localScale = new Vector3(-Mathf.Abs(tScale.x), tScale.y, tScale.z);
         }
 
+        typeFinish = false;
         if (m_lefDialogText != null)
         {
             LeftDialogText = text;

@@ -55,6 +55,12 @@ public class UiFindsTests
 		for (int i = 0; i < 80; i++) EngineLoop.Frame(0.05f);
 
 		Assert.Equal("我看守东门外的矿洞。", left.text);
+		// That line typed out, the next one is not finished till it is typed too.
+		IcDemoPanel panel = IcCommonUIManager.Instance.DemoPanel;
+		Assert.True(panel.typeFinish);
+		IcDemoUIManage.Instance.OpenDemo(4001, new string('长', 100), EDemoDir.EDIR_LEFT);
+		EngineLoop.Frame(0.05f);
+		Assert.False(panel.typeFinish);
 	}
 
 	[Fact]

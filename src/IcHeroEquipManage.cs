@@ -1638,11 +1638,11 @@ public class IcHeroEquipManage : IcFightServantUI
 		{
 			return -1;
 		}
-		if (objX.m_pItem.m_iMetier == m_NowRole.GetTypeId())
+		if (objX.m_pItem.m_iMetier == m_NowRole.GetTypeId() && objY.m_pItem.m_iMetier != m_NowRole.GetTypeId())
 		{
 			return -1;
 		}
-		else if (objY.m_pItem.m_iMetier == m_NowRole.GetTypeId())
+		else if (objY.m_pItem.m_iMetier == m_NowRole.GetTypeId() && objX.m_pItem.m_iMetier != m_NowRole.GetTypeId())
 		{
 			return 1;
 		}

@@ -124,6 +124,25 @@ public class ItemServerTests
     }
 
     [Fact]
+    public void BagSortKeepsTwoItemsOfTheHerosOwnTypeInOneOrder()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+        {
+            gameServer.Start();
+            MoveTests.EnterCity(gameServer, "owntype");
+            MoveTests.Click("cityui/m_shrinkMenu/m_buttons/1");
+            IcHeroEquipManage bagPanel = null;
+            MoveTests.Frames(() => (bagPanel = GameObject.Find("GameWorld/UI Root/equippanel")?.GetComponent<IcHeroEquipManage>()) != null && bagPanel.m_NowRole != null);
+            // born.txt's two weapons both made the shown hero's own (no table row is): each order
+            // compares the other way round.
+            List<CIsObject> weapons = CGameWorld.MainRole().GetBackPack().GetItemByIsType(EIsType.EIS_Weapon);
+            weapons.ForEach(o => o.m_pItem.m_iMetier = bagPanel.m_NowRole.GetTypeId());
+            System.Reflection.MethodInfo compare = typeof(IcHeroEquipManage).GetMethod("CompareByType", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.Equal(-(int)compare.Invoke(bagPanel, new object[] { weapons[0], weapons[1] }), (int)compare.Invoke(bagPanel, new object[] { weapons[1], weapons[0] }));
+        }
+    }
+
+    [Fact]
     public void NoticeMailAndSignInAwardAreTaken()
     {
         using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))

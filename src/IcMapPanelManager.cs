@@ -15,11 +15,16 @@ public class IcMapPanelManager : MonoBehaviour
     /// Indexed by INDEX_PLAYER_NUM and INDEX_NPC_NUM; slots left null are skipped when tab colours
     /// change.
     /// </summary>
+    [SerializeField]
     private UISprite[] m_buttonSprites = new UISprite[MAX_BUTTON_NUM];
+	[SerializeField]
 	private GameObject m_playerButton;
+	[SerializeField]
 	private GameObject m_npcButton;
+	[SerializeField]
 	private GameObject m_refreshButton;
 	//显示地图数据
+	[SerializeField]
 	private UITexture m_mapTex;
 	//地图全屏按钮
 	[SerializeField]

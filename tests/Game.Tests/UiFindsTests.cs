@@ -75,4 +75,25 @@ public class UiFindsTests
 			Assert.Equal(raised, hud.healthBar.cachedTransform.localPosition);
 		}
 	}
+
+	[Fact]
+	public void MapPanelTabsListTheCityNpcsAndPlayers()
+	{
+		using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort()))
+		{
+			gameServer.Start();
+			MoveTests.EnterCity(gameServer, "mapper");
+			// What the city's map button does, then the panel's NPC tab, its player tab and its refresh button.
+			IcCommonUIManager.Instance.ShowWindow(IcUIDefine.MAP_PANEL);
+			for (int i = 0; i < 5; i++) EngineLoop.Frame(0.05f);
+			Transform panel = GameObject.Find("GameWorld/UI Root/mappanel").transform;
+			MoveTests.Click("mappanel/m_buttonSprites/m_npcButton");
+			Assert.Equal("长老", panel.Find("m_npcItems/m_npcPrefab(Clone)/m_name").GetComponent<UILabel>().text);
+			MoveTests.Click("mappanel/m_buttonSprites/m_playerButton");
+			MoveTests.Click("mappanel/m_refreshButton");
+			Assert.False(panel.Find("m_npcCategory").gameObject.activeSelf);
+			Assert.NotEqual(panel.Find("m_buttonSprites/m_npcButton").GetComponent<UISprite>().color, panel.Find("m_buttonSprites/m_playerButton").GetComponent<UISprite>().color);
+			Assert.Contains("mapper", panel.Find("m_playerItems/m_npcPrefab(Clone)/m_name").GetComponent<UILabel>().text);
+		}
+	}
 }

@@ -1881,6 +1881,10 @@ else
         {
             return;
         }
+        if (CGameWorld.GetMap() == null)
+        {
+            return;
+        }
         // On normal maps the first open panel that matches decides what happens. Achievement,
         // seven-day, charge, world map, lottery and op-activity panels hide the message. The make
         // panel shows an award popup instead. Other maps always report to system chat.

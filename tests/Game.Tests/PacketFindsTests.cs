@@ -42,6 +42,30 @@ public class PacketFindsTests
 	}
 
 	[Fact]
+	public void ItemReceivedWithNoMapLoadedStillGoesIntoTheBag()
+	{
+		EngineLoop.Reset();
+		new GameObject("GameWorld").AddComponent<CGameWorld>();
+		EngineLoop.Frame(0.05f);
+		Assert.True(CGameWorld.GetApp().Init());
+		Assert.Null(CGameWorld.GetMap());
+
+		// The bag, data id 77, then item 20019's id, no mark, a count of 2 and 0.
+		CG_CmdPacket packet = new CG_CmdPacket();
+		packet.BeginWrite();
+		packet.WriteByte((sbyte)EItemContainer.ITEM_PACK);
+		packet.WriteInt(77);
+		packet.WriteShort((short)20019);
+		packet.WriteByte((sbyte)0);
+		packet.WriteShort((short)2);
+		packet.WriteShort((short)0);
+		packet.FromWrite2Read();
+
+		Assert.True(new MapNet().Handler(CmdDefine.r2c_add_item)(CmdDefine.r2c_add_item, packet));
+		Assert.NotNull(CGameWorld.MainRole().GetBackPack().QueryItemId(77));
+	}
+
+	[Fact]
 	public void GradeGuideRowsReadAsManyContentsAsTheirCount()
 	{
 		EngineLoop.Reset();

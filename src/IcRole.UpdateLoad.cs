@@ -1180,7 +1180,7 @@ public partial class IcRole : CBaseCreature
                 bFlag = true;
             else
             {
-                bFlag = false;
+                return false;
             }
         }
 

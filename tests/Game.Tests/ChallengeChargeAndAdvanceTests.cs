@@ -42,6 +42,31 @@ public class ChallengeChargeAndAdvanceTests
 	}
 
 	[Fact]
+	public void HeroShortOfItsFirstMaterialCannotAdvanceThoughItHasTheSecond()
+	{
+		EngineLoop.Reset();
+		new GameObject("GameWorld").AddComponent<CGameWorld>();
+		EngineLoop.Frame(0.05f);
+		Assert.True(CGameWorld.GetItemManager().InitAll());
+		Assert.True(CGameWorld.GetRoleManager().InitAll());
+		CGameWorld.GetApp().InitMainRole(1);
+		// 30 of the guardian's souls (15001) held, no 13002.
+		CG_CmdPacket debris = new CG_CmdPacket();
+		debris.BeginWrite();
+		debris.WriteShort(1);
+		debris.WriteShort(15001);
+		debris.WriteShort(30);
+		debris.FromWrite2Read();
+		CGameWorld.GetDebrisManage().ReceAllDebris(debris);
+
+		// Quality 0's row asking for one 13002, then one soul.
+		stQualityLvlInfo row = CGameWorld.GetRoleManager().GetQualityLvl(0);
+		row.m_iItemId = new int[] { 13002, 15001 };
+		row.m_iItemNum = new int[] { 1, 1 };
+		Assert.False(new IcRole().IsCanAdvance());
+	}
+
+	[Fact]
 	public void DailyChargeDigitsShowTheAmountStillNeeded()
 	{
 		IcDailyChargeAwardItem item = new GameObject("charge").AddComponent<IcDailyChargeAwardItem>();

@@ -381,9 +381,7 @@ public class CStairsCen : MonoBehaviour
                 pRole.IsLoadRide = false;
                 pRole.SetOnlyShow();
                 pRole.SetLayer(CUtil.WorldMapLayer_0_31);
-                // Subtracting the role root turns the anchor's world position into one relative to
-                // that root.
-                g.transform.position = model.transform.position - CGameWorld.GetSceneManager().GetRoleRoot().position;
+                g.transform.position = model.transform.position;
                 g.transform.forward = Quaternion.Euler(0, 270, 0) * Vector3.forward;
                 m_pAllRoles.Add(pRole);
             }

@@ -1,4 +1,5 @@
 extern alias server;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -76,6 +77,20 @@ public class TowerGuardsWindowTests
             Click("arenaTowerPanel/m_pMainUI/m_buttons/0");
             MoveTests.Frames(() => GameObject.Find("GameWorld/UI Root/arenaTowerPanel") == null);
             Assert.Null(CGameWorld.GetRoleManager().GetRole(guard));
+        }
+    }
+
+    [Fact]
+    public void GuardsStandOnTheirStairsAnchorsWhereverTheRoleRootIs()
+    {
+        using (server::GameServer.StandInServer gameServer = new server::GameServer.StandInServer(NetworkTests.FreePort(), NetworkTests.FreePort(), NetworkTests.FreePort(), "Anchored"))
+        {
+            StartTheDay(gameServer, "Anchored");
+            CGameWorld.GetSceneManager().GetRoleRoot().position = new Vector3(5f, 0f, 5f);
+            IcArenaTower.Instance.SetAllMonstor(false);
+            Transform anchors = CStairsCen.Instance.transform.Find("m_pNpcEndPos");
+            Vector3 guard = IcArenaTower.Instance.GetNowChallengeRole().GetGameObject().transform.position;
+            Assert.Contains(anchors.Cast<Transform>(), anchor => anchor.position == guard);
         }
     }
 

@@ -65,8 +65,6 @@ public class IcTrap : IcRole
         if (GetAttackMode() == EAttackModel.EAM_ATTACK)
             ActivateTrap();
 
-        SetTmpAttr(eRoleAttr.SIGHT_RANGE, UnityEngine.Random.Range(-10, 100));
-
         // The bundle can only be unloaded after the model is destroyed, because the model's
         // material uses the bundle's shader.
         CUtil.Destroy(m_gameObject.GetComponentInChildren<IcAssetBundle>()); // Bundle only can be unload after model is destroyed (Model's material use bundle's shader)

@@ -76,4 +76,26 @@ public class RoleTests
 		Assert.False(machine.ChangeState(eAnimatorState.die, null));
 		Assert.True(machine.IsInState(eAnimatorState.atk0));
 	}
+
+	[Fact]
+	public void LoadedTrapKeepsTheSightRangeOfItsRow()
+	{
+		EngineLoop.Reset();
+		new GameObject("GameWorld").AddComponent<CGameWorld>();
+		EngineLoop.Frame(0.05f);
+		Assert.True(CGameWorld.GetItemManager().InitAll());
+		Assert.True(CGameWorld.GetRoleManager().InitAll());
+		// A trap made as CRoleManager makes one for a trap's row, here the goblin's (0 outside its view cone).
+		IcRoleInfo info = CGameWorld.GetRoleManager().FindCreatureTP(2001);
+		IcTrap trap = new IcTrap();
+		trap.Init(info);
+		trap.SetExtraData(new IcEntityData());
+		trap.CreateRole();
+		for (int i = 0; i < 100 && !trap.IsLoaded(); i++)
+		{
+			EngineLoop.Frame(0.05f);
+		}
+		Assert.True(trap.IsLoaded());
+		Assert.Equal(info.GetTmpAttr(CRoleDefine.ATTR_SIGHT_RANGE), trap.GetTmpAttr(CRoleDefine.ATTR_SIGHT_RANGE));
+	}
 }
